@@ -1,0 +1,11 @@
+namespace GarleRen
+{
+    /// <summary>
+    /// Custom nodes are either world nodes or prefab sockets.
+    /// </summary>
+    public enum CustomNodeMode
+    {
+        WorldNode,
+        PrefabSocket
+    }
+}

@@ -1,0 +1,11 @@
+namespace GarleRen
+{
+    /// <summary>
+    /// SetDependencyCount comes before OnCookedEnd.
+    /// </summary>
+    public interface OnCookedCallback
+    {
+      void SetDependencyCount(int count);
+      void OnCookedEnd();
+    }
+}

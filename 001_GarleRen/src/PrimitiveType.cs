@@ -1,0 +1,11 @@
+namespace GarleRen
+{
+    /// <summary>
+    /// Primitive shapes, numbered from 0.
+    /// </summary>
+    public enum PrimitiveType
+    {
+        SPHERE,
+        CUBE,
+    }
+}

@@ -1,0 +1,7 @@
+namespace GarleRen
+{
+    /// <summary>
+    /// Raised when a string value changes.
+    /// </summary>
+    public delegate void StringChangeEventHandler(object sender, StringChangeEventArgs e);
+}

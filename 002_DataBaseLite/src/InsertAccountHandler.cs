@@ -1,0 +1,47 @@
+using System;
+using System.ComponentModel;
+using System.Threading;
+using DataBaseLite.Account;
+using Server.Tool;
+using Server.Sql.Object;
+
+namespace DataBaseLite
+{
+    /// <summary>
+    /// Inserts an account and passes the mail subject and body to the handler; the result comes
+    /// back through Completed.
+    /// </summary>
+    public class InsertAccountHandler
+    {
+        private AsyncOperation op;
+
+        public event EventHandler<DataBaseLite.InsertAccountHandlerCompletedEventArgs> Completed;
+
+        public void DoWork(object userState, SqlAccount sqlAccount, String mailSubject, String mailMessage)
+        {
+            // Overwritten on every call, so overlapping requests on one instance share a single
+            // operation.
+            op = AsyncOperationManager.CreateOperation(null);
+
+            ThreadPool.QueueUserWorkItem(o => { this.PerformWork(userState, sqlAccount, mailSubject, mailMessage); });
+        }
+
+        private void PerformWork(object userState, SqlAccount sqlAccount, String mailSubject, String mailMessage)
+        {
+            // Not wrapped in a try block: if the insert throws on the pool thread, nothing is
+            // posted to the caller.
+            this.PostCompleted(AccountHandler.Instance.InsertAccount(sqlAccount, mailSubject, mailMessage), userState);
+        }
+
+        private void PostCompleted(StatusInfo result, object userState)
+        {
+            op.PostOperationCompleted(o => { this.OnCompleted(new InsertAccountHandlerCompletedEventArgs((StatusInfo)o, userState)); }, result);
+        }
+
+        protected virtual void OnCompleted(InsertAccountHandlerCompletedEventArgs e)
+        {
+            if (Completed != null)
+                Completed(this, e);
+        }
+    }
+}

@@ -1,0 +1,89 @@
+namespace DataBaseLite
+{
+    using Server.Sql.Filter;
+    using Server.Sql.Object;
+    using Server.Sql.Table;
+    using System;
+    using System.ComponentModel;
+    using System.Threading;
+
+    /// <summary>
+    /// Runs one world-scoped select of SqlTableBonusAssitant rows on a pool thread and raises
+    /// Completed on the caller's context.
+    /// </summary>
+    public class SelectBonusAssitant
+    {
+        private AsyncOperation op;
+        private EventHandler<SelectBonusAssitantCompletedEventArgs> SelectBonusAssitantOperationCompleted;
+
+        public event EventHandler<SelectBonusAssitantCompletedEventArgs> Completed
+        {
+            add
+            {
+                EventHandler<SelectBonusAssitantCompletedEventArgs> eventHandler2;
+                EventHandler<SelectBonusAssitantCompletedEventArgs> selectBonusAssitantOperationCompleted = this.SelectBonusAssitantOperationCompleted;
+                do
+                {
+                    eventHandler2 = selectBonusAssitantOperationCompleted;
+                    EventHandler<SelectBonusAssitantCompletedEventArgs> handler3 = (EventHandler<SelectBonusAssitantCompletedEventArgs>) Delegate.Combine(eventHandler2, value);
+                    // Lock-free add: the loop repeats if another thread replaced the list after it
+                    // was read.
+                    selectBonusAssitantOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusAssitantCompletedEventArgs>>(ref this.SelectBonusAssitantOperationCompleted, handler3, eventHandler2);
+                }
+                while (selectBonusAssitantOperationCompleted != eventHandler2);
+            }
+            remove
+            {
+                EventHandler<SelectBonusAssitantCompletedEventArgs> eventHandler2;
+                EventHandler<SelectBonusAssitantCompletedEventArgs> selectBonusAssitantOperationCompleted = this.SelectBonusAssitantOperationCompleted;
+                do
+                {
+                    eventHandler2 = selectBonusAssitantOperationCompleted;
+                    EventHandler<SelectBonusAssitantCompletedEventArgs> handler3 = (EventHandler<SelectBonusAssitantCompletedEventArgs>) Delegate.Remove(eventHandler2, value);
+                    // Lock-free remove with the same retry rule.
+                    selectBonusAssitantOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusAssitantCompletedEventArgs>>(ref this.SelectBonusAssitantOperationCompleted, handler3, eventHandler2);
+                }
+                while (selectBonusAssitantOperationCompleted != eventHandler2);
+            }
+        }
+
+        /// <summary>
+        /// op is a single field, so a second call before completion redirects both results to the
+        /// newer operation.
+        /// </summary>
+        public void DoWork(SqlFilterBonusAssitant filter, object userState, ulong idWorld)
+        {
+            // Runs before the pool hop so completion returns to the caller's synchronization
+            // context.
+            this.op = AsyncOperationManager.CreateOperation(null);
+            ThreadPool.QueueUserWorkItem(new WaitCallback((o) =>
+                {
+                    this.PerformWork(filter, userState, idWorld);
+                }));
+        }
+
+        private void PerformWork(SqlFilterBonusAssitant filter, object userState, ulong idWorld)
+        {
+            // idWorld selects the world's connection; the query result is passed on unchanged.
+            this.PostCompleted(Server.Sql.SqlQuery.Select<SqlTableBonusAssitant, SqlDictionaryBonusAssitant>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+        }
+
+        private void PostCompleted(SqlDictionaryBonusAssitant result, object userState)
+        {
+            this.op.PostOperationCompleted(new SendOrPostCallback((o) =>
+            {
+                this.OnCompleted(new SelectBonusAssitantCompletedEventArgs((SqlDictionaryBonusAssitant) o, userState));
+            }), result);
+        }
+
+        protected virtual void OnCompleted(SelectBonusAssitantCompletedEventArgs e)
+        {
+            EventHandler<SelectBonusAssitantCompletedEventArgs> selectBonusAssitantOperationCompleted = this.SelectBonusAssitantOperationCompleted;
+            // Reads the handler list once so it cannot turn null between test and call.
+            if (selectBonusAssitantOperationCompleted != null)
+            {
+                selectBonusAssitantOperationCompleted(this, e);
+            }
+        }
+    }
+}

@@ -1,0 +1,87 @@
+namespace DataBaseLite
+{
+    using Server.Sql.Filter;
+    using Server.Sql.Object;
+    using Server.Sql.Table;
+    using System;
+    using System.ComponentModel;
+    using System.Threading;
+
+    /// <summary>
+    /// Runs one world-scoped select of SqlTableBonusGM rows on a pool thread and raises Completed
+    /// on the caller's context.
+    /// </summary>
+    public class SelectBonusGM
+    {
+        private AsyncOperation op;
+        private EventHandler<SelectBonusGMCompletedEventArgs> SelectBonusGMOperationCompleted;
+
+        public event EventHandler<SelectBonusGMCompletedEventArgs> Completed
+        {
+            add
+            {
+                EventHandler<SelectBonusGMCompletedEventArgs> eventHandler2;
+                EventHandler<SelectBonusGMCompletedEventArgs> selectBonusGMOperationCompleted = this.SelectBonusGMOperationCompleted;
+                do
+                {
+                    eventHandler2 = selectBonusGMOperationCompleted;
+                    EventHandler<SelectBonusGMCompletedEventArgs> handler3 = (EventHandler<SelectBonusGMCompletedEventArgs>) Delegate.Combine(eventHandler2, value);
+                    // Compare-and-swap loop: retried whenever another thread changed the handler
+                    // list meanwhile.
+                    selectBonusGMOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusGMCompletedEventArgs>>(ref this.SelectBonusGMOperationCompleted, handler3, eventHandler2);
+                }
+                while (selectBonusGMOperationCompleted != eventHandler2);
+            }
+            remove
+            {
+                EventHandler<SelectBonusGMCompletedEventArgs> eventHandler2;
+                EventHandler<SelectBonusGMCompletedEventArgs> selectBonusGMOperationCompleted = this.SelectBonusGMOperationCompleted;
+                do
+                {
+                    eventHandler2 = selectBonusGMOperationCompleted;
+                    EventHandler<SelectBonusGMCompletedEventArgs> handler3 = (EventHandler<SelectBonusGMCompletedEventArgs>) Delegate.Remove(eventHandler2, value);
+                    // Same retry loop for removal.
+                    selectBonusGMOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusGMCompletedEventArgs>>(ref this.SelectBonusGMOperationCompleted, handler3, eventHandler2);
+                }
+                while (selectBonusGMOperationCompleted != eventHandler2);
+            }
+        }
+
+        /// <summary>
+        /// Overlapping calls on one instance overwrite op; keep one pending call per instance.
+        /// </summary>
+        public void DoWork(SqlFilterBonusGM filter, object userState, ulong idWorld)
+        {
+            // Must run before queueing so the caller's context is captured, not the pool thread's.
+            this.op = AsyncOperationManager.CreateOperation(null);
+            ThreadPool.QueueUserWorkItem(new WaitCallback((o) =>
+                {
+                    this.PerformWork(filter, userState, idWorld);
+                }));
+        }
+
+        private void PerformWork(SqlFilterBonusGM filter, object userState, ulong idWorld)
+        {
+            // The world's connection parameters come from idWorld; the result is posted unchanged.
+            this.PostCompleted(Server.Sql.SqlQuery.Select<SqlTableBonusGM, SqlDictionaryBonusGM>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+        }
+
+        private void PostCompleted(SqlDictionaryBonusGM result, object userState)
+        {
+            this.op.PostOperationCompleted(new SendOrPostCallback((o) =>
+                {
+                    this.OnCompleted(new SelectBonusGMCompletedEventArgs((SqlDictionaryBonusGM) o, userState));
+                }), result);
+        }
+
+        protected virtual void OnCompleted(SelectBonusGMCompletedEventArgs e)
+        {
+            // Reads the list once so a concurrent unsubscribe cannot null it mid-call.
+            EventHandler<SelectBonusGMCompletedEventArgs> selectBonusGMOperationCompleted = this.SelectBonusGMOperationCompleted;
+            if (selectBonusGMOperationCompleted != null)
+            {
+                selectBonusGMOperationCompleted(this, e);
+            }
+        }
+    }
+}

@@ -1,0 +1,87 @@
+namespace DataBaseLite
+{
+    using Server.Sql.Filter;
+    using Server.Sql.Object;
+    using Server.Sql.Table;
+    using System;
+    using System.ComponentModel;
+    using System.Threading;
+
+    /// <summary>
+    /// Runs one world-scoped select of SqlTableBonusHC rows on a pool thread and raises Completed
+    /// on the caller's context.
+    /// </summary>
+    public class SelectBonusHC
+    {
+        private AsyncOperation op;
+        private EventHandler<SelectBonusHCCompletedEventArgs> SelectBonusHCOperationCompleted;
+
+        public event EventHandler<SelectBonusHCCompletedEventArgs> Completed
+        {
+            add
+            {
+                EventHandler<SelectBonusHCCompletedEventArgs> eventHandler2;
+                EventHandler<SelectBonusHCCompletedEventArgs> selectBonusHCOperationCompleted = this.SelectBonusHCOperationCompleted;
+                do
+                {
+                    eventHandler2 = selectBonusHCOperationCompleted;
+                    EventHandler<SelectBonusHCCompletedEventArgs> handler3 = (EventHandler<SelectBonusHCCompletedEventArgs>) Delegate.Combine(eventHandler2, value);
+                    // Retries until the swap succeeds against an unchanged list, so concurrent
+                    // subscribers are all kept.
+                    selectBonusHCOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusHCCompletedEventArgs>>(ref this.SelectBonusHCOperationCompleted, handler3, eventHandler2);
+                }
+                while (selectBonusHCOperationCompleted != eventHandler2);
+            }
+            remove
+            {
+                EventHandler<SelectBonusHCCompletedEventArgs> eventHandler2;
+                EventHandler<SelectBonusHCCompletedEventArgs> selectBonusHCOperationCompleted = this.SelectBonusHCOperationCompleted;
+                do
+                {
+                    eventHandler2 = selectBonusHCOperationCompleted;
+                    EventHandler<SelectBonusHCCompletedEventArgs> handler3 = (EventHandler<SelectBonusHCCompletedEventArgs>) Delegate.Remove(eventHandler2, value);
+                    // Removal uses the same retry so no concurrent change is dropped.
+                    selectBonusHCOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusHCCompletedEventArgs>>(ref this.SelectBonusHCOperationCompleted, handler3, eventHandler2);
+                }
+                while (selectBonusHCOperationCompleted != eventHandler2);
+            }
+        }
+
+        /// <summary>
+        /// Starting again before completion replaces op; one pending call per instance.
+        /// </summary>
+        public void DoWork(SqlFiterBonusHC filter, object userState, ulong idWorld)
+        {
+            // Captured on the calling thread so the event is raised back there.
+            this.op = AsyncOperationManager.CreateOperation(null);
+            ThreadPool.QueueUserWorkItem(new WaitCallback((o) =>
+                {
+                    this.PerformWork(filter, userState, idWorld);
+                }));
+        }
+
+        private void PerformWork(SqlFiterBonusHC filter, object userState, ulong idWorld)
+        {
+            // Result for the chosen world is posted as returned, including null.
+            this.PostCompleted(Server.Sql.SqlQuery.Select<SqlTableBonusHC, SqlDictionaryBonusHC>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+        }
+
+        private void PostCompleted(SqlDictionaryBonusHC result, object userState)
+        {
+            this.op.PostOperationCompleted(new SendOrPostCallback((o) =>
+            {
+                this.OnCompleted(new SelectBonusHCCompletedEventArgs((SqlDictionaryBonusHC) o, userState));
+            }), result);
+        }
+
+        protected virtual void OnCompleted(SelectBonusHCCompletedEventArgs e)
+        {
+            // Local copy avoids a race with unsubscribe between the null check and the call.
+            EventHandler<SelectBonusHCCompletedEventArgs> selectBonusHCOperationCompleted = this.SelectBonusHCOperationCompleted;
+            if (selectBonusHCOperationCompleted != null)
+            {
+                selectBonusHCOperationCompleted(this, e);
+            }
+        }
+    }
+}

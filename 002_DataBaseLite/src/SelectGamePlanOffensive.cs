@@ -1,0 +1,48 @@
+namespace DataBaseLite
+{
+    using DataBaseLite.DBConfig;
+    using Server.Sql;
+    using Server.Sql.Filter;
+    using Server.Sql.Object;
+    using Server.Sql.Table;
+    using Server.Tool;
+    using System;
+    using System.ComponentModel;
+    using System.Linq;
+    using System.Threading;
+
+    public class SelectGamePlanOffensive
+    {
+        private AsyncOperation op;
+        /// <summary>
+        /// One instance handles one pending call, because each DoWork replaces op.
+        /// </summary>
+        public event EventHandler<SelectGamePlanOffensiveCompletedEventArgs> Completed;
+        public void DoWork(SqlFilterGamePlan filter, object userState, ulong idWorld)
+        {
+            // Captures the caller's synchronization context so Completed is raised there, not on
+            // the pool thread.
+            this.op = AsyncOperationManager.CreateOperation(null);
+            // The select runs on a pool thread; DoWork returns before any data is read.
+            ThreadPool.QueueUserWorkItem(o => this.PerformWork(filter, userState, idWorld));
+        }
+
+        private void PerformWork(SqlFilterGamePlan filter, object userState, ulong idWorld)
+        {
+            this.PostCompleted(SqlQuery.Select<SqlTableGamePlanOffensive, SqlDictionaryGamePlanOffensive>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+        }
+
+        private void PostCompleted(SqlDictionaryGamePlanOffensive result, object userState)
+        {
+            // PostOperationCompleted ends op; the result is passed through as object and cast back
+            // for the event args.
+            this.op.PostOperationCompleted(o => this.OnCompleted(new SelectGamePlanOffensiveCompletedEventArgs((SqlDictionaryGamePlanOffensive)o, userState)), result);
+        }
+
+        protected virtual void OnCompleted(SelectGamePlanOffensiveCompletedEventArgs e)
+        {
+            if (this.Completed != null)
+                this.Completed(this, e);
+        }
+    }
+}

@@ -1,0 +1,88 @@
+namespace DataBaseLite
+{
+    using Server.Sql.Filter;
+    using Server.Sql.Object;
+    using Server.Sql.Table;
+    using System;
+    using System.ComponentModel;
+    using System.Threading;
+
+    /// <summary>
+    /// Runs one world-scoped select of player faces on a pool thread and raises Completed on the
+    /// caller's context.
+    /// </summary>
+    public class SelectPlayerFace
+    {
+        private AsyncOperation op;
+        private EventHandler<SelectPlayerFaceCompletedEventArgs> SelectPlayerFaceOperationCompleted;
+
+        public event EventHandler<SelectPlayerFaceCompletedEventArgs> Completed
+        {
+            add
+            {
+                EventHandler<SelectPlayerFaceCompletedEventArgs> eventHandler2;
+                EventHandler<SelectPlayerFaceCompletedEventArgs> selectPlayerFaceOperationCompleted = this.SelectPlayerFaceOperationCompleted;
+                do
+                {
+                    eventHandler2 = selectPlayerFaceOperationCompleted;
+                    EventHandler<SelectPlayerFaceCompletedEventArgs> handler3 = (EventHandler<SelectPlayerFaceCompletedEventArgs>) Delegate.Combine(eventHandler2, value);
+                    // Retries until the combined list is swapped in without a concurrent change
+                    // being overwritten.
+                    selectPlayerFaceOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectPlayerFaceCompletedEventArgs>>(ref this.SelectPlayerFaceOperationCompleted, handler3, eventHandler2);
+                }
+                while (selectPlayerFaceOperationCompleted != eventHandler2);
+            }
+            remove
+            {
+                EventHandler<SelectPlayerFaceCompletedEventArgs> eventHandler2;
+                EventHandler<SelectPlayerFaceCompletedEventArgs> selectPlayerFaceOperationCompleted = this.SelectPlayerFaceOperationCompleted;
+                do
+                {
+                    eventHandler2 = selectPlayerFaceOperationCompleted;
+                    EventHandler<SelectPlayerFaceCompletedEventArgs> handler3 = (EventHandler<SelectPlayerFaceCompletedEventArgs>) Delegate.Remove(eventHandler2, value);
+                    // Retries removal the same way so concurrent unsubscribes are not lost.
+                    selectPlayerFaceOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectPlayerFaceCompletedEventArgs>>(ref this.SelectPlayerFaceOperationCompleted, handler3, eventHandler2);
+                }
+                while (selectPlayerFaceOperationCompleted != eventHandler2);
+            }
+        }
+
+        /// <summary>
+        /// A single op field means overlapping calls on one instance share the latest operation;
+        /// use one instance per pending call.
+        /// </summary>
+        public void DoWork(SqlFilterPlayerFace filter, object userState, ulong idWorld)
+        {
+            // Created on the calling thread so completion is marshalled back there.
+            this.op = AsyncOperationManager.CreateOperation(null);
+            ThreadPool.QueueUserWorkItem(new WaitCallback((o) =>
+                {
+                    this.PerformWork(filter, userState, idWorld);
+                }));
+        }
+
+        private void PerformWork(SqlFilterPlayerFace filter, object userState, ulong idWorld)
+        {
+            // Query result for the chosen world is passed through unchanged, null included.
+            this.PostCompleted(Server.Sql.SqlQuery.Select<SqlTablePlayerFace, SqlDictionaryPlayerFace>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+        }
+
+        private void PostCompleted(SqlDictionaryPlayerFace result, object userState)
+        {
+            this.op.PostOperationCompleted(new SendOrPostCallback((o) =>
+                {
+                    this.OnCompleted(new SelectPlayerFaceCompletedEventArgs((SqlDictionaryPlayerFace)o, userState));
+                }), result);
+        }
+
+        protected virtual void OnCompleted(SelectPlayerFaceCompletedEventArgs e)
+        {
+            // Local copy guards against the handler list becoming null after the check.
+            EventHandler<SelectPlayerFaceCompletedEventArgs> selectPlayerFaceOperationCompleted = this.SelectPlayerFaceOperationCompleted;
+            if (selectPlayerFaceOperationCompleted != null)
+            {
+                selectPlayerFaceOperationCompleted(this, e);
+            }
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.ComponentModel;
+using System.Threading;
+using System.Windows;
+using Server.Sql;
+using Server.Sql.Object;
+using Server.Sql.Table;
+using Server.Sql.Filter;
+using DataBaseLite.DBConfig;
+namespace DataBaseLite
+{
+    /// <summary>
+    /// Loads training game results for one world on a pool thread; unlike SelectTrainingResult,
+    /// overlapping calls are not guarded.
+    /// </summary>
+    public class SelectTrainingGameResult
+    {
+        private AsyncOperation op;
+
+        public void DoWork(SqlFilterTrainingGameResult sqlFilter, ulong idWorld)
+        {
+            op = AsyncOperationManager.CreateOperation(null);
+
+            ThreadPool.QueueUserWorkItem(o =>
+            {
+                PerformWork(sqlFilter, idWorld);
+            });
+        }
+
+        private void PerformWork(SqlFilterTrainingGameResult filter, ulong idWorld)
+        {
+            // Each call opens its own connection for the given world and closes it once the select
+            // returns.
+            Server.Sql.SqlHandler sql = DBConfig.DBConfig.NewSqlHandler(idWorld);
+            sql.OpenConnection();
+            SqlTableTrainingGameResult tbl = new SqlTableTrainingGameResult(sql);
+            // A result of another type becomes null through the cast and is still posted as
+            // Result.
+            SqlDictionaryTrainingGameResult dic = tbl.Select(filter) as SqlDictionaryTrainingGameResult;
+            sql.TerminateConnection();
+
+            PostCompleted(dic);
+        }
+
+        protected virtual void OnCompleted(SelectTrainingGameResultCompletedEventArgs e)
+        {
+            if (Completed != null)
+            {
+                Completed(this, e);
+            }
+        }
+
+        public event EventHandler<SelectTrainingGameResultCompletedEventArgs> Completed;
+
+        private void PostCompleted(SqlDictionaryTrainingGameResult result)
+        {
+            op.PostOperationCompleted(o =>
+            {
+                OnCompleted(new SelectTrainingGameResultCompletedEventArgs(null, false, null) { Result = result });
+            }, result);
+        }
+    }
+}

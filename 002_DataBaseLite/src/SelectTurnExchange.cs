@@ -1,0 +1,92 @@
+namespace DataBaseLite
+{
+    using Server.Sql.Filter;
+    using Server.Sql.Object;
+    using Server.Sql.Table;
+    using System;
+    using System.ComponentModel;
+    using System.Threading;
+
+    /// <summary>
+    /// Runs one world-scoped select of turn exchanges on a pool thread and raises Completed on the
+    /// context captured when DoWork was called.
+    /// </summary>
+    public class SelectTurnExchange
+    {
+        private AsyncOperation op;
+        private EventHandler<SelectTurnExchangeCompletedEventArgs> SelectTurnExchangeOperationCompleted;
+
+        public event EventHandler<SelectTurnExchangeCompletedEventArgs> Completed
+        {
+            add
+            {
+                EventHandler<SelectTurnExchangeCompletedEventArgs> eventHandler2;
+                EventHandler<SelectTurnExchangeCompletedEventArgs> selectTurnExchangeOperationCompleted = this.SelectTurnExchangeOperationCompleted;
+                do
+                {
+                    eventHandler2 = selectTurnExchangeOperationCompleted;
+                    EventHandler<SelectTurnExchangeCompletedEventArgs> handler3 = (EventHandler<SelectTurnExchangeCompletedEventArgs>) Delegate.Combine(eventHandler2, value);
+                    // Lock-free subscribe: if another thread changed the list since it was read,
+                    // the swap fails and the loop retries with the newer list.
+                    selectTurnExchangeOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectTurnExchangeCompletedEventArgs>>(ref this.SelectTurnExchangeOperationCompleted, handler3, eventHandler2);
+                }
+                while (selectTurnExchangeOperationCompleted != eventHandler2);
+            }
+            remove
+            {
+                EventHandler<SelectTurnExchangeCompletedEventArgs> eventHandler2;
+                EventHandler<SelectTurnExchangeCompletedEventArgs> selectTurnExchangeOperationCompleted = this.SelectTurnExchangeOperationCompleted;
+                do
+                {
+                    eventHandler2 = selectTurnExchangeOperationCompleted;
+                    EventHandler<SelectTurnExchangeCompletedEventArgs> handler3 = (EventHandler<SelectTurnExchangeCompletedEventArgs>) Delegate.Remove(eventHandler2, value);
+                    // Same retry loop as add, so a concurrent unsubscribe is never lost.
+                    selectTurnExchangeOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectTurnExchangeCompletedEventArgs>>(ref this.SelectTurnExchangeOperationCompleted, handler3, eventHandler2);
+                }
+                while (selectTurnExchangeOperationCompleted != eventHandler2);
+            }
+        }
+
+        /// <summary>
+        /// The operation is stored in one field, so starting a second call before the first
+        /// completes overwrites it and both results post through the newer operation.
+        /// </summary>
+        public void DoWork(SqlFilterTurnExchange filter, object userState, ulong idWorld)
+        {
+            // Captures the caller's synchronization context here, before the hop to the pool
+            // thread, so the result comes back to the calling thread.
+            this.op = AsyncOperationManager.CreateOperation(null);
+            ThreadPool.QueueUserWorkItem(new WaitCallback((o) =>
+                {
+                    this.PerformWork(filter, userState, idWorld);
+                }));
+        }
+
+        private void PerformWork(SqlFilterTurnExchange filter, object userState, ulong idWorld)
+        {
+            // idWorld picks the world's connection parameters; the query result is posted as-is,
+            // including null.
+            this.PostCompleted(Server.Sql.SqlQuery.Select<SqlTableTurnExchange, SqlDictionaryTurnExchange>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+        }
+
+        private void PostCompleted(SqlDictionaryTurnExchange result, object userState)
+        {
+            // PostOperationCompleted ends the operation, so each operation can post only once.
+            this.op.PostOperationCompleted(new SendOrPostCallback((o) =>
+                {
+                    this.OnCompleted(new SelectTurnExchangeCompletedEventArgs((SqlDictionaryTurnExchange)o, userState));
+                }), result);
+        }
+
+        protected virtual void OnCompleted(SelectTurnExchangeCompletedEventArgs e)
+        {
+            // Copying to a local first keeps a concurrent unsubscribe from nulling the delegate
+            // between the check and the call.
+            EventHandler<SelectTurnExchangeCompletedEventArgs> selectTurnExchangeOperationCompleted = this.SelectTurnExchangeOperationCompleted;
+            if (selectTurnExchangeOperationCompleted != null)
+            {
+                selectTurnExchangeOperationCompleted(this, e);
+            }
+        }
+    }
+}

@@ -1,0 +1,65 @@
+namespace Client.Pages.Score
+{
+    using System.Windows;
+    using Client.DataView;
+    using Client.Utils;
+
+    /// <summary>
+    /// Logique d'interaction pour Score.xaml
+    /// </summary>
+    public partial class Score : Utils.ReplayAccessPage
+    {
+        #region Paramètres concrèts
+
+        /// <summary>
+        /// Gets la vue associé à la page de score
+        /// </summary>
+        public ScoreView View
+        {
+            // Null when the "ScoreViewDS" resource is missing or is not a ScoreView; callers must
+            // check before use.
+            get { return Resources["ScoreViewDS"] as ScoreView; }
+        }
+
+        #endregion
+
+        #region Constructeur
+        /// <summary>
+        /// Constructeur de la page de score
+        /// </summary>
+        public Score()
+        {
+            this.InitializeComponent();
+            VisualStateManager.GoToState(this, "Concentre", false);
+            // Runs after InitializeComponent so that Content already holds the XAML tree being
+            // registered for localization.
+            this.SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
+        }
+        #endregion
+
+        /// <summary>
+        /// Permet d'afficher la page
+        /// </summary>
+        public override void Show()
+        {
+            // The calendar is reloaded with the current world and team on every display, so
+            // switching team takes effect on the next Show.
+            _matchCalendar.Init(Identifier.Instance.IdWorld, Identifier.Instance.IdTeam, true);
+            GridScore.Visibility = Visibility.Visible;
+
+            base.Show();
+        }
+
+        /// <summary>
+        /// Permet de voir le match dans le replay
+        /// </summary>
+        public override void SeeMatch()
+        {
+            base.SeeMatch();
+
+            // Hands the selected calendar line's match to the replay page as its
+            // Replay.SqlStatMatchProperty value.
+            FootUsPage.CurrentPage.DoTransition(FootUsPage.TransitionType.Transition2, Replay.SqlStatMatchProperty, _matchCalendar.MatchCalendarView.GetStatMatch(_matchCalendar.MatchCalendarReplayLine));
+        }
+    }
+}

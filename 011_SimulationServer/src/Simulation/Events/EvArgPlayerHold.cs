@@ -1,0 +1,17 @@
+using System.Windows.Media.Media3D;
+
+namespace SimulationServer.Simulation.Events
+{
+    /// <summary>
+    /// Keeps a player at a position.
+    /// </summary>
+    public struct EvArgPlayerHold : IEventArgument
+    {
+        public Point3D position;
+
+        public EvArgPlayerHold(Point3D position)
+        {
+            this.position = position;
+        }
+    }
+}

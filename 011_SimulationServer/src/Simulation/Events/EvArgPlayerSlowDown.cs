@@ -1,0 +1,15 @@
+namespace SimulationServer.Simulation.Events
+{
+    /// <summary>
+    /// Slows a player by a percentage.
+    /// </summary>
+    public struct EvArgPlayerSlowDown : IEventArgument
+    {
+        public float slowDownPercent;
+
+        public EvArgPlayerSlowDown(float slowDownPercent)
+        {
+            this.slowDownPercent = slowDownPercent;
+        }
+    }
+}

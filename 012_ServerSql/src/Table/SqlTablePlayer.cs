@@ -1,0 +1,985 @@
+#region
+
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using Server.Sql.Object;
+
+#endregion
+
+namespace Server.Sql.Table
+{
+    /// <summary>
+    /// Maps SqlPlayer objects to TablePlayer. Every column appears in five places (GetUpdateField,
+    /// GetUpdateValue, GetField/GetTableField, GetValue, GetFieldValue, BindRecord); adding or
+    /// moving a column means changing all of them in the same order.
+    /// </summary>
+    public class SqlTablePlayer : SqlTable
+    {
+        public SqlTablePlayer()
+        {
+        }
+
+        /// <summary>
+        /// Doubles every double quote so a value cannot end the double-quoted SQL literal it is
+        /// placed in. Null passes through as null; concatenation then treats it as empty.
+        /// </summary>
+        private static string EscapeText(string value)
+        {
+            return value == null ? null : value.Replace("\"", "\"\"");
+        }
+
+        /// <summary>
+        /// Lists the column names for an update, one entry per non-null property. The order and the
+        /// skip conditions must match GetUpdateValue exactly, since the two lists are paired by
+        /// index.
+        /// </summary>
+        public override List<string> GetUpdateField(SqlObject sqlObject)
+        {
+            SqlPlayer sqlPlayer = (SqlPlayer) sqlObject;
+
+            List<string> fields = new List<string>();
+
+            if (sqlPlayer.Surname != null)
+            {
+                fields.Add(" Surname ");
+            }
+
+            if (sqlPlayer.Name != null)
+            {
+                fields.Add(" Name ");
+            }
+
+            if (sqlPlayer.IdWorld != null)
+            {
+                fields.Add(" IdWorld ");
+            }
+
+            if (sqlPlayer.TypeLeague != null)
+            {
+                fields.Add(" TypeLeague ");
+            }
+
+            if (sqlPlayer.IdTeam != null)
+            {
+                fields.Add(" IdTeam ");
+            }
+
+            if (sqlPlayer.IdTeamPrevious != null)
+            {
+                fields.Add(" IdTeamPrevious ");
+            }
+
+            if (sqlPlayer.IdPlayerType != null)
+            {
+                fields.Add(" IdPlayerType ");
+            }
+
+            if (sqlPlayer.Titular != null)
+            {
+                fields.Add(" Titular ");
+            }
+
+            if (sqlPlayer.IdTeamHighSchool != null)
+            {
+                fields.Add(" IdTeamHighSchool ");
+            }
+
+            if (sqlPlayer.IdTeamUniversity != null)
+            {
+                fields.Add(" IdTeamUniversity ");
+            }
+
+            if (sqlPlayer.Signed != null)
+            {
+                fields.Add(" Signed ");
+            }
+
+            if (sqlPlayer.Number != null)
+            {
+                fields.Add(" Number ");
+            }
+
+            if (sqlPlayer.Year != null)
+            {
+                fields.Add(" Year ");
+            }
+
+            if (sqlPlayer.Height != null)
+            {
+                fields.Add(" Height ");
+            }
+
+            if (sqlPlayer.Weight != null)
+            {
+                fields.Add(" Weight ");
+            }
+
+            if (sqlPlayer.Strenght != null)
+            {
+                fields.Add(" Strenght ");
+            }
+
+            if (sqlPlayer.Speed != null)
+            {
+                fields.Add(" Speed ");
+            }
+
+            if (sqlPlayer.Acceleration != null)
+            {
+                fields.Add(" Acceleration ");
+            }
+
+            if (sqlPlayer.Agility != null)
+            {
+                fields.Add(" Agility ");
+            }
+
+            if (sqlPlayer.Jumping != null)
+            {
+                fields.Add(" Jumping ");
+            }
+
+            if (sqlPlayer.Stamina != null)
+            {
+                fields.Add(" Stamina ");
+            }
+
+            if (sqlPlayer.Resistance != null)
+            {
+                fields.Add(" Resistance ");
+            }
+
+            if (sqlPlayer.Coordination != null)
+            {
+                fields.Add(" Coordination ");
+            }
+
+            if (sqlPlayer.Intelligence != null)
+            {
+                fields.Add(" Intelligence ");
+            }
+
+            if (sqlPlayer.Discipline != null)
+            {
+                fields.Add(" Discipline ");
+            }
+
+            if (sqlPlayer.Moral != null)
+            {
+                fields.Add(" Moral ");
+            }
+
+            if (sqlPlayer.Playmaker != null)
+            {
+                fields.Add(" Playmaker ");
+            }
+
+            if (sqlPlayer.Work_Ethic != null)
+            {
+                fields.Add(" Work_Ethic ");
+            }
+
+            if (sqlPlayer.Life_Style != null)
+            {
+                fields.Add(" Life_Style ");
+            }
+
+            if (sqlPlayer.Arm != null)
+            {
+                fields.Add(" Arm ");
+            }
+
+            if (sqlPlayer.Hand != null)
+            {
+                fields.Add(" Hand ");
+            }
+
+            if (sqlPlayer.Foot != null)
+            {
+                fields.Add(" Foot ");
+            }
+
+            if (sqlPlayer.Kick != null)
+            {
+                fields.Add(" Kick ");
+            }
+
+            if (sqlPlayer.Fame != null)
+            {
+                fields.Add(" Fame ");
+            }
+
+            if (sqlPlayer.Loyalty != null)
+            {
+                fields.Add(" Loyalty ");
+            }
+
+            if (sqlPlayer.Affinity != null)
+            {
+                fields.Add(" Affinity ");
+            }
+
+            if (sqlPlayer.AffinityOld != null)
+            {
+                fields.Add(" AffinityOld ");
+            }
+
+            if (sqlPlayer.RefuseToPlay != null)
+            {
+                fields.Add(" RefuseToPlay ");
+            }
+
+            if (sqlPlayer.WeekInjury != null)
+            {
+                fields.Add(" WeekInjury ");
+            }
+
+            if (sqlPlayer.WeekSuspension != null)
+            {
+                fields.Add(" WeekSuspension ");
+            }
+
+            // Position is tested against 0 rather than null, matching the same test in
+            // GetUpdateValue and GetFieldValue.
+            if (sqlPlayer.Position != 0)
+            {
+                fields.Add(" Position ");
+            }
+
+            if (sqlPlayer.IdSkillOne != null)
+            {
+                fields.Add(" IdSkillOne ");
+            }
+
+            if (sqlPlayer.IdSkillTwo != null)
+            {
+                fields.Add(" IdSkillTwo ");
+            }
+
+            return fields;
+        }
+
+        /// <summary>
+        /// Lists the values paired by index with GetUpdateField; each condition here must stay
+        /// identical to the one there or the pairs shift.
+        /// </summary>
+        public override List<string> GetUpdateValue(SqlObject sqlObject)
+        {
+            SqlPlayer sqlPlayer = (SqlPlayer) sqlObject;
+
+            List<string> values = new List<string>();
+
+            if (sqlPlayer.Surname != null)
+            {
+                // Text values carry their own quotes and escaping; numeric values below go in
+                // bare.
+                values.Add(" \"" + EscapeText(sqlPlayer.Surname) + "\"");
+            }
+
+            if (sqlPlayer.Name != null)
+            {
+                values.Add(" \"" + EscapeText(sqlPlayer.Name) + "\"");
+            }
+
+            if (sqlPlayer.IdWorld != null)
+            {
+                values.Add(sqlPlayer.IdWorld.ToString());
+            }
+
+            if (sqlPlayer.TypeLeague != null)
+            {
+                // The enum is cast to byte so its numeric code is stored rather than its name,
+                // which ToString on the enum would give.
+                values.Add(((byte) sqlPlayer.TypeLeague).ToString());
+            }
+
+            if (sqlPlayer.IdTeam != null)
+            {
+                values.Add(sqlPlayer.IdTeam.ToString());
+            }
+
+            if (sqlPlayer.IdTeamPrevious != null)
+            {
+                values.Add(sqlPlayer.IdTeamPrevious.ToString());
+            }
+
+            if (sqlPlayer.IdPlayerType != null)
+            {
+                values.Add(((byte) sqlPlayer.IdPlayerType).ToString());
+            }
+
+            if (sqlPlayer.Titular != null)
+            {
+                values.Add(sqlPlayer.Titular.ToString());
+            }
+
+            if (sqlPlayer.IdTeamHighSchool != null)
+            {
+                values.Add(sqlPlayer.IdTeamHighSchool.ToString());
+            }
+
+            if (sqlPlayer.IdTeamUniversity != null)
+            {
+                values.Add(sqlPlayer.IdTeamUniversity.ToString());
+            }
+
+            if (sqlPlayer.Signed != null)
+            {
+                // Stored as 1 or 0 so it reads back through Convert.ToBoolean.
+                values.Add(Convert.ToInt32(sqlPlayer.Signed).ToString());
+            }
+
+            if (sqlPlayer.Number != null)
+            {
+                values.Add(sqlPlayer.Number.ToString());
+            }
+
+            if (sqlPlayer.Year != null)
+            {
+                values.Add(sqlPlayer.Year.ToString());
+            }
+
+            if (sqlPlayer.Height != null)
+            {
+                values.Add(sqlPlayer.Height.ToString());
+            }
+
+            if (sqlPlayer.Weight != null)
+            {
+                values.Add(sqlPlayer.Weight.ToString());
+            }
+
+            if (sqlPlayer.Strenght != null)
+            {
+                values.Add(sqlPlayer.Strenght.ToString());
+            }
+
+            if (sqlPlayer.Speed != null)
+            {
+                values.Add(sqlPlayer.Speed.ToString());
+            }
+
+            if (sqlPlayer.Acceleration != null)
+            {
+                values.Add(sqlPlayer.Acceleration.ToString());
+            }
+
+            if (sqlPlayer.Agility != null)
+            {
+                values.Add(sqlPlayer.Agility.ToString());
+            }
+
+            if (sqlPlayer.Jumping != null)
+            {
+                values.Add(sqlPlayer.Jumping.ToString());
+            }
+
+            if (sqlPlayer.Stamina != null)
+            {
+                values.Add(sqlPlayer.Stamina.ToString());
+            }
+
+            if (sqlPlayer.Resistance != null)
+            {
+                values.Add(sqlPlayer.Resistance.ToString());
+            }
+
+            if (sqlPlayer.Coordination != null)
+            {
+                values.Add(sqlPlayer.Coordination.ToString());
+            }
+
+            if (sqlPlayer.Intelligence != null)
+            {
+                values.Add(sqlPlayer.Intelligence.ToString());
+            }
+
+            if (sqlPlayer.Discipline != null)
+            {
+                values.Add(sqlPlayer.Discipline.ToString());
+            }
+
+            if (sqlPlayer.Moral != null)
+            {
+                values.Add(sqlPlayer.Moral.ToString());
+            }
+
+            if (sqlPlayer.Playmaker != null)
+            {
+                values.Add(sqlPlayer.Playmaker.ToString());
+            }
+
+            if (sqlPlayer.Work_Ethic != null)
+            {
+                values.Add(sqlPlayer.Work_Ethic.ToString());
+            }
+
+            if (sqlPlayer.Life_Style != null)
+            {
+                values.Add(sqlPlayer.Life_Style.ToString());
+            }
+
+            if (sqlPlayer.Arm != null)
+            {
+                values.Add(sqlPlayer.Arm.ToString());
+            }
+
+            if (sqlPlayer.Hand != null)
+            {
+                values.Add(sqlPlayer.Hand.ToString());
+            }
+
+            if (sqlPlayer.Foot != null)
+            {
+                values.Add(sqlPlayer.Foot.ToString());
+            }
+
+            if (sqlPlayer.Kick != null)
+            {
+                values.Add(sqlPlayer.Kick.ToString());
+            }
+
+            if (sqlPlayer.Fame != null)
+            {
+                values.Add(sqlPlayer.Fame.ToString());
+            }
+
+            if (sqlPlayer.Loyalty != null)
+            {
+                values.Add(sqlPlayer.Loyalty.ToString());
+            }
+
+            if (sqlPlayer.Affinity != null)
+            {
+                values.Add(sqlPlayer.Affinity.ToString());
+            }
+
+            if (sqlPlayer.AffinityOld != null)
+            {
+                values.Add(sqlPlayer.AffinityOld.ToString());
+            }
+
+            if (sqlPlayer.RefuseToPlay != null)
+            {
+                values.Add(Convert.ToInt32(sqlPlayer.RefuseToPlay).ToString());
+            }
+
+            if (sqlPlayer.WeekInjury != null)
+            {
+                values.Add(sqlPlayer.WeekInjury.ToString());
+            }
+
+            if (sqlPlayer.WeekSuspension != null)
+            {
+                values.Add(sqlPlayer.WeekSuspension.ToString());
+            }
+
+            if (sqlPlayer.Position != 0)
+            {
+                values.Add(sqlPlayer.Position.ToString());
+            }
+
+            if (sqlPlayer.IdSkillOne != null)
+            {
+                values.Add(sqlPlayer.IdSkillOne.ToString());
+            }
+
+            if (sqlPlayer.IdSkillTwo != null)
+            {
+                values.Add(sqlPlayer.IdSkillTwo.ToString());
+            }
+
+            return values;
+        }
+
+        public SqlTablePlayer(SqlHandler sqlHandler)
+        {
+            this.SetSqlHandler(sqlHandler);
+        }
+
+        public override string GetTableName()
+        {
+            return "TablePlayer";
+        }
+
+        /// <summary>
+        /// Column list for an insert, in the order GetValue emits values and BindRecord reads them
+        /// after Id. The leading and trailing spaces let the text be spliced into a larger
+        /// statement without extra padding.
+        /// </summary>
+        public override string GetField()
+        {
+            string fields = "  Surname ";
+            fields += ", Name ";
+            fields += ", IdWorld ";
+            fields += ", TypeLeague ";
+            fields += ", IdTeam ";
+            fields += ", IdTeamPrevious ";
+            fields += ", IdPlayerType ";
+            fields += ", Titular ";
+            fields += ", IdTeamHighSchool ";
+            fields += ", IdTeamUniversity ";
+            fields += ", Signed ";
+            fields += ", Number ";
+            fields += ", Year ";
+            fields += ", Height ";
+            fields += ", Weight ";
+            fields += ", Strenght ";
+            fields += ", Speed ";
+            fields += ", Acceleration ";
+            fields += ", Agility ";
+            fields += ", Jumping ";
+            fields += ", Stamina ";
+            fields += ", Resistance ";
+            fields += ", Coordination ";
+            fields += ", Intelligence ";
+            fields += ", Discipline ";
+            fields += ", Moral ";
+            fields += ", Playmaker ";
+            fields += ", Work_Ethic ";
+            fields += ", Life_Style ";
+            fields += ", Arm ";
+            fields += ", Hand ";
+            fields += ", Foot ";
+            fields += ", Kick ";
+            fields += ", Fame ";
+            fields += ", Loyalty ";
+            fields += ", Affinity ";
+            fields += ", AffinityOld ";
+            fields += ", RefuseToPlay ";
+            fields += ", WeekInjury ";
+            fields += ", WeekSuspension ";
+            fields += ", Position ";
+            fields += ", IdSkillOne ";
+            fields += ", IdSkillTwo ";
+            fields += " ";
+            return fields;
+        }
+
+        /// <summary>
+        /// Same columns as GetField, qualified with the table name so they stay unambiguous when
+        /// the select joins other tables.
+        /// </summary>
+        public override string GetTableField()
+        {
+            string fields = "  TablePlayer.Surname ";
+            fields += ", TablePlayer.Name ";
+            fields += ", TablePlayer.IdWorld ";
+            fields += ", TablePlayer.TypeLeague ";
+            fields += ", TablePlayer.IdTeam ";
+            fields += ", TablePlayer.IdTeamPrevious ";
+            fields += ", TablePlayer.IdPlayerType ";
+            fields += ", TablePlayer.Titular ";
+            fields += ", TablePlayer.IdTeamHighSchool ";
+            fields += ", TablePlayer.IdTeamUniversity ";
+            fields += ", TablePlayer.Signed ";
+            fields += ", TablePlayer.Number ";
+            fields += ", TablePlayer.Year ";
+            fields += ", TablePlayer.Height ";
+            fields += ", TablePlayer.Weight ";
+            fields += ", TablePlayer.Strenght ";
+            fields += ", TablePlayer.Speed ";
+            fields += ", TablePlayer.Acceleration ";
+            fields += ", TablePlayer.Agility ";
+            fields += ", TablePlayer.Jumping ";
+            fields += ", TablePlayer.Stamina ";
+            fields += ", TablePlayer.Resistance ";
+            fields += ", TablePlayer.Coordination ";
+            fields += ", TablePlayer.Intelligence ";
+            fields += ", TablePlayer.Discipline ";
+            fields += ", TablePlayer.Moral ";
+            fields += ", TablePlayer.Playmaker ";
+            fields += ", TablePlayer.Work_Ethic ";
+            fields += ", TablePlayer.Life_Style ";
+            fields += ", TablePlayer.Arm ";
+            fields += ", TablePlayer.Hand ";
+            fields += ", TablePlayer.Foot ";
+            fields += ", TablePlayer.Kick ";
+            fields += ", TablePlayer.Fame ";
+            fields += ", TablePlayer.Loyalty ";
+            fields += ", TablePlayer.Affinity ";
+            fields += ", TablePlayer.AffinityOld ";
+            fields += ", TablePlayer.RefuseToPlay ";
+            fields += ", TablePlayer.WeekInjury ";
+            fields += ", TablePlayer.WeekSuspension ";
+            fields += ", TablePlayer.Position ";
+            fields += ", TablePlayer.IdSkillOne ";
+            fields += ", TablePlayer.IdSkillTwo ";
+            fields += " ";
+            return fields;
+        }
+
+        /// <summary>
+        /// Builds the VALUES list for an insert, in the same order as GetField. Every column is
+        /// written, including unset ones; a null nullable value concatenates as an empty string,
+        /// leaving ", ," in the text, so all fields should be set before inserting.
+        /// </summary>
+        protected override string GetValue(SqlObject sqlObject)
+        {
+            SqlPlayer sqlPlayer = (SqlPlayer) sqlObject;
+
+            // Text is wrapped in double quotes with embedded quotes doubled, e.g. the name O"Neil
+            // becomes "O""Neil". A null Surname becomes "" here, an empty string rather than NULL.
+            string values = " \"" + EscapeText(sqlPlayer.Surname) + "\"";
+            values += ",\"" + EscapeText(sqlPlayer.Name) + "\"";
+            values += ", " + sqlPlayer.IdWorld;
+            // Enums are cast to byte so the numeric code is stored, matching the byte read back in
+            // BindRecord.
+            values += ", " + (byte) sqlPlayer.TypeLeague;
+            values += ", " + sqlPlayer.IdTeam;
+            values += ", " + sqlPlayer.IdTeamPrevious;
+            values += ", " + (byte) sqlPlayer.IdPlayerType;
+            values += ", " + sqlPlayer.Titular;
+            values += ", " + sqlPlayer.IdTeamHighSchool;
+            values += ", " + sqlPlayer.IdTeamUniversity;
+            // Booleans are stored as 1 or 0; concatenating the bool directly would give the text
+            // True or False.
+            values += ", " + Convert.ToInt32(sqlPlayer.Signed);
+            values += ", " + sqlPlayer.Number;
+            values += ", " + sqlPlayer.Year;
+            values += ", " + sqlPlayer.Height;
+            values += ", " + sqlPlayer.Weight;
+            values += ", " + sqlPlayer.Strenght;
+            values += ", " + sqlPlayer.Speed;
+            values += ", " + sqlPlayer.Acceleration;
+            values += ", " + sqlPlayer.Agility;
+            values += ", " + sqlPlayer.Jumping;
+            values += ", " + sqlPlayer.Stamina;
+            values += ", " + sqlPlayer.Resistance;
+            values += ", " + sqlPlayer.Coordination;
+            values += ", " + sqlPlayer.Intelligence;
+            values += ", " + sqlPlayer.Discipline;
+            values += ", " + sqlPlayer.Moral;
+            values += ", " + sqlPlayer.Playmaker;
+            values += ", " + sqlPlayer.Work_Ethic;
+            values += ", " + sqlPlayer.Life_Style;
+            values += ", " + sqlPlayer.Arm;
+            values += ", " + sqlPlayer.Hand;
+            values += ", " + sqlPlayer.Foot;
+            values += ", " + sqlPlayer.Kick;
+            values += ", " + sqlPlayer.Fame;
+            values += ", " + sqlPlayer.Loyalty;
+            values += ", " + sqlPlayer.Affinity;
+            values += ", " + sqlPlayer.AffinityOld;
+            values += ", " + Convert.ToInt32(sqlPlayer.RefuseToPlay);
+            values += ", " + sqlPlayer.WeekInjury;
+            values += ", " + sqlPlayer.WeekSuspension;
+            values += ", " + sqlPlayer.Position;
+            values += ", " + sqlPlayer.IdSkillOne;
+            values += ", " + sqlPlayer.IdSkillTwo;
+            values += " ";
+            return values;
+        }
+
+        /// <summary>
+        /// Builds the SET list for an update: only non-null properties appear, each prefixed with a
+        /// comma, e.g. Name "Ann" and Year 3 give ", Name = "Ann", Year = 3 ". The caller must
+        /// strip the leading comma, and an all-null player yields just a space.
+        /// </summary>
+        protected override string GetFieldValue(SqlObject sqlObject)
+        {
+            SqlPlayer sqlPlayer = (SqlPlayer) sqlObject;
+
+            string values = string.Empty;
+
+            if (sqlPlayer.Surname != null)
+            {
+                values += ", Surname = \"" + EscapeText(sqlPlayer.Surname) + "\"";
+            }
+
+            if (sqlPlayer.Name != null)
+            {
+                values += ", Name = \"" + EscapeText(sqlPlayer.Name) + "\"";
+            }
+
+            if (sqlPlayer.IdWorld != null)
+            {
+                values += ", IdWorld = " + sqlPlayer.IdWorld;
+            }
+
+            if (sqlPlayer.TypeLeague != null)
+            {
+                values += ", TypeLeague = " + (byte) sqlPlayer.TypeLeague;
+            }
+
+            if (sqlPlayer.IdTeam != null)
+            {
+                values += ", IdTeam = " + sqlPlayer.IdTeam;
+            }
+
+            if (sqlPlayer.IdTeamPrevious != null)
+            {
+                values += ", IdTeamPrevious = " + sqlPlayer.IdTeamPrevious;
+            }
+
+            if (sqlPlayer.IdPlayerType != null)
+            {
+                values += ", IdPlayerType = " + (byte) sqlPlayer.IdPlayerType;
+            }
+
+            if (sqlPlayer.Titular != null)
+            {
+                values += ", Titular = " + sqlPlayer.Titular;
+            }
+
+            if (sqlPlayer.IdTeamHighSchool != null)
+            {
+                values += ", IdTeamHighSchool = " + sqlPlayer.IdTeamHighSchool;
+            }
+
+            if (sqlPlayer.IdTeamUniversity != null)
+            {
+                values += ", IdTeamUniversity = " + sqlPlayer.IdTeamUniversity;
+            }
+
+            if (sqlPlayer.Signed != null)
+            {
+                values += ", Signed = " + Convert.ToInt32(sqlPlayer.Signed);
+            }
+
+            if (sqlPlayer.Number != null)
+            {
+                values += ", Number = " + sqlPlayer.Number;
+            }
+
+            if (sqlPlayer.Year != null)
+            {
+                values += ", Year = " + sqlPlayer.Year;
+            }
+
+            if (sqlPlayer.Height != null)
+            {
+                values += ", Height = " + sqlPlayer.Height;
+            }
+
+            if (sqlPlayer.Weight != null)
+            {
+                values += ", Weight = " + sqlPlayer.Weight;
+            }
+
+            if (sqlPlayer.Strenght != null)
+            {
+                values += ", Strenght = " + sqlPlayer.Strenght;
+            }
+
+            if (sqlPlayer.Speed != null)
+            {
+                values += ", Speed = " + sqlPlayer.Speed;
+            }
+
+            if (sqlPlayer.Acceleration != null)
+            {
+                values += ", Acceleration = " + sqlPlayer.Acceleration;
+            }
+
+            if (sqlPlayer.Agility != null)
+            {
+                values += ", Agility = " + sqlPlayer.Agility;
+            }
+
+            if (sqlPlayer.Jumping != null)
+            {
+                values += ", Jumping = " + sqlPlayer.Jumping;
+            }
+
+            if (sqlPlayer.Stamina != null)
+            {
+                values += ", Stamina = " + sqlPlayer.Stamina;
+            }
+
+            if (sqlPlayer.Resistance != null)
+            {
+                values += ", Resistance = " + sqlPlayer.Resistance;
+            }
+
+            if (sqlPlayer.Coordination != null)
+            {
+                values += ", Coordination = " + sqlPlayer.Coordination;
+            }
+
+            if (sqlPlayer.Intelligence != null)
+            {
+                values += ", Intelligence = " + sqlPlayer.Intelligence;
+            }
+
+            if (sqlPlayer.Discipline != null)
+            {
+                values += ", Discipline = " + sqlPlayer.Discipline;
+            }
+
+            if (sqlPlayer.Moral != null)
+            {
+                values += ", Moral = " + sqlPlayer.Moral;
+            }
+
+            if (sqlPlayer.Playmaker != null)
+            {
+                values += ", Playmaker = " + sqlPlayer.Playmaker;
+            }
+
+            if (sqlPlayer.Work_Ethic != null)
+            {
+                values += ", Work_Ethic = " + sqlPlayer.Work_Ethic;
+            }
+
+            if (sqlPlayer.Life_Style != null)
+            {
+                values += ", Life_Style = " + sqlPlayer.Life_Style;
+            }
+
+            if (sqlPlayer.Arm != null)
+            {
+                values += ", Arm = " + sqlPlayer.Arm;
+            }
+
+            if (sqlPlayer.Hand != null)
+            {
+                values += ", Hand = " + sqlPlayer.Hand;
+            }
+
+            if (sqlPlayer.Foot != null)
+            {
+                values += ", Foot = " + sqlPlayer.Foot;
+            }
+
+            if (sqlPlayer.Kick != null)
+            {
+                values += ", Kick = " + sqlPlayer.Kick;
+            }
+
+            if (sqlPlayer.Fame != null)
+            {
+                values += ", Fame = " + sqlPlayer.Fame;
+            }
+
+            if (sqlPlayer.Loyalty != null)
+            {
+                values += ", Loyalty = " + sqlPlayer.Loyalty;
+            }
+
+            if (sqlPlayer.Affinity != null)
+            {
+                values += ", Affinity = " + sqlPlayer.Affinity;
+            }
+
+            if (sqlPlayer.AffinityOld != null)
+            {
+                values += ", AffinityOld = " + sqlPlayer.AffinityOld;
+            }
+
+            if (sqlPlayer.RefuseToPlay != null)
+            {
+                values += ", RefuseToPlay = " + Convert.ToInt32(sqlPlayer.RefuseToPlay);
+            }
+
+            if (sqlPlayer.WeekInjury != null)
+            {
+                values += ", WeekInjury = " + sqlPlayer.WeekInjury;
+            }
+
+            if (sqlPlayer.WeekSuspension != null)
+            {
+                values += ", WeekSuspension = " + sqlPlayer.WeekSuspension;
+            }
+
+            // Position uses 0 as its unset marker, so a real Position of 0 can never be written by
+            // an update.
+            if (sqlPlayer.Position != 0)
+            {
+                values += ", Position = " + sqlPlayer.Position;
+            }
+
+            if (sqlPlayer.IdSkillOne != null)
+            {
+                values += ", IdSkillOne = " + sqlPlayer.IdSkillOne;
+            }
+
+            if (sqlPlayer.IdSkillTwo != null)
+            {
+                values += ", IdSkillTwo = " + sqlPlayer.IdSkillTwo;
+            }
+
+            values += " ";
+            return values;
+        }
+
+        /// <summary>
+        /// Starts at column 0, so the row must begin with Id followed by the player columns.
+        /// </summary>
+        public override SqlObject BindRecord(DbDataRecord dbDataRecord)
+        {
+            int i = 0;
+            return this.BindRecord(dbDataRecord, new SqlPlayer(), ref i);
+        }
+
+        /// <summary>
+        /// Reads one player from the row starting at column i and leaves i just past the last
+        /// player column, so a caller can bind further columns from the same row. Column 0 relative
+        /// to i must be Id, followed by the 43 columns in exactly the order GetField lists them;
+        /// any reorder in GetField, GetTableField or GetValue must be mirrored here or values land
+        /// in the wrong properties.
+        /// </summary>
+        public virtual SqlObject BindRecord(DbDataRecord dbDataRecord, SqlPlayer sqlPlayer, ref int i)
+        {
+            // Id is read first although GetField does not list it, so the select that feeds this
+            // row must put Id before the GetTableField columns.
+            sqlPlayer.Id = Convert.ToUInt64(dbDataRecord[i++]);
+            // A direct cast, not Convert, so a NULL in Surname or Name arrives as DBNull and the
+            // cast throws instead of yielding null.
+            sqlPlayer.Surname = (String) dbDataRecord[i++];
+            sqlPlayer.Name = (String) dbDataRecord[i++];
+            sqlPlayer.IdWorld = Convert.ToUInt32(dbDataRecord[i++]);
+            sqlPlayer.TypeLeague = (TypeLeague) Convert.ToByte(dbDataRecord[i++]);
+            sqlPlayer.IdTeam = Convert.ToUInt32(dbDataRecord[i++]);
+            sqlPlayer.IdTeamPrevious = Convert.ToUInt32(dbDataRecord[i++]);
+            sqlPlayer.IdPlayerType = (Player_Type) Convert.ToByte(dbDataRecord[i++]);
+            sqlPlayer.Titular = Convert.ToByte(dbDataRecord[i++]);
+            sqlPlayer.IdTeamHighSchool = Convert.ToUInt32(dbDataRecord[i++]);
+            sqlPlayer.IdTeamUniversity = Convert.ToUInt32(dbDataRecord[i++]);
+            // Convert.ToBoolean accepts the 0 or 1 written by Convert.ToInt32 in the insert and
+            // update builders, so the flag round-trips as an integer column.
+            sqlPlayer.Signed = Convert.ToBoolean(dbDataRecord[i++]);
+            sqlPlayer.Number = Convert.ToByte(dbDataRecord[i++]);
+            sqlPlayer.Year = Convert.ToByte(dbDataRecord[i++]);
+            sqlPlayer.Height = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Weight = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Strenght = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Speed = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Acceleration = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Agility = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Jumping = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Stamina = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Resistance = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Coordination = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Intelligence = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Discipline = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Moral = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Playmaker = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Work_Ethic = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Life_Style = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Arm = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Hand = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Foot = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Kick = Convert.ToSingle(dbDataRecord[i++]);
+            sqlPlayer.Fame = Convert.ToUInt16(dbDataRecord[i++]);
+            sqlPlayer.Loyalty = Convert.ToByte(dbDataRecord[i++]);
+            sqlPlayer.Affinity = Convert.ToByte(dbDataRecord[i++]);
+            sqlPlayer.AffinityOld = Convert.ToByte(dbDataRecord[i++]);
+            sqlPlayer.RefuseToPlay = Convert.ToBoolean(dbDataRecord[i++]);
+            sqlPlayer.WeekInjury = Convert.ToByte(dbDataRecord[i++]);
+            sqlPlayer.WeekSuspension = Convert.ToByte(dbDataRecord[i++]);
+            // Position is read as a 64-bit integer and is not nullable like the other fields,
+            // which is why the builders test it against 0 rather than null.
+            sqlPlayer.Position = Convert.ToInt64(dbDataRecord[i++]);
+            sqlPlayer.IdSkillOne = Convert.ToUInt64(dbDataRecord[i++]);
+            sqlPlayer.IdSkillTwo = Convert.ToUInt64(dbDataRecord[i++]);
+            return sqlPlayer;
+        }
+
+        public override SqlDictionary GetDictionary()
+        {
+            return new SqlDictionaryPlayer();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Server.Sql {
+	[System.Serializable]
+	public enum TypeLeague {
+		/// <summary>
+		/// Undefined is 0, and the league values start at 1 in declaration order.
+		/// </summary>
+		Undefined,
+		PRO,
+		UNIVERSITY,
+		HIGH_SCHOOL,
+		COLLEGE
+	}
+}

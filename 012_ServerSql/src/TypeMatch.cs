@@ -1,0 +1,13 @@
+namespace Server.Sql {
+	[System.Serializable]
+	public enum TypeMatch {
+		/// <summary>
+		/// Undefined is 0, and EXHIBITION is 4.
+		/// </summary>
+		Undefined,
+		PRE_SEASON,
+		REGULAR_SEASON,
+		PLAY_OFF,
+		EXHIBITION
+	}
+}
