@@ -8,7 +8,7 @@ namespace SLReplay
 /// <summary>
 /// A pass deflected by one player; it carries no value beyond the player ID.
 /// </summary>
-[Serializable]
+[System.Serializable]
 [CustomBinarySerializer.Serializable]
 public class Deflection : ReplayAction
 {

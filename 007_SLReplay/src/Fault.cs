@@ -8,7 +8,7 @@ namespace SLReplay
 /// <summary>
 /// A foul with its kind and signed penalty yardage; no player is attached.
 /// </summary>
-[Serializable]
+[System.Serializable]
 [CustomBinarySerializer.Serializable]
 public class Fault : ReplayAction
 {

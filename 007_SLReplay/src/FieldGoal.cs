@@ -8,7 +8,7 @@ namespace SLReplay
 /// <summary>
 /// A field goal attempt; IsSucessFull picks both the text and the template.
 /// </summary>
-[Serializable]
+[System.Serializable]
 [CustomBinarySerializer.Serializable]
 public class FieldGoal : ReplayAction
 {

@@ -8,7 +8,7 @@ namespace SLReplay
 /// <summary>
 /// A fumble forced by one player; only the player ID is stored.
 /// </summary>
-[Serializable]
+[System.Serializable]
 [CustomBinarySerializer.Serializable]
 public class FumbleForced : ReplayAction
 {

@@ -8,7 +8,7 @@ namespace SLReplay
 /// <summary>
 /// An interception by one player and the signed return yardage.
 /// </summary>
-[Serializable]
+[System.Serializable]
 [CustomBinarySerializer.Serializable]
 public class Interception : ReplayAction
 {

@@ -8,7 +8,7 @@ namespace SLReplay
 /// <summary>
 /// A kickoff with its kicker and the signed yardage of the kick.
 /// </summary>
-[Serializable]
+[System.Serializable]
 [CustomBinarySerializer.Serializable]
 public class KickOff : ReplayAction
 {

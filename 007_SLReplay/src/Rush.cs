@@ -8,7 +8,7 @@ namespace SLReplay
 /// <summary>
 /// A running play by one player with signed yardage gained or lost.
 /// </summary>
-[Serializable]
+[System.Serializable]
 [CustomBinarySerializer.Serializable]
 public class Rush : ReplayAction
 {

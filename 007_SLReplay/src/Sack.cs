@@ -8,7 +8,7 @@ namespace SLReplay
 /// <summary>
 /// A sack: the tackler brings the target down behind the line, losing LooseInYard yards.
 /// </summary>
-[Serializable]
+[System.Serializable]
 [CustomBinarySerializer.Serializable]
 public class Sack : ReplayAction
 {

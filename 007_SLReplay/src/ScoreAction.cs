@@ -8,7 +8,7 @@ namespace SLReplay
 /// <summary>
 /// A score by one player; the kind of score sets the points.
 /// </summary>
-[Serializable]
+[System.Serializable]
 [CustomBinarySerializer.Serializable]
 public class ScoreAction : ReplayAction
 {

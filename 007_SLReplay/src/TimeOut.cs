@@ -8,7 +8,7 @@ namespace SLReplay
 /// <summary>
 /// A timeout called by a team, stored by team name, not by player ID.
 /// </summary>
-[Serializable]
+[System.Serializable]
 [CustomBinarySerializer.Serializable]
 public class TimeOut : ReplayAction
 {

@@ -8,7 +8,7 @@ namespace SLReplay
 /// <summary>
 /// A touchback: no data beyond the base event.
 /// </summary>
-[Serializable]
+[System.Serializable]
 [CustomBinarySerializer.Serializable]
 public class TouchBack : ReplayAction
 {
