@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 
 using FaceGenDLL.Src.Impl;
+using Client.SpriteAnimation;
 
 namespace FaceGenDLL.Src
 {
@@ -126,7 +127,7 @@ namespace FaceGenDLL.Src
             String filename = "Team.jpg";
             Bitmap bmTeam = (Bitmap)Image.FromFile( path + filename );
             Size newSize = new Size( Width , Height );
-            Image ImageResized = ImageResizer.ResizeImage( bmTeam , newSize );
+            Image ImageResized = PictureBatch.resizeImage( bmTeam , newSize );
             ImageResized.Save( path + "Temporary" + ".jpg" );
 
         }
@@ -188,10 +189,10 @@ namespace FaceGenDLL.Src
             if( !Directory.Exists( directoryNamePath ) )
             {
                 Directory.CreateDirectory( directoryNamePath );
-                float idxSkin = RandomNumber.getValue( 0 , 1 );
+                float idxSkin = RandomNumber.GetValue( 0 , 1 );
                 string skin = "White";
                 if( idxSkin > 0.5f ) skin = "Black";
-                float idxBase = RandomNumber.getValue( 1 , 6 );
+                float idxBase = RandomNumber.GetValue( 1 , 6 );
                 // Only 1 to 5 pass the check. For example, 5.9 becomes 5, while 6.0 becomes 0 and
                 // throws.
                 int iIdxBase = (int)idxBase % 6;
@@ -244,7 +245,7 @@ namespace FaceGenDLL.Src
                 ControlsBatch controls = new ControlsBatch();
                 for( int i = 0 ; i < shapeIndex.Length ; i++ )
                 {
-                    int faceGenShapeIndex = (int)RandomNumber.getValue( 0 , GetNumberOfShapeControls() );
+                    int faceGenShapeIndex = (int)RandomNumber.GetValue( 0 , GetNumberOfShapeControls() );
 
                     fileText = fileText + controls.changeShapeParam( m_directoryName + "\\" + m_fgFileName ,
                                       FaceGenControl.getShapeIndex( faceGenShapeIndex ) ,
@@ -256,7 +257,7 @@ namespace FaceGenDLL.Src
                 int[] textureIndex = new int[GetNumberOfTexControls() / 2];
                 for( int i = 0 ; i < textureIndex.Length ; i++ )
                 {
-                    int faceGenTextureIndex = (int)RandomNumber.getValue( 0 , GetNumberOfTexControls() );
+                    int faceGenTextureIndex = (int)RandomNumber.GetValue( 0 , GetNumberOfTexControls() );
 
                     fileText = fileText + controls.changeTexParam( m_directoryName + "\\" + m_fgFileName ,
                                        FaceGenControl.getTexIndex( faceGenTextureIndex ) ,

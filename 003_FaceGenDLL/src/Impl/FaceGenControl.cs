@@ -1,4 +1,5 @@
 using System;
+using Client.SpriteAnimation;
 
 
 namespace FaceGenDLL.Src.Impl
@@ -127,7 +128,7 @@ namespace FaceGenDLL.Src.Impl
             try
             {
                 FaceGenControl ctl = controls[index];
-                return RandomNumber.getValue( ctl.m_min , ctl.m_max );
+                return RandomNumber.GetValue( ctl.m_min , ctl.m_max );
             }
             catch( Exception e )
             {

@@ -129,7 +129,7 @@ namespace FaceGenDLL.Src.Impl
         /// 256x128 into 128x128 gives scale 0.5 and a 128x64 result. The caller owns the returned
         /// bitmap.
         /// </summary>
-        private static Image resizeImage( Image imgToResize , Size size )
+        public static Image resizeImage( Image imgToResize , Size size )
         {
             int sourceWidth = imgToResize.Width;
             int sourceHeight = imgToResize.Height;
