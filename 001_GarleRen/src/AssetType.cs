@@ -5,8 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Serialization;
-using PatternTools;
-using Charter;
 
 using Char = System.Char;
 using Convert = System.Convert;

@@ -58,6 +58,7 @@ namespace GarleRen
       SVN_NOTHING_PROCESS,
       SVN_COMMAND_FAILED,
       NOTHING_TO_DO,
+      BUILD_FAILED,
       NO_ERROR,
     }
 }

@@ -1,4 +1,4 @@
-namespace GarleRen
+namespace GarleRen.RPC
 {
     /// <summary>
     /// Primitive shapes, numbered from 0.

@@ -5,7 +5,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 
-namespace GarleRen
+namespace GarleRen.RPC
 {
     /// <summary>
     /// Typed scene key: Type plus Data values. Node and Bone hold link then second id, Socket holds

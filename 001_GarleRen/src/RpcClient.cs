@@ -4,7 +4,7 @@ using System.Dynamic;
 using Newtonsoft.Json;
 using System.Threading;
 
-namespace GarleRen
+namespace GarleRen.RPC
 {
 	/// <summary>
 	/// Proxy that packs method calls into JSON commands and sends them through RpcNetClient, and

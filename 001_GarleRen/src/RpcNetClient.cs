@@ -119,7 +119,7 @@ m_marshaled = new RpcNetClientMarshaled(this);
        if (bTimedOut)
        {
            if (!AllowTimeOut)
-               ErrorHandler.DisplayErrorBox("Engine TimedOut: \"" + cmd.Substring(0, Math.Min(cmd.Length, 80)) + "\"");
+               DisplayTimedOut(cmd);
            client = null;
            return null;
        }
@@ -138,6 +138,15 @@ m_marshaled = new RpcNetClientMarshaled(this);
 	   }
    }
    
+   /// <summary>
+   /// Apart from SendCommandStr, so that method still compiles where the WPF message box is
+   /// missing (under Mono).
+   /// </summary>
+   private static void DisplayTimedOut(string cmd)
+   {
+       ErrorHandler.DisplayErrorBox("Engine TimedOut: \"" + cmd.Substring(0, Math.Min(cmd.Length, 80)) + "\"");
+   }
+
    public void SendCommandStrNoRet(bool _bWaitAck,bool _bTcpthread,string cmd, GarleRen.RPC.RpcClient clientCmd)
    {
        byte[] cmdBin = Encoding.ASCII.GetBytes(cmd);

@@ -1,0 +1,9 @@
+namespace GarleRen
+{
+    /// <summary>
+    /// One property of a custom node type the engine declares. The callers pass it through the RPC as JSON and read no member of it.
+    /// </summary>
+    public class CustomNodePropertyDesc
+    {
+    }
+}
