@@ -1,6 +1,4 @@
-using Server.Sql.DB;
 using System;
-using Logging;
 
 namespace Server.Sql
 {

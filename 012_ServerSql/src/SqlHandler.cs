@@ -315,13 +315,13 @@ namespace Server.Sql
                 if (!_connectionParams.Offline)
                 {
                     MySqlCommand sqlNQuerry = new MySqlCommand(sqlQuery + " SELECT LAST_INSERT_ID()", _mySqlConnection);
-                    Object obj = sqlNQuerry.ExecuteScalar();
+                    object obj = sqlNQuerry.ExecuteScalar();
                     lasIndertId = Int64.Parse(obj.ToString());
                 }
                 else
                 {
                     SQLiteCommand sqlNQuerry = new SQLiteCommand(sqlQuery + " SELECT last_insert_rowid()", _sqliteConnection);
-                    Object obj = sqlNQuerry.ExecuteScalar();
+                    object obj = sqlNQuerry.ExecuteScalar();
                     lasIndertId = Int64.Parse(obj.ToString());
                 }
             }
@@ -348,14 +348,14 @@ namespace Server.Sql
                 {
                     sqlQuery.Append(" SELECT LAST_INSERT_ID()");
                     MySqlCommand sqlNQuerry = new MySqlCommand(sqlQuery.ToString(), _mySqlConnection);
-                    Object obj = sqlNQuerry.ExecuteScalar();
+                    object obj = sqlNQuerry.ExecuteScalar();
                     lasIndertId = Int64.Parse(obj.ToString());
                 }
                 else
                 {
                     sqlQuery.Append(" SELECT last_insert_rowid()");
                     SQLiteCommand sqlNQuerry = new SQLiteCommand(sqlQuery.ToString(), _sqliteConnection);
-                    Object obj = sqlNQuerry.ExecuteScalar();
+                    object obj = sqlNQuerry.ExecuteScalar();
                     lasIndertId = Int64.Parse(obj.ToString());
                 }
 

@@ -10,6 +10,10 @@ namespace Server.Sql {
 		/// <summary>
 		/// Keep Last at the end so that it stays an exclusive upper bound.
 		/// </summary>
-		Last
+		Last,
+		// Names the match simulation (011_SimulationServer) uses.
+		Offence = ATTACK, Offense = ATTACK, Offensive = ATTACK, PAtt = ATTACK, Defense = DEFENSE,
+		Defensive = DEFENSE, Deffense = DEFENSE, PDef = DEFENSE, Special = DEFENSE,
+		SpecialTeam = DEFENSE
 	}
 }

@@ -7,6 +7,12 @@ namespace Server.Sql {
 		Undefined,
 		OFFENSE,
 		DEFENSE,
-		SPECIAL
+		SPECIAL,
+		// Names the data service (002_DataBaseLite) uses for the values above.
+		ATT = OFFENSE, OFFENSIVE = OFFENSE, Offensive = OFFENSE,
+		DEF = DEFENSE, DEFENSIVE = DEFENSE, Defensive = DEFENSE,
+		SPE = SPECIAL, Special = SPECIAL,
+		// Names the match simulation (011_SimulationServer) uses.
+		PlanAtt = OFFENSE, PlanDef = DEFENSE, PlanSpe = SPECIAL
 	}
 }

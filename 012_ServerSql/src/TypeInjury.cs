@@ -22,6 +22,8 @@ namespace Server.Sql {
 		INJURY_FO,
 		INJURY_GR,
 		INJURY_FI,
-		INJURY_HA
+		INJURY_HA,
+		// Names the match simulation (011_SimulationServer) uses.
+		None = Undefined
 	}
 }

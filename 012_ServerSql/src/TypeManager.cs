@@ -9,6 +9,8 @@ namespace Server.Sql {
 		HEAD_COACH,
 		ASSIST_DEF,
 		ASSIST_ATT,
-		OWNER
+		OWNER,
+		// Names the data service (002_DataBaseLite) uses for the values above.
+		GENERALMANAGER = GENERAL_MANAGER, HEADCOACH = HEAD_COACH, ASSISTDEF = ASSIST_DEF, ASSISTATT = ASSIST_ATT
 	}
 }

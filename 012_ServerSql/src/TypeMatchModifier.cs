@@ -10,6 +10,9 @@ namespace Server.Sql {
 		CHARACTERISTICS,
 		LEADER,
 		STAMINA,
-		MORAL
+		MORAL,
+		// Names the match simulation (011_SimulationServer) uses.
+		Leader = LEADER, WasFit = PLAYBOOK_BONUS, WasAnalysed = PLAYBOOK_MALUS,
+		Motivated = CHARACTERISTICS, NormalDrive = STAMINA, NormalMoralUp = MORAL
 	}
 }

@@ -15,6 +15,12 @@ namespace Server.Sql {
 		LB,
 		DB,
 		P,
-		K
+		K,
+		// Names the world tools (010_ToolDB) use: the ranked groups of ToolSeason, the training
+		// pairs of ToolTraining, and the staff groups that come after the positions.
+		SGA = QB, MilieuRelayeur = HB, ArriereMilieuLateral = WR, Central = TE, Defenseur = OL,
+		Gardien = DL, Attaquant = LB, Ailier = DB,
+		MIDD_NONE = TYPE_PLAYERGROUPE_UNDEFINED, MIDD = OL, MIDD_OFFE = TE,
+		HC_ON = K + 1, HC_OFF, GM, Capitaine, Entraineur = HC_ON
 	};
 }

@@ -30,6 +30,17 @@ namespace Server.Sql {
 		/// <summary>
 		/// eMoney is the last member, with a value of 22.
 		/// </summary>
-		eMoney
+		eMoney,
+		// Names the data service (002_DataBaseLite) uses for the values above.
+		GAME_PLAN = eGamePlan, Plan = eGamePlan, LEAGUEPRO = eAboLiguePro, SCOUT_4 = eScouts,
+		DEVELOPMENT_CHANGE = ePackEvolution, NewTitularPaid = ePackTitular,
+		// The shop's items, bought through PurchaseHandler.
+		RETURN_LEAGUEPRO = eMoney + 1, Password, FacilityClub, FacilityManagerCenter, FacilityMedicalCenter,
+		FacilityScoutingDpt, FacilityTrainingDpt, FacilitySpecialPack, PromotionCoinProfile, PromotionSharpshooter,
+		PromotionPlayerManager, AMPromotionsPack, MagicBalls, TransferFee, MedicalCertificate,
+		AMKitMedium, AMKitIntermediate, AMKitupperpasses, AMKitHigh, AMKitNeckbeard, AMKitVeryHigh,
+		AMKitExtremeLong, AMKitExtremeShort, AMKitPerformerHigh, AMKitPerformerLow,
+		// The paid options the game rules (006_Tool's PurchaseCheck) look for.
+		RosterOption = eRoster, GamePlanFilter = eGamePlan, Playbook = ePlayBook
 	}
 }

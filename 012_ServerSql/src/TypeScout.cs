@@ -9,5 +9,9 @@ namespace Server.Sql {
 		NONE,
 		TO_SCOUT,
 		SCOUTED,
+		// Used by the data service (002_DataBaseLite): vide (empty) is NONE; the short list's own kinds follow.
+		SHORT_LIST = SCOUTED + 1,
+		Custom,
+		vide = NONE
 	}
 }

@@ -78,6 +78,12 @@ namespace Server.Sql {
 		/// <summary>
 		/// The last member has a value of 64.
 		/// </summary>
-		TACKLE_RAFFUT
+		TACKLE_RAFFUT,
+		// Start of the scoring stats that StatCalculator sums for points and touchdowns.
+		_PASS_IN_20 = SCORE_TD_RUSH,
+		// Names the game rules (006_Tool's News) use for the values above.
+		ReceptionReceived = RECEPT_YDS_RUN, ReceptionYards = RECEPT_YDS_TOT, Sack = SACK, SackTaken = SACK_ALLOWED,
+		Pressure = BLOCK_P_OK, PressureTaken = BLOCK_P_MISS, PuntDistance = PUNT, FieldGoal = SCORE_FG,
+		Interceptions = INTERCEPTION
 	}
 }

@@ -11,6 +11,8 @@ namespace Server.Sql {
 		DRAFT,
 		RETIRED,
 		TRANSFERIN,
-		TRANSFEROUT
+		TRANSFEROUT,
+		// Name the data service (002_DataBaseLite) uses when a player is fired.
+		FIRE = CUT
 	}
 }

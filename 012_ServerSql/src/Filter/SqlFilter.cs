@@ -1,5 +1,4 @@
 using System;
-using Server.Enums;
 
 namespace Server.Sql.Filter
 {

@@ -1,5 +1,4 @@
 using Server.Sql.Object;
-using Server.Enums;
 
 namespace Server.Sql.Join
 {

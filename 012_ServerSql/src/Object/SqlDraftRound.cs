@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using Server.Enums;
 using Server.Sql.Table;
 
 namespace Server.Sql.Object

@@ -4,6 +4,47 @@ using System.Runtime.Serialization;
 namespace Server.Sql.Object
 {
  /// <summary>
+ /// Base of every row object: the row's ID column and the change notice its properties raise.
+ /// </summary>
+ [Serializable]
+ public class SqlObject : System.ComponentModel.INotifyPropertyChanged
+ {
+  private ulong IdField;
+
+  [field: NonSerialized]
+  public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+  public SqlObject()
+  {
+  }
+
+  public SqlObject(ulong id)
+  {
+   IdField = id;
+  }
+
+  [DataMember(IsRequired = true)]
+  public ulong Id
+  {
+   get { return IdField; }
+   set
+   {
+    if (IdField != value)
+    {
+     IdField = value;
+     RaisePropertyChanged("Id");
+    }
+   }
+  }
+
+  protected void RaisePropertyChanged(string propertyName)
+  {
+   var propertyChanged = PropertyChanged;
+   if (propertyChanged != null)
+    propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+  }
+ }
+ /// <summary>
  /// Element d'une collection d'object
  /// </summary>
  [Serializable]

@@ -4,8 +4,7 @@ using System.Runtime.Serialization;
 using System.Windows.Media.Imaging;
 using System.Windows.Media;
 using Client.Utils;
-using Server.Management;
-using Toolkit;
+using Toolkit = Server.Sql;
 using System.Globalization;
  
 namespace Server.Sql.Object
@@ -143,8 +142,9 @@ namespace Server.Sql.Object
 
     /// <summary>
     /// Not a DataMember, so the helmet image is not part of the data contract.
+    /// Held as object so that SqlTeam loads where WPF is missing (the scheduler under Mono).
     /// </summary>
-    private BitmapImage m_Helmet = null;
+    private object m_Helmet = null;
 
     [DataMemberAttribute(IsRequired = true)]
     public System.String City
@@ -794,7 +794,7 @@ namespace Server.Sql.Object
     {
       get
       {
-        return m_Helmet;
+        return (BitmapImage)m_Helmet;
       }
       set
       {

@@ -1,6 +1,5 @@
 using System;
 using System.Data.Common;
-using Logging;
 
 namespace Server.Sql.Object
 {

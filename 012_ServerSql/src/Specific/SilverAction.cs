@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Server.Sql.Filter;
-using Logging;
 
 namespace Server.Sql.Specific
 {

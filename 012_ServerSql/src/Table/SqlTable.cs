@@ -18,7 +18,8 @@ namespace Server.Sql.Table
 
         //----- A définir a chaque table -------//
         public abstract string GetTableName();
-        public abstract string GetField();
+        // A read-only table leaves the write members out: they give null and the write fails and is logged.
+        public virtual string GetField() { return null; }
         public abstract string GetTableField();
         public abstract SqlObject BindRecord(DbDataRecord dbDataRecord);
         public abstract SqlDictionary GetDictionary();
@@ -26,14 +27,14 @@ namespace Server.Sql.Table
         /// Must return values in the same order and count as GetField, since the two are joined
         /// into one INSERT column/value pair.
         /// </summary>
-        protected abstract string GetValue(SqlObject sqlObject);
+        protected virtual string GetValue(SqlObject sqlObject) { return null; }
         /// <summary>
         /// Must return a string starting with a comma before each assignment; both single-object
         /// update builders reject anything else.
         /// </summary>
-        protected abstract string GetFieldValue(SqlObject sqlObject);
-        public abstract List<string> GetUpdateField(SqlObject sqlObject);
-        public abstract List<string> GetUpdateValue(SqlObject sqlObject);
+        protected virtual string GetFieldValue(SqlObject sqlObject) { return null; }
+        public virtual List<string> GetUpdateField(SqlObject sqlObject) { return null; }
+        public virtual List<string> GetUpdateValue(SqlObject sqlObject) { return null; }
         //--------------------------------------//
 
         public string GetValuePublic(SqlObject sqlObject)

@@ -1,6 +1,5 @@
 using System.Data.Common;
 using System.Collections.Generic;
-using Logging;
 using MySql.Data.MySqlClient;
 using Server.Sql.Object;
 using System;

@@ -143,7 +143,7 @@ namespace Server.Sql.Table
             sqlDraftRound.Id = Convert.ToUInt64(dbDataRecord[i++]);
             sqlDraftRound.IdWorld = Convert.ToUInt32(dbDataRecord[i++]);
             sqlDraftRound.Season = Convert.ToUInt16(dbDataRecord[i++]);
-            sqlDraftRound.TypeLeague = (Enums.TypeLeague)Convert.ToByte(dbDataRecord[i++]);
+            sqlDraftRound.TypeLeague = (TypeLeague)Convert.ToByte(dbDataRecord[i++]);
             sqlDraftRound.Lap = Convert.ToUInt16(dbDataRecord[i++]);
             sqlDraftRound.IdTeam = Convert.ToUInt32(dbDataRecord[i++]);
             // The index is incremented inside the IsDBNull check, so the value is then read at i -

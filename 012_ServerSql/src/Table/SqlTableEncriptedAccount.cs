@@ -1,6 +1,5 @@
 using System.Data.Common;
 using System.Collections.Generic;
-using Logging;
 using Server.Sql.Object;
 
 namespace Server.Sql.Table

@@ -1,4 +1,3 @@
-using Server.Protocol.Shared;
 using Server.Sql.Object;
 using System;
 

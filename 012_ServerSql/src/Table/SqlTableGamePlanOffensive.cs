@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using Server.Sql.Object;
-using Logging;
 
 namespace Server.Sql.Table
 {

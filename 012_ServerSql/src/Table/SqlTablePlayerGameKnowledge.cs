@@ -1,6 +1,5 @@
 using System;
 using System.Data.Common;
-using Logging;
 using Server.Sql.Filter;
 using Server.Sql.Object;
 

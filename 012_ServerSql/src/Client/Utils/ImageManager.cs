@@ -98,7 +98,7 @@ namespace Client.Utils
             }
         }
 
-        public static SolidColorBrush GetBrush(uint? uintColor)
+        public static SolidColorBrush GetBrush(uint? uintColor = null)
         {
             return new SolidColorBrush(GetColor(uintColor));
         }

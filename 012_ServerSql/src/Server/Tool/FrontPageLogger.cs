@@ -20,7 +20,12 @@ namespace Server.Tool
             NULL_POINTER = 7,
             EXCEPTION = 8,
             INTRUDER = 9,
-            EMAIL = 10
+            EMAIL = 10,
+            // Kinds the data service (002_DataBaseLite) logs.
+            ERROR_DATA = 11,
+            FIXME = 12,
+            // Kind the game rules (006_Tool's Budget) log.
+            Server = 13
         }
         #endregion Enum
 

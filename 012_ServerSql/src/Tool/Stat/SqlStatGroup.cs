@@ -16,6 +16,9 @@ namespace Server.Sql.Tool.Stat {
 		KICKING,
 		FIELD_GOAL,
 		KICKOFF_RETURN,
-		SACK
+		SACK,
+		// Names the game rules (006_Tool's Contract) use for the stat group of a player type.
+		UNKNOWN = FAKE, FORWARD_CENTRAL = PASSING, ATTACK_LATERAL = RUSHING, MIDFIELDER_LATERAL = RECEIVING,
+		MIDFIELDER_CENTRAL = DEFENSE, DEFENSE_CENTRALE = SACK, BACK_LATERAL = INTERCEPTION
 	}
 }

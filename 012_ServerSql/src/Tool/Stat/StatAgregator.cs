@@ -9,7 +9,6 @@ using Server.Sql.Filter;
 using Server.Sql.Table;
 using Server.Sql.Join;
 using System.Web.UI;
-using Server.Sql.Helper;
 
 namespace Server.Sql.Tool.Stat
 {
@@ -37,13 +36,13 @@ namespace Server.Sql.Tool.Stat
         {
             // The three stat tables are emptied in order, stopping at the first failure; any table
             // already emptied stays empty.
-            Server.Tool.StatusInfo res = Server.Sql.Tool.SqlQuery.Truncate<SqlTableStatAction>(this._sqlHandler);
+            Server.Tool.StatusInfo res = SqlQuery.Truncate<SqlTableStatAction>(this._sqlHandler);
             if (!res.Status)
                 return res;
-            res = Server.Sql.Tool.SqlQuery.Truncate<SqlTableStatGame>(this._sqlHandler);
+            res = SqlQuery.Truncate<SqlTableStatGame>(this._sqlHandler);
             if (!res.Status)
                 return res;
-            res = Server.Sql.Tool.SqlQuery.Truncate<SqlTableStatQuarter>(this._sqlHandler);
+            res = SqlQuery.Truncate<SqlTableStatQuarter>(this._sqlHandler);
             return res;
 
         }
@@ -61,7 +60,7 @@ namespace Server.Sql.Tool.Stat
 
         private SqlDictionaryStatPlayerToTeamAndMatch SelectStatPlayerToTeamAndMatch(SqlFilterStatPlayerToTeamAndMatch filter)
         {
-            SqlDictionaryStatPlayerToTeamAndMatch dic = Server.Sql.Tool.SqlQuery.Select<SqlJoinStatPlayerToTeamAndMatch, SqlDictionaryStatPlayerToTeamAndMatch>(filter, this._sqlHandler);
+            SqlDictionaryStatPlayerToTeamAndMatch dic = SqlQuery.Select<SqlJoinStatPlayerToTeamAndMatch, SqlDictionaryStatPlayerToTeamAndMatch>(filter, this._sqlHandler);
             return dic;
 
         }

@@ -1,0 +1,35 @@
+namespace Server.Sql.Filter
+{
+    using System;
+
+    /// <summary>
+    /// Filter of TableDraftRound. Lap keeps the rounds up to that lap.
+    /// </summary>
+    [Serializable]
+    public class SqlFilterDraftRound : SqlFilter
+    {
+        public ulong? IdWorld;
+        public ushort? Season;
+        public TypeLeague? TypeLeague;
+        public ushort? Lap;
+        public ulong? IdPlayer;
+
+        public override string GetFilter()
+        {
+            string query = base.GetFilter();
+
+            if (IdWorld != null)
+                query += " AND TableDraftRound.IdWorld = " + IdWorld.Value + " ";
+            if (Season != null)
+                query += " AND TableDraftRound.Season = " + Season.Value + " ";
+            if (TypeLeague != null)
+                query += " AND TableDraftRound.TypeLeague = " + (byte)TypeLeague.Value + " ";
+            if (Lap != null)
+                query += " AND TableDraftRound.Lap <= " + Lap.Value + " ";
+            if (IdPlayer != null)
+                query += " AND TableDraftRound.IdPlayer = " + IdPlayer.Value + " ";
+
+            return query;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Server.Sql.Object
+{
+    [Serializable]
+    public class SqlDictionaryTeamGame : SqlDictionary<SqlTeamGame>
+    {
+    }
+}

@@ -1,0 +1,28 @@
+namespace Server.Sql {
+	[System.Serializable]
+	public enum Player_Type {
+		/// <summary>
+		/// Stored as a byte in TablePlayer.IdPlayerType: Undefined is 0, then the offence, the
+		/// defence and the kickers in declaration order.
+		/// </summary>
+		Undefined,
+		QB,
+		HB,
+		FB,
+		WR,
+		TE,
+		T,
+		G,
+		C,
+		DE,
+		DT,
+		NT,
+		OLB,
+		MLB,
+		CB,
+		FS,
+		SS,
+		K,
+		P
+	}
+}

@@ -1,0 +1,9 @@
+namespace Server.Sql {
+	[System.Serializable]
+	public enum TransfertOption {
+		/// <summary>
+		/// Stored as a byte in TableTransfert's option columns; 0 is no option.
+		/// </summary>
+		None
+	}
+}
