@@ -71,8 +71,8 @@ namespace Server.Sql
                     if (_sqlitebuilder == null)
                     {
                         _sqlitebuilder = new SQLiteConnectionStringBuilder();
-                        // In SQLite mode, Database is used as the file path.
-                        _sqlitebuilder.DataSource = connectionParams.Database; 
+                        // In SQLite mode, Database is used as the file path, in this system's separators.
+                        _sqlitebuilder.DataSource = connectionParams.Database?.Replace('\\', System.IO.Path.DirectorySeparatorChar);
 
                     }
                     _sqliteConnection = new SQLiteConnection(_sqlitebuilder.ConnectionString);

@@ -50,6 +50,7 @@ namespace Server.Sql {
 		PlayoffsRound2 = 36,
 		StarteMatchOdd1 = PlayoffsRound1,
 		EndDuelOdd1 = PlayoffsRound1,
+		FINISH = PlayoffsRound2,
 		END_OF_DAY = 8,
 		AggregationDayFinished = END_OF_DAY,
 

@@ -2,8 +2,9 @@ namespace Server.Sql {
 	[System.Serializable]
 	public enum TypeFormation {
 		/// <summary>
-		/// The formation flags a play carries, in the order SqlJoinGame reads them.
+		/// The formation flags a play carries, in the order SqlJoinGame reads them; Empty is no formation set.
 		/// </summary>
+		Empty,
 		FORMATION_FAST,
 		FORMATION_HANDY,
 		FORMATION_ELUSIVE,
@@ -13,6 +14,7 @@ namespace Server.Sql {
 		FORMATION_STRONG,
 		FORMATION_POWER,
 		FORMATION_PREVENT,
-		FORMATION_COVER
+		FORMATION_COVER,
+		Goalline
 	}
 }

@@ -77,6 +77,9 @@ namespace Server.Sql {
 		DirectVSFeint = OFF_TACKLE, FeintVSDirect = LINE, DirectOption = DIRECT,
 		FeintOption = FAKE, RbInside = HB, RbDash = FB, Bunch = HBTE_BLOCK, Spread = HBTE_PATH,
 		DropPass = PASS_SHORT, ConservativePass = PASS_LONG, WithBlitz = BLITZ_YES, DlGep = DL_GAP,
-		DlRush = DL_RUSH, ManCover = MAN
+		DlRush = DL_RUSH, ManCover = MAN,
+		// Names the world tools (010_ToolDB's ToolTeam) use: a new team's playbooks, and the range of
+		// the eight offensive playbooks.
+		AttCommon = POWER_FOOTBALL, DefCommon = UNIVERSAL, OneRun = POWER_FOOTBALL, EightPunt = I_FORM
 	}
 }

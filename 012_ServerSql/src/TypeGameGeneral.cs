@@ -14,6 +14,8 @@ namespace Server.Sql {
 		// Names the match simulation (011_SimulationServer) uses.
 		Offence = ATTACK, Offense = ATTACK, Offensive = ATTACK, PAtt = ATTACK, Defense = DEFENSE,
 		Defensive = DEFENSE, Deffense = DEFENSE, PDef = DEFENSE, Special = DEFENSE,
-		SpecialTeam = DEFENSE
+		SpecialTeam = DEFENSE,
+		// Names the training tool (010_ToolDB's ToolTraining) uses for a game played at home or away.
+		Home = ATTACK, Away = DEFENSE
 	}
 }

@@ -11,6 +11,8 @@ namespace Server.Sql {
 		ASSIST_ATT,
 		OWNER,
 		// Names the data service (002_DataBaseLite) uses for the values above.
-		GENERALMANAGER = GENERAL_MANAGER, HEADCOACH = HEAD_COACH, ASSISTDEF = ASSIST_DEF, ASSISTATT = ASSIST_ATT
+		GENERALMANAGER = GENERAL_MANAGER, HEADCOACH = HEAD_COACH, ASSISTDEF = ASSIST_DEF, ASSISTATT = ASSIST_ATT,
+		// Names the scheduler and world tools (010_ToolDB) use.
+		Offensive = ASSIST_ATT, Defensive = ASSIST_DEF, NormalTeam = HEAD_COACH
 	}
 }

@@ -31,6 +31,8 @@ namespace Server.Sql {
 		TEAM_PLAYER_SIGN_WITH_TRANSFERT = TRANSFER_OFFER, TEAM_PLAYER_SIGN_WITH_TRANSFERT_CONFIRMED = TRANSFER_CONFIRMED,
 		TEAM_PLAYER_SIGN_WITH_TRANSFERT_CANCELLED = TRANSFER_CANCELLED, TEAM_PLAYER_SIGN_WITH_TRANSFERT_DECLINED = TRANSFER_REFUSED,
 		// Names the match simulation (011_SimulationServer) uses.
-		InjuryFriendly = INJURY
+		InjuryFriendly = INJURY,
+		// Names the scheduler (010_ToolDB) uses for its news.
+		Calendar = PLAYOFF, Prolongation = FINAL_INCOMING, Etage6 = FINAL, Draft = DRAFT, RookieDraft2 = DRAFT_FIRST
 	}
 }

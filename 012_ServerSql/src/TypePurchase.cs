@@ -41,6 +41,9 @@ namespace Server.Sql {
 		AMKitMedium, AMKitIntermediate, AMKitupperpasses, AMKitHigh, AMKitNeckbeard, AMKitVeryHigh,
 		AMKitExtremeLong, AMKitExtremeShort, AMKitPerformerHigh, AMKitPerformerLow,
 		// The paid options the game rules (006_Tool's PurchaseCheck) look for.
-		RosterOption = eRoster, GamePlanFilter = eGamePlan, Playbook = ePlayBook
+		RosterOption = eRoster, GamePlanFilter = eGamePlan, Playbook = ePlayBook,
+		// Names the world tools (010_ToolDB) use: automatic training, the medical staff and the
+		// affiliate league's subscription.
+		BigDeal = eTrainingAuto, Physician = eInjuries, ContractAffiliate = eAboLigueUni
 	}
 }

@@ -36,6 +36,19 @@ namespace Server.Sql {
 		/// them.
 		/// </summary>
 		CHOOSE_OFFENSIVE_LEADER,
-		CHOOSE_DEFENSIVE_LEADER
+		CHOOSE_DEFENSIVE_LEADER,
+		// Names the training tool (010_ToolDB's ToolTraining) uses: the game fits are the game
+		// sessions (Game to PenaltyTest), the scrimmages the game match modifiers, and the player
+		// analyses, fits, advice and leader choices the player match modifiers.
+		TeamPlay = TEAM_PLAY, ArmTechnic = ARM_TECHNIC, HandTechnic = HAND_TECHNIC, FootTechnic = FOOT_TECHNIC,
+		KickTechnic = KICK_TECHNIC, Progression = PROGRESSION, Recovery = RECOVERY, Stamina = STAMINA,
+		Challenge = CHALLENGE,
+		Game = OFFENSIVE_GAME_FIT, BloodGame = DEFENSIVE_GAME_FIT, PenaltyTest = SPECIAL_TEAM_GAME_FIT,
+		MatchModifierGame1 = SCRIMMAGE_OFFENSE, MatchModifierGame2 = SCRIMMAGE_DEFENSE,
+		MatchModifierGame3 = SCRIMMAGE_SPECIAL_TEAM,
+		MatchModifier1 = OFFENSIVE_PLAYER_ANALYSIS, MatchModifier2 = DEFENSIVE_PLAYER_ANALYSIS,
+		MatchModifier3 = OFFENSIVE_PLAYER_FIT, MatchModifier4 = DEFENSIVE_PLAYER_FIT,
+		MatchModifier5 = ADVISE_OFFENSIVE_PLAYER, MatchModifier6 = ADVISE_DEFENSIVE_PLAYER,
+		MatchModifier7 = CHOOSE_OFFENSIVE_LEADER, MatchModifier8 = CHOOSE_DEFENSIVE_LEADER
    }
 }

@@ -13,6 +13,8 @@ namespace Server.Sql {
 		TRANSFERIN,
 		TRANSFEROUT,
 		// Name the data service (002_DataBaseLite) uses when a player is fired.
-		FIRE = CUT
+		FIRE = CUT,
+		// Names the scheduler and world tools (010_ToolDB) use.
+		Signature = SIGNATURE, SIGNED_BY = SIGNATURE
 	}
 }

@@ -77,8 +77,8 @@ namespace Tool.Exchange
                 }
                 SqlTurnExchange firstOrDefault = sqlDictionaryTurnExchange.Data.Values.FirstOrDefault<SqlTurnExchange>();
                 firstOrDefault.IdTeamExchange = new uint?(idTeamExchange);
-                uint? idTeamSource2 = firstOrDefault.IdTeamSource;
-                uint? idTeamExchange2 = firstOrDefault.IdTeamExchange;
+                uint? idTeamSource2 = (uint?)firstOrDefault.IdTeamSource;
+                uint? idTeamExchange2 = (uint?)firstOrDefault.IdTeamExchange;
                 // A row whose source and holder would be the same team is deleted instead of
                 // updated. Two nulls also count as the same.
                 if ((idTeamSource2.GetValueOrDefault() != idTeamExchange2.GetValueOrDefault()) || (idTeamSource2.HasValue != idTeamExchange2.HasValue))
@@ -99,7 +99,7 @@ namespace Tool.Exchange
                 SqlTurnExchange sqlTurnExchange = new SqlTurnExchange
                 {
                     IdTeamSource = new uint?(idTeamSource),
-                    Turn = new uint?(turn),
+                    Turn = (byte?)turn,
                     IdTeamExchange = new uint?(idTeamExchange)
                 };
                 if (!sqlTableTurnExchange.Insert(sqlTurnExchange))
@@ -174,7 +174,7 @@ namespace Tool.Exchange
                 info = new StatusInfo("TRANSFER_ERROR_PLAYER_GIVE");
             }
             SqlPlayer firstOrDefault = sqlDictionaryPlayer.Data.Values.FirstOrDefault<SqlPlayer>();
-            uint idTeamOwner = firstOrDefault.IdTeam.Value;
+            uint idTeamOwner = (uint)firstOrDefault.IdTeam.Value;
             // Nothing has been written yet, so the rollback only ends the open transaction.
             if (!Tool.Roster.RosterCheck.Instance.IsTransferAllowed(idTeamOwner, sqlTransfert, null, sqlHandler))
             {
@@ -335,7 +335,7 @@ namespace Tool.Exchange
                 info = new StatusInfo("TRANSFER_ERROR_PLAYER_GIVE");
             }
             SqlPlayer firstOrDefault = sqlDictionaryPlayer.Data.Values.FirstOrDefault<SqlPlayer>();
-            uint idTeamOwner = firstOrDefault.IdTeam.Value;
+            uint idTeamOwner = (uint)firstOrDefault.IdTeam.Value;
             // Returns before any write and leaves the caller's transaction as it was.
             if (!Tool.Roster.RosterCheck.Instance.IsTransferAllowed(idTeamOwner, sqlTransfert, null, sqlHandler))
             {

@@ -1,4 +1,3 @@
-using Server.Enum;
 using Server.Sql;
 using Server.Sql.Filter;
 using Server.Sql.Object;

@@ -7,7 +7,6 @@ using Server.Sql.Object;
 using Server.Sql.Table;
 using Server.Sql.Tool.Stat;
 using Server.Tool;
-using Tool.Infrastructure.Player;
 using Tool.NewsInsertion;
 
 namespace Tool.Money
@@ -519,7 +518,7 @@ namespace Tool.Money
                         IdWorld = (uint)infoCurrent.IdWorld.Value,
                         IdTeam = sqlContract.IdTeam,
                         IdPlayer = sqlContract.IdPlayer,
-                        TypeTransaction = (ushort)TypeTransaction.TRANSFERT,
+                        TypeTransaction = (ushort)TypeTransaction.TRANSFERIN,
                         Season = (ushort)infoCurrent.Season.Value,
                         Day = (ushort?)(int?)infoCurrent.Day,
                         ContractLength = (ushort)(sqlContract.EndSeason - infoCurrent.Season + 1).Value
@@ -581,7 +580,7 @@ namespace Tool.Money
                 if (sqlPlayerSource.IdTeam != 0 || sqlPlayerSource.Number == 0)
                 {
                     var jersey = new Player.JerseyManager();
-                    jersey.ComputeJerseyNumber(null, sqlPlayerSource.IdTeam.Value, Rand.GetNewRandom(),sqlHandler);
+                    jersey.ComputeJerseyNumber<SqlPlayer>(null, sqlPlayerSource.IdTeam.Value, Rand.GetNewRandom(),sqlHandler);
                 }
             }
 

@@ -179,7 +179,6 @@ namespace Tool.NewsInsertion
                     sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                     sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
                     sqlNews.Data += "/" + "/" + "/";
-                    return new StatusInfo();
                 }
                 else
                 {

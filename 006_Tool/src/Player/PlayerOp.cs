@@ -7,7 +7,6 @@ using Server.Tool;
 using Tool.Transactions;
 using Tool.NewsInsertion;
 using Tool.Money;
-using Server.Sql.DBMS.PostgreSql;
 
 namespace Tool.Player
 {
@@ -146,7 +145,7 @@ namespace Tool.Player
                     IdWorld = (uint)sqlPlayer.IdWorld,
                     IdTeam = (uint)sqlTeam.Id,
                     IdPlayer = sqlPlayer.Id,
-                    TypeTransaction = (ushort)SqlTransactionType.e_transaction_type_fire_player,
+                    TypeTransaction = (ushort)TypeTransaction.CUT,
                     Season = (ushort)sqlInfoCurrent.Season,
                     Day = (ushort)sqlInfoCurrent.Day
                 };

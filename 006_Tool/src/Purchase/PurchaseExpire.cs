@@ -108,7 +108,7 @@ namespace Tool.Purchase
                 return statusInfo;
 
             // IdTeam must have a value here, or .Value throws InvalidOperationException.
-            statusInfo = TeamOperation.Instance.RestoreTeamGame(sqlManager.IdTeam.Value, sqlHandler: sqlHandler);
+            statusInfo = TeamOperation.Instance.RestoreTeamGame((uint)sqlManager.IdTeam.Value, null, sqlHandler);
             if (!statusInfo.Status)
                 return statusInfo;
 

@@ -359,12 +359,12 @@ namespace Tool.Team
 
             TypeGameClass begin = TypeGameClass.GameNone;
             TypeGameClass end = TypeGameClass.GameNone;
-            if (typeGamePlan == TypeGamePlan.Offensive)
+            if (typeGamePlan == TypeGamePlan.OFFENSE)
             {
                 begin = TypeGameClass.Pass;
                 end = TypeGameClass.Rb;
             }
-            if (typeGamePlan == TypeGamePlan.Defensive)
+            if (typeGamePlan == TypeGamePlan.DEFENSE)
             {
                 begin = TypeGameClass.Blitz;
                 end = TypeGameClass.ZoneBlitz;
@@ -400,11 +400,11 @@ namespace Tool.Team
                     case TypeGameClass.ZoneBlitz: planDefensive.ZoneBlitzVsLbCover = value; break;
                 }
             }
-            if (typeGamePlan == TypeGamePlan.Offensive)
+            if (typeGamePlan == TypeGamePlan.OFFENSE)
             {
                 return planOffensive;
             }
-            if (typeGamePlan == TypeGamePlan.Defensive)
+            if (typeGamePlan == TypeGamePlan.DEFENSE)
             {
                 return planDefensive;
             }

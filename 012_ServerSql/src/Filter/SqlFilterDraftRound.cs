@@ -9,7 +9,7 @@ namespace Server.Sql.Filter
     public class SqlFilterDraftRound : SqlFilter
     {
         public ulong? IdWorld;
-        public ushort? Season;
+        public uint? Season;
         public TypeLeague? TypeLeague;
         public ushort? Lap;
         public ulong? IdPlayer;

@@ -8,6 +8,7 @@ namespace Server.Sql.Filter
     {
         public ulong? IdStatMatch;
         public ulong? IdTeam;
+        public ulong? IdPlayer;
         public bool LookForOpponent;
         public uint? Season;
         public TypeMatch? TypeMatch;
@@ -20,6 +21,8 @@ namespace Server.Sql.Filter
                 filter += " AND StatMatch.ID = " + IdStatMatch + " ";
             if (IdTeam != null)
                 filter += " AND StatTeam." + (LookForOpponent ? "IdTeamOpponent" : "IdTeam") + " = " + IdTeam + " ";
+            if (IdPlayer != null)
+                filter += " AND StatPlayer.IdPlayer = " + IdPlayer + " ";
             if (Season != null)
                 filter += " AND StatMatch.Season = " + Season + " ";
             if (TypeMatch != null)

@@ -5,6 +5,7 @@ using DataBaseLite.Handler;
 using Server.Sql.Object;
 using System.ComponentModel;
 using Client.Utils;
+using SimulationServer.Simulation.Formula;
 
 namespace Server.Sql.Join
 {

@@ -27,7 +27,7 @@ namespace Server.Sql.Join
 
         public override string GetTableField()
         {
-            return " StatAction.IdTypeStat, StatAction.Value, StatAction.Second, StatAction.IdStatGame, StatPlayer.IdPlayer, StatTeam.IdTeam, StatQuarter.IndexInMatch ";
+            return " StatAction.IdTypeStat, StatAction.Value, StatAction.Second, StatAction.IdStatGame, StatPlayer.IdPlayer, StatTeam.IdTeam, StatQuarter.IndexInMatch, StatMatch.Season ";
         }
 
         protected override string GetSelectQuery(Server.Sql.Filter.SqlFilter sqlFilter)
@@ -58,6 +58,7 @@ namespace Server.Sql.Join
             stat.IdPlayer = Convert.ToUInt64(dbDataRecord[i++]);
             stat.IdTeam = Convert.ToUInt64(dbDataRecord[i++]);
             stat.Quarter = dbDataRecord.IsDBNull(i) ? (byte)0 : Convert.ToByte(dbDataRecord[i]);
+            stat.Season = Convert.ToUInt16(dbDataRecord[++i]);
             return stat;
         }
 

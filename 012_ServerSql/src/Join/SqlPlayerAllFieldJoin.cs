@@ -15,7 +15,7 @@ namespace Server.Sql.Join
         public List<SqlObject> SqlObjectJoin { get; private set; }
 
         /// <summary>The player's position group, bound when SqlJoinPlayerGroup is joined.</summary>
-        public TypePlayerGroup TypePlayerGroup;
+        public TypePlayerGroup? TypePlayerGroup;
 
         public SqlPlayerAllFieldJoin()
         {

@@ -14,7 +14,7 @@ namespace Server.Sql.Object
         public TypeScore? TypeScore { get; set; }
         public TypePosition? TypePosition { get; set; }
         public TypeFormation? TypeFormation { get; set; }
-        public ulong? IdTeam { get; set; }
+        public ulong IdTeam { get; set; }
         public TypeGamePlan? TypeGamePlan { get; set; }
         public string Name { get; set; }
     }

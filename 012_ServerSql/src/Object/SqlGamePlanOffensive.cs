@@ -6,10 +6,8 @@ namespace Server.Sql.Object
     /// A team's offensive choices for one game-plan situation (TableGamePlanOffensive).
     /// </summary>
     [Serializable]
-    public partial class SqlGamePlanOffensive : SqlObject
+    public partial class SqlGamePlanOffensive : SqlGamePlan
     {
-        public ulong? IdTeam { get; set; }
-        public ulong? IdCriteria { get; set; }
         public byte? PassVsRun { get; set; }
         public byte? TackleVsLine { get; set; }
         public byte? DirectVsFeint { get; set; }
@@ -17,5 +15,22 @@ namespace Server.Sql.Object
         public byte? BlockVSTrace { get; set; }
         public byte? ShortVsMiddleLong { get; set; }
         public TypeFormation? TypeFormation { get; set; }
+
+        public SqlGamePlanOffensive()
+        {
+            TypeGamePlan = TypeGamePlan.OFFENSE;
+        }
+
+        public SqlGamePlanOffensive(ulong id)
+            : this()
+        {
+            Id = id;
+        }
+
+        public SqlGamePlanOffensive(ulong idTeam, ulong idCriteria)
+            : base(idTeam, idCriteria)
+        {
+            TypeGamePlan = TypeGamePlan.OFFENSE;
+        }
     }
 }

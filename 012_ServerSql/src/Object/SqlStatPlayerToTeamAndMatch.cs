@@ -24,6 +24,8 @@ namespace Server.Sql.Object
 
         public UInt64 IdTeam;
 
+        public ushort Season;
+
         #region IStatType Support
         public TypeStat StatTypeIA
         {

@@ -28,7 +28,7 @@ namespace DataBaseLite.DBConfig
 
                     if (!debug)
                     {
-                        connectionParameters.Database = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Cyanide\FrontPageSportsFootball\" + "FootUsCommon.db";
+                        connectionParameters.Database = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\ExampleStudio\FrontPageSportsFootball\" + "FootUsCommon.db";
                     }
                     else
                     { 
@@ -80,7 +80,7 @@ namespace DataBaseLite.DBConfig
                 {
                     // Outside debug, world databases sit beside the common database under the
                     // roaming ApplicationData folder.
-                    currentWorldSqlConnection.Database = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Cyanide\FrontPageSportsFootball\" + sqlWorldAddress.DatabaseRead;
+                    currentWorldSqlConnection.Database = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\ExampleStudio\FrontPageSportsFootball\" + sqlWorldAddress.DatabaseRead;
                 }
                 else
                 {

@@ -30,5 +30,12 @@ namespace Server.Tool
             Status = false;
             Message = message;
         }
+
+        /// <summary>Marks the call as failed with the given message code.</summary>
+        public void SetErrorMessage(string message)
+        {
+            Status = false;
+            Message = message;
+        }
     }
 }

@@ -1,0 +1,220 @@
+-- FootUsWorldStatic.db: the schema of a world database and the static rows every world reads.
+-- FootUsWorld.sql reads this file and adds the rows of the running world.
+-- Tables and columns are those the SqlTable* classes (012_ServerSql, 011_SimulationServer,
+-- 010_ToolDB) name; ID is the row id that SqlTable.Insert reads back with last_insert_rowid().
+
+-- Players, teams, managers
+CREATE TABLE TablePlayer (ID INTEGER PRIMARY KEY AUTOINCREMENT, Surname TEXT, Name TEXT, IdWorld INTEGER, TypeLeague INTEGER,
+  IdTeam INTEGER, IdTeamPrevious INTEGER, IdPlayerType INTEGER, Titular INTEGER, IdTeamHighSchool INTEGER, IdTeamUniversity INTEGER,
+  Signed INTEGER, Number INTEGER, Year INTEGER, Height REAL, Weight REAL,
+  Strenght REAL, Strenght_Base REAL, Strenght_Potential REAL, Speed REAL, Speed_Base REAL, Speed_Potential REAL,
+  Acceleration REAL, Acceleration_Base REAL, Acceleration_Potential REAL, Agility REAL, Agility_Base REAL, Agility_Potential REAL,
+  Jumping REAL, Jumping_Base REAL, Jumping_Potential REAL, Stamina REAL, Stamina_Base REAL, Stamina_Potential REAL,
+  Resistance REAL, Coordination REAL, Coordination_Base REAL, Intelligence REAL, Intelligence_Base REAL,
+  Discipline REAL, Discipline_Base REAL, Moral REAL, Playmaker REAL, Work_Ethic REAL, Life_Style REAL,
+  Arm REAL, Arm_Base REAL, Hand REAL, Hand_Base REAL, Foot REAL, Foot_Base REAL, Kick REAL, Kick_Base REAL,
+  Fame INTEGER, Loyalty INTEGER, Affinity INTEGER, AffinityOld INTEGER, RefuseToPlay INTEGER, WeekInjury INTEGER,
+  WeekSuspension INTEGER, Position INTEGER, IdSkillOne INTEGER, IdSkillTwo INTEGER);
+CREATE TABLE TableTeam (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, City TEXT, TypeStadium INTEGER, TypeLatitude INTEGER,
+  TypeLeague INTEGER, ColorPrimary INTEGER, ColorSecondary INTEGER, ColorInterface INTEGER, IdImageIcon INTEGER, IdImageMotif INTEGER,
+  IdObjectiveHead INTEGER, IdObjectiveDef INTEGER, IdObjectiveAtt INTEGER, IdGeneralManager INTEGER, IdHeadCoach INTEGER,
+  IdAssistDef INTEGER, IdAssistAtt INTEGER, IdWorld INTEGER, IdOwner INTEGER, IdTypeBonusGM INTEGER, IdTypeBonusHC INTEGER,
+  IdTypeBonusAssitant INTEGER, StadiumName TEXT, IdTypeBonusGMDef INTEGER, IdTypeBonusHCDef INTEGER, IdTypeBonusAssitantDef INTEGER,
+  IdDefaultTeam INTEGER, IdDefaultCity INTEGER, PhilosophySeason INTEGER, PhilosophyDay INTEGER, TypePlaybookAtt INTEGER,
+  TypePlaybookDef INTEGER, TypeCoach INTEGER);
+CREATE TABLE TableManager (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, TypeManager INTEGER, DateCreation DATETIME, IdTeam INTEGER,
+  IdAccount INTEGER, IdImage INTEGER, DateConnection DATETIME, CarBuLsLsPr INTEGER, CarTtNgScTm INTEGER, CarTgGeOfAn INTEGER,
+  CarOlMkDfTe INTEGER, Affinity INTEGER, IdWorld INTEGER, Titular INTEGER, Roster INTEGER, Training INTEGER, Gameplan INTEGER,
+  Philosophy INTEGER);
+CREATE TABLE TableBudget (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdWorld INTEGER, IdTeam INTEGER, EarningsBase INTEGER, Debts INTEGER,
+  PaidWagesTitular INTEGER, PaidWagesDevelopment INTEGER, SigningBonusPaid INTEGER, FiringBonusPaid INTEGER, EarningsDivision INTEGER,
+  EarningsConference INTEGER, EarningsBloodBowl INTEGER, EarningsMatch INTEGER);
+CREATE TABLE TableContract (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdPlayer INTEGER, StartSeason INTEGER,
+  EndSeason INTEGER, AnnualSalary INTEGER, Guarantee INTEGER, SigningBonus INTEGER, IsOffer INTEGER, IdWorld INTEGER, DateLimit DATETIME);
+CREATE TABLE TableTransfert (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdPlayer INTEGER, IsOffer INTEGER,
+  DraftTurnMain INTEGER, DraftTurnOption INTEGER, DraftTurnOptionValue INTEGER, DraftPlayerMain INTEGER,
+  DraftPlayerMainIdPlayer INTEGER, DraftPlayerOption INTEGER, DraftPlayerOptionValue INTEGER,
+  DraftPlayerOptionValueIdPlayer INTEGER, ChoiceTurnPlayer INTEGER, IdWorld INTEGER);
+CREATE TABLE TableTransaction (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdWorld INTEGER, IdTeam INTEGER, IdPlayer INTEGER,
+  TypeTransaction INTEGER, Season INTEGER, Day INTEGER, ContractLength INTEGER);
+CREATE TABLE TableDraftRound (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdWorld INTEGER, Season INTEGER, TypeLeague INTEGER,
+  Lap INTEGER, IdTeam INTEGER, IdPlayer INTEGER);
+CREATE TABLE TableTurnExchange (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeamSource INTEGER, Turn INTEGER, IdTeamExchange INTEGER);
+CREATE TABLE InfoDraftTeamPlayer (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdPlayer INTEGER, Number INTEGER);
+-- Which player type stands in for another once a type's players run out, in order (TeamSelect).
+CREATE TABLE InfoPlayerTypeReplace (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdPlayerType INTEGER, Number INTEGER,
+  IdPlayerTypeReplace INTEGER);
+CREATE TABLE InfoPlayerOrder (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdPlayer INTEGER, IdPlayerType INTEGER, Number INTEGER);
+CREATE TABLE InfoPlayerFavorite (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdPlayer INTEGER, IdPlayerType INTEGER,
+  Number INTEGER);
+CREATE TABLE InfoDraftTeamPlayerType (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, TypePlayer INTEGER, Number INTEGER);
+CREATE TABLE TableTeamScout (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdPlayer INTEGER, Scouted INTEGER,
+  Season INTEGER, Day INTEGER);
+CREATE TABLE TableTeamShortList (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdPlayer INTEGER, TypeScout INTEGER);
+CREATE TABLE TablePlayerInjury (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdPlayer INTEGER, TypeInjury INTEGER, Duration REAL,
+  IsSerious INTEGER, TimeOff INTEGER, Day INTEGER);
+CREATE TABLE TablePlayerSuspension (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdPlayer INTEGER, Duration INTEGER);
+CREATE TABLE TablePlayerRotation (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdPlayer INTEGER, RotateReplace INTEGER, RotateRest INTEGER,
+  TypeYard INTEGER, TypeAttempt INTEGER, TypePosition INTEGER);
+CREATE TABLE TablePlayerGameKnowledge (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdPlayer INTEGER, IdGame INTEGER, Knowledge REAL);
+CREATE TABLE TablePlayerFace (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdPlayer INTEGER, FaceImage BLOB, FaceParameters BLOB);
+CREATE TABLE TablePlayerBadFace (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdPlayer INTEGER, FaceImage BLOB, FaceParameters BLOB);
+CREATE TABLE TableObjective (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, TypeManager INTEGER);
+CREATE TABLE TableImage (ID INTEGER PRIMARY KEY AUTOINCREMENT, Data BLOB);
+CREATE TABLE TablePurchase (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdAccount INTEGER, IdCharacter INTEGER, TypePurchase INTEGER,
+  ExpirationSeason INTEGER, ExpirationDay INTEGER);
+CREATE TABLE TablePrices (ID INTEGER PRIMARY KEY AUTOINCREMENT, TypePayment INTEGER, Cyans INTEGER, EuroPrice REAL, USD_Price REAL);
+CREATE TABLE TableNews (ID INTEGER PRIMARY KEY AUTOINCREMENT, TypeNews INTEGER, TypeLeague INTEGER, IdWorld INTEGER,
+  IdPlayer INTEGER, IdTeam INTEGER, Week INTEGER, Data TEXT);
+CREATE TABLE TableMailRecipient (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdMail INTEGER, IdToTeam INTEGER, Recept INTEGER);
+CREATE TABLE TableMail (ID INTEGER PRIMARY KEY AUTOINCREMENT, Date DATETIME, IdFromTeam INTEGER, Subject TEXT, Mail TEXT);
+CREATE TABLE InfoChatMessage (ID INTEGER PRIMARY KEY AUTOINCREMENT, MessageId INTEGER);
+
+-- World state, scheduler, training
+CREATE TABLE TableWorld (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, TypeTimeZone INTEGER, TypeContinent INTEGER);
+CREATE TABLE InfoCurrent (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdWorld INTEGER, Season INTEGER, Day INTEGER, Hour INTEGER,
+  Date DATETIME, Granularity INTEGER, StartSeason INTEGER, Stop INTEGER, DelayMatch INTEGER);
+CREATE TABLE TableSchedulerTask (ID INTEGER PRIMARY KEY AUTOINCREMENT, TypeTask INTEGER, Season INTEGER, Day INTEGER,
+  TypeLeague INTEGER, TypeStatus INTEGER, IdWorld INTEGER, Hour INTEGER, DateEnd DATETIME);
+CREATE TABLE TableTraining (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, TypeManager INTEGER, TypeTraining INTEGER,
+  IdPlayer INTEGER, IdGame INTEGER, TypePlayerGroup1 INTEGER, TypePlayerGroup2 INTEGER);
+CREATE TABLE TableTrainingResult (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdPlayer INTEGER, TypeTrainingResult INTEGER,
+  Value REAL, RegisValue REAL);
+CREATE TABLE TableTrainingGameResult (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdPlayer INTEGER, IdGame INTEGER, Value REAL,
+  RegisValue REAL);
+CREATE TABLE InfoTeamMatchModifier (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdGame INTEGER);
+CREATE TABLE InfoPlayerMatchModifier (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdPlayer INTEGER,
+  TypeMatchModifier INTEGER);
+CREATE TABLE InfoData (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, Value REAL);
+CREATE TABLE TableChampionship (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdWorld INTEGER, Season INTEGER, TypeLeague INTEGER,
+  IdTeam INTEGER, Division INTEGER, Victory INTEGER, Defeat INTEGER, Neutral INTEGER, PointWin INTEGER, PointLost INTEGER);
+
+-- Game plans and playbook
+CREATE TABLE TableGamePlanCriteria (ID INTEGER PRIMARY KEY AUTOINCREMENT, TypeAttempt INTEGER, TypeClock INTEGER,
+  TypeYardToCover INTEGER, TypeScore INTEGER, TypePosition INTEGER, TypeFormation INTEGER, IdTeam INTEGER, TypeGamePlan INTEGER, Name TEXT);
+CREATE TABLE TableGamePlanOffensive (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdCriteria INTEGER, PassVsRun INTEGER,
+  TackleVsLine INTEGER, DirectVsFeint INTEGER, RbVSFb INTEGER, BlockVSTrace INTEGER, ShortVsMiddleLong INTEGER, TypeFormation INTEGER);
+CREATE TABLE TableGamePlanSpecial (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdCriteria INTEGER, PlayVsKick INTEGER);
+CREATE TABLE TableGamePlanDefensive (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdCriteria INTEGER,
+  WithoutBlitzVsWith INTEGER, DbBlitzVsLbBlitz INTEGER, DlGapCVsDlRush INTEGER, ZoneCoverVsManCover INTEGER,
+  ManBumpVsManShader INTEGER, ZoneBlitzVsLbCover INTEGER, TypeFormation INTEGER);
+CREATE TABLE TableGamePlanLight (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, TypePlaybook INTEGER, PassRun INTEGER,
+  TackleLine INTEGER, DirectFeint INTEGER, HbFb INTEGER, ShortLong INTEGER, BlitzNoYes INTEGER, ZoneMan INTEGER);
+CREATE TABLE TableTeamGame (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdGame INTEGER, TypePlaybook INTEGER,
+  Operation INTEGER);
+CREATE TABLE InfoGamePlayer (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdGame INTEGER, IdTeam INTEGER, IdFormationItem INTEGER, IdPlayer INTEGER);
+CREATE TABLE InfoGameClass (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdGame INTEGER, TypeGameClass INTEGER);
+CREATE TABLE Game (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, idFormation INTEGER);
+CREATE TABLE Game_Type (ID INTEGER PRIMARY KEY AUTOINCREMENT, CONSTANT TEXT, idGame_Type_Group INTEGER, FormationFast INTEGER,
+  FormationHandy INTEGER, FormationElusive INTEGER, FormationVersatil INTEGER, FormationNormal INTEGER, FormationWeight INTEGER,
+  FormationStrong INTEGER, FormationPower INTEGER, FormationPrevent INTEGER, FormationCover INTEGER);
+CREATE TABLE Formation (ID INTEGER PRIMARY KEY AUTOINCREMENT, CONSTANT TEXT, idGame_Type INTEGER, idTypeBonusAssitant INTEGER,
+  ReceiverCount INTEGER);
+CREATE TABLE Formation_Item (ID INTEGER PRIMARY KEY AUTOINCREMENT, idFormation INTEGER, idPlayer_Type INTEGER, iNumber INTEGER,
+  X REAL, Y REAL);
+CREATE TABLE Game_Player_Actions (ID INTEGER PRIMARY KEY AUTOINCREMENT, idGame INTEGER, idFormation_Item INTEGER,
+  idPlaybook_Actions INTEGER, Argument1 TEXT, Argument2 TEXT, iOrder INTEGER);
+CREATE TABLE Playbook_Actions (ID INTEGER PRIMARY KEY AUTOINCREMENT, idPlaybook_Action_Arg1 INTEGER, idPlaybook_Action_Arg2 INTEGER,
+  idPlaybook_Action_Step INTEGER);
+CREATE TABLE Route_Type (ID INTEGER PRIMARY KEY AUTOINCREMENT, CONSTANT TEXT, idPlayer_Type_Group INTEGER, idRoute_Size INTEGER);
+CREATE TABLE Route_Actions (ID INTEGER PRIMARY KEY AUTOINCREMENT, idRoute_Type INTEGER, idRoute_Actions_Type INTEGER,
+  Argument TEXT, iOrder INTEGER);
+CREATE TABLE Zones (ID INTEGER PRIMARY KEY AUTOINCREMENT, CONSTANT TEXT, X REAL, Y REAL, idZonesType INTEGER);
+CREATE TABLE Parameter_Motion (ID INTEGER PRIMARY KEY AUTOINCREMENT, CONSTANT TEXT, X REAL, Y REAL);
+CREATE TABLE Parameter_Shift (ID INTEGER PRIMARY KEY AUTOINCREMENT, CONSTANT TEXT, X REAL, Y REAL);
+CREATE TABLE Formulas (ID INTEGER PRIMARY KEY AUTOINCREMENT, FORMULA TEXT);
+CREATE TABLE TypeBonusAssitant (ID INTEGER PRIMARY KEY AUTOINCREMENT, CONSTANT TEXT, VALUE INTEGER, IdTypeBonusHC INTEGER);
+CREATE TABLE TypeBonusHC (ID INTEGER PRIMARY KEY AUTOINCREMENT, CONSTANT TEXT, VALUE INTEGER, IdTypeBonusGM INTEGER);
+CREATE TABLE TypeBonusGM (ID INTEGER PRIMARY KEY AUTOINCREMENT, CONSTANT TEXT, VALUE INTEGER, IsOffense INTEGER);
+
+-- Statistics
+CREATE TABLE StatMatch (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeamLocal INTEGER, IdTeamVisitor INTEGER, IdStatReplay INTEGER,
+  TypeMatch INTEGER, IdTeamWin INTEGER, IdWorld INTEGER, TypeLeague INTEGER, Season INTEGER, Week INTEGER, ScoreLocal INTEGER,
+  ScoreVisitor INTEGER, TypeStatus INTEGER, DateEnd DATETIME, Seed INTEGER, ScoreVisitorQ1 INTEGER, ScoreVisitorQ2 INTEGER,
+  ScoreVisitorQ3 INTEGER, ScoreVisitorQ4 INTEGER, ScoreVisitorOT INTEGER, ScoreLocalQ1 INTEGER, ScoreLocalQ2 INTEGER,
+  ScoreLocalQ3 INTEGER, ScoreLocalQ4 INTEGER, ScoreLocalOT INTEGER, PossessionLocal INTEGER, PossessionVisitor INTEGER,
+  TimeMatch INTEGER, TimeAggreg INTEGER);
+CREATE TABLE StatQuarter (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdStatMatch INTEGER, IndexInMatch INTEGER);
+CREATE TABLE StatGame (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdStatQuarter INTEGER, IdGameLocal INTEGER, IdGameVisitor INTEGER,
+  ProgressionLocal REAL, ProgressionVisitor REAL);
+CREATE TABLE StatTeam (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdStatMatch INTEGER, IdTeamOpponent INTEGER);
+CREATE TABLE StatPlayer (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdStatTeam INTEGER, IdPlayer INTEGER);
+CREATE TABLE StatAction (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdStatPlayer INTEGER, IdTypeStat INTEGER, Value REAL,
+  IdStatGame INTEGER, Second INTEGER);
+CREATE TABLE StatReplay (ID INTEGER PRIMARY KEY AUTOINCREMENT, Data BLOB);
+CREATE TABLE StatAgrMatch (ID INTEGER PRIMARY KEY AUTOINCREMENT, Data BLOB, IdStatMatch INTEGER);
+CREATE TABLE StatAgrTeam (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, TypeMatch INTEGER, Season INTEGER,
+  TypeLeague INTEGER, TeamProfile TEXT, Stadium TEXT, LastGame TEXT, RawOffStat TEXT, RawDefStat TEXT, RawOffRank TEXT,
+  RawDefRank TEXT, RawTeamVsOpponent TEXT, RawOpponentVsTeam TEXT, RawSeasonWin TEXT, VictoryDefeatNeutral TEXT, Position INTEGER);
+CREATE TABLE StatAgrTeamGame (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, IdGame INTEGER, TypeLeague INTEGER, RawStats TEXT);
+CREATE TABLE StatAgrPlayer (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdPlayer INTEGER, StatGroup INTEGER, Rank INTEGER, RawStats TEXT,
+  RankCriteria REAL, RawStatsHeader TEXT, PlayerProfile TEXT, Season INTEGER, League INTEGER, IdTeam INTEGER, TypeMatch INTEGER);
+CREATE TABLE StatAgrPlayerMatch (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdPlayer INTEGER, StatGroup INTEGER, Rank INTEGER,
+  RawStats TEXT, RankCriteria REAL, RawStatsHeader TEXT, PlayerProfile TEXT, Season INTEGER, League INTEGER, IdTeam INTEGER,
+  TypeMatch INTEGER, IdStatMatch INTEGER, Week INTEGER, ScoreLocal INTEGER, ScoreVisitor INTEGER, OpponentTeamName TEXT,
+  IsVictory INTEGER);
+CREATE TABLE StatAgrPlayerMain (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdPlayer INTEGER, PlayerType INTEGER, PlayerProfile TEXT,
+  RawMainStats TEXT, RawMainStatsHeader TEXT, Season INTEGER, League INTEGER, IdTeam INTEGER);
+CREATE TABLE StatAgrLeaderPlayer (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, TeamName TEXT, TeamCity TEXT,
+  Season INTEGER, League INTEGER, Total REAL, Rank INTEGER, TypeLeaderPlayer INTEGER, PlayerName TEXT, PlayerSurname TEXT,
+  IdPlayer INTEGER, PlayerType INTEGER, TypeMatch INTEGER);
+CREATE TABLE StatAgrLeaderTeam (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdTeam INTEGER, TeamName TEXT, TeamCity TEXT,
+  Season INTEGER, League INTEGER, Total REAL, Rank INTEGER, TypeLeaderTeam INTEGER, TypeMatch INTEGER);
+
+-- Static rows the generators read
+-- Player_Type: one row per Server.Sql.Player_Type (QB .. P) with the creation ranges that
+-- SqlTablePlayerTypeWithGenerator binds (ToolPlayer's roster generation); the same ranges for all.
+CREATE TABLE Player_Type (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdPlayer_Type_Group INTEGER,
+  Height_Creation_Min INTEGER, Height_Creation_Max INTEGER, Weight_Creation_Min INTEGER, Weight_Creation_Max INTEGER,
+  Moral_Creation_Min INTEGER, Moral_Creation_Max INTEGER, Playmaker_Creation_Min INTEGER, Playmaker_Creation_Max INTEGER,
+  Work_Ethic_Creation_Min INTEGER, Work_Ethic_Creation_Max INTEGER, Life_Style_Creation_Min INTEGER, Life_Style_Creation_Max INTEGER,
+  Resistance_Creation_Min INTEGER, Resistance_Creation_Max INTEGER, Coordination_Creation_Min INTEGER, Coordination_Creation_Max INTEGER,
+  Intelligence_Creation_Min INTEGER, Intelligence_Creation_Max INTEGER, Discipline_Creation_Min INTEGER, Discipline_Creation_Max INTEGER,
+  Arm_Creation_Min INTEGER, Arm_Creation_Max INTEGER, Hand_Creation_Min INTEGER, Hand_Creation_Max INTEGER,
+  Foot_Creation_Min INTEGER, Foot_Creation_Max INTEGER, Kick_Creation_Min INTEGER, Kick_Creation_Max INTEGER,
+  Strenght_Creation_Min INTEGER, Strenght_Creation_Max INTEGER, Strenght_Potentiel INTEGER,
+  Speed_Creation_Min INTEGER, Speed_Creation_Max INTEGER, Speed_Potentiel INTEGER,
+  Acceleration_Creation_Min INTEGER, Acceleration_Creation_Max INTEGER, Acceleration_Potentiel INTEGER,
+  Agility_Creation_Min INTEGER, Agility_Creation_Max INTEGER, Agility_Potentiel INTEGER,
+  Jumping_Creation_Min INTEGER, Jumping_Creation_Max INTEGER, Jumping_Potentiel INTEGER,
+  Stamina_Creation_Min INTEGER, Stamina_Creation_Max INTEGER, Stamina_Potentiel INTEGER);
+INSERT INTO Player_Type SELECT column1, column2, 180, 200, 85, 130, 30, 70, 30, 70, 30, 70, 30, 70, 30, 70, 30, 70,
+  30, 70, 30, 70, 30, 70, 30, 70, 30, 70, 30, 70, 30, 70, 80, 30, 70, 80, 30, 70, 80, 30, 70, 80, 30, 70, 80, 30, 70, 80
+  FROM (VALUES (1,1),(2,2),(3,2),(4,3),(5,4),(6,5),(7,5),(8,5),(9,6),(10,6),(11,6),(12,7),(13,7),(14,8),(15,8),(16,8),(17,10),(18,9));
+
+-- Player_Names: iPart 1 surnames, iPart 2 first names (ToolPlayer picks one of each at random).
+CREATE TABLE Player_Names (ID INTEGER PRIMARY KEY AUTOINCREMENT, iPart INTEGER, Name TEXT);
+INSERT INTO Player_Names (iPart, Name) VALUES (1,'Walker'),(1,'Brooks'),(1,'Hayes'),(1,'Dupont'),(1,'Moreau'),
+  (2,'James'),(2,'Tyler'),(2,'Marcus'),(2,'Louis'),(2,'Hugo');
+
+-- Skills a generated player may get; IdPlayerType 0 fits every type (CharacteristicsGenerator
+-- draws two different ones, so two are the fewest).
+CREATE TABLE Skill (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, IdPlayerType INTEGER, IdCaracOne INTEGER,
+  BonusCaracOne REAL, IdCaracTwo INTEGER, BonusCaracTwo REAL);
+INSERT INTO Skill (Name, IdPlayerType, IdCaracOne, BonusCaracOne, IdCaracTwo, BonusCaracTwo)
+  VALUES ('SKILL_LEADER', 0, 0, 0, 0, 0), ('SKILL_CLUTCH', 0, 0, 0, 0, 0);
+
+-- Team and city names ToolTeam.GenerateTeams draws from: 32 distinct of each for league One;
+-- cities are filtered on the world's TypeContinent (FootUsWorld.sql's world has 1).
+CREATE TABLE TableDefaultTeam (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT);
+INSERT INTO TableDefaultTeam (Name) VALUES ('Bears'),('Bulls'),('Comets'),('Condors'),('Cougars'),('Coyotes'),('Dragons'),
+  ('Eagles'),('Falcons'),('Foxes'),('Giants'),('Hawks'),('Hornets'),('Huskies'),('Jaguars'),('Knights'),('Lions'),('Lynx'),
+  ('Mustangs'),('Owls'),('Panthers'),('Pirates'),('Raiders'),('Rams'),('Rangers'),('Rockets'),('Sharks'),('Stallions'),
+  ('Titans'),('Vipers'),('Wolves'),('Wranglers');
+CREATE TABLE TableDefaultCity (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, TypeContinent INTEGER);
+INSERT INTO TableDefaultCity (Name, TypeContinent) SELECT column1, 1 FROM (VALUES ('Albany'),('Austin'),('Boise'),('Boston'),
+  ('Buffalo'),('Dallas'),('Denver'),('Detroit'),('El Paso'),('Fresno'),('Houston'),('Lincoln'),('Memphis'),('Miami'),('Mobile'),
+  ('Omaha'),('Orlando'),('Phoenix'),('Portland'),('Reno'),('Richmond'),('Salem'),('Seattle'),('Spokane'),('Tacoma'),('Tampa'),
+  ('Toledo'),('Topeka'),('Tucson'),('Tulsa'),('Wichita'),('Yonkers'));
+
+-- Injuries: every Server.Sql.TypeInjury (1 .. 18) in one class; ToolTraining reads the class of
+-- the injury it draws and throws when there is none.
+CREATE TABLE TableInjuryClass (ID INTEGER PRIMARY KEY AUTOINCREMENT, DurationLevel1 INTEGER, DurationLevel2 INTEGER,
+  MalusLevel1 INTEGER, MalusLevel2 INTEGER);
+CREATE TABLE TypeInjury (ID INTEGER PRIMARY KEY AUTOINCREMENT, IdInjuryClass INTEGER);
+INSERT INTO TableInjuryClass (DurationLevel1, DurationLevel2, MalusLevel1, MalusLevel2) VALUES (1, 3, 5, 10);
+WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 18) INSERT INTO TypeInjury SELECT i, 1 FROM n;
+
+-- The playbook settings TeamOperation.RestoreTeamGame reads (ToolTeam.AssignBasePlaybook, on
+-- world creation) before it draws each team's attack (30 .. 37) and defence (38 .. 43) playbook.
+INSERT INTO InfoData (Name, Value) VALUES ('PlaybookAtt', 30), ('PlaybookDef', 38);

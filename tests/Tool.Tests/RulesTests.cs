@@ -1,0 +1,155 @@
+using System;
+using Server.Sql;
+using Server.Sql.Filter;
+using Server.Sql.Object;
+using Server.Sql.Table;
+using Tool.Championship;
+using Tool.Money;
+using Tool.Player;
+using Tool.Purchase;
+using Xunit;
+
+namespace Tool.Tests
+{
+    /// <summary>
+    /// Each rule family of 006_Tool through its public calls, on a copy of the shipped world
+    /// database.
+    /// </summary>
+    public class RulesTests
+    {
+        [Fact]
+        public void FiringAPlayerChargesTheBudgetRecordsTheCutAndTheNews()
+        {
+            using (var world = new World())
+            {
+                world.AddPlayer(1, 1, true);
+                world.AddContract(1, 1, 2000000, false);
+                // Five better-paid teammates: the dismissal news then gives the stats reason, and
+                // with no stats yet it still goes in.
+                for (int id = 10; id < 15; id++)
+                {
+                    world.AddPlayer(id, 1, true);
+                    world.AddContract(id, 1, 3000000, false);
+                }
+                var handler = world.Handler;
+                var team = SqlQuery.SelectUnique<SqlTeam, SqlTableTeam>(new SqlFilter { Id = 1 }, handler);
+                var budget = SqlQuery.SelectUnique<SqlBudget, SqlTableBudget>(new SqlFilterBudget { IdTeam = 1 }, handler);
+                var player = SqlQuery.SelectUnique<SqlPlayer, SqlTablePlayer>(new SqlFilter { Id = 1 }, handler);
+                var contract = SqlQuery.SelectUnique<SqlContract, SqlTableContract>(new SqlFilterContract { IdPlayer = 1 }, handler);
+
+                var status = PlayerOp.Fire(team, budget, player, contract, handler);
+
+                Assert.True(status.Status, status.Message);
+                // 15% of the 2,000,000 salary.
+                Assert.Equal(-300000, world.Scalar("SELECT FiringBonusPaid FROM TableBudget WHERE IdTeam = 1"));
+                Assert.Equal(0, world.Scalar("SELECT COUNT(*) FROM TableContract WHERE IdPlayer = 1"));
+                Assert.Equal(0, world.Scalar("SELECT IdTeam FROM TablePlayer WHERE ID = 1"));
+                Assert.Equal((long)TypeTransaction.CUT, world.Scalar("SELECT TypeTransaction FROM TableTransaction WHERE IdPlayer = 1 AND IdTeam = 1 AND Season = 2014"));
+                Assert.Equal(1, world.Scalar("SELECT COUNT(*) FROM TableNews WHERE IdPlayer = 1 AND Data LIKE '%/NOSTATS/%' AND TypeNews = " + (int)TypeNews.DISMISSALL));
+            }
+        }
+
+        [Fact]
+        public void FiringAPlayerWithoutContractIsRefusedAndCostsNothing()
+        {
+            using (var world = new World())
+            {
+                var status = Budget.Instance.ImpactFireOnTeam(99, world.Handler);
+
+                Assert.False(status.Status);
+                Assert.Equal("PLAYER_NOT_FOUND", status.Message);
+                Assert.Equal(0, world.Scalar("SELECT FiringBonusPaid FROM TableBudget WHERE IdTeam = 1"));
+            }
+        }
+
+        [Fact]
+        public void SigningADraftedPlayerSavesTheContractToReadBack()
+        {
+            using (var world = new World())
+            {
+                world.AddPlayer(2, 1, false);
+                var player = SqlQuery.SelectUnique<SqlPlayer, SqlTablePlayer>(new SqlFilter { Id = 2 }, world.Handler);
+                var offer = new SqlContract { IdTeam = 1, IdPlayer = 2, IdWorld = 1, StartSeason = 2014, EndSeason = 2016,
+                                              AnnualSalary = 1000000, Guarantee = 0, SigningBonus = 0, IsOffer = false };
+
+                var status = Contract.Instance.SaveContract(player, offer, world.Handler);
+
+                Assert.True(status.Status, status.Message);
+                var saved = SqlQuery.SelectUnique<SqlContract, SqlTableContract>(new SqlFilterContract { IdPlayer = 2, IsOffer = false }, world.Handler);
+                Assert.Equal(1000000u, saved.AnnualSalary);
+                Assert.Equal(2016u, saved.EndSeason);
+                Assert.Equal(1u, saved.IdTeam);
+                Assert.Equal(1, world.Scalar("SELECT Signed FROM TablePlayer WHERE ID = 2"));
+                Assert.Equal((long)TypeTransaction.TRANSFERIN, world.Scalar("SELECT TypeTransaction FROM TableTransaction WHERE IdPlayer = 2"));
+            }
+        }
+
+        [Fact]
+        public void AContractOverTheSalaryCapOrOutsideAWorldIsNotSaved()
+        {
+            using (var world = new World())
+            {
+                world.AddPlayer(2, 1, false);
+                var player = SqlQuery.SelectUnique<SqlPlayer, SqlTablePlayer>(new SqlFilter { Id = 2 }, world.Handler);
+                var offer = new SqlContract { IdTeam = 1, IdPlayer = 2, IdWorld = 1, StartSeason = 2014, EndSeason = 2016,
+                                              AnnualSalary = (uint)Budget.SALARY_CAP + 1, Guarantee = 0, SigningBonus = 0, IsOffer = false };
+
+                Assert.Equal("BUDGET_TOO_LOW", Contract.Instance.SaveContract(player, offer, world.Handler).Message);
+
+                player.IdWorld = 2;
+                offer.AnnualSalary = 1000000;
+                Assert.Equal("ERROR_DATA", Contract.Instance.SaveContract(player, offer, world.Handler).Message);
+
+                Assert.Equal(0, world.Scalar("SELECT COUNT(*) FROM TableContract"));
+                Assert.Equal(0, world.Scalar("SELECT Signed FROM TablePlayer WHERE ID = 2"));
+            }
+        }
+
+        [Fact]
+        public void AnUnpaidOptionStaysUnpaid()
+        {
+            using (var world = new World())
+            {
+                // Manager 5 bought the playbook only; manager 6 bought the roster option.
+                world.Row("TablePurchase", "IdAccount", 1, "IdCharacter", 5, "TypePurchase", (int)TypePurchase.Playbook, "ExpirationSeason", 2015);
+                world.Row("TablePurchase", "IdAccount", 2, "IdCharacter", 6, "TypePurchase", (int)TypePurchase.RosterOption, "ExpirationSeason", 2015);
+                var check = PurchaseCheck.Instance;
+
+                Assert.False(check.IsRosterOption(5, world.Handler));
+                Assert.False(check.IsGamePlanOption(5, world.Handler));
+                Assert.False(check.IsRosterOption(7, world.Handler));
+                Assert.True(check.IsPlaybookOption(5, world.Handler));
+            }
+        }
+
+        [Fact]
+        public void AChampionshipCrownsDivisionConferenceAndBowlWinners()
+        {
+            using (var world = new World())
+            {
+                // Eight teams, one per division 0 to 7; the final, week 20, has team 1 (division
+                // 0, Association) beat team 5 (division 4, Union).
+                for (int team = 2; team <= 8; team++)
+                    world.Row("TableTeam", "ID", team, "Name", "T" + team, "TypeLeague", 1, "IdWorld", 1);
+                for (int team = 1; team <= 8; team++)
+                    world.Row("TableChampionship", "IdWorld", 1, "IdTeam", team, "TypeLeague", 1, "Season", 2014, "Division", team - 1, "Victory", 10 + team, "Defeat", 2);
+                world.Row("StatMatch", "IdTeamLocal", 1, "IdTeamVisitor", 5, "TypeMatch", (int)TypeMatch.SuperBowl, "IdTeamWin", 1,
+                          "IdWorld", 1, "TypeLeague", 1, "Season", 2014, "Week", 20);
+
+                DictionaryChampion champions = Championship.Championship.Instance.GetChampions(1, 2014, TypeLeague.PRO, world.Handler);
+
+                Assert.Equal(11, champions.Count);
+                Assert.Equal(6ul, champions[TypeChampion.DivisionUnionSud].IdTeam);
+                Assert.Equal(1ul, champions[TypeChampion.ConferenceAssociation].IdTeam);
+                Assert.Equal(5ul, champions[TypeChampion.ConferenceUnion].IdTeam);
+                Assert.Equal(1ul, champions[TypeChampion.Bowl].IdTeam);
+                Assert.Equal("Bears", champions[TypeChampion.Bowl].TeamName);
+                Assert.Equal(11, champions[TypeChampion.Bowl].NbVictory);
+
+                // Without its final the season has no champions to give.
+                world.Exec("DELETE FROM StatMatch");
+                Assert.ThrowsAny<Exception>(() => Championship.Championship.Instance.GetChampions(1, 2014, TypeLeague.PRO, world.Handler));
+            }
+        }
+    }
+}
