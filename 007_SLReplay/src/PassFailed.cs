@@ -23,7 +23,9 @@ namespace SLReplay
             Failed,
             Intercepted,
             Forced,
-            BadlyReceived
+            BadlyReceived,
+            // Names the match simulation (011_SimulationServer ReplayLogger) uses.
+            Interception = Intercepted, PassForced = Forced, Fumble = Failed
         }
         #endregion
 

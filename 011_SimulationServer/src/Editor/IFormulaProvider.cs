@@ -1,7 +1,6 @@
 using System;
 using SimulationServer.Simulation;
 using SimulationServer.Randomize;
-using SimulationServer.Simulation.AI;
 using System.Windows.Media.Media3D;
 using Vector = System.Windows.Vector;
 

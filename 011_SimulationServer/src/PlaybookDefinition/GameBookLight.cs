@@ -76,7 +76,7 @@ namespace SimulationServer.PlaybookDefinition
         /// Returns 0 only for a kickoff or when the chosen play id is 0; otherwise it returns a
         /// play that is in listIdGame and matches the type, or throws when there is none.
         /// </summary>
-        public ulong GetGame(TypeGameGeneral typeGameGeneral, TypeGameSpecific typeGameSpecific, List<ulong> listIdGame, SqlGamePlanLight sqGamePlanLight, int idGameAttackSelected)
+        public ulong GetGame(TypeGameGeneral typeGameGeneral, TypeGameSpecific typeGameSpecific, List<ulong> listIdGame, SqlGamePlanLight sqGamePlanLight, int idGameAttackSelected = 0)
         {
             ulong idGame = 0;
             List<TypeGameClass> listGameClass = null;

@@ -34,11 +34,10 @@ namespace SimulationServer.PlaybookDefinition
 
         public void Init(SqlHandler sqlHandler)
         {
-            // The join uses the handler transaction only when a handler is given.
-            SqlJoinGame oSqlJoinGameRead = new SqlJoinGame() { UseHandlerTransaction = sqlHandler != null };
+            SqlJoinGame oSqlJoinGameRead = new SqlJoinGame();
 
-            SqlDictionaryFullGame oSqlDictionnaryFullGame = SqlQuery.Select(sqlHandler, oSqlJoinGameRead);
-            PlaybookActionDic = SqlQuery.Select(sqlHandler, new SqlTablePlaybookAction()).Data;
+            SqlDictionaryFullGame oSqlDictionnaryFullGame = SqlQuery.Select<SqlDictionaryFullGame>(oSqlJoinGameRead, sqlHandler);
+            PlaybookActionDic = SqlQuery.Select<SqlDictionary<SqlPlaybookAction>>(new SqlTablePlaybookAction(), sqlHandler).Data;
 
             _dicGame = new Dictionary<int, Game>();
             _dicFormation = new SqlDictionaryFormation();
@@ -62,8 +61,8 @@ namespace SimulationServer.PlaybookDefinition
             _dicFormation = SqlQuery.Select<SqlTableFormation, SqlDictionaryFormation>(new SqlFilter(), sqlHandler);
             // These two tables are read with ServerConfiguration.ConnectionParameters rather than
             // sqlHandler, so they are not read through the handler passed in.
-            _dicFormationItem = SqlQuery.Select(new SqlFilter(), ServerConfiguration.ConnectionParameters, new SqlTableFormationItem());
-            _dicGamePlayerAction = SqlQuery.Select(new SqlFilter(), ServerConfiguration.ConnectionParameters, new SqlTableGamePlayerAction());
+            _dicFormationItem = SqlQuery.Select<SqlDictionary<SqlFormationItem>>(new SqlTableFormationItem(), new SqlFilter(), ServerConfiguration.ConnectionParameters);
+            _dicGamePlayerAction = SqlQuery.Select<SqlDictionary<SqlGamePlayerAction>>(new SqlTableGamePlayerAction(), new SqlFilter(), ServerConfiguration.ConnectionParameters);
         }
 
         public Game GetGame(int id)

@@ -38,7 +38,7 @@ namespace SimulationServer.Simulation
 		/// <summary>
 		/// Hides the base int overload so event ids are passed as Player.EventID.
 		/// </summary>
-		protected Transition DefineTransition(Player.EventID eventID, State origin, State destination, ActionHandler action)
+		protected Transition DefineTransition(Player.EventID eventID, State origin, State destination, ActionHandler action = null)
 		{
 			return base.DefineTransition((int)eventID, origin, destination, action);
 		}
@@ -50,7 +50,7 @@ namespace SimulationServer.Simulation
 		/// <param name="action">Callback when transition occures (can be null)</param>
 		/// <param name="destination">The destination state, of the transition</param>
 		/// <param name="origineStates">Set of origine states the transition starts from</param>
-		protected void DefineTransitions(Player.EventID eventID, ActionHandler action, State destination, State[] origineStates)
+		protected void DefineTransitions(Player.EventID eventID, ActionHandler action, State destination, params State[] origineStates)
 		{
 			foreach(var origineState in origineStates)
 			{
@@ -66,7 +66,7 @@ namespace SimulationServer.Simulation
 		/// <param name="eventID">EventID</param>
 		/// <param name="action">Callback when transition occures (can be null)</param>
 		/// <param name="states">Set of states the transition is defined on</param>
-		protected void DefineInternalTransitions(Player.EventID eventID, ActionHandler action, State[] states)
+		protected void DefineInternalTransitions(Player.EventID eventID, ActionHandler action, params State[] states)
 		{
 			// calling DefineTransitions while using null as destination as an internal transition destination
 			DefineTransitions(eventID, action, null, states);

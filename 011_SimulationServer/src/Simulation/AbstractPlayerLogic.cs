@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Sanford.StateMachineToolkit;
 using Sanford.Collections.Generic;
-using Sanford.Collections;
 using SimulationServer;
 using System.Runtime.Remoting.Messaging;
 using SimulationServer.Enums;
@@ -946,7 +945,7 @@ namespace SimulationServer.Simulation
                         {
                             logicData.CurrentBlockPlaybookEndStep = BlockPlaybookEndStep.SelectTarget;
                         }
-                        else if (CheckPoint(logicData.Player.BodyData.Position, logicData.BlockTarget.BodyData.Position, Constant.DistanceToBlock) && _match.BallData.CurrentStateID == (int)BallFreeFlyingFSM.StateID.FreeFlying)
+                        else if (CheckPoint(logicData.Player.BodyData.Position, logicData.BlockTarget.BodyData.Position, Constant.DistanceToBlock) && _match.BallData.CurrentStateID == (int)BallFSM.StateID.Moving)
                         {
                             logicData.Time = 0f;
                             logicData.CurrentBlockPlaybookEndStep = BlockPlaybookEndStep.Contact;
@@ -1500,7 +1499,7 @@ namespace SimulationServer.Simulation
             // otherwise, so the caller can fall back.
             if ((mirrorPosition.Y - _match.GamePosition.Y) * (logicData.Player.BodyData.Position.Y - _match.GamePosition.Y) < 0)
             {
-                if (logicData.MirrorTarget.BodyData.CurrentStateID == (int)PlayerBodyFSM.StateID.ReachedTarget)
+                if (logicData.MirrorTarget.BodyData.CurrentStateID == (int)PlayerBodyFSM.StateID.MoveTo)
                 {
                     // A cut by the mirrored player restarts the reaction delay, so the mirror
                     // reacts late to each cut.

@@ -5,7 +5,6 @@ using SimulationServer.Simulation.Formula;
 using SimulationServer.Simulation;
 using SimulationServer.FootUSDebug;
 using System.Windows.Media.Media3D;
-using SimulationServer.Simulation.Utility;
 
 namespace SimulationServer.Simulation{
     /// <summary>

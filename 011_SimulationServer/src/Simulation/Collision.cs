@@ -114,7 +114,7 @@ namespace SimulationServer.Simulation
             player.BallCarrier = bodyData.IsBallCarrier;
             player.Direction = bodyData.Direction;
             player.Position = bodyData.Position;
-            player.Weight = bodyData.Player.Weight;
+            player.Weight = (int)bodyData.Player.Weight;
             player.WeightObstacles = 0;
             player.NbCollisions = 0;
 

@@ -1,5 +1,5 @@
 using System;
-using SimulationServer.Solver;
+using static SimulationServer.Simulation.Solver;
 
 namespace SimulationServer.Simulation
 {
@@ -25,7 +25,7 @@ namespace SimulationServer.Simulation
 		}
 
 		#region IVisitor Members
-		public void Visit(Model.Team team)
+		public void Visit(Team team)
 		{
 			// Team
 			_record.TeamDatas[team.Index] = _match.TeamsData[team.Index].Clone();

@@ -4,9 +4,7 @@ using System.Linq;
 using Structs=SimulationServer.Structs;
 using System.Windows;
 using System.Windows.Media.Media3D;
-using SimulationServer.Messaging;
 using SimulationServer.Utils;
-using Message=SimulationServer.Messaging.Message;
 using Utils=SimulationServer.Utils;
 using Simulation=SimulationServer.Simulation;
 
@@ -40,7 +38,7 @@ namespace SimulationServer.Simulation
 
 		#region IVisitor Members
 
-		public void Visit(Model.Team team)
+		public void Visit(Team team)
 		{
 			foreach (PlayerBodyFSMData bodyData in team.PlayerBodyDatas)
 			{

@@ -1,7 +1,6 @@
 using System.Windows.Media.Media3D;
 using Structs=SimulationServer.Structs;
 using Simulation=SimulationServer.Simulation;
-using SimulationServer.Model;
 
 namespace SimulationServer.Simulation
 {

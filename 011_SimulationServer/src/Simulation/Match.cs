@@ -9,6 +9,7 @@ using Sanford.StateMachineToolkit;
 using SimulationServer.Utils;
 using SimulationServer.PlaybookDefinition;
 using SimulationServer.Randomize;
+using Rand = SimulationServer.Randomize.Rand;
 using SimulationServer.Enums;
 using System.Windows.Media.Media3D;
 using SimulationServer.Replay;

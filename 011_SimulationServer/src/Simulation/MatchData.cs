@@ -8,7 +8,7 @@ namespace SimulationServer.Simulation
         /// <summary>
         /// Casts the match event to the integer id the toolkit expects.
         /// </summary>
-        public void Send(Match.EventID eventID, IEventArgument args)
+        public void Send(Match.EventID eventID, IEventArgument args = null)
         {
             Send((int) eventID, args);
         }

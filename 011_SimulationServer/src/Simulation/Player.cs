@@ -214,7 +214,7 @@ namespace SimulationServer.Simulation
         public PlayerBodyFSMData BodyData { get; set; }
         public PlayerLogicFSMData LogicData { get; set; }
 
-        public List<Playbook_Action> Actions { get; private set; }
+        public List<PlayerAction> Actions { get; private set; }
 
         #endregion
 
@@ -872,7 +872,7 @@ namespace SimulationServer.Simulation
         /// </summary>
         public Player(SqlPlayerJoin sqlPlayer, int teamIndex, TypeLeague typeLeague)
         {
-            Actions = new List<Playbook_Action>();
+            Actions = new List<PlayerAction>();
             TeamIndex = teamIndex;
             OpponentIndex = (teamIndex == 0) ? 1 : 0;
             Id = sqlPlayer.Id;

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Media.Media3D;
 using System.Windows;
 using Structs = SimulationServer.Structs;
-using GameInterface = SimulationServer.Interface;
-using SimulationServer.Model;
 
 namespace SimulationServer.Simulation
 {

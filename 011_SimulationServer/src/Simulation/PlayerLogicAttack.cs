@@ -146,7 +146,7 @@ namespace SimulationServer.Simulation
             _annoucing = new State((int)StateID.Announcing, EnterAnnouncement, null, UpdateAnnouncement);
             _snap = new State((int)StateID.Snap, EnterSnap, null, UpdateSnap);
             _receiveSnap = new State((int)StateID.ReceiveSnap, EnterReceiveSnap, null, UpdateReceiveSnap);
-            _snapAnnoucement = new State((int)StateID.SnapAnnouncement, EnterSnapAnnouncement, null, UpdateSnapAnnouncement);
+            _snapAnnoucement = new State((int)StateID.AnnounceSnap, EnterSnapAnnouncement, null, UpdateSnapAnnouncement);
             _rollOut = new State((int)StateID.RollOut, EnterRollOut, null, UpdateRollOut);
             _optionPlay = new State((int)StateID.OptionPlay, EnterOptionPlay, null, UpdateOptionPlay);
             _passingRoute = new State((int)StateID.PassingRoute, EnterPassingRoute, null, UpdatePassingRoute);
@@ -413,7 +413,7 @@ namespace SimulationServer.Simulation
         /// </summary>
         private void ExecuteMirror(PlayerLogicAttackFSMData logicData)
         {
-            if ((PlayerBodyLogic.StateID)logicData.MirrorTarget.BodyData.CurrentState.stateID == PlayerBodyLogic.StateID.Run)
+            if ((PlayerBodyFSM.StateID)logicData.MirrorTarget.BodyData.CurrentState.stateID == PlayerBodyFSM.StateID.MoveTo)
             {
                 Vector3D directionToGo = logicData.MirrorTarget.BodyData.Direction;
                 UpdateMovementToDirection(logicData, directionToGo);
@@ -1296,7 +1296,7 @@ namespace SimulationServer.Simulation
         /// </summary>
         private bool BlockStepBlock(PlayerLogicAttackFSMData logicData)
         {
-            _match.Solver.AskResolution(logicData.Player, logicData.BlockTarget, logicData.IsRunBlock ? Resolution.RunBlock : Resolution.PassBlock);
+            _match.Solver.AskResolution(logicData.Player, logicData.BlockTarget, logicData.IsRunBlock ? Resolution.RunBlock : Resolution.Block);
             EvArgPlayerBlock evArgBlock = new EvArgPlayerBlock(EvalBestBlockOrientation(logicData));
             logicData.Player.BodyData.Send(Player.EventID.Block, evArgBlock);
             if (logicData.FoulDone == Foul.Holding)
@@ -2529,7 +2529,7 @@ namespace SimulationServer.Simulation
                     else if ((playerData.BlockTarget.BodyData.Position.Y - _match.GamePosition.Y) * playerData.GetTeam(_match).Direction.Y > 0 &&
                         (playerData.BlockTarget.BodyData.Position.Y - playerData.BlockTargetFirstPos.Y) * playerData.GetTeam(_match).Direction.Y >= 1)
                     {
-                        Player qb = null;
+                        qb = null;
                         if (!(playerData is PlayerLogicPuntFSMData))
                         {
                             qb = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.QuarterBack);
@@ -2833,7 +2833,7 @@ namespace SimulationServer.Simulation
                     {
                         Vector3D dist = playerData.Player.BodyData.Position - playerData.BlockTarget.BodyData.Position;
                         double angle = Math.Abs(Vector3D.AngleBetween(dist, playerData.BlockTarget.BodyData.Direction));
-                        if (playerData.Player.BodyData.CurrentStateID != (int)PlayerBodyLogic.StateID.Blocked)
+                        if (playerData.Player.BodyData.CurrentStateID != (int)PlayerBodyFSM.StateID.Block)
                         {
                             if (angle <= 90)
                             {

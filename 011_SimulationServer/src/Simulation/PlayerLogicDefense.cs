@@ -958,7 +958,7 @@ namespace SimulationServer.Simulation
 
             if (logicData.FollowTarget == null)
             {
-                data.Send(EventID.Lecture);
+                logicData.Send(EventID.Lecture);
                 return;
             }
 

@@ -1,12 +1,10 @@
-using Sanford.Collections;
 using Sanford.StateMachineToolkit;
 using Server.Sql;
 using SimulationServer.Enums;
 using SimulationServer.Simulation.Formula;
-using SimulationServer.Simulation.PlaybookParser;
 using SimulationServer.Structs;
 using SimulationServer.Utils;
-using Solver;
+using static SimulationServer.Simulation.Solver;
 using System.Collections.Generic;
 using System.Windows.Media.Media3D;
 

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Media.Media3D;
 using SimulationServer.Enums;
 using SimulationServer.FootUSDebug;
-using SimulationServer.Simulation.BehaviorVarManipulation;
-using SimulationServer.Simulation.EntityData;
 using SimulationServer.Simulation.Events;
 using SimulationServer.Simulation.Formula;
 using SimulationServer.Utils;

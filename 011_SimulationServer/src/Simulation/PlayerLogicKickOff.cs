@@ -1,7 +1,6 @@
 using System;
 using Sanford.StateMachineToolkit;
 using System.Windows.Media.Media3D;
-using SimulationServer.DataBase;
 using SimulationServer.Enums;
 using SimulationServer.FootUSDebug;
 using SimulationServer.Simulation.Events;
@@ -144,7 +143,7 @@ namespace SimulationServer.Simulation
       float xDest = 0;
       // yMax is the kicker's Y moved 10 yards toward the team's attacking direction, taken from
       // the sign of Direction.Y. The onside kick always aims just past the 10-yard mark.
-      float yMax = _match.Teams[data.Player.TeamIndex].Direction.Y > 0 ? data.Player.BodyData.Position.Y + yDest : data.Player.BodyData.Position.Y - yDest;
+      float yMax = (float)(_match.Teams[data.Player.TeamIndex].Direction.Y > 0 ? data.Player.BodyData.Position.Y + yDest : data.Player.BodyData.Position.Y - yDest);
 
       switch (data.CurrentAction.Argument1.SpecialTeamDirection)
       {
@@ -169,7 +168,7 @@ namespace SimulationServer.Simulation
         // offset of about 45.8 m. The result updates yMax, but posTarget was already built from
         // the earlier yMax, so the distortion below still starts from the unshortened point.
         float yOffset = (float)Math.Sqrt(_passDistance*_passDistance - xDest*xDest);
-        yMax = _match.Teams[data.Player.TeamIndex].Direction.Y > 0 ? data.Player.BodyData.Position.Y + yOffset : data.Player.BodyData.Position.Y - yOffset;
+        yMax = (float)(_match.Teams[data.Player.TeamIndex].Direction.Y > 0 ? data.Player.BodyData.Position.Y + yOffset : data.Player.BodyData.Position.Y - yOffset);
       }
 
       // Ajouter du bruit sur la précision
@@ -196,7 +195,7 @@ namespace SimulationServer.Simulation
       // A short kick lands a random 10 to 30 yards downfield, converted to metres before use.
       float yDest = Tools.YardToMeter(_match.Rand.RandClamped(10, 30));
       float xDest = 0;
-      float yMax = _match.Teams[data.Player.TeamIndex].Direction.Y > 0 ? data.Player.BodyData.Position.Y + yDest : data.Player.BodyData.Position.Y - yDest;
+      float yMax = (float)(_match.Teams[data.Player.TeamIndex].Direction.Y > 0 ? data.Player.BodyData.Position.Y + yDest : data.Player.BodyData.Position.Y - yDest);
 
       switch (data.CurrentAction.Argument1.SpecialTeamDirection)
       {
@@ -214,7 +213,7 @@ namespace SimulationServer.Simulation
       if (posTarget.DistanceIsGreaterThan(data.Player.BodyData.Position, _passDistance))
       {
         float yOffset = (float)Math.Sqrt(_passDistance * _passDistance - xDest * xDest);
-        yMax = _match.Teams[data.Player.TeamIndex].Direction.Y > 0 ? data.Player.BodyData.Position.Y + yOffset : data.Player.BodyData.Position.Y - yOffset;
+        yMax = (float)(_match.Teams[data.Player.TeamIndex].Direction.Y > 0 ? data.Player.BodyData.Position.Y + yOffset : data.Player.BodyData.Position.Y - yOffset);
       }
 
       // Ajouter du bruit sur la précision
@@ -239,7 +238,7 @@ namespace SimulationServer.Simulation
       // A long kick aims at the full kick range that the formula gives for this kicker.
       float yDest = _passDistance;
       float xDest = 0;
-      float yMax = _match.Teams[data.Player.TeamIndex].Direction.Y > 0 ? data.Player.BodyData.Position.Y + yDest : data.Player.BodyData.Position.Y - yDest;
+      float yMax = (float)(_match.Teams[data.Player.TeamIndex].Direction.Y > 0 ? data.Player.BodyData.Position.Y + yDest : data.Player.BodyData.Position.Y - yDest);
 
       switch (data.CurrentAction.Argument1.SpecialTeamDirection)
       {
@@ -257,7 +256,7 @@ namespace SimulationServer.Simulation
       if (posTarget.DistanceIsGreaterThan(data.Player.BodyData.Position, _passDistance))
       {
         float yOffset = (float)Math.Sqrt(_passDistance * _passDistance - xDest * xDest);
-        yMax = _match.Teams[data.Player.TeamIndex].Direction.Y > 0 ? data.Player.BodyData.Position.Y + yOffset : data.Player.BodyData.Position.Y - yOffset;
+        yMax = (float)(_match.Teams[data.Player.TeamIndex].Direction.Y > 0 ? data.Player.BodyData.Position.Y + yOffset : data.Player.BodyData.Position.Y - yOffset);
       }
 
       // Ajouter du bruit sur la précision

@@ -31,10 +31,10 @@ namespace SimulationServer.Simulation
 			: base(match)
 		{
 			//KickOffReturn States
-			_wedge = new State((int)EStates.Wedge, EnterWedge, null, UpdateWedge);
+			_wedge = new State((int)StateID.Wedge, EnterWedge, null, UpdateWedge);
 			// The pitch-to state has an entry hook only; its update does nothing, so the player
 			// stays in it until another event such as a fumble moves it out.
-			_pitchTo = new State((int)EStates.PitchTo, EnterPitchTo, null, UpdatePitchTo);
+			_pitchTo = new State((int)StateID.PitchTo, EnterPitchTo, null, UpdatePitchTo);
 			//Wedge Events
 
 			//Goto _wedge when received event _wedge on states _executeActions or _pending

@@ -56,12 +56,12 @@ namespace SimulationServer.Simulation
             : base(match)
         {
             #region States
-            _punt = new State((int)Player.StateID.Punt, new EntryHandler(EnterPunt), null, new UpdateHandler(UpdatePunt));
-            _nextToP = new State((int)Player.StateID.NextToP, new EntryHandler(EnterNextToP), null, new UpdateHandler(UpdateNextToP));
-            _rushReceiver = new State((int)Player.StateID.RushReceiver, new EntryHandler(EnterRushReceiver), null, new UpdateHandler(UpdateRushReceiver));
-            _cover = new State((int)Player.StateID.Cover, new EntryHandler(EnterCover), null, new UpdateHandler(UpdateCover));
-            _coverSafe = new State((int)Player.StateID.CoverSafe, new EntryHandler(EnterCoverSafe), null, new UpdateHandler(UpdateCoverSafe));
-            _blockAndEtc = new State((int)Player.StateID.BlockAndEtc, new EntryHandler(EnterBlockAndEtc), null, new UpdateHandler(UpdateBlockAndEtc));
+            _punt = new State((int)StateID.Punt, new EntryHandler(EnterPunt), null, new UpdateHandler(UpdatePunt));
+            _nextToP = new State((int)StateID.NextToP, new EntryHandler(EnterNextToP), null, new UpdateHandler(UpdateNextToP));
+            _rushReceiver = new State((int)StateID.RushReceiver, new EntryHandler(EnterRushReceiver), null, new UpdateHandler(UpdateRushReceiver));
+            _cover = new State((int)StateID.Cover, new EntryHandler(EnterCover), null, new UpdateHandler(UpdateCover));
+            _coverSafe = new State((int)StateID.CoverSafe, new EntryHandler(EnterCoverSafe), null, new UpdateHandler(UpdateCoverSafe));
+            _blockAndEtc = new State((int)StateID.BlockAndEtc, new EntryHandler(EnterBlockAndEtc), null, new UpdateHandler(UpdateBlockAndEtc));
             #endregion
 
             #region Transitions

@@ -4,11 +4,11 @@ using SimulationServer.Enums;
 using SimulationServer.FootUSDebug;
 using SimulationServer.Simulation.Events;
 using SimulationServer.Simulation.Formula;
-using SimulationServer.Simulation.Interface;
 using SimulationServer.Utils;
 using System.Windows.Media.Media3D;
 using System;
 using Server.Sql;
+using PresentationStateID = SimulationServer.Simulation.AbstractPlayerLogic.StateID;
 
 
 namespace SimulationServer.Simulation
@@ -547,7 +547,7 @@ namespace SimulationServer.Simulation
 
         private bool BlockStepBlock(PlayerLogicFSMData logicData)
         {
-            _match.Solver.AskResolution(logicData.Player, logicData.BlockTarget, Interface.Resolution.Block);
+            _match.Solver.AskResolution(logicData.Player, logicData.BlockTarget, Resolution.Block);
             var playerBlock = new EvArgPlayerBlock(EvalBestBlockOrientation(logicData));
             logicData.Player.BodyData.Send(Player.EventID.Block, playerBlock);
             return true;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Media.Media3D;
 using Utils=SimulationServer.Utils;
 using Structs = SimulationServer.Structs;
-using GameInterface = SimulationServer.Interface;
 
 namespace SimulationServer.Simulation
 {
@@ -32,7 +31,7 @@ namespace SimulationServer.Simulation
 		/// <summary>
 		/// A player already in the list is skipped, so its first distance and angle stay.
 		/// </summary>
-		public void AddOpponent(Model.Player player, float distance, float angle)
+		public void AddOpponent(Player player, float distance, float angle)
 		{
 			foreach (PlayerAndDist plyAndDist in this.Opponents)
 			{
@@ -44,7 +43,7 @@ namespace SimulationServer.Simulation
 			this.Opponents.Add(new PlayerAndDist(player, distance, angle));
 		}
 
-		public void AddTeamMate(Model.Player player, float distance, float angle)
+		public void AddTeamMate(Player player, float distance, float angle)
 		{
 			foreach (PlayerAndDist plyAndDist in this.TeamMates)
 			{
@@ -59,7 +58,7 @@ namespace SimulationServer.Simulation
 		/// <summary>
 		/// No duplicate check here, so the caller must clear the list before refilling it.
 		/// </summary>
-		public void AddWholeOpponent(Model.Player player, float distance, float angle)
+		public void AddWholeOpponent(Player player, float distance, float angle)
 		{
 			this.WholeOpponents.Add(new PlayerAndDist(player, distance, angle));
 		}

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Structs=SimulationServer.Structs;
-using SimulationServer.Solver;
+using static SimulationServer.Simulation.Solver;
 using System.Windows.Media.Media3D;
 
 namespace SimulationServer.Simulation

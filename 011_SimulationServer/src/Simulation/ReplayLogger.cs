@@ -1187,15 +1187,15 @@ namespace SimulationServer.Simulation
                     StatisticEvent stat = statisticEvents[i];
                     Type type = stat.GetType();
                     if (type == typeof(ReceptionStatistic) && (stat as ReceptionStatistic).IsSuccessFull)
-                        currentTypeStat = TypeStat.PassCatchingTouchDown;
+                        currentTypeStat = TypeStat.SCORE_TD_RCV;
                     else if (type == typeof(RushStatistic))
-                        currentTypeStat = TypeStat.RunOnTouchDown;
+                        currentTypeStat = TypeStat.SCORE_TD_RUSH;
                     else if (type == typeof(PuntReturnStatistic))
-                        currentTypeStat = TypeStat.PuntReturnTouchDown;
+                        currentTypeStat = TypeStat.SCORE_TD_PRET;
                     else if (type == typeof(KickOffReturnStatistic))
-                        currentTypeStat = TypeStat.KickReturnTouchDown;
+                        currentTypeStat = TypeStat.SCORE_TD_KRET;
                     else if (type == typeof(InterceptionStatistic) && (stat as InterceptionStatistic).IsDeflected == false)
-                        currentTypeStat = TypeStat.InterceptionTouchDown;
+                        currentTypeStat = TypeStat.SCORE_TD_INT;
                     else if (type == typeof(FumbleRecoveryStatistic))
                     {
                         var lastEvents = StatisticListClosed.Content.Union(StatisticListOpened.Content);
@@ -1203,20 +1203,20 @@ namespace SimulationServer.Simulation
                         // game is counted as a run touchdown.
                         int count = lastEvents.Count(statisticEvent => statisticEvent.TeamIndex == player.TeamIndex && (statisticEvent.GetType() == typeof(ReceptionStatistic) || statisticEvent.GetType() == typeof(RushStatistic)));
                         if (count > 0)
-                            currentTypeStat = TypeStat.RunOnTouchDown;
+                            currentTypeStat = TypeStat.SCORE_TD_RUSH;
                         else
-                            currentTypeStat = TypeStat.FumbleRecoveryTouchDown;
+                            currentTypeStat = TypeStat.SCORE_TD_FUM;
                     }
                     else if (type == typeof(FieldGoalBlockedStatistic))
-                        currentTypeStat = TypeStat.FieldGoalBlockedTouchDown;
+                        currentTypeStat = TypeStat.SCORE_TD_BLKFG;
                     else if (type == typeof(PuntBlockedStatistic))
-                        currentTypeStat = TypeStat.PuntBlockedTouchDown;
+                        currentTypeStat = TypeStat.SCORE_TD_BLKP;
                 }
             }
 
             // Run touchdown is the fallback when no event matches or the list is empty.
             if (!currentTypeStat.HasValue)
-                currentTypeStat = TypeStat.RunOnTouchDown;
+                currentTypeStat = TypeStat.SCORE_TD_RUSH;
 
             return currentTypeStat;
         }
@@ -1288,7 +1288,7 @@ namespace SimulationServer.Simulation
 
                 // Scores are recorded in the replay for every type, including safety; the player
                 // must not be null here.
-                this.MatchReplay.LastReplay.AddScoreAction(player.Id, scoreEvent);
+                this.MatchReplay.LastReplay.AddScoreAction(player.Id, (ScoreAction.ScoreType)scoreEvent);
                 StatisticListOpened.Add(score);
                 score.Close();
             }
@@ -1431,7 +1431,7 @@ namespace SimulationServer.Simulation
         /// </summary>
         /// <param name="tackler">Player who tackle</param>
         /// <param name="target">Player who is targeting</param>
-        public void AddTackleFailure(Player tackler, Player target, Logic.Job.Resolution tackleResType)
+        public void AddTackleFailure(Player tackler, Player target, Resolution tackleResType)
         {
             if (IsFuturSimulationNotRunning)
             {
@@ -1447,7 +1447,7 @@ namespace SimulationServer.Simulation
         /// <param name="tackler">Player who tackle</param>
         /// <param name="target">Player who is targeting</param>
         /// <param name="isFumble">State of ball</param>
-        public void BeginTackleSucess(Player tackler, Player target, bool isFumble, Logic.Job.Resolution tackleResType)
+        public void BeginTackleSucess(Player tackler, Player target, bool isFumble, Resolution tackleResType)
         {
             if (IsFuturSimulationNotRunning)
             {
@@ -1521,7 +1521,7 @@ namespace SimulationServer.Simulation
         /// <param name="data">Player body data</param>
         /// <param name="match">Match</param>
         /// </summary>
-        public void AddPlayerKeyframe(SimulationServer.Structs.PlayerBodyFSMData data, Match match)
+        public void AddPlayerKeyframe(PlayerBodyFSMData data, Match match)
         {
             if (IsFuturSimulationNotRunning)
             {
@@ -1547,7 +1547,7 @@ namespace SimulationServer.Simulation
         /// </summary>
         /// <param name="data">Ball data</param>
         /// <param name="match">Match</param>
-        public void AddBallKeyframe(SimulationServer.Structs.BallData data, Simulation.Match match)
+        public void AddBallKeyframe(BallData data, Simulation.Match match)
         {
             if (IsFuturSimulationNotRunning)
             {
@@ -1611,7 +1611,7 @@ namespace SimulationServer.Simulation
         public void AddFoul(Enums.Foul type, double penaltyDistance)
         {
             // Penalty distance is truncated to sbyte and recorded even during a future simulation.
-            this.MatchReplay.LastReplay.AddFoul(type, (sbyte)penaltyDistance);
+            this.MatchReplay.LastReplay.AddFoul((Fault.FoulType)type, (sbyte)penaltyDistance);
         }
 
         /// <summary>
@@ -1632,12 +1632,12 @@ namespace SimulationServer.Simulation
         /// Visits a ball to add ball replay
         /// </summary>
         /// <param name="data">Data</param>
-        public void Visit(SimulationServer.Structs.BallData data)
+        public void Visit(BallData data)
         {
             this.AddBallKeyframe(data, this._match);
 
             // Only the first snap of a replay sets its snap frame index; -1 means not set.
-            if (data.CurrentStateID == (int)Logic.Ball.State.Snap && this.MatchReplay.LastReplay.SnapFrameIndex == -1)
+            if (data.CurrentStateID == (int)BallFSM.StateID.Snap && this.MatchReplay.LastReplay.SnapFrameIndex == -1)
             {
                 this.MatchReplay.LastReplay.SnapFrameIndex = this.MatchReplay.LastReplay.BallLastKeyIndex;
             }
@@ -1647,7 +1647,7 @@ namespace SimulationServer.Simulation
         /// Visits a player logic
         /// </summary>
         /// <param name="data"></param>
-        public void Visit(SimulationServer.Structs.PlayerLogicFSMData data)
+        public void Visit(PlayerLogicFSMData data)
         {
             // Player logic data is never part of a replay; visiting it throws.
             throw new Exception("Can't visit Player Logic");
@@ -1657,7 +1657,7 @@ namespace SimulationServer.Simulation
         /// Visits a player body to add player replay
         /// </summary>
         /// <param name="data"></param>
-        public void Visit(SimulationServer.Structs.PlayerBodyFSMData data)
+        public void Visit(PlayerBodyFSMData data)
         {
             this.AddPlayerKeyframe(data, this._match);
         }

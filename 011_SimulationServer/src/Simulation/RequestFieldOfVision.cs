@@ -3,7 +3,6 @@ using System.Windows.Media.Media3D;
 using System.Windows;
 using Simulation=SimulationServer.Simulation;
 using Structs=SimulationServer.Structs;
-using Wrapper=SimulationServer.Wrapper;
 
 namespace SimulationServer.Simulation
 {

@@ -7,7 +7,6 @@ using Sanford.StateMachineToolkit;
 using SimulationServer.Simulation.Events;
 using SimulationServer.Simulation.Formula;
 using SimulationServer.Structs;
-using SimulationServer.Designer;
 using Server.Sql;
 
 using SimulationServer.Enums;
@@ -322,7 +321,7 @@ namespace SimulationServer.Simulation
             // A debug pass completes once someone other than the passer holds the ball, or once
             // the ball is no longer in flight. The outcome is always reported as a failure.
             if (_match.BallData.Player != null && _match.BallData.Player != playerForecast.player ||
-              _match.BallData.CurrentStateID != (int)EBallStateID.InFlight && _match.BallData.CurrentStateID != (int)EBallStateID.InFlightBall)
+              _match.BallData.CurrentStateID != (int)BallFSM.StateID.Moving)
             {
               fc = playerForecast.forecast;
             }
@@ -441,7 +440,7 @@ namespace SimulationServer.Simulation
               playerRequest.player.BodyData.Send(Player.EventID.BlockEffect, new EvArgPlayerBlockEffect(Constant.BlockOffStepTime, attackerSpeed, 0, playerRequest.target.BodyData.LookAt));
               playerRequest.target.BodyData.Send(Player.EventID.BlockEffect, new EvArgPlayerBlockEffect(Constant.BlockOffStepTime, defenderSpeed, attackerSpeed, playerRequest.player.BodyData.LookAt));
               // The replay only logs blocks made by the offense that are flagged as attack blocks.
-              if (_match.CurrentGameFormationType == FormationType.Offense && playerRequest.player.LogicData.IsAttackBlock)
+              if (_match.CurrentGameFormationType == Match.GameFormationType.Normal && playerRequest.player.LogicData.IsAttackBlock)
               {
                 _match.ReplayLogger.AddBlockPassSuccess(playerRequest.player, playerRequest.target);
               }
@@ -453,7 +452,7 @@ namespace SimulationServer.Simulation
 
               playerRequest.player.BodyData.Send(Player.EventID.BlockEffect, new EvArgPlayerBlockEffect(Constant.BlockOffFailedStepTime, attackerSpeed, defenderSpeed, playerRequest.target.BodyData.LookAt));
               playerRequest.target.BodyData.Send(Player.EventID.BlockEffect, new EvArgPlayerBlockEffect(Constant.BlockDefFailedStepTime, defenderSpeed, 0, playerRequest.player.BodyData.LookAt));
-              if (_match.CurrentGameFormationType == FormationType.Offense && playerRequest.player.LogicData.IsAttackBlock)
+              if (_match.CurrentGameFormationType == Match.GameFormationType.Normal && playerRequest.player.LogicData.IsAttackBlock)
               {
                 _match.ReplayLogger.AddBlockPassFailure(playerRequest.player, playerRequest.target);
               }
@@ -486,7 +485,7 @@ namespace SimulationServer.Simulation
 
               playerRequest.player.BodyData.Send(Player.EventID.BlockEffect, new EvArgPlayerBlockEffect(Constant.RunBlockOffStepTime, attackerSpeed, 0, playerRequest.target.BodyData.LookAt));
               playerRequest.target.BodyData.Send(Player.EventID.BlockEffect, new EvArgPlayerBlockEffect(Constant.RunBlockOffStepTime, defenderSpeed, attackerSpeed, playerRequest.player.BodyData.LookAt));
-              if (_match.CurrentGameFormationType == FormationType.Offense && playerRequest.player.LogicData.IsAttackBlock)
+              if (_match.CurrentGameFormationType == Match.GameFormationType.Normal && playerRequest.player.LogicData.IsAttackBlock)
               {
                 _match.ReplayLogger.AddBlockRunSuccess(playerRequest.player, playerRequest.target);
               }
@@ -500,7 +499,7 @@ namespace SimulationServer.Simulation
               // run-specific constant.
               playerRequest.player.BodyData.Send(Player.EventID.BlockEffect, new EvArgPlayerBlockEffect(Constant.BlockOffFailedStepTime, attackerSpeed, defenderSpeed, playerRequest.target.BodyData.LookAt));
               playerRequest.target.BodyData.Send(Player.EventID.BlockEffect, new EvArgPlayerBlockEffect(Constant.BlockDefFailedStepTime, defenderSpeed, 0, playerRequest.player.BodyData.LookAt));
-              if (_match.CurrentGameFormationType == FormationType.Offense && playerRequest.player.LogicData.IsAttackBlock)
+              if (_match.CurrentGameFormationType == Match.GameFormationType.Normal && playerRequest.player.LogicData.IsAttackBlock)
               {
                 _match.ReplayLogger.AddBlockRunFailure(playerRequest.player, playerRequest.target);
               }
@@ -517,7 +516,7 @@ namespace SimulationServer.Simulation
             PlayerRequest? tacklePlayerRequest = null;
             // A target that is already down is skipped entirely: no dice are rolled, no events are
             // sent and no counters change.
-            if (playerRequest.target.BodyData.CurrentStateID != (int)PlayerBodyFSM.EStateID.Fallen) 
+            if (playerRequest.target.BodyData.CurrentStateID != (int)PlayerBodyFSM.StateID.Fall) 
             {
               // Scans every pending request rather than stopping at the first match, so if the
               // target filed several resist requests, the last one in sorted order is used.

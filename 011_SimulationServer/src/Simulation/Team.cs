@@ -274,7 +274,7 @@ namespace SimulationServer.Simulation
             SqlFilterPlayerJoin filterPlayerJoin = new SqlFilterPlayerJoin
             {
                 IdTeam = (ulong)_id,
-                Titular = true
+                Titular = 1
             };
 
             SqlTablePlayerJoin tablePlayerJoin = new SqlTablePlayerJoin();
@@ -525,7 +525,7 @@ namespace SimulationServer.Simulation
                 // Knowledge already gained earlier in this match is taken out of the save list.
                 // ReleasePlayerGameKnowledge adds it back, so each player keeps only one entry per
                 // game.
-                SqlPlayerGameKnowledge gameKnowledge = _playerGameKnowledges.FirstOrDefault(spgk => spgk.IdGame == CurrentGame.ID && spgk.IdPlayer == pair.Value.Id );
+                SqlPlayerGameKnowledge gameKnowledge = _playerGameKnowledges.FirstOrDefault(spgk => spgk.IdGame == (ulong)CurrentGame.ID && spgk.IdPlayer == pair.Value.Id );
                 if ( gameKnowledge != null )
                 {
                     // player is already in game list
@@ -663,7 +663,7 @@ namespace SimulationServer.Simulation
 		{
 			// Timeouts, fouls and injuries are rolled only for formations of type PI. Every other
 			// formation skips all of it.
-			if (_match.CurrentGameFormationType != TypeGameFormation.PI)
+			if (_match.CurrentGameFormationType != Match.GameFormationType.Normal)
 			{
 				return;
 			}

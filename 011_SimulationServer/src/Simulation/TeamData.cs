@@ -214,7 +214,7 @@ namespace SimulationServer.Simulation
         /// </summary>
         /// <param name="eventID">Event id.</param>
         /// <param name="args">Event arguments.</param>
-        public void Send(Team.EventID eventID, IEventArgument args)
+        public void Send(Team.EventID eventID, IEventArgument args = null)
         {
             // The argument goes in a one-element object array, which is the form the base Send
             // expects for event arguments.
@@ -259,7 +259,7 @@ namespace SimulationServer.Simulation
         /// </summary>
         /// <param name="id">Event id</param>
         /// <param name="arg">Event argument</param>
-        public void SendMessageToAll(Player.EventID id, IEventArgument arg)
+        public void SendMessageToAll(Player.EventID id, IEventArgument arg = null)
         {
             // A null sender marks the message for every teammate; SendMessageToTeamMates sets a
             // sender to leave that player out.

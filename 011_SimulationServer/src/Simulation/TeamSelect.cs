@@ -154,7 +154,7 @@ namespace SimulationServer.Simulation
             
             foreach(var sqlPlayerRotation in sqlDictionaryPlayerRotation.Data.Values)
             {
-                _infoPlayerRotateDic.Add(sqlPlayerRotation.IdPlayer, sqlPlayerRotation);
+                _infoPlayerRotateDic.Add(sqlPlayerRotation.IdPlayer.Value, sqlPlayerRotation);
             }
             
             foreach (Player player in _playerDic.Values)
@@ -173,8 +173,8 @@ namespace SimulationServer.Simulation
                     // type's tuning, with RandClamped's upper bound exclusive (inferred from the
                     // +1). Example: MaxOnField 10 gives (int)7.0 = 7, so 7 to 10 plays;
                     // QUARTERBACK at 30 gives 21 to 30.
-                    sqlPlayerRotation.RotateReplace = rand.RandClamped((int)(0.7 * rotationChoice.MaxOnField), rotationChoice.MaxOnField + 1);
-                    sqlPlayerRotation.RotateRest = rotationChoice.MinRest;
+                    sqlPlayerRotation.RotateReplace = (byte)rand.RandClamped((int)(0.7 * rotationChoice.MaxOnField), rotationChoice.MaxOnField + 1);
+                    sqlPlayerRotation.RotateRest = (byte)rotationChoice.MinRest;
                     _infoPlayerRotateDic.Add(player.Id, sqlPlayerRotation);
                 }
             }            
@@ -479,7 +479,7 @@ namespace SimulationServer.Simulation
             
             var playerByItemDicMemo = new Dictionary<uint, ulong>();
             foreach( var item in infoGamePlayerList)
-                playerByItemDicMemo.Add(item.IdFormationItem.Value, item.IdPlayer.Value);
+                playerByItemDicMemo.Add((uint)item.IdFormationItem.Value, item.IdPlayer.Value);
             
             var flip = (typeGameGeneral == TypeGameGeneral.Offence) ? TypeGameGeneral.Defense : TypeGameGeneral.Offence;
 

@@ -6,8 +6,6 @@ using Server.Sql.Filter;
 using Server.Sql.Object;
 using Server.Sql.Table;
 using SimulationServer.Enums;
-using SimulationServer.Model;
-using SimulationServer.Sql.Table;
 using Structs = SimulationServer.Structs;
 using SimulationServer.Simulation;
 

@@ -5,7 +5,7 @@ using SimulationServer.Structs;
 
 namespace SimulationServer.Utils
 {
-    public class Tools
+    public static class Tools
     {
         /// <summary>
         /// Yard conversions multiply or divide by this factor, so MeterToYard(0.9144) gives about
@@ -21,7 +21,7 @@ namespace SimulationServer.Utils
         /// <summary>
         /// Return the value power 2 !
         /// </summary>
-        public static float Square(float value)
+        public static float Square(this float value)
         {
             return value * value;
         }
@@ -47,7 +47,7 @@ namespace SimulationServer.Utils
         /// <summary>
         /// Conversion from a distance in yards to a distance in meters
         /// </summary>
-        public static float YardToMeter(float distance)
+        public static float YardToMeter(this float distance)
         {
             //O.9144 meter = 1 yard
             return distance / _oneMeterInYards;
@@ -98,7 +98,7 @@ namespace SimulationServer.Utils
 
         }
 
-        public static bool DistanceIsGreaterThan(Point3D pos1, Point3D pos2, float value)
+        public static bool DistanceIsGreaterThan(this Point3D pos1, Point3D pos2, float value)
         {
             // Squaring the threshold avoids a square root; value must be in the same unit as the
             // positions, so 2 here means a distance of 2.

@@ -3,7 +3,7 @@ namespace SimulationServer.Simulation.Events
     /// <summary>
     /// Ball handoff between players, with whether it failed.
     /// </summary>
-    public struct EvArgPlayerBallTransmission : IEventArgument
+    public class EvArgPlayerBallTransmission : IEventArgument
     {
         public bool failed;
 

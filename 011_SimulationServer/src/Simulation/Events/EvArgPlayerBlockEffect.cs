@@ -5,7 +5,7 @@ namespace SimulationServer.Simulation.Events
     /// <summary>
     /// Block result: duration, speed after, push-back speed and direction.
     /// </summary>
-    public struct EvArgPlayerBlockEffect : IEventArgument
+    public class EvArgPlayerBlockEffect : IEventArgument
     {
         public float time;
         public float newSpeed;

@@ -4,7 +4,7 @@ namespace SimulationServer.Simulation.Events
     /// <summary>
     /// Player fall with speed, distance and direction; fumble is false unless given.
     /// </summary>
-    public struct EvArgPlayerFall : IEventArgument
+    public class EvArgPlayerFall : IEventArgument
     {
         public float speed;
         public float distance;

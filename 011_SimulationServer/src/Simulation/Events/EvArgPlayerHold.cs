@@ -5,7 +5,7 @@ namespace SimulationServer.Simulation.Events
     /// <summary>
     /// Keeps a player at a position.
     /// </summary>
-    public struct EvArgPlayerHold : IEventArgument
+    public class EvArgPlayerHold : IEventArgument
     {
         public Point3D position;
 

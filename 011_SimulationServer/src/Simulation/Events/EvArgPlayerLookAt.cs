@@ -5,7 +5,7 @@ namespace SimulationServer.Simulation.Events
     /// <summary>
     /// Turns a player toward a point.
     /// </summary>
-    public struct EvArgPlayerLookAt : IEventArgument
+    public class EvArgPlayerLookAt : IEventArgument
     {
         public Point3D targetPosition;
 

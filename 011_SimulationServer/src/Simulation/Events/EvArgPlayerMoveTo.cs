@@ -5,7 +5,7 @@ namespace SimulationServer.Simulation.Events
     /// <summary>
     /// Moves a player to a point while facing a target.
     /// </summary>
-    public struct EvArgPlayerMoveTo : IEventArgument
+    public class EvArgPlayerMoveTo : IEventArgument
     {
         public Point3D lookAtTarget;
         public Point3D destination;

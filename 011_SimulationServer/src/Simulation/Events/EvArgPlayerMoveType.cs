@@ -5,7 +5,7 @@ namespace SimulationServer.Simulation.Events
     /// <summary>
     /// Sets how a player moves.
     /// </summary>
-    public struct EvArgPlayerMoveType : IEventArgument
+    public class EvArgPlayerMoveType : IEventArgument
     {
         public Player.MoveType moveType;
 

@@ -5,7 +5,7 @@ namespace SimulationServer.Simulation.Events
     /// <summary>
     /// A pass either to a position or by direction and distance; the unused form stays zero.
     /// </summary>
-    public struct EvArgPlayerPass : IEventArgument
+    public class EvArgPlayerPass : IEventArgument
     {
         public Vector3D direction;
         public float distance;

@@ -5,7 +5,7 @@ namespace SimulationServer.Simulation.Events
     /// <summary>
     /// Puts a player at a position with a facing; nbPoint is passed on as given.
     /// </summary>
-    public struct EvArgPlayerPlacement : IEventArgument
+    public class EvArgPlayerPlacement : IEventArgument
     {
         public Vector3D direction;
         public Point3D position;

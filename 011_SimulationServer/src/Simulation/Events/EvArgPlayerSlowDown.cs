@@ -3,7 +3,7 @@ namespace SimulationServer.Simulation.Events
     /// <summary>
     /// Slows a player by a percentage.
     /// </summary>
-    public struct EvArgPlayerSlowDown : IEventArgument
+    public class EvArgPlayerSlowDown : IEventArgument
     {
         public float slowDownPercent;
 

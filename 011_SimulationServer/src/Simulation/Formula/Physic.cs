@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media.Media3D;
 using SimulationServer.Utils;
-using SimulationServer.Simulation.Maths;
 using SimulationServer.Randomize;
 
 namespace SimulationServer.Simulation.Formula
@@ -25,7 +24,7 @@ namespace SimulationServer.Simulation.Formula
     /// <param name="maxCharac">Valeur minimale de la charactéristique</param>
     /// <param name="characValue">Valeur de la characteristique du joueur</param>
     /// <returns>Valeur de la caractéristique</returns>
-    private static float GetValueWithLinearInterpolation(float minValue,float maxValue,float minCharac,float maxCharac,float characValue)
+    public static float GetValueWithLinearInterpolation(float minValue,float maxValue,float minCharac,float maxCharac,float characValue)
     {
       // Line through (minCharac, minValue) and (maxCharac, maxValue), evaluated at characValue.
       // Inputs outside the range extrapolate rather than clamp, and equal minCharac and maxCharac
@@ -103,6 +102,12 @@ namespace SimulationServer.Simulation.Formula
     /// unit: m 
     /// </summary>
     public static readonly float Height_15 = 1.68f;
+    // The weights of the lightest (10) and heaviest (99) ratings, in kilograms, and the units
+    // the draft list shows heights and weights in.
+    public static readonly float Weight_99 = 160f;
+    public static readonly float Weight_10 = 70f;
+    public static readonly float OneMeterInFeet = 3.28084f;
+    public static readonly float OneKiloInPounds = 2.20462f;
 
     /// <summary>
     /// Spring at characteristic 99.

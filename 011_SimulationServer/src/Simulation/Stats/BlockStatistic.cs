@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Server.Sql;
-using Server.Storage;
 using Tool;
 
 namespace SimulationServer.Simulation.Stats
@@ -52,22 +51,22 @@ namespace SimulationServer.Simulation.Stats
             {
                 if (IsSuccessFull)
                 {
-                    stats.Add(new PlayerStat(TypeStat.RUN_BLOCK_TOTAL, 1, StartSecond));
+                    stats.Add(new PlayerStat(TypeStat.BLOCK_R_OK, 1, StartSecond));
                 }
                 else
                 {
-                    stats.Add(new PlayerStat(TypeStat.RUN_BLOCK_MISS, 1, StartSecond));
+                    stats.Add(new PlayerStat(TypeStat.BLOCK_R_MISS, 1, StartSecond));
                 }
             }
             else
             {
                 if (IsSuccessFull)
                 {
-                    stats.Add(new PlayerStat(TypeStat.BLOCK_VALUE, 1, StartSecond));
+                    stats.Add(new PlayerStat(TypeStat.BLOCK_P_OK, 1, StartSecond));
                 }
                 else
                 {
-                    stats.Add(new PlayerStat(TypeStat.BLOCK_MISS, 1, StartSecond));
+                    stats.Add(new PlayerStat(TypeStat.BLOCK_P_MISS, 1, StartSecond));
                 }
             }
             return stats;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Server.Sql;
-using Server.Storage;
 using Tool;
 
 namespace SimulationServer.Simulation.Stats
@@ -36,7 +35,7 @@ namespace SimulationServer.Simulation.Stats
             // Counts every first down attempt, tagged with its down.
             return new List<PlayerStat>
             {
-                new PlayerStat(TypeStat.FIRST_DOWN, Down, StartSecond)
+                new PlayerStat(TypeStat.FIRSTDOWN_ATT, Down, StartSecond)
             };
         }
     }
@@ -53,7 +52,7 @@ namespace SimulationServer.Simulation.Stats
             // Same value as the attempt row, filed under first downs gained on a run.
             return new List<PlayerStat>
             {
-                new PlayerStat(TypeStat.FIRST_DOWN_ON_RUN, Down, StartSecond)
+                new PlayerStat(TypeStat.FIRSTDOWN_RUN, Down, StartSecond)
             };
         }
     }
@@ -70,7 +69,7 @@ namespace SimulationServer.Simulation.Stats
             // Filed under first downs gained on a pass.
             return new List<PlayerStat>
             {
-                new PlayerStat(TypeStat.FIRST_DOWN_ON_PASS, Down, StartSecond)
+                new PlayerStat(TypeStat.FIRSTDOWN_PASS, Down, StartSecond)
             };
         }
     }
@@ -87,7 +86,7 @@ namespace SimulationServer.Simulation.Stats
             // Filed under first downs awarded on a foul.
             return new List<PlayerStat>
             {
-                new PlayerStat(TypeStat.FIRST_DOWN_ON_FOUL, Down, StartSecond)
+                new PlayerStat(TypeStat.FIRSTDOWN_PENALTY, Down, StartSecond)
             };
         }
     }

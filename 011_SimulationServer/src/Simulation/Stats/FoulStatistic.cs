@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Server.Sql;
-using Server.Storage;
 using Tool;
 
 namespace SimulationServer.Simulation.Stats
@@ -28,7 +27,7 @@ namespace SimulationServer.Simulation.Stats
             // LostYards is stored as the value, counting the yards the foul cost from scrimmage.
             return new List<PlayerStat>
             {
-                new PlayerStat(TypeStat.FROM_OWN_SCRIMMAGE, LostYards, StartSecond)
+                new PlayerStat(TypeStat.PENALTY, LostYards, StartSecond)
             };
         }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Server.Sql;
-using Server.Storage;
 using Tool;
 
 namespace SimulationServer.Simulation.Stats
@@ -30,7 +29,7 @@ namespace SimulationServer.Simulation.Stats
             // Value stays 0; one row counts one forced fumble for the player.
             return new List<PlayerStat>
             {
-                new PlayerStat(TypeStat.FORCED_FUMBLE, 0, StartSecond)
+                new PlayerStat(TypeStat.FUMBLE_FORCED, 0, StartSecond)
             };
         }
     }

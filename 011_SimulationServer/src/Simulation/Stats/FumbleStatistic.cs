@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Server.Sql;
-using Server.Storage;
 using Tool;
 
 namespace SimulationServer.Simulation.Stats
@@ -36,7 +35,7 @@ namespace SimulationServer.Simulation.Stats
             // lost.
             return new List<PlayerStat>
                        {
-                           new PlayerStat(TypeStat.FUMBLE_VALUE, IsLost ? 1 : 0, StartSecond)
+                           new PlayerStat(TypeStat.FUMBLE, IsLost ? 1 : 0, StartSecond)
                        };
         }
     }

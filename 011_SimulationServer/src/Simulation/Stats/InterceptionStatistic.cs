@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Server.Sql;
-using Server.Storage;
 using Tool;
 
 namespace SimulationServer.Simulation.Stats
@@ -42,14 +41,14 @@ namespace SimulationServer.Simulation.Stats
             // recorded.
             if (IsDeflected)
             {
-                value.Add(new PlayerStat(TypeStat.DEFLECTION, 0, StartSecond));
+                value.Add(new PlayerStat(TypeStat.INTERCEPTION_PDEF, 0, StartSecond));
 
             }
             else
             {
                 // Return yards come from the progression base class, which converts metres
                 // measured at close into yards.
-                value.Add(new PlayerStat(TypeStat.INTERCEPT_YARDS, ProgressionInYards, StartSecond));
+                value.Add(new PlayerStat(TypeStat.INTERCEPTION, ProgressionInYards, StartSecond));
 
             }
             return value;

@@ -32,7 +32,7 @@ namespace SimulationServer.Simulation.Stats
             // The value column is always 0; the row itself counts the sack allowed.
             return new List<PlayerStat>
             {
-                new PlayerStat(TypeStat.ALLOW_SACK, 0, StartSecond)
+                new PlayerStat(TypeStat.SACK_ALLOWED, 0, StartSecond)
             };
         }
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Server.Structs.Stats.Specifics;
 using Server.Sql.Object;
 
 namespace SimulationServer.Types.StatType
