@@ -3,7 +3,6 @@ using Server.Sql;
 using Server.Sql.Object;
 using Server.Sql.Table;
 using Server.Tool;
-using ProviderLite;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -6,7 +6,6 @@ using System.ServiceModel;
 using Server.Sql;
 using Server.Sql.Object;
 using Server.Sql.Table;
-using Server.Sql.Request;
 using Server.Sql.Filter;
 using Server.Sql.Tool.Stat;
 using DataBaseLite.DBConfig;

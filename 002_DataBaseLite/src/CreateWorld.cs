@@ -8,7 +8,6 @@ using Server.Sql.Table;
 using Server.Sql.Filter;
 using DataBaseLite.DBConfig;
 using Server.Sql.Join;
-using Server.Sql.Update;
 using System.Linq;
 using DataBaseLite.Handler;
 namespace DataBaseLite
@@ -43,7 +42,7 @@ namespace DataBaseLite
             {
                 // Assumes DataList is sorted by id ascending. For ids 1, 2, 4 the check fails at
                 // index 2 and id 3 is chosen.
-                if (worlds.DataList[i].Id != i + 1)
+                if (worlds.DataList[i].Id != (ulong)i + 1)
                 {
                     freeId = (ulong)i + 1;
                     MultiBase.Instance.AddWorld((ulong)i + 1);

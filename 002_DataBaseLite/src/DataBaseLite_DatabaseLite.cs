@@ -9,7 +9,6 @@ using Server.Sql.Filter;
 using DataBaseLite.DBConfig;
 using Server.Tool;
 using Server.Sql.Table;
-using DataBaseLite.Sql;
 using System.ServiceModel;
 using DataBaseLite.Handler;
 using System.ComponentModel;

@@ -11,7 +11,6 @@ using Server.Sql.Table;
 using Server.Sql.Object;
 using Server.Sql.Filter;
 using DataBaseLite.Handler;
-using DataBaseLite.Configuration;
 using System.ComponentModel;
 using System.IO;
 using DataBaseLite.DBConfig;
@@ -45,7 +44,7 @@ namespace DataBaseLite
 
             // Removes the world's local database file, for example "...\FootUsWorld3.db" for world
             // 3. File.Delete does nothing if that file does not exist.
-            File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\GameStudio\FrontPageSportsFootball\FootUsWorld" + sqlManager.IdWorld + @".db");
+            File.Delete(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\ExampleStudio\FrontPageSportsFootball\FootUsWorld" + sqlManager.IdWorld + @".db");
             // Clears the selected world, since its file has just been removed.
             MultiBase.Instance.SetWorldParameter(0UL);
 

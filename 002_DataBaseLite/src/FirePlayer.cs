@@ -12,9 +12,6 @@ using Tool.Roster;
 using Tool.NewsInsertion;
 using Tool.Player;
 using Tool.Money;
-using Server.Tool.Log;
-using Server.Sql.Bulk;
-using Server.Sql.Bulk.Object;
 using Tool.Transactions;
 
 
@@ -60,7 +57,7 @@ namespace DataBaseLite
 				// the current season and day.
 				SqlTransaction existing = new SqlTransaction() {
 					IdWorld = (uint)current.IdWorld,
-					IdTeam = player.IdTeam,
+					IdTeam = (uint?)player.IdTeam,
 					IdPlayer = player.Id,
 					TypeTransaction = (ushort)Transaction.TypeTransaction.PLAYERRENEWAL,
 					Season = (ushort)current.Season,

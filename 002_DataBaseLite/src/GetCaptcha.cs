@@ -10,7 +10,6 @@ using Server.Sql.Object;
 using Server.Sql.Filter;
 using DataBaseLite.Handler;
 using Server.Tool;
-using DataBaseLite.Configuration;
 using System.ComponentModel;
 using DataBaseLite.Account;
 

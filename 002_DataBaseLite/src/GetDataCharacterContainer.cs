@@ -10,7 +10,6 @@ using Server.Sql.Table;
 using Server.Sql.Object;
 using Server.Sql.Filter;
 using DataBaseLite.Handler;
-using DataBaseLite.Configuration;
 using System.ComponentModel;
 
 namespace DataBaseLite

@@ -9,7 +9,7 @@ using DataBaseLite.DBConfig;
 using Server.Sql.Table;
 using Server.Sql;
 using Server.Sql.Filter;
-using ProviderLite;
+using static DataBaseLite.ProviderLite;
 
 namespace DataBaseLite
 {

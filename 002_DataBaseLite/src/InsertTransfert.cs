@@ -11,7 +11,6 @@ using Server.Sql.Join;
 using DataBaseLite.DBConfig;
 using Tool.NewsInsertion;
 using Tool.Roster;
-using Tool.Configuration;
 using Tool.Exchange;
 using Tool.Money;
 

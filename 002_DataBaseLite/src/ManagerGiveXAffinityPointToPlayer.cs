@@ -6,7 +6,6 @@ using Server.Sql;
 using Server.Sql.Filter;
 using Server.Sql.Object;
 using Server.Sql.Table;
-using Server.Utility.Phrase;
 using DataBaseLite.DBConfig;
 
 namespace DataBaseLite

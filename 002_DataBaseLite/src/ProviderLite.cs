@@ -12,7 +12,6 @@ using Server.Sql.Object;
 using Server.Sql.Specific;
 using Server.Sql.Table;
 using Server.Tool;
-using Server.Tool.Purchase;
 
 namespace DataBaseLite
 {
@@ -143,7 +142,7 @@ namespace DataBaseLite
                 var sqlTransaction = new SqlTransaction
                 {
                     IdWorld = (uint)sqlInfoCurrent.IdWorld.Value,
-                    IdTeam = sqlPlayer.IdTeam,
+                    IdTeam = (uint?)sqlPlayer.IdTeam,
                     IdPlayer = sqlPlayer.Id,
                     TypeTransaction = (ushort)Server.Sql.TypeTransaction.FIRE,
                     Season = (ushort)sqlInfoCurrent.Season.Value,

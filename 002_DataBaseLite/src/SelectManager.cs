@@ -11,7 +11,6 @@ using Server.Sql.Object;
 using Server.Sql.Filter;
 using Server.Tool;
 using DataBaseLite.Handler;
-using DataBaseLite.Configuration;
 using DataBaseLite.DBConfig;
 using System.ComponentModel;
 

@@ -7,7 +7,6 @@ using Server.Sql;
 using Server.Sql.Filter;
 using Server.Sql.Object;
 using Server.Sql.Table;
-using Server.Utility.Phrase;
 using DataBaseLite.DBConfig;
 
 namespace DataBaseLite

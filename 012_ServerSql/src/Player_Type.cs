@@ -111,6 +111,17 @@ namespace Server.Sql {
 		PK = K,
 		EXTRAPOINT = P,
 		Punter = P,
-		PR = P
+		PR = P,
+		// Names the client (005_Client) uses.
+		None = Undefined, _UNDEFINED = Undefined, PLAYER_TYPE_ALL = Undefined, Up = Undefined, AP = Undefined,
+		Attack_QB = QB, Attack_RB = HB, Attack_FB = FB, Attack_WR = WR, Attack_TE = TE, Attack_T = T, Attack_G = G, Attack_C = C,
+		Defense_DE = DE, Defense_DT = DT, Defense_NT = NT, Defense_OLB = OLB, Defense_MLB = MLB, Defense_CB = CB, Defense_FS = FS, Defense_SS = SS,
+		Special_K = K, Special_P = P,
+		Quaterback = QB, Running_Back = HB, Fullback = FB, Wide_Receiver = WR, Tackle = T, Defensive_End = DE, Defensive_Tackle = DT,
+		Outside_Linebacker = OLB, Middle_Linebacker = MLB, Cornerback = CB, Free_safety = FS, Strong_Safety = SS, Kicker = K,
+		// The first and last of the lists the draft, transfer and comparison screens run through.
+		BHB = QB, DST = P, ST = P, Rating = P,
+		// The training screen's range of the players a session can take: all field positions.
+		PLAYER_TYPE_COMPETITIVE = QB, PLAYER_TYPE_JUNIOR = P, PLAYER_TYPE_DOJOSPOT_COMPETITIVE = QB, PLAYER_TYPE_DOJOSPOT_JUNIOR = P
 	}
 }

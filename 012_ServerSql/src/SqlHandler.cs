@@ -29,6 +29,11 @@ namespace Server.Sql
         public SqlConnectionParameters ConnectionParams { get { return _connectionParams; } }
 
 
+        static SqlHandler()
+        {
+            SQLiteFunction.RegisterFunction(typeof(SqlFunctionSha1));
+        }
+
         public SqlHandler(SqlConnectionParameters connectionParams)
         {
             _connectionParams = connectionParams;

@@ -4,6 +4,8 @@ namespace Server.Sql {
 		/// <summary>
 		/// Stored as a byte in TableTransfert's option columns; 0 is no option.
 		/// </summary>
-		None
+		None,
+		// Names the client (005_Client) uses.
+		NONE = None, AJOIN, Choice
 	}
 }

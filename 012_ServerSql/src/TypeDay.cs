@@ -62,6 +62,11 @@ namespace Server.Sql {
 		EndSeason = EndOfSeason1,
 		EndContract = EndOfSeason2,
 		PreSeason4 = 42,
-		Last = PreSeason4
+		Last = PreSeason4,
+		// Names the client (005_Client) uses.
+		// The draft days before the pre-season (turns 1-2, then 3-7), the day after which the days
+		// have matches, the season's last day and the day the count starts again from.
+		NEWREGULARSEASON = Monday, TRAININGCAMP = Tuesday, BYETRAININGCAMP = Friday, Rest = Friday,
+		FINALS = Last, OFF = None
 	}
 }

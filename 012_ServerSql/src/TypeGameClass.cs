@@ -79,7 +79,10 @@ namespace Server.Sql {
 		DropPass = PASS_SHORT, ConservativePass = PASS_LONG, WithBlitz = BLITZ_YES, DlGep = DL_GAP,
 		DlRush = DL_RUSH, ManCover = MAN,
 		// Names the world tools (010_ToolDB's ToolTeam) use: a new team's playbooks, and the range of
-		// the eight offensive playbooks.
-		AttCommon = POWER_FOOTBALL, DefCommon = UNIVERSAL, OneRun = POWER_FOOTBALL, EightPunt = I_FORM
+		// the playbooks, offensive then defensive.
+		AttCommon = POWER_FOOTBALL, DefCommon = UNIVERSAL, OneRun = POWER_FOOTBALL, EightPunt = THREE_THREE_FIVE,
+		// Names the client (005_Client) uses.
+		// The game plan light's offensive and defensive ranges.
+		OffensiveBalanced = POWER_FOOTBALL, OffensiveDominant = I_FORM, DefensiveBalanced = UNIVERSAL, DefensiveDominant = THREE_THREE_FIVE
 	}
 }

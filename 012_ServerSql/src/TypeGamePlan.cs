@@ -13,6 +13,8 @@ namespace Server.Sql {
 		DEF = DEFENSE, DEFENSIVE = DEFENSE, Defensive = DEFENSE,
 		SPE = SPECIAL, Special = SPECIAL,
 		// Names the match simulation (011_SimulationServer) uses.
-		PlanAtt = OFFENSE, PlanDef = DEFENSE, PlanSpe = SPECIAL
+		PlanAtt = OFFENSE, PlanDef = DEFENSE, PlanSpe = SPECIAL,
+		// Names the client (005_Client) uses.
+		GAMEPLAN_OFFENSE = OFFENSE, TYPE_OFFENSIVE = OFFENSE, GAMEPLAN_DEFENSE = DEFENSE, GAMEPLAN_KICK = SPECIAL
 	}
 }

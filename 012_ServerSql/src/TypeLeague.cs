@@ -23,6 +23,10 @@ namespace Server.Sql {
 		// The two lower leagues, whose students have few years left (006_Tool's Contract).
 		LE_CHAMPIONSHIP_N2 = UNIVERSITY, LE_CHAMPIONSHIP_N3 = HIGH_SCHOOL,
 		// Names the match simulation (011_SimulationServer) uses.
-		Empty = Undefined
+		Empty = Undefined,
+		// Names the client (005_Client) uses.
+		NONE = Undefined, NFL = PRO, ProFootUS = PRO, Advanced = PRO, ClubChampionship = PRO, DorBlue = PRO,
+		MondialFantasy = PRO, MondialUnique = PRO, RegularSeason = PRO, ThisLeague = PRO,
+		CFL = UNIVERSITY, Cup = UNIVERSITY, SeasonPlayOff = UNIVERSITY, RESERVE = UNIVERSITY, FR = HIGH_SCHOOL, AMA = COLLEGE
 	}
 }

@@ -19,6 +19,10 @@ namespace Server.Sql {
 		// the play-off match of week 20 that ends the season.
 		NORMAL = REGULAR_SEASON, SuperBowl = PLAY_OFF,
 		// Names the match simulation (011_SimulationServer) uses.
-		Displaying = EXHIBITION
+		Displaying = EXHIBITION,
+		// Names the client (005_Client) uses.
+		Regular = REGULAR_SEASON, League = REGULAR_SEASON, Official = REGULAR_SEASON, Calendar = REGULAR_SEASON, Cup = PLAY_OFF,
+		// The play-off rounds the calendar box tells apart (divisional, conference, wild card, bowl).
+		DIV = EXHIBITION + 1, CNF, WRD, BWL
 	}
 }

@@ -33,6 +33,14 @@ namespace Server.Sql {
 		// Names the match simulation (011_SimulationServer) uses.
 		InjuryFriendly = INJURY,
 		// Names the scheduler (010_ToolDB) uses for its news.
-		Calendar = PLAYOFF, Prolongation = FINAL_INCOMING, Etage6 = FINAL, Draft = DRAFT, RookieDraft2 = DRAFT_FIRST
+		Calendar = PLAYOFF, Prolongation = FINAL_INCOMING, Etage6 = FINAL, Draft = DRAFT, RookieDraft2 = DRAFT_FIRST,
+		// Names the client (005_Client) uses.
+		Injured = INJURY, Suspended = SUSPENSION, OffToWork = TIMEOFF, AbsentWithoutLeave = PROBLEM, Drafted = DRAFT,
+		Fired = DISMISSALL, Contract = SIGNATURE, BadTransfert = TRANSFER_REFUSED, Loan = TRANSFER, Opportunity = TRANSFER_OFFER,
+		NEWS_NEWS_CYA_NO_CONTRACT_TEAM = SIGNATURE, NEWS_NEWS_CYA_NO_CONTRACT_PERSONNAL_DIFF_TEAM = TRANSFER,
+		NEWS_NEWS_CYA_NO_CONTRACT_NEGOCIATION = CONTRACT_OFFER, NEWS_NEWS_CYA_NO_CONTRACT_OTHER_TEAM = TRANSFER_OFFER,
+		NEWS_NEWS_CYA_NO_CONTRACT_TEAM_OFFER = TRANSFER_CONFIRMED,
+		// News the news ticker (ScrollTextView) tells apart and the rules above do not write.
+		Recovered = SUSPENSION + 1, Retired, BadSponsor, Lock, Unlock, Closebox
 	}
 }

@@ -44,6 +44,16 @@ namespace Server.Sql {
 		RosterOption = eRoster, GamePlanFilter = eGamePlan, Playbook = ePlayBook,
 		// Names the world tools (010_ToolDB) use: automatic training, the medical staff and the
 		// affiliate league's subscription.
-		BigDeal = eTrainingAuto, Physician = eInjuries, ContractAffiliate = eAboLigueUni
+		BigDeal = eTrainingAuto, Physician = eInjuries, ContractAffiliate = eAboLigueUni,
+		// Names the client (005_Client) uses.
+		None = eNoPurchase, SlotsCharacter = eCharactersSlots, USER_CHARACTER = eCharactersSlots, ModifyCharacter = eModifyCharacter,
+		ModifyTeam = eModifyTeam, CreateTeam = eModifyTeam, USER_TEAM = eModifyTeam,
+		ProLeaguePack = ePackAboLiguePro, PREMIUM = eAboLiguePro, USER_PRO = eAboLiguePro,
+		PackTactics = ePackTactic, TypePurchase_GameplanPack = ePackTactic, Gameplan = eGamePlan, TypePurchase_Gameplan = eGamePlan,
+		Training = eTraining, Scouts = eScouts, ScoutPack = eScouts, ShortListSlots = eScouts, BuySearchPlayerPack = eScouts, BuyRandomPack = eScouts,
+		PackEvaluation = ePackEvolution, Roster = eRoster, RosterChar = eRoster, MedicalOffice = eInjuries, PackTitular = ePackTitular,
+		DetailedAffinityMale = eAffinity, DetailedAffinityFeamle = eTeamAffinity, TrainingBoost = eTrainingBoost, TrainingAuto = eTrainingAuto,
+		RosterCarac = eRosterCarac, RosterOptionChar = eRosterCarac, LeagueInformation = eInfoLeague, InfoLeague = eInfoLeague,
+		UniLeaguePack = eAboLigueUni, AddCyans = eMoney, Money = eMoney
 	}
 }

@@ -23,6 +23,8 @@ namespace Server.Sql {
 		Play = PLAYED, Finished = PLAYED,
 		Done = DONE, Executer = DONE, ENDED = DONE, COMPLETED = DONE, Close = DONE, DoneOK = DONE,
 		Success = DONE, Over = DONE, Computed = DONE,
-		Failed = FAILED, Agregating = AGREGATING, AgregationOk = AGREGATED, AgregationChampionship = AGREGATED
-    }
+		Failed = FAILED, Agregating = AGREGATING, AgregationOk = AGREGATED, AgregationChampionship = AGREGATED,
+		// Names the client (005_Client) uses.
+		FUT = PLANNED, Scheduled = PLANNED, Russing = RUNNING, Followed = DONE, TypeStatus_Realized = DONE, Forfeit = FAILED
+	}
 }

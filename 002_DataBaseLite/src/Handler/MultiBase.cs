@@ -144,7 +144,7 @@ namespace DataBaseLite.Handler
 
         public void AddStaticWorld(ulong idWorld)
         {
-            System.IO.File.Copy(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\GameStudio\FrontPageSportsFootball\FootUsWorldStatic.db", string.Concat(new object[] { Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"\GameStudio\FrontPageSportsFootball\FootUsWorld", idWorld, ".db" }), true);
+            System.IO.File.Copy(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\ExampleStudio\FrontPageSportsFootball\FootUsWorldStatic.db", string.Concat(new object[] { Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"\ExampleStudio\FrontPageSportsFootball\FootUsWorld", idWorld, ".db" }), true);
             SqlHandler handler = new SqlHandler(DBConfig.ConnectionParametersCommon);
             handler.OpenConnection();
             handler.SqlExecuteInsert(string.Concat(new object[] { "INSERT INTO TableWorldAddress (ID, ServerRead, ServerWrite, DatabaseRead, DatabaseWrite, IdAppServer, IdAppServerOrigin) VALUES (", idWorld, ", 'localhost'	, 'localhost', 'FootUsWorld", idWorld, ".db', 'FootUsWorld", idWorld, ".db', 0, 0);" }));
@@ -167,7 +167,7 @@ namespace DataBaseLite.Handler
 
         public void AddWorld(ulong idWorld)
         {
-            System.IO.File.Copy(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\GameStudio\FrontPageSportsFootball\FootUsWorld.db", string.Concat(new object[] { Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"\GameStudio\FrontPageSportsFootball\FootUsWorld", idWorld, ".db" }), true);
+            System.IO.File.Copy(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\ExampleStudio\FrontPageSportsFootball\FootUsWorld.db", string.Concat(new object[] { Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"\ExampleStudio\FrontPageSportsFootball\FootUsWorld", idWorld, ".db" }), true);
             SqlHandler handler = new SqlHandler(DBConfig.ConnectionParametersCommon);
             handler.OpenConnection();
             handler.SqlExecuteInsert(string.Concat(new object[] { "INSERT INTO TableWorldAddress (ID, ServerRead, ServerWrite, DatabaseRead, DatabaseWrite, IdAppServer, IdAppServerOrigin) VALUES (", idWorld, ", 'localhost'	, 'localhost', 'FootUsWorld", idWorld, ".db', 'FootUsWorld", idWorld, ".db', 0, 0);" }));

@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DataBaseLite.DBConfig;
-using Server.Common;
 using Server.Sql;
-using Server.Sql.Enum;
-using Server.Sql.Exception;
 using Server.Sql.Filter;
-using Server.Sql.Handler;
 using Server.Sql.Object;
 using Server.Sql.Table;
 using Server.Tool;
@@ -349,6 +345,10 @@ namespace DataBaseLite.Handler
                     var oSqlPurchasePrice = SqlQuery.SelectUnique<SqlPurchasePrice, SqlTablePurchasePrice>(sqlFilterPurchasePrice, sqlHandlerCommon);
                     {
                         var sqlFilterAccount = new SqlFilterAccount() { Id = sqlPurchase.IdAccount };
+                        if (statusInfo.Status)
+                        {
+                            statusInfo = oSqlPurchasePrice == null ? new StatusInfo("ERROR_COM") : SpendSomeCyans(sqlFilterAccount, oSqlPurchasePrice.Price, sqlHandlerCommon);
+                        }
 
                         {
                             if (sqlPurchase.TypePurchase == TypePurchase.FacilitySpecialPack)
