@@ -122,6 +122,21 @@ namespace Server.Sql {
 		// The first and last of the lists the draft, transfer and comparison screens run through.
 		BHB = QB, DST = P, ST = P, Rating = P,
 		// The training screen's range of the players a session can take: all field positions.
-		PLAYER_TYPE_COMPETITIVE = QB, PLAYER_TYPE_JUNIOR = P, PLAYER_TYPE_DOJOSPOT_COMPETITIVE = QB, PLAYER_TYPE_DOJOSPOT_JUNIOR = P
+		PLAYER_TYPE_COMPETITIVE = QB, PLAYER_TYPE_JUNIOR = P, PLAYER_TYPE_DOJOSPOT_COMPETITIVE = QB, PLAYER_TYPE_DOJOSPOT_JUNIOR = P,
+		// Names the scheduler (010_ToolDB) uses.
+		PlayerTypeNone = Undefined, IR = Undefined, PlayerTypeGoalkeeper = QB, SkilledAndForwardAndGoalkeeper = P,
+		Qb = QB, Rb = HB, Fb = FB, Te = TE, Wr = WR, D = DE, Cb = CB, S = FS, Olb = OLB, Ilb = MLB, Ls = NT, Lb = SS,
+		Quarterback = QB, RunningBack = HB, OffensiveLine = T, Offense = G, Catcher = C, DefensiveEnd = DE, DefensiveTackle = DT,
+		LineBacker = MLB, Safetie = FS, KickOff = K, PlacekickerKick = K, Tender = K, Puntpant = P, CoinerBack = SS,
+		ReceiverWideOut = WR, ReceiverFlanker = G, OLine = T, SpecialTeamsVer2 = C,
+		DLine = DE, Linebacker = DT, NoseTackle = NT, LinebackerOut = OLB, LinebackerIn = MLB, Deebackt = CB,
+		Back2 = QB, Back3 = HB, CoreForward = FB, OffensiveForward = TE, OffensiveSniper = C, Sniper = MLB, SniperReccon = FS, ThunderForward = SS,
+		Back1 = WR, Back2Reccon = G, BackReccon = T, Enforcer = DE, Grinder = DT, ReccoForward = OLB, SniperReccon2 = CB,
+		Position1 = QB, Position2 = HB, Position3 = FB, Position4 = WR, Position5 = TE, Position6 = T, Position7 = G, Position8 = C,
+		Position9 = DE, Position11 = NT, Position12 = OLB, Position13 = MLB, Position14 = CB, Position15 = FS, Position16 = SS,
+		// The roster table's keys, one for each of 1..18: StartPitcher HB, Closer FB, Pitcher WR, First_Baseman T, Second_Baseman G,
+		// Long_Snapper C, Defense DE, Shortstop DT, Third_Baseman NT, Outfielder OLB, Prospect MLB, Tryout CB, Other FS, Retired SS.
+		StartPitcher = HB, Closer = FB, Pitcher = WR, First_Baseman = T, Second_Baseman = G, Long_Snapper = C, Defense = DE,
+		Shortstop = DT, Third_Baseman = NT, Outfielder = OLB, Prospect = MLB, Tryout = CB, Other = FS, Retired = SS, Field_Goal_Kicker = K
 	}
 }

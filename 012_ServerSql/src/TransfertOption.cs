@@ -6,6 +6,8 @@ namespace Server.Sql {
 		/// </summary>
 		None,
 		// Names the client (005_Client) uses.
-		NONE = None, AJOIN, Choice
+		NONE = None, AJOIN, Choice = AJOIN,
+		// Names the scheduler (010_ToolDB) uses.
+		Nothing = None, OptionNo = None, OptionTurn = AJOIN
 	}
 }

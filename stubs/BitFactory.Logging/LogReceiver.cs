@@ -1,9 +1,8 @@
-// Stand-in for BitFactory.Logging (see Logging.cs): the receiving side of socket logging and the
-// Logger calls the scheduler makes, written from its callers (010_ToolDB ShadowScheduler).
+// Stand-in for BitFactory.Logging (see Logging.cs): the receiving side of socket logging, written
+// from its caller (010_ToolDB ShadowScheduler).
 // A LogReceiverLoggerFactory listens on a TCP port; each connection gets a new logger of the
 // given LogReceiverLogger type, holding the factory's tag, which logs every entry read from it.
-// An entry on the wire is its severity (int), category (string) and message (string), as
-// BinaryWriter writes them.
+// An entry on the wire is one line of text, as SerialSocketLogger sends it.
 using System;
 using System.IO;
 using System.Net;
@@ -12,24 +11,6 @@ using System.Threading;
 
 namespace BitFactory.Logging
 {
-    public static class LoggerExtensions
-    {
-        public static bool LogWarning(this Logger logger, string message)
-        {
-            return logger.Log(LogSeverity.Warning, null, message);
-        }
-
-        public static bool LogWarning(this Logger logger, object category, string message)
-        {
-            return logger.Log(LogSeverity.Warning, category, message);
-        }
-
-        public static bool LogDebug(this Logger logger, string message)
-        {
-            return logger.Log(LogSeverity.Debug, null, message);
-        }
-    }
-
     /// <summary>A logger fed by one socket connection; TagValue is the factory's tag.</summary>
     public abstract class LogReceiverLogger : Logger
     {
@@ -38,30 +19,17 @@ namespace BitFactory.Logging
         /// <summary>Called once before the first entry is read.</summary>
         protected abstract void PreStart();
 
-        public static void WriteEntry(BinaryWriter writer, LogEntry entry)
-        {
-            writer.Write((int)entry.Severity);
-            writer.Write(entry.Category == null ? "" : entry.Category.ToString());
-            writer.Write(entry.Message ?? "");
-            writer.Flush();
-        }
-
         internal void Receive(Stream stream)
         {
             PreStart();
-            var reader = new BinaryReader(stream);
+            var reader = new StreamReader(stream);
             try
             {
-                while (true)
+                string line;
+                while ((line = reader.ReadLine()) != null)
                 {
-                    var severity = (LogSeverity)reader.ReadInt32();
-                    string category = reader.ReadString();
-                    string message = reader.ReadString();
-                    DoLog(new LogEntry(severity, category.Length == 0 ? null : category, message));
+                    DoLog(new LogEntry(LogSeverity.Info, null, line));
                 }
-            }
-            catch (EndOfStreamException)
-            {
             }
             catch (IOException)
             {

@@ -70,6 +70,21 @@ namespace BitFactory.Logging
             return Log(LogSeverity.Error, null, message);
         }
 
+        public bool LogWarning(string message)
+        {
+            return Log(LogSeverity.Warning, null, message);
+        }
+
+        public bool LogWarning(object category, string message)
+        {
+            return Log(LogSeverity.Warning, category, message);
+        }
+
+        public bool LogDebug(string message)
+        {
+            return Log(LogSeverity.Debug, null, message);
+        }
+
         public bool Log(LogSeverity severity, object category, string message)
         {
             if (severity < SeverityThreshold)

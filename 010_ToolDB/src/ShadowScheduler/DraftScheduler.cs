@@ -1,4 +1,3 @@
-using Logging;
 using Server.Sql;
 using Server.Sql.Filter;
 using Server.Sql.Object;
@@ -6,7 +5,6 @@ using Server.Sql.Table;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Tool.MiscTools;
 using Tool.Player;
 using ToolDB.Tools;
 
@@ -175,7 +173,7 @@ namespace ShadowScheduler
             // this turn. Only the first matching trade is used, so the pick changes hands once.
             var draft = _turnExchange.Data.Values.FirstOrDefault(item => item.IdTeamSource == _currentRound.IdTeam && item.Turn == currentTurn);
             if (draft != null)
-                _currentRound.IdTeam = draft.IdTeamExchange;
+                _currentRound.IdTeam = (uint?)draft.IdTeamExchange;
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Linq;
 using System.IO;
 using System.Threading;
 using BitFactory.Logging;
+using Logger = BitFactory.Logging.Logger;
 using Tool;
 using System.IO.Pipes;
 using System.Diagnostics;
@@ -10,7 +11,6 @@ using System.Diagnostics;
 using SimulationServer.Simulation;
 using SimulationServer.ServerConfig;
 
-using Server.SqlAccess;
 using Server.Sql;
 using Server.Sql.Table;
 using Server.Sql.Filter;
@@ -105,7 +105,7 @@ namespace ShadowScheduler
                     streamReader = File.OpenText(
                         Environment.GetFolderPath(
                             Environment.SpecialFolder.ApplicationData)
-                        + "\\Contoso\\FrontPageSportsFootball\\"
+                        + "\\ExampleStudio\\FrontPageSportsFootball\\"
                         + "Config.txt");
                 }
                 else
@@ -126,7 +126,7 @@ namespace ShadowScheduler
                     streamReader = File.OpenText(
                         Environment.GetFolderPath(
                             Environment.SpecialFolder.ApplicationData)
-                        + "\\Contoso\\FrontPageSportsFootball\\"
+                        + "\\ExampleStudio\\FrontPageSportsFootball\\"
                         + configFile + ".txt");
                 }
                 else
@@ -161,7 +161,7 @@ namespace ShadowScheduler
                                 SqlConnectionParameters.Database = 
                                     Environment.GetFolderPath(
                                     Environment.SpecialFolder.ApplicationData)
-                                    + "\\Contoso\\FrontPageSportsFootball\\"
+                                    + "\\ExampleStudio\\FrontPageSportsFootball\\"
                                     + values[1];
                             }
                         }
@@ -288,7 +288,7 @@ namespace ShadowScheduler
                 SqlConnectionParameters.Database =
                     Environment.GetFolderPath(
                     Environment.SpecialFolder.ApplicationData)
-                    + "\\Contoso\\FrontPageSportsFootball\\"
+                    + "\\ExampleStudio\\FrontPageSportsFootball\\"
                     + sqlWorld.DatabaseRead ;
             }
             else
@@ -380,7 +380,7 @@ namespace ShadowScheduler
                 Logger.LogInfo("ARG " + index + " : " + args[index]);
             }
             // Check if args has necessary number of argument
-            if (args.Length < 2)
+            if (args.Length < 2 && !(args.Length == 1 && args[0].ToLowerInvariant() == "runtests"))
             {
                 Logger.LogError("NOT ENOUGH ARGUMENT : LEAVE SCHEDULER");
                 Environment.Exit(7);

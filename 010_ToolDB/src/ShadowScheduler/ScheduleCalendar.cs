@@ -1,4 +1,3 @@
-using Server.Audit;
 using Server.Championship;
 using Server.Sql;
 using Server.Sql.Filter;

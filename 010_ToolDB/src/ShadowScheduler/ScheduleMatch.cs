@@ -15,7 +15,6 @@ using System.Data;
 using Tool.Player;
 using System.Diagnostics;
 using ToolDB.Tools;
-using Logging;
 
 namespace ShadowScheduler
 {
@@ -412,7 +411,7 @@ namespace ShadowScheduler
 
             SqlFilterPlayerJoin sqlFilterInjuryJoin = new SqlFilterPlayerJoin
             {
-                Titular = true,
+                Titular = 1,
                 Signed = true,
                 IdTeam = idTeam
             };
@@ -438,7 +437,7 @@ namespace ShadowScheduler
             sqlFilterInjuryJoin.SuspensionNotNull = false;
             sqlFilterInjuryJoin.InjuryNotNull = false;
             sqlFilterInjuryJoin.RefuseToPlay = false;
-            sqlFilterInjuryJoin.Titular = false;
+            sqlFilterInjuryJoin.Titular = 0;
             SqlDictionaryPlayerJoin sqlDictionaryPlayerJoinAll = SqlQuery.Select<SqlDictionaryPlayerJoin>(sqlTablePlayerJoin, sqlFilterInjuryJoin, sqlHandler);
 
 

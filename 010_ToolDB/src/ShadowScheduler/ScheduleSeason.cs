@@ -5,7 +5,7 @@ using Server.Sql.Filter;
 using Server.Sql.Object;
 using Server.Sql.Table;
 using Tool;
-using ToolDB;
+using Tools = ToolDB.Tools;
 
 namespace ShadowScheduler
 {

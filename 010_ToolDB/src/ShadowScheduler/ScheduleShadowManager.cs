@@ -1,9 +1,6 @@
 using System;
-using Logging;
 using ToolDB;
-using ToolDB.Entry;
 using ToolDB.Tools;
-using ToolDB.Tools.Find;
 using ToolDB.Utils; 
 using Server;
 using Server.Sql;
@@ -31,7 +28,7 @@ namespace ShadowScheduler
             // Insert calendar generation ...
             return (SqlQuery.Insert<SqlTableSchedulerTask>(new SqlSchedulerTask()
                     {
-                        TypeTask = TypeTask.Season,
+                        TypeTask = TypeTask.ShadowManager,
                         IdWorld = idWorld,
                         Day = TypeDay.Monday,
                         Season = season,
@@ -103,7 +100,7 @@ namespace ShadowScheduler
 						sqlSchedulerTaskNew.TypeLeague	= sqlSchedulerTask.TypeLeague;
 						sqlSchedulerTaskNew.Season		= sqlSchedulerTask.Season;
 						sqlSchedulerTaskNew.TypeStatus	= TypeStatus.ToCompute;
-						sqlSchedulerTaskNew.TypeTask	= TypeTask.Season;
+						sqlSchedulerTaskNew.TypeTask	= TypeTask.ShadowManager;
 						sqlSchedulerTaskNew.DateEnd		= DateTime.Now;
 						// Strict less-than stops before Sunday, so the 7, 8 and 21 o'clock tasks
 						// are queued for Thursday up to the day before Sunday only.

@@ -16,7 +16,7 @@ namespace SimulationServer.Utils
         public static float SqrtTwo = (float)Math.Sqrt(2);
         public static float SqrtTwoDiv2 = SqrtTwo / 2f;
         public static float Epsilon = 0.001f;
-        public static Vector3D PointOrigin = new Vector3D(0, 0, 0);
+        public static Vector3D PointOrigin { get { return new Vector3D(0, 0, 0); } }
 
         /// <summary>
         /// Return the value power 2 !

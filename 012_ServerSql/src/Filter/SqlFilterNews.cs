@@ -14,6 +14,9 @@ namespace Server.Sql.Filter
         public TypeNews? TypeNews;
         public TypeLeague? TypLeague;
         public TypeDay? Week;
+        // A range of days (ToolDay deletes the news outside the days kept).
+        public TypeDay? FromDay;
+        public TypeDay? ToDay;
 
         public override string GetFilter()
         {
@@ -29,6 +32,10 @@ namespace Server.Sql.Filter
                 query += " AND TableNews.TypeLeague = " + (byte)TypLeague.Value + " ";
             if (Week != null)
                 query += " AND TableNews.Week = " + (byte)Week.Value + " ";
+            if (FromDay != null)
+                query += " AND TableNews.Week >= " + (byte)FromDay.Value + " ";
+            if (ToDay != null)
+                query += " AND TableNews.Week <= " + (byte)ToDay.Value + " ";
 
             return query;
         }

@@ -7,7 +7,7 @@ namespace Server.Sql.Join
     /// A manager with the rows joined to it.
     /// </summary>
     [Serializable]
-    public partial class SqlFullManager : SqlObject
+    public partial class SqlFullManager : SqlManager
     {
     }
 }

@@ -7,7 +7,8 @@ using Server.Sql.Table;
 namespace Server.Sql.Join
 {
     /// <summary>
-    /// The managers of TableManager with the league of their team from TableTeam.
+    /// The managers of TableManager, their affinity and last connection, with the league of their team
+    /// from TableTeam.
     /// </summary>
     public class SqlTableFullManager : SqlTable
     {
@@ -15,7 +16,7 @@ namespace Server.Sql.Join
         public SqlTableFullManager(SqlHandler sqlHandler) { SetSqlHandler(sqlHandler); }
 
         public override string GetTableName() { return "TableManager"; }
-        public override string GetTableField() { return "  TableTeam.TypeLeague "; }
+        public override string GetTableField() { return "  TableTeam.TypeLeague, TableManager.Affinity, TableManager.DateConnection "; }
 
         protected override string GetSelectQuery(SqlFilter sqlFilter)
         {
@@ -31,6 +32,8 @@ namespace Server.Sql.Join
             SqlFullManager sqlFullManager = new SqlFullManager();
             sqlFullManager.Id = Convert.ToUInt64(dbDataRecord[0]);
             sqlFullManager.TypeLeague = dbDataRecord[1] is DBNull ? default(TypeLeague) : (TypeLeague)Convert.ToByte(dbDataRecord[1]);
+            sqlFullManager.Affinity = dbDataRecord[2] is DBNull ? (uint?)null : Convert.ToUInt32(dbDataRecord[2]);
+            sqlFullManager.DateConnection = dbDataRecord[3] is DBNull ? (DateTime?)null : Convert.ToDateTime(dbDataRecord[3]);
             return sqlFullManager;
         }
 

@@ -10,15 +10,15 @@ namespace Server.Sql.Object
     {
         public ulong? IdWorld { get; set; }
         public ulong? IdTeam { get; set; }
-        public int? EarningsBase { get; set; }
-        public int? Debts { get; set; }
-        public int? PaidWagesTitular { get; set; }
-        public int? PaidWagesDevelopment { get; set; }
-        public int? SigningBonusPaid { get; set; }
-        public int? FiringBonusPaid { get; set; }
-        public int? EarningsDivision { get; set; }
-        public int? EarningsConference { get; set; }
-        public int? EarningsBloodBowl { get; set; }
-        public int? EarningsMatch { get; set; }
+        public int? EarningsBase { get; set; } = 0;
+        public int? Debts { get; set; } = 0;
+        public int? PaidWagesTitular { get; set; } = 0;
+        public int? PaidWagesDevelopment { get; set; } = 0;
+        public int? SigningBonusPaid { get; set; } = 0;
+        public int? FiringBonusPaid { get; set; } = 0;
+        public int? EarningsDivision { get; set; } = 0;
+        public int? EarningsConference { get; set; } = 0;
+        public int? EarningsBloodBowl { get; set; } = 0;
+        public int? EarningsMatch { get; set; } = 0;
     }
 }

@@ -9,7 +9,11 @@ namespace Server.Sql.Object
     public class SqlInfoPlayerMatchModifier : SqlObject
     {
         public uint? IdTeam;
-        public ulong IdPlayer;
+        public ulong? IdPlayer;
         public TypeMatchModifier TypeMatchModifier;
+        // The player's name and position, as the client's training screen shows them.
+        public string Name;
+        public string Surname;
+        public Player_Type? TypePlayer;
     }
 }

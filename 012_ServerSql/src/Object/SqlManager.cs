@@ -15,10 +15,10 @@ namespace Server.Sql.Object
         public ulong? IdAccount { get; set; }
         public ulong? IdImage { get; set; }
         public DateTime? DateConnection { get; set; }
-        public byte? CarBuLsLsPr { get; set; }
-        public byte? CarTtNgScTm { get; set; }
-        public byte? CarTgGeOfAn { get; set; }
-        public byte? CarOlMkDfTe { get; set; }
+        public int? CarBuLsLsPr { get; set; }
+        public int? CarTtNgScTm { get; set; }
+        public int? CarTgGeOfAn { get; set; }
+        public int? CarOlMkDfTe { get; set; }
         public uint? Affinity { get; set; }
         public ulong? IdWorld { get; set; }
         public bool? Titular { get; set; }

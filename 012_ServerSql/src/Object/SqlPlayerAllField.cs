@@ -8,6 +8,18 @@ namespace Server.Sql.Object
     [Serializable]
     public partial class SqlPlayerAllField : SqlPlayer
     {
+        /// <summary>
+        /// A new player starts with no previous team, jersey number, fame or former affinity, so
+        /// that an insert (SqlTablePlayerAllField.GetValue writes every field) has a value for each.
+        /// </summary>
+        public SqlPlayerAllField()
+        {
+            IdTeamPrevious = 0;
+            Number = 0;
+            Fame = 0;
+            AffinityOld = 0;
+        }
+
         public float? Strenght_Base;
         public float? Strenght_Potential;
         public float? Speed_Base;

@@ -10,6 +10,8 @@ namespace Server.Sql.Object
     public class SqlSkill : SqlObject
     {
         public string Name;
+        // The player type the skill belongs to; 0 or below, -type, marks a skill of every type but that one (CharacteristicsGenerator).
+        public int IdPlayerType;
         public TypeCarac? IdCaracOne;
         public float? BonusCaracOne;
         public TypeCarac? IdCaracTwo;

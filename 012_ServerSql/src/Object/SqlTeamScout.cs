@@ -22,7 +22,9 @@ namespace Server.Sql.Object {
             ScoutedNextWeek = 1,
             Scouted = 2,
             // Names the day's work (010_ToolDB's ToolDay) uses: a scout bought for next week is done the next day.
-            PurchaseDone = ScoutedNextWeek, Renegotiated = Scouted
+            PurchaseDone = ScoutedNextWeek, Renegotiated = Scouted,
+                // Name the client uses.
+                STATE_IN_PROGRESS = ScoutedNextWeek
         }
     }
 }

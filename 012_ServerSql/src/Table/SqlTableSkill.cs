@@ -15,7 +15,7 @@ namespace Server.Sql.Table
         public override List<string> GetUpdateField(SqlObject sqlObject) { throw new NotImplementedException(); }
         public override List<string> GetUpdateValue(SqlObject sqlObject) { throw new NotImplementedException(); }
         public override string GetTableName() { return "Skill"; }
-        public override string GetField() { return "  Name, IdCaracOne, BonusCaracOne, IdCaracTwo, BonusCaracTwo "; }
+        public override string GetField() { return "  Name, IdCaracOne, BonusCaracOne, IdCaracTwo, BonusCaracTwo, IdPlayerType "; }
         public override string GetTableField() { return GetField(); }
 
         public override SqlObject BindRecord(DbDataRecord dbDataRecord)
@@ -28,6 +28,7 @@ namespace Server.Sql.Table
             skill.BonusCaracOne = dbDataRecord.IsDBNull(i) ? (float?)null : Convert.ToSingle(dbDataRecord[i]); i++;
             skill.IdCaracTwo = dbDataRecord.IsDBNull(i) ? (TypeCarac?)null : (TypeCarac)Convert.ToInt32(dbDataRecord[i]); i++;
             skill.BonusCaracTwo = dbDataRecord.IsDBNull(i) ? (float?)null : Convert.ToSingle(dbDataRecord[i]); i++;
+            skill.IdPlayerType = dbDataRecord.IsDBNull(i) ? 0 : Convert.ToInt32(dbDataRecord[i]); i++;
             return skill;
         }
 

@@ -146,7 +146,7 @@ namespace ToolDB.Tools
                         sqlFilterNews.FromDay = TypeDay.EndOfSeason1;
                         sqlFilterNews.ToDay = typeDay - 3;
 
-                        SqlResultAffectedRows result = Server.Sql.SqlQuery.Delete<SqlTableNews>(sqlFilterNews, sqlHandler);
+                        Server.Tool.StatusInfo result = Server.Sql.SqlQuery.Delete<SqlTableNews>(sqlFilterNews, sqlHandler);
                         if (!result.Status)
                         {
                             return false;

@@ -7,18 +7,13 @@ using System.Data.SqlClient;
 using Server.Sql;
 using Server.Sql.Filter;
 using Server.Sql.Table;
-using Server.Sql.Function;
-using Server.Sql.Field.TypedField;
 using Server.Tool;
 using System.IO;
 using ToolDB.Utils.Sql.Filter;
 using ToolDB.Utils.Sql.Object;
 using ToolDB.Utils.Sql.Table;
 using FaceGenDLL;
-using FaceGenDLL.Tools;
 using System.Windows.Media.Imaging;
-using ToolDB.Utils.Sql.Function;
-using Server.Sql.StoredProcedure.Function;
 using Tool;
 using Tool.Player;
 

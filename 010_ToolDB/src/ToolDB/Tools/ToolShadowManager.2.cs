@@ -9,7 +9,7 @@ using Server.Sql.Join;
 using Tool;
 using Tool.Money;
 using Tool.Player;
-using Tool.Player.Average;
+using static Tool.Player.Average;
 
 namespace ToolDB.Tools
 {

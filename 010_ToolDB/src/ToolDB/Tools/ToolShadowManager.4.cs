@@ -62,10 +62,10 @@ namespace ToolDB.Tools
           // are counted.
           if (pa.sqlPlayer.IdTeam != 0 && pa.sqlPlayer.IdTeam != sqlTeam.Id)
           {
-            if (!teamsRate.ContainsKey(pa.sqlPlayer.IdTeam))
-              teamsRate.Add(pa.sqlPlayer.IdTeam, 1);
+            if (!teamsRate.ContainsKey((uint?)pa.sqlPlayer.IdTeam))
+              teamsRate.Add((uint?)pa.sqlPlayer.IdTeam, 1);
             else
-              teamsRate[pa.sqlPlayer.IdTeam]++;
+              teamsRate[(uint?)pa.sqlPlayer.IdTeam]++;
           }
         }
         // Aggregate throws InvalidOperationException when teamsRate is empty, which happens if

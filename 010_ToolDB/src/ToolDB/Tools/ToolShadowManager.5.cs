@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
-using Tool.Player.Average;
+using static Tool.Player.Average;
 using Server.Sql;
 using Server.Sql.Join;
 using Server.Sql.Filter;

@@ -10,13 +10,10 @@ using Server.Sql.Filter;
 
 using Tool;
 using Tool.Money;
-using Tool.Logs;
-using Tool.Globals;
 using Tool.Player;
 
 using Tool.Enums;
 
-using Tool.Interfaces;
 
 namespace ToolDB.Tools
 {

@@ -3,19 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Tool.Team;
-using Tool.Time;
-using Tool.Geometry;
-using Tool.Logs;
 using Tool.Player;
-using Tool.Draft;
-using Tool.Sponsor;
-using Tool.Schedule;
 using Server.Sql;
 using Server.Sql.Join;
 using Server.Sql.Object;
 using Server.Sql.Table;
 using Server.Sql.Filter;
-using Server.Sql.Other;
 
 using System.Collections.Concurrent;
 

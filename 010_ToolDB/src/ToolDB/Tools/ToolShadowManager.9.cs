@@ -1,9 +1,7 @@
 using Server.Sql;
-using Server.Sql.Function;
 using Server.Sql.Join;
 using Server.Sql.Object;
 using Server.Sql.Table;
-using Tool.Math;
 using Tool.Player;
 using Tool.Roster;
 using System.Collections.Generic;

@@ -6,13 +6,10 @@ using Tool.Player;
 using Server.Sql.Object;
 using Server.Sql.Join;
 using Tool.Money;
-using Tool.Player.Average;
+using static Tool.Player.Average;
 using Server.Sql.Filter;
 using Server.Sql.Table;
 using Tool;
-using Server.Sql.Object.Develop;
-using Server.Sql.Filter.Develop;
-using Tool.Date;
 
 namespace ToolDB.Tools
 {

@@ -816,8 +816,8 @@ namespace ToolDB.Tools
         {
             SqlInfoTeamMatchModifier modifier = new SqlInfoTeamMatchModifier()
             {
-                IdTeam = training.IdTeam,
-                IdGame = training.IdGame,
+                IdTeam = (uint?)training.IdTeam,
+                IdGame = (uint?)training.IdGame,
             };
             return SqlQuery.Insert<SqlTableInfoTeamMatchModifier>(modifier, sqlHandler).Status;
         }
@@ -1249,7 +1249,7 @@ namespace ToolDB.Tools
             }
 
             SqlFilterPlayerGameKnowledge filterKnowledge = new SqlFilterPlayerGameKnowledge();
-            filterKnowledge.IdGame = training.IdGame;
+            filterKnowledge.IdGame = (uint?)training.IdGame;
 
             foreach (SqlPlayerAllFieldJoin player in players.DataList)
             {
@@ -1336,7 +1336,7 @@ namespace ToolDB.Tools
 
                     SqlTrainingGameResult sqlTrainingGameResult = new SqlTrainingGameResult();
                     sqlTrainingGameResult.IdPlayer = player.Id;
-                    sqlTrainingGameResult.IdGame = training.IdGame;
+                    sqlTrainingGameResult.IdGame = (uint?)training.IdGame;
                     sqlTrainingGameResult.Value = trainingPoint;
                     sqlTrainingGameResult.RegisValue = experience;
                     sqlTrainingGameResult.Id = (ulong)trainingGameResult.Data.Count;

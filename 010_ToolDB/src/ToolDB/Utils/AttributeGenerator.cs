@@ -1,7 +1,5 @@
 using System;
 using Server.Sql;
-using ToolDB.Entry;
-using Server.Statistics;
 
 namespace ToolDB.Utils
 {

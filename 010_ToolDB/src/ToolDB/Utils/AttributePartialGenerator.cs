@@ -1,7 +1,5 @@
 using System;
-using Server.Statistics;
 using Server.Sql;
-using ToolDB.Entry;
 
 namespace ToolDB.Utils
 {

@@ -1,6 +1,4 @@
 using System;
-using Server.Statistics;
-using ToolDB.Entry;
 
 namespace ToolDB.Utils
 {

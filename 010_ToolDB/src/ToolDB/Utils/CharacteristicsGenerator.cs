@@ -222,7 +222,7 @@ namespace ToolDB.Utils
         {
             var c = Tool.Money.Contract.Instance.GetContractDemand(sqlPlayerList, sqlPlayer, Season, 0,null, sqlHandler);
             c.IdWorld = sqlPlayer.IdWorld;
-            c.IdTeam = sqlPlayer.IdTeam;
+            c.IdTeam = (uint?)sqlPlayer.IdTeam;
             c.IdPlayer = sqlPlayer.Id;
             c.DateLimit = DateTime.Now;
             c.IsOffer = false;

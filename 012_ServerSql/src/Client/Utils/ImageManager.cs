@@ -17,7 +17,9 @@ namespace Client.Utils
         {
             Successed,
             InvalidImageSize,
-            Canceled
+            Canceled,
+            // Names the client's character wizard uses.
+            Correct = Successed, IncorrectSizeImage = InvalidImageSize, UPLOADED = Successed, ERROR_SIZE = InvalidImageSize
         }
 
         public Boolean ImageChanged;

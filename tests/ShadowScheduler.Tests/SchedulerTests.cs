@@ -1,0 +1,104 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Pipes;
+using System.Linq;
+using System.Threading;
+using Server.Sql;
+using Server.Sql.Filter;
+using Server.Sql.Object;
+using Server.Sql.Table;
+using ShadowScheduler;
+using Tool;
+using Xunit;
+
+namespace ShadowScheduler.Tests
+{
+    /// <summary>
+    /// The scheduler run as the client runs it, on the shipped data files copied into a game
+    /// folder under an ApplicationData of its own (XDG_CONFIG_HOME under Mono).
+    /// </summary>
+    public class SchedulerTests
+    {
+        private static readonly string Out = AppDomain.CurrentDomain.BaseDirectory;
+
+        private static string MakeGameFolder(string root, string databaseName)
+        {
+            string game = Path.Combine(root, "ExampleStudio", "FrontPageSportsFootball");
+            Directory.CreateDirectory(game);
+            foreach (var f in new[] { "FootUsCommon.db", "FootUsWorld.db", "FootUsWorldStatic.db", "config.txt", "config_custom_lite.txt" })
+                File.Copy(Path.Combine(Out, f), Path.Combine(game, f));
+            string custom = Path.Combine(game, "config_custom_lite.txt");
+            File.WriteAllText(custom, File.ReadAllText(custom).Replace("DatabaseName=FootUsCommon.db", "DatabaseName=" + databaseName));
+            return game;
+        }
+
+        private static string NewRoot()
+        {
+            return Path.Combine(Path.GetTempPath(), "ShadowScheduler.Tests." + Guid.NewGuid().ToString("N"));
+        }
+
+        [Fact]
+        public void RunTestsIsReachableFromTheCommandLine()
+        {
+            // runtests takes no world id, so it counts the matches of the database DatabaseName names.
+            string root = NewRoot();
+            MakeGameFolder(root, "FootUsWorld.db");
+            var start = new ProcessStartInfo("mono", "ShadowScheduler.exe runtests")
+            {
+                WorkingDirectory = Out,
+                UseShellExecute = false
+            };
+            start.EnvironmentVariables["XDG_CONFIG_HOME"] = root;
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var process = Process.Start(start))
+            {
+                Assert.True(process.WaitForExit(60000));
+                // 7 is the exit code for too few arguments.
+                Assert.Equal(0, process.ExitCode);
+            }
+        }
+
+        [Fact]
+        public void WorldCreatesTeamsAndPlayersThenTrainsAndDraftsInTheFirstWeekOverThePipe()
+        {
+            string root = NewRoot();
+            string game = MakeGameFolder(root, "FootUsCommon.db");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", root);
+
+            // As the client's Page.ScheduleNextDay does: Main on a thread, then the pipe.
+            var scheduler = new Thread(() => Program.Main(new[] { "World", "1" })) { IsBackground = true };
+            scheduler.Start();
+            string last = null;
+            using (var pipe = new NamedPipeClientStream(".", "ClientSchedulerPipe", PipeDirection.InOut, PipeOptions.None))
+            {
+                pipe.Connect(60000);
+                var stream = new StreamString(pipe);
+                // World creation sends each hour, then "World Creation Complete !" on Friday hour 8.
+                while (last != "World Creation Complete !")
+                    last = stream.ReadString();
+            }
+            Assert.True(scheduler.Join(TimeSpan.FromMinutes(5)));
+
+            var world = new SqlConnectionParameters { Database = Path.Combine(game, "FootUsWorld.db"), Offline = true };
+            var current = SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(new SqlFilter(), world);
+            Assert.Equal(TypeDay.Friday, current.Day.Value);
+            Assert.Equal(8, (int)current.Hour.Value);
+
+            var teams = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(world);
+            var players = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(world);
+            Assert.NotEmpty(teams.Data);
+            Assert.NotEmpty(players.Data);
+
+            var tasks = SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(world);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.GeneratePlayer && t.TypeStatus == TypeStatus.Done);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.First && t.TypeStatus == TypeStatus.Done);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.Training && t.TypeStatus == TypeStatus.Done);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.Draft && t.TypeStatus == TypeStatus.Done);
+            Assert.NotEmpty(SqlQuery.Select<SqlTableDraftRound, SqlDictionaryDraftRound>(world).Data);
+            // The first week's tasks have run: none before Friday hour 8 is still planned.
+            Assert.DoesNotContain(tasks.Data.Values, t => t.TypeStatus == TypeStatus.Planned
+                && t.Season == current.Season && t.Day < current.Day && t.Day > 0);
+        }
+    }
+}
