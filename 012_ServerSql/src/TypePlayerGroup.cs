@@ -21,7 +21,9 @@ namespace Server.Sql {
 		SGA = QB, MilieuRelayeur = HB, ArriereMilieuLateral = WR, Central = TE, Defenseur = OL,
 		Gardien = DL, Attaquant = LB, Ailier = DB,
 		MIDD_NONE = TYPE_PLAYERGROUPE_UNDEFINED, MIDD = OL, MIDD_OFFE = TE,
-		HC_ON = K + 1, HC_OFF, GM, Capitaine, Entraineur = HC_ON,
+		HC_ON = K + 1, HC_OFF, GM,
+		// The two groups ToolSeason leaves out of its ranking of groups 1 to 8.
+		Capitaine = P, Entraineur = K,
 		// Names the client (005_Client) uses.
 		PLAYER_GROUP_UNDEFINED = TYPE_PLAYERGROUPE_UNDEFINED,
 		// The training box's player groups, one per group above.

@@ -59,7 +59,7 @@ namespace Server.Sql.Join
             strReturn += GetTableField();
             foreach (var sqlJoin in _joins)
             {
-                strReturn += sqlJoin.GetField();
+                strReturn += sqlJoin.GetTableField();
             }
             strReturn += " FROM " + GetTableName();
             foreach (var sqlJoin in _joins)
