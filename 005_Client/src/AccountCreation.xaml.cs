@@ -1,4 +1,5 @@
 using System;
+using DataBaseLite.Account;
 using System.Linq;
 using System.Net;
 using System.Windows;
@@ -12,6 +13,7 @@ using Client.Utils;
 using Server.Tool;
 using System.IO;
 using LocalizationLib;
+using Localization = LocalizationLib.Localization;
 using CustomBinarySerializer;
 using DataBaseLite.Handler;
 

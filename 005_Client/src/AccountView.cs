@@ -1,10 +1,8 @@
 using Client.DataView;
 using System.Windows;
-using Client.Pagecontrols;
 using Client.Utils;
 using Server.Sql.Tool;
 using DataBaseLite;
-using Client.Pagecontrols.CharacterCreation.PopUp;
 
 namespace Client
 {

@@ -1,4 +1,5 @@
 using System;
+using MouseWheelScrolling = Client.Utils.MouseWheelScrolling;
 using System.Collections.Generic;
 using System.Windows;
 using Client.Utils;
@@ -7,13 +8,12 @@ using Server.Sql;
 using Client.DataView;
 using Server.Sql.Object;
 using LocalizationLib;
+using Localization = LocalizationLib.Localization;
 using System.IO;
 using PrinoBex;
 using System.IO.Pipes;
 using Tool;
-using CustomControls;
 using System.Windows.Threading;
-using Client.Utils.Logger;
 
 
 namespace Client

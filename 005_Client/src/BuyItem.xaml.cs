@@ -7,7 +7,6 @@ using System.Windows.Shapes;
 using System.Windows.Data;
 using Client.Utils;
 using Client.DataView;
-using Client.Pagecontrols;
 using LocalizationLib;
 
 namespace Client

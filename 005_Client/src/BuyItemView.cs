@@ -1,7 +1,6 @@
 using Client.DataView;
 using Client.Utils;
 using System.Windows;
-using Client.Pagecontrols;
 
 namespace Client
 {

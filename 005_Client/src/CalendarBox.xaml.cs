@@ -7,6 +7,7 @@ using System.Windows.Media;
 using Client.Utils;
 using DataBaseLite;
 using LocalizationLib;
+using Localization = LocalizationLib.Localization;
 using Server.Sql;
 using Server.Sql.Filter;
 

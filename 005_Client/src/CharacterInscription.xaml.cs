@@ -1,10 +1,10 @@
 using DataBaseLite;
+using static Client.Utils.Parameters;
 using System;
 using Client.DataView;
 using System.Windows;
 using System.Windows.Controls;
 using DataBaseLite.Handler;
-using Client.Utils.Parameters;
 using Server.Sql;
 using Server.Sql.Object;
 using Client.Utils;

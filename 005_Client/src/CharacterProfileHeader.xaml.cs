@@ -7,7 +7,6 @@ using System.Windows.Media.Animation;
 using DataBaseLite;
 using Client.Utils;
 using System.Globalization;
-using Client.Managers;
 using Client.DataView;
 
 namespace Client

@@ -7,8 +7,6 @@ using Client.DataView;
 using Client.Utils;
 using Server.Sql;
 using Server.Sql.Object;
-using Client.Actions;
-using Client.Controller;
 using System.Drawing;
 using Server.Sql.Join;
 

@@ -1,6 +1,7 @@
 namespace Client {
     using Client.Utils;
     using LocalizationLib;
+    using Localization = LocalizationLib.Localization;
     using Server.Sql.Join;
     using System;
     using System.Windows;

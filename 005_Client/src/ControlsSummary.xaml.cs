@@ -1,16 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Client.Controls;
-using Client.Controls.FormationLineUp;
-using Client.Controls.Match;
-using Client.Controls.TrainingDragAndDrop;
-using Client.Controls.Misc;
 using Client.Utils;
 using LocalizationLib;
 using Server.Sql;
 using Tool;
-using RichTextEditWPF;
 using Client.DataView;
 
 namespace Client

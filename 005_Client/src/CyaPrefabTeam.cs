@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Client.PageControls.Replay;
 using Client.SpriteAnimation;
-using Client.SpriteAnimation.Anim;
+using static Client.SpriteAnimation.Anim;
 using SLReplay;
 using Server.Sql;
 using Server.Sql.Object;

@@ -5,6 +5,7 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using LocalizationLib;
+using Localization = LocalizationLib.Localization;
 using Client.Utils;
 using DataBaseLite;
 using System.Windows.Controls.Primitives;

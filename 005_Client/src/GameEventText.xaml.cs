@@ -15,8 +15,8 @@ namespace Client
         public bool m_bIsInUse;
 
         public UserControl m_ControlToFollow;
-        public Client.SpriteAnimation.Vector m_StartPoint;
-        public Client.SpriteAnimation.Vector m_EndPoint;
+        public System.Windows.Vector m_StartPoint;
+        public System.Windows.Vector m_EndPoint;
 
         public GameEventText()
         {

@@ -1,11 +1,11 @@
 namespace Client
 {
+    using Utils;
     using System.Linq;
     using Client.DataView;
     using DataBaseLite;
     using Server.Sql.Filter;
     using Server.Sql.Object;
-    using Utils;
     using System.Collections.Generic;
     using Client.Utils.Stats;
     using System.Windows;

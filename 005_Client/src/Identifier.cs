@@ -8,7 +8,7 @@ using Server.Sql;
 using Server.Sql.Object;
 
 
-namespace Client
+namespace Client.Utils
 {
     /// <summary>
     /// This is main identifying class.

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using LocalizationLib;
+using Localization = LocalizationLib.Localization;
 using Client.Utils;
 
 namespace Client

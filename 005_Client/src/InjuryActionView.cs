@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Server.Sql;
-using Client.Resources;
 using Client.Utils;
 
 namespace Client

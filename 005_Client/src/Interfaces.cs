@@ -3,15 +3,9 @@ using LocalizationLib;
 using System.Windows;
 
 using Server.Sql.Object;
-using Server.XMLOlympe;
 using Client.Utils;
 using Server.Sql;
-using Server.Sql.Utils;
 using Server.Sql.Join;
-using AutoUpdaterX;
-using Client.PageControls.Game;
-using CyaEngineX;
-using LogoRessourceX;
 using Server;
 
 namespace Client

@@ -1,5 +1,4 @@
 using DataBaseLite;
-using SLUpdater;
 
 namespace Client
 {

@@ -5,27 +5,17 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 
 using Server.Sql.Object;
-using Server.Sql.Request;
 using Server.Tool;
 
 using Client.Utils;
-using Client.PageControls.FootUsControl.NumberSelectControl;
-using Client.PageControls.FootUsControl.CasePanel;
-using Client.PageControls.FootUsControl;
-using Client.DataView.DataType.SelectableData;
-using Client.PageControls.UIExtensions;
 using Client.DataView;
-using Client.DataView.DataType;
 
-using Client.DataView.ProfileView;
 
 using System.Diagnostics;
-using Client.PageControls.FootUsControl.NotationControl;
 
 using LocalizationLib;
 
 using System.ComponentModel;  
-using Client.PageControls.FootUsControl.Tracker;
 
 
 namespace Client

@@ -8,7 +8,6 @@ using DataBaseLite.Handler;
 using Server.Sql;
 using Client.DataView;
 using System.ComponentModel;
-using Client.Resources;
 using Client.Utils;
 
 namespace Client

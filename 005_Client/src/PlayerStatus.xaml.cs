@@ -2,12 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Tool;
-using Tool.Control;
-using DataBase.DataView;
-using LocalizationWPF;
-using Tool.ImageCategorizedDico;
 
-using DataBase.DataView.Links;
 using Client.DataView;
 
 

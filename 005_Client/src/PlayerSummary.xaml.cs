@@ -2,6 +2,7 @@ using System;
 using Client.DataView;
 using Client.Utils;
 using LocalizationLib;
+using Localization = LocalizationLib.Localization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

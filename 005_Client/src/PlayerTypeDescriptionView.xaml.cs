@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows;
-using Client.DataEntry;
 using Client.DataView;
 using Client.Utils;
 using Server.Sql;
@@ -34,7 +33,7 @@ namespace Client
         {
             switch (playerType)
             {
-                case Player_Type.Center:
+                case Player_Type.C:
                     TypeName = new LocalizedString("Center");
                     TypeDescription = new LocalizedString("TOOL_TIPS_INTERFACE_DEAPTHCHARTS_ATTAQUE_C");
                     break;
@@ -58,7 +57,7 @@ namespace Client
                     TypeName = new LocalizedString("Tight End");
                     TypeDescription = new LocalizedString("TOOL_TIPS_INTERFACE_DEAPTHCHARTS_ATTAQUE_TE");
                     break;
-                case Player_Type.Guard:
+                case Player_Type.G:
                     TypeName = new LocalizedString("Guard");
                     TypeDescription = new LocalizedString("TOOL_TIPS_INTERFACE_DEAPTHCHARTS_ATTAQUE_G");
                     break;

@@ -4,7 +4,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Tool.Championship;
 using Client.DataView;
-using Client.Utils.Observer;
 using LocalizationLib;
 
 namespace Client

@@ -1,5 +1,4 @@
 namespace Client {
-    using Client.Core;
     using Client.DataView;
     using Client.Utils;
     using DataBaseLite;

@@ -8,7 +8,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using Client.DataView;
-using Client.DataEntry;
 
 namespace Client
 {

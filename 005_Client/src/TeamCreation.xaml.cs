@@ -1,4 +1,5 @@
 using System;
+using Client.ImageNS;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -8,14 +9,12 @@ using System.Windows.Media.Imaging;
 using System.Windows.Resources;
 using System.IO;
 using System.IO.Compression;
-using LocalizationLib.OverridedControls;
 using LocalizationLib;
+using Localization = LocalizationLib.Localization;
 using Server;
 using Client.Utils;
-using Client.ImageNS;
 using Client.SpriteAnimation;
 using ShadowScheduler;
-using WpfDictionary;
 using DataBaseLite.Handler;
 
 namespace Client

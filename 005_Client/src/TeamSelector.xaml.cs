@@ -6,10 +6,8 @@ using System.Windows.Resources;
 using System.Collections.ObjectModel;
 using Client.Utils;
 using Client.DataView;
-using Client.Utils.WPFMonitors;
 using Server.Sql;
 using Server.Sql.Object;
-using Client.Utils.SendProcedureEvent;
 
 namespace Client {
     public partial class TeamSelector : UserControl {

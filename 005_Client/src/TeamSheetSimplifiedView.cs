@@ -9,12 +9,11 @@ using Server.Sql;
 using Client.Utils;
 using Server.Sql.Filter;
 using DataBaseLite;
-using Client.PageControls.User;
 using Client.PageControls.Standing;
 using SLReplay;
 using Client.DataView;
 using Client.PageControls;
-using Client.Specific;
+using DataBaseLite.Handler;
 
 namespace Client
 {

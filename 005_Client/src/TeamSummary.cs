@@ -11,7 +11,6 @@ namespace Client
     using System.Windows.Threading;
     using System.Windows.Markup;
     using Tool;
-    using RotationManagerWPF;
 
     public partial class TeamSummary : UserControl
     {

@@ -144,7 +144,7 @@ namespace Client
         /// </summary>
         public void OnCyaEngineInitialized(InitResult error)
         {
-            if (error == InitResult.Success)
+            if (error == InitResult.NO_ERROR)
             {
                 _cyaEngine = _cyaEngineTmp;
                 _cyaEngineTmp = null;

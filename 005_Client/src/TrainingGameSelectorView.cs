@@ -16,7 +16,6 @@ namespace Client
     /// <summary>
     /// Receives the chosen play and its "formation/variation/name" label.
     /// </summary>
-    public delegate void GameValidation(SqlFullTeamGame game,string gameName);
 
     /// <summary>
     /// Loads the team's plays and indexes them as group, then formation type, then variation name,

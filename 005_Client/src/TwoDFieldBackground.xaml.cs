@@ -6,7 +6,6 @@ using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using SLReplay;
-using SLUpdater;
 using Client.DataView;
 
 namespace Client

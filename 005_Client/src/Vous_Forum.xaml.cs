@@ -6,7 +6,6 @@ using Tool.Championship;
 using DataBaseLite.Handler;
 using Server.Sql;
 using Client.Utils;
-using Client.Resources;
 
 namespace Client
 {

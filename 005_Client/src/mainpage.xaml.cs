@@ -1,12 +1,10 @@
 using System.Windows.Controls;
 using System.Windows.Interop;
 using Client.DataView;
-using Common;
 using LocalizationLib;
 using RotationManager;
 using System.Windows;
 using System.Windows.Input;
-using PagedControlReporting;
 
 namespace Client
 {

@@ -1,6 +1,8 @@
 namespace Client
 {
     using System;
+    using Client.ReplayTools;
+    using Client.ImageNS;
     using System.IO;   
     using System.Text;
     using System.Linq;
@@ -21,15 +23,11 @@ namespace Client
     using Server.Sql.Object;
 
     using Client.Utils;
-    using Client.Resources;
     using Client.DataView;
-    using Client.ReplayTools;
-    using Client.Animation;
     using Client.SpriteAnimation;
     
     using SLReplay;
     using System.Reflection;
-    using Client.ImageNS;
 
     /// <summary>
     /// Page for reading a replay
@@ -738,7 +736,7 @@ namespace Client
         {
             switch (ra.Type)
             {
-                case ReplayActionType.SCORE_TOUCHDOWN:
+                case ReplayActionType.ScoreAction:
                     {
                         ScoreAction sa = ra as ScoreAction;
                         ShowActionText(LocalizationLib.Localization.TraductString(sa.TypeScore.ToString())+"!");

@@ -2,8 +2,6 @@ using System.Windows.Controls;
 using Client.DataView;
 using System.Windows.Data;
 using System.Windows;
-using Common;
-using PagedControlReporting;
 
 namespace Client
 {

@@ -23,6 +23,26 @@ namespace DataBaseLite.Account
             }
         }
 
+        /// <summary>The form DecryptAESFromBase64 reads: the text's UTF-8 bytes under the same key and IV, in Base64.</summary>
+        public string EncryptAESToBase64(string dataToCrypt)
+        {
+            byte[] salt = new UTF8Encoding(false).GetBytes(_KEY);
+            Rfc2898DeriveBytes ccKey = new Rfc2898DeriveBytes(_KEY, salt, 1000);
+            AesManaged aes = new AesManaged();
+            aes.Key = ccKey.GetBytes(16);
+            aes.IV = ccKey.GetBytes(16);
+            using (MemoryStream ms = new MemoryStream())
+            {
+                using (CryptoStream cs = new CryptoStream(ms, aes.CreateEncryptor(), CryptoStreamMode.Write))
+                {
+                    byte[] messageBytes = new UTF8Encoding(false).GetBytes(dataToCrypt);
+                    cs.Write(messageBytes, 0, messageBytes.Length);
+                    cs.FlushFinalBlock();
+                    return Convert.ToBase64String(ms.ToArray());
+                }
+            }
+        }
+
         public string DecryptAESFromBase64(string dataToDeCrypt)
         {
             byte[] salt = new UTF8Encoding(false).GetBytes(_KEY);

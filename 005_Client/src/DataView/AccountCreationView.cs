@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Server.Sql.Object;
 using Client.Utils;
-using Client.BusinessData;
 using DataBaseLite;
 
 namespace Client.DataView

@@ -1,9 +1,6 @@
 using System.Collections.ObjectModel;
 using Server.Sql;
 using Server.Sql.Object;
-using Client.Context;
-using Client.Enumeration;
-using Server.Communication;
 
 
 namespace Client.DataView

@@ -9,6 +9,7 @@ using Client.Utils;
 using DataBaseLite;
 using DataBaseLite.Handler;
 using LocalizationLib;
+using Localization = LocalizationLib.Localization;
 using Server;
 using Server.Sql;
 using Server.Sql.Filter;
@@ -630,7 +631,7 @@ namespace Client.DataView
                 FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
             LoadingManager.Instance.StopWaiting();
         }
-        private void Localization_LanguageChange(object sender, Localization.LanguageChangeEventArgs e)
+        private void Localization_LanguageChange(object sender, LocalizationLib.Localization.LanguageChangeEventArgs e)
         {
             Parameters.Translate(ObjectiveHEADCOACH);
             Parameters.Translate(ObjectiveASSIST_ATT);

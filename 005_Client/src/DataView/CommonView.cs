@@ -1,4 +1,5 @@
 using System;
+using Client.ImageNS;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
@@ -12,8 +13,6 @@ namespace Client.DataView
     using System.Windows.Media.Imaging;
     using System.Windows.Resources;
 
-    using Client.ImageNS;
-    using Client.Images;
     using Client.SpriteAnimation;
     using Client.Utils;
 

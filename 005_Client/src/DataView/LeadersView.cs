@@ -3,8 +3,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using Client.Utils;
-using Client.BusinessData;
-using Client.Action;
 using Client.DataView;
 using Server.Sql;
 

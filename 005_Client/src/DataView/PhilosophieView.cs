@@ -7,6 +7,7 @@ using Client.Utils;
 using Server.Sql;
 using Server.Sql.Object;
 using Server.Sql.Filter;
+using Server.Sql.Tool.Stat;
 namespace Client.DataView
 {
     /// <summary>

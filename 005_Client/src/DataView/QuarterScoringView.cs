@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using DataBaseLiteLib;
 using Client.Utils;
 
 namespace Client.DataView

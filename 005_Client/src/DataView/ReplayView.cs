@@ -1,4 +1,5 @@
 using System;
+using Client.ReplayTools;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Windows;
@@ -6,16 +7,13 @@ using System.Windows.Media;
 using System.ComponentModel;
 using System.Linq;
 using Client.Utils;
-using Client.ReplayTools;
 using Server.Sql;
 using Server.Sql.Object;
 using Server.Sql.Join;
 using Server.Sql.Filter;
-using Server.Utils.Lambda;
 using SLReplay;
 using DataBaseLite;
 using DataBaseLite.Handler;
-using DataView;
 
 namespace Client.DataView
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Client.Localization;
 using Client.PageControls;
 using Client.Utils;
 using DataBaseLite;

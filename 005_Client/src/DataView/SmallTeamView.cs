@@ -1,7 +1,6 @@
 using System;
 using Client.Utils;
 using Server.Sql.Filter;
-using Client.Utils.Extentions;
 using Tool.Championship;
 using DataBaseLite.Handler;
 

@@ -2,18 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
-using Client.PageControls.User;
 using Server.Sql.Object;
 using Client.Utils;
 using Client.PageControls.Standing;
-using Client.Popup;
 
 
 using System.Windows.Controls;
-using Client.Specific;
 
 using Server.Sql.Filter;
 using DataBaseLite;
+using Server.Sql;
 
 namespace Client.DataView
 {

@@ -7,7 +7,6 @@ using Server.Sql;
 using Client.Utils;
 using Server.Sql.Filter;
 using DataBaseLite;
-using Client.PageControls.User;
 using SLReplay;
 using Client.PageControls;
 

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Client.Pagecontrols;
 using Client.Utils;
 using DataBaseLite;
 using Server.Sql;

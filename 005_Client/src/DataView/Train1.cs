@@ -3,20 +3,14 @@ using System.Windows.Controls;
 using LocalizationLib;
 using Client.Utils;
 using Server.Sql;
-using Server.XMLOlympe;
 using Client;
-using Client.Editors;
-using ShowLicense;
 using Server;
 using Server.Sql.Join;
 using Server.Sql.Object;
-using ParserInterfaceWPF;
-using SLReplayX;
 
 using System.Windows.Media.Animation;
 using Client.SpriteAnimation;
 
-using CyaEngineX;
 
 namespace Client.DataView
 {
@@ -44,7 +38,8 @@ namespace Client.DataView
         LAP_FOUR,
         LAP_FIVE,
         LAP_SIX,
-        LAP_SEVEN
+        LAP_SEVEN,
+        LAP_7 = LAP_SEVEN
     }
 
     /// <summary>

@@ -366,7 +366,7 @@ namespace Client.DataView
             };
             selectPlayer = new SelectPlayer();
             selectPlayer.Completed += _SelectPlayerCompleted;
-            selectPlayer.DoWork(filter);
+            selectPlayer.DoWork(filter, this);
         }
 
         private void _SelectPlayerDepthChartCompleted(Object sender, SelectPlayerDepthChartCompletedEventArgs e)
@@ -394,7 +394,7 @@ namespace Client.DataView
             };
             selectPlayer = new SelectPlayer();
             selectPlayer.Completed += _SelectPlayerCompleted;
-            selectPlayer.DoWork(filter);
+            selectPlayer.DoWork(filter, this);
         }
 
         private void _SelectPlayerCompleted(Object sender, SelectPlayerCompletedEventArgs e)

@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using Server.Data.Transfert;
 using Server.Sql.Object;
 
 namespace Client.DataView
@@ -77,7 +76,7 @@ namespace Client.DataView
         }
     }
 
-    public class TransfertAcceptView : Utils.DataView
+    public class TransfertAcceptView : DataView
     {
         private ObservableCollection<TransfertLine> _listTransfert;
 

@@ -1,9 +1,7 @@
 using System.Windows;
+using Client.ImageNS;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Client.Enumeration;
-using Client.ImageNS;
-using Client.Resources.UI.Controls;
 using Client.SpriteAnimation;
 using Server.Sql.Object;
 using System;

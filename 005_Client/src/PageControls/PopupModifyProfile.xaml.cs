@@ -6,10 +6,9 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using Client.Utils;
 using LocalizationLib;
-using FootUs.Localization;
+using Localization = LocalizationLib.Localization;
 using SLReplay;
 using Client.DataView;
-using SLUpdater;
 using System.Text.RegularExpressions;
 
 

@@ -12,6 +12,7 @@ using Server.Sql;
 using Server.Sql.Object;
 using Client.Utils;
 using ShadowScheduler;
+using Vector = System.Windows.Vector;
 
 namespace Client.SpriteAnimation
 {

@@ -1,8 +1,5 @@
 using System.Windows.Media.Animation;
-using CyaEngineX;
-using Client.SpriteAnimation.Helpers;
 using System.Windows;
-using Server.XMLOlympe;
 using System.Windows.Controls;
 using Client.Utils;
 using Server.Sql;

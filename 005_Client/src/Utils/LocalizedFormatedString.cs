@@ -66,12 +66,18 @@ namespace Client.Utils
             }
         }
 
+        public LocalizedFormatedString(string id, string variableID,
+            System.ComponentModel.INotifyPropertyChanged objectToWatch, string propertieName)
+            : this(id, new string[] { variableID }, objectToWatch, new string[] { propertieName })
+        {
+        }
+
         string[] _propertieName;
         System.Collections.Generic.List<string> _propertieNames;
 
         public LocalizedFormatedString(string id, string[] variablesID,
             System.ComponentModel.INotifyPropertyChanged objectToWatch,
-            string[] propertiesName)
+            params string[] propertiesName)
             : this(id, variablesID, new System.ComponentModel.INotifyPropertyChanged[] { objectToWatch }, propertiesName)
         {
 

@@ -117,7 +117,7 @@ namespace Client.Utils
 						Color col = Colors.Black;
 						if (player != null)
 							ServerData.Instance.PlayerTypeTable.GetCharacteristicNotation(player,
-								column.SortMemberPath, out result, out col, isLetterNotation);
+								column.SortMemberPath, ref result, ref col, isLetterNotation);
 						sb.Append(result.ToString(CultureInfo.InvariantCulture));
 						sb.Append(delimiter);
 					}

@@ -6,6 +6,7 @@ using System.Windows.Media.Media3D;
 using Client.SpriteAnimation;
 using PrinoBex;
 using GarleRen;
+using static SimulationServer.Simulation.PlayerBodyFSMData;
 
 namespace Client.PageControls.Replay
 {
@@ -593,7 +594,7 @@ namespace Client.PageControls.Replay
                     // The current Z is normalised into [0,360) first: -30 gives 330 and 725 gives
                     // 5. m_CurrentRotationDir is passed by ref and is used below as the sign of
                     // the turn.
-                    m_CurrentRotationToDo = Server.Sql.Tool.Stat.SLReplayTools.RotationFromTo((360f + (float)m_cyaEngine.GetRotation(m_cyaPrefab).Z % 360f) % 360f, angleTarget2, ref m_CurrentRotationDir);
+                    m_CurrentRotationToDo = Server.Sql.Tool.Stat.SLReplayTools.RotationFromTo((360f + (float)m_cyaEngine.GetRotation(m_cyaPrefab).Z % 360f) % 360f, angleTarget2, out m_CurrentRotationDir);
                 }
                 if (m_CurrentRotationToDo > 0)
                 {

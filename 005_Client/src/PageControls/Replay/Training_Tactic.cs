@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using CyaEngineX;
 using System.Windows;
-using Server.XMLOlympe;
 using Client.SpriteAnimation;
 using Client.PageControls.Replay;
 using LocalizationLib;

@@ -6,7 +6,6 @@ using System.Windows.Media.Animation;
 using Client.DataView;
 using Client.Utils;
 using Server.Sql.Object;
-using Server.Sql.External;
 using Server.Sql;
 using DataBaseLite.Handler;
 

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Client.DataView;
 using Client.Utils;
-using Client.CustomControl.ToolControls.EventArguments;
 
 namespace Client.Pages.ClubStatististic
 {

@@ -7,8 +7,6 @@ using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using Localization;
-using LocalizationHelper;
 using Client.Utils;
 
 namespace Client.Pages.DepthChart
@@ -282,7 +280,7 @@ namespace Client.Pages.DepthChart
             // to the object in use; the one made in the constructor gets replaced.
             selectPlayer = new DataBaseLite.SelectPlayer();
             selectPlayer.Completed += new EventHandler<DataBaseLite.SelectPlayerCompletedEventArgs>(SelectPlayerCompleted);
-            selectPlayer.DoWork(new Server.Sql.Filter.SqlFilterPlayer() { IdTeam = IdTeam, Titular = true, IdWorld = Identifier.Instance.IdWorld }, this);
+            selectPlayer.DoWork(new Server.Sql.Filter.SqlFilterPlayer() { IdTeam = IdTeam, Titular = 1, IdWorld = Identifier.Instance.IdWorld }, this);
             selectPlayerRotation.DoWork(new Server.Sql.Filter.SqlFilterPlayer() { IdTeam = IdTeam, IdWorld = Identifier.Instance.IdWorld }, this);
             DataView.ScoutListCommon.Instance.GetScoutedPlayerList(CallbackScout);
         }
@@ -749,7 +747,7 @@ namespace Client.Pages.DepthChart
                         foreach (var item in e.Result.Data.Values)
                         {
                             // Add throws if the server returns two rotations for one player.
-                            _dicRotation.Add(item.IdPlayer, item);
+                            _dicRotation.Add(item.IdPlayer.Value, item);
                         }
                         TerminateLoading();
                     }
@@ -791,7 +789,7 @@ namespace Client.Pages.DepthChart
                         rotation.Id = e.Result.Id;
                         // Add would throw if a rotation for this player were already cached, but
                         // that can't happen here because only rotations with Id 0 are inserted.
-                        _dicRotation.Add(rotation.IdPlayer, rotation);
+                        _dicRotation.Add(rotation.IdPlayer.Value, rotation);
                         View.PlayerRotation = rotation;
                     }
                     else
@@ -817,7 +815,7 @@ namespace Client.Pages.DepthChart
                     if (e.Result.Status)
                     {
                         Server.Sql.Object.SqlPlayerRotation rotation = View.PlayerRotation;
-                        _dicRotation[rotation.IdPlayer] = rotation;
+                        _dicRotation[rotation.IdPlayer.Value] = rotation;
                     }
                     else
                     {

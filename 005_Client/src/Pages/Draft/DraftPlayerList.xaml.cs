@@ -57,9 +57,9 @@ namespace Client.Pages.Draft
 
             // Hands the page content to LocalizedControl so its text can be localized.
             SetValue(LocalizedControl.ControlContentProperty, Content);
-            m_playerGrid.OnPlayerSelected += new Client.Pages.Draft.PlayerCaracGrid.OnPlayerSelectedEventHandler(m_playerGrid_OnPlayerSelected);
-            this.m_playerGrid.OnPlayerAdded += new Client.Pages.Draft.PlayerCaracGrid.OnPlayerAddedEventHandler(this.m_playerGrid_OnPlayerAdded);
-            this.m_playerGrid.OnPlayerRemoved += new Client.Pages.Draft.PlayerCaracGrid.OnPlayerRemovedEventHandler(this.m_playerGrid_OnPlayerRemoved);
+            m_playerGrid.OnPlayerSelected += new Client.PlayerCaracGrid.OnPlayerSelectedEventHandler(m_playerGrid_OnPlayerSelected);
+            this.m_playerGrid.OnPlayerAdded += new Client.PlayerCaracGrid.OnPlayerAddedEventHandler(this.m_playerGrid_OnPlayerAdded);
+            this.m_playerGrid.OnPlayerRemoved += new Client.PlayerCaracGrid.OnPlayerRemovedEventHandler(this.m_playerGrid_OnPlayerRemoved);
             this.m_playerGrid.OnPlayerScouted += draftPlayerListView.m_playerGrid_OnPlayerScouted;
             this.m_playerGrid.OnPlayerRemovedFromScout += draftPlayerListView.m_playerGrid_OnPlayerRemovedFromScout;
 

@@ -341,7 +341,7 @@ namespace Client.Pages.Draft
             // Before day 4, this searches the user's own league for first-year players. From day 4
             // on, it searches the next league, taking year 1 if that league is the NFL and year 4
             // otherwise.
-            if (Identifier.Instance.Day < 4)
+            if ((int)Identifier.Instance.Day < 4)
             {
                 lSelectFilterDraftPlayer.League = Identifier.Instance.TypeLeague;
                 lSelectFilterDraftPlayer.Year = 1;
@@ -479,7 +479,7 @@ namespace Client.Pages.Draft
 
                 // Before day 4, only players with neither a current nor a previous team are shown.
                 // From day 4 on, all loaded players are shown.
-                if (Identifier.Instance.Day < 4)
+                if ((int)Identifier.Instance.Day < 4)
                 {
                     m_SelectedPlayers.Clear();
                     foreach (SqlPlayerJoin player in _draftablePlayers.Where(delegate(SqlPlayerJoin player) { return player.IdTeam == 0 && player.IdTeamPrevious == 0; }))

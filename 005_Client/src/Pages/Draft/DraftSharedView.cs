@@ -11,7 +11,6 @@ using Client.Utils;
 using Server.Sql;
 using Server.Sql.Object;
 using Server.Sql.Join;
-using Client.Pages.Common;
 
 namespace Client.Pages.Draft
 {
@@ -181,7 +180,7 @@ namespace Client.Pages.Draft
             // Before day 4 the prospects come from the team's own league with Year 1. From day 4
             // on they come from the next TypeLeague value, with Year 1 for RESERVE and 4
             // otherwise.
-            if (Identifier.Instance.Day < 4)
+            if ((int)Identifier.Instance.Day < 4)
             {
                 selectPlayerJoin.League = Identifier.Instance.TypeLeague;
                 selectPlayerJoin.Year = 1;

@@ -1,11 +1,11 @@
 namespace Client.Pages.Draft
 {
+    using DataView;
+    using Utils;
     using System.Windows;
     using System.Windows.Controls;
-    using DataView;
     using Server.Sql.Join;
     using Server.Sql.Object;
-    using Utils;
     using LocalizationLib;
 
     public partial class DraftShortList : FootUsPage

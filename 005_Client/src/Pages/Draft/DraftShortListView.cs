@@ -1,4 +1,5 @@
 using System;
+using Client.ImageNS;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -9,16 +10,13 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Resources;
-using CustomBinarySerializerWPF;
 using DataBaseLite;
 using DataBaseLite.Handler;
 using Server.Sql;
 using Server.Sql.Object;
 using Server.Sql.Join;
 using Client.DataView;
-using Client.ImageNS;
 using Client.SpriteAnimation;
-using Client.Parameters;
 using Client.Utils;
 
 namespace Client.Pages.Draft

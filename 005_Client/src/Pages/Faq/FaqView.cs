@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Client.PageControls.Faq;
 using LocalizationLib;
+using Localization = LocalizationLib.Localization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -77,7 +77,7 @@ namespace Client.Pages.Faq
             }
         }
 
-        private void Localization_LanguageChange(object sender, Localization.LanguageChangeEventArgs e)
+        private void Localization_LanguageChange(object sender, LocalizationLib.Localization.LanguageChangeEventArgs e)
         {
             // Every language change replaces the whole list with new controls, one per question
             // id, each answer looked up from that id.

@@ -6,11 +6,6 @@ using Client.DataView;
 using LocalizationLib;
 using Server.Sql;
 using Client.Utils;
-using Client.Theme.Common;
-using Client.Theme;
-using Client.Object.GamePlan;
-using Client.ParsingAlgo.ClassParsing;
-using Client.Object;
 
 namespace Client.Pages.GamePlan
 {

@@ -3,7 +3,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using Client.DataView;
-using Client.Assets.CustomControls;
 using System.Windows.Media;
 using Client.Utils;
 using DataBaseLite.Handler;
@@ -204,7 +203,7 @@ namespace Client.Pages.Home
                     var primaryColor = Utils.ImageManager.GetColor(_FullTeam.sqlTeam.ColorPrimary);
                     var secondaryColor = Utils.ImageManager.GetColor(_FullTeam.sqlTeam.ColorSecondary);
 
-                    using (Stream stream = typeof(Pages.Common.TeamCreation).Assembly.GetManifestResourceStream("Client.helmet.zip"))
+                    using (Stream stream = typeof(TeamCreation).Assembly.GetManifestResourceStream("Client.helmet.zip"))
                     {
                         new System.Windows.Resources.StreamResourceInfo(stream, null);
 

@@ -56,7 +56,7 @@ namespace Client.Pages.League
             {
                 // Defaults to the previous season, since GetChampions shows the first-season text
                 // for the current one. For example, Season 5 selects 4.
-                View.SelectedSeason = Identifier.Instance.Season - 1;
+                View.SelectedSeason = (uint)(Identifier.Instance.Season - 1);
                 InitCompleted = true;
             }
             View.UpdatePage();            

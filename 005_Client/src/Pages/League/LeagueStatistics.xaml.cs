@@ -4,11 +4,7 @@ using System.ComponentModel;
 using Client.Utils;
 using Client.DataView;
 using Server.Sql;
-using Client.Theme;
 using LocalizationLib;
-using Client.OldStat;
-using Client.Utils.PopUp;
-using Client.Theme.Common;
 
 namespace Client.Pages.League
 {

@@ -8,6 +8,7 @@ using Client.DataView;
 using Client.Utils;
 using DataBaseLite;
 using LocalizationLib;
+using Localization = LocalizationLib.Localization;
 using Server.Sql;
 using Server.Sql.Filter;
 using Server.Sql.Object;

@@ -1,5 +1,5 @@
 using System;
-using DialBox;
+using static Client.DialBox;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -11,7 +11,6 @@ using System.ComponentModel;
 using Server.Sql.Object;
 using Server.Sql.Join;
 using Client.DataView;
-using Client.Widget.Drag;
 using LocalizationLib;
 
 namespace Client.Pages.Roster

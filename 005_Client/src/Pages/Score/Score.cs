@@ -7,7 +7,7 @@ namespace Client.Pages.Score
     /// <summary>
     /// Logique d'interaction pour Score.xaml
     /// </summary>
-    public partial class Score : Utils.ReplayAccessPage
+    public partial class Score : Client.ReplayAccessPage
     {
         #region Paramètres concrèts
 

@@ -2,12 +2,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Client.DataView;
-using Client.DialBox;
 using Client.Utils;
 using Client.Pages;
 using Server.Sql.Join;
 using Server.Sql.Object;
-using Client.Utils.Extentions;
 using Server.Sql;
 
 namespace Client.Pages.SearchPlayers

@@ -10,15 +10,11 @@ using System.Windows.Media.Animation;
 using Client.DataView;
 using Client.Utils;
 using Client.Pages.Draft;
-using DialogLib;
-using JalroRia;
 using Server.Sql.Object;
 using Server.Sql.Filter;
 using Server.Sql.Join;
 using Server.Sql;
 using DataBaseLite;
-using TalteVia_WPF;
-using Server.DbTablesGlobal;
 
 namespace Client.Pages.SearchPlayers
 {

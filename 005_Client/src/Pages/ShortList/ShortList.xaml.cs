@@ -1,8 +1,6 @@
-using Client.DataBinded;
 using Client.DataView;
 using Client.Utils;
 using DataBaseLite;
-using DataBaseLite.Xml.Formater;
 using Server.Sql;
 using Server.Sql.Filter;
 using Server.Sql.Join;
@@ -13,7 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using Client.Utils.Extentions;
 
 namespace Client.Pages.ShortList
 {

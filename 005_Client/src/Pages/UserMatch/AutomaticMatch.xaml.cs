@@ -67,12 +67,12 @@ namespace Client.Pages.UserMatch
 				stat.DoWork(new SqlFilterStatMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
-						Season = Identifier.Instance.Season - 1,
+						Season = (uint)(Identifier.Instance.Season - 1),
 						TypeLeague = TypeLeague.National,
 						Week = 20
 						}, this);
 			}
-			else if (Identifier.Instance.Day - 1 < 8)
+			else if ((int)Identifier.Instance.Day - 1 < 8)
 			{
 				stat.DoWork(new SqlFilterStatMatch
 						{
@@ -83,7 +83,7 @@ namespace Client.Pages.UserMatch
 						Week = (uint)(Identifier.Instance.Day - 1 - 5)
 						}, this);
 			}
-			else if (Identifier.Instance.Day - 1 < 24)
+			else if ((int)Identifier.Instance.Day - 1 < 24)
 			{
 				stat.DoWork(new SqlFilterStatMatch
 						{
@@ -187,7 +187,7 @@ namespace Client.Pages.UserMatch
 				// Days below 8 map to calendar weeks by subtracting 5, days 8 to 23 to cup weeks
 				// by subtracting 7, later days to league weeks by subtracting 7; day 10, for
 				// example, is cup week 3.
-				if (Identifier.Instance.Day < 8)
+				if ((int)Identifier.Instance.Day < 8)
 				{
 					MatchCalendarView.StatMatch = new SqlStatMatch
 															{
@@ -210,7 +210,7 @@ namespace Client.Pages.UserMatch
 								}, this);
 					}
 				}
-				else if (Identifier.Instance.Day < 24)
+				else if ((int)Identifier.Instance.Day < 24)
 				{
 					MatchCalendarView.StatMatch = new SqlStatMatch
 															{
@@ -259,7 +259,7 @@ namespace Client.Pages.UserMatch
 				week.Text = MatchCalendarView.DateMatch;
 				CommandManager.InvalidateRequerySuggested();
 				// Column 6 is Competition, shown only from day 24 on.
-				if (Identifier.Instance.Day > 23)
+				if ((int)Identifier.Instance.Day > 23)
 					DataGridCalendar.Columns[6].Visibility = Visibility.Visible;
 				else
 					DataGridCalendar.Columns[6].Visibility = Visibility.Collapsed;

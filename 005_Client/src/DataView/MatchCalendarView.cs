@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Client.Utils;
+using Client.Utils.Abstract;
+using DataBaseLite;
+using Server.Sql;
+using Server.Sql.Filter;
+using Server.Sql.Object;
+
+namespace Client.DataView
+{
+    /// <summary>
+    /// View model of MatchCalendar: a season's matches of the world, read through SelectStatMatch,
+    /// and the lines of the week shown (teams, scores, status). Day 6 and 7 are the pre-season
+    /// weeks 1 and 2; from day 8 a match day is seven above its week.
+    /// </summary>
+    public class MatchCalendarView : DataView
+    {
+        public class MatchCalendarLine : AbstractNotityPropertyChanged
+        {
+            private readonly ulong _id;
+            private uint _scoreLocal;
+            private uint _scoreVisitor;
+            private TypeStatus _statusMatch;
+
+            public MatchCalendarLine(ulong id)
+            {
+                _id = id;
+            }
+
+            public string TeamLocal { get; set; }
+            public string TeamVisitor { get; set; }
+            public TypeMatch TypeMatch { get; set; }
+
+            public uint ScoreLocal
+            {
+                get { return _scoreLocal; }
+                set { _scoreLocal = value; RaisePropertyChanged("ScoreLocal"); }
+            }
+
+            public uint ScoreVisitor
+            {
+                get { return _scoreVisitor; }
+                set { _scoreVisitor = value; RaisePropertyChanged("ScoreVisitor"); }
+            }
+
+            public TypeStatus StatusMatch
+            {
+                get { return _statusMatch; }
+                set { _statusMatch = value; RaisePropertyChanged("StatusMatch"); }
+            }
+
+            public ulong GetId()
+            {
+                return _id;
+            }
+        }
+
+        public delegate void DataGridFilterDone();
+
+        private readonly Dictionary<ulong, SqlStatMatch> _matches = new Dictionary<ulong, SqlStatMatch>();
+        private SqlDictionaryTeam _teams = new SqlDictionaryTeam();
+        private string _dateMatch;
+        private TypeLeague _league;
+        private uint _season;
+        private uint _idTeam;
+        private uint _day;
+
+        public event DataGridFilterDone OnDataGridFilterDone;
+
+        public ObservableCollection<MatchCalendarLine> ListMatchCalendarLine { get; private set; }
+        public SqlStatMatch StatMatch { get; set; }
+
+        public string DateMatch
+        {
+            get { return _dateMatch; }
+            set { _dateMatch = value; RaisePropertyChanged("DateMatch"); }
+        }
+
+        public MatchCalendarView()
+        {
+            ListMatchCalendarLine = new ObservableCollection<MatchCalendarLine>();
+        }
+
+        /// <summary>Loads the season's matches of the world, and the names of its teams.</summary>
+        public void Init(uint idWorld, uint idTeam, bool force)
+        {
+            if (idWorld == 0)
+                return;
+            TeamCommon.Instance.GetDictionary((dic, param) =>
+            {
+                _teams = dic;
+                SelectStatMatch select = new SelectStatMatch();
+                select.Completed += (sender, e) =>
+                {
+                    if (e.Error != null || e.Result == null)
+                        return;
+                    _matches.Clear();
+                    foreach (SqlStatMatch match in e.Result.Data.Values)
+                        _matches[match.Id] = match;
+                    Filter();
+                };
+                select.DoWork(new SqlFilterStatMatch { IdWorld = idWorld, Season = Identifier.Instance.Season }, this);
+            });
+        }
+
+        /// <summary>Shows the matches of a day's week, of one team unless idTeam is 0.</summary>
+        public void FilterDataGrid(TypeLeague league, uint season, uint idTeam, uint day)
+        {
+            _league = league;
+            _season = season;
+            _idTeam = idTeam;
+            _day = day;
+            Filter();
+        }
+
+        public SqlStatMatch GetStatMatch(MatchCalendarLine line)
+        {
+            SqlStatMatch match;
+            return line != null && _matches.TryGetValue(line.GetId(), out match) ? match : null;
+        }
+
+        private void Filter()
+        {
+            uint week = _day < 8 ? _day - 5 : _day - 7;
+            ListMatchCalendarLine.Clear();
+            foreach (SqlStatMatch match in _matches.Values.Where(m => m.Season == _season && m.Week == week
+                && (_idTeam == 0 || m.IdTeamLocal == _idTeam || m.IdTeamVisitor == _idTeam)))
+            {
+                ListMatchCalendarLine.Add(new MatchCalendarLine(match.Id)
+                {
+                    TeamLocal = TeamName(match.IdTeamLocal),
+                    TeamVisitor = TeamName(match.IdTeamVisitor),
+                    TypeMatch = match.TypeMatch ?? TypeMatch.Undefined,
+                    ScoreLocal = match.ScoreLocal ?? 0,
+                    ScoreVisitor = match.ScoreVisitor ?? 0,
+                    StatusMatch = match.TypeStatus ?? TypeStatus.Undefined
+                });
+            }
+            if (OnDataGridFilterDone != null)
+                OnDataGridFilterDone();
+        }
+
+        private string TeamName(ulong? idTeam)
+        {
+            SqlTeam team;
+            return idTeam != null && _teams.Data.TryGetValue(idTeam.Value, out team) ? team.Name : "";
+        }
+    }
+}

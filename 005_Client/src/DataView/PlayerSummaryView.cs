@@ -1,0 +1,301 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Client.Utils;
+using DataBaseLite;
+using Server.Sql;
+using Server.Sql.Filter;
+using Server.Sql.Join;
+using Server.Sql.Object;
+using Server.Sql.Tool.Stat;
+
+namespace Client.DataView
+{
+    /// <summary>
+    /// View model of PlayerSummary: the player shown, how the manager's team can deal with him
+    /// (his own player, a free agent or another team's player), and the contract, transfer,
+    /// affinity, short list, scouting and statistics calls the summary makes.
+    /// </summary>
+    public class PlayerSummaryView : DataView
+    {
+        public enum Contact { TeamPlayer, FreeAgent, Transfer }
+
+        private ulong _playerID;
+        private SqlPlayerJoin _player;
+        private SqlManager _manager;
+        private SqlContract _contract;
+        private SqlContract _contractDemand;
+        private SqlTransfert _transfert;
+        private List<StatPlayer> _statLog;
+
+        public event EventHandler LocalizationDemand;
+        public event EventHandler PlayerFired;
+        public event EventHandler CloseContactDemand;
+
+        public PlayerSummaryPicto Picto { get; set; }
+        public bool IsBackPageToBeReloaded { get; set; }
+        /// <summary>The affinity points the manager gives at once (TransfertXAffinityPointsToPlayer).</summary>
+        public byte AffinityPoints { get; set; }
+
+        public ulong PlayerID
+        {
+            get { return _playerID; }
+            set
+            {
+                _playerID = value;
+                RaisePropertyChanged("PlayerID");
+                SelectPlayerJoin select = new SelectPlayerJoin();
+                select.Completed += (sender, e) =>
+                {
+                    if (e.Error == null && e.Result != null && e.Result.Data.ContainsKey(value))
+                        Player = e.Result.Data[value];
+                };
+                select.DoWork(new SqlFilterPlayerJoin { Id = value, IdWorld = Identifier.Instance.IdWorld }, this, Identifier.Instance.IdWorld);
+            }
+        }
+
+        public SqlPlayerJoin Player
+        {
+            get { return _player; }
+            set { _player = value; RaisePropertyChanged("Player"); RaisePropertyChanged("CurrentContact"); }
+        }
+
+        public SqlManager Manager
+        {
+            get { return _manager; }
+            private set { _manager = value; RaisePropertyChanged("Manager"); }
+        }
+
+        public SqlContract CurrentContract
+        {
+            get { return _contract; }
+            private set { _contract = value; RaisePropertyChanged("CurrentContract"); }
+        }
+
+        public SqlContract ContractDemand
+        {
+            get { return _contractDemand; }
+            private set { _contractDemand = value; RaisePropertyChanged("ContractDemand"); }
+        }
+
+        public SqlTransfert Transfert
+        {
+            get { return _transfert; }
+            set { _transfert = value; RaisePropertyChanged("Transfert"); }
+        }
+
+        public List<StatPlayer> StatLog
+        {
+            get { return _statLog; }
+            private set { _statLog = value; RaisePropertyChanged("StatLog"); }
+        }
+
+        public Contact CurrentContact
+        {
+            get
+            {
+                if (_player == null || _player.IdTeam == null || _player.IdTeam == 0)
+                    return Contact.FreeAgent;
+                return _player.IdTeam == Identifier.Instance.IdTeam ? Contact.TeamPlayer : Contact.Transfer;
+            }
+        }
+
+        public void GetManager()
+        {
+            SelectManager select = new SelectManager();
+            select.Completed += (sender, e) =>
+            {
+                if (e.Error == null && e.Result != null && e.Result.Data.ContainsKey(Identifier.Instance.IdManager))
+                    Manager = e.Result.Data[Identifier.Instance.IdManager];
+            };
+            select.DoWork(new SqlFilterManager { IdTeam = Identifier.Instance.IdTeam }, this, Identifier.Instance.IdWorld);
+        }
+
+        public void GetAllContract()
+        {
+            SelectContract select = new SelectContract();
+            select.Completed += (sender, e) =>
+            {
+                if (e.Error == null && e.Result != null)
+                    CurrentContract = e.Result.Data.Values.FirstOrDefault(c => c.IsOffer != true);
+            };
+            select.DoWork(new SqlFilterContract { IdPlayer = _playerID, IdWorld = Identifier.Instance.IdWorld }, this);
+        }
+
+        /// <summary>What the player asks of the manager's team, for a free agent or a new contract.</summary>
+        public void GetFreeAgentContract()
+        {
+            GetContractDemand demand = new GetContractDemand();
+            demand.Completed += (sender, e) =>
+            {
+                if (e.Error == null)
+                    ContractDemand = e.Result;
+            };
+            demand.DoWork(_playerID, Identifier.Instance.IdTeam, this, Identifier.Instance.IdWorld);
+        }
+
+        public void GetNewContract()
+        {
+            GetFreeAgentContract();
+        }
+
+        public void GetTransfertContract()
+        {
+            GetAllContract();
+            GetTransfert();
+        }
+
+        public void NewContractValidation()
+        {
+            SaveDemand();
+        }
+
+        public void MakeFreeAgentOffer()
+        {
+            SaveDemand();
+        }
+
+        private void SaveDemand()
+        {
+            if (_contractDemand == null)
+                return;
+            SaveContract save = new SaveContract();
+            save.Completed += (sender, e) => { IsBackPageToBeReloaded = true; RaiseCloseContact(); };
+            save.DoWork(_contractDemand, this);
+        }
+
+        public void FirePlayer()
+        {
+            DataBaseLite.FirePlayer fire = new DataBaseLite.FirePlayer();
+            fire.Completed += (sender, e) =>
+            {
+                if (e.Error == null && e.Result != null && e.Result.Status)
+                {
+                    IsBackPageToBeReloaded = true;
+                    if (PlayerFired != null)
+                        PlayerFired(this, EventArgs.Empty);
+                }
+                else
+                    FootUsPage.CurrentPage.ShowMessageBox(e.Result == null ? "ERROR_COM" : e.Result.Message, true);
+            };
+            fire.DoWork(_playerID, this, Identifier.Instance.IdWorld);
+        }
+
+        /// <summary>The manager's team's transfer wish on this player, or a new one.</summary>
+        public void GetTransfert()
+        {
+            SelectTransfert select = new SelectTransfert();
+            select.Completed += (sender, e) =>
+            {
+                SqlTransfert found = e.Error == null && e.Result != null ? e.Result.Data.Values.FirstOrDefault() : null;
+                Transfert = found ?? new SqlTransfert { IdPlayer = _playerID, IdTeam = Identifier.Instance.IdTeam, IdWorld = Identifier.Instance.IdWorld, IsOffer = false };
+            };
+            select.DoWork(new SqlFilterTransfert { IdPlayer = _playerID, IdTeam = Identifier.Instance.IdTeam, IdWorld = Identifier.Instance.IdWorld }, this);
+        }
+
+        /// <summary>A wish may not give the same draft turn twice.</summary>
+        public bool IsTransferWishesValid()
+        {
+            return _transfert == null || _transfert.DraftTurnOption != TransfertOption.AJOIN
+                || _transfert.DraftTurnMain != _transfert.DraftTurnOptionValue;
+        }
+
+        public void ValidateTransfert()
+        {
+            if (_transfert == null)
+                return;
+            if (_transfert.Id == 0)
+                new InsertTransfert().DoWork(_transfert, this);
+            else
+                new UpdateTransfert().DoWork(_transfert, this);
+            IsBackPageToBeReloaded = true;
+        }
+
+        public void DeleteTransfert()
+        {
+            if (_transfert == null)
+                return;
+            new RemoveTransfertWish().DoWork(_transfert, this);
+            Transfert = null;
+            IsBackPageToBeReloaded = true;
+        }
+
+        public void Transfert2AffinityPointsToPlayer()
+        {
+            GiveAffinity(2);
+        }
+
+        public void TransfertXAffinityPointsToPlayer()
+        {
+            GiveAffinity(AffinityPoints);
+        }
+
+        /// <summary>One affinity point bought in the shop.</summary>
+        public void BuyAffinityWithMicro()
+        {
+            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.eAffinity, FootUsPage.CurrentPage, null);
+        }
+
+        /// <summary>One affinity point paid with the manager's popularity.</summary>
+        public void BuyAffinityWithPopularity()
+        {
+            ManagerGive1AffinityPointToPlayer give = new ManagerGive1AffinityPointToPlayer();
+            give.Completed += (sender, e) => { IsBackPageToBeReloaded = true; RaiseLocalization(); };
+            give.DoWork((uint)Identifier.Instance.IdManager, _playerID, this, Identifier.Instance.IdWorld);
+        }
+
+        private void GiveAffinity(byte points)
+        {
+            ManagerGiveXAffinityPointToPlayer give = new ManagerGiveXAffinityPointToPlayer();
+            give.Completed += (sender, e) => { IsBackPageToBeReloaded = true; RaiseLocalization(); };
+            give.DoWork((uint)Identifier.Instance.IdManager, _playerID, points, this, Identifier.Instance.IdWorld);
+        }
+
+        public void OnAddToShortList()
+        {
+            new AddListToShortList().DoWork(new List<SqlTeamShortList> { new SqlTeamShortList { IdTeam = Identifier.Instance.IdTeam, IdPlayer = _playerID } }, this, Identifier.Instance.IdWorld);
+            IsBackPageToBeReloaded = true;
+        }
+
+        public void OnAddToScout()
+        {
+            if (!ScoutListCommon.Instance.AddToScout(_playerID))
+                FootUsPage.CurrentPage.ShowMessageBox("NO_SCOUT_AVAILABLE", true);
+        }
+
+        /// <summary>The player's statistics of the current season.</summary>
+        public void GetStatLog()
+        {
+            GetStats(Identifier.Instance.Season);
+        }
+
+        /// <summary>The player's statistics of every season.</summary>
+        public void GetCareerStats()
+        {
+            GetStats(null);
+        }
+
+        private void GetStats(uint? season)
+        {
+            GetPlayerStat get = new GetPlayerStat();
+            get.Completed += (sender, e) =>
+            {
+                if (e.Error == null)
+                    StatLog = e.Result;
+            };
+            get.DoWork(new SqlFilterStatAgrPlayer { IdPlayer = _playerID, Season = season }, this, Identifier.Instance.IdWorld);
+        }
+
+        private void RaiseCloseContact()
+        {
+            if (CloseContactDemand != null)
+                CloseContactDemand(this, EventArgs.Empty);
+        }
+
+        private void RaiseLocalization()
+        {
+            if (LocalizationDemand != null)
+                LocalizationDemand(this, EventArgs.Empty);
+        }
+    }
+}

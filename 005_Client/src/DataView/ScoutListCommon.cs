@@ -1,0 +1,135 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Client.Utils;
+using DataBaseLite;
+using Server.Sql.Filter;
+using Server.Sql.Object;
+
+namespace Client.DataView
+{
+    /// <summary>
+    /// The players the team scouts or has scouted, shared by the scouting views: read once
+    /// through SelectTeamScout, kept here and changed through AddToScout and RemoveFromScout.
+    /// A team has four scouts, so at most four players are being scouted at a time.
+    /// </summary>
+    public class ScoutListCommon
+    {
+        public class ScoutedPlayer
+        {
+            public ulong IdPlayer { get; set; }
+            public SqlTeamScout.ScoutState State { get; set; }
+        }
+
+        public delegate void CallbackComplete(ObservableCollection<ScoutedPlayer> scoutedPlayerList);
+        public delegate void NbrBeingScoutedPlayersChange(uint nbr);
+
+        private const uint NbrScouts = 4;
+        private static readonly ScoutListCommon _instance = new ScoutListCommon();
+        private readonly ObservableCollection<ScoutedPlayer> _list = new ObservableCollection<ScoutedPlayer>();
+        private bool _loaded;
+
+        public static ScoutListCommon Instance
+        {
+            get { return _instance; }
+        }
+
+        public event NbrBeingScoutedPlayersChange OnNbrBeingScoutedPlayersChange;
+
+        public uint NbrBeingScoutedPlayers
+        {
+            get { return (uint)_list.Count(p => p.State == SqlTeamScout.ScoutState.ScoutedNextWeek); }
+        }
+
+        public bool IsScouted(ulong idPlayer)
+        {
+            return Has(idPlayer, SqlTeamScout.ScoutState.Scouted);
+        }
+
+        public bool IsBeingScouted(ulong idPlayer)
+        {
+            return Has(idPlayer, SqlTeamScout.ScoutState.ScoutedNextWeek);
+        }
+
+        public bool IsInToScoutList(ulong idPlayer)
+        {
+            return Has(idPlayer, SqlTeamScout.ScoutState.InScoutList);
+        }
+
+        /// <summary>Sends a free scout to the player; false when all four are busy.</summary>
+        public bool AddToScout(ulong idPlayer)
+        {
+            if (NbrBeingScoutedPlayers >= NbrScouts)
+                return false;
+            Add(idPlayer, SqlTeamScout.ScoutState.ScoutedNextWeek);
+            return true;
+        }
+
+        public void AddToScoutList(ulong idPlayer)
+        {
+            Add(idPlayer, SqlTeamScout.ScoutState.InScoutList);
+        }
+
+        public void RemoveFromScout(ulong idPlayer)
+        {
+            foreach (ScoutedPlayer player in _list.Where(p => p.IdPlayer == idPlayer && p.State != SqlTeamScout.ScoutState.Scouted).ToList())
+                _list.Remove(player);
+            new RemoveFromScout().DoWork(new SqlFilterTeamScout { IdTeam = Identifier.Instance.IdTeam, IdPlayer = idPlayer }, this, Identifier.Instance.IdWorld);
+            RaiseNbrChange();
+        }
+
+        public void ForceInvalidate()
+        {
+            _loaded = false;
+        }
+
+        public void GetScoutedPlayerList(CallbackComplete callback, bool force = false, uint? world = null)
+        {
+            if (_loaded && !force)
+            {
+                callback(_list);
+                return;
+            }
+            SelectTeamScout select = new SelectTeamScout();
+            select.Completed += (sender, e) =>
+            {
+                if (e.Error == null && e.Result != null)
+                {
+                    _list.Clear();
+                    foreach (SqlTeamScout scout in e.Result.Data.Values)
+                        _list.Add(new ScoutedPlayer { IdPlayer = scout.IdPlayer ?? 0, State = (SqlTeamScout.ScoutState)(scout.Scouted ?? 0) });
+                    _loaded = true;
+                    RaiseNbrChange();
+                }
+                callback(_list);
+            };
+            select.DoWork(new SqlFilterTeamScout { IdTeam = Identifier.Instance.IdTeam }, this, world ?? Identifier.Instance.IdWorld);
+        }
+
+        private bool Has(ulong idPlayer, SqlTeamScout.ScoutState state)
+        {
+            return _list.Any(p => p.IdPlayer == idPlayer && p.State == state);
+        }
+
+        private void Add(ulong idPlayer, SqlTeamScout.ScoutState state)
+        {
+            _list.Add(new ScoutedPlayer { IdPlayer = idPlayer, State = state });
+            SqlTeamScout scout = new SqlTeamScout
+            {
+                IdTeam = Identifier.Instance.IdTeam,
+                IdPlayer = idPlayer,
+                Scouted = (ushort)state,
+                Season = Identifier.Instance.Season,
+                Day = (ushort)Identifier.Instance.Day
+            };
+            new AddToScout().DoWork(scout, this, Identifier.Instance.IdWorld);
+            RaiseNbrChange();
+        }
+
+        private void RaiseNbrChange()
+        {
+            if (OnNbrBeingScoutedPlayersChange != null)
+                OnNbrBeingScoutedPlayersChange(NbrBeingScoutedPlayers);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+using Client.DataView;
+using Client.Utils;
+
+namespace Client.Pages.Playbook
+{
+    /// <summary>
+    /// The defensive playbook page (Page.xaml pagePlaybookDefensive).
+    /// </summary>
+    public class PlaybookDefensive : FootUsPage
+    {
+
+    }
+}

@@ -1,0 +1,26 @@
+using System.Windows.Controls;
+using Client.DataView;
+using Client.Utils;
+using Server.Sql;
+
+namespace Client
+{
+    /// <summary>A player leaders table (LeadersView), over PlayerLeaderView; the leader type is set last and starts the query.</summary>
+    public class PlayerLeader : UserControl
+    {
+        public PlayerLeaderView View { get; private set; }
+
+        public PlayerLeader()
+        {
+            View = new PlayerLeaderView();
+            DataContext = View;
+        }
+
+        public TypeMatch TypeMatch { get { return View.TypeMatch; } set { View.TypeMatch = value; } }
+        public TypeLeague League { get { return View.League; } set { View.League = value; } }
+        public ushort Season { get { return View.SelectedSeason; } set { View.SelectedSeason = value; } }
+        public LocalizedString Header { get { return View.Header; } set { View.Header = value; } }
+        public bool IsStatCountEnable { get { return View.IsCount; } set { View.IsCount = value; } }
+        public TypeLeaderPlayer TypeLeaderPlayer { get { return View.TypeLeader; } set { View.TypeLeader = value; } }
+    }
+}

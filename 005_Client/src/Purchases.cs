@@ -1,0 +1,50 @@
+using System.Collections.ObjectModel;
+using System.Windows.Controls;
+using System.Windows.Data;
+using Client.Utils;
+using DataBaseLite;
+using Server.Sql.Object;
+
+namespace Client
+{
+    /// <summary>The account's purchases, read through GetAllPurchase.</summary>
+    public class PurchasesView : Client.DataView.DataView
+    {
+        public ObservableCollection<SqlPurchase> PurchaseList { get; private set; }
+
+        public PurchasesView()
+        {
+            PurchaseList = new ObservableCollection<SqlPurchase>();
+        }
+
+        public void LoadPurchases()
+        {
+            GetAllPurchase get = new GetAllPurchase();
+            get.Completed += (sender, e) =>
+            {
+                PurchaseList.Clear();
+                if (e.Error == null && e.Result != null)
+                    foreach (SqlPurchase purchase in e.Result.Data.Values)
+                        PurchaseList.Add(purchase);
+            };
+            get.DoWork((uint)Identifier.Instance.IdAccount, this);
+        }
+    }
+
+    /// <summary>
+    /// The table of the account's purchases (PagePurchase), over PurchasesView.
+    /// </summary>
+    public class Purchases : UserControl
+    {
+        public PurchasesView PurchasesView { get; private set; }
+
+        public Purchases()
+        {
+            PurchasesView = new PurchasesView();
+            DataContext = PurchasesView;
+            DataGrid grid = new DataGrid { IsReadOnly = true };
+            grid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("PurchaseList"));
+            Content = grid;
+        }
+    }
+}

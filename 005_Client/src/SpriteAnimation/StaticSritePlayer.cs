@@ -1,0 +1,68 @@
+using System;
+using System.Windows.Media;
+using Client.PageControls.Replay;
+using SLReplay;
+using SimulationServer.Simulation;
+using static SimulationServer.Simulation.PlayerBodyFSMData;
+
+namespace Client.SpriteAnimation
+{
+    /// <summary>
+    /// The player sprites' shared helpers: the team colours put on the pictures' key colour, and
+    /// the animation a replayed player's body state is shown with.
+    /// </summary>
+    public class StaticSritePlayer
+    {
+        private static readonly StaticSritePlayer _instance = new StaticSritePlayer();
+
+        public static StaticSritePlayer Instance
+        {
+            get { return _instance; }
+        }
+
+        /// <summary>
+        /// A pixel of the key colour (the four given channels, any order of alpha) takes the
+        /// primary colour, a grey one the secondary colour, at the pixel's own brightness; with
+        /// adapt the result is also blended with the original. Other pixels are left as they are.
+        /// </summary>
+        public Color ChangePixelColor(Color pixel, int c1, int c2, int c3, int c4, Color primary, Color secondary, bool adapt)
+        {
+            if (pixel.A == 0)
+                return pixel;
+            double brightness = Math.Max(pixel.R, Math.Max(pixel.G, pixel.B)) / 255.0;
+            Color target;
+            if (pixel.B > pixel.R + 40 && pixel.B > pixel.G + 20)
+                target = primary;
+            else if (Math.Abs(pixel.R - pixel.G) < 12 && Math.Abs(pixel.G - pixel.B) < 12 && brightness > 0.3)
+                target = secondary;
+            else
+                return pixel;
+            Color result = Color.FromArgb(pixel.A, (byte)(target.R * brightness), (byte)(target.G * brightness), (byte)(target.B * brightness));
+            if (adapt)
+                result = Color.FromArgb(pixel.A, (byte)((result.R + pixel.R) / 2), (byte)((result.G + pixel.G) / 2), (byte)((result.B + pixel.B) / 2));
+            return result;
+        }
+
+        /// <summary>The animation of a replayed player's body state at a frame.</summary>
+        public Anim.State FSMStateToAnimState(Cya3DPlayer player3D, PlayerReplay player, BallReplay ball, int frameIndex, PlayerDirection direction, PlayerDirection opponentDirection, PlayerDirection lookAt, bool afterSnap, Cya3DPlayer opponent, object gameType, bool is3D)
+        {
+            switch ((PlayerBodyFSM.StateID)player.StateList[frameIndex].EnumValue)
+            {
+                case PlayerBodyFSM.StateID.MoveTo: return Anim.State.Run;
+                case PlayerBodyFSM.StateID.Pass:
+                case PlayerBodyFSM.StateID.Pitch: return Anim.State.Pass;
+                case PlayerBodyFSM.StateID.HandOff: return Anim.State.HandOff;
+                case PlayerBodyFSM.StateID.Snap: return Anim.State.Center;
+                case PlayerBodyFSM.StateID.ReceiveBall: return Anim.State.ReceivingRunning;
+                case PlayerBodyFSM.StateID.Block: return Anim.State.BlockingOn;
+                case PlayerBodyFSM.StateID.Fall:
+                case PlayerBodyFSM.StateID.Floor: return Anim.State.FallFront;
+                case PlayerBodyFSM.StateID.Punt:
+                case PlayerBodyFSM.StateID.Kick:
+                case PlayerBodyFSM.StateID.FieldGoal: return Anim.State.Kick;
+                case PlayerBodyFSM.StateID.Hold: return Anim.State.KickoffIdle;
+                default: return afterSnap ? Anim.State.Run : Anim.State.All;
+            }
+        }
+    }
+}

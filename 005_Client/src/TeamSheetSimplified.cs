@@ -1,0 +1,25 @@
+using System.Windows.Controls;
+using Client.Utils;
+using Client.Utils.Abstract;
+
+namespace Client
+{
+    /// <summary>
+    /// A team's season statistics or last match, from TeamSheetSimplifiedView (Team page, DialBox).
+    /// </summary>
+    public class TeamSheetSimplified : UserControl
+    {
+        public TeamSheetSimplifiedView View { get; private set; }
+
+        public TeamSheetSimplified()
+        {
+            View = new TeamSheetSimplifiedView();
+            DataContext = View;
+        }
+
+        public void OnShow(bool bUseLastMatch)
+        {
+            View.OnShow(bUseLastMatch);
+        }
+    }
+}

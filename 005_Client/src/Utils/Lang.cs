@@ -1,0 +1,11 @@
+namespace Client.Utils
+{
+    /// <summary>A text in the current language (the grid export of SaveManager).</summary>
+    public static class Lang
+    {
+        public static string T(string id)
+        {
+            return LocalizationLib.Localization.IsInitialiazed ? LocalizationLib.Localization.FormatString(id) : id;
+        }
+    }
+}
