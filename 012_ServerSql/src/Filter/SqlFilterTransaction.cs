@@ -35,7 +35,7 @@ namespace Server.Sql.Filter
 
         public override string GetOrderBy()
         {
-            return "TableTransaction.ID ";
+            return "ID ";
         }
     }
 }
