@@ -1067,7 +1067,7 @@ namespace Client
             Utils.Identifier.Instance.Hour = (uint)e.ProgressPercentage;
             // After the bye training camp the hours shown run from 3 to 23, scaled over 20 steps.
             // For example, hour 13 gives (13-3)*100/20 = 50.
-            if (Utils.Identifier.Instance.Day > TypeDay.BYETRAININGCAMP)
+            if (Utils.Identifier.Instance.Day > TypeDay.Friday)
             {
                 LoadingBar.Value = (((double)e.ProgressPercentage - 3) * 100 / 20);
             }
@@ -1090,40 +1090,40 @@ namespace Client
                     LoadingText.Text = new LocalizedString("AI").LocalizedValue;
                     break;
                 case 11:
-                    if (Utils.Identifier.Instance.Day == TypeDay.NEWREGULARSEASON)
+                    if (Utils.Identifier.Instance.Day == TypeDay.Friday)
                         LoadingText.Text = new LocalizedString("DRAFT_TURN").LocalizedValue + " " + 1;
                     break;
                 case 12:
-                    if (Utils.Identifier.Instance.Day == TypeDay.TRAININGCAMP)
+                    if (Utils.Identifier.Instance.Day == TypeDay.SATURDAY)
                         LoadingText.Text = new LocalizedString("DRAFT_TURN").LocalizedValue + " " + 3;
                     break;
                 case 14:
-                    if (Utils.Identifier.Instance.Day == TypeDay.TRAININGCAMP)
+                    if (Utils.Identifier.Instance.Day == TypeDay.SATURDAY)
                         LoadingText.Text = new LocalizedString("DRAFT_TURN").LocalizedValue + " " + 4;
                     break;
                 case 15:
                     LoadingText.Text = new LocalizedString("MENU_TRAINING").LocalizedValue;
                     break;
                 case 16:
-                    if (Utils.Identifier.Instance.Day == TypeDay.TRAININGCAMP)
+                    if (Utils.Identifier.Instance.Day == TypeDay.SATURDAY)
                         LoadingText.Text = new LocalizedString("DRAFT_TURN").LocalizedValue + " " + 5;
                     break;
                 case 17:
-                    if (Utils.Identifier.Instance.Day == TypeDay.NEWREGULARSEASON)
+                    if (Utils.Identifier.Instance.Day == TypeDay.Friday)
                         LoadingText.Text = new LocalizedString("DRAFT_TURN").LocalizedValue + " " + 2;
                     break;
                 case 18:
-                    if (Utils.Identifier.Instance.Day == TypeDay.TRAININGCAMP)
+                    if (Utils.Identifier.Instance.Day == TypeDay.SATURDAY)
                         LoadingText.Text = new LocalizedString("DRAFT_TURN").LocalizedValue + " " + 6;
                     break;
                 case 20:
-                    if (Utils.Identifier.Instance.Day == TypeDay.TRAININGCAMP)
+                    if (Utils.Identifier.Instance.Day == TypeDay.SATURDAY)
                         LoadingText.Text = new LocalizedString("DRAFT_TURN").LocalizedValue + " " + 7;
                     else
                         LoadingText.Text = new LocalizedString("AI_ROSTER").LocalizedValue;
                     break;
                 case 23:
-                    if (Utils.Identifier.Instance.Day > TypeDay.BYETRAININGCAMP)
+                    if (Utils.Identifier.Instance.Day > TypeDay.Friday)
                         LoadingText.Text = new LocalizedString("MATCH").LocalizedValue;
                     break;
                 case 24:
@@ -1136,7 +1136,7 @@ namespace Client
             // the menu disabled even after a later StopWaiting.
             if (e.ProgressPercentage == 23)
             {
-                if (Utils.Identifier.Instance.Day > TypeDay.BYETRAININGCAMP)
+                if (Utils.Identifier.Instance.Day > TypeDay.Friday)
                 {
                     LoadingManager.Instance.StopWaiting();
                     ShowPage(pageTrainingResult.Name);
@@ -1327,12 +1327,12 @@ namespace Client
 
                     #region Update Day && Hour
 
-                    // The day advances by one step through the TypeDay sequence. After FINALS it
+                    // The day advances by one step through the TypeDay sequence. After D27 it
                     // wraps to OFF instead of going past the last value.
-                    if (Identifier.Instance.Day != Server.Sql.TypeDay.FINALS)
+                    if (Identifier.Instance.Day != Server.Sql.TypeDay.D27)
                         Identifier.Instance.Day++;
                     else
-                        Identifier.Instance.Day = Server.Sql.TypeDay.OFF;
+                        Identifier.Instance.Day = Server.Sql.TypeDay.Monday;
 
                     // Update Calendar
                     Identifier.Instance.CalendarBox.UpdateDay((UInt16)Identifier.Instance.Day, Identifier.Instance.Hour);

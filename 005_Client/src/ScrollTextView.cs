@@ -103,14 +103,14 @@ namespace Client
         /// </summary>
         public void Update()
         {
-            if (Identifier.Instance.Day != TypeDay.Notdefine)
+            if (Identifier.Instance.Day != TypeDay.First)
             {
                 // Création du filtre de news
                 SqlFilterNews filterNews = new SqlFilterNews
                                                {
                                                    TypLeague = Identifier.Instance.TypeLeague,
                                                    IdWorld = Identifier.Instance.IdWorld,
-                                                   Week = Identifier.Instance.Day == TypeDay.Monday ? TypeDay.Sunday : Identifier.Instance.Day - 1
+                                                   Week = Identifier.Instance.Day == TypeDay.Monday ? TypeDay.D27 : Identifier.Instance.Day - 1
                                                };
 
                 // Lancement de la requete
@@ -153,12 +153,12 @@ namespace Client
                 TypeLeague = Identifier.Instance.TypeLeague,
                 TypeStatus = TypeStatus.Followed
             };
-            if (Identifier.Instance.Day > TypeDay.Friday)
+            if (Identifier.Instance.Day > TypeDay.EndMatchDay1)
             {
                 filterMatch.TypeMatch = TypeMatch.Cup;
                 filterMatch.Week = (uint)Identifier.Instance.Day - 1 - 7;
             }
-            else if (Identifier.Instance.Day > TypeDay.Wednesday)
+            else if (Identifier.Instance.Day > TypeDay.SATURDAY)
             {
                 filterMatch.TypeMatch = TypeMatch.League;
                 filterMatch.Week = (uint)Identifier.Instance.Day - 1 - 5;

@@ -119,7 +119,7 @@ namespace ShadowScheduler.Tests
                 Season = current.Season, Week = 20, ScoreLocal = 21, ScoreVisitor = 7, TypeStatus = TypeStatus.Done, DateEnd = DateTime.Now, Seed = 0,
                 ScoreVisitorQ1 = 7, ScoreVisitorQ2 = 0, ScoreVisitorQ3 = 0, ScoreVisitorQ4 = 0, ScoreVisitorOT = 0, ScoreLocalQ1 = 7, ScoreLocalQ2 = 7,
                 ScoreLocalQ3 = 7, ScoreLocalQ4 = 0, ScoreLocalOT = 0, PossessionLocal = 50, PossessionVisitor = 50, TimeMatch = 0, TimeAggreg = 0 }, world).Status);
-            current.Day = TypeDay.EndSeason;
+            current.Day = TypeDay.D27;
             current.Hour = 24;
             Assert.True(SqlQuery.Update<SqlTableInfoCurrent>(current, world).Status);
 
@@ -141,7 +141,7 @@ namespace ShadowScheduler.Tests
 
             // The End Season task the first season queued is done, and every pro player kept his row, a year older.
             Assert.Equal(TypeStatus.Done, SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(world).Data.Values
-                .Single(t => t.TypeTask == TypeTask.Season && t.Day == TypeDay.EndSeason).TypeStatus);
+                .Single(t => t.TypeTask == TypeTask.Season && t.Day == TypeDay.D27).TypeStatus);
             var after = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(world).Data;
             Assert.NotEmpty(before);
             Assert.All(before.Where(p => p.IdTeam != 0), p => Assert.Equal(p.Year + 1, after[p.Id].Year));

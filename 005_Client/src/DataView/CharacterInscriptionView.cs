@@ -657,7 +657,7 @@ namespace Client.DataView
             // Up to the rest day, the season shown is the previous one, provided this world has an
             // earlier season. For example, Season 5, StartSeason 3 and Day Rest give season 4. If
             // StartSeason equals Season, the season stays as it is.
-            if (WorldInfoCurrent.Day <= TypeDay.Rest && WorldInfoCurrent.StartSeason < WorldInfoCurrent.Season)
+            if (WorldInfoCurrent.Day <= TypeDay.Friday && WorldInfoCurrent.StartSeason < WorldInfoCurrent.Season)
                 --season;
             SelectedSeason = season;
             var filter = new SqlFilterStatAgrTeam

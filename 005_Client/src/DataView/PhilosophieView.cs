@@ -117,7 +117,7 @@ namespace Client.DataView
             _team = team;
             // Example: a save on day 3 of season 2 opened again on day 5 of season 2 is locked;
             // opened on day 3 again, or in season 3, it is editable.
-            if (_team.PhilosophyDay != TypeDay.Undefined && _team.PhilosophySeason == Identifier.Instance.Season && _team.PhilosophyDay != Identifier.Instance.Day)
+            if (_team.PhilosophyDay != TypeDay.First && _team.PhilosophySeason == Identifier.Instance.Season && _team.PhilosophyDay != Identifier.Instance.Day)
             {
                 IsPhilosophyEditable = false;
             }

@@ -114,7 +114,7 @@ namespace ShadowScheduler
                     news.IdTeam = 0;
                     news.TypeNews = TypeNews.RookieDraft2;
                     news.TypeLeague = typeLeague;
-                    news.Week = TypeDay.Regular3;
+                    news.Week = TypeDay.SATURDAY;
                     Player_Type topPlayerType = default(Player_Type);
                     Player_Type flopPlayerType = default(Player_Type);
                     Player_Type minsumstat = default(Player_Type);

@@ -1073,11 +1073,11 @@ namespace ShadowScheduler
                         if (sqlInfo.Hour >= 24)
                         {                            
                             sqlInfo.Hour = 1;
-                            // PreSeason4 is the last day of a season. After it the season number
+                            // D27 is the last day of a season. After it the season number
                             // goes up by one and the day restarts at Monday. Any other day simply
                             // moves to the next TypeDay value, so the enum order is the calendar
                             // order.
-                            if (sqlInfo.Day == TypeDay.PreSeason4)
+                            if (sqlInfo.Day == TypeDay.D27)
                             {
                                 Logger.LogInfo(sqlInfo.IdWorld + ": End Season Tasks");
                                 sqlInfo.Season = sqlInfo.Season + 1;
@@ -1277,8 +1277,8 @@ namespace ShadowScheduler
             // DataList[0] assumes at least one InfoCurrent row exists.
             var day = infos.DataList[0].Day.Value;
 
-            // Before PreSeason1 there are no matches to count, and the check returns 0.
-            if (day < TypeDay.PreSeason1)
+            // Before SATURDAY (D6) there are no matches to count, and the check returns 0.
+            if (day < TypeDay.SATURDAY)
             {
                 Logger.LogInfo("No match before PRE_SEASON_1 day");
                 return 0;

@@ -22,7 +22,7 @@ namespace ShadowScheduler
             SqlSchedulerTask sqlSchedulerTask = new SqlSchedulerTask();
             sqlSchedulerTask.TypeTask = TypeTask.Generer;
             sqlSchedulerTask.IdWorld = idWorld;
-            sqlSchedulerTask.Day = TypeDay.D1;
+            sqlSchedulerTask.Day = TypeDay.Monday;
             sqlSchedulerTask.Season = season;
             sqlSchedulerTask.TypeStatus = TypeStatus.AFair;
             sqlSchedulerTask.Hour = 1;
@@ -61,7 +61,7 @@ namespace ShadowScheduler
 
             switch (sqlSchedulerTask.Day)
             {
-                case TypeDay.D1:
+                case TypeDay.Monday:
                     success = generateCalendar.GenerateSeasonCalendar();
 
                     if(success == false)
@@ -85,7 +85,7 @@ namespace ShadowScheduler
                         // stores one Terminer row for each day from D6 to D27 inclusive. The first
                         // failed insert stops the loop and leaves success false, which rolls back
                         // the rows already inserted.
-                        for (TypeDay day = TypeDay.D6; day <= TypeDay.D27; day++)
+                        for (TypeDay day = TypeDay.SATURDAY; day <= TypeDay.D27; day++)
                         {
                             task.Day = day;
                             success = sqlTableSchedulerTask.Insert(task);

@@ -23,7 +23,7 @@ namespace ShadowScheduler {
                                                ,TypeStatus = TypeStatus.PLANNED
                                                ,DateEnd = DateTime.Now
                                                ,TypeLeague = typeLeague
-                                               ,Day = TypeDay.MONDAY
+                                               ,Day = TypeDay.Monday
                                                ,Hour = 2
       };
       var result = sqlOjbect.Insert(sqlSchedulerTask);
@@ -46,10 +46,10 @@ namespace ShadowScheduler {
       bool result = true;
 
       // A Monday task whose hour is not 24 is the seed: it expands into one hour-24 task per day
-      // from MONDAY through END_OF_DAY, and the first failed insert stops the loop.
-      if (sqlSchedulerTask.Day == TypeDay.MONDAY && sqlSchedulerTask.Hour != 24) {
+      // from Monday through D27, and the first failed insert stops the loop.
+      if (sqlSchedulerTask.Day == TypeDay.Monday && sqlSchedulerTask.Hour != 24) {
         Program.Logger.LogInfo(sqlSchedulerTask.IdWorld+":End Day schedule ...");
-        for (TypeDay typeDay = TypeDay.MONDAY; typeDay <= TypeDay.END_OF_DAY; typeDay++) {
+        for (TypeDay typeDay = TypeDay.Monday; typeDay <= TypeDay.D27; typeDay++) {
           var schedulerTask = new SqlSchedulerTask {TypeTask = TypeTask.DAY_SCHEDULE
                                                    ,IdWorld = sqlSchedulerTask.IdWorld
                                                    ,Season  = sqlSchedulerTask.Season

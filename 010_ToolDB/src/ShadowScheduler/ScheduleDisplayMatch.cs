@@ -9,7 +9,7 @@ namespace ShadowScheduler
     class ScheduleDisplayMatch
     {
         /// <summary>
-        /// Inserts one Waiting task for each TypeDay from Week1Game1 to Week27Game1 inclusive. All
+        /// Inserts one Waiting task for each TypeDay from Monday to D27 inclusive. All
         /// the tasks share one object, and only Day changes between inserts.
         /// </summary>
         public bool InitTask(ulong idWorld, uint season, TypeLeague typeLeague, SqlHandler sqlHandler)
@@ -28,7 +28,7 @@ namespace ShadowScheduler
             };
 
             bool b = true;
-            for (TypeDay d = TypeDay.Week1Game1; d <= TypeDay.Week27Game1; ++d)
+            for (TypeDay d = TypeDay.Monday; d <= TypeDay.D27; ++d)
             {
                 sqlSchedulerTask.Day = d;
                 // After the first insert that fails, the later days are skipped and false is

@@ -25,11 +25,11 @@ namespace ShadowScheduler
             // season. Both start at hour 12.
             if (firstSeason)
             {
-                sqlSchedulerTask.Day = Server.Sql.TypeDay.THURSDAY;
+                sqlSchedulerTask.Day = Server.Sql.TypeDay.Thursday;
             }
             else
             {
-                sqlSchedulerTask.Day = Server.Sql.TypeDay.WEDNESDAY;
+                sqlSchedulerTask.Day = Server.Sql.TypeDay.Wednesday;
             }
             if (res)
             {
@@ -64,8 +64,8 @@ namespace ShadowScheduler
             // marked completed.
             switch(sqlSchedulerTask.Day)
             {
-                case Server.Sql.TypeDay.THURSDAY:
-                case Server.Sql.TypeDay.WEDNESDAY:
+                case Server.Sql.TypeDay.Thursday:
+                case Server.Sql.TypeDay.Wednesday:
                     /* 1st time schedule the whole draft week */
                     Server.Sql.Object.SqlSchedulerTask sqlSchedulerTaskDraft = new Server.Sql.Object.SqlSchedulerTask();
                     sqlSchedulerTaskDraft.IdWorld = sqlSchedulerTask.IdWorld;
@@ -78,13 +78,13 @@ namespace ShadowScheduler
                     // stops the rest and the whole batch is rolled back.
                     if (res)
                     {
-                        sqlSchedulerTaskDraft.Day = Server.Sql.TypeDay.FRIDAY;
+                        sqlSchedulerTaskDraft.Day = Server.Sql.TypeDay.Friday;
                         sqlSchedulerTaskDraft.Hour = 12;
                         res = sqlTableSchedulerTask.Insert(sqlSchedulerTaskDraft);
                     }
                     if (res)
                     {
-                        sqlSchedulerTaskDraft.Day = Server.Sql.TypeDay.FRIDAY;
+                        sqlSchedulerTaskDraft.Day = Server.Sql.TypeDay.Friday;
                         sqlSchedulerTaskDraft.Hour = 18;
                         res = sqlTableSchedulerTask.Insert(sqlSchedulerTaskDraft);
                     }
@@ -123,7 +123,7 @@ namespace ShadowScheduler
                     if (res)
                     {
                         //We prepare all the draft now
-                        if (sqlSchedulerTask.Day == Server.Sql.TypeDay.THURSDAY)
+                        if (sqlSchedulerTask.Day == Server.Sql.TypeDay.Thursday)
                         {
                             ToolDB.Tools.ToolDraft.GenerateDraft((UInt32)sqlSchedulerTaskDraft.IdWorld, (UInt16)sqlSchedulerTaskDraft.Season, true, sqlSchedulerTask.TypeLeague, sqlHandler);
                         }
@@ -133,7 +133,7 @@ namespace ShadowScheduler
                         }
                     }
                     break;
-                case Server.Sql.TypeDay.FRIDAY:
+                case Server.Sql.TypeDay.Friday:
                 case Server.Sql.TypeDay.SATURDAY:
                     // Zero is never used as a round. It is only kept when the hour is unknown, and
                     // in that case res is false.

@@ -36,10 +36,10 @@ namespace ShadowScheduler
             else
             {
                 // Every Season
-                sqlTask.Day = TypeDay.Regular1;
+                sqlTask.Day = TypeDay.Monday;
                 sqlTask.Hour = 1;
             }
-            // A first-time task runs on day First at hour 10; later seasons start at Regular1 at
+            // A first-time task runs on day First at hour 10; later seasons start on Monday at
             // hour 1.
             bool status = sqlTableSchedulerTask.Insert(sqlTask);
 
@@ -152,7 +152,7 @@ namespace ShadowScheduler
                 // Add First Task for the Next Season
                 if (result)
                 {
-                    // Queues the next season's First task at Regular1; its result is ignored, so a
+                    // Queues the next season's First task on its Monday; its result is ignored, so a
                     // failed insert does not stop this commit.
                     InitTask(sqlSchedulerTask.IdWorld, (uint)(sqlSchedulerTask.Season + 1), 
                                 sqlSchedulerTask.TypeLeague, false, sqlHandlerIn);

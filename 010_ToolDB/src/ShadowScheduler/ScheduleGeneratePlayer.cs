@@ -22,7 +22,7 @@ namespace ShadowScheduler
             {
                 TypeTask = TypeTask.CreatePlayerWorld,
                 IdWorld = idWorld,
-                Day = TypeDay.Nan,
+                Day = TypeDay.First,
                 Season = season,
                 TypeStatus = TypeStatus.Waiting,
                 DateEnd = DateTime.Now,

@@ -20,7 +20,7 @@ namespace ShadowScheduler
             {
                 TypeTask = TypeTask.GenerateShadowLeagueTeam,
                 IdWorld = idWorld,
-                Day = TypeDay.None,
+                Day = TypeDay.First,
                 Season = season,
                 TypeStatus = TypeStatus.Waiting,
                 DateEnd = DateTime.Now,

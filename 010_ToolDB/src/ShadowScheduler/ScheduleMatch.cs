@@ -84,16 +84,16 @@ namespace ShadowScheduler
                 sqlFilterStatMatch.TypeLeague = sqlSchedulerTask.TypeLeague;
                 switch (sqlSchedulerTask.Day)
                 {
-                    case TypeDay.PlayoffsRound1:
+                    case TypeDay.SATURDAY:
                         sqlFilterStatMatch.Week = 1;
                         sqlFilterStatMatch.TypeMatch = TypeMatch.Playoff;
                         break;
-                    case TypeDay.PlayoffsRound2:
+                    case TypeDay.PreSeason2:
                         sqlFilterStatMatch.Week = 2;
                         sqlFilterStatMatch.TypeMatch = TypeMatch.Playoff;
                         break;
                     default:
-                        // Day values past the playoff rounds map to weeks by subtracting 7; for
+                        // Day values past the pre-season days map to weeks by subtracting 7; for
                         // example, day value 9 gives week 2. Only weeks 1 and 2 also restrict to
                         // championship matches. Every other week leaves TypeMatch unfiltered.
                         sqlFilterStatMatch.Week = (uint)sqlSchedulerTask.Day - 7;
@@ -257,11 +257,11 @@ namespace ShadowScheduler
 
             switch (sqlSchedulerTask.Day)
             {
-                case TypeDay.PlayoffsRound1:
+                case TypeDay.SATURDAY:
                     day = 1;
                     seasonLeague = 1;
                     break;
-                case TypeDay.PlayoffsRound2:
+                case TypeDay.PreSeason2:
                     day = 2;
                     seasonLeague = 1;
                     break;
@@ -856,7 +856,7 @@ namespace ShadowScheduler
 
         private void ManageNews(SqlSchedulerTask sqlSchedulerTask, SqlStatMatch sqlStatMatch, SqlHandler sqlHandler)
         {
-            if (sqlSchedulerTask.Day == TypeDay.AggregationDayFinished)
+            if (sqlSchedulerTask.Day == TypeDay.FINISH)
             {
                 if (sqlStatMatch.TypeMatch == TypeMatch.Regular_Season)
                 {

@@ -13,8 +13,8 @@ namespace ShadowScheduler
     {
         /// <summary>
         /// Queues NotStarted ScheduleSeason tasks for one world, season and league. The first
-        /// season gets one FirstSeason task at hour 9; later seasons get EndContract and then
-        /// EndSeason, both at hour 24. Returns false if an insert fails.
+        /// season gets one First (creation day) task at hour 9; later seasons get the contract end on Monday
+        /// and the season end on D27, both at hour 24. Returns false if an insert fails.
         /// </summary>
         public bool InitTask(ulong idWorld, uint season, TypeLeague typeLeague, bool firstTime, SqlHandler sqlHandler)
         {
@@ -30,7 +30,7 @@ namespace ShadowScheduler
 
             var result = true;
             if (firstTime) { 
-                sqlSchedulerTask.Day = TypeDay.FirstSeason;
+                sqlSchedulerTask.Day = TypeDay.First;
                 sqlSchedulerTask.Hour = 9;
                 if (result)
                 {
@@ -38,17 +38,17 @@ namespace ShadowScheduler
                 }
             }
             else { 
-                sqlSchedulerTask.Day = TypeDay.EndContract;
+                sqlSchedulerTask.Day = TypeDay.Monday;
                 sqlSchedulerTask.Hour = 24;
                 // Both inserts are chained on result, so EndSeason is not inserted if the
-                // EndContract insert failed.
+                // Monday insert failed.
                 if (result)
                 {
                     result = sqlTableSchedulerTask.Insert(sqlSchedulerTask);
                 }
-                // The same object is inserted a second time with only Day changed. The EndContract
+                // The same object is inserted a second time with only Day changed. The Monday
                 // and EndSeason rows share world, season, league and hour 24.
-                sqlSchedulerTask.Day = TypeDay.EndSeason;
+                sqlSchedulerTask.Day = TypeDay.D27;
                 sqlSchedulerTask.Hour = 24;
                 if (result)
                 {
@@ -128,17 +128,17 @@ namespace ShadowScheduler
             // Action to do
             switch (sqlSchedulerTask.Day)
             {
-                case TypeDay.FirstSeason:
+                case TypeDay.First:
                     Program.Logger.LogInfo(sqlSchedulerTask.IdWorld + ":First Season ...");   
                     // The world id is narrowed to uint and the season to ushort. Ids above
                     // uint.MaxValue or seasons above 65535 wrap around.
                     result = Tools.ToolSeason.FirstSeason((uint)sqlSchedulerTask.IdWorld, sqlSchedulerTask.TypeLeague, (ushort)sqlSchedulerTask.Season, sqlHandler);
                     break;
-                case TypeDay.EndContract:
+                case TypeDay.Monday:
                     Program.Logger.LogInfo(sqlSchedulerTask.IdWorld + ":End Contract ...");
                     result = Tools.ToolSeason.EndContract((uint)sqlSchedulerTask.IdWorld, sqlSchedulerTask.TypeLeague, (ushort)sqlSchedulerTask.Season, sqlHandler);
                     break;  
-                case TypeDay.EndSeason:
+                case TypeDay.D27:
                     Program.Logger.LogInfo(sqlSchedulerTask.IdWorld + ":End Season ...");
                     result = Tools.ToolSeason.EndSeason((uint)sqlSchedulerTask.IdWorld, sqlSchedulerTask.TypeLeague, (ushort)sqlSchedulerTask.Season, sqlHandler);
                     break;             

@@ -104,7 +104,7 @@ namespace ShadowScheduler
 						sqlSchedulerTaskNew.DateEnd		= DateTime.Now;
 						// Strict less-than stops before Sunday, so the 7, 8 and 21 o'clock tasks
 						// are queued for Thursday up to the day before Sunday only.
-						for (TypeDay typeDay = TypeDay.Thursday; typeDay < TypeDay.Sunday; ++typeDay)
+						for (TypeDay typeDay = TypeDay.Thursday; typeDay < TypeDay.D27; ++typeDay)
 						{
 							sqlSchedulerTaskNew.Day		= typeDay;
 							sqlSchedulerTaskNew.Hour	= 7;
@@ -122,7 +122,7 @@ namespace ShadowScheduler
 						} // for
 
 						// Treatment of matches day
-						for (TypeDay typeDay = TypeDay.Thursday; typeDay <= TypeDay.Sunday; ++typeDay)
+						for (TypeDay typeDay = TypeDay.Thursday; typeDay <= TypeDay.D27; ++typeDay)
 						{
 							sqlSchedulerTaskNew.Day = typeDay;
 							// Hours 9, 11, 13, 15, 17 and 19, which is six match-hour tasks per

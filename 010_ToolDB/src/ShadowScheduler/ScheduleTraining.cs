@@ -26,13 +26,13 @@ namespace ShadowScheduler
             if (firstSeason)
             {
                 sqlTask.Day = TypeDay.First;
-                // Regular1 is inserted only if the First-day insert succeeded.
+                // Monday is inserted only if the First-day insert succeeded.
                 status = SqlQuery.Insert<SqlTableSchedulerTask>(sqlTask, sqlHandler).Status;
             }
             if (status)
             {
                 // Monday et Thusday
-                sqlTask.Day = TypeDay.Regular1;
+                sqlTask.Day = TypeDay.Monday;
                 status = SqlQuery.Insert<SqlTableSchedulerTask>(sqlTask, sqlHandler).Status;
             }
             return status;
@@ -70,7 +70,7 @@ namespace ShadowScheduler
 
                     break;
                     // Monday & Thursday
-                case TypeDay.Regular1:
+                case TypeDay.Monday:
                     SqlSchedulerTask sqlSchedulerTask2 = new SqlSchedulerTask();
                     sqlSchedulerTask2.IdWorld = sqlSchedulerTask.IdWorld;
                     sqlSchedulerTask2.TypeLeague = sqlSchedulerTask.TypeLeague;
@@ -79,9 +79,9 @@ namespace ShadowScheduler
                     sqlSchedulerTask2.TypeTask = TypeTask.Training;
                     sqlSchedulerTask2.Hour = 16;
                     sqlSchedulerTask2.DateEnd = DateTime.Now;
-                    // Handling Regular1 queues every later training day up to Last, so those tasks
+                    // Handling Monday queues every later training day up to D27, so those tasks
                     // exist only after it runs.
-                    for (TypeDay day = TypeDay.Regular2; day <= TypeDay.Last; day++)
+                    for (TypeDay day = TypeDay.Tuesday; day <= TypeDay.D27; day++)
                     {
                         sqlSchedulerTask2.Day = day;
                         if (!(result = sqlTableSchedulerTask.Insert(sqlSchedulerTask2)))

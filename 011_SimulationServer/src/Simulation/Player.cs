@@ -768,7 +768,7 @@ namespace SimulationServer.Simulation
                     news.IdTeam = (sqlPlayer.IdTeam != null) ? (ulong?)sqlPlayer.IdTeam : null;
                     news.TypeNews = TypeNews.InjuryFriendly;
                     // The news week is the following day, wrapping from Sunday back to Monday.
-                    news.Week = (day < TypeDay.Sunday) ? (TypeDay?)(day + 1) : TypeDay.Monday;
+                    news.Week = (day < TypeDay.D27) ? (TypeDay?)(day + 1) : TypeDay.Monday;
                     // News data is a slash-separated record. In order: a random pick in the
                     // clamped range 1..6, the "NOT_" marker for non-serious injuries, a random
                     // pick in 1..3, "Surname, Name", team city and name, injury type, and

@@ -3,7 +3,8 @@ namespace Server.Sql.Filter
     using System;
 
     /// <summary>
-    /// Filter of TableDraftRound. Lap keeps the rounds up to that lap.
+    /// Filter of TableDraftRound. Lap keeps the rounds up to that lap; IdPlayer 0 keeps the
+    /// rounds no player was picked in yet (their IdPlayer is NULL).
     /// </summary>
     [Serializable]
     public class SqlFilterDraftRound : SqlFilter
@@ -26,10 +27,17 @@ namespace Server.Sql.Filter
                 query += " AND TableDraftRound.TypeLeague = " + (byte)TypeLeague.Value + " ";
             if (Lap != null)
                 query += " AND TableDraftRound.Lap <= " + Lap.Value + " ";
-            if (IdPlayer != null)
+            if (IdPlayer == 0)
+                query += " AND TableDraftRound.IdPlayer IS NULL ";
+            else if (IdPlayer != null)
                 query += " AND TableDraftRound.IdPlayer = " + IdPlayer.Value + " ";
 
             return query;
+        }
+
+        public override string GetOrderBy()
+        {
+            return " TableDraftRound.Lap ";
         }
     }
 }

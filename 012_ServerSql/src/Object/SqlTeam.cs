@@ -87,7 +87,7 @@ namespace Server.Sql.Object
       IdDefaultTeam = null;
       IdDefaultCity = null;
       PhilosophySeason = 0U;
-      PhilosophyDay = TypeDay.Undefined;
+      PhilosophyDay = TypeDay.First;
       TypePlaybookAtt = null;
       TypePlaybookDef = null;
       TypeCoach = null;

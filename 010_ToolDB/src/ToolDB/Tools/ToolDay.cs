@@ -93,8 +93,9 @@ namespace ToolDB.Tools
         }
 
         /// <summary>
-        /// Deletes the news whose day lies outside a window around the given day. Most days need
-        /// two ranges, one before it and one after it.
+        /// Deletes the news whose day lies outside a window around the given day: the two days
+        /// before it and the next one, counted round the season (D27 is before Monday). Most days
+        /// need two ranges, one before it and one after it.
         /// </summary>
         private static bool EndDayNews(ulong idWorld, TypeLeague typeLeague, TypeDay typeDay, SqlHandler sqlHandler)
         {
@@ -102,9 +103,9 @@ namespace ToolDB.Tools
 
             switch (typeDay)
             {
-                // Deletes from two days ahead through EndOfSeason3, so the given day and the next
-                // one are kept.
-                case TypeDay.EndOfSeason1:
+                // Deletes from two days ahead through EndOfSeason3 (day 25), so the given day, the
+                // next one and the last two days of the season before it are kept.
+                case TypeDay.Monday:
                     {
                         sqlFilterNews.FromDay = typeDay + 2;
                         sqlFilterNews.ToDay = TypeDay.EndOfSeason3;
@@ -112,7 +113,7 @@ namespace ToolDB.Tools
                         break;
                     }
 
-                case TypeDay.EndOfSeason2:
+                case TypeDay.Tuesday:
                     {
                         sqlFilterNews.FromDay = typeDay + 2;
                         sqlFilterNews.ToDay = TypeDay.EndOfSeason4;
@@ -120,30 +121,30 @@ namespace ToolDB.Tools
                         break;
                     }
 
-                // Deletes from EndOfSeason1 through three days back, keeping the last two days
+                // Deletes from Monday through three days back, keeping the last two days
                 // before the given day.
                 case TypeDay.EndOfSeason4:
                     {
-                        sqlFilterNews.FromDay = TypeDay.EndOfSeason1;
+                        sqlFilterNews.FromDay = TypeDay.Monday;
                         sqlFilterNews.ToDay = typeDay - 3;
 
                         break;
                     }
 
-                case TypeDay.EndOfSeason5:
+                case TypeDay.D27:
                     {
-                        sqlFilterNews.FromDay = TypeDay.EndOfSeason2;
+                        sqlFilterNews.FromDay = TypeDay.Tuesday;
                         sqlFilterNews.ToDay = typeDay - 3;
 
                         break;
                     }
 
-                // Deletes two ranges: first from EndOfSeason1 through three days back, then from
-                // two days ahead through EndOfSeason5. If the first delete fails, the second never
+                // Deletes two ranges: first from Monday through three days back, then from
+                // two days ahead through D27. If the first delete fails, the second never
                 // runs.
                 default:
                     {
-                        sqlFilterNews.FromDay = TypeDay.EndOfSeason1;
+                        sqlFilterNews.FromDay = TypeDay.Monday;
                         sqlFilterNews.ToDay = typeDay - 3;
 
                         Server.Tool.StatusInfo result = Server.Sql.SqlQuery.Delete<SqlTableNews>(sqlFilterNews, sqlHandler);
@@ -153,7 +154,7 @@ namespace ToolDB.Tools
                         }
 
                         sqlFilterNews.FromDay = typeDay + 2;
-                        sqlFilterNews.ToDay = TypeDay.EndOfSeason5;
+                        sqlFilterNews.ToDay = TypeDay.D27;
 
                         break;
                     }
@@ -337,7 +338,7 @@ namespace ToolDB.Tools
                     ///
                     /// Theoric probability to get new suspension
                     ///
-                    if (typeDay < TypeDay.EndOfSeason5 && 
+                    if (typeDay < TypeDay.D27 && 
                         teamIndex.Key != 0)
                     {
                         // Chance per draw is ((100 - Life_Style)/100)^2 * 100000 out of 10000000.
@@ -349,7 +350,7 @@ namespace ToolDB.Tools
                         if (random.Next(10000000) <= theoreticalProbabilityRange)
                         {
                             // A roll of 1 to 100 gives the length: 70% get 1 day, 20% get 2, 8%
-                            // get 4, and 2% get the days left until EndOfSeason5.
+                            // get 4, and 2% get the days left until D27.
                             int durationSufferingDay = random.Next(100) + 1;
                             sqlPlayerSuspension = new SqlPlayerSuspension()
                             {
@@ -357,7 +358,7 @@ namespace ToolDB.Tools
                                 Duration = (byte)(durationSufferingDay <= 70 ? 1 :
                                                   durationSufferingDay <= 90 ? 2 :
                                                   durationSufferingDay <= 98 ? 4 :
-                                                  TypeDay.EndOfSeason5 - typeDay)
+                                                  TypeDay.D27 - typeDay)
                             };
 
                             ///
@@ -591,32 +592,32 @@ namespace ToolDB.Tools
 
         /// <summary>
         /// Deletes the stored replays for one past week. It returns true with nothing done before
-        /// StartedMatchDay1.
+        /// the first match day (SATURDAY).
         /// </summary>
         private static bool EndDayReplay(ulong idWorld, TypeLeague typeLeague, TypeDay typeDay, ushort season, SqlHandler sqlHandler)
         {
-            if (typeDay < TypeDay.StartedMatchDay1)
+            if (typeDay < TypeDay.SATURDAY)
             {
                 return true;
             }
 
             // The query reads from the previous season. The default week is the day's offset past
-            // StartedMatchDay1, minus one.
+            // the first match day (SATURDAY), minus one.
             SqlFilterStatMatch sqlFilterStatMatch = new SqlFilterStatMatch
             {
                 IdWorld = idWorld,
                 TypeLeague = typeLeague,
                 Season = (uint)(season - 1),
-                Week = (uint)typeDay - (uint)TypeDay.StartedMatchDay1 - 1
+                Week = (uint)typeDay - (uint)TypeDay.SATURDAY - 1
             };            
 
-            // Before EndDuelOdd1 the filter is limited to one match type. Before EndMatchDay1 it
-            // is duels, with the week measured from StarteMatchOdd1.
-            if (typeDay < TypeDay.EndDuelOdd1)
+            // Before the play-offs (D24) the filter is limited to one match type. Before EndMatchDay1
+            // (day 8) it is the pre-season, with the week measured from Friday.
+            if (typeDay < TypeDay.D24)
             {
                 if (typeDay < TypeDay.EndMatchDay1)
                 {
-                    sqlFilterStatMatch.Week = (uint)typeDay - (uint)TypeDay.StarteMatchOdd1;
+                    sqlFilterStatMatch.Week = (uint)typeDay - (uint)TypeDay.Friday;
                     sqlFilterStatMatch.TypeMatch = TypeMatch.Duel;
                 }
                 else

@@ -186,7 +186,7 @@ namespace ToolDB.Tools
             sqlNews.IdPlayer = null;
             sqlNews.TypeNews = TypeNews.Draft;
             sqlNews.TypeLeague = typeLeague;
-            sqlNews.Week = TypeDay.Week;
+            sqlNews.Week = TypeDay.Thursday;
             // Random.Next's upper bound is exclusive, so this gives 1 to 3 and the next gives 1 or
             // 2.
             sqlNews.Data = tool.Next(1, 4).ToString();

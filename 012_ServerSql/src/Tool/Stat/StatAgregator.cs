@@ -1014,11 +1014,11 @@ namespace Server.Sql.Tool.Stat
             SqlFilterStatMatch sqlFilterStatMatch = new SqlFilterStatMatch() { IdWorld = sqlSchedulerTask.IdWorld, Season = sqlSchedulerTask.Season, TypeLeague = sqlSchedulerTask.TypeLeague };
             switch (sqlSchedulerTask.Day)
             {
-                case TypeDay.PRE_SEASON_1:
+                case TypeDay.SATURDAY:
                     sqlFilterStatMatch.Week = 1;
                     sqlFilterStatMatch.TypeMatch = TypeMatch.PRE_SEASON;
                     break;
-                case TypeDay.PRE_SEASON_2:
+                case TypeDay.PreSeason2:
                     sqlFilterStatMatch.Week = 2;
                     sqlFilterStatMatch.TypeMatch = TypeMatch.PRE_SEASON;
                     break;
@@ -1294,7 +1294,7 @@ namespace Server.Sql.Tool.Stat
                 // pre-season day its season totals are reset before this week's games are folded
                 // in.
                 statagrTeamGame.NbUseLastMatch = 0;
-                if (day == TypeDay.PRE_SEASON_1)
+                if (day == TypeDay.SATURDAY)
                     statagrTeamGame.resetSeason();
             }
             foreach (var statGame in dicGameStat.DataList)
