@@ -124,7 +124,7 @@ namespace Client
         	{
         		var filter = new SqlFilterStatMatch() {
         		    IdTeam = Utils.Identifier.Instance.IdTeam,
-        			TypeStatus = TypeStatus.FUT,
+        			TypeStatus = TypeStatus.PLANNED,
         			IdWorld = Identifier.Instance.IdWorld,
     			};
 				// Each update creates a new request object and attaches the completion handler to

@@ -71,24 +71,24 @@ namespace Client
                 NotifyCollectionChangedEventHandler(_ActivePlayersChanged);
             TimeOffPlayers.CollectionChanged += new System.Collections.Specialized.
                 NotifyCollectionChangedEventHandler(_TimeOffPlayersChanged);
-            _injuryConsequences.Add(TypeInjury.MT_DELACHEE, new LocalizedString("INJURY_MT_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.ACL_GRAVE, new LocalizedString("INJURY_ACL_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.CLAVICULE_CASSEE, new LocalizedString("INJURY_CLT_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.SAIGNEMENT_NEZ, new LocalizedString("INJURY_SA_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.SOUFFLE, new LocalizedString("INJURY_SD_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.AVANT_BRAS_SONNE, new LocalizedString("INJURY_AS_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.NEZ_SONNE, new LocalizedString("INJURY_NS_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.BLESSURE_SIERRAGE, new LocalizedString("INJURY_BS_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.HANCHE_DISLOQUEE, new LocalizedString("INJURY_HD_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.HANCHE_PLATREE, new LocalizedString("INJURY_HP_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.HANCHE_SONNE, new LocalizedString("INJURY_HS_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.QUADRICEPS_CHIRURGIE, new LocalizedString("INJURY_QC_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.FRACTURE_BRAS, new LocalizedString("INJURY_FB_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.TENDINITE_ORTEIL, new LocalizedString("INJURY_TO_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.FRACTURE_ORTEIL, new LocalizedString("INJURY_FO_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.GROS_RHUME, new LocalizedString("INJURY_GR_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.FIEVRE, new LocalizedString("INJURY_FI_CONSEQUENCE", false));
-            _injuryConsequences.Add(TypeInjury.HAMSTRING_GRADE_3, new LocalizedString("INJURY_HA_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_MT, new LocalizedString("INJURY_MT_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_ACL, new LocalizedString("INJURY_ACL_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_CLT, new LocalizedString("INJURY_CLT_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_SA, new LocalizedString("INJURY_SA_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_SD, new LocalizedString("INJURY_SD_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_AS, new LocalizedString("INJURY_AS_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_NS, new LocalizedString("INJURY_NS_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_BS, new LocalizedString("INJURY_BS_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_HD, new LocalizedString("INJURY_HD_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_HP, new LocalizedString("INJURY_HP_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_HS, new LocalizedString("INJURY_HS_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_QC, new LocalizedString("INJURY_QC_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_FB, new LocalizedString("INJURY_FB_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_TO, new LocalizedString("INJURY_TO_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_FO, new LocalizedString("INJURY_FO_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_GR, new LocalizedString("INJURY_GR_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_FI, new LocalizedString("INJURY_FI_CONSEQUENCE", false));
+            _injuryConsequences.Add(TypeInjury.INJURY_HA, new LocalizedString("INJURY_HA_CONSEQUENCE", false));
             #region Localized Strings
             // $N, $A and $R in the NEWS_INJURIES text are bound to the three count properties, so
             // the label updates when those raise PropertyChanged.

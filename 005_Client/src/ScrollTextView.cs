@@ -151,16 +151,16 @@ namespace Client
                 IdWorld = Identifier.Instance.IdWorld,
                 Season = Identifier.Instance.Season,
                 TypeLeague = Identifier.Instance.TypeLeague,
-                TypeStatus = TypeStatus.Followed
+                TypeStatus = TypeStatus.DONE
             };
             if (Identifier.Instance.Day > TypeDay.Friday)
             {
-                filterMatch.TypeMatch = TypeMatch.Cup;
+                filterMatch.TypeMatch = TypeMatch.PLAY_OFF;
                 filterMatch.Week = (uint)Identifier.Instance.Day - 1 - 7;
             }
             else if (Identifier.Instance.Day > TypeDay.Wednesday)
             {
-                filterMatch.TypeMatch = TypeMatch.League;
+                filterMatch.TypeMatch = TypeMatch.REGULAR_SEASON;
                 filterMatch.Week = (uint)Identifier.Instance.Day - 1 - 5;
             }
             else

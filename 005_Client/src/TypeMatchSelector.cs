@@ -14,7 +14,7 @@ namespace Client {
         /// Defaults to Regular; the changed callback pushes each new value down into the view so
         /// the combo box follows outside bindings.
         /// </summary>
-        public static readonly DependencyProperty SelectedTypeMatchProperty = DependencyProperty.Register("SelectedTypeMatch", typeof(TypeMatch), typeof(TypeMatchSelector), new PropertyMetadata(TypeMatch.Regular, OnSelectedTypeMatchChanged));
+        public static readonly DependencyProperty SelectedTypeMatchProperty = DependencyProperty.Register("SelectedTypeMatch", typeof(TypeMatch), typeof(TypeMatchSelector), new PropertyMetadata(TypeMatch.REGULAR_SEASON, OnSelectedTypeMatchChanged));
         /// <summary>
         /// Retrieves the TypeMatchSelectorView.
         /// </summary>

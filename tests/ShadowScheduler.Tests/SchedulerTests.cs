@@ -94,13 +94,13 @@ namespace ShadowScheduler.Tests
             Assert.NotEmpty(players.Data);
 
             var tasks = SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(world);
-            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.GeneratePlayer && t.TypeStatus == TypeStatus.Done);
-            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.First && t.TypeStatus == TypeStatus.Done);
-            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.Training && t.TypeStatus == TypeStatus.Done);
-            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.Draft && t.TypeStatus == TypeStatus.Done);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.GeneratePlayer && t.TypeStatus == TypeStatus.DONE);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.First && t.TypeStatus == TypeStatus.DONE);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.Training && t.TypeStatus == TypeStatus.DONE);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.Draft && t.TypeStatus == TypeStatus.DONE);
             Assert.NotEmpty(SqlQuery.Select<SqlTableDraftRound, SqlDictionaryDraftRound>(world).Data);
             // The first week's tasks have run: none before Friday hour 8 is still planned.
-            Assert.DoesNotContain(tasks.Data.Values, t => t.TypeStatus == TypeStatus.Planned
+            Assert.DoesNotContain(tasks.Data.Values, t => t.TypeStatus == TypeStatus.PLANNED
                 && t.Season == current.Season && t.Day < current.Day && t.Day > 0);
         }
         [Fact]
@@ -115,8 +115,8 @@ namespace ShadowScheduler.Tests
                 League = TypeLeague.National, Season = current.Season }, world).DataList;
             ulong? local = standings.First(c => (int)c.Division.Value <= 3).IdTeam, visitor = standings.First(c => (int)c.Division.Value > 3).IdTeam;
             Assert.True(SqlQuery.Insert<SqlTableStatMatch>(new SqlStatMatch { IdTeamLocal = local, IdTeamVisitor = visitor,
-                IdStatReplay = 0, TypeMatch = TypeMatch.SuperBowl, IdTeamWin = local, IdWorld = current.IdWorld, TypeLeague = TypeLeague.National,
-                Season = current.Season, Week = 20, ScoreLocal = 21, ScoreVisitor = 7, TypeStatus = TypeStatus.Done, DateEnd = DateTime.Now, Seed = 0,
+                IdStatReplay = 0, TypeMatch = TypeMatch.PLAY_OFF, IdTeamWin = local, IdWorld = current.IdWorld, TypeLeague = TypeLeague.National,
+                Season = current.Season, Week = 20, ScoreLocal = 21, ScoreVisitor = 7, TypeStatus = TypeStatus.DONE, DateEnd = DateTime.Now, Seed = 0,
                 ScoreVisitorQ1 = 7, ScoreVisitorQ2 = 0, ScoreVisitorQ3 = 0, ScoreVisitorQ4 = 0, ScoreVisitorOT = 0, ScoreLocalQ1 = 7, ScoreLocalQ2 = 7,
                 ScoreLocalQ3 = 7, ScoreLocalQ4 = 0, ScoreLocalOT = 0, PossessionLocal = 50, PossessionVisitor = 50, TimeMatch = 0, TimeAggreg = 0 }, world).Status);
             current.Day = TypeDay.EndSeason;
@@ -140,7 +140,7 @@ namespace ShadowScheduler.Tests
             Assert.True(scheduler.Join(TimeSpan.FromMinutes(2)));
 
             // The End Season task the first season queued is done, and every pro player kept his row, a year older.
-            Assert.Equal(TypeStatus.Done, SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(world).Data.Values
+            Assert.Equal(TypeStatus.DONE, SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(world).Data.Values
                 .Single(t => t.TypeTask == TypeTask.Season && t.Day == TypeDay.EndSeason).TypeStatus);
             var after = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(world).Data;
             Assert.NotEmpty(before);

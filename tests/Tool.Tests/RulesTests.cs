@@ -133,7 +133,7 @@ namespace Tool.Tests
                     world.Row("TableTeam", "ID", team, "Name", "T" + team, "TypeLeague", 1, "IdWorld", 1);
                 for (int team = 1; team <= 8; team++)
                     world.Row("TableChampionship", "IdWorld", 1, "IdTeam", team, "TypeLeague", 1, "Season", 2014, "Division", team - 1, "Victory", 10 + team, "Defeat", 2);
-                world.Row("StatMatch", "IdTeamLocal", 1, "IdTeamVisitor", 5, "TypeMatch", (int)TypeMatch.SuperBowl, "IdTeamWin", 1,
+                world.Row("StatMatch", "IdTeamLocal", 1, "IdTeamVisitor", 5, "TypeMatch", (int)TypeMatch.PLAY_OFF, "IdTeamWin", 1,
                           "IdWorld", 1, "TypeLeague", 1, "Season", 2014, "Week", 20);
 
                 DictionaryChampion champions = Championship.Championship.Instance.GetChampions(1, 2014, TypeLeague.PRO, world.Handler);

@@ -664,7 +664,7 @@ namespace Client.DataView
             {
                 TypeLeague = FilterLeague,// Get the selected league.
                 Season = season,
-                TypeMatch = TypeMatch.Official
+                TypeMatch = TypeMatch.REGULAR_SEASON
             };			        
 			selectStatAgrTeamFull.DoWork(filter, this, (ulong)WorldInfoCurrent.IdWorld);
         }

@@ -270,7 +270,7 @@ namespace Client.DataView
             // Select statMatch for getting the opponent depth chart
             SqlFilterStatMatch filter = new SqlFilterStatMatch();
             filter.IdTeam = Identifier.Instance.IdTeam;
-            filter.TypeStatus = TypeStatus.TypeStatus_Realized;
+            filter.TypeStatus = TypeStatus.DONE;
             filter.IdWorld = Identifier.Instance.IdWorld;
             selectStatMatch = new SelectStatMatch();
             selectStatMatch.Completed += _SelectStatMatchCompleted;

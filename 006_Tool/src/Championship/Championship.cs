@@ -44,7 +44,7 @@ namespace Tool.Championship
             // The final is the SuperBowl match of week 20. Its two teams become the conference
             // winners, and its winner takes the Bowl.
             SqlStatMatch sqlStatMatch = SqlQuery.SelectUnique<SqlStatMatch, SqlTableStatMatch>
-                (new SqlFilterStatMatch() { IdWorld = (ulong)idWorld, TypeLeague = typeLeague, TypeMatch = TypeMatch.SuperBowl, Week = 20, Season = season }, sqlHandler);
+                (new SqlFilterStatMatch() { IdWorld = (ulong)idWorld, TypeLeague = typeLeague, TypeMatch = TypeMatch.PLAY_OFF, Week = 20, Season = season }, sqlHandler);
 
             // Thrown even for a season with no championship rows, because this check runs before
             // the row count is tested.

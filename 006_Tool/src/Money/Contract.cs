@@ -194,7 +194,7 @@ namespace Tool.Money
                 {
                     IdPlayer = sqlPlayerSource.Id,
                     Season = seedSeason,
-                    TypeMatch = TypeMatch.NORMAL,
+                    TypeMatch = TypeMatch.REGULAR_SEASON,
                     StatGroup = statGroup
                 }, sqlHandler);
 
@@ -205,7 +205,7 @@ namespace Tool.Money
                     List<SqlStatAgrPlayer> listStatPlayerSource = SqlQuery.Select<SqlDictionaryStatAgrPlayer>(new SqlTableStatAgrPlayer(), new SqlFilterStatAgrPlayer
                     {
                         Season = seedSeason,
-                        TypeMatch = TypeMatch.NORMAL,
+                        TypeMatch = TypeMatch.REGULAR_SEASON,
                         StatGroup = statGroup,
                         IdTeam = idTeam
                     }, sqlHandler).DataList.OrderBy(sp => sp.Rank).ToList();

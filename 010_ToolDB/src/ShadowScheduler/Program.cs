@@ -609,7 +609,7 @@ namespace ShadowScheduler
                 foreach (SqlSchedulerTask value in sqlDictionary.Data.Values)
                 {
                     // Only non Done Task
-                    if (value.TypeStatus != TypeStatus.Done)
+                    if (value.TypeStatus != TypeStatus.DONE)
                     {
                         HandleTask(value, sqlInfoCurrent);
                     }
@@ -833,7 +833,7 @@ namespace ShadowScheduler
             while (true)
             {
                 var sqlTaskFilter = new SqlFilterSchedulerTask();
-                sqlTaskFilter.TypeStatus = TypeStatus.Planned;
+                sqlTaskFilter.TypeStatus = TypeStatus.PLANNED;
 
                 SqlDictionaryInfoCurrent sqlInfoCurrentDictionary;
 
@@ -953,7 +953,7 @@ namespace ShadowScheduler
                     sqlTaskFilter.Season = sqlInfo.Season;
                     sqlTaskFilter.Day = sqlInfo.Day;
                     sqlTaskFilter.Hour = sqlInfo.Hour;
-                    sqlTaskFilter.TypeStatus = TypeStatus.Planned;
+                    sqlTaskFilter.TypeStatus = TypeStatus.PLANNED;
 
                     SqlDictionarySchedulerTask sqlDictionary =
                         SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(
@@ -1005,7 +1005,7 @@ namespace ShadowScheduler
                         continue;
                     }
 
-                    sqlTaskFilter.TypeStatus = TypeStatus.Running;
+                    sqlTaskFilter.TypeStatus = TypeStatus.RUNNING;
 
                     SqlDictionarySchedulerTask sqlDictionaryRunning =
                         SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(
@@ -1051,7 +1051,7 @@ namespace ShadowScheduler
                                 Logger.LogWarning(
                                     sqlInfo.IdWorld
                                     + ": Task Re-Planned " + sqlSchedulerTask.TypeTask + " League " + sqlSchedulerTask.TypeLeague);
-                                sqlSchedulerTask.TypeStatus = TypeStatus.Planned;
+                                sqlSchedulerTask.TypeStatus = TypeStatus.PLANNED;
                                 SqlQuery.Update<SqlTableSchedulerTask>(sqlSchedulerTask, SqlConnectionParameters);
                             }
                         }
@@ -1293,7 +1293,7 @@ namespace ShadowScheduler
             foreach (var stat in matchs.Data.Values)
             {
                 // Season matches of week 2 are skipped before PreSeason2.
-                if (stat.TypeMatch == TypeMatch.Season
+                if (stat.TypeMatch == TypeMatch.REGULAR_SEASON
                     && stat.Week == 2
                     && day < TypeDay.PreSeason2)
                 {
@@ -1311,19 +1311,19 @@ namespace ShadowScheduler
 
                 switch (stat.TypeStatus)
                 {
-                    case TypeStatus.Done:
+                    case TypeStatus.DONE:
                         nbDone++;
                         break;
-                    case TypeStatus.Failed:
+                    case TypeStatus.FAILED:
                         nbFailed++;
                         break;
-                    case TypeStatus.Planned:
+                    case TypeStatus.PLANNED:
                         nbPlannedFill++;
                         break;
-                    case TypeStatus.Play:
+                    case TypeStatus.PLAYED:
                         nbPlayed++;
                         break;
-                    case TypeStatus.Running:
+                    case TypeStatus.RUNNING:
                         nbRunning++;
                         break;
                 }

@@ -24,7 +24,7 @@ namespace ShadowScheduler
             sqlSchedulerTask.IdWorld = idWorld;
             sqlSchedulerTask.Day = TypeDay.D1;
             sqlSchedulerTask.Season = season;
-            sqlSchedulerTask.TypeStatus = TypeStatus.AFair;
+            sqlSchedulerTask.TypeStatus = TypeStatus.PLANNED;
             sqlSchedulerTask.Hour = 1;
             sqlSchedulerTask.DateEnd = DateTime.Now;
             sqlSchedulerTask.TypeLeague = typeLeague;
@@ -43,7 +43,7 @@ namespace ShadowScheduler
             SqlTableSchedulerTask sqlTableSchedulerTask = new SqlTableSchedulerTask(sqlHandler);
             sqlHandler.OpenConnection();
 
-            sqlSchedulerTask.TypeStatus = TypeStatus.EnCours;
+            sqlSchedulerTask.TypeStatus = TypeStatus.RUNNING;
             // This status update runs before the transaction starts, so it is kept even when the
             // work below rolls back. A failed run leaves the task EnCours with DateEnd one minute
             // ahead.
@@ -75,7 +75,7 @@ namespace ShadowScheduler
                         task.IdWorld = sqlSchedulerTask.IdWorld;
                         task.TypeLeague = sqlSchedulerTask.TypeLeague;
                         task.Season = sqlSchedulerTask.Season;
-                        task.TypeStatus = TypeStatus.AFair;
+                        task.TypeStatus = TypeStatus.PLANNED;
                         task.DateEnd = DateTime.Now;
                         task.TypeTask = TypeTask.Terminer;
                         // Terminer tasks run at hour 23 and Generer tasks at hour 1, so each day
@@ -175,7 +175,7 @@ namespace ShadowScheduler
                         // The final is looked up as the week 20 Final match of this world, league
                         // and season. Its team ids key into the team dictionary loaded above.
                         sqlFilterStatMatch.Week = 20;
-                        sqlFilterStatMatch.TypeMatch = TypeMatch.Final;
+                        sqlFilterStatMatch.TypeMatch = TypeMatch.PLAY_OFF;
                         SqlStatMatch sqlStatMatch = SqlQuery.SelectUnique<SqlStatMatch, SqlTableStatMatch>(sqlFilterStatMatch, sqlHandler);
                         teamA = sqlDictionaryTeam.Data[(ulong)sqlStatMatch.IdTeamLocal];
                         teamB = sqlDictionaryTeam.Data[(ulong)sqlStatMatch.IdTeamVisitor];
@@ -216,7 +216,7 @@ namespace ShadowScheduler
             // rollback also discards it.
             if (success == true)
             {
-                sqlSchedulerTask.TypeStatus = TypeStatus.Executer;
+                sqlSchedulerTask.TypeStatus = TypeStatus.DONE;
                 success = sqlTableSchedulerTask.Update(sqlSchedulerTask);
             }
 

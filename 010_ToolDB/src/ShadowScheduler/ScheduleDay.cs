@@ -36,7 +36,7 @@ namespace ShadowScheduler {
       sqlHandler.OpenConnection();
       // The EXECUTING status with a one-minute end time is saved before the transaction starts, so
       // it stays even if the work is rolled back.
-      sqlSchedulerTask.TypeStatus = TypeStatus.EXECUTING;
+      sqlSchedulerTask.TypeStatus = TypeStatus.RUNNING;
       sqlSchedulerTask.DateEnd = DateTime.Now.AddMinutes(1);
       if (!sqlTable.Update(sqlSchedulerTask)) {
         sqlHandler.TerminateConnection();
@@ -79,7 +79,7 @@ namespace ShadowScheduler {
         Program.Logger.LogError(sqlSchedulerTask.IdWorld+":...End Day Failed ");
       }
       if (result) {
-        sqlSchedulerTask.TypeStatus = TypeStatus.ENDED;
+        sqlSchedulerTask.TypeStatus = TypeStatus.DONE;
         result = sqlTable.Update(sqlSchedulerTask);
       }
       // The inserts, the end-of-day work and the ENDED status commit together or roll back

@@ -21,7 +21,7 @@ namespace ShadowScheduler
                 TypeTask = TypeTask.DisplayMatch,
                 IdWorld = idWorld,
                 Season = season,
-                TypeStatus = TypeStatus.Waiting,
+                TypeStatus = TypeStatus.PLANNED,
                 DateEnd = DateTime.Now,
                 TypeLeague = typeLeague,
                 Hour = 2
@@ -44,7 +44,7 @@ namespace ShadowScheduler
             SqlTableSchedulerTask sqlTableSchedulerTask = new SqlTableSchedulerTask(sqlHandler);
             sqlHandler.OpenConnection();
 
-            sqlSchedulerTask.TypeStatus = TypeStatus.Ongoing;
+            sqlSchedulerTask.TypeStatus = TypeStatus.RUNNING;
             sqlSchedulerTask.DateEnd = DateTime.Now.AddMinutes(1);
 
             // The Ongoing status is saved outside the transaction. If this update fails, the
@@ -74,7 +74,7 @@ namespace ShadowScheduler
 
             if (b)
             {
-                sqlSchedulerTask.TypeStatus = TypeStatus.Over;
+                sqlSchedulerTask.TypeStatus = TypeStatus.DONE;
                 // If the Over update fails, the transaction is rolled back, but the Ongoing status
                 // written earlier remains.
                 b = ((SqlTable)sqlTableSchedulerTask).Update(sqlSchedulerTask);

@@ -16,7 +16,7 @@ namespace ShadowScheduler
             sqlSchedulerTask.TypeTask = Server.Sql.TypeTask.DRAFT;
             sqlSchedulerTask.IdWorld = idWorld;
             sqlSchedulerTask.Season = season;
-            sqlSchedulerTask.TypeStatus = Server.Sql.TypeStatus.LAUNCH;
+            sqlSchedulerTask.TypeStatus = Server.Sql.TypeStatus.PLANNED;
             sqlSchedulerTask.DateEnd = DateTime.Now;
             sqlSchedulerTask.TypeLeague = typeLeague;
             sqlSchedulerTask.Hour = 12;
@@ -49,7 +49,7 @@ namespace ShadowScheduler
             Server.Sql.SqlHandler sqlHandler = new Server.Sql.SqlHandler(Program.SqlConnectionParameters);
             Server.Sql.Table.SqlTableSchedulerTask sqlTableSchedulerTask = new Server.Sql.Table.SqlTableSchedulerTask(sqlHandler);
             sqlHandler.OpenConnection();
-            sqlSchedulerTask.TypeStatus = Server.Sql.TypeStatus.STARTED;
+            sqlSchedulerTask.TypeStatus = Server.Sql.TypeStatus.RUNNING;
             // The task is marked as started with an end time one minute from now.
             sqlSchedulerTask.DateEnd = DateTime.Now.AddMinutes(1);
             // This update runs before the transaction starts, so the STARTED status stays in the
@@ -71,7 +71,7 @@ namespace ShadowScheduler
                     sqlSchedulerTaskDraft.IdWorld = sqlSchedulerTask.IdWorld;
                     sqlSchedulerTaskDraft.TypeLeague = sqlSchedulerTask.TypeLeague;
                     sqlSchedulerTaskDraft.Season = sqlSchedulerTask.Season;
-                    sqlSchedulerTaskDraft.TypeStatus = Server.Sql.TypeStatus.LAUNCH;
+                    sqlSchedulerTaskDraft.TypeStatus = Server.Sql.TypeStatus.PLANNED;
                     sqlSchedulerTaskDraft.DateEnd = DateTime.Now;
                     sqlSchedulerTaskDraft.TypeTask = Server.Sql.TypeTask.DRAFT;
                     // Each insert runs only if the previous one succeeded, so the first failure
@@ -187,7 +187,7 @@ namespace ShadowScheduler
             {
                 // COMPLETED is written inside the transaction, so it only takes effect together
                 // with the work above.
-                sqlSchedulerTask.TypeStatus = Server.Sql.TypeStatus.COMPLETED;
+                sqlSchedulerTask.TypeStatus = Server.Sql.TypeStatus.DONE;
                 res = sqlTableSchedulerTask.Update(sqlSchedulerTask);
             }
             if (res)

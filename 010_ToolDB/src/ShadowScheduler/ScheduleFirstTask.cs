@@ -22,7 +22,7 @@ namespace ShadowScheduler
             sqlTask.TypeTask = TypeTask.First;
             sqlTask.IdWorld = idWorld;
             sqlTask.Season = season;
-            sqlTask.TypeStatus = TypeStatus.Open;
+            sqlTask.TypeStatus = TypeStatus.PLANNED;
             sqlTask.DateEnd = DateTime.Now;
             sqlTask.TypeLeague = typeLeague;
             // First Time change Season
@@ -58,7 +58,7 @@ namespace ShadowScheduler
             sqlHandlerIn.OpenConnection();
 
             // simple update
-            sqlSchedulerTask.TypeStatus = TypeStatus.Running;
+            sqlSchedulerTask.TypeStatus = TypeStatus.RUNNING;
             // The Running mark is saved outside the transaction and is not undone if the later
             // steps fail.
             sqlSchedulerTask.DateEnd = DateTime.Now.AddMinutes(1);
@@ -169,7 +169,7 @@ namespace ShadowScheduler
                 // Closing the task is part of the transaction, so on failure it stays Running.
                 if (result)
                 {
-                    sqlSchedulerTask.TypeStatus = TypeStatus.Close;
+                    sqlSchedulerTask.TypeStatus = TypeStatus.DONE;
                     result = sqlTableSchedulerTask.Update(sqlSchedulerTask);
                 }
             }

@@ -24,7 +24,7 @@ namespace ShadowScheduler
                 IdWorld = idWorld,
                 Day = TypeDay.Nan,
                 Season = season,
-                TypeStatus = TypeStatus.Waiting,
+                TypeStatus = TypeStatus.PLANNED,
                 DateEnd = DateTime.Now,
                 TypeLeague = typeLeague,
                 Hour = 4
@@ -47,7 +47,7 @@ namespace ShadowScheduler
 
             // The task is marked Running outside the transaction, so that status stays even if
             // generation is later rolled back.
-            sqlSchedulerTask.TypeStatus = TypeStatus.Running;
+            sqlSchedulerTask.TypeStatus = TypeStatus.RUNNING;
             sqlSchedulerTask.DateEnd = DateTime.Now.AddMinutes(1);
 
             if (!sqlTableSchedulerTask.Update(sqlSchedulerTask))
@@ -80,7 +80,7 @@ namespace ShadowScheduler
 
             if (status)
             {
-                sqlSchedulerTask.TypeStatus = TypeStatus.Success;
+                sqlSchedulerTask.TypeStatus = TypeStatus.DONE;
                 status = sqlTableSchedulerTask.Update(sqlSchedulerTask);
             }
 

@@ -22,7 +22,7 @@ namespace ShadowScheduler
                 IdWorld = idWorld,
                 Day = TypeDay.None,
                 Season = season,
-                TypeStatus = TypeStatus.Waiting,
+                TypeStatus = TypeStatus.PLANNED,
                 DateEnd = DateTime.Now,
                 TypeLeague = typeLeague,
                 Hour = 1
@@ -43,7 +43,7 @@ namespace ShadowScheduler
 
             // The Ongoing status with a DateEnd one minute ahead is saved before the transaction
             // starts. That status stays written even if the work below rolls back.
-            sqlSchedulerTask.TypeStatus = TypeStatus.Ongoing;
+            sqlSchedulerTask.TypeStatus = TypeStatus.RUNNING;
             sqlSchedulerTask.DateEnd = DateTime.Now.AddMinutes(1);
 
             // If the status can't be written, the task exits without touching any team data.
@@ -84,7 +84,7 @@ namespace ShadowScheduler
 
             if (b)
             {
-                sqlSchedulerTask.TypeStatus = TypeStatus.Over;
+                sqlSchedulerTask.TypeStatus = TypeStatus.DONE;
                 // The task is marked Over inside the same transaction. It commits together with
                 // the generated teams, or it is rolled back with them.
                 b = ((SqlTable)sqlTableSchedulerTask).Update(sqlSchedulerTask);

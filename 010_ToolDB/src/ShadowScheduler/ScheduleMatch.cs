@@ -86,11 +86,11 @@ namespace ShadowScheduler
                 {
                     case TypeDay.PlayoffsRound1:
                         sqlFilterStatMatch.Week = 1;
-                        sqlFilterStatMatch.TypeMatch = TypeMatch.Playoff;
+                        sqlFilterStatMatch.TypeMatch = TypeMatch.PLAY_OFF;
                         break;
                     case TypeDay.PlayoffsRound2:
                         sqlFilterStatMatch.Week = 2;
-                        sqlFilterStatMatch.TypeMatch = TypeMatch.Playoff;
+                        sqlFilterStatMatch.TypeMatch = TypeMatch.PLAY_OFF;
                         break;
                     default:
                         // Day values past the playoff rounds map to weeks by subtracting 7; for
@@ -99,7 +99,7 @@ namespace ShadowScheduler
                         sqlFilterStatMatch.Week = (uint)sqlSchedulerTask.Day - 7;
                         if (sqlFilterStatMatch.Week == 1 || sqlFilterStatMatch.Week == 2)
                         {
-                            sqlFilterStatMatch.TypeMatch = TypeMatch.Championship;
+                            sqlFilterStatMatch.TypeMatch = TypeMatch.REGULAR_SEASON;
                         }
                         break;
                 }
@@ -110,7 +110,7 @@ namespace ShadowScheduler
                 if (!autoMatch)
                 {
                     if(sqlDictionaryStatMatch.DataList.Any(match => (match.IdTeamLocal == idTeam || match.IdTeamVisitor == idTeam) &&
-                        (match.TypeStatus == TypeStatus.Planned || match.TypeStatus == TypeStatus.Playing)))
+                        (match.TypeStatus == TypeStatus.PLANNED || match.TypeStatus == TypeStatus.RUNNING)))
                     {
                         TryLaunchMatch(sqlDictionaryStatMatch.DataList.Find(match => match.IdTeamLocal == idTeam || match.IdTeamVisitor == idTeam), sqlSchedulerTask, autoMatch);
                         Thread.Sleep(500);
@@ -127,27 +127,27 @@ namespace ShadowScheduler
                     }
                 }
                 
-                // The checks run in status order: Planned, then Playing, then AgregationOk, then
-                // Agregating. The week is closed only when all four are empty.
-                sqlFilterStatMatch.TypeStatus = TypeStatus.Planned;
+                // The checks run in status order: PLANNED, then RUNNING, then PLAYED, then
+                // AGREGATING. The week is closed only when all four are empty.
+                sqlFilterStatMatch.TypeStatus = TypeStatus.PLANNED;
                 sqlDictionaryStatMatch = sqlTableStatMatch.Select(sqlFilterStatMatch) as SqlDictionaryStatMatch;
                 // When matches are still planned, control goes to the else branch further down,
                 // which launches at most one match on each call.
                 if (sqlDictionaryStatMatch.Data.Count == 0)
                 {
-                    sqlFilterStatMatch.TypeStatus = TypeStatus.Playing;
+                    sqlFilterStatMatch.TypeStatus = TypeStatus.RUNNING;
                     sqlDictionaryStatMatch = sqlTableStatMatch.Select(sqlFilterStatMatch) as SqlDictionaryStatMatch;
                     // A status check is required before an empty result is trusted. Otherwise a
                     // failed select would look like "no matches" and move the week forward.
                     if (sqlDictionaryStatMatch.StatusInfoValue.Status
                         && sqlDictionaryStatMatch.Data.Count == 0)
                     {
-                        sqlFilterStatMatch.TypeStatus = TypeStatus.AgregationOk;
+                        sqlFilterStatMatch.TypeStatus = TypeStatus.PLAYED;
                         sqlDictionaryStatMatch = sqlTableStatMatch.Select(sqlFilterStatMatch) as SqlDictionaryStatMatch;
                         if (sqlDictionaryStatMatch.StatusInfoValue.Status
                             && sqlDictionaryStatMatch.Data.Count == 0)
                         {
-                            sqlFilterStatMatch.TypeStatus = TypeStatus.Agregating;
+                            sqlFilterStatMatch.TypeStatus = TypeStatus.AGREGATING;
                             sqlDictionaryStatMatch = sqlTableStatMatch.Select(sqlFilterStatMatch) as SqlDictionaryStatMatch;
                             if (sqlDictionaryStatMatch.StatusInfoValue.Status
                                 && sqlDictionaryStatMatch.Data.Count == 0)
@@ -159,8 +159,8 @@ namespace ShadowScheduler
                             }
                             else
                             {
-                                // Matches stuck in Agregating past their DateEnd are sent back to
-                                // AgregationOk so the next pass aggregates them again.
+                                // Matches stuck in AGREGATING past their DateEnd are sent back to
+                                // PLAYED so the next pass aggregates them again.
                                 DateTime curDate = DateTime.Now;
                                 //Je passe les match en agregé si ils ne sont pas déjà fait
                                 foreach (SqlStatMatch sqlStatMatch in sqlDictionaryStatMatch.Data.Values)
@@ -169,7 +169,7 @@ namespace ShadowScheduler
                                     if (sqlStatMatch.DateEnd < curDate)
                                     {
                                         Program.Logger.LogWarning("RE-AGREGATE MATCH " + sqlStatMatch.Id);
-                                        sqlStatMatch.TypeStatus = TypeStatus.AgregationOk;
+                                        sqlStatMatch.TypeStatus = TypeStatus.PLAYED;
                                         SqlStatMatch newSqlStatMatch = new SqlStatMatch(sqlStatMatch.Id, sqlStatMatch.TypeStatus.Value);
                                         sqlTableStatMatch.Update(newSqlStatMatch);
                                     }
@@ -191,7 +191,7 @@ namespace ShadowScheduler
                     {
                         DateTime curDate = DateTime.Now;
                         // hasFree is true only when no worker thread is alive. In that case every
-                        // Playing match is orphaned and is re-planned whatever its DateEnd.
+                        // RUNNING match is orphaned and is re-planned whatever its DateEnd.
                         bool hasFree = true;
 
                         foreach (Thread actual in _threadArray)
@@ -209,7 +209,7 @@ namespace ShadowScheduler
                             if ((sqlStatMatch.DateEnd < curDate) || hasFree)
                             {
                                 Program.Logger.LogWarning("RE-PLANNED MATCH " + sqlStatMatch.Id);
-                                sqlStatMatch.TypeStatus = TypeStatus.Planned;
+                                sqlStatMatch.TypeStatus = TypeStatus.PLANNED;
                                 SqlStatMatch newSqlStatMatch = new SqlStatMatch(sqlStatMatch.Id, sqlStatMatch.TypeStatus.Value);
                                 sqlTableStatMatch.Update(newSqlStatMatch);
                             }
@@ -219,7 +219,7 @@ namespace ShadowScheduler
                 }
                 else
                 {
-                    sqlFilterStatMatch.TypeStatus = TypeStatus.Planned;
+                    sqlFilterStatMatch.TypeStatus = TypeStatus.PLANNED;
                     sqlDictionaryStatMatch = sqlTableStatMatch.Select(sqlFilterStatMatch) as SqlDictionaryStatMatch;
                     sqlHandler.TerminateConnection();
 
@@ -619,9 +619,9 @@ namespace ShadowScheduler
             SqlHandler sqlHandler = new SqlHandler(Program.SqlConnectionParameters);
             SqlTableStatMatch sqlTableStatMatch = new SqlTableStatMatch(sqlHandler);
             SqlTableTeam sqlTableTeam = new SqlTableTeam(sqlHandler);
-            // The row is marked Playing with a deadline of now plus 5 minutes before simulation
+            // The row is marked RUNNING with a deadline of now plus 5 minutes before simulation
             // starts. A crash then leaves a row that the stale-date check can re-plan.
-            sqlStatMatch.TypeStatus = TypeStatus.Playing;
+            sqlStatMatch.TypeStatus = TypeStatus.RUNNING;
             sqlStatMatch.DateEnd = DateTime.Now.AddMinutes(_MAX_MINUTES);
 
             sqlHandler.OpenConnection();
@@ -694,9 +694,9 @@ namespace ShadowScheduler
                         Program.Logger.LogInfo("MATCH SKIPPED " + sqlStatMatch.Id);
 
                         // A skipped match is recorded as a home win and goes straight to
-                        // AgregationOk.
+                        // PLAYED.
                         sqlStatMatchCustom.IdTeamWin = sqlStatMatch.IdTeamLocal;
-                        sqlStatMatchCustom.TypeStatus = TypeStatus.AgregationOk;
+                        sqlStatMatchCustom.TypeStatus = TypeStatus.PLAYED;
 
                         sqlHandler.OpenConnection();
                         sqlTableStatMatch.Update(sqlStatMatchCustom);
@@ -722,7 +722,7 @@ namespace ShadowScheduler
                     Program.Logger.LogError("MATCH MESSAGE :" + e.Message);
                     if (_replannedFailed)
                     {
-                        sqlStatMatch.TypeStatus = TypeStatus.Planned;
+                        sqlStatMatch.TypeStatus = TypeStatus.PLANNED;
                         // Moving the seed by 1000 makes the replay start from a different random
                         // setup instead of repeating the failure.
                         sqlStatMatch.Seed += 1000; //On change la seed pour que ca reparte sur un setup différent
@@ -731,7 +731,7 @@ namespace ShadowScheduler
                     }
                     else
                     {
-                        sqlStatMatch.TypeStatus = TypeStatus.Failed;
+                        sqlStatMatch.TypeStatus = TypeStatus.FAILED;
                         sqlStatMatch.IdTeamWin = sqlStatMatch.IdTeamLocal;
                         Program.Logger.LogWarning("SET MATCH FAILED " + sqlStatMatch.Id + " DEFAULT WINNER IS " + sqlStatMatch.IdTeamWin);
 
@@ -770,13 +770,13 @@ namespace ShadowScheduler
 
             SqlHandler sqlHandler = new SqlHandler(Program.SqlConnectionParameters);
             sqlHandler.OpenConnection();
-            sqlStatMatch.TypeStatus = TypeStatus.Agregating;
+            sqlStatMatch.TypeStatus = TypeStatus.AGREGATING;
             sqlStatMatch.DateEnd = DateTime.Now.AddMinutes(_MAX_MINUTES);
 
             //Je met à jour le match
             SqlStatMatch sqlStatMatchCustom = new SqlStatMatch(sqlStatMatch.Id, (TypeStatus)sqlStatMatch.TypeStatus);
             sqlStatMatchCustom.DateEnd = sqlStatMatch.DateEnd;
-            // The Agregating mark and its deadline are written outside the transaction, so they
+            // The AGREGATING mark and its deadline are written outside the transaction, so they
             // persist even when the aggregation below is rolled back.
             bool ret = SqlQuery.Update<SqlTableStatMatch>(sqlStatMatchCustom, sqlHandler).Status;
 
@@ -785,8 +785,8 @@ namespace ShadowScheduler
 
             if (ret)
             {
-                // Only the stat writes and the final Finished status are transactional. A failure
-                // rolls them back and resets the match to AgregationOk.
+                // Only the stat writes and the final AGREGATED status are transactional. A failure
+                // rolls them back and resets the match to PLAYED.
                 sqlHandler.StartTransaction();
                 try
                 {
@@ -803,7 +803,7 @@ namespace ShadowScheduler
                         Program.Logger.LogInfo("AGGREGATION DONE " + sqlStatMatch.Id + " DURATION = " + sqlStatMatch.TimeAggreg);
 
                         //Je met à jour le match
-                        sqlStatMatch.TypeStatus = TypeStatus.Finished;
+                        sqlStatMatch.TypeStatus = TypeStatus.AGREGATED;
                         sqlStatMatchCustom = new SqlStatMatch(sqlStatMatch.Id, (TypeStatus)sqlStatMatch.TypeStatus);
                         // The time is capped at 255 seconds to fit the column.
                         sqlStatMatchCustom.TimeAggreg = Math.Min((uint)sqlStatMatch.TimeAggreg, 255);
@@ -818,7 +818,7 @@ namespace ShadowScheduler
                     Program.Logger.LogError("AGGREGATION EXCEPTION :" + e.ToString());
 
                     Program.Logger.LogWarning("RE-PLANNED AGREGATION " + sqlStatMatch.Id);
-                    sqlStatMatch.TypeStatus = TypeStatus.AgregationOk;
+                    sqlStatMatch.TypeStatus = TypeStatus.PLAYED;
                     sqlStatMatchCustom = new SqlStatMatch(sqlStatMatch.Id, (TypeStatus)sqlStatMatch.TypeStatus);
                     SqlQuery.Update<SqlTableStatMatch>(sqlStatMatchCustom, sqlHandler);
                 }
@@ -858,7 +858,7 @@ namespace ShadowScheduler
         {
             if (sqlSchedulerTask.Day == TypeDay.AggregationDayFinished)
             {
-                if (sqlStatMatch.TypeMatch == TypeMatch.Regular_Season)
+                if (sqlStatMatch.TypeMatch == TypeMatch.REGULAR_SEASON)
                 {
                     Random rand = Rand.GetNewRandom();
 
@@ -914,7 +914,7 @@ namespace ShadowScheduler
 
             sqlHandler.StartTransaction();
             SqlTableSchedulerTask sqlTableSchedulerTask = new SqlTableSchedulerTask(sqlHandler);
-            sqlSchedulerTask.TypeStatus = TypeStatus.AgregationOk;
+            sqlSchedulerTask.TypeStatus = TypeStatus.PLAYED;
             bool ret = sqlTableSchedulerTask.Update(sqlSchedulerTask);
             SqlTableChampionship sqlTableChampionship = new SqlTableChampionship(sqlHandler);
             SqlFilterChampionship sqlFilterChampionship = new SqlFilterChampionship();
@@ -923,7 +923,7 @@ namespace ShadowScheduler
             sqlFilterChampionship.Season = sqlSchedulerTask.Season;
             SqlDictionaryChampionship sqlDictionaryChampionship = sqlTableChampionship.Select(sqlFilterChampionship) as SqlDictionaryChampionship;
             SqlTableStatMatch sqlTableStatMatch = new SqlTableStatMatch(sqlHandler);
-            sqlFilterStatMatch.TypeStatus = TypeStatus.Finished;
+            sqlFilterStatMatch.TypeStatus = TypeStatus.AGREGATED;
             SqlDictionaryStatMatch sqlDictionaryStatMatch = sqlTableStatMatch.Select(sqlFilterStatMatch) as SqlDictionaryStatMatch;
 
             StatAgregator sqlStatAgregator = new StatAgregator(sqlHandler);
@@ -932,22 +932,22 @@ namespace ShadowScheduler
             sqlStatAgregator.UpdateStatAgrPlayerMatchRank(sqlDictionaryStatMatch);
 
             Program.Logger.LogInfo("Update team's rank " );
-            sqlStatAgregator.UpdateStatAgrTeamRank(sqlSchedulerTask.TypeLeague, TypeMatch.Null, sqlSchedulerTask.Season);
+            sqlStatAgregator.UpdateStatAgrTeamRank(sqlSchedulerTask.TypeLeague, TypeMatch.Undefined, sqlSchedulerTask.Season);
             // The first finished match's TypeMatch stands for the whole week. At least one
-            // Finished match must exist, or First() throws.
+            // AGREGATED match must exist, or First() throws.
             sqlStatAgregator.UpdateStatAgrTeamRank(sqlSchedulerTask.TypeLeague,sqlDictionaryStatMatch.Data.Values.First().TypeMatch.Value, sqlSchedulerTask.Season);
 
             Program.Logger.LogInfo("Agregate team leaders ");
-            sqlStatAgregator.AggregateLeaderTeams(sqlSchedulerTask.TypeLeague, (ushort)sqlSchedulerTask.Season, TypeMatch.Null);
+            sqlStatAgregator.AggregateLeaderTeams(sqlSchedulerTask.TypeLeague, (ushort)sqlSchedulerTask.Season, TypeMatch.Undefined);
             sqlStatAgregator.AggregateLeaderTeams(sqlSchedulerTask.TypeLeague, (ushort)sqlSchedulerTask.Season, sqlDictionaryStatMatch.Data.Values.First().TypeMatch.Value);
 
             Program.Logger.LogInfo("Agregate Player leaders ");
-            sqlStatAgregator.AggregateLeaderPlayer(sqlSchedulerTask.TypeLeague, (ushort)sqlSchedulerTask.Season, TypeMatch.Null);
+            sqlStatAgregator.AggregateLeaderPlayer(sqlSchedulerTask.TypeLeague, (ushort)sqlSchedulerTask.Season, TypeMatch.Undefined);
             sqlStatAgregator.AggregateLeaderPlayer(sqlSchedulerTask.TypeLeague, (ushort)sqlSchedulerTask.Season, sqlDictionaryStatMatch.Data.Values.First().TypeMatch.Value);
 
             Program.Logger.LogInfo("Update player's rank ");
             sqlStatAgregator.UpdatePlayerRanck(sqlSchedulerTask.TypeLeague, sqlSchedulerTask.Season, sqlDictionaryStatMatch.Data.Values.First().TypeMatch.Value);
-            sqlStatAgregator.UpdatePlayerRanck(sqlSchedulerTask.TypeLeague, sqlSchedulerTask.Season, TypeMatch.Null);
+            sqlStatAgregator.UpdatePlayerRanck(sqlSchedulerTask.TypeLeague, sqlSchedulerTask.Season, TypeMatch.Undefined);
            
             
             Program.Logger.LogInfo("Update team game stats");
@@ -959,7 +959,7 @@ namespace ShadowScheduler
                 {
 
                     //Je met à jour les rangs
-                    if (sqlStatMatch.TypeMatch == TypeMatch.Championship)
+                    if (sqlStatMatch.TypeMatch == TypeMatch.REGULAR_SEASON)
                     {
                         if (!UpdateRank(sqlTableChampionship, sqlDictionaryChampionship, sqlStatMatch))
                         {
@@ -968,9 +968,9 @@ namespace ShadowScheduler
                         }
                     }
 
-                    // Each match moves to AgregationChampionship after its standings update, so it
+                    // Each match moves to DONE after its standings update, so it
                     // is not counted twice on a rerun.
-                    sqlStatMatch.TypeStatus = TypeStatus.AgregationChampionship;
+                    sqlStatMatch.TypeStatus = TypeStatus.DONE;
                     SqlStatMatch finalSqlStatMatch = new SqlStatMatch(sqlStatMatch.Id, (TypeStatus)sqlStatMatch.TypeStatus);
                     if (!sqlTableStatMatch.Update(finalSqlStatMatch))
                     {
@@ -986,7 +986,7 @@ namespace ShadowScheduler
 
             if (ret)
             {
-                sqlSchedulerTask.TypeStatus = TypeStatus.AgregationChampionship;
+                sqlSchedulerTask.TypeStatus = TypeStatus.DONE;
                 sqlSchedulerTask.DateEnd = DateTime.Now;
                 ret = sqlTableSchedulerTask.Update(sqlSchedulerTask);
             }

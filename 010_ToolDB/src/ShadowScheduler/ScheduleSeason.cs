@@ -24,7 +24,7 @@ namespace ShadowScheduler
             sqlSchedulerTask.TypeTask = TypeTask.ScheduleSeason;
             sqlSchedulerTask.IdWorld = idWorld;
             sqlSchedulerTask.Season = season;
-            sqlSchedulerTask.TypeStatus = TypeStatus.NotStarted;
+            sqlSchedulerTask.TypeStatus = TypeStatus.PLANNED;
             sqlSchedulerTask.DateEnd = DateTime.Now;
             sqlSchedulerTask.TypeLeague = typeLeague;
 
@@ -76,11 +76,11 @@ namespace ShadowScheduler
             sqlHandler.OpenConnection();
 
             // Set in progress
-            sqlSchedulerTask.TypeStatus = TypeStatus.InProgress;
+            sqlSchedulerTask.TypeStatus = TypeStatus.RUNNING;
             // The three-minute DateEnd applies only while the task is in progress. The DoneOK
             // update keeps that value.
             sqlSchedulerTask.DateEnd = DateTime.Now.AddMinutes(3);
-            // The InProgress status is written outside the transaction, so a later rollback does
+            // The RUNNING status is written outside the transaction, so a later rollback does
             // not undo it.
             result = sqlTableSchedulerTask.Update(sqlSchedulerTask);
             if (result == false)
@@ -114,9 +114,9 @@ namespace ShadowScheduler
                 var sqlSchedulerTaskOlder = SqlQuery.SelectUnique<SqlSchedulerTask, SqlTableSchedulerTask>(filter, sqlHandler);
 
                 // A missing or unfinished lower-league task makes this attempt return false
-                // without running anything. The task stays InProgress with its DateEnd set three
+                // without running anything. The task stays RUNNING with its DateEnd set three
                 // minutes ahead.
-                if (sqlSchedulerTaskOlder == null || sqlSchedulerTaskOlder.TypeStatus != TypeStatus.DoneOK)
+                if (sqlSchedulerTaskOlder == null || sqlSchedulerTaskOlder.TypeStatus != TypeStatus.DONE)
                 {
                     sqlHandler.TerminateConnection();
                     return false;
@@ -156,7 +156,7 @@ namespace ShadowScheduler
             // Set done
             if (result)
             {
-                sqlSchedulerTask.TypeStatus = TypeStatus.DoneOK;
+                sqlSchedulerTask.TypeStatus = TypeStatus.DONE;
                 // The DoneOK update runs inside the same transaction as the season work, so the
                 // two commit or roll back together.
                 result = sqlTableSchedulerTask.Update(sqlSchedulerTask);

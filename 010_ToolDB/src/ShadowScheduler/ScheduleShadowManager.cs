@@ -32,7 +32,7 @@ namespace ShadowScheduler
                         IdWorld = idWorld,
                         Day = TypeDay.Monday,
                         Season = season,
-                        TypeStatus = TypeStatus.ToCompute,
+                        TypeStatus = TypeStatus.PLANNED,
                         Hour = 8,
                         DateEnd = DateTime.Now,
                         TypeLeague = typeLeague,
@@ -61,7 +61,7 @@ namespace ShadowScheduler
             sqlHandler.OpenConnection();
 
             // Update Status
-            sqlSchedulerTask.TypeStatus = TypeStatus.Computing;
+            sqlSchedulerTask.TypeStatus = TypeStatus.RUNNING;
             // DateEnd is set one minute ahead while the task is marked Computing.
             sqlSchedulerTask.DateEnd = DateTime.Now.AddMinutes(1);
             // The status change is written outside the transaction, so a failed run leaves the
@@ -99,7 +99,7 @@ namespace ShadowScheduler
 						sqlSchedulerTaskNew.IdWorld		= sqlSchedulerTask.IdWorld;
 						sqlSchedulerTaskNew.TypeLeague	= sqlSchedulerTask.TypeLeague;
 						sqlSchedulerTaskNew.Season		= sqlSchedulerTask.Season;
-						sqlSchedulerTaskNew.TypeStatus	= TypeStatus.ToCompute;
+						sqlSchedulerTaskNew.TypeStatus	= TypeStatus.PLANNED;
 						sqlSchedulerTaskNew.TypeTask	= TypeTask.ShadowManager;
 						sqlSchedulerTaskNew.DateEnd		= DateTime.Now;
 						// Strict less-than stops before Sunday, so the 7, 8 and 21 o'clock tasks
@@ -224,7 +224,7 @@ namespace ShadowScheduler
             {
                 // The task is marked Computed only when its work succeeded, and in the same
                 // transaction, so a rollback leaves it in Computing.
-                sqlSchedulerTask.TypeStatus = TypeStatus.Computed;
+                sqlSchedulerTask.TypeStatus = TypeStatus.DONE;
                 bSuccess = sqlTableSchedulerTask.Update(sqlSchedulerTask);
             }
 

@@ -18,7 +18,7 @@ namespace ShadowScheduler
             sqlTask.TypeTask = TypeTask.Training;
             sqlTask.IdWorld = idWorld;
             sqlTask.Season = season;
-            sqlTask.TypeStatus = TypeStatus.Open;
+            sqlTask.TypeStatus = TypeStatus.PLANNED;
             sqlTask.Hour = 16;
             sqlTask.DateEnd = DateTime.Now;
             sqlTask.TypeLeague = typeLeague;
@@ -51,7 +51,7 @@ namespace ShadowScheduler
             sqlHandlerIn.OpenConnection();
 
             // simple update
-            sqlSchedulerTask.TypeStatus = TypeStatus.Running;
+            sqlSchedulerTask.TypeStatus = TypeStatus.RUNNING;
             sqlSchedulerTask.DateEnd = DateTime.Now.AddMinutes(1);
             if (!sqlTableSchedulerTask.Update(sqlSchedulerTask))
             {
@@ -75,7 +75,7 @@ namespace ShadowScheduler
                     sqlSchedulerTask2.IdWorld = sqlSchedulerTask.IdWorld;
                     sqlSchedulerTask2.TypeLeague = sqlSchedulerTask.TypeLeague;
                     sqlSchedulerTask2.Season = sqlSchedulerTask.Season;
-                    sqlSchedulerTask2.TypeStatus = TypeStatus.Open;
+                    sqlSchedulerTask2.TypeStatus = TypeStatus.PLANNED;
                     sqlSchedulerTask2.TypeTask = TypeTask.Training;
                     sqlSchedulerTask2.Hour = 16;
                     sqlSchedulerTask2.DateEnd = DateTime.Now;
@@ -105,7 +105,7 @@ namespace ShadowScheduler
             // Running.
             if (result)
             {
-                sqlSchedulerTask.TypeStatus = TypeStatus.Close;
+                sqlSchedulerTask.TypeStatus = TypeStatus.DONE;
                 result = sqlTableSchedulerTask.Update(sqlSchedulerTask);
             }
             if (result)

@@ -410,7 +410,7 @@ namespace SimulationServer.Simulation
             }
             // Penalises a carried injury, whether loaded from the database or set by Injure. The
             // class must have a dictionary entry keyed by the injury's byte value.
-            if (TypeInjury != TypeInjury.None)
+            if (TypeInjury != TypeInjury.Undefined)
             {
                 float malus;
                 SqlInjuryClass currentInjuryClass = sqlDictionaryInjury.Data[(byte)TypeInjury];
@@ -844,8 +844,8 @@ namespace SimulationServer.Simulation
                 {
                     // A player who already carries an injury type is always made serious;
                     // otherwise seriousness is a 50/50 roll.
-                    IsSerious = (TypeInjury != TypeInjury.None) ? true : ((rand.RandClamped(100) < 50) ? false : true);
-                    if (TypeInjury == TypeInjury.None)
+                    IsSerious = (TypeInjury != TypeInjury.Undefined) ? true : ((rand.RandClamped(100) < 50) ? false : true);
+                    if (TypeInjury == TypeInjury.Undefined)
                     {
                         // The new type is picked by numeric value, from 1 up to the number of
                         // TypeInjury members, so it relies on those values being consecutive.
@@ -917,7 +917,7 @@ namespace SimulationServer.Simulation
             }
             else
             {
-                TypeInjury = TypeInjury.None;
+                TypeInjury = TypeInjury.Undefined;
             }
             SqlPlayerSuspension sqlPlayerSuspension = sqlPlayer.GetJoin<SqlPlayerSuspension>();
             IsSuspended = (sqlPlayerSuspension != null);

@@ -380,10 +380,10 @@ namespace SimulationServer.Simulation
             if (_match.SqlStatMatch.ScoreLocal < _match.SqlStatMatch.ScoreVisitor && _match.SqlStatMatch.ScoreLocal != null && _match.SqlStatMatch.ScoreVisitor != null)
                 _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamVisitor;
             // A Displaying match with no winner yet gives the win to the local team.
-            if (_match.SqlStatMatch.IdTeamWin == 0 && _match.SqlStatMatch.TypeMatch == TypeMatch.Displaying)
+            if (_match.SqlStatMatch.IdTeamWin == 0 && _match.SqlStatMatch.TypeMatch == TypeMatch.EXHIBITION)
                 _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamLocal;
 
-            this._match.SqlStatMatch.TypeStatus = TypeStatus.InProgress;
+            this._match.SqlStatMatch.TypeStatus = TypeStatus.RUNNING;
             // Possession times are stored as whole seconds; for example 754.6 s becomes 755.
             this._match.SqlStatMatch.PossessionLocal = (uint)Math.Round(this._match.PossessionTimeLocal.TotalSeconds);
             this._match.SqlStatMatch.PossessionVisitor = (uint)Math.Round(this._match.PossessionTimeVisitor.TotalSeconds);
@@ -430,10 +430,10 @@ namespace SimulationServer.Simulation
                         _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamLocal;
                     if (_match.SqlStatMatch.ScoreLocal < _match.SqlStatMatch.ScoreVisitor && _match.SqlStatMatch.ScoreLocal != null && _match.SqlStatMatch.ScoreVisitor != null)
                         _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamVisitor;
-                    if (_match.SqlStatMatch.IdTeamWin == 0  && _match.SqlStatMatch.TypeMatch == TypeMatch.Displaying)
+                    if (_match.SqlStatMatch.IdTeamWin == 0  && _match.SqlStatMatch.TypeMatch == TypeMatch.EXHIBITION)
                         _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamLocal;
 
-                    this._match.SqlStatMatch.TypeStatus = TypeStatus.InProgress;
+                    this._match.SqlStatMatch.TypeStatus = TypeStatus.PLAYED;
                     this._match.SqlStatMatch.PossessionLocal = (uint)Math.Round(this._match.PossessionTimeLocal.TotalSeconds);
                     this._match.SqlStatMatch.PossessionVisitor = (uint)Math.Round(this._match.PossessionTimeVisitor.TotalSeconds);
 

@@ -123,7 +123,7 @@ namespace Server.Sql.Table
 					sqlObj.Week = ((TypeDay)(week + 5));
 					break;
 
-				case TypeMatch.SEASON:
+				case TypeMatch.REGULAR_SEASON:
 				// Any unknown match type is treated as a regular season match.
 				default:
 					sqlObj.Week = ((TypeDay)(week + 7));

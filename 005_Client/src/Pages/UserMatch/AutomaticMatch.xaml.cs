@@ -79,7 +79,7 @@ namespace Client.Pages.UserMatch
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
 						TypeLeague = TypeLeague.National,
-						TypeMatch = TypeMatch.Calendar,
+						TypeMatch = TypeMatch.REGULAR_SEASON,
 						Week = (uint)(Identifier.Instance.Day - 1 - 5)
 						}, this);
 			}
@@ -90,7 +90,7 @@ namespace Client.Pages.UserMatch
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
 						TypeLeague = TypeLeague.National,
-						TypeMatch = TypeMatch.Cup,
+						TypeMatch = TypeMatch.PLAY_OFF,
 						Week = (uint)(Identifier.Instance.Day - 1 - 7)
 						}, this);
 			}
@@ -193,7 +193,7 @@ namespace Client.Pages.UserMatch
 															{
 																	TypeLeague = TypeLeague.National,
 																	Season = Identifier.Instance.Season,
-																	TypeMatch = TypeMatch.Calendar,
+																	TypeMatch = TypeMatch.REGULAR_SEASON,
 																	Week = (uint)Identifier.Instance.Day - 5
 															};
 					// With no world id no query runs and listMatch stays empty, so MatchWorker
@@ -205,7 +205,7 @@ namespace Client.Pages.UserMatch
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
 								TypeLeague = TypeLeague.National,
-								TypeMatch = TypeMatch.Calendar,
+								TypeMatch = TypeMatch.REGULAR_SEASON,
 								Week = (uint)Identifier.Instance.Day - 5
 								}, this);
 					}
@@ -216,7 +216,7 @@ namespace Client.Pages.UserMatch
 															{
 																	TypeLeague = TypeLeague.National,
 																	Season = Identifier.Instance.Season,
-																	TypeMatch = TypeMatch.Cup,
+																	TypeMatch = TypeMatch.PLAY_OFF,
 																	Week = (uint)Identifier.Instance.Day - 7
 															};
 					if (Identifier.Instance.IdWorld != 0)
@@ -226,7 +226,7 @@ namespace Client.Pages.UserMatch
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
 								TypeLeague = TypeLeague.National,
-								TypeMatch = TypeMatch.Cup,
+								TypeMatch = TypeMatch.PLAY_OFF,
 								Week = (uint)Identifier.Instance.Day - 7
 								}, this);
 					}
@@ -313,7 +313,7 @@ namespace Client.Pages.UserMatch
 			switch (typeChange)
 			{
 				case TypeChange.STATUS:
-					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == e.ProgressPercentage).StatusMatch = TypeStatus.Russing;
+					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == e.ProgressPercentage).StatusMatch = TypeStatus.RUNNING;
 					break;
 				// Scores arrive packed as match id times 1000 plus score; 42003 is match 42 with
 				// score 3, so a score of 1000 or more would corrupt the id.
@@ -328,11 +328,11 @@ namespace Client.Pages.UserMatch
 					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == idMatchv).ScoreVisitor = (uint)value;
 					break;
 				case TypeChange.DONE:
-					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == e.ProgressPercentage).StatusMatch = TypeStatus.Done;
+					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == e.ProgressPercentage).StatusMatch = TypeStatus.DONE;
 					break;
 			}
 			// Forfeits count as finished so the bar can reach 16.
-			var percent = MatchCalendarView.ListMatchCalendarLine.Count(match => match.StatusMatch == TypeStatus.Done || match.StatusMatch == TypeStatus.Forfeit);
+			var percent = MatchCalendarView.ListMatchCalendarLine.Count(match => match.StatusMatch == TypeStatus.DONE || match.StatusMatch == TypeStatus.FAILED);
 			progressText.Text = new LocalizedString("MATCHES_DONE", false).LocalizedValue + percent + "/16";
 			matchProgress.Value = percent;
 			if (percent == 16)
@@ -355,7 +355,7 @@ namespace Client.Pages.UserMatch
 			Thread.Sleep(3000);
 			// With the match list not yet loaded, four is assumed until the recount below replaces
 			// it.
-			int weeksToLoad = listMatch.Count != 0 ? listMatch.FindAll(m => m.TypeStatus == TypeStatus.Russing || m.TypeStatus == TypeStatus.Scheduled).Count : 4;
+			int weeksToLoad = listMatch.Count != 0 ? listMatch.FindAll(m => m.TypeStatus == TypeStatus.RUNNING || m.TypeStatus == TypeStatus.PLANNED).Count : 4;
 			nbMatchPlayed = 0;
 			changeToDo = false;
 			// Busy-waits without sleeping until the grid holds 16 lines.
@@ -403,7 +403,7 @@ namespace Client.Pages.UserMatch
 				// listMatch.
 				if (4 == weeksToLoad && listMatch.Count != 0)
 				{
-					weeksToLoad = listMatch.FindAll(m => m.TypeStatus == TypeStatus.Russing || m.TypeStatus == TypeStatus.Scheduled).Count;
+					weeksToLoad = listMatch.FindAll(m => m.TypeStatus == TypeStatus.RUNNING || m.TypeStatus == TypeStatus.PLANNED).Count;
 				}
 			}
 			bw.CancelAsync();

@@ -192,7 +192,7 @@ namespace Server.Championship
         {
             // Only regular fixtures compete for day slots. Other match types use the offset they
             // are given unchanged.
-            if (typeMatch == Server.Sql.TypeMatch.REGULAR)
+            if (typeMatch == Server.Sql.TypeMatch.REGULAR_SEASON)
             {
                 offsetWeek = FindDayToPlay(idTeam1, idTeam2, offsetWeek);
             }
@@ -206,13 +206,13 @@ namespace Server.Championship
             SqlStatMatch.TypeLeague = _currentLeague;
             SqlStatMatch.Season = (uint)_currentYear;
             SqlStatMatch.Week = offsetWeek;
-            SqlStatMatch.TypeStatus = Server.Sql.TypeStatus.AVAILABLE;
+            SqlStatMatch.TypeStatus = Server.Sql.TypeStatus.PLANNED;
             SqlStatMatch.DateEnd = DateTime.Now;
             // The seed is in the range 0 to 999.
             SqlStatMatch.Seed = (uint)_rand.Next(1000);
             // Play-off pairings arrive already ordered as host first, so GetTeamLocal is bypassed.
             // For every other type, the order of the arguments does not decide the host.
-            if ( typeMatch == Server.Sql.TypeMatch.FINAL )
+            if ( typeMatch == Server.Sql.TypeMatch.PLAY_OFF )
             {
                 SqlStatMatch.IdTeamLocal = idTeam1;
                 SqlStatMatch.IdTeamVisitor = idTeam2;
@@ -277,7 +277,7 @@ namespace Server.Championship
 
             foreach (ulong team1 in dictionaryPreShot1.Keys)
             {
-                if (GenerateMatch(team1, dictionaryPreShot1[team1], 0, Server.Sql.TypeMatch.PRESHOT) == false)
+                if (GenerateMatch(team1, dictionaryPreShot1[team1], 0, Server.Sql.TypeMatch.PRE_SEASON) == false)
                 {
                     return false;
                 }
@@ -285,7 +285,7 @@ namespace Server.Championship
 
             foreach (ulong team1 in dictionaryPreShot2.Keys)
             {
-                if (GenerateMatch(team1, dictionaryPreShot2[team1], 1, Server.Sql.TypeMatch.PRESHOT) == false)
+                if (GenerateMatch(team1, dictionaryPreShot2[team1], 1, Server.Sql.TypeMatch.PRE_SEASON) == false)
                 {
                     return false;
                 }
@@ -312,13 +312,13 @@ namespace Server.Championship
                     switch ( _currentLeague )
                     {
                         case Server.Sql.TypeLeague.PRO:
-                            if (GenerateMatch(idteam1, idteam2, 0, Server.Sql.TypeMatch.REGULAR) == false)
+                            if (GenerateMatch(idteam1, idteam2, 0, Server.Sql.TypeMatch.REGULAR_SEASON) == false)
                             {
                                 return false;
                             }
                             // The return leg is searched from day _HALF_SEASON onward, so it
                             // cannot fall before that day.
-                            if (GenerateMatch(idteam2, idteam1, _HALF_SEASON, Server.Sql.TypeMatch.REGULAR) == false)
+                            if (GenerateMatch(idteam2, idteam1, _HALF_SEASON, Server.Sql.TypeMatch.REGULAR_SEASON) == false)
                             {
                                 return false;
                             }
@@ -333,7 +333,7 @@ namespace Server.Championship
                                 idteam2 = division[indexTeam1];
                             }
 
-                            if (GenerateMatch(idteam1, idteam2, 0, Server.Sql.TypeMatch.REGULAR) == false)
+                            if (GenerateMatch(idteam1, idteam2, 0, Server.Sql.TypeMatch.REGULAR_SEASON) == false)
                             {
                                 return false;
                             }
@@ -378,14 +378,14 @@ namespace Server.Championship
                         teamB = divisionA[indexTeamA];
                     }
 
-                    if (GenerateMatch(teamA, teamB, 0, Server.Sql.TypeMatch.REGULAR) == false)
+                    if (GenerateMatch(teamA, teamB, 0, Server.Sql.TypeMatch.REGULAR_SEASON) == false)
                     {
                         return false;
                     }
 
                     if (twoWay == true)
                     {
-                        if (GenerateMatch(teamB, teamA, 0, Server.Sql.TypeMatch.REGULAR) == false)
+                        if (GenerateMatch(teamB, teamA, 0, Server.Sql.TypeMatch.REGULAR_SEASON) == false)
                         {
                             return false;
                         }
@@ -441,7 +441,7 @@ namespace Server.Championship
                     teamA = divisionB[indexTeam];
                     teamB = divisionA[indexTeam];
                 }
-                if (GenerateMatch(teamA, teamB, 0, Server.Sql.TypeMatch.REGULAR) == false)
+                if (GenerateMatch(teamA, teamB, 0, Server.Sql.TypeMatch.REGULAR_SEASON) == false)
                 {
                     return false;
                 }
@@ -636,7 +636,7 @@ namespace Server.Championship
                 // generate match
                 for (int indexPlayOff = 0; indexPlayOff < listPlayOffTeam1.Count; indexPlayOff++)
                 {
-                    if (GenerateMatch(listPlayOffTeam1[indexPlayOff], listPlayOffTeam2[indexPlayOff], 0, Server.Sql.TypeMatch.FINAL) == false)
+                    if (GenerateMatch(listPlayOffTeam1[indexPlayOff], listPlayOffTeam2[indexPlayOff], 0, Server.Sql.TypeMatch.PLAY_OFF) == false)
                     {
                         return false;
                     }
@@ -663,7 +663,7 @@ namespace Server.Championship
                 visitorTeamID = idTeamA;
             }
 
-            if (GenerateMatch(localTeamID, visitorTeamID, 0, Server.Sql.TypeMatch.FINAL) == false)
+            if (GenerateMatch(localTeamID, visitorTeamID, 0, Server.Sql.TypeMatch.PLAY_OFF) == false)
             {
                 return false;
             }
@@ -789,7 +789,7 @@ namespace Server.Championship
         /// </summary>
         private bool GenerateEndSeasonCalendarProUni()
         {
-            SqlDictionaryStatMatch sqlDictionaryStatMatchFinalPast = LoadStatMatch(Server.Sql.TypeMatch.FINAL);
+            SqlDictionaryStatMatch sqlDictionaryStatMatchFinalPast = LoadStatMatch(Server.Sql.TypeMatch.PLAY_OFF);
             if ( sqlDictionaryStatMatchFinalPast.StatusInfoValue.Status == false )
             {
                 return false;
@@ -902,7 +902,7 @@ namespace Server.Championship
                 }
             }
 
-            if (GenerateMatch(sqlChampionshipTeam1.IdTeam.Value, sqlChampionshipTeam2.IdTeam.Value, 0, Server.Sql.TypeMatch.FINAL) == false)
+            if (GenerateMatch(sqlChampionshipTeam1.IdTeam.Value, sqlChampionshipTeam2.IdTeam.Value, 0, Server.Sql.TypeMatch.PLAY_OFF) == false)
             {
                 return false;
             }
@@ -1077,7 +1077,7 @@ namespace Server.Championship
         /// </summary>
         private void InitSpreadLocalVisitor()
         {
-            SqlDictionaryStatMatch sqlDictionaryStatMatch = LoadStatMatch(Server.Sql.TypeMatch.ALL);
+            SqlDictionaryStatMatch sqlDictionaryStatMatch = LoadStatMatch(Server.Sql.TypeMatch.Undefined);
 
             _dicSpread.Clear();
             foreach (ulong idTeam in _listTeam)
@@ -1145,7 +1145,7 @@ namespace Server.Championship
             // Only fixtures from the week just before the start week are loaded.
             sqlFilterStatMatch.Week = _startWeek - 1;
 
-            if (typeMatch != Server.Sql.TypeMatch.ALL)
+            if (typeMatch != Server.Sql.TypeMatch.Undefined)
             {
                 sqlFilterStatMatch.TypeMatch = typeMatch;
             }

@@ -617,11 +617,11 @@ namespace ToolDB.Tools
                 if (typeDay < TypeDay.EndMatchDay1)
                 {
                     sqlFilterStatMatch.Week = (uint)typeDay - (uint)TypeDay.StarteMatchOdd1;
-                    sqlFilterStatMatch.TypeMatch = TypeMatch.Duel;
+                    sqlFilterStatMatch.TypeMatch = TypeMatch.PLAY_OFF;
                 }
                 else
                 {
-                    sqlFilterStatMatch.TypeMatch = TypeMatch.Match;
+                    sqlFilterStatMatch.TypeMatch = TypeMatch.REGULAR_SEASON;
                 }
             }                                 
 

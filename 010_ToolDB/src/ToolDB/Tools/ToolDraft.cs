@@ -77,7 +77,7 @@ namespace ToolDB.Tools
                 filterCurrentStatMatch.IdWorld = idWorld;
                 filterCurrentStatMatch.Season = season - 1;
                 filterCurrentStatMatch.TypeLeague = typeLeague;
-                filterCurrentStatMatch.TypeMatch = TypeMatch.Play;
+                filterCurrentStatMatch.TypeMatch = TypeMatch.PLAY_OFF;
                 SqlFilterChampionship filterChampionship = new SqlFilterChampionship();
                 filterChampionship.IdWorld = idWorld;
                 filterChampionship.Season = season - 1;
