@@ -618,11 +618,11 @@ namespace ToolDB.Tools
                 if (typeDay < TypeDay.EndMatchDay1)
                 {
                     sqlFilterStatMatch.Week = (uint)typeDay - (uint)TypeDay.Friday;
-                    sqlFilterStatMatch.TypeMatch = TypeMatch.Duel;
+                    sqlFilterStatMatch.TypeMatch = TypeMatch.PRE_SEASON;
                 }
                 else
                 {
-                    sqlFilterStatMatch.TypeMatch = TypeMatch.Match;
+                    sqlFilterStatMatch.TypeMatch = TypeMatch.REGULAR_SEASON;
                 }
             }                                 
 
