@@ -17,6 +17,18 @@ namespace Client
             DataContext = View;
         }
 
+        public ulong IdTeam
+        {
+            get { return View.IdTeam; }
+            set { View.IdTeam = value; }
+        }
+
+        public ulong IdTeamOpponent
+        {
+            get { return View.IdTeamOpponent; }
+            set { View.IdTeamOpponent = value; }
+        }
+
         public void OnShow(bool bUseLastMatch)
         {
             View.OnShow(bUseLastMatch);

@@ -12,7 +12,7 @@ namespace Client.DataView
 {
     /// <summary>
     /// View model of Mail: the team's mails, read through SelectMail, the teams they can be sent
-    /// to, and sending through NewMail to the teams named in "A;B".
+    /// to, and sending through NewMail to the teams named in "A;B" (a refused send is said).
     /// </summary>
     public class MailView : DataView
     {
@@ -79,7 +79,18 @@ namespace Client.DataView
                 Mail = body,
                 FromTeamId = (ulong)Identifier.Instance.IdTeam
             };
-            new NewMail().DoWork(mail);
+            NewMail newMail = new NewMail();
+            newMail.Completed += NewMailCompleted;
+            newMail.DoWork(mail);
+        }
+
+        /// <summary>A send the data service refuses is said, as a refused delete is.</summary>
+        private void NewMailCompleted(object sender, NewMailCompletedEventArgs e)
+        {
+            if (e.Error != null)
+                FootUsPage.CurrentPage.ShowMessageBox("ERROR_ACCESS_DENIED", true);
+            else if (!e.Result.Status)
+                FootUsPage.CurrentPage.ShowMessageBox(e.Result.Message, true);
         }
 
         public void DeleteMail(UnitMail mail)

@@ -5,18 +5,22 @@ using Client.Utils;
 using DataBaseLite;
 using Server.Sql.Filter;
 using Server.Sql.Object;
+using Server.Tool;
 
 namespace Client.DataView
 {
     /// <summary>
     /// The players the team scouts or has scouted, shared by the scouting views: read once
-    /// through SelectTeamScout, kept here and changed through AddToScout and RemoveFromScout.
-    /// A team has four scouts, so at most four players are being scouted at a time.
+    /// through SelectTeamScout, kept here and changed through AddToScout, UpdateScout (a player's
+    /// own row changes state) and RemoveFromScout; a call the data service refuses reads the list
+    /// again. A team has four scouts, so at most four players are being scouted at a time.
     /// </summary>
     public class ScoutListCommon
     {
         public class ScoutedPlayer
         {
+            /// <summary>The TableTeamScout row, 0 until its insert has come back.</summary>
+            public ulong Id { get; set; }
             public ulong IdPlayer { get; set; }
             public SqlTeamScout.ScoutState State { get; set; }
         }
@@ -73,8 +77,13 @@ namespace Client.DataView
         public void RemoveFromScout(ulong idPlayer)
         {
             foreach (ScoutedPlayer player in _list.Where(p => p.IdPlayer == idPlayer && p.State != SqlTeamScout.ScoutState.Scouted).ToList())
+            {
                 _list.Remove(player);
-            new RemoveFromScout().DoWork(new SqlFilterTeamScout { IdTeam = Identifier.Instance.IdTeam, IdPlayer = idPlayer }, this, Identifier.Instance.IdWorld);
+                // Only the removed row goes: what a scout has already reported stays known.
+                RemoveFromScout remove = new RemoveFromScout();
+                remove.Completed += (sender, e) => CheckDone(e.Error, e.Result);
+                remove.DoWork(new SqlFilterTeamScout { IdTeam = Identifier.Instance.IdTeam, IdPlayer = idPlayer, Scouted = (ushort)player.State }, this, Identifier.Instance.IdWorld);
+            }
             RaiseNbrChange();
         }
 
@@ -97,7 +106,7 @@ namespace Client.DataView
                 {
                     _list.Clear();
                     foreach (SqlTeamScout scout in e.Result.Data.Values)
-                        _list.Add(new ScoutedPlayer { IdPlayer = scout.IdPlayer ?? 0, State = (SqlTeamScout.ScoutState)(scout.Scouted ?? 0) });
+                        _list.Add(new ScoutedPlayer { Id = scout.Id, IdPlayer = scout.IdPlayer ?? 0, State = (SqlTeamScout.ScoutState)(scout.Scouted ?? 0) });
                     _loaded = true;
                     RaiseNbrChange();
                 }
@@ -111,9 +120,13 @@ namespace Client.DataView
             return _list.Any(p => p.IdPlayer == idPlayer && p.State == state);
         }
 
+        /// <summary>
+        /// A player still on the list (to scout or being scouted) keeps his row, which changes
+        /// state; otherwise a row is inserted.
+        /// </summary>
         private void Add(ulong idPlayer, SqlTeamScout.ScoutState state)
         {
-            _list.Add(new ScoutedPlayer { IdPlayer = idPlayer, State = state });
+            ScoutedPlayer player = _list.FirstOrDefault(p => p.IdPlayer == idPlayer && p.State != SqlTeamScout.ScoutState.Scouted);
             SqlTeamScout scout = new SqlTeamScout
             {
                 IdTeam = Identifier.Instance.IdTeam,
@@ -122,8 +135,41 @@ namespace Client.DataView
                 Season = Identifier.Instance.Season,
                 Day = (ushort)Identifier.Instance.Day
             };
-            new AddToScout().DoWork(scout, this, Identifier.Instance.IdWorld);
+            if (player != null && player.Id != 0)
+            {
+                player.State = state;
+                scout.Id = player.Id;
+                UpdateScout update = new UpdateScout();
+                update.Completed += (sender, e) => CheckDone(e.Error, e.Result);
+                update.DoWork(scout, this, Identifier.Instance.IdWorld);
+            }
+            else
+            {
+                if (player == null)
+                    _list.Add(player = new ScoutedPlayer { IdPlayer = idPlayer });
+                player.State = state;
+                AddToScout add = new AddToScout();
+                add.Completed += (sender, e) =>
+                {
+                    if (CheckDone(e.Error, e.Result))
+                        player.Id = e.Result.Id;
+                };
+                add.DoWork(scout, this, Identifier.Instance.IdWorld);
+            }
             RaiseNbrChange();
+        }
+
+        /// <summary>
+        /// A refused change is reported and the list read again, so the free-scout count follows
+        /// the rows.
+        /// </summary>
+        private bool CheckDone(Exception error, StatusInfo result)
+        {
+            if (error == null && result != null && result.Status)
+                return true;
+            FootUsPage.CurrentPage.ShowMessageBox(error == null && result != null ? result.Message : "ERROR_COM", true);
+            GetScoutedPlayerList(list => { }, true);
+            return false;
         }
 
         private void RaiseNbrChange()

@@ -97,6 +97,11 @@ namespace Client.DataView
             purchaseItem.Completed += PurchaseItemCompleted;
             creditSomeCyans.Completed += CreditSomeCyansCompleted;
             _popupConfirm.Visibility = System.Windows.Visibility.Collapsed;
+
+            // The price list comes with the settings (TablePurchasePrice).
+            GetSettingContainer settings = new GetSettingContainer();
+            settings.Completed += (sender, e) => { if (e.Error == null) SetDicPrice(e.Result.DicPrice); };
+            settings.DoWork(this);
         }
 
         /// <summary>
@@ -208,6 +213,10 @@ namespace Client.DataView
             sqlFilter.IdWorld = idWorld.Value;
             LoadingManager.Instance.StartWaiting();
 
+            // A fresh request object with one Completed handler, as in UpdateMoney.
+            getPurchase = new GetPurchase();
+            getPurchase.Completed += GetPurchaseCompleted;
+            getPurchase.DoWork(sqlFilter, this);
         }
 
         public uint GetDaysLeft(SqlPurchase purchase)
@@ -238,6 +247,9 @@ namespace Client.DataView
                 {
                     if (!e.Result.StatusInfoValue.Status)
                     {
+                        // A purchase waiting on this check ends here.
+                        _type = TypePurchase.None;
+                        GotPurchase -= ShopView_GotPurchase;
                         FootUsPage.CurrentPage.ShowMessageBox("ERROR_ACCESS_DENIED", true);
                         LoadingManager.Instance.StopWaiting();
                         return;
@@ -260,6 +272,12 @@ namespace Client.DataView
                             GotPurchase(null);
                         }
                     }
+                }
+                else
+                {
+                    _type = TypePurchase.None;
+                    GotPurchase -= ShopView_GotPurchase;
+                    FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
                 }
                 LoadingManager.Instance.StopWaiting();
             }
@@ -387,14 +405,8 @@ namespace Client.DataView
                         SqlAccount account = e.Result.Data.Values.FirstOrDefault();
                         // ExtraSlot must have a value, or this line throws.
                         HasMoreCharacterSlots = account.ExtraSlot.Value;
-                        // With no balance on the account, the flow stops here and _type is left as
-                        // it was.
-                        if (!account.Cyans.HasValue)
-                        {
-                            LoadingManager.Instance.StopWaiting();
-                            return;
-                        }
-                        Money = account.Cyans.Value;
+                        // No balance on the account counts as none, so a purchase is refused below.
+                        Money = account.Cyans ?? 0;
                         // _type is None when this load came from UpdateMoney, so only the balance
                         // is refreshed.
                         if (_type != TypePurchase.None)

@@ -7,30 +7,38 @@ using Server.Sql.Object;
 namespace Client.DataView
 {
     /// <summary>
-    /// The players on the team's short list, read once through SelectShortList; the views add
-    /// and remove ids as they change it. ShortList stays null until the list has come back.
+    /// The players on the team's short list, read through SelectShortList for the team chosen;
+    /// the views add and remove ids as they change it. ShortList is empty, never null, until
+    /// the list has come back; the ids read are then added to it.
     /// </summary>
     public class ShortListCommon
     {
         private static ShortListCommon _instance;
+        // The team whose list ShortList holds, 0 for none.
+        private uint _idTeam;
+
         public static ShortListCommon Instance
         {
             get
             {
                 if (_instance == null)
-                {
                     _instance = new ShortListCommon();
-                    _instance.Load();
-                }
+                if (_instance._idTeam != Identifier.Instance.IdTeam)
+                    _instance.Invalidate();
                 return _instance;
             }
         }
 
         public List<ulong> ShortList { get; private set; }
 
+        private ShortListCommon()
+        {
+            ShortList = new List<ulong>();
+        }
+
         public bool IsInShortList(ulong idPlayer)
         {
-            return ShortList != null && ShortList.Contains(idPlayer);
+            return ShortList.Contains(idPlayer);
         }
 
         /// <summary>
@@ -38,7 +46,8 @@ namespace Client.DataView
         /// </summary>
         public void Invalidate()
         {
-            ShortList = null;
+            ShortList = new List<ulong>();
+            _idTeam = 0;
             Load();
         }
 
@@ -46,16 +55,16 @@ namespace Client.DataView
         {
             if (Identifier.Instance.IdTeam == 0)
                 return;
+            _idTeam = Identifier.Instance.IdTeam;
+            List<ulong> shortList = ShortList;
             SelectShortList selectShortList = new SelectShortList();
             selectShortList.Completed += (sender, e) =>
             {
                 if (!DBError.CheckDBResult(e, this) || !DBError.CheckDBResult(e.Result))
                     return;
-                List<ulong> shortList = new List<ulong>();
                 foreach (SqlTeamShortList row in e.Result.Data.Values)
-                    if (row.IdPlayer.HasValue)
+                    if (row.IdPlayer.HasValue && !shortList.Contains(row.IdPlayer.Value))
                         shortList.Add(row.IdPlayer.Value);
-                ShortList = shortList;
             };
             selectShortList.DoWork(new SqlFilterTeamShortList { IdTeam = Identifier.Instance.IdTeam }, this, Identifier.Instance.IdWorld);
         }

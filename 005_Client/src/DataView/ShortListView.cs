@@ -26,16 +26,16 @@ namespace Client.DataView
             private set { _isSlotsPurchased = value; RaisePropertyChanged("IsSlotsPurchased"); }
         }
 
-        public uint DaysLeft
+        public uint ScoutsDayLeft
         {
             get { return _daysLeft; }
-            private set { _daysLeft = value; RaisePropertyChanged("DaysLeft"); }
+            private set { _daysLeft = value; RaisePropertyChanged("ScoutsDayLeft"); }
         }
 
         public void GotPurchase(SqlPurchase purchase)
         {
             IsSlotsPurchased = purchase != null;
-            DaysLeft = purchase == null ? 0 : ShopView.Instance.GetDaysLeft(purchase);
+            ScoutsDayLeft = purchase == null ? 0 : ShopView.Instance.GetDaysLeft(purchase);
         }
 
         /// <summary>Gives a row's scout the player chosen in its list.</summary>

@@ -35,6 +35,14 @@ namespace Client.Pages.Team
             // The view is refreshed before the sheets and headers, so they can read its team and
             // opponent ids during their own OnShow.
             View.OnShow();
+            // The own team's header and season sheet; the last match's opponent, beside the own
+            // team, over the last match's sheet.
+            m_teamHeader.IdTeam = View.IdTeam;
+            m_teamSheet.IdTeam = View.IdTeam;
+            m_teamHeaderVs.IdTeam = View.IdTeam;
+            m_teamHeaderOpponent.IdTeam = View.IdTeamOpponent;
+            m_teamSheetComparaison.IdTeam = View.IdTeam;
+            m_teamSheetComparaison.IdTeamOpponent = View.IdTeamOpponent;
 
             // The false/true flags tell the own-team sheet from the comparison sheet.
             m_teamSheet.OnShow(false);
