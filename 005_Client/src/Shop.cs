@@ -1,27 +1,96 @@
+using System.Collections.Generic;
 using System.Windows.Controls;
+using System.Windows.Data;
 using Client.Utils;
 using Client.Utils.Abstract;
 using Client.DataView;
+using LocalizationLib;
+using Server.Sql;
 
 namespace Client
 {
     /// <summary>
-    /// The shop page (Page.xaml pageShop), over ShopView.
+    /// The shop page (Page.xaml pageShop), over ShopView: the cyans left, the options the
+    /// character played can buy (BuyItem) and the packs (BuyPack), each at its price; a click
+    /// buys through ShopView.Buy, which checks the cyans and asks for confirmation.
     /// </summary>
     public class Shop : FootUsPage
     {
+        private static readonly TypePurchase[] ItemTypes =
+        {
+            TypePurchase.Gameplan, TypePurchase.Playbook, TypePurchase.Training, TypePurchase.Scouts,
+            TypePurchase.Roster, TypePurchase.RosterCarac, TypePurchase.MedicalOffice, TypePurchase.DetailedAffinityMale,
+            TypePurchase.DetailedAffinityFeamle, TypePurchase.TrainingBoost, TypePurchase.TrainingAuto, TypePurchase.LeagueInformation
+        };
+
+        private static readonly TypePurchase[] PackTypes =
+        {
+            TypePurchase.ProLeaguePack, TypePurchase.UniLeaguePack, TypePurchase.PackTactics,
+            TypePurchase.PackEvaluation, TypePurchase.PackTitular
+        };
+
+        private readonly Dictionary<TypePurchase, BuyItem> _items = new Dictionary<TypePurchase, BuyItem>();
+        private readonly Dictionary<TypePurchase, BuyPack> _packs = new Dictionary<TypePurchase, BuyPack>();
+
         public ShopView View { get; private set; }
 
         public Shop()
         {
             View = ShopView.Instance;
             DataContext = View;
+
+            TextBlock money = new TextBlock();
+            money.SetBinding(TextBlock.TextProperty, new Binding("MoneyLeft.LocalizedValue"));
+            WrapPanel items = new WrapPanel();
+            foreach (TypePurchase type in ItemTypes)
+            {
+                TypePurchase bought = type;
+                BuyItem item = new BuyItem();
+                item.BuyClick += (sender, e) => Buy(bought);
+                _items.Add(type, item);
+                items.Children.Add(item);
+            }
+            WrapPanel packs = new WrapPanel();
+            foreach (TypePurchase type in PackTypes)
+            {
+                TypePurchase bought = type;
+                BuyPack pack = new BuyPack();
+                pack.BuyPackClick += (sender, e) => Buy(bought);
+                _packs.Add(type, pack);
+                packs.Children.Add(pack);
+            }
+            StackPanel panel = new StackPanel();
+            panel.Children.Add(money);
+            panel.Children.Add(items);
+            panel.Children.Add(packs);
+            Content = new ScrollViewer { Content = panel };
         }
 
         public override void Show()
         {
             View.UpdateMoney();
+            foreach (KeyValuePair<TypePurchase, BuyItem> item in _items)
+            {
+                item.Value.TextTitle = Localization.FormatString(View.GetPurchaseSummary(item.Key));
+                item.Value.View.Price = View.GetPurchasePrice(item.Key);
+            }
+            foreach (KeyValuePair<TypePurchase, BuyPack> pack in _packs)
+            {
+                pack.Value.TextTitle = Localization.FormatString(View.GetPurchaseSummary(pack.Key));
+                pack.Value.TextBuyPack = View.GetPurchasePrice(pack.Key) + " µ";
+            }
             base.Show();
+        }
+
+        /// <summary>
+        /// The options are the character's: one must be played to buy them.
+        /// </summary>
+        private void Buy(TypePurchase type)
+        {
+            if (Identifier.Instance.IdManager == 0)
+                ShowMessageBox("ASK_PLAYER_SELECTION", true);
+            else
+                View.Buy(Identifier.Instance.IdManager, type, this, View.UpdateMoney, Identifier.Instance.IdWorld);
         }
 
         /// <summary>

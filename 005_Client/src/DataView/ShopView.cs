@@ -301,9 +301,10 @@ namespace Client.DataView
             return price.Price;
         }
 
-        private string GetPurchaseSummary()
+        /// <summary>The localization key naming a purchase (the confirm box, the shop's items).</summary>
+        public string GetPurchaseSummary(TypePurchase type)
         {
-            switch (_type)
+            switch (type)
             {
                 case TypePurchase.SlotsCharacter:
                     return "PURCHASE_SLOTS_SUMMARY";
@@ -465,11 +466,11 @@ namespace Client.DataView
             _popupConfirm.Visibility = System.Windows.Visibility.Visible;
             if (purchase == null)
             {
-                _popupConfirm.Show(GetRequestedValue(_type), GetPurchaseDelay(), GetPurchaseSummary(), false, OnConfirmPurchase);
+                _popupConfirm.Show(GetRequestedValue(_type), GetPurchaseDelay(), GetPurchaseSummary(_type), false, OnConfirmPurchase);
             }
             else
             {
-                _popupConfirm.Show(GetRequestedValue(_type), GetPurchaseDelay(), GetPurchaseSummary(), true, OnConfirmPurchase);
+                _popupConfirm.Show(GetRequestedValue(_type), GetPurchaseDelay(), GetPurchaseSummary(_type), true, OnConfirmPurchase);
             }
 
             _page.ShowDialBoxCustom(_popupConfirm, true);

@@ -79,8 +79,8 @@ namespace Client.Pages.Budget
         private void OnBuyMoney(object sender, RoutedEventArgs e)
         {
             // OnPurchaseMoneyCompleted is passed as the callback, so the budget is refreshed only
-            // once the purchase completes.
-            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.Money, this, OnPurchaseMoneyCompleted);
+            // once the purchase completes. Money is the account's, bought for no character.
+            ShopView.Instance.Buy(TypePurchase.Money, this, OnPurchaseMoneyCompleted);
         }
         private void OnPurchaseMoneyCompleted()
         {
