@@ -61,4 +61,9 @@ INSERT INTO TablePurchasePrice (ID, Price) VALUES
   (44, 300), -- AMKitExtremeLong
   (45, 300), -- AMKitExtremeShort
   (46, 350), -- AMKitPerformerHigh
-  (47, 350); -- AMKitPerformerLow
+  (47, 350), -- AMKitPerformerLow
+  (48, 200), -- CreateTeam
+  (49, 150), -- ScoutPack
+  (50, 100), -- ShortListSlots
+  (51, 150), -- BuySearchPlayerPack
+  (52, 100); -- BuyRandomPack

@@ -92,7 +92,7 @@ namespace Client
             CharacterProfile profile = new CharacterProfile();
             profile.View.Manager = manager;
             profile.View.ManagerName = manager.Name;
-            ShopView.Instance.Buy(manager.Id, bModifyTeam ? TypePurchase.ModifyTeam : TypePurchase.ModifyCharacter, this,
+            ShopView.Instance.Buy(manager.Id, bModifyTeam ? TypePurchase.eModifyTeam : TypePurchase.eModifyCharacter, this,
                 () => Save(profile, bModifyTeam),
                 () =>
                 {

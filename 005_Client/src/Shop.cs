@@ -18,15 +18,15 @@ namespace Client
     {
         private static readonly TypePurchase[] ItemTypes =
         {
-            TypePurchase.Gameplan, TypePurchase.Playbook, TypePurchase.Training, TypePurchase.Scouts,
-            TypePurchase.Roster, TypePurchase.RosterCarac, TypePurchase.MedicalOffice, TypePurchase.DetailedAffinityMale,
-            TypePurchase.DetailedAffinityFeamle, TypePurchase.TrainingBoost, TypePurchase.TrainingAuto, TypePurchase.LeagueInformation
+            TypePurchase.eGamePlan, TypePurchase.ePlayBook, TypePurchase.eTraining, TypePurchase.eScouts,
+            TypePurchase.eRoster, TypePurchase.eRosterCarac, TypePurchase.eInjuries, TypePurchase.eAffinity,
+            TypePurchase.eTeamAffinity, TypePurchase.eTrainingBoost, TypePurchase.eTrainingAuto, TypePurchase.eInfoLeague
         };
 
         private static readonly TypePurchase[] PackTypes =
         {
-            TypePurchase.ProLeaguePack, TypePurchase.UniLeaguePack, TypePurchase.PackTactics,
-            TypePurchase.PackEvaluation, TypePurchase.PackTitular
+            TypePurchase.ePackAboLiguePro, TypePurchase.eAboLigueUni, TypePurchase.ePackTactic,
+            TypePurchase.ePackEvolution, TypePurchase.ePackTitular
         };
 
         private readonly Dictionary<TypePurchase, BuyItem> _items = new Dictionary<TypePurchase, BuyItem>();

@@ -50,9 +50,9 @@ namespace DataBaseLite.Tests
             GetSettingContainer settings = new GetSettingContainer();
             SqlDictionaryPurchasePrice prices = Run<GetSettingContainerCompletedEventArgs>(h => settings.Completed += h, () => settings.DoWork(null)).Result.DicPrice;
             Assert.True(prices.StatusInfoValue.Status, prices.StatusInfoValue.Message);
-            foreach (TypePurchase type in Enum.GetValues(typeof(TypePurchase)).Cast<TypePurchase>().Where(t => t != TypePurchase.None))
+            foreach (TypePurchase type in Enum.GetValues(typeof(TypePurchase)).Cast<TypePurchase>().Where(t => t != TypePurchase.eNoPurchase))
                 Assert.Equal((ulong)type, prices.Data.Values.ElementAt((int)type - 1).Id);
-            uint price = prices.Data.Values.ElementAt((int)TypePurchase.Scouts - 1).Price;
+            uint price = prices.Data.Values.ElementAt((int)TypePurchase.eScouts - 1).Price;
             Assert.True(price > 0);
 
             StatusInfo poor = SqlQuery.Insert<SqlTableAccount>(new SqlAccount { Email = "p@s", Password = "x", Cyans = price - 1, ExtraSlot = false, Login = "poorScout", IdSponsorship = 0, IdSponsor = 0 }, DataBaseLite.DBConfig.DBConfig.ConnectionParametersCommon);
@@ -62,7 +62,7 @@ namespace DataBaseLite.Tests
             Func<ulong, StatusInfo> buy = idAccount =>
             {
                 PurchaseItem call = new PurchaseItem();
-                SqlPurchase purchase = new SqlPurchase { IdAccount = (uint)idAccount, IdCharacter = 3, TypePurchase = TypePurchase.Scouts };
+                SqlPurchase purchase = new SqlPurchase { IdAccount = (uint)idAccount, IdCharacter = 3, TypePurchase = TypePurchase.eScouts };
                 return Run<PurchaseItemCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(World, purchase, null)).Result;
             };
             Func<ulong, int> purchases = idAccount => SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(new SqlFilterPurchase { IdAccount = idAccount }, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(World)).Data.Count;

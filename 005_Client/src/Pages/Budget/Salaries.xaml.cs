@@ -80,7 +80,7 @@ namespace Client.Pages.Budget
         {
             // OnPurchaseMoneyCompleted is passed as the callback, so the budget is refreshed only
             // once the purchase completes. Money is the account's, bought for no character.
-            ShopView.Instance.Buy(TypePurchase.Money, this, OnPurchaseMoneyCompleted);
+            ShopView.Instance.Buy(TypePurchase.eMoney, this, OnPurchaseMoneyCompleted);
         }
         private void OnPurchaseMoneyCompleted()
         {
