@@ -123,7 +123,7 @@ namespace DataBaseLite
             // Filters by purchase type Plan only; any purchase of that type in the world passes
             // the check, whatever team bought it.
             SqlFilterPurchase filter = new SqlFilterPurchase {
-                TypePurchase = new TypePurchase?(TypePurchase.Plan)
+                TypePurchase = new TypePurchase?(TypePurchase.eGamePlan)
             };
             SqlDictionaryPurchase purchase = Server.Sql.SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld));
             // No plan purchases means nothing is inserted and Completed carries a null plan.

@@ -502,7 +502,7 @@ namespace DataBaseLite
         {
             var maxScout = 2;
             // Look if they have the scout subscription to add more players
-            var purchase = SqlQuery.SelectUnique<SqlPurchase, SqlTablePurchase>(new SqlFilterPurchase { TypePurchase = TypePurchase.SCOUT_4 }, DBConfig.DBConfig.ConnectionParameters);
+            var purchase = SqlQuery.SelectUnique<SqlPurchase, SqlTablePurchase>(new SqlFilterPurchase { TypePurchase = TypePurchase.eScouts }, DBConfig.DBConfig.ConnectionParameters);
             if (purchase != null)
                 maxScout = 6;
 
@@ -794,7 +794,7 @@ namespace DataBaseLite
                 if (p.Value.Titular == 1)
                 {
                     // purchase to check
-                    var purchaseDic = SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(new SqlFilterPurchase { TypePurchase = TypePurchase.DEVELOPMENT_CHANGE }, DBConfig.DBConfig.ConnectionParameters);
+                    var purchaseDic = SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(new SqlFilterPurchase { TypePurchase = TypePurchase.ePackEvolution }, DBConfig.DBConfig.ConnectionParameters);
                     if (purchaseDic.Data.Count == 0)
                     {
                         StatusInfo ret = new StatusInfo();
@@ -1871,7 +1871,7 @@ namespace DataBaseLite
         [OperationContract]
         public SqlGamePlan AddGamePlanCriteria(SqlGamePlanCriteria sqlCriteria)
         {
-            var purchaseDic = SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(new SqlFilterPurchase { TypePurchase = TypePurchase.GAME_PLAN }, DBConfig.DBConfig.ConnectionParameters);
+            var purchaseDic = SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(new SqlFilterPurchase { TypePurchase = TypePurchase.eGamePlan }, DBConfig.DBConfig.ConnectionParameters);
             if (purchaseDic.Data.Count == 0)
                 return null;
 

@@ -189,7 +189,7 @@ namespace DataBaseLite
                     SqlFilterPurchase filterPurchase = new SqlFilterPurchase();
                     // The purchase filter sets only the purchase type, so any stored purchase of
                     // that type in this world lets the change through.
-                    filterPurchase.TypePurchase = TypePurchase.NewTitularPaid;
+                    filterPurchase.TypePurchase = TypePurchase.ePackTitular;
 
                     SqlDictionaryPurchase purchases = SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(filterPurchase , DBConfig.DBConfig.GetWorldParameter(idWorld));
 

@@ -44,7 +44,7 @@ namespace Client
             view.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(view_PropertyChanged);
             // Team counts are loaded for the Advanced league, which is the league Clear sets as
             // the default filter.
-            Identifier.Instance.UpdateCountTeam(TypeLeague.Advanced);
+            Identifier.Instance.UpdateCountTeam(TypeLeague.PRO);
             FilterName.SelectedIndex = 0;
 		}
 
@@ -76,7 +76,7 @@ namespace Client
             // The world and league lists are deselected first, then the filters are reset to their
             // defaults: no world, Advanced league, UTC time zone.
             DataView.FilterWorld = null;
-			DataView.FilterLeague = TypeLeague.Advanced;
+			DataView.FilterLeague = TypeLeague.PRO;
 			DataView.FilterTimezone = TypeTimezone.UTC;
 			DataView.SelectedObjectives.Clear();
             // An IdTeam of 0 clears the header so it shows no team until a new row is picked.
@@ -254,7 +254,7 @@ namespace Client
                 // The count is refreshed only for AdvancedPro. The season is fetched again only
                 // when a world is already chosen, since GetCurrentSeason needs one.
                 if (workView.LeagueChoice == LeagueChoice.AdvancedPro)
-                    Identifier.Instance.UpdateCountTeam(TypeLeague.Advanced);
+                    Identifier.Instance.UpdateCountTeam(TypeLeague.PRO);
 				if (workView.FilterWorld != null)
 					workView.GetCurrentSeason(workView.FilterWorld);
 			}

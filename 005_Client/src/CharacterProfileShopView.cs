@@ -140,7 +140,7 @@ namespace Client
         public void CheckPurchase()
         {
             // request all purchase of character
-            ShopView.Instance.CheckPurchase(CharacterId, TypePurchase.USER_PRO, WorldId);
+            ShopView.Instance.CheckPurchase(CharacterId, TypePurchase.eAboLiguePro, WorldId);
 
         }
         /// <summary>
@@ -152,13 +152,13 @@ namespace Client
             // Pro-league status and days left are updated first, then both prices are fetched from
             // ShopView.
             GotPurchase(sqlFullManager);
-            CharacterPrice = ShopView.Instance.GetPurchasePrice(Server.Sql.TypePurchase.USER_CHARACTER);
-            TeamPrice = ShopView.Instance.GetPurchasePrice(Server.Sql.TypePurchase.USER_TEAM);
+            CharacterPrice = ShopView.Instance.GetPurchasePrice(Server.Sql.TypePurchase.eModifyCharacter);
+            TeamPrice = ShopView.Instance.GetPurchasePrice(Server.Sql.TypePurchase.eModifyTeam);
 
             string loc = null;
 
             // ajoute la possibilité d'acheter un boost si on est en amateur ou en pro
-            if (sqlFullManager.TypeLeague == TypeLeague.AMA)
+            if (sqlFullManager.TypeLeague == TypeLeague.COLLEGE)
             {
                 loc = "BUY_BOOST_AMATEUR";
                 ToolTipBoost = new LocalizedString("TOOL_TIPS_MICROPAYEMENT_AMATEUR");
@@ -182,7 +182,7 @@ namespace Client
             // character's purchase never resets IsInProLeague to false.
             if ((sqlFullManager.PurchaseLeaguePro != null) && (sqlFullManager.PurchaseLeaguePro.IdCharacter == CharacterId))
             {
-                if (sqlFullManager.PurchaseLeaguePro.TypePurchase == TypePurchase.USER_PRO)
+                if (sqlFullManager.PurchaseLeaguePro.TypePurchase == TypePurchase.eAboLiguePro)
                 {
                     IsInProLeague = true;
                     // CurrentDay must hold a value here, or .Value throws.
@@ -206,7 +206,7 @@ namespace Client
             // arrives.
             if (purchase != null)
             {
-                if ((purchase.IdCharacter == CharacterId) && (purchase.TypePurchase == TypePurchase.USER_PRO))
+                if ((purchase.IdCharacter == CharacterId) && (purchase.TypePurchase == TypePurchase.eAboLiguePro))
                 {
                     IsInProLeague = true;
                     DaysLeftInProLeague = ShopView.Instance.GetDaysLeft(purchase, Manager.CurrentSeason, Manager.CurrentDay.Value);

@@ -262,13 +262,13 @@ namespace Client
             Localization.LocalizeTraversal(StackPanelBottom);
             Localization.LocalizeTraversal(TextBuyPack);
 
-            _BuyItem.View.Price = ShopView.Instance.GetRequestedValue(TypePurchase.TypePurchase_Gameplan);
+            _BuyItem.View.Price = ShopView.Instance.GetRequestedValue(TypePurchase.eGamePlan);
             _BuyItem.View.TextDaysLeft = new LocalizedFormatedString("BUY_DAYS_LEFT", "$DAYS", View, "GamePlanDayLeft");
 
             // The handler unsubscribes itself only when a matching gameplan purchase arrives. Each
             // call to Init or OnPurchaseCompleted adds another subscription until then.
             ShopView.Instance.GotPurchase += GotPurchase;
-            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.TypePurchase_Gameplan);
+            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.eGamePlan);
         }
 
         /// <summary>
@@ -277,7 +277,7 @@ namespace Client
         /// </summary>
         private void GotPurchase(SqlPurchase purchase)
         {
-            if(purchase != null && purchase.IdAccount == Identifier.Instance.IdAccount && purchase.IdCharacter == Identifier.Instance.IdManager && purchase.TypePurchase == TypePurchase.TypePurchase_Gameplan)
+            if(purchase != null && purchase.IdAccount == Identifier.Instance.IdAccount && purchase.IdCharacter == Identifier.Instance.IdManager && purchase.TypePurchase == TypePurchase.eGamePlan)
             {
                
                 Localization.LocalizeTraversal(StackPanelButtons);
@@ -699,20 +699,20 @@ namespace Client
         private void OnPurchaseCompleted()
         {
             ShopView.Instance.GotPurchase += GotPurchase;
-            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.TypePurchase_Gameplan);
+            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.eGamePlan);
         }
 
         #region BUY BUTTON
         private void ButtonBuyGameplan_Click(object sender, RoutedEventArgs e)
         {
-            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.TypePurchase_Gameplan, FootUsPage.CurrentPage, OnPurchaseCompleted);
+            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.eGamePlan, FootUsPage.CurrentPage, OnPurchaseCompleted);
         }
 
         private void ButtonBuyPack_Click(object sender, RoutedEventArgs e)
         {
             // Buying the pack also calls OnPurchaseCompleted, but GotPurchase reacts only to a
             // TypePurchase_Gameplan record.
-            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.TypePurchase_GameplanPack, FootUsPage.CurrentPage, OnPurchaseCompleted);
+            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.ePackTactic, FootUsPage.CurrentPage, OnPurchaseCompleted);
         }
 
         private void ButtonBuyGameplan_MouseEnter(object sender, MouseEventArgs e)

@@ -347,7 +347,7 @@ namespace Client
             prop.sqlImageJersey = new Server.Sql.Object.SqlImage();
 
             // A new team always starts in this league with every linked id set to 0.
-            prop.sqlTeam.League = Server.Sql.TypeLeague.DorBlue;
+            prop.sqlTeam.League = Server.Sql.TypeLeague.PRO;
             prop.sqlTeam.IdImageIcon = 0;
             prop.sqlTeam.IdImageMotif = 0;
             prop.sqlTeam.IdObjectiveHead = 0;

@@ -26,7 +26,7 @@ namespace Client {
 
             object v = this.Resources["TeamSelectorViewDS"];
 
-            TeamCommon.Instance.GetDictionary(CallbackTeam, TypeLeague.ClubChampionship);
+            TeamCommon.Instance.GetDictionary(CallbackTeam, TypeLeague.PRO);
         }
 
         public void Init( TeamSelected callback ) {
@@ -43,7 +43,7 @@ namespace Client {
             _currentDictionary = null;
             _callBack = callback;
 
-            TeamCommon.Instance.GetDictionary(CallbackTeam, TypeLeague.ClubChampionship);
+            TeamCommon.Instance.GetDictionary(CallbackTeam, TypeLeague.PRO);
         }
 
         public TeamSelectorView DataView {
@@ -57,7 +57,7 @@ namespace Client {
                 DataView.ListTeam.Clear();
             }
 
-            TypeLeague league = TypeLeague.ClubChampionship;
+            TypeLeague league = TypeLeague.PRO;
             TeamCommon.Instance.GetDictionary( CallbackTeam, league);
         }
 
@@ -69,7 +69,7 @@ namespace Client {
             }
             DataView.ListTeam = listTeam;
 
-            if (_currentDictionary == null && Identifier.Instance.TypeLeague == TypeLeague.ClubChampionship) {
+            if (_currentDictionary == null && Identifier.Instance.TypeLeague == TypeLeague.PRO) {
                 // Runs only on the first load after construction or Init, so a later reload keeps
                 // the user's pick. An explicit IDTeam wins; 0 falls back to the signed-in user's
                 // team. Dictionary indexing throws if that id is absent.

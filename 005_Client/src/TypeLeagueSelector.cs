@@ -14,7 +14,7 @@ namespace Client {
         /// Defaults to MondialUnique, which matches the view's initial value, so the two agree
         /// before any change.
         /// </summary>
-        public static readonly DependencyProperty SelectedTypeLeagueProperty = DependencyProperty.Register("SelectedTypeLeague", typeof(TypeLeague), typeof(TypeLeagueSelector), new PropertyMetadata(TypeLeague.MondialUnique, OnSelectedTypeLeagueChanged));
+        public static readonly DependencyProperty SelectedTypeLeagueProperty = DependencyProperty.Register("SelectedTypeLeague", typeof(TypeLeague), typeof(TypeLeagueSelector), new PropertyMetadata(TypeLeague.PRO, OnSelectedTypeLeagueChanged));
         /// <summary>
         /// Retrieves the TypeLeagueSelectorView.
         /// </summary>

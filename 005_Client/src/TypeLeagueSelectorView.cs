@@ -33,7 +33,7 @@ namespace Client {
         /// <summary>
         /// Starts on MondialUnique to match the selector's dependency property default.
         /// </summary>
-        private TypeLeague _SelectedTypeLeague = TypeLeague.MondialUnique;
+        private TypeLeague _SelectedTypeLeague = TypeLeague.PRO;
 
         #endregion //Properties
 
@@ -42,9 +42,9 @@ namespace Client {
             this.Label = new LocalizedString("SELECT_LEAGUE");
             this.TypeLeagueList = new ParameterLocalizedList<TypeLeague>();
             // Only these three leagues are offered, in this order.
-            this.TypeLeagueList.Add(new ParameterLocalized(TypeLeague.MondialUnique));
-            this.TypeLeagueList.Add(new ParameterLocalized(TypeLeague.MondialFantasy));
-            this.TypeLeagueList.Add(new ParameterLocalized(TypeLeague.World));
+            this.TypeLeagueList.Add(new ParameterLocalized(TypeLeague.PRO));
+            this.TypeLeagueList.Add(new ParameterLocalized(TypeLeague.PRO));
+            this.TypeLeagueList.Add(new ParameterLocalized(TypeLeague.HIGH_SCHOOL));
             // The view subscribes to the Identifier singleton and never unsubscribes, so the
             // singleton keeps every view instance alive.
             Identifier.Instance.PropertyChanged += new PropertyChangedEventHandler(this.Instance_PropertyChanged);
@@ -52,7 +52,7 @@ namespace Client {
 
         private void Instance_PropertyChanged(object sender, PropertyChangedEventArgs e) {
             // None is ignored so a cleared identifier does not wipe the current choice.
-            if (e.PropertyName == "TypeLeague" && Identifier.Instance.TypeLeague != TypeLeague.None) {
+            if (e.PropertyName == "TypeLeague" && Identifier.Instance.TypeLeague != TypeLeague.Undefined) {
                 this.SelectedTypeLeague = Identifier.Instance.TypeLeague;
             }
         }

@@ -108,14 +108,14 @@ namespace ShadowScheduler.Tests
         {
             var world = CreateWorld(NewRoot());
             var current = SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(new SqlFilter(), world);
-            var before = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(new SqlFilterPlayer { League = TypeLeague.National }, world).DataList;
+            var before = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(new SqlFilterPlayer { League = TypeLeague.PRO }, world).DataList;
             // The season's final, as the played Super Bowl leaves it (GetChampions reads it).
             // Its two teams are of the two conferences (divisions 1-3 and 4-6).
             var standings = SqlQuery.Select<SqlTableChampionship, SqlDictionaryChampionship>(new SqlFilterChampionship { IdWorld = current.IdWorld,
-                League = TypeLeague.National, Season = current.Season }, world).DataList;
+                League = TypeLeague.PRO, Season = current.Season }, world).DataList;
             ulong? local = standings.First(c => (int)c.Division.Value <= 3).IdTeam, visitor = standings.First(c => (int)c.Division.Value > 3).IdTeam;
             Assert.True(SqlQuery.Insert<SqlTableStatMatch>(new SqlStatMatch { IdTeamLocal = local, IdTeamVisitor = visitor,
-                IdStatReplay = 0, TypeMatch = TypeMatch.PLAY_OFF, IdTeamWin = local, IdWorld = current.IdWorld, TypeLeague = TypeLeague.National,
+                IdStatReplay = 0, TypeMatch = TypeMatch.PLAY_OFF, IdTeamWin = local, IdWorld = current.IdWorld, TypeLeague = TypeLeague.PRO,
                 Season = current.Season, Week = 20, ScoreLocal = 21, ScoreVisitor = 7, TypeStatus = TypeStatus.DONE, DateEnd = DateTime.Now, Seed = 0,
                 ScoreVisitorQ1 = 7, ScoreVisitorQ2 = 0, ScoreVisitorQ3 = 0, ScoreVisitorQ4 = 0, ScoreVisitorOT = 0, ScoreLocalQ1 = 7, ScoreLocalQ2 = 7,
                 ScoreLocalQ3 = 7, ScoreLocalQ4 = 0, ScoreLocalOT = 0, PossessionLocal = 50, PossessionVisitor = 50, TimeMatch = 0, TimeAggreg = 0 }, world).Status);

@@ -111,8 +111,8 @@ namespace Tool.Tests
             using (var world = new World())
             {
                 // Manager 5 bought the playbook only; manager 6 bought the roster option.
-                world.Row("TablePurchase", "IdAccount", 1, "IdCharacter", 5, "TypePurchase", (int)TypePurchase.Playbook, "ExpirationSeason", 2015);
-                world.Row("TablePurchase", "IdAccount", 2, "IdCharacter", 6, "TypePurchase", (int)TypePurchase.RosterOption, "ExpirationSeason", 2015);
+                world.Row("TablePurchase", "IdAccount", 1, "IdCharacter", 5, "TypePurchase", (int)TypePurchase.ePlayBook, "ExpirationSeason", 2015);
+                world.Row("TablePurchase", "IdAccount", 2, "IdCharacter", 6, "TypePurchase", (int)TypePurchase.eRoster, "ExpirationSeason", 2015);
                 var check = PurchaseCheck.Instance;
 
                 Assert.False(check.IsRosterOption(5, world.Handler));

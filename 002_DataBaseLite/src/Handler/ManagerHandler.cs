@@ -217,7 +217,7 @@ namespace DataBaseLite.Handler
                             sqlFullManager.PurchaseLeaguePro = SqlQuery.SelectUnique<SqlPurchase, SqlTablePurchase>(new SqlFilterPurchase()
                             {
                                 IdCharacter = sqlFullManager.Id,
-                                TypePurchase = TypePurchase.LEAGUEPRO
+                                TypePurchase = TypePurchase.eAboLiguePro
                             }, DBConfig.DBConfig.GetWorldParameter(sqlWorldAddress));
                             break;
                         case TypeLeague.RETURN_PRO:

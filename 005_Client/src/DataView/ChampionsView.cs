@@ -31,7 +31,7 @@ namespace Client.DataView
             set { _commonView = value; }
         }
 
-        private TypeLeague _SelectedLeague = TypeLeague.NFL;
+        private TypeLeague _SelectedLeague = TypeLeague.PRO;
         public TypeLeague SelectedLeague
         {
             get { return this._SelectedLeague; }

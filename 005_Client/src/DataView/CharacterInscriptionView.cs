@@ -41,7 +41,7 @@ namespace Client.DataView
         private LocalizedFormatedString _textInfoWorld;
         private SqlDictionaryWorld _sqlWorlds;
         private Parameters.LeagueChoice _leaguechoice = Parameters.LeagueChoice.AdvancedPro;
-        private TypeLeague _filterleague = TypeLeague.Advanced;
+        private TypeLeague _filterleague = TypeLeague.PRO;
         private TypeTimezone _timeZone;
         private SqlWorld _world;
         private TypeManager _managerType = TypeManager.GM;
@@ -199,7 +199,7 @@ namespace Client.DataView
                 switch (_leaguechoice)
                 {
                     case Parameters.LeagueChoice.AdvancedPro:
-                        FilterLeague = TypeLeague.Advanced;
+                        FilterLeague = TypeLeague.PRO;
                         break;
                 }
                 RaisePropertyChanged("LeagueChoice");

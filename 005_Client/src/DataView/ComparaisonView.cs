@@ -325,9 +325,9 @@ namespace Client.DataView
             AreRequestActivated = false;
 
             AvailableLeagues = new ParameterLocalizedList<TypeLeague>();
-            AvailableLeagues.Add(new ParameterLocalized(TypeLeague.NFL));
-            AvailableLeagues.Add(new ParameterLocalized(TypeLeague.NCAA));
-            AvailableLeagues.Add(new ParameterLocalized(TypeLeague.CFL));
+            AvailableLeagues.Add(new ParameterLocalized(TypeLeague.PRO));
+            AvailableLeagues.Add(new ParameterLocalized(TypeLeague.HIGH_SCHOOL));
+            AvailableLeagues.Add(new ParameterLocalized(TypeLeague.UNIVERSITY));
 
             AvailablePlayerTypes = new ParameterLocalizedList<Player_Type>();
             // Relies on Player_Type values running contiguously from QB to ST.

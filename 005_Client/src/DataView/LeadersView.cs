@@ -14,7 +14,7 @@ namespace Client.DataView
     public class LeadersView : DataView
     {
         private ObservableCollection<uint> _AvailableSeasons;
-        private TypeLeague _SelectedLeague = TypeLeague.NFL;
+        private TypeLeague _SelectedLeague = TypeLeague.PRO;
         private CommonView _commonView = CommonView.Instance;
         private uint? _SelectedSeason = null;
         private TypeMatch _SelectedTypeMatch;
@@ -102,9 +102,9 @@ namespace Client.DataView
             
 
             AvailableLeagues = new ParameterLocalizedList<TypeLeague>();
-            AvailableLeagues.Add(new ParameterLocalized(TypeLeague.NFL));
-            AvailableLeagues.Add(new ParameterLocalized(TypeLeague.CFL));
-            AvailableLeagues.Add(new ParameterLocalized(TypeLeague.FR));
+            AvailableLeagues.Add(new ParameterLocalized(TypeLeague.PRO));
+            AvailableLeagues.Add(new ParameterLocalized(TypeLeague.UNIVERSITY));
+            AvailableLeagues.Add(new ParameterLocalized(TypeLeague.HIGH_SCHOOL));
 
             AreRequestActivated = false;
 
@@ -140,7 +140,7 @@ namespace Client.DataView
             {
                 AvailableSeasons = Identifier.Instance.AvailableSeasons;
             }
-            if (e.PropertyName == "TypeLeague" && Identifier.Instance.TypeLeague != TypeLeague.NONE)
+            if (e.PropertyName == "TypeLeague" && Identifier.Instance.TypeLeague != TypeLeague.Undefined)
             {
                 SelectedLeague = Identifier.Instance.TypeLeague;
             }

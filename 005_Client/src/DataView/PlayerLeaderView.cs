@@ -233,7 +233,7 @@ namespace Client.DataView
         public PlayerLeaderView ( )
         {
             IsDefense = false;
-            League = TypeLeague.ProFootUS;
+            League = TypeLeague.PRO;
             // Season defaults to 2000 until a caller sets it.
             SelectedSeason = 2000;
             // Setting -1 through the property skips opening a summary but still raises the change

@@ -1503,9 +1503,9 @@ namespace Client.DataView
                 DataBaseLite.GetPlayerTypeNumber gptn = new DataBaseLite.GetPlayerTypeNumber();
                 gptn.Completed += new EventHandler<GetPlayerTypeNumberCompletedEventArgs>(onSelectPlayerTypeCountCompleted);
                 if(!world.HasValue)
-                    gptn.DoWork(new SqlFilterPlayerJoin { IdWorld = Identifier.Instance.IdWorld,League=TypeLeague.NCAA},this);
+                    gptn.DoWork(new SqlFilterPlayerJoin { IdWorld = Identifier.Instance.IdWorld,League=TypeLeague.HIGH_SCHOOL},this);
                 else
-                    gptn.DoWork(new SqlFilterPlayerJoin { IdWorld = world.Value, League = TypeLeague.NCAA }, this);
+                    gptn.DoWork(new SqlFilterPlayerJoin { IdWorld = world.Value, League = TypeLeague.HIGH_SCHOOL }, this);
             }
 
             // New request objects are created on every refresh and their handlers are attached

@@ -442,7 +442,7 @@ namespace Client.DataView
         {
             PlayerType1 = Player_Type.PLAYER_TYPE_ALL;
             Status1 = TypePlayerStatus.FREE_AGENT;
-            CurrentLeague = TypeLeague.NFL;
+            CurrentLeague = TypeLeague.PRO;
         }
 
         public void UpdatePlayerList()
@@ -1053,7 +1053,7 @@ namespace Client.DataView
             if (purchase != null &&
                purchase.IdAccount == Identifier.Instance.IdAccount &&
                purchase.IdCharacter == Identifier.Instance.IdManager &&
-               purchase.TypePurchase == TypePurchase.PREMIUM)
+               purchase.TypePurchase == TypePurchase.eAboLiguePro)
             {
                 // Premium: more scouts
                 _maxScoutCount = 6;

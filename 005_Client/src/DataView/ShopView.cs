@@ -22,7 +22,7 @@ namespace Client.DataView
         private uint? _worldId;
         private LocalizedFormatedString _sMoneyLeft;
         private bool _hasMoreCharacterSlots;
-        private TypePurchase _type = TypePurchase.None;
+        private TypePurchase _type = TypePurchase.eNoPurchase;
         private FootUsPage _page;
         private Dictionary<ulong, SqlPurchasePrice>.ValueCollection _pricesDic;
 
@@ -128,7 +128,7 @@ namespace Client.DataView
                 LoadingManager.Instance.StartWaiting();
                 // Resetting _type makes GetAccountCyansCompleted only refresh the balance. This
                 // also drops any purchase that was still in progress.
-                _type = TypePurchase.None;
+                _type = TypePurchase.eNoPurchase;
 
                 // A fresh request object gets exactly one Completed handler. Reusing the old
                 // object would add the handler again on every call.
@@ -170,7 +170,7 @@ namespace Client.DataView
         {
             // _type is the "purchase in progress" flag. Any value other than None blocks a second
             // Buy, so every path that ends or fails a purchase must set it back to None.
-            if (_type != TypePurchase.None)
+            if (_type != TypePurchase.eNoPurchase)
             {
                 FootUsPage.CurrentPage.ShowMessageBox("BUY_ERROR_ALREADY_BUYING", true);
                 return;
@@ -273,7 +273,7 @@ namespace Client.DataView
         public uint GetRequestedValue(TypePurchase typePurchase)
         {
             // None and a missing price list both count as free.
-            if (typePurchase == TypePurchase.None) return 0;
+            if (typePurchase == TypePurchase.eNoPurchase) return 0;
             if (_pricesDic == null) return 0;
             // The price list is read by position, not by key. Enum value N maps to the Nth entry
             // in the list's enumeration order, so value 3 reads index 2. The order of the list
@@ -287,47 +287,47 @@ namespace Client.DataView
         {
             switch (_type)
             {
-                case TypePurchase.SlotsCharacter:
+                case TypePurchase.eCharactersSlots:
                     return "PURCHASE_SLOTS_SUMMARY";
-                case TypePurchase.ModifyCharacter:
+                case TypePurchase.eModifyCharacter:
                     return "PURCHASE_MODIFY_CHARAC_SUMMARY";
-                case TypePurchase.ModifyTeam:
+                case TypePurchase.eModifyTeam:
                     return "PURCHASE_MODIFY_TEAM_SUMMARY";
-                case TypePurchase.ProLeaguePack:
+                case TypePurchase.ePackAboLiguePro:
                     return "PURCHASE_PROLEAGUE_PACK_SUMMARY";
-                case TypePurchase.Gameplan:
+                case TypePurchase.eGamePlan:
                     return "PURCHASE_GAMEPLAN_SUMMARY";
-                case TypePurchase.Playbook:
+                case TypePurchase.ePlayBook:
                     return "PURCHASE_PLAYBOOK_SUMMARY";
-                case TypePurchase.Training:
+                case TypePurchase.eTraining:
                     return "PURCHASE_TRAINING_SUMMARY";
-                case TypePurchase.Scouts:
+                case TypePurchase.eScouts:
                     return "PURCHASE_SCOUTS_SUMMARY";
-                case TypePurchase.Roster:
+                case TypePurchase.eRoster:
                     return "PURCHASE_ROSTER_SUMMARY";
-                case TypePurchase.MedicalOffice:
+                case TypePurchase.eInjuries:
                     return "PURCHASE_INJURIES_SUMMARY";
-                case TypePurchase.DetailedAffinityMale:
+                case TypePurchase.eAffinity:
                     return "PURCHASE_AFFINITY_SUMMARY";
-                case TypePurchase.DetailedAffinityFeamle:
+                case TypePurchase.eTeamAffinity:
                     return "PURCHASE_TEAM_AFFINITY_SUMMARY";
-                case TypePurchase.PackTactics:
+                case TypePurchase.ePackTactic:
                     return "PURCHASE_PACK_TACTIC_SUMMARY";
-                case TypePurchase.PackEvaluation:
+                case TypePurchase.ePackEvolution:
                     return "PURCHASE_PACK_EVOLUTION_SUMMARY";
-                case TypePurchase.PackTitular:
+                case TypePurchase.ePackTitular:
                     return "PURCHASE_PACK_TITULAR_SUMMARY";
-                case TypePurchase.TrainingBoost:
+                case TypePurchase.eTrainingBoost:
                     return "PURCHASE_TRAINING_BOOST_SUMMARY";
-                case TypePurchase.TrainingAuto:
+                case TypePurchase.eTrainingAuto:
                     return "PURCHASE_TRAINING_AUTO_SUMMARY";
-                case TypePurchase.RosterCarac:
+                case TypePurchase.eRosterCarac:
                     return "PURCHASE_ROSTER_CARAC_SUMMARY";
-                case TypePurchase.LeagueInformation:
+                case TypePurchase.eInfoLeague:
                     return "PURCHASE_INFO_LEAGUE_SUMMARY";
-                case TypePurchase.UniLeaguePack:
+                case TypePurchase.eAboLigueUni:
                     return "PURCHASE_UNILEAGUE_PACK_SUMMARY";
-                case TypePurchase.AddCyans:
+                case TypePurchase.eMoney:
                     return "PURCHASE_MONEY";
             }
 
@@ -339,27 +339,27 @@ namespace Client.DataView
         {
             switch (_type)
             {
-                case TypePurchase.SlotsCharacter:
-                case TypePurchase.ModifyCharacter:
-                case TypePurchase.ModifyTeam:
-                case TypePurchase.DetailedAffinityMale:
-                case TypePurchase.DetailedAffinityFeamle:
-                case TypePurchase.AddCyans:
+                case TypePurchase.eCharactersSlots:
+                case TypePurchase.eModifyCharacter:
+                case TypePurchase.eModifyTeam:
+                case TypePurchase.eAffinity:
+                case TypePurchase.eTeamAffinity:
+                case TypePurchase.eMoney:
                     return 0;
-                case TypePurchase.ProLeaguePack:
-                case TypePurchase.PackTactics:
-                case TypePurchase.Gameplan:
-                case TypePurchase.Playbook:
-                case TypePurchase.Training:
-                case TypePurchase.Scouts:
-                case TypePurchase.PackEvaluation:
-                case TypePurchase.Roster:
-                case TypePurchase.MedicalOffice:
-                case TypePurchase.PackTitular:
-                case TypePurchase.TrainingBoost:
-                case TypePurchase.TrainingAuto:
-                case TypePurchase.RosterCarac:
-                case TypePurchase.UniLeaguePack:
+                case TypePurchase.ePackAboLiguePro:
+                case TypePurchase.ePackTactic:
+                case TypePurchase.eGamePlan:
+                case TypePurchase.ePlayBook:
+                case TypePurchase.eTraining:
+                case TypePurchase.eScouts:
+                case TypePurchase.ePackEvolution:
+                case TypePurchase.eRoster:
+                case TypePurchase.eInjuries:
+                case TypePurchase.ePackTitular:
+                case TypePurchase.eTrainingBoost:
+                case TypePurchase.eTrainingAuto:
+                case TypePurchase.eRosterCarac:
+                case TypePurchase.eAboLigueUni:
                     // 27 matches the season length used in GetDaysLeft. These types are shown in
                     // the popup as lasting one season's worth of days.
                     return 27;
@@ -377,7 +377,7 @@ namespace Client.DataView
                 {
                     if (!e.Result.StatusInfoValue.Status)
                     {
-                        _type = TypePurchase.None;
+                        _type = TypePurchase.eNoPurchase;
                         FootUsPage.CurrentPage.ShowMessageBox("ERROR_ACCESS_DENIED", true);
                         LoadingManager.Instance.StopWaiting();
                         return;
@@ -397,7 +397,7 @@ namespace Client.DataView
                         Money = account.Cyans.Value;
                         // _type is None when this load came from UpdateMoney, so only the balance
                         // is refreshed.
-                        if (_type != TypePurchase.None)
+                        if (_type != TypePurchase.eNoPurchase)
                         {
                             uint requestedValue = GetRequestedValue(_type);
                             if (Money < requestedValue)
@@ -405,7 +405,7 @@ namespace Client.DataView
                                 // OnReturnToShop, called on "Yes", also resets _type. It is reset
                                 // here as well so the "No" answer ends the purchase too.
                                 _page.ShowMessageBox(DialBox.Buttons.YesNo, "POPUP_NOT_ENOUGH_CYANS", OnReturnToShop, true);
-                                _type = TypePurchase.None;
+                                _type = TypePurchase.eNoPurchase;
                             }
                             else
                             {
@@ -416,7 +416,7 @@ namespace Client.DataView
                                 // Purchases tied to a character go through CheckPurchase, except
                                 // ModifyCharacter and ModifyTeam. All other purchases answer
                                 // GotPurchase at once, based on HasMoreCharacterSlots.
-                                if (_characterID != null && _type != TypePurchase.ModifyCharacter && _type != TypePurchase.ModifyTeam)
+                                if (_characterID != null && _type != TypePurchase.eModifyCharacter && _type != TypePurchase.eModifyTeam)
                                 {
                                     CheckPurchase(_characterID, _type, _worldId);
                                 }
@@ -435,12 +435,12 @@ namespace Client.DataView
                     }
                     else
                     {
-                        _type = TypePurchase.None;
+                        _type = TypePurchase.eNoPurchase;
                     }
                 }
                 else
                 {
-                    _type = TypePurchase.None;
+                    _type = TypePurchase.eNoPurchase;
                 }
                 // This pairs with the StartWaiting in Buy or UpdateMoney.
                 LoadingManager.Instance.StopWaiting();
@@ -486,7 +486,7 @@ namespace Client.DataView
             }
             else
             {
-                _type = TypePurchase.None;
+                _type = TypePurchase.eNoPurchase;
             }
             // The dialog box is closed whichever answer was given.
             _page.CancelDialbox();
@@ -517,7 +517,7 @@ namespace Client.DataView
         /// </summary>
         public void CancelPurchase()
         {
-            _type = TypePurchase.None;
+            _type = TypePurchase.eNoPurchase;
             _characterID = 0; 
             PurchaseConfirmed = null; 
             PurchaseCompleted = null;
@@ -525,7 +525,7 @@ namespace Client.DataView
 
         public void OnReturnToShop()
         {
-            _type = TypePurchase.None;
+            _type = TypePurchase.eNoPurchase;
             // The navigation target is set first. Click then lets the host page switch to the shop
             // through a synthetic menu item.
             Identifier.Instance.NavigationHelperView.PageName = "pageShop";
@@ -550,7 +550,7 @@ namespace Client.DataView
                         // the server.
                         uint price = GetRequestedValue(_type);
                         Money -= price;
-                        _type = TypePurchase.None;
+                        _type = TypePurchase.eNoPurchase;
                         if (PurchaseCompleted != null)
                         {
                             PurchaseCompleted.Invoke();
@@ -561,13 +561,13 @@ namespace Client.DataView
                     {
                         // The server refused the purchase. The balance is left untouched and its
                         // message is shown.
-                        _type = TypePurchase.None;
+                        _type = TypePurchase.eNoPurchase;
                         FootUsPage.CurrentPage.ShowMessageBox(e.Result.Message, true);
                     }
                 }
                 else
                 {
-                    _type = TypePurchase.None;
+                    _type = TypePurchase.eNoPurchase;
                     FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
                 }
                 // This pairs with the StartWaiting in Buy.

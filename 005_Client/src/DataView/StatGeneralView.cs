@@ -18,7 +18,7 @@ namespace Client.DataView
 
 		private GetFullStat getFullStat = new GetFullStat();
 
-		private TypeLeague _SelectedLeague = TypeLeague.RegularSeason;
+		private TypeLeague _SelectedLeague = TypeLeague.PRO;
 		private ObservableCollection<UserControl> _StatCategories;
 		private ObservableCollection<uint> _AvailableSeasons;
 		private uint? _SelectedSeason = null;
@@ -116,9 +116,9 @@ namespace Client.DataView
 			AvailableLeagues = new ParameterLocalizedList<TypeLeague>();
 
 			// add the different choices
-			AvailableLeagues.Add(new ParameterLocalized(TypeLeague.RegularSeason));
-			AvailableLeagues.Add(new ParameterLocalized(TypeLeague.SeasonPlayOff));
-			AvailableLeagues.Add(new ParameterLocalized(TypeLeague.Cup));
+			AvailableLeagues.Add(new ParameterLocalized(TypeLeague.PRO));
+			AvailableLeagues.Add(new ParameterLocalized(TypeLeague.UNIVERSITY));
+			AvailableLeagues.Add(new ParameterLocalized(TypeLeague.UNIVERSITY));
 
 			// Blocks server requests while the selections are being set up.
 			AreRequestActivated = false;

@@ -118,7 +118,7 @@ namespace Tool.Money
             // below throw.
             Dictionary<uint, SqlBudget> dicBudget = BuildBudgetDictionary(idWorld, sqlDictionaryTeam, sqlHandler);
 
-            if (FirstSeason == false && typeLeague == TypeLeague.Pro)
+            if (FirstSeason == false && typeLeague == TypeLeague.PRO)
             {
                 DictionaryChampion dicChampion = Championship.Championship.Instance.GetChampions(idWorld, season, typeLeague,
                                                                                     sqlHandler);

@@ -304,8 +304,8 @@ namespace Tool.Money
                 {
                     // In these two leagues the length is capped at 5 minus the player's Year, so a
                     // player in Year 2 gets at most 3 seasons.
-                    if (sqlPlayerSource.TypeLeague == TypeLeague.LE_CHAMPIONSHIP_N2 ||
-                        sqlPlayerSource.TypeLeague == TypeLeague.LE_CHAMPIONSHIP_N3)
+                    if (sqlPlayerSource.TypeLeague == TypeLeague.UNIVERSITY ||
+                        sqlPlayerSource.TypeLeague == TypeLeague.HIGH_SCHOOL)
                         return Math.Min(i, 5 - sqlPlayerSource.Year.Value);
 
                     return i;

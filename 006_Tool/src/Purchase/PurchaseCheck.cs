@@ -27,17 +27,17 @@ namespace Tool.Purchase
 
         public bool IsRosterOption(ulong idManager, SqlHandler connection)
         {
-            return this.IsPurchaseOption(idManager, TypePurchase.RosterOption, connection);
+            return this.IsPurchaseOption(idManager, TypePurchase.eRoster, connection);
         }
 
         public bool IsGamePlanOption(ulong idManager, SqlHandler connection)
         {
-            return this.IsPurchaseOption(idManager, TypePurchase.GamePlanFilter, connection);
+            return this.IsPurchaseOption(idManager, TypePurchase.eGamePlan, connection);
         }
 
         public bool IsPlaybookOption(ulong idManager, SqlHandler connection)
         {
-            return this.IsPurchaseOption(idManager, TypePurchase.Playbook, connection);
+            return this.IsPurchaseOption(idManager, TypePurchase.ePlayBook, connection);
         }
 
         /// <summary>

@@ -651,7 +651,7 @@ namespace ShadowScheduler
 
             // This loop walks every TypeLeague value from National to NationalWomen, so it relies
             // on those leagues being contiguous in the enum.
-            for (TypeLeague league = TypeLeague.National; league <= TypeLeague.NationalWomen; league++)
+            for (TypeLeague league = TypeLeague.PRO; league <= TypeLeague.COLLEGE; league++)
             {
                 Logger.LogInfo(sqlInfoCurrent.IdWorld + ":Init New Task... " + league);
 
@@ -707,7 +707,7 @@ namespace ShadowScheduler
             // Update Position Offeree
             SqlFilterPlayer filterPlayer = new SqlFilterPlayer();
             // Only players of the National league are ranked here.
-            filterPlayer.League = TypeLeague.National;
+            filterPlayer.League = TypeLeague.PRO;
 
             SqlDictionaryPlayer playerDico = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(filterPlayer, SqlConnectionParameters);
 

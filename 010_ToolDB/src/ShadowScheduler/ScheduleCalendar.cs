@@ -100,8 +100,8 @@ namespace ShadowScheduler
                             // true value from the loop above.
                             switch (sqlSchedulerTask.TypeLeague)
                             {
-                                case TypeLeague.Bronze:
-                                case TypeLeague.Silver:
+                                case TypeLeague.HIGH_SCHOOL:
+                                case TypeLeague.UNIVERSITY:
                                     for (TypeDay day = TypeDay.D24; day <= TypeDay.D27; day++)
                                     {
                                         task.Day = day;
@@ -109,7 +109,7 @@ namespace ShadowScheduler
                                         if (success == false) { break; }
                                     }
                                     break;
-                                case TypeLeague.Gold:
+                                case TypeLeague.PRO:
                                     task.Day = TypeDay.D27;
                                     success = sqlTableSchedulerTask.Insert(task);
                                     break;
@@ -128,11 +128,11 @@ namespace ShadowScheduler
                     {
                         switch (sqlSchedulerTask.TypeLeague)
                         {
-                            case TypeLeague.Bronze:
+                            case TypeLeague.HIGH_SCHOOL:
                                 Random random = Rand.GetNewRandom();
                                 SqlNews sqlNews = new SqlNews();
                                 sqlNews.TypeNews = TypeNews.Prolongation;
-                                sqlNews.TypeLeague = TypeLeague.Bronze;
+                                sqlNews.TypeLeague = TypeLeague.HIGH_SCHOOL;
                                 sqlNews.IdWorld = (uint)sqlSchedulerTask.IdWorld;
                                 sqlNews.IdPlayer = null;
                                 sqlNews.IdTeam = 0;
@@ -144,9 +144,9 @@ namespace ShadowScheduler
 
                                 SqlQuery.Insert<SqlTableNews>(sqlNews, sqlHandler);
                                 break;
-                            case TypeLeague.Silver:
+                            case TypeLeague.UNIVERSITY:
                                 break;
-                            case TypeLeague.Gold:
+                            case TypeLeague.PRO:
                                 break;
                         }
                     }

@@ -73,7 +73,7 @@ namespace ShadowScheduler
             bool firstTime = sqlSchedulerTask.Day == TypeDay.First;
             // Only the League type does any work; other types just commit with nothing changed and
             // the task left Running.
-            if (sqlSchedulerTask.TypeLeague == TypeLeague.League)
+            if (sqlSchedulerTask.TypeLeague == TypeLeague.PRO)
             {
                 Program.Logger.LogInfo(sqlSchedulerTask.IdWorld + ":Generate First Tasks ...");
                 if (result)

@@ -660,7 +660,7 @@ namespace ShadowScheduler
                     // it and plays only matches involving that team id.
                     bool swap = false;
                     if (sqlInfoDataOnlyPro != null && sqlInfoDataOnlyPro.Value != 0
-                        && sqlStatMatch.TypeLeague != TypeLeague.ProLeague)
+                        && sqlStatMatch.TypeLeague != TypeLeague.PRO)
                     {
                         swap = true;
                     }

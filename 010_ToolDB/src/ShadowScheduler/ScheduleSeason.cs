@@ -89,7 +89,7 @@ namespace ShadowScheduler
                 return false;
             }
             
-            if (sqlSchedulerTask.TypeLeague != TypeLeague.LDB)
+            if (sqlSchedulerTask.TypeLeague != TypeLeague.PRO)
             { 
                 var filter = new SqlFilterSchedulerTask();
                 filter.IdWorld = sqlSchedulerTask.IdWorld;
@@ -100,11 +100,11 @@ namespace ShadowScheduler
 
                 switch (sqlSchedulerTask.TypeLeague)
                 {
-                    case TypeLeague.Euro:
-                        filter.TypeLeague = TypeLeague.LDB;
+                    case TypeLeague.UNIVERSITY:
+                        filter.TypeLeague = TypeLeague.PRO;
                         break;
-                    case TypeLeague.World:
-                        filter.TypeLeague = TypeLeague.Euro;
+                    case TypeLeague.HIGH_SCHOOL:
+                        filter.TypeLeague = TypeLeague.UNIVERSITY;
                         break;
                 }
 

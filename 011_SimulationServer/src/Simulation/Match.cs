@@ -563,7 +563,7 @@ namespace SimulationServer.Simulation
                     if (player != null)
                         ReplayLogger.AddScoreEvent(scoreEvent, player, GetDefenseIndex()); // get carrier in endzone
                     else
-                        ReplayLogger.AddScoreEvent(scoreEvent, new Player(new Server.Sql.Join.SqlPlayerJoin(), 0, TypeLeague.Empty), GetDefenseIndex());
+                        ReplayLogger.AddScoreEvent(scoreEvent, new Player(new Server.Sql.Join.SqlPlayerJoin(), 0, TypeLeague.Undefined), GetDefenseIndex());
                     break;
                 case ScoreEvent.FieldGoal:
                     int idx = GetAttackIndex();

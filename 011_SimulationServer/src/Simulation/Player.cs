@@ -900,7 +900,7 @@ namespace SimulationServer.Simulation
             Hand = (float)sqlPlayer.Hand;
             Foot = (float)sqlPlayer.Foot;
             Kick = (float)sqlPlayer.Kick;
-            IsPro = (typeLeague == TypeLeague.Pro);
+            IsPro = (typeLeague == TypeLeague.PRO);
             Loyalty = (byte)sqlPlayer.Loyalty;
             Affinity = (byte)sqlPlayer.Affinity;
             RefuseToPlay = (bool)sqlPlayer.RefuseToPlay;

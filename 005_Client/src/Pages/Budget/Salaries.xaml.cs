@@ -80,7 +80,7 @@ namespace Client.Pages.Budget
         {
             // OnPurchaseMoneyCompleted is passed as the callback, so the budget is refreshed only
             // once the purchase completes.
-            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.Money, this, OnPurchaseMoneyCompleted);
+            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.eMoney, this, OnPurchaseMoneyCompleted);
         }
         private void OnPurchaseMoneyCompleted()
         {

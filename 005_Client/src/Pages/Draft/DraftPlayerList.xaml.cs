@@ -103,7 +103,7 @@ namespace Client.Pages.Draft
             VisualStateManager.GoToState(this, "Normal", true);
             draftPlayerListView.Init();
             searchPlayerView.PageShowed = true;
-            searchPlayerView.CurrentLeague = TypeLeague.NCAA;
+            searchPlayerView.CurrentLeague = TypeLeague.HIGH_SCHOOL;
             searchPlayerView.Init();
             VisualStateManager.GoToState(Players, "SubSubMenuButtonSelected", true);
 

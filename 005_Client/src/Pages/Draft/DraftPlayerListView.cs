@@ -330,7 +330,7 @@ namespace Client.Pages.Draft
                 var lFilter = new SqlFilterPlayerJoin
                 {
                     IdWorld = Identifier.Instance.IdWorld,
-                    League = TypeLeague.NCAA,
+                    League = TypeLeague.HIGH_SCHOOL,
                 };
                 lCount.DoWork(lFilter, this);
             }
@@ -349,7 +349,7 @@ namespace Client.Pages.Draft
             else
             {
                 lSelectFilterDraftPlayer.League = Identifier.Instance.TypeLeague + 1;
-                lSelectFilterDraftPlayer.Year = (byte)(lSelectFilterDraftPlayer.League == TypeLeague.NFL ? 1 : 4);
+                lSelectFilterDraftPlayer.Year = (byte)(lSelectFilterDraftPlayer.League == TypeLeague.PRO ? 1 : 4);
             }
             if (_selectedPlayerType != null && (_selectedPlayerType.Value != Convert.ToUInt64(Player_Type.Undefined)))
             {

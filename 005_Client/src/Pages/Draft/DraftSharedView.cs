@@ -188,7 +188,7 @@ namespace Client.Pages.Draft
             else
             {
                 selectPlayerJoin.League = Identifier.Instance.TypeLeague + 1;
-                selectPlayerJoin.Year = (byte?)(selectPlayerJoin.League == TypeLeague.RESERVE ? 1 : 4);
+                selectPlayerJoin.Year = (byte?)(selectPlayerJoin.League == TypeLeague.UNIVERSITY ? 1 : 4);
             }
             selectPlayerJoin.IdWorld = Identifier.Instance.IdWorld;
             selectPlayerJoin.IdTeamDraftList = Identifier.Instance.IdTeam;

@@ -59,7 +59,7 @@ namespace Client.Pages.Home
             // Subscribes before CheckPurchase so a reply raised right away is not missed. Each
             // Show adds another handler, and only a matching purchase removes one.
             DataView.ShopView.Instance.GotPurchase += new ShopView.CheckPurchaseEventHandler(GotPurchase);
-            DataView.ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.InfoLeague);
+            DataView.ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.eInfoLeague);
 
             base.Show();
 
@@ -144,14 +144,14 @@ namespace Client.Pages.Home
         {
             // On completion the purchase is checked again, so the day count and stat button
             // reflect the new purchase.
-            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.InfoLeague, FootUsPage.CurrentPage, OnPurchaseInfoLeagueCompleted);
+            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.eInfoLeague, FootUsPage.CurrentPage, OnPurchaseInfoLeagueCompleted);
         }
 
         private void OnPurchaseInfoLeagueCompleted()
         {
             // Same subscribe-then-check order as in Show.
             ShopView.Instance.GotPurchase += new ShopView.CheckPurchaseEventHandler(GotPurchase);
-            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.InfoLeague);
+            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.eInfoLeague);
         }
 
         private void GotPurchase(SqlPurchase purchase)
@@ -159,7 +159,7 @@ namespace Client.Pages.Home
             // The event is shared by every listener of the shop view, so only a league info
             // purchase for the current account and manager is handled here.
             if (purchase != null &&
-                purchase.IdAccount == Identifier.Instance.IdAccount && purchase.IdCharacter == Identifier.Instance.IdManager && purchase.TypePurchase == TypePurchase.InfoLeague)
+                purchase.IdAccount == Identifier.Instance.IdAccount && purchase.IdCharacter == Identifier.Instance.IdManager && purchase.TypePurchase == TypePurchase.eInfoLeague)
             {
                 pageMainMenu.SetEnableStatButton(true);
                 View.InfoLeagueDayLeft = ShopView.Instance.GetDaysLeft(purchase);

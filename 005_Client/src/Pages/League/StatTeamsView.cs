@@ -20,7 +20,7 @@ namespace Client.Pages.League
         private SelectTeamIds selectTeamIds = new SelectTeamIds();
         private Dictionary<ulong, TeamSheet> _teamSheetPerTeamIdDic = new Dictionary<ulong, TeamSheet>();
 
-        private TypeLeague _SelectedTypeLeague = TypeLeague.NFL;
+        private TypeLeague _SelectedTypeLeague = TypeLeague.PRO;
         /// <summary>
         /// Changing the league or the season clears the existing sheets, because the set of teams
         /// can differ.

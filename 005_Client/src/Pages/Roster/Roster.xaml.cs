@@ -341,11 +341,11 @@ namespace Client.Pages.Roster
 
             // init long term purchase
             ShopView.Instance.GotPurchase += this.GotPurchaseRoster;
-            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.RosterChar);
+            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.eRoster);
 
             ShopView.Instance.GotPurchase += this.GotPurchaseCarac;
             // Same pattern for the characteristic option, with GotPurchaseCarac as the handler.
-            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.RosterOptionChar);
+            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.eRosterCarac);
 
             // Passing null reloads every player; ExitPlayerSummary and CallbackUpdatePlayerList
             // use the same call for a full refresh.
@@ -368,7 +368,7 @@ namespace Client.Pages.Roster
             if (purchase != null &&
                 (purchase.IdAccount == Identifier.Instance.IdAccount) &&
                 (purchase.IdCharacter == Identifier.Instance.IdManager) &&
-                (purchase.TypePurchase == TypePurchase.RosterChar))
+                (purchase.TypePurchase == TypePurchase.eRoster))
             {
                 View.RosterDayLeft = ShopView.Instance.GetDaysLeft(purchase);
                 ShopView.Instance.GotPurchase -= this.GotPurchaseRoster;
@@ -385,7 +385,7 @@ namespace Client.Pages.Roster
             if (purchase != null &&
                 (purchase.IdAccount == Identifier.Instance.IdAccount) &&
                 (purchase.IdCharacter == Identifier.Instance.IdManager) &&
-                (purchase.TypePurchase == TypePurchase.RosterOptionChar))
+                (purchase.TypePurchase == TypePurchase.eRosterCarac))
             {
                 View.RosterCaracDayLeft = ShopView.Instance.GetDaysLeft(purchase);
                 View.AddNumericChoice();
@@ -619,12 +619,12 @@ namespace Client.Pages.Roster
 
         private void ButtonBuyRoster_Click(object sender, RoutedEventArgs e)
         {
-            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.RosterChar, FootUsPage.CurrentPage, OnPurchaseCompleted);
+            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.eRoster, FootUsPage.CurrentPage, OnPurchaseCompleted);
         }
 
         private void ButtonBuyRosterCarac_Click(object sender, RoutedEventArgs e)
         {
-            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.RosterOptionChar, FootUsPage.CurrentPage, OnPurchaseCaracCompleted);
+            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.eRosterCarac, FootUsPage.CurrentPage, OnPurchaseCaracCompleted);
         }
 
         /// <summary>
@@ -634,13 +634,13 @@ namespace Client.Pages.Roster
         private void OnPurchaseCompleted()
         {
             ShopView.Instance.GotPurchase += this.GotPurchaseRoster;
-            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.RosterChar);
+            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.eRoster);
         }
 
         private void OnPurchaseCaracCompleted()
         {
             ShopView.Instance.GotPurchase += this.GotPurchaseCarac;
-            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.RosterOptionChar);
+            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.eRosterCarac);
         }
 
         /// <summary>

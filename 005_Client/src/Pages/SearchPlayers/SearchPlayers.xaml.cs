@@ -61,7 +61,7 @@ namespace Client.Pages.SearchPlayers
             ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.BuySearchPlayerPack);
 
             View.PageShowed = true;
-            View.CurrentLeague = TypeLeague.ThisLeague;
+            View.CurrentLeague = TypeLeague.PRO;
             // These handlers are added on every Show and never removed here, so showing the page
             // again adds another subscription.
             View.OnGetFreeAgentsComplete += OnGetFreeAgents;
@@ -242,7 +242,7 @@ namespace Client.Pages.SearchPlayers
             if (View.PlayerRowList != null)
                 View.PlayerRowList.Clear();
             // Any league choice resets to ThisLeague before reloading.
-            View.CurrentLeague = TypeLeague.ThisLeague;
+            View.CurrentLeague = TypeLeague.PRO;
             View.UpdatePlayerList();
         }
 

@@ -68,7 +68,7 @@ namespace Client.Pages.UserMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = (uint)(Identifier.Instance.Season - 1),
-						TypeLeague = TypeLeague.National,
+						TypeLeague = TypeLeague.PRO,
 						Week = 20
 						}, this);
 			}
@@ -78,7 +78,7 @@ namespace Client.Pages.UserMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
-						TypeLeague = TypeLeague.National,
+						TypeLeague = TypeLeague.PRO,
 						TypeMatch = TypeMatch.REGULAR_SEASON,
 						Week = (uint)(Identifier.Instance.Day - 1 - 5)
 						}, this);
@@ -89,7 +89,7 @@ namespace Client.Pages.UserMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
-						TypeLeague = TypeLeague.National,
+						TypeLeague = TypeLeague.PRO,
 						TypeMatch = TypeMatch.PLAY_OFF,
 						Week = (uint)(Identifier.Instance.Day - 1 - 7)
 						}, this);
@@ -100,7 +100,7 @@ namespace Client.Pages.UserMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
-						TypeLeague = TypeLeague.National,
+						TypeLeague = TypeLeague.PRO,
 						Week = (uint)(Identifier.Instance.Day - 1 - 7)
 						}, this);
 			}
@@ -191,7 +191,7 @@ namespace Client.Pages.UserMatch
 				{
 					MatchCalendarView.StatMatch = new SqlStatMatch
 															{
-																	TypeLeague = TypeLeague.National,
+																	TypeLeague = TypeLeague.PRO,
 																	Season = Identifier.Instance.Season,
 																	TypeMatch = TypeMatch.REGULAR_SEASON,
 																	Week = (uint)Identifier.Instance.Day - 5
@@ -204,7 +204,7 @@ namespace Client.Pages.UserMatch
 								{
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
-								TypeLeague = TypeLeague.National,
+								TypeLeague = TypeLeague.PRO,
 								TypeMatch = TypeMatch.REGULAR_SEASON,
 								Week = (uint)Identifier.Instance.Day - 5
 								}, this);
@@ -214,7 +214,7 @@ namespace Client.Pages.UserMatch
 				{
 					MatchCalendarView.StatMatch = new SqlStatMatch
 															{
-																	TypeLeague = TypeLeague.National,
+																	TypeLeague = TypeLeague.PRO,
 																	Season = Identifier.Instance.Season,
 																	TypeMatch = TypeMatch.PLAY_OFF,
 																	Week = (uint)Identifier.Instance.Day - 7
@@ -225,7 +225,7 @@ namespace Client.Pages.UserMatch
 								{
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
-								TypeLeague = TypeLeague.National,
+								TypeLeague = TypeLeague.PRO,
 								TypeMatch = TypeMatch.PLAY_OFF,
 								Week = (uint)Identifier.Instance.Day - 7
 								}, this);
@@ -235,7 +235,7 @@ namespace Client.Pages.UserMatch
 				{
 					MatchCalendarView.StatMatch = new SqlStatMatch
 															{
-																	TypeLeague = TypeLeague.National,
+																	TypeLeague = TypeLeague.PRO,
 																	Season = Identifier.Instance.Season,
 																	Week = (uint)Identifier.Instance.Day - 7
 															};
@@ -246,13 +246,13 @@ namespace Client.Pages.UserMatch
 								{
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
-								TypeLeague = TypeLeague.National,
+								TypeLeague = TypeLeague.PRO,
 								Week = (uint)Identifier.Instance.Day - 7,
 								}, this);
 					}
 				}
 				MatchCalendarView.Init(Identifier.Instance.IdWorld, Identifier.Instance.IdTeam, true);
-				MatchCalendarView.FilterDataGrid(TypeLeague.National, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
+				MatchCalendarView.FilterDataGrid(TypeLeague.PRO, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
 				progressText.Text = new LocalizedString("LOADING", false).LocalizedValue;
 				matchProgress.Value = 0;
 				MatchCalendarView.DateMatch = "Refresh";
@@ -308,7 +308,7 @@ namespace Client.Pages.UserMatch
 			// their match.
 			while (MatchCalendarView.ListMatchCalendarLine.Count != 16)
 			{
-				MatchCalendarView.FilterDataGrid(TypeLeague.National, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
+				MatchCalendarView.FilterDataGrid(TypeLeague.PRO, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
 			}
 			switch (typeChange)
 			{

@@ -323,8 +323,8 @@ namespace Server.Championship
                                 return false;
                             }
                             break;
-                        case Server.Sql.TypeLeague.PROUNI:
-                        case Server.Sql.TypeLeague.UNI:
+                        case Server.Sql.TypeLeague.UNIVERSITY:
+                        case Server.Sql.TypeLeague.HIGH_SCHOOL:
                             // countTeam restarts for each indexTeam1, so the swap applies to the
                             // 1st, 3rd, 5th and later opponents of each team.
                             if (countTeam++ % 2 == 0)
@@ -1173,7 +1173,7 @@ namespace Server.Championship
             switch ( this._currentLeague )
             {
                 case Server.Sql.TypeLeague.PRO:
-                case Server.Sql.TypeLeague.PROUNI:
+                case Server.Sql.TypeLeague.UNIVERSITY:
                     if (GenerateEndSeasonCalendarProUni() == false)
                     {
                         return false;
@@ -1182,7 +1182,7 @@ namespace Server.Championship
 
                 // The UNI end of season uses a single final plus exhibitions instead of the
                 // play-off rounds.
-                case Server.Sql.TypeLeague.UNI:
+                case Server.Sql.TypeLeague.HIGH_SCHOOL:
                     if (GenerateEndSeasonCalendarHigh() == false)
                     {
                         return false;
@@ -1240,14 +1240,14 @@ namespace Server.Championship
                     }
                     break;
 
-                case Server.Sql.TypeLeague.PROUNI:
+                case Server.Sql.TypeLeague.UNIVERSITY:
                     if (GenerateSeasonCalendarUni() == false)
                     {
                         return false;
                     }
                     break;
 
-                case Server.Sql.TypeLeague.UNI:
+                case Server.Sql.TypeLeague.HIGH_SCHOOL:
                     if (GenerateSeasonCalendarHigh() == false)
                     {
                         return false;

@@ -247,7 +247,7 @@ namespace ToolDB.Tools
                         {
                             SqlFilterPurchase sqlFilterPurchase = new SqlFilterPurchase()
                             {
-                                TypePurchase = TypePurchase.Physician,
+                                TypePurchase = TypePurchase.eInjuries,
                                 IdCharacter = sqlDictionaryTeamJoin.Data.First().Value.IdOwner
                             };
 
@@ -481,11 +481,11 @@ namespace ToolDB.Tools
             ///
             /// Afiliates
             ///
-            if (typeLeague == TypeLeague.Affiliate)
+            if (typeLeague == TypeLeague.HIGH_SCHOOL)
             {
                 sqlFilterPurchase.ExpirationDay = typeDay;
                 sqlFilterPurchase.ExpirationSeason = season;
-                sqlFilterPurchase.TypePurchase = TypePurchase.ContractAffiliate;
+                sqlFilterPurchase.TypePurchase = TypePurchase.eAboLigueUni;
 
                 SqlDictionaryPurchase dictionaryPurchaseContractAffiliate = Server.Sql.SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(sqlFilterPurchase, sqlHandler);
                 if (!dictionaryPurchaseContractAffiliate.StatusInfoValue.Status)
@@ -516,7 +516,7 @@ namespace ToolDB.Tools
             /// Challenger
             /// Managers who not have more purchase lose their team
             ///
-            if (typeLeague == TypeLeague.Challenger)
+            if (typeLeague == TypeLeague.UNIVERSITY)
             {
                 // The filter sets no world, so managers of this league in every world are checked.
                 // A failed select is not tested here.
@@ -552,7 +552,7 @@ namespace ToolDB.Tools
             /// Championship game
             /// If the managers has 336h of inactivity, you lost a team
             ///
-            if (typeLeague == TypeLeague.Championship)
+            if (typeLeague == TypeLeague.PRO)
             {
                 // Like the Challenger branch, this covers every world of the league.
                 SqlFilterFullManager sqlFilterFullManager = new SqlFilterFullManager()

@@ -83,7 +83,7 @@ namespace ToolDB.Tools
                 filterChampionship.Season = season - 1;
                 filterChampionship.League = typeLeague;
 
-                if (typeLeague == TypeLeague.One)
+                if (typeLeague == TypeLeague.PRO)
                 {
                     SqlDictionaryStatMatch listlast = SqlQuery.Select<SqlTableStatMatch, SqlDictionaryStatMatch>(filterCurrentStatMatch, sqlHandler);
                     SqlDictionaryChampionship championShip = SqlQuery.Select<SqlTableChampionship, SqlDictionaryChampionship>(filterChampionship, sqlHandler);
@@ -191,7 +191,7 @@ namespace ToolDB.Tools
             // 2.
             sqlNews.Data = tool.Next(1, 4).ToString();
             sqlNews.Data += "/" + tool.Next(1, 3).ToString();
-            if (typeLeague == TypeLeague.One)
+            if (typeLeague == TypeLeague.PRO)
             {
                 // The first two and last two picks of round one are named, looked up by team id in
                 // listTeam. This needs at least two teams.

@@ -139,8 +139,8 @@ namespace ToolDB.Tools
                         sqlPlayer.Titular = 0;
                         // Only filled for College and only when a team dictionary is passed; every
                         // call in this class passes null, so it stays 0.
-                        sqlPlayer.IdTeamHighSchool = sqlTeamUniDic == null ? 0 : typeLeague == TypeLeague.College ? (uint)sqlTeamUniDic.DataList[rand.Next(sqlTeamUniDic.DataList.Count)].Id : 0;
-                        sqlPlayer.IdTeamUniversity = sqlTeamHiSDic == null ? 0 : typeLeague == TypeLeague.NBA ? (uint)sqlTeamHiSDic.DataList[rand.Next(sqlTeamHiSDic.DataList.Count)].Id : 0;
+                        sqlPlayer.IdTeamHighSchool = sqlTeamUniDic == null ? 0 : typeLeague == TypeLeague.COLLEGE ? (uint)sqlTeamUniDic.DataList[rand.Next(sqlTeamUniDic.DataList.Count)].Id : 0;
+                        sqlPlayer.IdTeamUniversity = sqlTeamHiSDic == null ? 0 : typeLeague == TypeLeague.PRO ? (uint)sqlTeamHiSDic.DataList[rand.Next(sqlTeamHiSDic.DataList.Count)].Id : 0;
                         sqlPlayer.IdTeam = idTeam;
                         // Team id 0 marks the unsigned pool, so those players are created
                         // unsigned.
@@ -149,7 +149,7 @@ namespace ToolDB.Tools
                         sqlPlayer.Surname = playerSurnameDic.DataList[rand.Next(playerSurnameDic.DataList.Count)].Name;
                         playerTypeDic.Data[(ulong)iPlayerType].CharacGen.Generate(sqlPlayer, rand, sqlHandler);
                         // IA players skip evolution and always start in year 1.
-                        if (typeLeague != TypeLeague.IA)
+                        if (typeLeague != TypeLeague.COLLEGE)
                             playerTypeDic.Data[(ulong)iPlayerType].CharacGen.ComputeEvolution(sqlPlayer, typeLeague, rand);
                         else
                             sqlPlayer.Year = 1;
@@ -190,10 +190,10 @@ namespace ToolDB.Tools
 
             SqlFilterTeam sqlFilterUni = new SqlFilterTeam();
             sqlFilterUni.IdWorld = idWorld;
-            sqlFilterUni.League = TypeLeague.HighSchool;
+            sqlFilterUni.League = TypeLeague.HIGH_SCHOOL;
             SqlDictionaryTeam sqlTeamUniDic = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(sqlFilterUni, sqlHandler);
 
-            sqlFilterUni.League = TypeLeague.NBA;
+            sqlFilterUni.League = TypeLeague.PRO;
             SqlDictionaryTeam sqlTeamHiSDic = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(sqlFilterUni, sqlHandler);
 
             
@@ -218,14 +218,14 @@ namespace ToolDB.Tools
             }
             switch (typeLeague)
             {
-                case TypeLeague.College:
+                case TypeLeague.COLLEGE:
                     // College generation also creates the separate unsigned high-school pool
                     // through GenerateUniversityPlayers.
                     GenerateUniversityPlayers(idWorld, sqlHandler);
                     break;
-                case TypeLeague.HighSchool:        
+                case TypeLeague.HIGH_SCHOOL:        
                     break;
-                case TypeLeague.NBA:
+                case TypeLeague.PRO:
                     break;
             }
             var players = new PlayersAverage(sqlPlayerDic.DataList);
@@ -308,14 +308,14 @@ namespace ToolDB.Tools
                     // left unfiltered.
                     switch (typeLeague)
                     {
-                        case TypeLeague.College:
-                            list = list.Where(player => player.TypeLeague == TypeLeague.College).ToList();
+                        case TypeLeague.COLLEGE:
+                            list = list.Where(player => player.TypeLeague == TypeLeague.COLLEGE).ToList();
                             break;
-                        case TypeLeague.HighSchool:
-                            list = list.Where(player => player.TypeLeague == TypeLeague.HighSchool).ToList();
+                        case TypeLeague.HIGH_SCHOOL:
+                            list = list.Where(player => player.TypeLeague == TypeLeague.HIGH_SCHOOL).ToList();
                             break;
-                        case TypeLeague.NBA:
-                            list = list.Where(player => player.TypeLeague == TypeLeague.NBA).ToList();
+                        case TypeLeague.PRO:
+                            list = list.Where(player => player.TypeLeague == TypeLeague.PRO).ToList();
                             break;
                     }
                     var sqlContract = playerTypeDic.Data[(uint)sqlPlayer.IdPlayerType].CharacGen.ComputeContract(list, sqlPlayer, rand, Season, sqlHandler);
@@ -425,7 +425,7 @@ namespace ToolDB.Tools
             SqlDictionary<SqlPlayerAllField> sqlPlayerDic = new SqlDictionary<SqlPlayerAllField>();
             SqlDictionaryPlayerFace sqlDicSqlPlayerFace = new SqlDictionaryPlayerFace();
             // Team id 0 makes all these players unsigned; with the IA league they skip evolution.
-            GenerateRoster(128, 0, idWorld, TypeLeague.IA, null, null, sqlPlayerDic, playerTypeDic, playerNameDic, playerSurnameDic, rand, sqlHandler);
+            GenerateRoster(128, 0, idWorld, TypeLeague.COLLEGE, null, null, sqlPlayerDic, playerTypeDic, playerNameDic, playerSurnameDic, rand, sqlHandler);
             
             return SqlQuery.Insert<SqlTablePlayerAllField, SqlPlayerAllField>(sqlPlayerDic, sqlHandler);
         }
@@ -456,7 +456,7 @@ namespace ToolDB.Tools
             SqlDictionary<SqlPlayerAllField> sqlPlayerDic = new SqlDictionary<SqlPlayerAllField>();
             SqlDictionaryPlayerFace sqlDicSqlPlayerFace = new SqlDictionaryPlayerFace();
             // 16 unsigned high-school rosters, created with evolution.
-            GenerateRoster(16, 0, idWorld, TypeLeague.HighSchool, null, null, sqlPlayerDic, playerTypeDic, playerNameDic, playerSurnameDic, rand, sqlHandler);
+            GenerateRoster(16, 0, idWorld, TypeLeague.HIGH_SCHOOL, null, null, sqlPlayerDic, playerTypeDic, playerNameDic, playerSurnameDic, rand, sqlHandler);
             
             return SqlQuery.Insert<SqlTablePlayerAllField, SqlPlayerAllField>(sqlPlayerDic, sqlHandler);
         }

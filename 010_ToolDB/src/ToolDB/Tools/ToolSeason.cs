@@ -159,18 +159,18 @@ namespace ToolDB.Tools
          switch (typeLeague)
          {
             // Professional players have no upper year bound here and simply count up.
-            case TypeLeague.Professional:
+            case TypeLeague.PRO:
                sqlPlayer.Year = (byte?)(sqlPlayer.Year + 1);
                break;
 
-            case TypeLeague.University:
+            case TypeLeague.UNIVERSITY:
                {
                   // A University year-4 player becomes Professional year 1. The team they are
                   // leaving is kept as IdTeamUniversity.
                   if (sqlPlayer.Year == 4)
                   {
 
-                     sqlPlayer.TypeLeague = TypeLeague.Professional;
+                     sqlPlayer.TypeLeague = TypeLeague.PRO;
                      // IdTeamUniversity must be copied before LeaveTeam runs, or the team id would
                      // be lost.
                      sqlPlayer.IdTeamUniversity = sqlPlayer.IdTeam;
@@ -191,14 +191,14 @@ namespace ToolDB.Tools
 
                break;
 
-            case TypeLeague.HighSchool:
+            case TypeLeague.HIGH_SCHOOL:
                {
                   // A HighSchool year-4 player becomes University year 1, with the same
                   // capture-then-leave order as above.
                   if (sqlPlayer.Year == 4)
                   {
 
-                     sqlPlayer.TypeLeague = TypeLeague.University;
+                     sqlPlayer.TypeLeague = TypeLeague.UNIVERSITY;
                      sqlPlayer.IdTeamHighSchool = sqlPlayer.IdTeam;
                      sqlPlayer.Year = 1;
                      //Delete Team
@@ -248,14 +248,14 @@ namespace ToolDB.Tools
       {
          StatusInfo statusInfo = new StatusInfo();
 
-         SqlFilterPlayer filterPlayer = new SqlFilterPlayer { IdWorld = idWorld, League = TypeLeague.College };
+         SqlFilterPlayer filterPlayer = new SqlFilterPlayer { IdWorld = idWorld, League = TypeLeague.COLLEGE };
 
          // The result of this select is discarded; the update below uses the same filter.
          SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(filterPlayer, sqlHandler);
 
          // This is a bulk update by filter. Only the fields set on this template are expected to
          // change for the matched rows.
-         StatusInfo status = SqlQuery.Update<SqlTablePlayer>(new SqlPlayer(0) { TypeLeague = TypeLeague.HighSchool, Year = 1, IdTeam = 0, IdTeamPrevious = 0, Titular = 0, Signed = false }, filterPlayer, sqlHandler);
+         StatusInfo status = SqlQuery.Update<SqlTablePlayer>(new SqlPlayer(0) { TypeLeague = TypeLeague.HIGH_SCHOOL, Year = 1, IdTeam = 0, IdTeamPrevious = 0, Titular = 0, Signed = false }, filterPlayer, sqlHandler);
 
          statusInfo = status;
          if (!status.Status)
@@ -276,11 +276,11 @@ namespace ToolDB.Tools
       {
          StatusInfo statusInfo = new StatusInfo();
 
-         SqlFilterPlayer filterPlayer = new SqlFilterPlayer { IdWorld = idWorld, League = TypeLeague.University };
+         SqlFilterPlayer filterPlayer = new SqlFilterPlayer { IdWorld = idWorld, League = TypeLeague.UNIVERSITY };
 
          SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(filterPlayer, sqlHandler);
 
-         StatusInfo status = SqlQuery.Update<SqlTablePlayer>(new SqlPlayer(0) { TypeLeague = TypeLeague.Professional, Year = 1, IdTeam = 0, IdTeamPrevious = 0, Titular = 0, Signed = false }, filterPlayer, sqlHandler);
+         StatusInfo status = SqlQuery.Update<SqlTablePlayer>(new SqlPlayer(0) { TypeLeague = TypeLeague.PRO, Year = 1, IdTeam = 0, IdTeamPrevious = 0, Titular = 0, Signed = false }, filterPlayer, sqlHandler);
 
          statusInfo = status;
          if (!status.Status)
@@ -309,7 +309,7 @@ namespace ToolDB.Tools
          SqlPlayer update = new SqlPlayer(0);
          switch (typeLeague)
          {
-            case TypeLeague.Professional:
+            case TypeLeague.PRO:
                // Years are raised from the top down, from 9 to 1. Going upward would catch each
                // player again after the previous step raised them: for example, 1→2 and then 2→3
                // would move a year-1 player two years. Players at year 10 or above are not
@@ -761,7 +761,7 @@ namespace ToolDB.Tools
             }
 
             // Resistance and Acceleration
-            if (typeLeague == TypeLeague.Professional)
+            if (typeLeague == TypeLeague.PRO)
             {
                // Professionals from year 4 on lose physical attributes. The loss is 0.5 in year 4
                // and grows by 0.25 per year, so year 6 loses 1.0.
@@ -854,7 +854,7 @@ namespace ToolDB.Tools
 
          // University graduates are moved only after the professional players have been aged, so
          // that graduates enter at year 1 without being aged again.
-         if (typeLeague == TypeLeague.Professional)
+         if (typeLeague == TypeLeague.PRO)
          {
             if (!(statusInfo = EndSeasonUniversity(idWorld, sqlHandler)).Status)
                return statusInfo;
@@ -927,7 +927,7 @@ namespace ToolDB.Tools
       /// </summary>
       private static bool EndSeasonAutoIncrement(TypeLeague typeLeague, SqlHandler sqlHandler)
       {
-         if (typeLeague != TypeLeague.Professional)
+         if (typeLeague != TypeLeague.PRO)
             return true;
 
          SqlTableInfoPlayerOrder sqlTableInfoPlayerOrder = new SqlTableInfoPlayerOrder(sqlHandler);
@@ -938,7 +938,7 @@ namespace ToolDB.Tools
 
          // The rows must be read before ClearTable, because they are inserted back from the copy
          // held in memory.
-         sqlTableInfoPlayerOrder.ClearTable(0, TypeLeague.None);
+         sqlTableInfoPlayerOrder.ClearTable(0, TypeLeague.Undefined);
 
          // The auto-increment counter is reset only with a live connection. Offline, the rows are
          // inserted again without it.
@@ -954,7 +954,7 @@ namespace ToolDB.Tools
          if (!sqlDictionaryInfoPlayerFavorite.StatusInfoValue.Status)
             return false;
 
-         sqlTableInfoPlayerFavorite.ClearTable(0, TypeLeague.None);
+         sqlTableInfoPlayerFavorite.ClearTable(0, TypeLeague.Undefined);
 
          if (!sqlHandler.ConnectionParams.Offline)
             sqlTableInfoPlayerFavorite.ResetAutoIncrement();

@@ -67,13 +67,13 @@ namespace ToolDB.Tools
             Int32 numberOfTeam = 0;
             switch (typeLeague)
             {
-                case TypeLeague.One:            // número  de times, divisão 1 - primeira
+                case TypeLeague.PRO:            // número  de times, divisão 1 - primeira
                     numberOfTeam = 32;
                     break;
-                case TypeLeague.Two:            // número  de times, divisão 2 - segunda
+                case TypeLeague.UNIVERSITY:            // número  de times, divisão 2 - segunda
                     numberOfTeam = 0;
                     break;
-                case TypeLeague.Three:          // número  de times, divisão 3 - NonLeague
+                case TypeLeague.HIGH_SCHOOL:          // número  de times, divisão 3 - NonLeague
                     numberOfTeam = 0;
                     break;
             }
@@ -126,7 +126,7 @@ namespace ToolDB.Tools
         /// </summary>
         public static bool AssignBasePlaybook(UInt64 idWorld, TypeLeague typeLeague, SqlHandler sqlHandler)
         {
-            if (typeLeague == TypeLeague.One)
+            if (typeLeague == TypeLeague.PRO)
             {
                 SqlDictionaryTeam teams = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(new SqlFilterTeam { IdWorld = idWorld, League = typeLeague }, sqlHandler);
                 if (!teams.StatusInfoValue.Status) return false;

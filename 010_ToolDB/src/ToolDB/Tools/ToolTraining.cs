@@ -86,7 +86,7 @@ namespace ToolDB.Tools
             SqlDictionaryPurchase purchases = SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(new SqlFilterPurchase()
             {
                 IdWorld = idWorld,
-                TypePurchase = TypePurchase.BigDeal
+                TypePurchase = TypePurchase.eTrainingAuto
             }, sqlHandler);
 
             if (!purchases.StatusInfoValue.Status)
@@ -777,7 +777,7 @@ namespace ToolDB.Tools
         /// </summary>
         private static float EvalInfluence(SqlPlayerAllFieldJoin player, float periodEfficiency, TypeLeague typeLeague)
         {
-            float ageEfficiency = (typeLeague == TypeLeague.Pro) ? ((6 - (int)player.Year) * 10) + 100 : 100;
+            float ageEfficiency = (typeLeague == TypeLeague.PRO) ? ((6 - (int)player.Year) * 10) + 100 : 100;
             ageEfficiency /= 100;
             periodEfficiency /= 100;
             return ageEfficiency * periodEfficiency;
@@ -795,7 +795,7 @@ namespace ToolDB.Tools
             // Continuing the example: influence 1.4 and conditions 100 give 6.4 * 140 / 1000 =
             // 0.896 in Pro, or twice that under the 500 divisor in other leagues. A boost adds
             // 0.299 on top.
-            float upgrade = progression * (influence * conditions) / (typeLeague == TypeLeague.Pro ? 1000 : 500);
+            float upgrade = progression * (influence * conditions) / (typeLeague == TypeLeague.PRO ? 1000 : 500);
             float boostIncrease = boost ? (upgrade / 3) : 0;
             charac = Math.Min(99, (float)charac + upgrade + boostIncrease);
             return upgrade;
@@ -840,9 +840,9 @@ namespace ToolDB.Tools
                 {
                     // The target is a share of the base value: 100% in Pro, 90% in High, 80% in
                     // University. Training stops once the current value reaches that share.
-                    case TypeLeague.Pro: periodTrainingCoef = (float)player.Coordination_Base * 1; break;
-                    case TypeLeague.High: periodTrainingCoef = (float)player.Coordination_Base * 0.9f; break;
-                    case TypeLeague.University: periodTrainingCoef = (float)player.Coordination_Base * 0.8f; break;
+                    case TypeLeague.PRO: periodTrainingCoef = (float)player.Coordination_Base * 1; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef = (float)player.Coordination_Base * 0.9f; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef = (float)player.Coordination_Base * 0.8f; break;
                 }
                 if (periodTrainingCoef > (float)player.Coordination)
                 {
@@ -860,9 +860,9 @@ namespace ToolDB.Tools
 
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef = (float)player.Intelligence_Base * 1; break;
-                    case TypeLeague.High: periodTrainingCoef = (float)player.Intelligence_Base * 0.9f; break;
-                    case TypeLeague.University: periodTrainingCoef = (float)player.Intelligence_Base * 0.8f; break;
+                    case TypeLeague.PRO: periodTrainingCoef = (float)player.Intelligence_Base * 1; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef = (float)player.Intelligence_Base * 0.9f; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef = (float)player.Intelligence_Base * 0.8f; break;
                 }
                 if (periodTrainingCoef > (float)player.Intelligence)
                 {
@@ -877,9 +877,9 @@ namespace ToolDB.Tools
 
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef = (float)player.Discipline_Base * 1; break;
-                    case TypeLeague.High: periodTrainingCoef = (float)player.Discipline_Base * 0.9f; break;
-                    case TypeLeague.University: periodTrainingCoef = (float)player.Discipline_Base * 0.8f; break;
+                    case TypeLeague.PRO: periodTrainingCoef = (float)player.Discipline_Base * 1; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef = (float)player.Discipline_Base * 0.9f; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef = (float)player.Discipline_Base * 0.8f; break;
                 }
                 if (periodTrainingCoef > (float)player.Discipline)
                 {
@@ -915,9 +915,9 @@ namespace ToolDB.Tools
                 periodTrainingCoef = 0;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef = (float)player.Arm_Base * 1; break;
-                    case TypeLeague.High: periodTrainingCoef = (float)player.Arm_Base * 0.9f; break;
-                    case TypeLeague.University: periodTrainingCoef = (float)player.Arm_Base * 0.8f; break;
+                    case TypeLeague.PRO: periodTrainingCoef = (float)player.Arm_Base * 1; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef = (float)player.Arm_Base * 0.9f; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef = (float)player.Arm_Base * 0.8f; break;
                 }
                 // Technic sessions add a player to playerTrain only when something was upgraded.
                 if (periodTrainingCoef > (float)player.Arm)
@@ -953,9 +953,9 @@ namespace ToolDB.Tools
                 periodTrainingCoef = 0;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef = (float)player.Hand_Base * 1; break;
-                    case TypeLeague.High: periodTrainingCoef = (float)player.Hand_Base * 0.9f; break;
-                    case TypeLeague.University: periodTrainingCoef = (float)player.Hand_Base * 0.8f; break;
+                    case TypeLeague.PRO: periodTrainingCoef = (float)player.Hand_Base * 1; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef = (float)player.Hand_Base * 0.9f; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef = (float)player.Hand_Base * 0.8f; break;
                 }
                 if (periodTrainingCoef > (float)player.Hand)
                 {
@@ -990,9 +990,9 @@ namespace ToolDB.Tools
                 periodTrainingCoef = 0;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef = (float)player.Foot_Base * 1; break;
-                    case TypeLeague.High: periodTrainingCoef = (float)player.Foot_Base * 0.9f; break;
-                    case TypeLeague.University: periodTrainingCoef = (float)player.Foot_Base * 0.8f; break;
+                    case TypeLeague.PRO: periodTrainingCoef = (float)player.Foot_Base * 1; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef = (float)player.Foot_Base * 0.9f; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef = (float)player.Foot_Base * 0.8f; break;
                 }
                 if (periodTrainingCoef > (float)player.Foot)
                 {
@@ -1027,9 +1027,9 @@ namespace ToolDB.Tools
                 periodTrainingCoef = 0;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef = (float)player.Kick_Base * 1; break;
-                    case TypeLeague.High: periodTrainingCoef = (float)player.Kick_Base * 0.9f; break;
-                    case TypeLeague.University: periodTrainingCoef = (float)player.Kick_Base * 0.8f; break;
+                    case TypeLeague.PRO: periodTrainingCoef = (float)player.Kick_Base * 1; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef = (float)player.Kick_Base * 0.9f; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef = (float)player.Kick_Base * 0.8f; break;
                 }
                 if (periodTrainingCoef > (float)player.Kick)
                 {
@@ -1067,9 +1067,9 @@ namespace ToolDB.Tools
                 periodTrainingCoef = (float)player.Strenght_Base;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef += (float)player.Strenght_Potential * 3 / 3; break;
-                    case TypeLeague.High: periodTrainingCoef += (float)player.Strenght_Potential * 2 / 3; break;
-                    case TypeLeague.University: periodTrainingCoef += (float)player.Strenght_Potential * 1 / 3; break;
+                    case TypeLeague.PRO: periodTrainingCoef += (float)player.Strenght_Potential * 3 / 3; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef += (float)player.Strenght_Potential * 2 / 3; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef += (float)player.Strenght_Potential * 1 / 3; break;
                 }
                 if (periodTrainingCoef > (float)player.Strenght)
                 {
@@ -1085,9 +1085,9 @@ namespace ToolDB.Tools
                 periodTrainingCoef = (float)player.Agility_Base;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef += (float)player.Agility_Potential * 3 / 3; break;
-                    case TypeLeague.High: periodTrainingCoef += (float)player.Agility_Potential * 2 / 3; break;
-                    case TypeLeague.University: periodTrainingCoef += (float)player.Agility_Potential * 1 / 3; break;
+                    case TypeLeague.PRO: periodTrainingCoef += (float)player.Agility_Potential * 3 / 3; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef += (float)player.Agility_Potential * 2 / 3; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef += (float)player.Agility_Potential * 1 / 3; break;
                 }
                 if (periodTrainingCoef > (float)player.Agility)
                 {
@@ -1103,9 +1103,9 @@ namespace ToolDB.Tools
                 periodTrainingCoef = (float)player.Speed_Base;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef += (float)player.Speed_Potential * 3 / 3; break;
-                    case TypeLeague.High: periodTrainingCoef += (float)player.Speed_Potential * 2 / 3; break;
-                    case TypeLeague.University: periodTrainingCoef += (float)player.Speed_Potential * 1 / 3; break;
+                    case TypeLeague.PRO: periodTrainingCoef += (float)player.Speed_Potential * 3 / 3; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef += (float)player.Speed_Potential * 2 / 3; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef += (float)player.Speed_Potential * 1 / 3; break;
                 }
                 if (periodTrainingCoef > (float)player.Speed)
                 {
@@ -1121,9 +1121,9 @@ namespace ToolDB.Tools
                 periodTrainingCoef = (float)player.Acceleration_Base;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef += (float)player.Acceleration_Potential * 3 / 3; break;
-                    case TypeLeague.High: periodTrainingCoef += (float)player.Acceleration_Potential * 2 / 3; break;
-                    case TypeLeague.University: periodTrainingCoef += (float)player.Acceleration_Potential * 1 / 3; break;
+                    case TypeLeague.PRO: periodTrainingCoef += (float)player.Acceleration_Potential * 3 / 3; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef += (float)player.Acceleration_Potential * 2 / 3; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef += (float)player.Acceleration_Potential * 1 / 3; break;
                 }
                 if (periodTrainingCoef > (float)player.Acceleration)
                 {
@@ -1139,9 +1139,9 @@ namespace ToolDB.Tools
                 periodTrainingCoef = (float)player.Jumping_Base;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef += (float)player.Jumping_Potential * 3 / 3; break;
-                    case TypeLeague.High: periodTrainingCoef += (float)player.Jumping_Potential * 2 / 3; break;
-                    case TypeLeague.University: periodTrainingCoef += (float)player.Jumping_Potential * 1 / 3; break;
+                    case TypeLeague.PRO: periodTrainingCoef += (float)player.Jumping_Potential * 3 / 3; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef += (float)player.Jumping_Potential * 2 / 3; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef += (float)player.Jumping_Potential * 1 / 3; break;
                 }
                 if (periodTrainingCoef > (float)player.Jumping)
                 {
@@ -1157,9 +1157,9 @@ namespace ToolDB.Tools
                 periodTrainingCoef = (float)player.Stamina_Base;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef += (float)player.Stamina_Potential * 3 / 3; break;
-                    case TypeLeague.High: periodTrainingCoef += (float)player.Stamina_Potential * 2 / 3; break;
-                    case TypeLeague.University: periodTrainingCoef += (float)player.Stamina_Potential * 1 / 3; break;
+                    case TypeLeague.PRO: periodTrainingCoef += (float)player.Stamina_Potential * 3 / 3; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef += (float)player.Stamina_Potential * 2 / 3; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef += (float)player.Stamina_Potential * 1 / 3; break;
                 }
                 if (periodTrainingCoef > (float)player.Stamina)
                 {

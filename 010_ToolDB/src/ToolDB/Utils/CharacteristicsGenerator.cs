@@ -150,7 +150,7 @@ namespace ToolDB.Utils
             // zero, so no evolution is applied.
             switch (typeLeague)
             {
-                case TypeLeague.NCAA:
+                case TypeLeague.HIGH_SCHOOL:
                     // NCAA players get 1..8 years at level 1, then a full _MAX_YEAR at levels 2
                     // and 3. For example, 3 years gives 3, 4 and 4.
                     sqlPlayer.Year = (byte) (rand.Next(8) + 1);
@@ -158,13 +158,13 @@ namespace ToolDB.Utils
                     tabPromotion[2] = _MAX_YEAR;
                     tabPromotion[3] = _MAX_YEAR;
                     break;
-                case TypeLeague.NCAAPro:
+                case TypeLeague.UNIVERSITY:
                     sqlPlayer.Year = (byte) (rand.Next(4) + 1);
                     tabPromotion[1] = 0;
                     tabPromotion[2] = sqlPlayer.Year.Value;
                     tabPromotion[3] = _MAX_YEAR;
                     break;
-                case TypeLeague.NBA:
+                case TypeLeague.PRO:
                     sqlPlayer.Year = (byte) (rand.Next(4) + 1);
                     tabPromotion[1] = 0;
                     tabPromotion[2] = 0;
