@@ -22,7 +22,7 @@ namespace Client.DataView
         private uint? _worldId;
         private LocalizedFormatedString _sMoneyLeft;
         private bool _hasMoreCharacterSlots;
-        private TypePurchase _type = TypePurchase.None;
+        private TypePurchase _type = TypePurchase.eNoPurchase;
         private FootUsPage _page;
         private Dictionary<ulong, SqlPurchasePrice>.ValueCollection _pricesDic;
 
@@ -133,7 +133,7 @@ namespace Client.DataView
                 LoadingManager.Instance.StartWaiting();
                 // Resetting _type makes GetAccountCyansCompleted only refresh the balance. This
                 // also drops any purchase that was still in progress.
-                _type = TypePurchase.None;
+                _type = TypePurchase.eNoPurchase;
 
                 // A fresh request object gets exactly one Completed handler. Reusing the old
                 // object would add the handler again on every call.
@@ -175,7 +175,7 @@ namespace Client.DataView
         {
             // _type is the "purchase in progress" flag. Any value other than None blocks a second
             // Buy, so every path that ends or fails a purchase must set it back to None.
-            if (_type != TypePurchase.None)
+            if (_type != TypePurchase.eNoPurchase)
             {
                 FootUsPage.CurrentPage.ShowMessageBox("BUY_ERROR_ALREADY_BUYING", true);
                 return;
@@ -248,7 +248,7 @@ namespace Client.DataView
                     if (!e.Result.StatusInfoValue.Status)
                     {
                         // A purchase waiting on this check ends here.
-                        _type = TypePurchase.None;
+                        _type = TypePurchase.eNoPurchase;
                         GotPurchase -= ShopView_GotPurchase;
                         FootUsPage.CurrentPage.ShowMessageBox("ERROR_ACCESS_DENIED", true);
                         LoadingManager.Instance.StopWaiting();
@@ -275,7 +275,7 @@ namespace Client.DataView
                 }
                 else
                 {
-                    _type = TypePurchase.None;
+                    _type = TypePurchase.eNoPurchase;
                     GotPurchase -= ShopView_GotPurchase;
                     FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
                 }
@@ -291,7 +291,7 @@ namespace Client.DataView
         public uint GetRequestedValue(TypePurchase typePurchase)
         {
             // None and a missing price list both count as free.
-            if (typePurchase == TypePurchase.None) return 0;
+            if (typePurchase == TypePurchase.eNoPurchase) return 0;
             if (_pricesDic == null) return 0;
             // The price list is read by position, not by key. Enum value N maps to the Nth entry
             // in the list's enumeration order, so value 3 reads index 2. The order of the list
@@ -306,48 +306,58 @@ namespace Client.DataView
         {
             switch (type)
             {
-                case TypePurchase.SlotsCharacter:
+                case TypePurchase.eCharactersSlots:
                     return "PURCHASE_SLOTS_SUMMARY";
-                case TypePurchase.ModifyCharacter:
+                case TypePurchase.eModifyCharacter:
                     return "PURCHASE_MODIFY_CHARAC_SUMMARY";
-                case TypePurchase.ModifyTeam:
+                case TypePurchase.eModifyTeam:
                     return "PURCHASE_MODIFY_TEAM_SUMMARY";
-                case TypePurchase.ProLeaguePack:
+                case TypePurchase.ePackAboLiguePro:
                     return "PURCHASE_PROLEAGUE_PACK_SUMMARY";
-                case TypePurchase.Gameplan:
+                case TypePurchase.eGamePlan:
                     return "PURCHASE_GAMEPLAN_SUMMARY";
-                case TypePurchase.Playbook:
+                case TypePurchase.ePlayBook:
                     return "PURCHASE_PLAYBOOK_SUMMARY";
-                case TypePurchase.Training:
+                case TypePurchase.eTraining:
                     return "PURCHASE_TRAINING_SUMMARY";
-                case TypePurchase.Scouts:
+                case TypePurchase.eScouts:
                     return "PURCHASE_SCOUTS_SUMMARY";
-                case TypePurchase.Roster:
+                case TypePurchase.eRoster:
                     return "PURCHASE_ROSTER_SUMMARY";
-                case TypePurchase.MedicalOffice:
+                case TypePurchase.eInjuries:
                     return "PURCHASE_INJURIES_SUMMARY";
-                case TypePurchase.DetailedAffinityMale:
+                case TypePurchase.eAffinity:
                     return "PURCHASE_AFFINITY_SUMMARY";
-                case TypePurchase.DetailedAffinityFeamle:
+                case TypePurchase.eTeamAffinity:
                     return "PURCHASE_TEAM_AFFINITY_SUMMARY";
-                case TypePurchase.PackTactics:
+                case TypePurchase.ePackTactic:
                     return "PURCHASE_PACK_TACTIC_SUMMARY";
-                case TypePurchase.PackEvaluation:
+                case TypePurchase.ePackEvolution:
                     return "PURCHASE_PACK_EVOLUTION_SUMMARY";
-                case TypePurchase.PackTitular:
+                case TypePurchase.ePackTitular:
                     return "PURCHASE_PACK_TITULAR_SUMMARY";
-                case TypePurchase.TrainingBoost:
+                case TypePurchase.eTrainingBoost:
                     return "PURCHASE_TRAINING_BOOST_SUMMARY";
-                case TypePurchase.TrainingAuto:
+                case TypePurchase.eTrainingAuto:
                     return "PURCHASE_TRAINING_AUTO_SUMMARY";
-                case TypePurchase.RosterCarac:
+                case TypePurchase.eRosterCarac:
                     return "PURCHASE_ROSTER_CARAC_SUMMARY";
-                case TypePurchase.LeagueInformation:
+                case TypePurchase.eInfoLeague:
                     return "PURCHASE_INFO_LEAGUE_SUMMARY";
-                case TypePurchase.UniLeaguePack:
+                case TypePurchase.eAboLigueUni:
                     return "PURCHASE_UNILEAGUE_PACK_SUMMARY";
-                case TypePurchase.AddCyans:
+                case TypePurchase.eMoney:
                     return "PURCHASE_MONEY";
+                case TypePurchase.CreateTeam:
+                    return "PURCHASE_CREATE_TEAM_SUMMARY";
+                case TypePurchase.ScoutPack:
+                    return "PURCHASE_SCOUT_PACK_SUMMARY";
+                case TypePurchase.ShortListSlots:
+                    return "PURCHASE_SHORTLIST_SLOTS_SUMMARY";
+                case TypePurchase.BuySearchPlayerPack:
+                    return "PURCHASE_SEARCH_PLAYER_PACK_SUMMARY";
+                case TypePurchase.BuyRandomPack:
+                    return "PURCHASE_RANDOM_PACK_SUMMARY";
             }
 
             // Types without a summary key fall back to this key.
@@ -358,27 +368,31 @@ namespace Client.DataView
         {
             switch (_type)
             {
-                case TypePurchase.SlotsCharacter:
-                case TypePurchase.ModifyCharacter:
-                case TypePurchase.ModifyTeam:
-                case TypePurchase.DetailedAffinityMale:
-                case TypePurchase.DetailedAffinityFeamle:
-                case TypePurchase.AddCyans:
+                case TypePurchase.eCharactersSlots:
+                case TypePurchase.eModifyCharacter:
+                case TypePurchase.eModifyTeam:
+                case TypePurchase.eAffinity:
+                case TypePurchase.eTeamAffinity:
+                case TypePurchase.eMoney:
                     return 0;
-                case TypePurchase.ProLeaguePack:
-                case TypePurchase.PackTactics:
-                case TypePurchase.Gameplan:
-                case TypePurchase.Playbook:
-                case TypePurchase.Training:
-                case TypePurchase.Scouts:
-                case TypePurchase.PackEvaluation:
-                case TypePurchase.Roster:
-                case TypePurchase.MedicalOffice:
-                case TypePurchase.PackTitular:
-                case TypePurchase.TrainingBoost:
-                case TypePurchase.TrainingAuto:
-                case TypePurchase.RosterCarac:
-                case TypePurchase.UniLeaguePack:
+                case TypePurchase.ePackAboLiguePro:
+                case TypePurchase.ePackTactic:
+                case TypePurchase.eGamePlan:
+                case TypePurchase.ePlayBook:
+                case TypePurchase.eTraining:
+                case TypePurchase.eScouts:
+                case TypePurchase.ePackEvolution:
+                case TypePurchase.eRoster:
+                case TypePurchase.eInjuries:
+                case TypePurchase.ePackTitular:
+                case TypePurchase.eTrainingBoost:
+                case TypePurchase.eTrainingAuto:
+                case TypePurchase.eRosterCarac:
+                case TypePurchase.eAboLigueUni:
+                case TypePurchase.ScoutPack:
+                case TypePurchase.ShortListSlots:
+                case TypePurchase.BuySearchPlayerPack:
+                case TypePurchase.BuyRandomPack:
                     // 27 matches the season length used in GetDaysLeft. These types are shown in
                     // the popup as lasting one season's worth of days.
                     return 27;
@@ -396,7 +410,7 @@ namespace Client.DataView
                 {
                     if (!e.Result.StatusInfoValue.Status)
                     {
-                        _type = TypePurchase.None;
+                        _type = TypePurchase.eNoPurchase;
                         FootUsPage.CurrentPage.ShowMessageBox("ERROR_ACCESS_DENIED", true);
                         LoadingManager.Instance.StopWaiting();
                         return;
@@ -410,7 +424,7 @@ namespace Client.DataView
                         Money = account.Cyans ?? 0;
                         // _type is None when this load came from UpdateMoney, so only the balance
                         // is refreshed.
-                        if (_type != TypePurchase.None)
+                        if (_type != TypePurchase.eNoPurchase)
                         {
                             uint requestedValue = GetRequestedValue(_type);
                             if (Money < requestedValue)
@@ -418,7 +432,7 @@ namespace Client.DataView
                                 // OnReturnToShop, called on "Yes", also resets _type. It is reset
                                 // here as well so the "No" answer ends the purchase too.
                                 _page.ShowMessageBox(DialBox.Buttons.YesNo, "POPUP_NOT_ENOUGH_CYANS", OnReturnToShop, true);
-                                _type = TypePurchase.None;
+                                _type = TypePurchase.eNoPurchase;
                             }
                             else
                             {
@@ -429,7 +443,7 @@ namespace Client.DataView
                                 // Purchases tied to a character go through CheckPurchase, except
                                 // ModifyCharacter and ModifyTeam. All other purchases answer
                                 // GotPurchase at once, based on HasMoreCharacterSlots.
-                                if (_characterID != null && _type != TypePurchase.ModifyCharacter && _type != TypePurchase.ModifyTeam)
+                                if (_characterID != null && _type != TypePurchase.eModifyCharacter && _type != TypePurchase.eModifyTeam)
                                 {
                                     CheckPurchase(_characterID, _type, _worldId);
                                 }
@@ -448,12 +462,12 @@ namespace Client.DataView
                     }
                     else
                     {
-                        _type = TypePurchase.None;
+                        _type = TypePurchase.eNoPurchase;
                     }
                 }
                 else
                 {
-                    _type = TypePurchase.None;
+                    _type = TypePurchase.eNoPurchase;
                 }
                 // This pairs with the StartWaiting in Buy or UpdateMoney.
                 LoadingManager.Instance.StopWaiting();
@@ -499,7 +513,7 @@ namespace Client.DataView
             }
             else
             {
-                _type = TypePurchase.None;
+                _type = TypePurchase.eNoPurchase;
             }
             // The dialog box is closed whichever answer was given.
             _page.CancelDialbox();
@@ -530,7 +544,7 @@ namespace Client.DataView
         /// </summary>
         public void CancelPurchase()
         {
-            _type = TypePurchase.None;
+            _type = TypePurchase.eNoPurchase;
             _characterID = 0; 
             PurchaseConfirmed = null; 
             PurchaseCompleted = null;
@@ -538,7 +552,7 @@ namespace Client.DataView
 
         public void OnReturnToShop()
         {
-            _type = TypePurchase.None;
+            _type = TypePurchase.eNoPurchase;
             // The navigation target is set first. Click then lets the host page switch to the shop
             // through a synthetic menu item.
             Identifier.Instance.NavigationHelperView.PageName = "pageShop";
@@ -563,7 +577,7 @@ namespace Client.DataView
                         // the server.
                         uint price = GetRequestedValue(_type);
                         Money -= price;
-                        _type = TypePurchase.None;
+                        _type = TypePurchase.eNoPurchase;
                         if (PurchaseCompleted != null)
                         {
                             PurchaseCompleted.Invoke();
@@ -574,13 +588,13 @@ namespace Client.DataView
                     {
                         // The server refused the purchase. The balance is left untouched and its
                         // message is shown.
-                        _type = TypePurchase.None;
+                        _type = TypePurchase.eNoPurchase;
                         FootUsPage.CurrentPage.ShowMessageBox(e.Result.Message, true);
                     }
                 }
                 else
                 {
-                    _type = TypePurchase.None;
+                    _type = TypePurchase.eNoPurchase;
                     FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
                 }
                 // This pairs with the StartWaiting in Buy.

@@ -24,7 +24,7 @@ namespace ShadowScheduler
             sqlSchedulerTask.IdWorld = idWorld;
             sqlSchedulerTask.Day = TypeDay.D1;
             sqlSchedulerTask.Season = season;
-            sqlSchedulerTask.TypeStatus = TypeStatus.AFair;
+            sqlSchedulerTask.TypeStatus = TypeStatus.PLANNED;
             sqlSchedulerTask.Hour = 1;
             sqlSchedulerTask.DateEnd = DateTime.Now;
             sqlSchedulerTask.TypeLeague = typeLeague;
@@ -43,7 +43,7 @@ namespace ShadowScheduler
             SqlTableSchedulerTask sqlTableSchedulerTask = new SqlTableSchedulerTask(sqlHandler);
             sqlHandler.OpenConnection();
 
-            sqlSchedulerTask.TypeStatus = TypeStatus.EnCours;
+            sqlSchedulerTask.TypeStatus = TypeStatus.RUNNING;
             // This status update runs before the transaction starts, so it is kept even when the
             // work below rolls back. A failed run leaves the task EnCours with DateEnd one minute
             // ahead.
@@ -75,7 +75,7 @@ namespace ShadowScheduler
                         task.IdWorld = sqlSchedulerTask.IdWorld;
                         task.TypeLeague = sqlSchedulerTask.TypeLeague;
                         task.Season = sqlSchedulerTask.Season;
-                        task.TypeStatus = TypeStatus.AFair;
+                        task.TypeStatus = TypeStatus.PLANNED;
                         task.DateEnd = DateTime.Now;
                         task.TypeTask = TypeTask.Terminer;
                         // Terminer tasks run at hour 23 and Generer tasks at hour 1, so each day
@@ -100,8 +100,8 @@ namespace ShadowScheduler
                             // true value from the loop above.
                             switch (sqlSchedulerTask.TypeLeague)
                             {
-                                case TypeLeague.Bronze:
-                                case TypeLeague.Silver:
+                                case TypeLeague.HIGH_SCHOOL:
+                                case TypeLeague.UNIVERSITY:
                                     for (TypeDay day = TypeDay.D24; day <= TypeDay.D27; day++)
                                     {
                                         task.Day = day;
@@ -109,7 +109,7 @@ namespace ShadowScheduler
                                         if (success == false) { break; }
                                     }
                                     break;
-                                case TypeLeague.Gold:
+                                case TypeLeague.PRO:
                                     task.Day = TypeDay.D27;
                                     success = sqlTableSchedulerTask.Insert(task);
                                     break;
@@ -128,11 +128,11 @@ namespace ShadowScheduler
                     {
                         switch (sqlSchedulerTask.TypeLeague)
                         {
-                            case TypeLeague.Bronze:
+                            case TypeLeague.HIGH_SCHOOL:
                                 Random random = Rand.GetNewRandom();
                                 SqlNews sqlNews = new SqlNews();
                                 sqlNews.TypeNews = TypeNews.Prolongation;
-                                sqlNews.TypeLeague = TypeLeague.Bronze;
+                                sqlNews.TypeLeague = TypeLeague.HIGH_SCHOOL;
                                 sqlNews.IdWorld = (uint)sqlSchedulerTask.IdWorld;
                                 sqlNews.IdPlayer = null;
                                 sqlNews.IdTeam = 0;
@@ -144,9 +144,9 @@ namespace ShadowScheduler
 
                                 SqlQuery.Insert<SqlTableNews>(sqlNews, sqlHandler);
                                 break;
-                            case TypeLeague.Silver:
+                            case TypeLeague.UNIVERSITY:
                                 break;
-                            case TypeLeague.Gold:
+                            case TypeLeague.PRO:
                                 break;
                         }
                     }
@@ -175,7 +175,7 @@ namespace ShadowScheduler
                         // The final is looked up as the week 20 Final match of this world, league
                         // and season. Its team ids key into the team dictionary loaded above.
                         sqlFilterStatMatch.Week = 20;
-                        sqlFilterStatMatch.TypeMatch = TypeMatch.Final;
+                        sqlFilterStatMatch.TypeMatch = TypeMatch.PLAY_OFF;
                         SqlStatMatch sqlStatMatch = SqlQuery.SelectUnique<SqlStatMatch, SqlTableStatMatch>(sqlFilterStatMatch, sqlHandler);
                         teamA = sqlDictionaryTeam.Data[(ulong)sqlStatMatch.IdTeamLocal];
                         teamB = sqlDictionaryTeam.Data[(ulong)sqlStatMatch.IdTeamVisitor];
@@ -216,7 +216,7 @@ namespace ShadowScheduler
             // rollback also discards it.
             if (success == true)
             {
-                sqlSchedulerTask.TypeStatus = TypeStatus.Executer;
+                sqlSchedulerTask.TypeStatus = TypeStatus.DONE;
                 success = sqlTableSchedulerTask.Update(sqlSchedulerTask);
             }
 
