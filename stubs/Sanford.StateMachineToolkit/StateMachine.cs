@@ -11,7 +11,7 @@ namespace Sanford.StateMachineToolkit
     public delegate void ExitHandler(StateMachineData data);
     public delegate void UpdateHandler(StateMachineData data);
 
-    /// <summary>Action of a transition; args[0] is the argument the event was sent with.</summary>
+    /// <summary>Action of a transition; args are the arguments the event was sent with.</summary>
     public delegate void ActionHandler(object[] args, StateMachineData data);
 
     public class State
@@ -73,12 +73,12 @@ namespace Sanford.StateMachineToolkit
     public class StateMachineEvent
     {
         internal int EventID { get; private set; }
-        internal object Argument { get; private set; }
+        internal object[] Arguments { get; private set; }
 
-        internal StateMachineEvent(int eventID, object argument)
+        internal StateMachineEvent(int eventID, object[] arguments)
         {
             EventID = eventID;
-            Argument = argument;
+            Arguments = arguments;
         }
     }
 
@@ -120,13 +120,13 @@ namespace Sanford.StateMachineToolkit
     public class PassiveStateMachineData : StateMachineData
     {
         /// <summary>Queues an event behind those already pending.</summary>
-        public void Send(int eventID, object args)
+        public void Send(int eventID, params object[] args)
         {
             eventDeque.PushBack(new StateMachineEvent(eventID, args));
         }
 
         /// <summary>Queues an event ahead of those already pending.</summary>
-        public void SendPriority(int eventID, object args)
+        public void SendPriority(int eventID, params object[] args)
         {
             eventDeque.PushFront(new StateMachineEvent(eventID, args));
         }
@@ -185,14 +185,13 @@ namespace Sanford.StateMachineToolkit
             {
                 return;
             }
-            object[] args = { e.Argument };
             if (transition.Target == null)
             {
-                if (transition.Action != null) transition.Action(args, data);
+                if (transition.Action != null) transition.Action(e.Arguments, data);
                 return;
             }
             data.CurrentState.ExecuteExitHandler(data);
-            if (transition.Action != null) transition.Action(args, data);
+            if (transition.Action != null) transition.Action(e.Arguments, data);
             data.CurrentState = transition.Target;
             transition.Target.ExecuteEntryHandler(data);
         }
