@@ -12,8 +12,8 @@ namespace DataBaseLite
 
     // The asynchronous calls the client makes and the first commit does not hold. Each runs the
     // ProviderLite select of the same name on a pool thread and raises Completed on the caller's
-    // context, as the other calls do; the world id the client hands in is the one ProviderLite
-    // already reads from DBConfig.
+    // context, as the other calls do, on the database of the world the client hands in (the
+    // filter's world for SelectStatMatch).
 
     internal static class ClientCall
     {
@@ -37,7 +37,7 @@ namespace DataBaseLite
 
         public void DoWork(SqlFilterStatMatch filter, object userState = null)
         {
-            ClientCall.Run(() => new ProviderLite().SelectStatMatch(filter),
+            ClientCall.Run(() => new ProviderLite().SelectStatMatch(filter, filter.IdWorld ?? 0),
                 (r, error) => Completed?.Invoke(this, new SelectStatMatchCompletedEventArgs(r, userState) { Error = error }));
         }
     }
@@ -48,7 +48,7 @@ namespace DataBaseLite
 
         public void DoWork(SqlFilterStatAgrTeam filter, object userState, ulong idWorld)
         {
-            ClientCall.Run(() => new ProviderLite().SelectStatAgrTeamFull(filter),
+            ClientCall.Run(() => new ProviderLite().SelectStatAgrTeamFull(filter, idWorld),
                 (r, error) => Completed?.Invoke(this, new SelectStatAgrTeamFullCompletedEventArgs(r, userState) { Error = error }));
         }
     }
@@ -59,7 +59,7 @@ namespace DataBaseLite
 
         public void DoWork(SqlFilterStatAgrTeam filter, object userState, ulong idWorld)
         {
-            ClientCall.Run(() => new ProviderLite().SelectStatAgrTeam(filter),
+            ClientCall.Run(() => new ProviderLite().SelectStatAgrTeam(filter, idWorld),
                 (r, error) => Completed?.Invoke(this, new SelectStatAgrTeamCompletedEventArgs(r, userState) { Error = error }));
         }
     }
@@ -70,7 +70,7 @@ namespace DataBaseLite
 
         public void DoWork(SqlFilterStatAgrPlayer filter, object userState, ulong idWorld)
         {
-            ClientCall.Run(() => new ProviderLite().GetFullStat(filter),
+            ClientCall.Run(() => new ProviderLite().GetFullStat(filter, idWorld),
                 (r, error) => Completed?.Invoke(this, new GetFullStatCompletedEventArgs(r, userState) { Error = error }));
         }
     }
@@ -81,7 +81,7 @@ namespace DataBaseLite
 
         public void DoWork(SqlFilterStatAgrTeam filter, object userState, ulong idWorld)
         {
-            ClientCall.Run(() => new ProviderLite().GetStatTeam(filter),
+            ClientCall.Run(() => new ProviderLite().GetStatTeam(filter, idWorld),
                 (r, error) => Completed?.Invoke(this, new GetStatTeamCompletedEventArgs(r, userState) { Error = error }));
         }
     }
@@ -92,7 +92,7 @@ namespace DataBaseLite
 
         public void DoWork(object userState, ulong idWorld)
         {
-            ClientCall.Run(() => new ProviderLite().SelectTablePlayerType(),
+            ClientCall.Run(() => new ProviderLite().SelectTablePlayerType(idWorld),
                 (r, error) => Completed?.Invoke(this, new SelectTablePlayerTypeCompletedEventArgs(r, userState) { Error = error }));
         }
     }
@@ -103,7 +103,7 @@ namespace DataBaseLite
 
         public void DoWork(SqlFilterFullGame filter, object userState, ulong idWorld)
         {
-            ClientCall.Run(() => new ProviderLite().SelectFullGame(filter),
+            ClientCall.Run(() => new ProviderLite().SelectFullGame(filter, idWorld),
                 (r, error) => Completed?.Invoke(this, new SelectFullGameCompletedEventArgs(r, userState) { Error = error }));
         }
     }
@@ -114,7 +114,7 @@ namespace DataBaseLite
 
         public void DoWork(SqlFilterTeamGame filter, ulong idWorld)
         {
-            ClientCall.Run(() => new ProviderLite().SelectFullTeamGame(filter),
+            ClientCall.Run(() => new ProviderLite().SelectFullTeamGame(filter, idWorld),
                 (r, error) => Completed?.Invoke(this, new SelectFullTeamGameCompletedEventArgs(r, null) { Error = error }));
         }
     }
@@ -125,7 +125,7 @@ namespace DataBaseLite
 
         public void DoWork(SqlFilter filter, object userState, ulong idWorld)
         {
-            ClientCall.Run(() => new ProviderLite().SelectInfoGameType(filter),
+            ClientCall.Run(() => new ProviderLite().SelectInfoGameType(filter, idWorld),
                 (r, error) => Completed?.Invoke(this, new SelectInfoGameTypeCompletedEventArgs(r, userState) { Error = error }));
         }
     }

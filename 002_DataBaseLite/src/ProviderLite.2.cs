@@ -1096,11 +1096,11 @@ namespace DataBaseLite
         }
 
         [OperationContract]
-        public Dictionary<RanckHeader, List<RankLine>> GetFullStat(SqlFilterStatAgrPlayer filter)
+        public Dictionary<RanckHeader, List<RankLine>> GetFullStat(SqlFilterStatAgrPlayer filter, ulong idWorld)
         {
             var values = new Dictionary<RanckHeader, List<RankLine>>();
 
-            var sqlDicoStatPlayer = SqlQuery.Select<SqlTableStatAgrPlayer, SqlDictionaryStatAgrPlayer>(filter, DBConfig.DBConfig.ConnectionParameters);
+            var sqlDicoStatPlayer = SqlQuery.Select<SqlTableStatAgrPlayer, SqlDictionaryStatAgrPlayer>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld));
 
             for (int groupIndex = 0; Enum.IsDefined(typeof(SqlStatGroup), groupIndex); groupIndex++)
             {
@@ -1119,9 +1119,9 @@ namespace DataBaseLite
         #region Stat Team
 
         [OperationContract]
-        public List<SqlStatAgrTeamFull> SelectStatAgrTeamFull(SqlFilterStatAgrTeam filter)
+        public List<SqlStatAgrTeamFull> SelectStatAgrTeamFull(SqlFilterStatAgrTeam filter, ulong idWorld)
         {
-            SqlDictionaryStatAgrTeam statAgrTeams = SqlQuery.Select<SqlTableStatAgrTeam, SqlDictionaryStatAgrTeam>(filter, DBConfig.DBConfig.ConnectionParameters);
+            SqlDictionaryStatAgrTeam statAgrTeams = SqlQuery.Select<SqlTableStatAgrTeam, SqlDictionaryStatAgrTeam>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld));
             List<SqlStatAgrTeamFull> listFull = new List<SqlStatAgrTeamFull>();
 
             if (statAgrTeams.Data.Count > 0)
@@ -1135,7 +1135,7 @@ namespace DataBaseLite
             }
             else
             {
-                SqlDictionaryTeam teams = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(new SqlFilterTeam { League = filter.TypeLeague }, DBConfig.DBConfig.ConnectionParameters);
+                SqlDictionaryTeam teams = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(new SqlFilterTeam { League = filter.TypeLeague }, DBConfig.DBConfig.GetWorldParameter(idWorld));
 
                 foreach (SqlTeam team in teams.DataList)
                 {
@@ -1155,15 +1155,15 @@ namespace DataBaseLite
         }
 
         [OperationContract]
-        public SqlDictionaryStatAgrTeam SelectStatAgrTeam(SqlFilterStatAgrTeam filter)
+        public SqlDictionaryStatAgrTeam SelectStatAgrTeam(SqlFilterStatAgrTeam filter, ulong idWorld)
         {
-            return SqlQuery.Select<SqlTableStatAgrTeam, SqlDictionaryStatAgrTeam>(filter, DBConfig.DBConfig.ConnectionParameters);
+            return SqlQuery.Select<SqlTableStatAgrTeam, SqlDictionaryStatAgrTeam>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld));
         }
 
         [OperationContract]
-        public StatTeam GetStatTeam(SqlFilterStatAgrTeam filter)
+        public StatTeam GetStatTeam(SqlFilterStatAgrTeam filter, ulong idWorld)
         {
-            SqlDictionaryStatAgrTeam sqlDico = SqlQuery.Select<SqlTableStatAgrTeam, SqlDictionaryStatAgrTeam>(filter, DBConfig.DBConfig.ConnectionParameters);
+            SqlDictionaryStatAgrTeam sqlDico = SqlQuery.Select<SqlTableStatAgrTeam, SqlDictionaryStatAgrTeam>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld));
 
             StatTeam statTeam = new StatTeam("-");
 
@@ -1200,9 +1200,9 @@ namespace DataBaseLite
 
         #region Generic Table
         [OperationContract]  
-        public SqlDictionaryPlayerType SelectTablePlayerType()
+        public SqlDictionaryPlayerType SelectTablePlayerType(ulong idWorld)
         {
-            var sqlDictionaryPlayerType = SqlQuery.Select<SqlTablePlayerType, SqlDictionaryPlayerType>(DBConfig.DBConfig.ConnectionParameters);
+            var sqlDictionaryPlayerType = SqlQuery.Select<SqlTablePlayerType, SqlDictionaryPlayerType>(DBConfig.DBConfig.GetWorldParameter(idWorld));
 
             return sqlDictionaryPlayerType;
         }
@@ -1210,9 +1210,9 @@ namespace DataBaseLite
 
         #region Game
         [OperationContract]
-        public SqlDictionaryStatMatch SelectStatMatch(SqlFilterStatMatch filter)
+        public SqlDictionaryStatMatch SelectStatMatch(SqlFilterStatMatch filter, ulong idWorld)
         {
-            SqlHandler sqlHandler = DBConfig.DBConfig.NewSqlHandler();
+            SqlHandler sqlHandler = DBConfig.DBConfig.NewSqlHandler(idWorld);
             sqlHandler.OpenConnection();
 
             SqlTableStatMatch sqlTableStatMatch = new SqlTableStatMatch(sqlHandler);
@@ -1224,9 +1224,9 @@ namespace DataBaseLite
         }
 
         [OperationContract]
-        public SqlDictionaryFullGame SelectFullGame(SqlFilterFullGame filter)
+        public SqlDictionaryFullGame SelectFullGame(SqlFilterFullGame filter, ulong idWorld)
         {
-            SqlHandler sqlHandler = DBConfig.DBConfig.NewSqlHandler();
+            SqlHandler sqlHandler = DBConfig.DBConfig.NewSqlHandler(idWorld);
             sqlHandler.OpenConnection();
 
             SqlJoinGame sqlJoinGame = new SqlJoinGame(sqlHandler);
@@ -1238,9 +1238,9 @@ namespace DataBaseLite
         }
 
         [OperationContract]
-        public SqlDictionaryFullTeamGame SelectFullTeamGame(SqlFilterTeamGame filter)
+        public SqlDictionaryFullTeamGame SelectFullTeamGame(SqlFilterTeamGame filter, ulong idWorld)
         {
-            SqlHandler sqlHandler = DBConfig.DBConfig.NewSqlHandler();
+            SqlHandler sqlHandler = DBConfig.DBConfig.NewSqlHandler(idWorld);
             sqlHandler.OpenConnection();
 
             SqlJoinGame sqlJoinGame = new SqlJoinGame(sqlHandler);
@@ -1271,9 +1271,9 @@ namespace DataBaseLite
         }
 
         [OperationContract]
-        public SqlDictionaryInfoGameType SelectInfoGameType(SqlFilter filter)
+        public SqlDictionaryInfoGameType SelectInfoGameType(SqlFilter filter, ulong idWorld)
         {
-            return SqlQuery.Select<SqlJoinGameTypeFormation, SqlDictionaryInfoGameType>(filter, DBConfig.DBConfig.ConnectionParameters);
+            return SqlQuery.Select<SqlJoinGameTypeFormation, SqlDictionaryInfoGameType>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld));
         }
 
         [OperationContract]
