@@ -6,9 +6,10 @@ using Xunit;
 namespace SimulationServer.Tests
 {
     /// <summary>
-    /// Team's placement transition (Team's constructor) run on TeamData: Team itself holds a
-    /// Media3D field (Direction), so the transition is rebuilt here and its action casts args[0]
-    /// as Team.OnPlacement does.
+    /// Team's placement transition (Team's constructor) run on TeamData, and the match's time-out
+    /// on MatchData: Team and Match hold Media3D fields, so the transitions are rebuilt here and
+    /// their actions cast args[0] as Team.OnPlacement and Match.OnTimeOut do. TeamData hands the
+    /// stand-in an object[], MatchData the argument alone.
     /// </summary>
     public class TeamPlacementEventTests
     {
@@ -28,6 +29,22 @@ namespace SimulationServer.Tests
 
             Assert.Equal(true, offensive);
             Assert.Equal((int)Team.StateID.Placement, data.CurrentStateID);
+        }
+
+        [Fact]
+        public void TheTimeOutActionReadsTheArgumentMatchDataSends()
+        {
+            var machine = new PassiveStateMachine();
+            var data = new MatchData();
+            var game = new State((int)Match.StateID.Game);
+            int? team = null;
+            machine.DefineTransition((int)Match.EventID.TimeOut, game, null, (args, d) => team = ((EvArgTimeOut)args[0]).teamIndex);
+            data.Initialize(game, data);
+
+            data.Send(Match.EventID.TimeOut, new EvArgTimeOut(1));
+            machine.Execute(data);
+
+            Assert.Equal(1, team);
         }
     }
 }
