@@ -463,6 +463,39 @@ namespace Client.Utils
             AvailableSeasons = seasons;
         }
 
+        /// <summary>
+        /// Reads the team's matches of the season (in play order: pre-season, season, play-offs,
+        /// week by week) and keeps the last one played and the next one to play, with their
+        /// opponents.
+        /// </summary>
+        public void UpdateStatMatches()
+        {
+            if (IdWorld == 0 || IdTeam == 0)
+                return;
+            DataBaseLite.SelectStatMatch select = new DataBaseLite.SelectStatMatch();
+            select.Completed += (sender, e) =>
+            {
+                if (e.Error != null || e.Result == null)
+                    return;
+                SqlStatMatch last = null, next = null;
+                foreach (SqlStatMatch match in e.Result.DataList)
+                {
+                    if (match.TypeStatus == TypeStatus.PLANNED || match.TypeStatus == TypeStatus.RUNNING)
+                    {
+                        if (next == null)
+                            next = match;
+                    }
+                    else
+                        last = match;
+                }
+                LastStatMatch = last;
+                NextStatMatch = next;
+                IdTeamLastMatch = last == null ? 0 : (uint)(last.IdTeamLocal == IdTeam ? last.IdTeamVisitor : last.IdTeamLocal);
+                IdTeamNextMatch = next == null ? 0 : (uint)(next.IdTeamLocal == IdTeam ? next.IdTeamVisitor : next.IdTeamLocal);
+            };
+            select.DoWork(new Server.Sql.Filter.SqlFilterStatMatch { IdWorld = IdWorld, IdTeam = IdTeam, Season = Season }, this);
+        }
+
         public string ShopPageAddress = "";
     }
 }

@@ -491,9 +491,19 @@ namespace Client
 
             #region pageAutomaticMatch
 
-            RegisterPage(pageAutomaticMatch);
+            RegisterPage(pageAutomaticMatch,
+                new List<FootUsPage>() { pageScore },
+                null, null, null, null, null, null);
 
             #endregion  
+
+            #region pageScore
+
+            RegisterPage(pageScore,
+                new List<FootUsPage>() { pageMatchDetails, pageReplay },
+                null, null, null, null, null, null);
+
+            #endregion
 
             #region pageHome
 
@@ -539,6 +549,10 @@ namespace Client
             hyperbar.HyperItemClick += new MouseButtonEventHandler(hyperbar_HyperItemClick);
 
             ChangePage += ChangePageCallBack;
+
+            // Once the world's day is read again (after a day has run), the team's last and next
+            // matches are read too.
+            charactersProfile.worldConnection.Completed += (sender, e) => Identifier.Instance.UpdateStatMatches();
         }
 
         #endregion

@@ -555,6 +555,8 @@ namespace Client
             {
                 GameStoryBoard.Pause();
             }
+            // The play is shown at the frame the user moved the slider to.
+            View.FrameIndex = PlayBackControls.FrameIndex;
         }
 
         /// <summary>

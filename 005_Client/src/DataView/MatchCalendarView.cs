@@ -66,6 +66,9 @@ namespace Client.DataView
         private uint _season;
         private uint _idTeam;
         private uint _day;
+        private uint _idWorld;
+        private TypeLeague _teamLeague;
+        private uint _loadedSeason;
 
         public event DataGridFilterDone OnDataGridFilterDone;
 
@@ -83,14 +86,28 @@ namespace Client.DataView
             ListMatchCalendarLine = new ObservableCollection<MatchCalendarLine>();
         }
 
-        /// <summary>Loads the season's matches of the world, and the names of its teams.</summary>
+        /// <summary>
+        /// Loads the season's matches of the world, and the names of its teams; the ones already
+        /// loaded for this world and season are kept unless force is set. The team's league is shown
+        /// while FilterDataGrid names none.
+        /// </summary>
         public void Init(uint idWorld, uint idTeam, bool force)
         {
             if (idWorld == 0)
                 return;
+            if (!force && idWorld == _idWorld && Identifier.Instance.Season == _loadedSeason)
+            {
+                Filter();
+                return;
+            }
+            _idWorld = idWorld;
+            _loadedSeason = Identifier.Instance.Season;
             TeamCommon.Instance.GetDictionary((dic, param) =>
             {
                 _teams = dic;
+                SqlTeam team;
+                if (_teams.Data.TryGetValue(idTeam, out team) && team.League != null)
+                    _teamLeague = team.League.Value;
                 SelectStatMatch select = new SelectStatMatch();
                 select.Completed += (sender, e) =>
                 {
@@ -126,6 +143,7 @@ namespace Client.DataView
             uint week = _day < 8 ? _day - 5 : _day - 7;
             ListMatchCalendarLine.Clear();
             foreach (SqlStatMatch match in _matches.Values.Where(m => m.Season == _season && m.Week == week
+                && m.TypeLeague == (_league != TypeLeague.Undefined ? _league : _teamLeague)
                 && (_idTeam == 0 || m.IdTeamLocal == _idTeam || m.IdTeamVisitor == _idTeam)))
             {
                 ListMatchCalendarLine.Add(new MatchCalendarLine(match.Id)

@@ -21,23 +21,35 @@ namespace Client.SpriteAnimation
         }
 
         /// <summary>
-        /// A pixel of the key colour (the four given channels, any order of alpha) takes the
-        /// primary colour, a grey one the secondary colour, at the pixel's own brightness; with
-        /// adapt the result is also blended with the original. Other pixels are left as they are.
+        /// A pixel of the key colour (red c1, green c2, blue c3, alpha c4), at any shade of it,
+        /// takes the primary colour at that shade; a grey one takes the secondary colour at its
+        /// brightness; with adapt the result is also blended with the original. Other pixels,
+        /// and pixels more transparent than the key, are left as they are.
         /// </summary>
         public Color ChangePixelColor(Color pixel, int c1, int c2, int c3, int c4, Color primary, Color secondary, bool adapt)
         {
-            if (pixel.A == 0)
+            const int tolerance = 24;
+            if (pixel.A == 0 || pixel.A < c4)
                 return pixel;
+            double keyMax = Math.Max(c1, Math.Max(c2, c3));
+            // The shade of the key the pixel is: its brightest channel against the key's.
+            double shade = keyMax == 0 ? 0 : Math.Max(pixel.R, Math.Max(pixel.G, pixel.B)) / keyMax;
             double brightness = Math.Max(pixel.R, Math.Max(pixel.G, pixel.B)) / 255.0;
             Color target;
-            if (pixel.B > pixel.R + 40 && pixel.B > pixel.G + 20)
+            double scale;
+            if (Math.Abs(pixel.R - c1 * shade) < tolerance && Math.Abs(pixel.G - c2 * shade) < tolerance && Math.Abs(pixel.B - c3 * shade) < tolerance)
+            {
                 target = primary;
+                scale = shade;
+            }
             else if (Math.Abs(pixel.R - pixel.G) < 12 && Math.Abs(pixel.G - pixel.B) < 12 && brightness > 0.3)
+            {
                 target = secondary;
+                scale = brightness;
+            }
             else
                 return pixel;
-            Color result = Color.FromArgb(pixel.A, (byte)(target.R * brightness), (byte)(target.G * brightness), (byte)(target.B * brightness));
+            Color result = Color.FromArgb(pixel.A, (byte)Math.Min(255, target.R * scale), (byte)Math.Min(255, target.G * scale), (byte)Math.Min(255, target.B * scale));
             if (adapt)
                 result = Color.FromArgb(pixel.A, (byte)((result.R + pixel.R) / 2), (byte)((result.G + pixel.G) / 2), (byte)((result.B + pixel.B) / 2));
             return result;

@@ -35,7 +35,7 @@ namespace Tool
             return bytes.Length;
         }
 
-        private byte[] ReadBytes()
+        public byte[] ReadBytes()
         {
             int length = BitConverter.ToInt32(ReadExactly(4), 0);
             return ReadExactly(length);

@@ -50,6 +50,22 @@ namespace Client.Pages.Score
             base.Show();
         }
 
+        private void OnMatchDetails(object sender, RoutedEventArgs e)
+        {
+            DoTransition(TransitionType.Transition1, Client.Pages.Match.MatchDetails.SqlStatMatchProperty, _matchCalendar.MatchCalendarView.GetStatMatch(_matchCalendar.MatchCalendarReplayLine));
+        }
+
+        /// <summary>
+        /// Opens the replay once per Show, as the team page does.
+        /// </summary>
+        private void OnSeeMatch(object sender, RoutedEventArgs e)
+        {
+            if (IsReplayEnabled)
+            {
+                SeeMatch();
+            }
+        }
+
         /// <summary>
         /// Permet de voir le match dans le replay
         /// </summary>

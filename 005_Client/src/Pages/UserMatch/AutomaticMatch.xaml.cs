@@ -117,6 +117,14 @@ namespace Client.Pages.UserMatch
 			NextWeek.Content = new LocalizedString("NEXTWEEK", false);
 		}
 
+		/// <summary>
+		/// Once the day is over, the week's scores (Score page, whose matches open the replay).
+		/// </summary>
+		private void Scores_Click(object sender, RoutedEventArgs e)
+		{
+			DoTransition(TransitionType.Transition1);
+		}
+
 		private void OnDataGridSelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			SelectedMatch = GetSelectedLine();
