@@ -220,7 +220,9 @@ namespace Client
         {
             if (m_bReplayDisplayed)
             {
-                View.SqlStatMatch = null;
+                // Through the page's property, which passes it on to the view, so that the same
+                // match handed in again is seen as a change and loaded.
+                SqlStatMatch = null;
 
                 View.CustomReplayManager.PlaybackState = ReplayTools.ReplayManager.PlaybackStates.Pending;
                 this.FinishGamePlayback();

@@ -45,6 +45,9 @@ namespace Client.Pages.Score
             // The calendar is reloaded with the current world and team on every display, so
             // switching team takes effect on the next Show.
             _matchCalendar.Init(Identifier.Instance.IdWorld, Identifier.Instance.IdTeam, true);
+            // The scores are those of the week last played: the day before the current one, as
+            // AutomaticMatch reads the user's match once the day is over.
+            _matchCalendar.MatchCalendarView.FilterDataGrid(Identifier.Instance.TypeLeague, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day - 1);
             GridScore.Visibility = Visibility.Visible;
 
             base.Show();
