@@ -620,6 +620,9 @@ namespace Client
         }
         void CustomReplay_StartPlay(object sender, RoutedEventArgs e)
         {
+            // No replay was read (none kept for the match): nothing to play.
+            if (View.MatchReplay == null)
+                return;
             View.Start();
             PlayBackControls.FrameCount = (View.MatchReplay.GamesReplay[0].BallReplay.KeyFrames.Count - 1);
             // Resets the step clock so the first tick does not replay time spent before the start.

@@ -318,26 +318,30 @@ namespace Client.Pages.UserMatch
 			{
 				MatchCalendarView.FilterDataGrid(TypeLeague.National, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
 			}
-			switch (typeChange)
+			// Scores arrive packed as match id times 1000 plus score; 42003 is match 42 with
+			// score 3, so a score of 1000 or more would corrupt the id.
+			int value = e.ProgressPercentage % 1000;
+			int idMatch = typeChange == TypeChange.SCOREHOME || typeChange == TypeChange.SCOREVISITOR ? (e.ProgressPercentage - value) / 1000 : e.ProgressPercentage;
+			// The other leagues' matches of the day report on the same pipe; the grid shows this
+			// league's only.
+			var line = MatchCalendarView.ListMatchCalendarLine.FirstOrDefault(m => (long)m.GetId() == idMatch);
+			if (line != null)
 			{
-				case TypeChange.STATUS:
-					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == e.ProgressPercentage).StatusMatch = TypeStatus.Russing;
-					break;
-				// Scores arrive packed as match id times 1000 plus score; 42003 is match 42 with
-				// score 3, so a score of 1000 or more would corrupt the id.
-				case TypeChange.SCOREHOME:
-					int value = e.ProgressPercentage % 1000;
-					int idMatchh = (e.ProgressPercentage - value) / 1000;
-					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == idMatchh).ScoreLocal = (uint)value;
-					break;
-				case TypeChange.SCOREVISITOR:
-					value = e.ProgressPercentage % 1000;
-					int idMatchv =(e.ProgressPercentage - value) / 1000;
-					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == idMatchv).ScoreVisitor = (uint)value;
-					break;
-				case TypeChange.DONE:
-					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == e.ProgressPercentage).StatusMatch = TypeStatus.Done;
-					break;
+				switch (typeChange)
+				{
+					case TypeChange.STATUS:
+						line.StatusMatch = TypeStatus.Russing;
+						break;
+					case TypeChange.SCOREHOME:
+						line.ScoreLocal = (uint)value;
+						break;
+					case TypeChange.SCOREVISITOR:
+						line.ScoreVisitor = (uint)value;
+						break;
+					case TypeChange.DONE:
+						line.StatusMatch = TypeStatus.Done;
+						break;
+				}
 			}
 			// Forfeits count as finished so the bar can reach 16.
 			var percent = MatchCalendarView.ListMatchCalendarLine.Count(match => match.StatusMatch == TypeStatus.Done || match.StatusMatch == TypeStatus.Forfeit);
