@@ -220,7 +220,9 @@ namespace Client
         {
             if (m_bReplayDisplayed)
             {
-                View.SqlStatMatch = null;
+                // Through the page's property, which passes it on to the view, so that the same
+                // match handed in again is seen as a change and loaded.
+                SqlStatMatch = null;
 
                 View.CustomReplayManager.PlaybackState = ReplayTools.ReplayManager.PlaybackStates.Pending;
                 this.FinishGamePlayback();
@@ -555,6 +557,8 @@ namespace Client
             {
                 GameStoryBoard.Pause();
             }
+            // The play is shown at the frame the user moved the slider to.
+            View.FrameIndex = PlayBackControls.FrameIndex;
         }
 
         /// <summary>
@@ -616,6 +620,9 @@ namespace Client
         }
         void CustomReplay_StartPlay(object sender, RoutedEventArgs e)
         {
+            // No replay was read (none kept for the match): nothing to play.
+            if (View.MatchReplay == null)
+                return;
             View.Start();
             PlayBackControls.FrameCount = (View.MatchReplay.GamesReplay[0].BallReplay.KeyFrames.Count - 1);
             // Resets the step clock so the first tick does not replay time spent before the start.
