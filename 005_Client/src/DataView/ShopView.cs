@@ -442,7 +442,8 @@ namespace Client.DataView
                                 GotPurchase += ShopView_GotPurchase;
                                 // Purchases tied to a character go through CheckPurchase, except
                                 // ModifyCharacter and ModifyTeam. All other purchases answer
-                                // GotPurchase at once, based on HasMoreCharacterSlots.
+                                // GotPurchase at once: only the character slot is owned already,
+                                // when HasMoreCharacterSlots.
                                 if (_characterID != null && _type != TypePurchase.eModifyCharacter && _type != TypePurchase.eModifyTeam)
                                 {
                                     CheckPurchase(_characterID, _type, _worldId);
@@ -452,7 +453,7 @@ namespace Client.DataView
                                     // A non-null SqlPurchase makes the popup open with its flag
                                     // set to true, and null makes it open with the flag set to
                                     // false.
-                                    if (HasMoreCharacterSlots)
+                                    if (HasMoreCharacterSlots && _type == TypePurchase.eCharactersSlots)
                                         GotPurchase(new SqlPurchase());
                                     else
                                         GotPurchase(null);
