@@ -68,7 +68,7 @@ namespace Client.Pages.UserMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = (uint)(Identifier.Instance.Season - 1),
-						TypeLeague = TypeLeague.National,
+						TypeLeague = TypeLeague.PRO,
 						Week = 20
 						}, this);
 			}
@@ -78,7 +78,7 @@ namespace Client.Pages.UserMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
-						TypeLeague = TypeLeague.National,
+						TypeLeague = TypeLeague.PRO,
 						TypeMatch = TypeMatch.REGULAR_SEASON,
 						Week = (uint)(Identifier.Instance.Day - 1 - 5)
 						}, this);
@@ -89,7 +89,7 @@ namespace Client.Pages.UserMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
-						TypeLeague = TypeLeague.National,
+						TypeLeague = TypeLeague.PRO,
 						TypeMatch = TypeMatch.PLAY_OFF,
 						Week = (uint)(Identifier.Instance.Day - 1 - 7)
 						}, this);
@@ -100,7 +100,7 @@ namespace Client.Pages.UserMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
-						TypeLeague = TypeLeague.National,
+						TypeLeague = TypeLeague.PRO,
 						Week = (uint)(Identifier.Instance.Day - 1 - 7)
 						}, this);
 			}
@@ -115,6 +115,14 @@ namespace Client.Pages.UserMatch
 					DataList.First(match => match.IdTeamLocal == Identifier.Instance.IdTeam || match.IdTeamVisitor == Identifier.Instance.IdTeam);
 			CurrentPage.DoTransition(TransitionType.MatchDetail, MatchDetails.SqlStatMatchProperty, stat);
 			NextWeek.Content = new LocalizedString("NEXTWEEK", false);
+		}
+
+		/// <summary>
+		/// Once the day is over, the week's scores (Score page, whose matches open the replay).
+		/// </summary>
+		private void Scores_Click(object sender, RoutedEventArgs e)
+		{
+			DoTransition(TransitionType.Transition1);
 		}
 
 		private void OnDataGridSelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -191,7 +199,7 @@ namespace Client.Pages.UserMatch
 				{
 					MatchCalendarView.StatMatch = new SqlStatMatch
 															{
-																	TypeLeague = TypeLeague.National,
+																	TypeLeague = TypeLeague.PRO,
 																	Season = Identifier.Instance.Season,
 																	TypeMatch = TypeMatch.REGULAR_SEASON,
 																	Week = (uint)Identifier.Instance.Day - 5
@@ -204,7 +212,7 @@ namespace Client.Pages.UserMatch
 								{
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
-								TypeLeague = TypeLeague.National,
+								TypeLeague = TypeLeague.PRO,
 								TypeMatch = TypeMatch.REGULAR_SEASON,
 								Week = (uint)Identifier.Instance.Day - 5
 								}, this);
@@ -214,7 +222,7 @@ namespace Client.Pages.UserMatch
 				{
 					MatchCalendarView.StatMatch = new SqlStatMatch
 															{
-																	TypeLeague = TypeLeague.National,
+																	TypeLeague = TypeLeague.PRO,
 																	Season = Identifier.Instance.Season,
 																	TypeMatch = TypeMatch.PLAY_OFF,
 																	Week = (uint)Identifier.Instance.Day - 7
@@ -225,7 +233,7 @@ namespace Client.Pages.UserMatch
 								{
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
-								TypeLeague = TypeLeague.National,
+								TypeLeague = TypeLeague.PRO,
 								TypeMatch = TypeMatch.PLAY_OFF,
 								Week = (uint)Identifier.Instance.Day - 7
 								}, this);
@@ -235,7 +243,7 @@ namespace Client.Pages.UserMatch
 				{
 					MatchCalendarView.StatMatch = new SqlStatMatch
 															{
-																	TypeLeague = TypeLeague.National,
+																	TypeLeague = TypeLeague.PRO,
 																	Season = Identifier.Instance.Season,
 																	Week = (uint)Identifier.Instance.Day - 7
 															};
@@ -246,13 +254,13 @@ namespace Client.Pages.UserMatch
 								{
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
-								TypeLeague = TypeLeague.National,
+								TypeLeague = TypeLeague.PRO,
 								Week = (uint)Identifier.Instance.Day - 7,
 								}, this);
 					}
 				}
 				MatchCalendarView.Init(Identifier.Instance.IdWorld, Identifier.Instance.IdTeam, true);
-				MatchCalendarView.FilterDataGrid(TypeLeague.National, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
+				MatchCalendarView.FilterDataGrid(TypeLeague.PRO, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
 				progressText.Text = new LocalizedString("LOADING", false).LocalizedValue;
 				matchProgress.Value = 0;
 				MatchCalendarView.DateMatch = "Refresh";
@@ -308,28 +316,32 @@ namespace Client.Pages.UserMatch
 			// their match.
 			while (MatchCalendarView.ListMatchCalendarLine.Count != 16)
 			{
-				MatchCalendarView.FilterDataGrid(TypeLeague.National, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
+				MatchCalendarView.FilterDataGrid(TypeLeague.PRO, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
 			}
-			switch (typeChange)
+			// Scores arrive packed as match id times 1000 plus score; 42003 is match 42 with
+			// score 3, so a score of 1000 or more would corrupt the id.
+			int value = e.ProgressPercentage % 1000;
+			int idMatch = typeChange == TypeChange.SCOREHOME || typeChange == TypeChange.SCOREVISITOR ? (e.ProgressPercentage - value) / 1000 : e.ProgressPercentage;
+			// The other leagues' matches of the day report on the same pipe; the grid shows this
+			// league's only.
+			var line = MatchCalendarView.ListMatchCalendarLine.FirstOrDefault(m => (long)m.GetId() == idMatch);
+			if (line != null)
 			{
-				case TypeChange.STATUS:
-					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == e.ProgressPercentage).StatusMatch = TypeStatus.RUNNING;
-					break;
-				// Scores arrive packed as match id times 1000 plus score; 42003 is match 42 with
-				// score 3, so a score of 1000 or more would corrupt the id.
-				case TypeChange.SCOREHOME:
-					int value = e.ProgressPercentage % 1000;
-					int idMatchh = (e.ProgressPercentage - value) / 1000;
-					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == idMatchh).ScoreLocal = (uint)value;
-					break;
-				case TypeChange.SCOREVISITOR:
-					value = e.ProgressPercentage % 1000;
-					int idMatchv =(e.ProgressPercentage - value) / 1000;
-					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == idMatchv).ScoreVisitor = (uint)value;
-					break;
-				case TypeChange.DONE:
-					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == e.ProgressPercentage).StatusMatch = TypeStatus.DONE;
-					break;
+				switch (typeChange)
+				{
+					case TypeChange.STATUS:
+						line.StatusMatch = TypeStatus.RUNNING;
+						break;
+					case TypeChange.SCOREHOME:
+						line.ScoreLocal = (uint)value;
+						break;
+					case TypeChange.SCOREVISITOR:
+						line.ScoreVisitor = (uint)value;
+						break;
+					case TypeChange.DONE:
+						line.StatusMatch = TypeStatus.DONE;
+						break;
+				}
 			}
 			// Forfeits count as finished so the bar can reach 16.
 			var percent = MatchCalendarView.ListMatchCalendarLine.Count(match => match.StatusMatch == TypeStatus.DONE || match.StatusMatch == TypeStatus.FAILED);
