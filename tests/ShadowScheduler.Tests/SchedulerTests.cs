@@ -18,6 +18,7 @@ namespace ShadowScheduler.Tests
     /// The scheduler run as the client runs it, on the shipped data files copied into a game
     /// folder under an ApplicationData of its own (XDG_CONFIG_HOME under Mono).
     /// </summary>
+    [Collection("ClientSchedulerPipe")]
     public class SchedulerTests
     {
         private static readonly string Out = AppDomain.CurrentDomain.BaseDirectory;
@@ -33,7 +34,7 @@ namespace ShadowScheduler.Tests
             return game;
         }
 
-        private static string NewRoot()
+        internal static string NewRoot()
         {
             return Path.Combine(Path.GetTempPath(), "ShadowScheduler.Tests." + Guid.NewGuid().ToString("N"));
         }
@@ -60,7 +61,7 @@ namespace ShadowScheduler.Tests
         }
 
         /// <summary>World 1 run as the client's Page.ScheduleNextDay does: Main on a thread, then the pipe.</summary>
-        private static SqlConnectionParameters CreateWorld(string root)
+        internal static SqlConnectionParameters CreateWorld(string root)
         {
             string game = MakeGameFolder(root, "FootUsCommon.db");
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", root);
@@ -102,49 +103,6 @@ namespace ShadowScheduler.Tests
             // The first week's tasks have run: none before Friday hour 8 is still planned.
             Assert.DoesNotContain(tasks.Data.Values, t => t.TypeStatus == TypeStatus.PLANNED
                 && t.Season == current.Season && t.Day < current.Day && t.Day > 0);
-        }
-        [Fact]
-        public void EndSeasonAgesTheProPlayersAfterTheFinal()
-        {
-            var world = CreateWorld(NewRoot());
-            var current = SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(new SqlFilter(), world);
-            var before = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(new SqlFilterPlayer { League = TypeLeague.PRO }, world).DataList;
-            // The season's final, as the played Super Bowl leaves it (GetChampions reads it).
-            // Its two teams are of the two conferences (divisions 1-3 and 4-6).
-            var standings = SqlQuery.Select<SqlTableChampionship, SqlDictionaryChampionship>(new SqlFilterChampionship { IdWorld = current.IdWorld,
-                League = TypeLeague.PRO, Season = current.Season }, world).DataList;
-            ulong? local = standings.First(c => (int)c.Division.Value <= 3).IdTeam, visitor = standings.First(c => (int)c.Division.Value > 3).IdTeam;
-            Assert.True(SqlQuery.Insert<SqlTableStatMatch>(new SqlStatMatch { IdTeamLocal = local, IdTeamVisitor = visitor,
-                IdStatReplay = 0, TypeMatch = TypeMatch.PLAY_OFF, IdTeamWin = local, IdWorld = current.IdWorld, TypeLeague = TypeLeague.PRO,
-                Season = current.Season, Week = 20, ScoreLocal = 21, ScoreVisitor = 7, TypeStatus = TypeStatus.DONE, DateEnd = DateTime.Now, Seed = 0,
-                ScoreVisitorQ1 = 7, ScoreVisitorQ2 = 0, ScoreVisitorQ3 = 0, ScoreVisitorQ4 = 0, ScoreVisitorOT = 0, ScoreLocalQ1 = 7, ScoreLocalQ2 = 7,
-                ScoreLocalQ3 = 7, ScoreLocalQ4 = 0, ScoreLocalOT = 0, PossessionLocal = 50, PossessionVisitor = 50, TimeMatch = 0, TimeAggreg = 0 }, world).Status);
-            current.Day = TypeDay.D27;
-            current.Hour = 24;
-            Assert.True(SqlQuery.Update<SqlTableInfoCurrent>(current, world).Status);
-
-            // The client's next day: one message a pass until the scheduler answers NewDay.
-            var scheduler = new Thread(() => Program.Main(new[] { "World", "1" })) { IsBackground = true };
-            scheduler.Start();
-            using (var pipe = new NamedPipeClientStream(".", "ClientSchedulerPipe", PipeDirection.InOut, PipeOptions.None))
-            {
-                pipe.Connect(60000);
-                var stream = new StreamString(pipe);
-                string reply = null;
-                while (reply != "NewDay")
-                {
-                    stream.WriteString("Next");
-                    reply = stream.ReadString();
-                }
-            }
-            Assert.True(scheduler.Join(TimeSpan.FromMinutes(2)));
-
-            // The End Season task the first season queued is done, and every pro player kept his row, a year older.
-            Assert.Equal(TypeStatus.DONE, SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(world).Data.Values
-                .Single(t => t.TypeTask == TypeTask.Season && t.Day == TypeDay.D27).TypeStatus);
-            var after = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(world).Data;
-            Assert.NotEmpty(before);
-            Assert.All(before.Where(p => p.IdTeam != 0), p => Assert.Equal(p.Year + 1, after[p.Id].Year));
         }
     }
 }

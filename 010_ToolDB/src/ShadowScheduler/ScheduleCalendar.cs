@@ -95,12 +95,14 @@ namespace ShadowScheduler
                         {
                             task.TypeTask = TypeTask.Generer;
                             task.Hour = 1;
-                            // Bronze and Silver get Generer tasks on D24 to D27, and Gold only on
-                            // D27. Any other league inserts nothing here, and success keeps its
-                            // true value from the loop above.
+                            // PRO and UNIVERSITY, whose end of season is four play-off rounds
+                            // (GenerateEndSeasonCalendar), get Generer tasks on D24 to D27, and
+                            // HIGH_SCHOOL, whose end is a single final, only on D27. Any other league
+                            // inserts nothing here, and success keeps its true value from the loop
+                            // above.
                             switch (sqlSchedulerTask.TypeLeague)
                             {
-                                case TypeLeague.HIGH_SCHOOL:
+                                case TypeLeague.PRO:
                                 case TypeLeague.UNIVERSITY:
                                     for (TypeDay day = TypeDay.D24; day <= TypeDay.D27; day++)
                                     {
@@ -109,7 +111,7 @@ namespace ShadowScheduler
                                         if (success == false) { break; }
                                     }
                                     break;
-                                case TypeLeague.PRO:
+                                case TypeLeague.HIGH_SCHOOL:
                                     task.Day = TypeDay.D27;
                                     success = sqlTableSchedulerTask.Insert(task);
                                     break;
@@ -128,11 +130,11 @@ namespace ShadowScheduler
                     {
                         switch (sqlSchedulerTask.TypeLeague)
                         {
-                            case TypeLeague.HIGH_SCHOOL:
+                            case TypeLeague.PRO:
                                 Random random = Rand.GetNewRandom();
                                 SqlNews sqlNews = new SqlNews();
                                 sqlNews.TypeNews = TypeNews.Prolongation;
-                                sqlNews.TypeLeague = TypeLeague.HIGH_SCHOOL;
+                                sqlNews.TypeLeague = TypeLeague.PRO;
                                 sqlNews.IdWorld = (uint)sqlSchedulerTask.IdWorld;
                                 sqlNews.IdPlayer = null;
                                 sqlNews.IdTeam = 0;
@@ -146,7 +148,7 @@ namespace ShadowScheduler
                                 break;
                             case TypeLeague.UNIVERSITY:
                                 break;
-                            case TypeLeague.PRO:
+                            case TypeLeague.HIGH_SCHOOL:
                                 break;
                         }
                     }

@@ -71,8 +71,7 @@ namespace ShadowScheduler
 
             bool result = true;
             bool firstTime = sqlSchedulerTask.Day == TypeDay.First;
-            // Only the League type does any work; other types just commit with nothing changed and
-            // the task left Running.
+            // Only the PRO league plans the season's tasks; the task of every league is closed.
             if (sqlSchedulerTask.TypeLeague == TypeLeague.PRO)
             {
                 Program.Logger.LogInfo(sqlSchedulerTask.IdWorld + ":Generate First Tasks ...");
@@ -166,12 +165,12 @@ namespace ShadowScheduler
                 {
                     Program.Logger.LogError(sqlSchedulerTask.IdWorld + ":... First Tasks Failed ");
                 }
-                // Closing the task is part of the transaction, so on failure it stays Running.
-                if (result)
-                {
-                    sqlSchedulerTask.TypeStatus = TypeStatus.DONE;
-                    result = sqlTableSchedulerTask.Update(sqlSchedulerTask);
-                }
+            }
+            // Closing the task is part of the transaction, so on failure it stays Running.
+            if (result)
+            {
+                sqlSchedulerTask.TypeStatus = TypeStatus.DONE;
+                result = sqlTableSchedulerTask.Update(sqlSchedulerTask);
             }
             if (result)
             {

@@ -13,7 +13,6 @@ using ToolDB.Utils.Sql.Filter;
 using ToolDB.Utils.Sql.Object;
 using ToolDB.Utils.Sql.Table;
 using FaceGenDLL;
-using System.Windows.Media.Imaging;
 using Tool;
 using Tool.Player;
 
@@ -274,6 +273,7 @@ namespace ToolDB.Tools
             SqlQuery.Insert<SqlTableContract, SqlContract>(sqlContractPlayerDic, sqlHandler);
             foreach (var sqlPlayer in sqlPlayerDic.DataList)
             {
+                playerList.Add(sqlPlayer);
                 // Players with team 0 are in the unsigned pool and get no contract or order entry,
                 // while a null team is still processed.
                 if ((sqlPlayer.IdTeam == null || sqlPlayer.IdTeam != 0))
@@ -289,6 +289,9 @@ namespace ToolDB.Tools
                     infoDic.Add(sqlInfoPlayerOrder);
                 }
             }
+            // The new players get their faces when the config asks for them (FaceGen=1).
+            if (ShadowScheduler.Program.DoFaceGen)
+                return GeneratePlayerFaces(playerList, sqlHandler);
             return true;
         }
 
@@ -455,8 +458,9 @@ namespace ToolDB.Tools
 
             SqlDictionary<SqlPlayerAllField> sqlPlayerDic = new SqlDictionary<SqlPlayerAllField>();
             SqlDictionaryPlayerFace sqlDicSqlPlayerFace = new SqlDictionaryPlayerFace();
-            // 16 unsigned high-school rosters, created with evolution.
-            GenerateRoster(16, 0, idWorld, TypeLeague.HIGH_SCHOOL, null, null, sqlPlayerDic, playerTypeDic, playerNameDic, playerSurnameDic, rand, sqlHandler);
+            // 16 unsigned university rosters, created with evolution: the pool EndSeasonUniversity
+            // moves into the pro league's draft.
+            GenerateRoster(16, 0, idWorld, TypeLeague.UNIVERSITY, null, null, sqlPlayerDic, playerTypeDic, playerNameDic, playerSurnameDic, rand, sqlHandler);
             
             return SqlQuery.Insert<SqlTablePlayerAllField, SqlPlayerAllField>(sqlPlayerDic, sqlHandler);
         }
@@ -526,11 +530,8 @@ namespace ToolDB.Tools
                 {
                     // Decoding the bytes as an image checks that they are readable; any exception
                     // sends the face to the bad-face table instead.
-                    BitmapImage bmImg = new BitmapImage();
                     MemoryStream IOStream = new MemoryStream(sqlPlayerFace.FaceImage);
-                    bmImg.BeginInit();
-                    bmImg.StreamSource = IOStream;
-                    bmImg.EndInit();
+                    System.Drawing.Image.FromStream(IOStream).Dispose();
 
                     // Good and bad faces each get their own id sequence from 0.
                     sqlPlayerFace.Id = (uint)playerFaceDic.Data.Count;

@@ -288,10 +288,11 @@ namespace ToolDB.Tools
                                 };
                                 SqlQuery.Insert<SqlTableTransfert>(sqlTransfert, sqlHandler);
                             }
-                            else if (contractTitulaireBest != null)
+                            else if (contractTitulaireBest != null && sqlContract != null)
                             {
                                 // For example, if the cheapest starter earns 100,000, the
-                                // substitute is listed only when earning 130,000 or more.
+                                // substitute is listed only when earning 130,000 or more. A
+                                // drafted player has no contract until the roster is completed.
                                 if (sqlContract.AnnualSalary >= (contractTitulaireBest.AnnualSalary * 1.3))
                                 {
                                     uint draftTurnMain;
