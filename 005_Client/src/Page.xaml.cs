@@ -1342,7 +1342,7 @@ namespace Client
                     #region Update Day && Hour
 
                     // The day advances by one step through the TypeDay sequence. After D27 it
-                    // wraps to OFF instead of going past the last value.
+                    // wraps to Monday, the next season's first day, as the scheduler does.
                     if (Identifier.Instance.Day != Server.Sql.TypeDay.D27)
                         Identifier.Instance.Day++;
                     else

@@ -13,6 +13,7 @@ namespace ShadowScheduler.Tests
     /// Training injuries drawn by ToolTraining on a copy of the shipped world database, whose
     /// TypeInjury table holds one row for each TypeInjury but Undefined.
     /// </summary>
+    [Collection("Scheduler")]
     public class InjuryDrawTests
     {
         [Fact]

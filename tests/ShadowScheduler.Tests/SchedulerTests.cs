@@ -17,8 +17,10 @@ namespace ShadowScheduler.Tests
     /// <summary>
     /// The scheduler run as the client runs it, on the shipped data files copied into a game
     /// folder under an ApplicationData of its own (XDG_CONFIG_HOME under Mono).
+    /// The tests of the scheduler's world run one at a time: the pipe and world 1's FaceGen folder
+    /// are one for the machine.
     /// </summary>
-    [Collection("ClientSchedulerPipe")]
+    [Collection("Scheduler")]
     public class SchedulerTests
     {
         private static readonly string Out = AppDomain.CurrentDomain.BaseDirectory;

@@ -21,7 +21,7 @@ namespace ShadowScheduler.Tests
     /// day the test leaves each match as the simulation does (ReplayLogger.Release and
     /// StatWrapperSql.SaveMatchStat); all the rest is the scheduler's own work.
     /// </summary>
-    [Collection("ClientSchedulerPipe")]
+    [Collection("Scheduler")]
     public class SeasonTests
     {
         private readonly Random _random = new Random(14);
@@ -146,12 +146,15 @@ namespace ShadowScheduler.Tests
                 PlayMatches(current, world);
                 bool lastDay = current.Season == first && current.Day == TypeDay.D27;
                 // The last day's tasks are read on each pass: the next season's First task deletes them.
+                var day = System.Diagnostics.Stopwatch.StartNew();
                 NextDay(current.Day >= TypeDay.SATURDAY, () =>
                 {
                     var tasks = lastDay ? tasksOf(first) : null;
                     if (tasks != null && tasks.Count > 0)
                         lastOfFirstSeason = tasks;
                 });
+                // A failed task is re-planned once its end date, a minute or more after it began, has passed.
+                Assert.True(day.Elapsed < TimeSpan.FromMinutes(1), "Day " + (int)current.Day + " took " + day.Elapsed + ": a task was re-planned.");
                 current = now();
             }
 

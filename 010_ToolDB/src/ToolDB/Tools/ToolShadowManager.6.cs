@@ -46,6 +46,8 @@ namespace ToolDB.Tools
             // All open offers in the world are loaded once, before the team loop, and the highest
             // bonus is taken from this one snapshot for every team.
             SqlDictionaryContract sqlContractsBestBonus = SqlQuery.Select<SqlTableContract, SqlDictionaryContract>(new SqlFilterContract() { IdWorld = idWorld, IsOffer = true }, sqlHandler);
+            // The league-wide rankings, read once for every team.
+            PlayersAverage players = GetPlayers(idWorld, typeLeague, season, sqlHandler);
             foreach (SqlTeam sqlTeam in sqlTeams.DataList)
             {
                 SqlTablePlayerJoin sqlTablePlayerJoin = new SqlTablePlayerJoin();
@@ -146,8 +148,6 @@ namespace ToolDB.Tools
                     }
                 }
 
-                // These league-wide rankings are fetched again for each team.
-                PlayersAverage players = GetPlayers(idWorld, typeLeague, season, sqlHandler);
                 SqlDictionaryTransfert sqlTransferts = SqlQuery.Select<SqlDictionaryTransfert>(new SqlTableTransfert(), new SqlFilterTransfert()
                 {
                     IdTeam = sqlTeam.Id,
