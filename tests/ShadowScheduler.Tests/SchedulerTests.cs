@@ -53,6 +53,9 @@ namespace ShadowScheduler.Tests
                 UseShellExecute = false
             };
             start.EnvironmentVariables["XDG_CONFIG_HOME"] = root;
+            // Its own temp folder: the program makes the "ClientSchedulerPipe" socket there, which
+            // would take the name from this process's scheduler.
+            start.EnvironmentVariables["TMPDIR"] = root;
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (var process = Process.Start(start))
             {

@@ -898,7 +898,7 @@ namespace ShadowScheduler
                     ulong id = (sqlStatMatch.IdTeamWin == sqlStatMatch.IdTeamLocal) ? (ulong)sqlStatMatch.IdTeamVisitor : (ulong)sqlStatMatch.IdTeamLocal;
                     sqlNews.Data += "/" + sqlTeam.Data[(ulong)sqlStatMatch.IdTeamWin].City + " " + sqlTeam.Data[(ulong)sqlStatMatch.IdTeamWin].Name
                         + "/" + sqlTeam.Data[id].City + " " + sqlTeam.Data[id].Name;
-                    SqlQuery.Insert<SqlTableNews, SqlNews>(sqlNews, Program.SqlConnectionParameters);
+                    SqlQuery.Insert<SqlTableNews>(sqlNews, sqlHandler);
                 }
             }
         }
