@@ -49,10 +49,9 @@ namespace Client {
         public DraftSimpleTurnView():base() {
 
             PlayerTypes = new ObservableCollection<DisplayField>();
-            // Lists every type strictly after None up to Rating, leaving out AP. This relies on
+            // Lists every type strictly after None up to P. This relies on
             // the enum values between those bounds being contiguous.
-            for( Server.Sql.Player_Type i = Server.Sql.Player_Type.None + 1; i <= Server.Sql.Player_Type.Rating ; ++i )
-                if(i!=Player_Type.AP)           
+            for( Server.Sql.Player_Type i = Server.Sql.Player_Type.None + 1; i <= Server.Sql.Player_Type.P ; ++i )
                     PlayerTypes.Add(new DisplayField(i));
         }
     }

@@ -617,8 +617,8 @@ namespace Client
                     {
                         // Only players whose type lies in this inclusive range are listed; this
                         // relies on the Player_Type values being in that order.
-                        if (player.IdPlayerType >= Player_Type.PLAYER_TYPE_COMPETITIVE
-                         && player.IdPlayerType <= Player_Type.PLAYER_TYPE_JUNIOR)
+                        if (player.IdPlayerType >= Player_Type.QB
+                         && player.IdPlayerType <= Player_Type.P)
                         {
                             row.Choices.Add(new LocalizedDisplayField(player));
                         }
@@ -628,8 +628,8 @@ namespace Client
                 case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_ARTIFICIAL_INTELLIGENCE:
                     foreach (SqlPlayer player in OpponentPlayers.Data.Values)
                     {
-                        if (player.IdPlayerType >= Player_Type.PLAYER_TYPE_DOJOSPOT_COMPETITIVE
-                         && player.IdPlayerType <= Player_Type.PLAYER_TYPE_DOJOSPOT_JUNIOR)
+                        if (player.IdPlayerType >= Player_Type.QB
+                         && player.IdPlayerType <= Player_Type.P)
                         {
                             row.Choices.Add(new LocalizedDisplayField(player));
                         }
@@ -641,8 +641,8 @@ namespace Client
                 case TypeTraining.TRAINING_DUEL_OPPONENT_V_PLAYER:
                     foreach (SqlPlayer player in Players.Data.Values)
                     {
-                        if (player.IdPlayerType >= Player_Type.PLAYER_TYPE_COMPETITIVE
-                         && player.IdPlayerType <= Player_Type.PLAYER_TYPE_JUNIOR)
+                        if (player.IdPlayerType >= Player_Type.QB
+                         && player.IdPlayerType <= Player_Type.P)
                         {
                             row.Choices.Add(new LocalizedDisplayField(player));
                         }
@@ -654,8 +654,8 @@ namespace Client
                 case TypeTraining.TRAINING_DUEL_OPPONENT_V_ARTIFICIAL_INTELLIGENCE:
                     foreach (SqlPlayer player in Players.Data.Values)
                     {
-                        if (player.IdPlayerType >= Player_Type.PLAYER_TYPE_DOJOSPOT_COMPETITIVE
-                         && player.IdPlayerType <= Player_Type.PLAYER_TYPE_DOJOSPOT_JUNIOR)
+                        if (player.IdPlayerType >= Player_Type.QB
+                         && player.IdPlayerType <= Player_Type.P)
                         {
                             row.Choices.Add(new LocalizedDisplayField(player));
                         }

@@ -330,14 +330,9 @@ namespace Client.DataView
             AvailableLeagues.Add(new ParameterLocalized(TypeLeague.CFL));
 
             AvailablePlayerTypes = new ParameterLocalizedList<Player_Type>();
-            // Relies on Player_Type values running contiguously from QB to ST.
-            for (Player_Type playerType = Player_Type.QB; playerType <= Player_Type.ST; playerType++)
+            // Relies on Player_Type values running contiguously from QB to P.
+            for (Player_Type playerType = Player_Type.QB; playerType <= Player_Type.P; playerType++)
             {
-                // Up is left out of the position choices.
-                if (playerType == Player_Type.Up) // Up pas encore dans le jeu
-                {
-                    continue;
-                }
                 AvailablePlayerTypes.Add(new ParameterLocalized(playerType));
             }
             PlayersStat = new ObservableCollection<UserControl>();

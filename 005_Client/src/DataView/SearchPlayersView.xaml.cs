@@ -351,7 +351,7 @@ namespace Client.DataView
             PlayerTypeNumber2 = new ObservableCollection<PlayerTypeNumber>();
             // Walks the enum range from ALL to K and leaves out NT, so NT is never offered as a
             // filter choice.
-            for (Player_Type i = Player_Type.PLAYER_TYPE_ALL; i <= Player_Type.K; ++i)
+            for (Player_Type i = Player_Type.None; i <= Player_Type.K; ++i)
                 if(i != Player_Type.NT)
                     ListPlayerType.Add(new ParameterLocalized(i));
             ListStatus = new ParameterLocalizedList<TypePlayerStatus>();
@@ -440,7 +440,7 @@ namespace Client.DataView
 
         public void InitCombo()
         {
-            PlayerType1 = Player_Type.PLAYER_TYPE_ALL;
+            PlayerType1 = Player_Type.None;
             Status1 = TypePlayerStatus.FREE_AGENT;
             CurrentLeague = TypeLeague.NFL;
         }
@@ -473,7 +473,7 @@ namespace Client.DataView
                     League = CurrentLeague,
                 } ;
 
-                if (PlayerType1 != Player_Type.PLAYER_TYPE_ALL)
+                if (PlayerType1 != Player_Type.None)
                     filPlayer.IdPlayerType = PlayerType1;
 
                 LoadingManager.Instance.StartWaiting();
@@ -493,7 +493,7 @@ namespace Client.DataView
                     League = CurrentLeague,
                     IsTransfer = false,
                 };
-                if (PlayerType1 != Player_Type.PLAYER_TYPE_ALL)
+                if (PlayerType1 != Player_Type.None)
                     filPlayer2.IdPlayerType = PlayerType1;
 
                 LoadingManager.Instance.StartWaiting();

@@ -94,9 +94,9 @@ namespace Client.DataView
                 if (_DraftPlayersMain == null)
                 {
                     _DraftPlayersMain = new ObservableCollection<PropertieDescriptorLocalized>();
-                    // Covers every Player_Type from BHB through CB in declaration order. A value
+                    // Covers every Player_Type from QB through CB in declaration order. A value
                     // declared outside this range is left out.
-                    for (Player_Type PlayerType = Player_Type.BHB; PlayerType <= Player_Type.CB; PlayerType++)
+                    for (Player_Type PlayerType = Player_Type.QB; PlayerType <= Player_Type.CB; PlayerType++)
                         _DraftPlayersMain.Add(new PropertieDescriptorLocalized(PlayerType.ToString(), PlayerType));
                 }
                 return _DraftPlayersMain;
@@ -109,7 +109,7 @@ namespace Client.DataView
                 if (_DraftPlayersOptional == null)
                 {
                     _DraftPlayersOptional = new ObservableCollection<PropertieDescriptorLocalized>();
-                    for (Player_Type PlayerType = Player_Type.BHB; PlayerType <= Player_Type.CB; PlayerType++)
+                    for (Player_Type PlayerType = Player_Type.QB; PlayerType <= Player_Type.CB; PlayerType++)
                         _DraftPlayersOptional.Add(new PropertieDescriptorLocalized(PlayerType.ToString(), PlayerType));
                 }
                 return _DraftPlayersOptional;

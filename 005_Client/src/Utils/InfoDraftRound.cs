@@ -73,7 +73,7 @@ namespace Client.Utils
      
     
         /// <summary>
-        /// Strings start empty and Position starts as _UNDEFINED, so bindings never receive null
+        /// Strings start empty and Position starts as None, so bindings never receive null
         /// from a fresh instance.
         /// </summary>
         public InfoDraftRound()
@@ -81,7 +81,7 @@ namespace Client.Utils
             Round = 0;
             Lap = 0;
             Name = string.Empty;
-            Position = Player_Type._UNDEFINED;
+            Position = Player_Type.None;
             TeamName = string.Empty;
             Height = string.Empty;
             Weight = string.Empty;

@@ -145,7 +145,7 @@ namespace Tool.Money
             // The performance raise applies only to signed non-keepers with a team, and for a
             // season up to 2014 only until the FINISH day.
             if ((season > 2014 || sqlInfoCurrent.Day <= TypeDay.FINISH) && 
-                sqlPlayerSource.IdPlayerType != Player_Type.KEEPER && sqlPlayerSource.IdPlayerType != Player_Type.NOT_SIGNED && 
+                sqlPlayerSource.IdPlayerType != Player_Type.K && sqlPlayerSource.IdPlayerType != Player_Type.None && 
                 idTeam != 0)
             {
                 SqlStatAgrPlayer statPlayerSource;
@@ -154,32 +154,32 @@ namespace Tool.Money
                 // Types not listed here leave the group UNKNOWN and are looked up with it.
                 switch (sqlPlayerSource.IdPlayerType)
                 {
-                    case Player_Type.DEFENSE_CENTRAL:
+                    case Player_Type.DT:
                         statGroup = SqlStatGroup.DEFENSE_CENTRALE;
                         break;
 
-                    case Player_Type.BACK:
-                    case Player_Type.BACK_RIGHT:
+                    case Player_Type.CB:
+                    case Player_Type.SS:
                         statGroup = SqlStatGroup.BACK_LATERAL;
                         break;
 
-                    case Player_Type.MIDFIELDER_RIGHT:
-                    case Player_Type.MIDFIELDER_LEFT:
+                    case Player_Type.WR:
+                    case Player_Type.TE:
                         statGroup = SqlStatGroup.MIDFIELDER_LATERAL;
                         break;
 
-                    case Player_Type.MIDFIELDER_DEFENSE:
-                    case Player_Type.MIDFIELDER:
-                    case Player_Type.MIDFIELDER_ATTACK:
+                    case Player_Type.MLB:
+                    case Player_Type.OLB:
+                    case Player_Type.DE:
                         statGroup = SqlStatGroup.MIDFIELDER_CENTRAL;
                         break;
 
-                    case Player_Type.ATTACK_RIGHT:
-                    case Player_Type.ATTACK_LEFT:
+                    case Player_Type.HB:
+                    case Player_Type.FB:
                         statGroup = SqlStatGroup.ATTACK_LATERAL;
                         break;
 
-                    case Player_Type.FORWARD_CENTRAL:
+                    case Player_Type.QB:
                         statGroup = SqlStatGroup.FORWARD_CENTRAL;
                         break;
                 }

@@ -58,28 +58,28 @@ namespace Tool.Player
             // A type that matches no case keeps an average of 0.
             switch (sqlPlayer.IdPlayerType)
             {
-                case Player_Type.Goalkeeper:
-                case Player_Type.Guard:
-                case Player_Type.LightForward:
-                case Player_Type.PowerForward:
-                case Player_Type.Center:
-                case Player_Type.Back:
-                case Player_Type.Winger:
-                case Player_Type.PassFirst:
-                case Player_Type.Fixer:
-                case Player_Type.Defender:
-                case Player_Type.UniversalCenter:
-                case Player_Type.PointForward:
-                case Player_Type.WinglessForward:
-                case Player_Type.WingLight:
-                case Player_Type.WingPower:
+                case Player_Type.QB:
+                case Player_Type.HB:
+                case Player_Type.FB:
+                case Player_Type.WR:
+                case Player_Type.TE:
+                case Player_Type.T:
+                case Player_Type.G:
+                case Player_Type.C:
+                case Player_Type.DE:
+                case Player_Type.NT:
+                case Player_Type.OLB:
+                case Player_Type.MLB:
+                case Player_Type.CB:
+                case Player_Type.FS:
+                case Player_Type.SS:
                     {
                         average = ((float)sqlPlayer.Average * 3 +
                                     ((float)sqlPlayer.Coordination.Value + (float)sqlPlayer.Intelligence.Value + (float)sqlPlayer.Discipline.Value + (float)sqlPlayer.Moral.Value + (float)sqlPlayer.Playmaker.Value + (float)sqlPlayer.Strenght.Value + (float)sqlPlayer.Speed.Value + (float)sqlPlayer.Acceleration.Value + (float)sqlPlayer.Agility.Value + (float)sqlPlayer.Jumping.Value + (float)sqlPlayer.Stamina.Value + (float)sqlPlayer.Height.Value + (float)sqlPlayer.Weight.Value + (float)sqlPlayer.Arm.Value + (float)sqlPlayer.Hand.Value + (float)sqlPlayer.Foot.Value)) / 28;
                         break;
                     }
-                case Player_Type.BackCourtPenetrator:
-                case Player_Type.LowPostOriented:
+                case Player_Type.K:
+                case Player_Type.P:
                     {
                         average = ((float)sqlPlayer.Average * 3 +
                                     ((float)sqlPlayer.Coordination.Value + (float)sqlPlayer.Intelligence.Value + (float)sqlPlayer.Discipline.Value + (float)sqlPlayer.Moral.Value + (float)sqlPlayer.Playmaker.Value + (float)sqlPlayer.Strenght.Value + (float)sqlPlayer.Speed.Value + (float)sqlPlayer.Acceleration.Value + (float)sqlPlayer.Agility.Value + (float)sqlPlayer.Jumping.Value + (float)sqlPlayer.Stamina.Value + (float)sqlPlayer.Height.Value + (float)sqlPlayer.Weight.Value + (float)sqlPlayer.Kick.Value)) / 26;
@@ -154,7 +154,7 @@ namespace Tool.Player
                 }
             }
 
-            for (Player_Type type = Player_Type.Goalkeeper; type <= Player_Type.LowPostOriented; ++type)
+            for (Player_Type type = Player_Type.QB; type <= Player_Type.P; ++type)
             {
                 playersAverageByType.Add(type, tmpList.Where(pa => pa.sqlPlayer.IdPlayerType.Value == type).OrderByDescending(pa => pa.average).ToList());
                 if (playersAverageByTypeOnlyDev != null)

@@ -43,9 +43,9 @@ namespace Tool.Player
             }
             #endregion
 
-            // Relies on Goalkeeper and LowPostOriented being the lowest and highest enum values
+            // Relies on QB and P being the lowest and highest enum values
             // with no gaps between; a type outside that span would get no list.
-            for (Player_Type playerType = Player_Type.Goalkeeper; playerType <= Player_Type.LowPostOriented; ++playerType)
+            for (Player_Type playerType = Player_Type.QB; playerType <= Player_Type.P; ++playerType)
             {
                 List<byte> tmp = new List<byte>();
                 // min2 = 1 and max2 = 0 make the second loop run zero times for types with a
@@ -55,25 +55,25 @@ namespace Tool.Player
                 #region Personalized jersey numbers
                 switch (playerType)
                 {
-                    case Player_Type.Goalkeeper: // 1 to 19
+                    case Player_Type.QB: // 1 to 19
                         {
                             min = 1;
                             max = 19;
                             break;
                         }
-                    case Player_Type.Guard: // 20 to 49
+                    case Player_Type.HB: // 20 to 49
                         {
                             min = 20;
                             max = 49;
                             break;
                         }
-                    case Player_Type.LightForward: // 20 to 49
+                    case Player_Type.FB: // 20 to 49
                         {
                             min = 20;
                             max = 49;
                             break;
                         }
-                    case Player_Type.PowerForward: // 10 - 19 and 80-89
+                    case Player_Type.WR: // 10 - 19 and 80-89
                         {
                             min = 10;
                             max = 19;
@@ -82,13 +82,13 @@ namespace Tool.Player
                             max2 = 89;
                             break;
                         }
-                    case Player_Type.Center: // 80 to 89
+                    case Player_Type.TE: // 80 to 89
                         {
                             min = 80;
                             max = 89;
                             break;
                         }
-                    case Player_Type.Back: // 50 to 59 and 69-79
+                    case Player_Type.T: // 50 to 59 and 69-79
                         {
                             min = 50;
                             max = 59;
@@ -97,28 +97,19 @@ namespace Tool.Player
                             max2 = 79;
                             break;
                         }
-                    case Player_Type.Winger: // 60 - 79
+                    case Player_Type.G: // 60 - 79
                         {
                             min = 60;
                             max = 79;
                             break;
                         }
-                    case Player_Type.PassFirst: // 60 - 79
+                    case Player_Type.C: // 60 - 79
                         {
                             min = 60;
                             max = 79;
                             break;
                         }
-                    case Player_Type.Fixer: // 60 - 79 and 90-99
-                        {
-                            min = 60;
-                            max = 79;
-
-                            min2 = 90;
-                            max2 = 99;
-                            break;
-                        }
-                    case Player_Type.Attacker: // 60 - 79 and 90-99
+                    case Player_Type.DE: // 60 - 79 and 90-99
                         {
                             min = 60;
                             max = 79;
@@ -127,7 +118,7 @@ namespace Tool.Player
                             max2 = 99;
                             break;
                         }
-                    case Player_Type.Defender: // 60 - 79 and 90-99
+                    case Player_Type.DT: // 60 - 79 and 90-99
                         {
                             min = 60;
                             max = 79;
@@ -136,7 +127,16 @@ namespace Tool.Player
                             max2 = 99;
                             break;
                         }
-                    case Player_Type.UniversalCenter: // 50 - 59 and 90-99
+                    case Player_Type.NT: // 60 - 79 and 90-99
+                        {
+                            min = 60;
+                            max = 79;
+
+                            min2 = 90;
+                            max2 = 99;
+                            break;
+                        }
+                    case Player_Type.OLB: // 50 - 59 and 90-99
                         {
                             min = 50;
                             max = 59;
@@ -145,7 +145,7 @@ namespace Tool.Player
                             max2 = 99;
                             break;
                         }
-                    case Player_Type.PointForward: // 50 - 59 and 90-99
+                    case Player_Type.MLB: // 50 - 59 and 90-99
                         {
                             min = 50;
                             max = 59;
@@ -154,31 +154,31 @@ namespace Tool.Player
                             max2 = 99;
                             break;
                         }
-                    case Player_Type.WinglessForward: // 20 - 49
+                    case Player_Type.CB: // 20 - 49
                         {
                             min = 20;
                             max = 49;
                             break;
                         }
-                    case Player_Type.WingLight: // 20 - 49
+                    case Player_Type.FS: // 20 - 49
                         {
                             min = 20;
                             max = 49;
                             break;
                         }
-                    case Player_Type.WingPower: // 20 - 49
+                    case Player_Type.SS: // 20 - 49
                         {
                             min = 20;
                             max = 49;
                             break;
                         }
-                    case Player_Type.BackCourtPenetrator: // 1 to 19
+                    case Player_Type.K: // 1 to 19
                         {
                             min = 1;
                             max = 19;
                             break;
                         }
-                    case Player_Type.LowPostOriented: // 1 to 19
+                    case Player_Type.P: // 1 to 19
                         {
                             min = 1;
                             max = 19;
@@ -188,7 +188,7 @@ namespace Tool.Player
                 #endregion
 
                 #region Add Jersey Number possible for a player type
-                // Ranges shared by several types, such as 20 to 49 for Guard and LightForward, put
+                // Ranges shared by several types, such as 20 to 49 for HB and FB, put
                 // the same number in several type lists.
                 for (byte i = min; i <= max; ++i)
                 {
@@ -256,7 +256,7 @@ namespace Tool.Player
                     // No number is free for the player's own type, so it falls back to a random
                     // other type that still has a free number.
                     List<Player_Type> lstPlayerType = new List<Player_Type>();
-                    for (Player_Type playerType = Player_Type.Goalkeeper; playerType <= Player_Type.LowPostOriented; ++playerType)
+                    for (Player_Type playerType = Player_Type.QB; playerType <= Player_Type.P; ++playerType)
                     {
                         lstPlayerType.Add(playerType);
                     }

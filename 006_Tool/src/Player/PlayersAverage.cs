@@ -68,7 +68,7 @@ namespace Tool.Player
             PlayerAverage playerAverage = null;
             // Indexes every type directly, which relies on the constructor having added a list for
             // each one.
-            for (Player_Type type = Player_Type.Goalkeeper; type <= Player_Type.LowPostOriented; ++type)
+            for (Player_Type type = Player_Type.QB; type <= Player_Type.P; ++type)
             {
                 PlayerAverage tmp = _playerAverageDic[type].OrderByDescending(pa => pa.salaryRatio).FirstOrDefault();
                 if (tmp != null && (playerAverage == null || playerAverage.salaryRatio < tmp.salaryRatio))
@@ -82,7 +82,7 @@ namespace Tool.Player
         public List<PlayerAverage> GetWorstAverageRatios()
         {
             List<PlayerAverage> playerAverage = new List<PlayerAverage>();
-            for (Player_Type type = Player_Type.Goalkeeper; type <= Player_Type.LowPostOriented; ++type)
+            for (Player_Type type = Player_Type.QB; type <= Player_Type.P; ++type)
             {
                 playerAverage.AddRange(_playerAverageDic[type]);
             }
@@ -93,7 +93,7 @@ namespace Tool.Player
 
         public void RemovePlayer(ulong idPlayer)
         {
-            for (Player_Type playerType = Player_Type.Goalkeeper; playerType <= Player_Type.LowPostOriented; ++playerType)
+            for (Player_Type playerType = Player_Type.QB; playerType <= Player_Type.P; ++playerType)
             {
                 List<PlayerAverage> tmpList = _playerAverageDic[playerType];
                 int index = tmpList.FindIndex(pa => pa.sqlPlayer.Id == idPlayer);

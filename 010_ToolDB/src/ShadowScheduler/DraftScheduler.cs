@@ -196,9 +196,9 @@ namespace ShadowScheduler
             value += player.Jumping.Value;
             value += player.Stamina.Value;
 
-            // Types before PlacekickerKick are graded on arm, hand and foot: 10 shared skills plus
+            // Types before K are graded on arm, hand and foot: 10 shared skills plus
             // 3 makes 13. Kickers are graded on kick instead: 10 plus 1 makes 11.
-            if (player.IdPlayerType < Player_Type.PlacekickerKick)
+            if (player.IdPlayerType < Player_Type.K)
             {
                 value += player.Arm.Value;
                 value += player.Hand.Value;
@@ -254,18 +254,18 @@ namespace ShadowScheduler
             {
                 // A PassRun below 48 uses the run-heavy lists, above 52 the pass-heavy lists, and
                 // 48 to 52 the balanced lists.
-                list1 = new List<Player_Type>() { Player_Type.QB, Player_Type.RB, Player_Type.TightEnd, Player_Type.Fullback, Player_Type.OLine, Player_Type.ReceiverWideOut, Player_Type.ReceiverFlanker, Player_Type.TightEnd, Player_Type.Fullback, Player_Type.SpecialTeamsVer2, Player_Type.ReceiverFlanker };
-                list2 = new List<Player_Type>() { Player_Type.Deebackt, Player_Type.NoseTackle, Player_Type.DLine, Player_Type.LinebackerIn, Player_Type.LinebackerOut, Player_Type.Linebacker, Player_Type.CoinerBack, Player_Type.Deebackt, Player_Type.DLine, Player_Type.LinebackerIn, Player_Type.LinebackerOut };
+                list1 = new List<Player_Type>() { Player_Type.QB, Player_Type.HB, Player_Type.TE, Player_Type.FB, Player_Type.T, Player_Type.WR, Player_Type.G, Player_Type.TE, Player_Type.FB, Player_Type.C, Player_Type.G };
+                list2 = new List<Player_Type>() { Player_Type.CB, Player_Type.NT, Player_Type.DE, Player_Type.MLB, Player_Type.OLB, Player_Type.DT, Player_Type.SS, Player_Type.CB, Player_Type.DE, Player_Type.MLB, Player_Type.OLB };
             }
             else if (sqlGamePlanLight.PassRun > 52)
             {
-                list1 = new List<Player_Type>() { Player_Type.QB, Player_Type.ReceiverFlanker, Player_Type.Fullback, Player_Type.TightEnd, Player_Type.OLine, Player_Type.ReceiverWideOut, Player_Type.ReceiverFlanker, Player_Type.RB, Player_Type.Fullback, Player_Type.TightEnd, Player_Type.SpecialTeamsVer2 };
-                list2 = new List<Player_Type>() { Player_Type.DLine, Player_Type.CoinerBack, Player_Type.LinebackerOut, Player_Type.LinebackerIn, Player_Type.Linebacker, Player_Type.NoseTackle, Player_Type.Deebackt, Player_Type.DLine, Player_Type.LinebackerOut, Player_Type.LinebackerIn, Player_Type.Deebackt };
+                list1 = new List<Player_Type>() { Player_Type.QB, Player_Type.G, Player_Type.FB, Player_Type.TE, Player_Type.T, Player_Type.WR, Player_Type.G, Player_Type.HB, Player_Type.FB, Player_Type.TE, Player_Type.C };
+                list2 = new List<Player_Type>() { Player_Type.DE, Player_Type.SS, Player_Type.OLB, Player_Type.MLB, Player_Type.DT, Player_Type.NT, Player_Type.CB, Player_Type.DE, Player_Type.OLB, Player_Type.MLB, Player_Type.CB };
             }
             else
             {
-                list1 = new List<Player_Type>() { Player_Type.QB, Player_Type.ReceiverFlanker, Player_Type.RB, Player_Type.Fullback, Player_Type.TightEnd, Player_Type.OLine, Player_Type.ReceiverWideOut, Player_Type.ReceiverFlanker, Player_Type.TightEnd, Player_Type.Fullback, Player_Type.SpecialTeamsVer2 };
-                list2 = new List<Player_Type>() { Player_Type.NoseTackle, Player_Type.DLine, Player_Type.Deebackt, Player_Type.LinebackerIn, Player_Type.LinebackerOut, Player_Type.Linebacker, Player_Type.CoinerBack, Player_Type.DLine, Player_Type.Deebackt, Player_Type.LinebackerIn, Player_Type.LinebackerOut };
+                list1 = new List<Player_Type>() { Player_Type.QB, Player_Type.G, Player_Type.HB, Player_Type.FB, Player_Type.TE, Player_Type.T, Player_Type.WR, Player_Type.G, Player_Type.TE, Player_Type.FB, Player_Type.C };
+                list2 = new List<Player_Type>() { Player_Type.NT, Player_Type.DE, Player_Type.CB, Player_Type.MLB, Player_Type.OLB, Player_Type.DT, Player_Type.SS, Player_Type.DE, Player_Type.CB, Player_Type.MLB, Player_Type.OLB };
             }
             // QB always comes first. list1 starts at index 1 so its leading QB is not added twice.
             order.Add(Player_Type.QB);
@@ -309,8 +309,8 @@ namespace ShadowScheduler
                     break;
             }
             // The kicker and punter always come last.
-            order.Add(Player_Type.PlacekickerKick);
-            order.Add(Player_Type.Puntpant);
+            order.Add(Player_Type.K);
+            order.Add(Player_Type.P);
             return order;
         }
 
@@ -368,9 +368,9 @@ namespace ShadowScheduler
                     List<Player_Type> order2 = PlayerTypeOrder(_currentRound.IdTeam, sqlHandler);
                     Player_Type nFirstType = Player_Type.QB;
                     // Lap divided by the team count uses whole numbers, so from about the fifth
-                    // turn onward the search goes up to Puntpant. Before that it stops at
-                    // CoinerBack, which keeps the special-team types out of the early turns.
-                    Player_Type nLastType = ((_currentRound.Lap / _teams.Data.Count) >= 5) ? Player_Type.Puntpant : Player_Type.CoinerBack;
+                    // turn onward the search goes up to P. Before that it stops at
+                    // SS, which keeps the special-team types out of the early turns.
+                    Player_Type nLastType = ((_currentRound.Lap / _teams.Data.Count) >= 5) ? Player_Type.P : Player_Type.SS;
                     for (Player_Type type = nFirstType; type <= nLastType; ++type)
                     {
                         var bestForTypePlayer = _playersAverageDraft.GetBestPlayer(type);
@@ -389,7 +389,7 @@ namespace ShadowScheduler
                                 playerDraftTitulaireIndex = order2.FindIndex(t => t == type);
                                 playerDraftTitulaire = bestForTypePlayer.sqlPlayer;
                             }
-                            else if (myListOfType.Count < ToolPlayer.TypeQuantities[(byte)type] && type <= Player_Type.CoinerBack)
+                            else if (myListOfType.Count < ToolPlayer.TypeQuantities[(byte)type] && type <= Player_Type.SS)
                             {
                                 if (playerDraftPackageIndex != null)
                                     if (order2.FindIndex(t => t == type) >= playerDraftPackageIndex) continue;

@@ -745,23 +745,23 @@ namespace ShadowScheduler
                 // Player types not listed below keep their old Position.
                 switch (p.PlayerType)
                 {
-                    case Player_Type.Qb:
+                    case Player_Type.QB:
                         positionQB++;
                         p.Position = positionQB;
                         break;
-                    case Player_Type.Rb:
+                    case Player_Type.HB:
                         positionRB++;
                         p.Position = positionRB;
                         break;
-                    case Player_Type.Fb:
+                    case Player_Type.FB:
                         positionFB++;
                         p.Position = positionFB;
                         break;
-                    case Player_Type.Te:
+                    case Player_Type.TE:
                         positionTE++;
                         p.Position = positionTE;
                         break;
-                    case Player_Type.Wr:
+                    case Player_Type.WR:
                         positionWR++;
                         p.Position = positionWR;
                         break;
@@ -785,31 +785,31 @@ namespace ShadowScheduler
                         positionK++;
                         p.Position = positionK;
                         break;
-                    case Player_Type.Ls:
+                    case Player_Type.NT:
                         positionLS++;
                         p.Position = positionLS;
                         break;
-                    case Player_Type.D:
+                    case Player_Type.DE:
                         positionD++;
                         p.Position = positionD;
                         break;
-                    case Player_Type.Cb:
+                    case Player_Type.CB:
                         positionCB++;
                         p.Position = positionCB;
                         break;
-                    case Player_Type.S:
+                    case Player_Type.FS:
                         positionS++;
                         p.Position = positionS;
                         break;
-                    case Player_Type.Olb:
+                    case Player_Type.OLB:
                         positionOLB++;
                         p.Position = positionOLB;
                         break;
-                    case Player_Type.Ilb:
+                    case Player_Type.MLB:
                         positionILB++;
                         p.Position = positionILB;
                         break;
-                    case Player_Type.Lb:
+                    case Player_Type.SS:
                         positionLB++;
                         p.Position = positionLB;
                         break;

@@ -452,9 +452,9 @@ namespace ShadowScheduler
                 // Starting below any possible ratio lets the first position that has a candidate
                 // win even when that position is already over its quota.
                 filterValue = -50;
-                for (Player_Type i = Player_Type.PG; i <= Player_Type.DE; i++)
+                for (Player_Type i = Player_Type.QB; i <= Player_Type.DE; i++)
                 {
-                    if (i == Player_Type.IR)
+                    if (i == Player_Type.None)
                     {
                         continue;
                     }
@@ -522,9 +522,9 @@ namespace ShadowScheduler
                 //find manque
                 filter = 0;
                 filterValue = -50;
-                for (Player_Type i = Player_Type.PG; i <= Player_Type.DE; i++)
+                for (Player_Type i = Player_Type.QB; i <= Player_Type.DE; i++)
                 {
-                    if (i == Player_Type.IR)
+                    if (i == Player_Type.None)
                     {
                         continue;
                     }

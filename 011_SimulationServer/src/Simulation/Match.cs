@@ -568,12 +568,12 @@ namespace SimulationServer.Simulation
                 case ScoreEvent.FieldGoal:
                     int idx = GetAttackIndex();
                     Scores[idx] += Constant.ScoreFieldGoal;
-                    ReplayLogger.AddScoreEvent(scoreEvent, GetPlayerInTeamFromPlayerType(idx, Player_Type.KICKER), 0);
+                    ReplayLogger.AddScoreEvent(scoreEvent, GetPlayerInTeamFromPlayerType(idx, Player_Type.K), 0);
                     break;
                 case ScoreEvent.ExtraPoint:
                     idx = GetAttackIndex();
                     Scores[idx] += Constant.ScoreExtraPoint;
-                    ReplayLogger.AddScoreEvent(scoreEvent, GetPlayerInTeamFromPlayerType(idx, Player_Type.KICKER), 0);
+                    ReplayLogger.AddScoreEvent(scoreEvent, GetPlayerInTeamFromPlayerType(idx, Player_Type.K), 0);
                     break;
 
                 default:
@@ -1650,9 +1650,9 @@ namespace SimulationServer.Simulation
                             {
                                 switch (playerJob.type)
                                 {
-                                    case Player_Type.LINEBACKER:
-                                    case Player_Type.CORNERBACK:
-                                    case Player_Type.SAFETY:
+                                    case Player_Type.MLB:
+                                    case Player_Type.CB:
+                                    case Player_Type.FS:
                                         ulong bonusPlayerID = Teams[GetAttackIndex()].PlayerAndJob[playerJob].Id;
                                         if (!MomentumEventsOff.ContainsKey(bonusPlayerID))
                                             MomentumEventsOff.Add(bonusPlayerID, new List<TypeMatchMomentumEvent> { });

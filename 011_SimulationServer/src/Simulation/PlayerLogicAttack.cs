@@ -293,7 +293,7 @@ namespace SimulationServer.Simulation
                             // switches to mirroring QB number 1 instead of running off the field.
                             if (Math.Abs(goal.Y) >= Constant.FieldLengthHalf)
                             {
-                                var playerJob = new PlayerJob(Player_Type.QuarterBack, 1);
+                                var playerJob = new PlayerJob(Player_Type.QB, 1);
                                 var player = logicData.GetTeam(_match).PlayerAndJob[playerJob];
                                 logicData.MirrorTarget = player;
                                 logicData.CurrentRouteAction.Action = Route_Actions_Type.MIRROR;
@@ -324,7 +324,7 @@ namespace SimulationServer.Simulation
                         var goal1 = logicData.Player.BodyData.Position + logicData.Player.BodyData.Direction * 1.5;
                         if (Math.Abs(goal1.Y) >= Constant.FieldLengthHalf)
                         {
-                            var playerJob = new PlayerJob(Player_Type.QuarterBack, 1);
+                            var playerJob = new PlayerJob(Player_Type.QB, 1);
                             var player = logicData.GetTeam(_match).PlayerAndJob[playerJob];
                             logicData.MirrorTarget = player;
                             logicData.CurrentRouteAction.Action = Route_Actions_Type.MIRROR;
@@ -379,7 +379,7 @@ namespace SimulationServer.Simulation
 
                         case Route_Actions_Type.MIRROR:
                             {
-                                var playerJob = new PlayerJob(Player_Type.QuarterBack, 1);
+                                var playerJob = new PlayerJob(Player_Type.QB, 1);
                                 var player = logicData.GetTeam(_match).PlayerAndJob[playerJob];
                                 logicData.MirrorTarget = player;
                                 break;
@@ -915,9 +915,9 @@ namespace SimulationServer.Simulation
             }
 
             if (
-                receiver.Job == new PlayerJob(Player_Type.TightEnd, 1) || 
-                receiver.Job == new PlayerJob(Player_Type.TightEnd, 2) || 
-                receiver.Job == new PlayerJob(Player_Type.FullBack, 1))
+                receiver.Job == new PlayerJob(Player_Type.TE, 1) || 
+                receiver.Job == new PlayerJob(Player_Type.TE, 2) || 
+                receiver.Job == new PlayerJob(Player_Type.FB, 1))
             {
                 float modifier = 1.0f;
                 score += modifier;
@@ -967,7 +967,7 @@ namespace SimulationServer.Simulation
                 // Pass over other players
                 foreach (var teamMate in logicData.PlayersInFOV.TeamMates)
                 {
-                    if (teamMate.Player.Job.type >= Player_Type.WideReceiver && teamMate.Player.Job.type <= Player_Type.FullBack)
+                    if (teamMate.Player.Job.type >= Player_Type.WR && teamMate.Player.Job.type <= Player_Type.FB)
                         logicData.Receivers.Enqueue(teamMate.Player);
                 }
             }
@@ -1128,7 +1128,7 @@ namespace SimulationServer.Simulation
         private void PassStepForcedPass(PlayerLogicAttackFSMData logicData)
         {
             // Pass
-            Player receiver = logicData.Receiver.type == Player_Type.Undefined ? logicData.Receivers.Peek() : logicData.GetTeam(_match).PlayerAndJob[logicData.Receiver];
+            Player receiver = logicData.Receiver.type == Player_Type.None ? logicData.Receivers.Peek() : logicData.GetTeam(_match).PlayerAndJob[logicData.Receiver];
             float ballSpeed = _match.Formula.GetPassBallSpeedValue(logicData.Player).Value;
 
             float passAngle = 0;
@@ -1818,7 +1818,7 @@ namespace SimulationServer.Simulation
                             EvArgTeamPlayerAnnoucement evArgTeamAnnoucement = new EvArgTeamPlayerAnnoucement(playerData.Player.Job, playerData.BlockTarget.Job, pePAD.distance);
                             playerData.GetTeamData(_match).Send(Team.EventID.PlayerAnnouncement, evArgTeamAnnoucement);
 
-                            if (playerData.Player.Job.type != Player_Type.TightEnd)
+                            if (playerData.Player.Job.type != Player_Type.TE)
                             {
                                 playerData.GetTeamData(_match).SendMessageToAll(Player.EventID.AnnouncingPlayer, new EvArgPlayerJob(playerData.BlockTarget.Job));
                             }
@@ -2382,13 +2382,13 @@ namespace SimulationServer.Simulation
                 float decalY = 0;
                 switch (playerData.Player.Job.type)
                 {
-                    case Player_Type.Left_Guard:
+                    case Player_Type.G:
                         decalY = Tools.YardToMeter(1.7f);
                         break;
-                    case Player_Type.Left_Tackle:
+                    case Player_Type.T:
                         decalY = Tools.YardToMeter(2.7f);
                         break;
-                    case Player_Type.Tight_End:
+                    case Player_Type.TE:
                         decalY = Tools.YardToMeter(3.7f);
                         break;
                     default:
@@ -2405,11 +2405,11 @@ namespace SimulationServer.Simulation
                 Player mate = null;
                 if (!(playerData is PlayerLogicPuntFSMData))
                 {
-                    mate = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.QuarterBack);
+                    mate = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.QB);
                 }
                 else
                 {
-                    mate = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.Punter);
+                    mate = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.P);
                 }
                 if (mate.LogicData.CurrentAction != null && mate.LogicData.CurrentAction.Action == PlaybookAction.BACK_PEDAL)
                 {
@@ -2452,11 +2452,11 @@ namespace SimulationServer.Simulation
                     Player qb = null;
                     if (!(playerData is PlayerLogicPuntFSMData))
                     {
-                        qb = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.QuarterBack);
+                        qb = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.QB);
                     }
                     else
                     {
-                        qb = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.Punter);
+                        qb = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.P);
                     }
                     Point3D qbPos = qb.BodyData.Position;
                     // The blocker stands 1 m in +Y from the QB, whatever the team direction.
@@ -2532,11 +2532,11 @@ namespace SimulationServer.Simulation
                         qb = null;
                         if (!(playerData is PlayerLogicPuntFSMData))
                         {
-                            qb = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.QuarterBack);
+                            qb = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.QB);
                         }
                         else
                         {
-                            qb = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.Punter);
+                            qb = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.P);
                         }
                         blockDirection = qb.BodyData.Position - playerData.Player.BodyData.Position;
                         playerData.Player.BodyData.Send(Player.EventID.Stop);
@@ -2774,11 +2774,11 @@ namespace SimulationServer.Simulation
                     Player qb = null;
                     if (!(playerData is PlayerLogicPuntFSMData))
                     {
-                        qb = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.QuarterBack);
+                        qb = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.QB);
                     }
                     else
                     {
-                        qb = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.Punter);
+                        qb = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.P);
                     }
                     Vector3D newBlockDirection = qb.BodyData.Position - playerData.Player.BodyData.Position;
                     playerData.Player.BodyData.Send(Player.EventID.Stop);
@@ -2861,7 +2861,7 @@ namespace SimulationServer.Simulation
         private void EnterNextToQB(StateMachineData data)
         {
             DebugLog.EnterState(this, data as PlayerLogicFSMData, "Next To QB");
-            InitNextToPlayer((PlayerLogicAttackFSMData)data, Player_Type.QuarterBack);
+            InitNextToPlayer((PlayerLogicAttackFSMData)data, Player_Type.QB);
         }
         private void UpdateNextToQB(StateMachineData data)
         {
@@ -2951,7 +2951,7 @@ namespace SimulationServer.Simulation
             dataPlayer.Receivers.Clear();
             dataPlayer.OpponentsChecked.Clear();
             dataPlayer.OpponentsIgnored.Clear();
-            dataPlayer.Receiver = new PlayerJob(Player_Type.Undefined, 0);
+            dataPlayer.Receiver = new PlayerJob(Player_Type.None, 0);
             dataPlayer.Time = _match.Formula.GetLookAtRotationValue(dataPlayer.Player, 45f).Value;
             // Scan the fild for receivers
             dataPlayer.CurrentPassStep = PassStep.CollectingReceiver;

@@ -635,13 +635,13 @@ namespace SimulationServer.Simulation
                         case Player_Type.MLB:
                             logicData.Time = _match.GameTime.LogicGameStepInSecond * 5;
                             break;
-                        case Player_Type.LDE:
+                        case Player_Type.DE:
                             logicData.Time = _match.GameTime.LogicGameStepInSecond * 7;
                             break;
                         case Player_Type.DT:
                             logicData.Time = _match.GameTime.LogicGameStepInSecond * 7;
                             break;
-                        case Player_Type.RDE:
+                        case Player_Type.NT:
                             logicData.Time = _match.GameTime.LogicGameStepInSecond * 7;
                             break;
                     }
@@ -738,7 +738,7 @@ namespace SimulationServer.Simulation
                                 playerAndDist = temp.FirstOrDefault(opponentElt => opponentElt.Player.Job.type == Player_Type.TE);
                                 if (playerAndDist.IsEmpty())
                                 {
-                                    playerAndDist = temp.FirstOrDefault(opponentElt => opponentElt.Player.Job.type == Player_Type.RB || opponentElt.Player.Job.type == Player_Type.FB);
+                                    playerAndDist = temp.FirstOrDefault(opponentElt => opponentElt.Player.Job.type == Player_Type.HB || opponentElt.Player.Job.type == Player_Type.FB);
                                 }
                                 if (playerAndDist.IsEmpty())
                                 {

@@ -176,7 +176,7 @@ namespace SimulationServer.Simulation
 			FovParameters = new FieldOfVisionParameters();
 			RequestFieldOfVision = new RequestFieldOfVision();
 			ForecastReceiversInfos = new Dictionary<PlayerJob, List<ReceiverPositionInfo>>();
-			FollowerJob = new PlayerJob(Player_Type.NONE, 0);
+			FollowerJob = new PlayerJob(Player_Type.None, 0);
 			PursuitType = Parameter_Pursuit.Conservative;
 			IsScrimageLineToCheck = false;
 			TackleBoostValue = 0;

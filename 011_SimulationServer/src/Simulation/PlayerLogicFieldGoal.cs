@@ -211,7 +211,7 @@ namespace SimulationServer.Simulation
             PlayerLogicFSMData dataLogic = data as PlayerLogicFSMData;
             // Expects a PK in the holder's team; if there is none, Kicker is null and the position
             // check below throws.
-            Player Kicker = _match.GetPlayerInTeamFromPlayerType(dataLogic.Player.TeamIndex, Player_Type.PK);
+            Player Kicker = _match.GetPlayerInTeamFromPlayerType(dataLogic.Player.TeamIndex, Player_Type.K);
 
             Point3D pos = dataLogic.Player.BodyData.Position;
 
@@ -232,8 +232,8 @@ namespace SimulationServer.Simulation
         private void EnterNextToH(StateMachineData data)
         {
             DebugLog.EnterState(this, data as PlayerLogicFSMData, "Next To K");
-            // NONE is passed as the player type to stand beside.
-            InitNextToPlayer(data as PlayerLogicAttackFSMData, Player_Type.NONE);
+            // None is passed as the player type to stand beside.
+            InitNextToPlayer(data as PlayerLogicAttackFSMData, Player_Type.None);
         }
 
         private void UpdateNextToH(StateMachineData data)

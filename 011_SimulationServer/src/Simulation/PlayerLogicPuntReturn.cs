@@ -267,9 +267,9 @@ namespace SimulationServer.Simulation
             DebugLog.EnterState(this, data as PlayerLogicFSMData, "Lecture");
             var logicData = data as PlayerLogicPuntReturnFSMData;
             logicData.CurrentLectureStep = LectureStep.Lecture;
-            // The player mirrors the opposing PR. The mirroring ends once that player is no longer
+            // The player mirrors the opposing P. The mirroring ends once that player is no longer
             // needed as a reference.
-            logicData.MirrorTarget = _match.GetPlayerInTeamFromPlayerType(logicData.Player.OpponentIndex, Player_Type.PR);
+            logicData.MirrorTarget = _match.GetPlayerInTeamFromPlayerType(logicData.Player.OpponentIndex, Player_Type.P);
         }
 
         private void UpdateLecture(StateMachineData data)

@@ -249,7 +249,7 @@ namespace SimulationServer.Simulation
             {
               // Only players who can catch a pass are tracked here: LE, T, FB and the passer are
               // excluded.
-              if (player.Player.Job.type != Player_Type.LE && player.Player.Job.type != Player_Type.T && player.Player.Job.type != Player_Type.FB
+              if (player.Player.Job.type != Player_Type.DE && player.Player.Job.type != Player_Type.T && player.Player.Job.type != Player_Type.FB
                 && player.Player != receiverF.player)
               {
                 int nbOpponentNearReceiverPressure = 0;

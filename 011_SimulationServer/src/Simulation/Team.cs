@@ -777,7 +777,7 @@ namespace SimulationServer.Simulation
 						case Player_Type.CB:
 						case Player_Type.FS:
 						case Player_Type.SS:
-						case Player_Type.LB:
+						case Player_Type.MLB:
 						case Player_Type.OLB:
 							int  randDefSkillPlayers = _match.Rand.RandClamped(3);
 							switch (randDefSkillPlayers)

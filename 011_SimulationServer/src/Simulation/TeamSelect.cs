@@ -120,30 +120,30 @@ namespace SimulationServer.Simulation
             // Rotation tuning
             var rotationChoiceByType = new Dictionary<Player_Type, RotationChoice>();
             
-            rotationChoiceByType.Add(Player_Type.QUARTERBACK, new RotationChoice( 1, 30));
-            rotationChoiceByType.Add(Player_Type.CENTER,      new RotationChoice( 1, 4));
+            rotationChoiceByType.Add(Player_Type.QB, new RotationChoice( 1, 30));
+            rotationChoiceByType.Add(Player_Type.C,      new RotationChoice( 1, 4));
 
-            rotationChoiceByType.Add(Player_Type.GUARD,       new RotationChoice( 1, 5));
-            rotationChoiceByType.Add(Player_Type.TACKLE,      new RotationChoice( 1, 4));
-            rotationChoiceByType.Add(Player_Type.TIGHTEND,    new RotationChoice( 1, 4));
+            rotationChoiceByType.Add(Player_Type.G,       new RotationChoice( 1, 5));
+            rotationChoiceByType.Add(Player_Type.T,      new RotationChoice( 1, 4));
+            rotationChoiceByType.Add(Player_Type.TE,    new RotationChoice( 1, 4));
 
-            rotationChoiceByType.Add(Player_Type.RUNNINGBACK, new RotationChoice( 1, 10));
-            rotationChoiceByType.Add(Player_Type.FULLBACK,    new RotationChoice( 1, 10));
-            rotationChoiceByType.Add(Player_Type.WIDERECEIVER,new RotationChoice( 1, 10));
+            rotationChoiceByType.Add(Player_Type.HB, new RotationChoice( 1, 10));
+            rotationChoiceByType.Add(Player_Type.FB,    new RotationChoice( 1, 10));
+            rotationChoiceByType.Add(Player_Type.WR,new RotationChoice( 1, 10));
 
-            rotationChoiceByType.Add(Player_Type.MIDFIELD,     new RotationChoice( 1, 4));
-            rotationChoiceByType.Add(Player_Type.MIDFIELD2,    new RotationChoice( 1, 4));
-            rotationChoiceByType.Add(Player_Type.DEFENSECENTER,new RotationChoice( 1, 6));
+            rotationChoiceByType.Add(Player_Type.OLB,     new RotationChoice( 1, 4));
+            rotationChoiceByType.Add(Player_Type.MLB,    new RotationChoice( 1, 4));
+            rotationChoiceByType.Add(Player_Type.NT,new RotationChoice( 1, 6));
 
-            rotationChoiceByType.Add(Player_Type.DEFENSEEDGE,  new RotationChoice( 1, 8));
-            rotationChoiceByType.Add(Player_Type.DEFENSEEDGE2, new RotationChoice( 1, 8));
+            rotationChoiceByType.Add(Player_Type.DE,  new RotationChoice( 1, 8));
+            rotationChoiceByType.Add(Player_Type.DT, new RotationChoice( 1, 8));
 
-            rotationChoiceByType.Add(Player_Type.GUARD2,       new RotationChoice( 1, 10));
-            rotationChoiceByType.Add(Player_Type.TIGHTEND2,    new RotationChoice( 1, 10));
-            rotationChoiceByType.Add(Player_Type.WIDERECEIVER2,new RotationChoice( 1, 10));
+            rotationChoiceByType.Add(Player_Type.CB,       new RotationChoice( 1, 10));
+            rotationChoiceByType.Add(Player_Type.FS,    new RotationChoice( 1, 10));
+            rotationChoiceByType.Add(Player_Type.SS,new RotationChoice( 1, 10));
 
-            rotationChoiceByType.Add(Player_Type.FIELDGOAL,    new RotationChoice( 1, 10));
-            rotationChoiceByType.Add(Player_Type.EXTRAPOINT,   new RotationChoice( 1, 10));
+            rotationChoiceByType.Add(Player_Type.K,    new RotationChoice( 1, 10));
+            rotationChoiceByType.Add(Player_Type.P,   new RotationChoice( 1, 10));
 
             
             
@@ -172,7 +172,7 @@ namespace SimulationServer.Simulation
                     // Random "replace after" threshold in [70% of MaxOnField, MaxOnField] from the
                     // type's tuning, with RandClamped's upper bound exclusive (inferred from the
                     // +1). Example: MaxOnField 10 gives (int)7.0 = 7, so 7 to 10 plays;
-                    // QUARTERBACK at 30 gives 21 to 30.
+                    // QB at 30 gives 21 to 30.
                     sqlPlayerRotation.RotateReplace = (byte)rand.RandClamped((int)(0.7 * rotationChoice.MaxOnField), rotationChoice.MaxOnField + 1);
                     sqlPlayerRotation.RotateRest = (byte)rotationChoice.MinRest;
                     _infoPlayerRotateDic.Add(player.Id, sqlPlayerRotation);
@@ -267,29 +267,29 @@ namespace SimulationServer.Simulation
             // Types SearchAnyPlayer may draw from per side; kickers are listed for both.
             _typeAllowed = new Dictionary<TypeGameGeneral, List<Player_Type>>();
             _typeAllowed.Add(TypeGameGeneral.Offence, new List<Player_Type>());
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.QUARTERBACK);
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.GUARD);
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.TACKLE);
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.TIGHTEND); 
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.CENTER); 
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.RUNNINGBACK); 
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.FULLBACK); 
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.WIDERECEIVER); 
+            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.QB);
+            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.G);
+            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.T);
+            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.TE); 
+            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.C); 
+            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.HB); 
+            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.FB); 
+            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.WR); 
             
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.EXTRAPOINT);
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.FIELDGOAL);
+            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.P);
+            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.K);
 
             _typeAllowed.Add(TypeGameGeneral.Defense, new List<Player_Type>());
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.MIDFIELD);
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.DEFENSECENTER);  
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.DEFENSEEDGE2);
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.DEFENSEEDGE);
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.GUARD2);
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.TIGHTEND2); 
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.WIDERECEIVER2); 
+            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.OLB);
+            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.NT);  
+            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.DT);
+            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.DE);
+            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.CB);
+            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.FS); 
+            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.SS); 
             
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.EXTRAPOINT);
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.FIELDGOAL);
+            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.P);
+            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.K);
         }
         
         /// <summary>

@@ -19,7 +19,7 @@ namespace SimulationServer.Structs
 
         public bool IsUndefined()
         {
-            return type == Server.Sql.Player_Type.Undefined;
+            return type == Server.Sql.Player_Type.None;
         }
 
         public override string ToString()

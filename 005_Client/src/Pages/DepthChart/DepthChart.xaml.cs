@@ -112,33 +112,33 @@ namespace Client.Pages.DepthChart
             _dicJob = new Dictionary<Server.Sql.TypeGameGroup, Dictionary<int, Server.Sql.Player_Type>>();
 
             _dicJob.Add(Server.Sql.TypeGameGroup.Attack, new Dictionary<int, Server.Sql.Player_Type>());
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobQB, Server.Sql.Player_Type.Attack_QB);
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobRB, Server.Sql.Player_Type.Attack_RB);
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobFB, Server.Sql.Player_Type.Attack_FB);
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobC, Server.Sql.Player_Type.Attack_C);
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobG, Server.Sql.Player_Type.Attack_G);
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobT, Server.Sql.Player_Type.Attack_T);
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobTE, Server.Sql.Player_Type.Attack_TE);
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobWR, Server.Sql.Player_Type.Attack_WR);
+            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobQB, Server.Sql.Player_Type.QB);
+            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobRB, Server.Sql.Player_Type.HB);
+            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobFB, Server.Sql.Player_Type.FB);
+            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobC, Server.Sql.Player_Type.C);
+            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobG, Server.Sql.Player_Type.G);
+            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobT, Server.Sql.Player_Type.T);
+            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobTE, Server.Sql.Player_Type.TE);
+            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobWR, Server.Sql.Player_Type.WR);
 
             _dicJob.Add(Server.Sql.TypeGameGroup.Defense, new Dictionary<int, Server.Sql.Player_Type>());
-            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobDT, Server.Sql.Player_Type.Defense_DT);
-            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobDE, Server.Sql.Player_Type.Defense_DE);
-            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobMLB, Server.Sql.Player_Type.Defense_MLB);
-            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobOLB, Server.Sql.Player_Type.Defense_OLB);
-            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobCB, Server.Sql.Player_Type.Defense_CB);
-            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobSS, Server.Sql.Player_Type.Defense_SS);
-            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobFS, Server.Sql.Player_Type.Defense_FS);
+            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobDT, Server.Sql.Player_Type.DT);
+            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobDE, Server.Sql.Player_Type.DE);
+            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobMLB, Server.Sql.Player_Type.MLB);
+            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobOLB, Server.Sql.Player_Type.OLB);
+            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobCB, Server.Sql.Player_Type.CB);
+            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobSS, Server.Sql.Player_Type.SS);
+            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobFS, Server.Sql.Player_Type.FS);
 
             _dicJob.Add(Server.Sql.TypeGameGroup.SpecialTeam, new Dictionary<int, Server.Sql.Player_Type>());
-            _dicJob[Server.Sql.TypeGameGroup.SpecialTeam].Add((int)JobSpecial.JobP, Server.Sql.Player_Type.Special_P);
-            _dicJob[Server.Sql.TypeGameGroup.SpecialTeam].Add((int)JobSpecial.JobK, Server.Sql.Player_Type.Special_K);
+            _dicJob[Server.Sql.TypeGameGroup.SpecialTeam].Add((int)JobSpecial.JobP, Server.Sql.Player_Type.P);
+            _dicJob[Server.Sql.TypeGameGroup.SpecialTeam].Add((int)JobSpecial.JobK, Server.Sql.Player_Type.K);
 
             _dicInfoAvailable = new Dictionary<Server.Sql.Player_Type, List<Server.Sql.Player_Type>>();
-            // One entry is created for each Player_Type between Attack_QB and Special_K.
+            // One entry is created for each Player_Type between QB and K.
             // UpdateDepthChartList indexes this dictionary directly and would throw for a type
             // outside that range.
-            for (Server.Sql.Player_Type i = Server.Sql.Player_Type.Attack_QB; i <= Server.Sql.Player_Type.Special_K; i++)
+            for (Server.Sql.Player_Type i = Server.Sql.Player_Type.QB; i <= Server.Sql.Player_Type.K; i++)
             {
                 InitAvailableJob(i);
             }
@@ -149,7 +149,7 @@ namespace Client.Pages.DepthChart
 
         /// <summary>
         /// This maps each chart position to the player types offered as substitutes there. Types
-        /// not handled by the switch get an empty list and so are offered no one. Defense_NT has a
+        /// not handled by the switch get an empty list and so are offered no one. NT has a
         /// list here but no chart column in _dicJob.
         /// </summary>
         private void InitAvailableJob(Server.Sql.Player_Type jobSource)
@@ -157,70 +157,70 @@ namespace Client.Pages.DepthChart
             _dicInfoAvailable.Add(jobSource, new List<Server.Sql.Player_Type>());
             switch (jobSource)
             {
-                case Server.Sql.Player_Type.Attack_QB:
-                case Server.Sql.Player_Type.Attack_RB:
-                case Server.Sql.Player_Type.Attack_FB:
-                case Server.Sql.Player_Type.Attack_TE:
-                case Server.Sql.Player_Type.Attack_WR:
+                case Server.Sql.Player_Type.QB:
+                case Server.Sql.Player_Type.HB:
+                case Server.Sql.Player_Type.FB:
+                case Server.Sql.Player_Type.TE:
+                case Server.Sql.Player_Type.WR:
 
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Attack_QB);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Attack_RB);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Attack_FB);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Attack_WR);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Attack_TE);
-
-                    break;
-
-                case Server.Sql.Player_Type.Attack_C:
-                case Server.Sql.Player_Type.Attack_G:
-                case Server.Sql.Player_Type.Attack_T:
-
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Attack_G);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Attack_C);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Attack_T);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Attack_TE);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.QB);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.HB);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.FB);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.WR);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.TE);
 
                     break;
 
-                case Server.Sql.Player_Type.Defense_DT:
-                case Server.Sql.Player_Type.Defense_NT:
-                case Server.Sql.Player_Type.Defense_DE:
+                case Server.Sql.Player_Type.C:
+                case Server.Sql.Player_Type.G:
+                case Server.Sql.Player_Type.T:
 
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Defense_DT);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Defense_NT);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Defense_DE);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Defense_MLB);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Defense_OLB);
-
-                    break;
-
-                case Server.Sql.Player_Type.Defense_OLB:
-                case Server.Sql.Player_Type.Defense_MLB:
-
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Defense_DE);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Defense_MLB);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Defense_OLB);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Defense_SS);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.G);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.C);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.T);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.TE);
 
                     break;
 
-                case Server.Sql.Player_Type.Defense_CB:
-                case Server.Sql.Player_Type.Defense_SS:
-                case Server.Sql.Player_Type.Defense_FS:
+                case Server.Sql.Player_Type.DT:
+                case Server.Sql.Player_Type.NT:
+                case Server.Sql.Player_Type.DE:
 
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Defense_CB);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Defense_SS);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Defense_FS);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Defense_MLB);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Defense_OLB);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.DT);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.NT);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.DE);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.MLB);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.OLB);
 
                     break;
 
-                case Server.Sql.Player_Type.Special_K:
-                case Server.Sql.Player_Type.Special_P:
+                case Server.Sql.Player_Type.OLB:
+                case Server.Sql.Player_Type.MLB:
 
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Special_K);
-                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.Special_P);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.DE);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.MLB);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.OLB);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.SS);
+
+                    break;
+
+                case Server.Sql.Player_Type.CB:
+                case Server.Sql.Player_Type.SS:
+                case Server.Sql.Player_Type.FS:
+
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.CB);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.SS);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.FS);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.MLB);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.OLB);
+
+                    break;
+
+                case Server.Sql.Player_Type.K:
+                case Server.Sql.Player_Type.P:
+
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.K);
+                    _dicInfoAvailable[jobSource].Add(Server.Sql.Player_Type.P);
 
                     break;
 
@@ -354,9 +354,9 @@ namespace Client.Pages.DepthChart
                 RemoveOrder(item.IdPlayer.Value, true);
             }
 
-            // This loop walks every Player_Type value from Attack_QB to Special_K, so it assumes
-            // these enum values are contiguous and that Special_K is the last one.
-            for (Server.Sql.Player_Type i = Server.Sql.Player_Type.Attack_QB; i <= Server.Sql.Player_Type.Special_K; ++i)
+            // This loop walks every Player_Type value from QB to K, so it assumes
+            // these enum values are contiguous.
+            for (Server.Sql.Player_Type i = Server.Sql.Player_Type.QB; i <= Server.Sql.Player_Type.K; ++i)
             {
                 ReOrder((uint)i);
             }

@@ -39,9 +39,9 @@ namespace Client.Pages.Draft
         private ToolTipView _toolTipView = ToolTipView.Instance;
 
         /// <summary>
-        /// Undefined means no position filter, and LoadDraftPlayer then queries every position.
+        /// None means no position filter, and LoadDraftPlayer then queries every position.
         /// </summary>
-        private DisplayField _selectedPlayerType = new DisplayField(Player_Type.Undefined);
+        private DisplayField _selectedPlayerType = new DisplayField(Player_Type.None);
         public DisplayField SelectedPlayerType
         {
             get
@@ -303,7 +303,7 @@ namespace Client.Pages.Draft
         /// </summary>
         public void Init()
         {
-            SelectedPlayerType = new DisplayField(Player_Type.Undefined);
+            SelectedPlayerType = new DisplayField(Player_Type.None);
             RaisePropertyChanged("SelectedPlayerType");
         }
 
@@ -351,7 +351,7 @@ namespace Client.Pages.Draft
                 lSelectFilterDraftPlayer.League = Identifier.Instance.TypeLeague + 1;
                 lSelectFilterDraftPlayer.Year = (byte)(lSelectFilterDraftPlayer.League == TypeLeague.NFL ? 1 : 4);
             }
-            if (_selectedPlayerType != null && (_selectedPlayerType.Value != Convert.ToUInt64(Player_Type.Undefined)))
+            if (_selectedPlayerType != null && (_selectedPlayerType.Value != Convert.ToUInt64(Player_Type.None)))
             {
                 lSelectFilterDraftPlayer.IdPlayerType = (Player_Type)(Int32)_selectedPlayerType.Value;
             }

@@ -194,9 +194,9 @@ namespace Client.Pages.Draft
             DraftData = DraftSharedView.Instance;
             DraftSimpleTurns = new ObservableCollection<DraftSimpleTurn>();
             PlayerTypeDescriptions = new ObservableCollection<PlayerTypeDescription>();
-            // One description per position from QB to DST, skipping K; this depends on the enum
+            // One description per position from QB to P, skipping K; this depends on the enum
             // values of Player_Type being consecutive.
-            for (Player_Type pType = Player_Type.QB; pType <= Player_Type.DST; pType++)
+            for (Player_Type pType = Player_Type.QB; pType <= Player_Type.P; pType++)
             {
                 if (pType != Player_Type.K)
                 {

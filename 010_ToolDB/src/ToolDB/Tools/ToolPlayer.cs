@@ -126,7 +126,7 @@ namespace ToolDB.Tools
             // Each pass builds one full roster of 53 players (the sum of TypeQuantities), so 128
             // rosters give 6784 players and 16 give 848.
             for (int i = 0; i < nbRoster; i++)
-                for (Player_Type iPlayerType = Player_Type.PG; (int)iPlayerType < TypeQuantities.Length; iPlayerType++)
+                for (Player_Type iPlayerType = Player_Type.QB; (int)iPlayerType < TypeQuantities.Length; iPlayerType++)
                 {
                     // Counts down from the quota for this position, so a zero entry (None, SCG)
                     // adds no player and the loop runs exactly TypeQuantities[type] times.
@@ -229,7 +229,7 @@ namespace ToolDB.Tools
                     break;
             }
             var players = new PlayersAverage(sqlPlayerDic.DataList);
-            for (Player_Type iPlayerType = Player_Type.PG; (int)iPlayerType < TypeQuantities.Length; iPlayerType++)
+            for (Player_Type iPlayerType = Player_Type.QB; (int)iPlayerType < TypeQuantities.Length; iPlayerType++)
             {
                 List<PlayerAverage> list = players.GetPlayers(iPlayerType).OrderBy(p => p.average).ToList();
                 foreach (var player in list)

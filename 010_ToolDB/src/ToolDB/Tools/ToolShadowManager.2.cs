@@ -175,7 +175,7 @@ namespace ToolDB.Tools
                 list = GenerateDraftPlayerContract(sqlDictionaryPlayerJoin.DataList, item, season, sqlHandler);
                 playersAverage = new PlayersAverage(sqlDictionaryPlayerJoin.DataList);
 
-                for (key = Player_Type.Goalkeeper; key <= Player_Type.SkilledAndForwardAndGoalkeeper; key++)
+                for (key = Player_Type.QB; key <= Player_Type.P; key++)
                 {
                     list2 = playersAverage.GetPlayers(key);
                     // Ascending salaryRatio order decides who is kept: players beyond the allowed
@@ -325,7 +325,7 @@ namespace ToolDB.Tools
                 list2.Insert(random.Next(list2.Count + 1), item);
                 bool flag = true;
 
-                for (Player_Type key = Player_Type.Goalkeeper; key <= Player_Type.SkilledAndForwardAndGoalkeeper; key++)
+                for (Player_Type key = Player_Type.QB; key <= Player_Type.P; key++)
                 {
                     // If any position has fewer starters (Titular 1) than NbMain, the team starts
                     // in state 1.
@@ -338,7 +338,7 @@ namespace ToolDB.Tools
                     }
                 }
 
-                for (Player_Type key2 = Player_Type.Goalkeeper; key2 <= Player_Type.SkilledAndForwardAndGoalkeeper; key2++)
+                for (Player_Type key2 = Player_Type.QB; key2 <= Player_Type.P; key2++)
                 {
                     // Only positions that have substitutes are checked. A team listed in list
                     // later moves to state 2 once starters can no longer be found.

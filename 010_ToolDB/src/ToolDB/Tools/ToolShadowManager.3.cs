@@ -27,17 +27,17 @@ namespace ToolDB.Tools
             List<Player_Type> defPos, offPos;
             if (passRunTendency.PassRun < 48)
             {
-                defPos = new List<Player_Type> { Player_Type.QB, Player_Type.RB, Player_Type.G, Player_Type.T, Player_Type.C, Player_Type.TE, Player_Type.WR, Player_Type.G, Player_Type.T, Player_Type.FB, Player_Type.WR };
+                defPos = new List<Player_Type> { Player_Type.QB, Player_Type.HB, Player_Type.G, Player_Type.T, Player_Type.C, Player_Type.TE, Player_Type.WR, Player_Type.G, Player_Type.T, Player_Type.FB, Player_Type.WR };
                 offPos = new List<Player_Type> { Player_Type.DE, Player_Type.MLB, Player_Type.CB, Player_Type.DT, Player_Type.OLB, Player_Type.FS, Player_Type.SS, Player_Type.DE, Player_Type.CB, Player_Type.DT, Player_Type.OLB };
             }
             else if (passRunTendency.PassRun > 52)
             {
-                defPos = new List<Player_Type> { Player_Type.QB, Player_Type.WR, Player_Type.T, Player_Type.G, Player_Type.C, Player_Type.TE, Player_Type.WR, Player_Type.RB, Player_Type.T, Player_Type.G, Player_Type.FB };
+                defPos = new List<Player_Type> { Player_Type.QB, Player_Type.WR, Player_Type.T, Player_Type.G, Player_Type.C, Player_Type.TE, Player_Type.WR, Player_Type.HB, Player_Type.T, Player_Type.G, Player_Type.FB };
                 offPos = new List<Player_Type> { Player_Type.CB, Player_Type.SS, Player_Type.OLB, Player_Type.DT, Player_Type.FS, Player_Type.MLB, Player_Type.DE, Player_Type.CB, Player_Type.OLB, Player_Type.DT, Player_Type.DE };
             }
             else
             {
-                defPos = new List<Player_Type> { Player_Type.QB, Player_Type.WR, Player_Type.RB, Player_Type.T, Player_Type.G, Player_Type.C, Player_Type.TE, Player_Type.WR, Player_Type.G, Player_Type.T, Player_Type.FB };
+                defPos = new List<Player_Type> { Player_Type.QB, Player_Type.WR, Player_Type.HB, Player_Type.T, Player_Type.G, Player_Type.C, Player_Type.TE, Player_Type.WR, Player_Type.G, Player_Type.T, Player_Type.FB };
                 offPos = new List<Player_Type> { Player_Type.MLB, Player_Type.CB, Player_Type.DE, Player_Type.DT, Player_Type.OLB, Player_Type.FS, Player_Type.SS, Player_Type.CB, Player_Type.DE, Player_Type.DT, Player_Type.OLB };
             }
 
@@ -153,7 +153,7 @@ namespace ToolDB.Tools
                     switch (freeAgent.sqlPlayer.PlayerType)
                     {
                         case Player_Type.QB:
-                        case Player_Type.RB:
+                        case Player_Type.HB:
                         case Player_Type.FB:
                         case Player_Type.TE:
                         case Player_Type.C:
@@ -196,7 +196,7 @@ namespace ToolDB.Tools
                     switch (freeAgent.sqlPlayer.PlayerType)
                     {
                         case Player_Type.QB:
-                        case Player_Type.RB:
+                        case Player_Type.HB:
                         case Player_Type.FB:
                         case Player_Type.WR:
                         case Player_Type.TE:
@@ -271,7 +271,7 @@ namespace ToolDB.Tools
                     switch (playerTitu.sqlPlayer.PlayerType)
                     {
                         case Player_Type.QB:
-                        case Player_Type.RB:
+                        case Player_Type.HB:
                         case Player_Type.FB:
                         case Player_Type.TE:
                         case Player_Type.C:
@@ -314,7 +314,7 @@ namespace ToolDB.Tools
                 switch (pos)
                 {
                     case Player_Type.QB:
-                    case Player_Type.RB:
+                    case Player_Type.HB:
                     case Player_Type.FB:
                     case Player_Type.WR:
                     case Player_Type.TE:

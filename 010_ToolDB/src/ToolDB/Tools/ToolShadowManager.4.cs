@@ -26,14 +26,14 @@ namespace ToolDB.Tools
         List<PlayerAverage> bestPlayersList = new List<PlayerAverage>();
         switch (type)
         {
-          case Player_Type.Position1:
-          case Player_Type.Position2:
-          case Player_Type.Position3:
-          case Player_Type.Position5:
-          case Player_Type.Position6:
-          case Player_Type.Position13:
-          case Player_Type.Position15:
-          case Player_Type.Position16:
+          case Player_Type.QB:
+          case Player_Type.HB:
+          case Player_Type.FB:
+          case Player_Type.TE:
+          case Player_Type.T:
+          case Player_Type.MLB:
+          case Player_Type.FS:
+          case Player_Type.SS:
             // Short lists are used whole, because GetRange(0, 15) would throw when fewer than 15
             // players exist.
             if (allPlayersList.Count() < 15)
@@ -41,13 +41,13 @@ namespace ToolDB.Tools
             else
               bestPlayersList = allPlayersList.GetRange(0, 15);
             break;
-          case Player_Type.Position4:
-          case Player_Type.Position7:
-          case Player_Type.Position8:
-          case Player_Type.Position9:
-          case Player_Type.Position11:
-          case Player_Type.Position12:
-          case Player_Type.Position14:
+          case Player_Type.WR:
+          case Player_Type.G:
+          case Player_Type.C:
+          case Player_Type.DE:
+          case Player_Type.NT:
+          case Player_Type.OLB:
+          case Player_Type.CB:
             if (allPlayersList.Count() < 30)
               bestPlayersList = allPlayersList;
             else
@@ -180,23 +180,23 @@ namespace ToolDB.Tools
             int maxTeamRank = 0;
             switch (player.PlayerType)
             {
-              case Player_Type.Position1:
-              case Player_Type.Position2:
-              case Player_Type.Position3:
-              case Player_Type.Position4:
-              case Player_Type.Position5:
-              case Player_Type.Position6:
-              case Player_Type.Position7:
-              case Player_Type.Position8:
+              case Player_Type.QB:
+              case Player_Type.HB:
+              case Player_Type.FB:
+              case Player_Type.WR:
+              case Player_Type.TE:
+              case Player_Type.T:
+              case Player_Type.G:
+              case Player_Type.C:
                 maxTeamRank = 60;
                 break;
-              case Player_Type.Position9:
-              case Player_Type.Position11:
-              case Player_Type.Position12:
-              case Player_Type.Position13:
-              case Player_Type.Position14:
-              case Player_Type.Position15:
-              case Player_Type.Position16:
+              case Player_Type.DE:
+              case Player_Type.NT:
+              case Player_Type.OLB:
+              case Player_Type.MLB:
+              case Player_Type.CB:
+              case Player_Type.FS:
+              case Player_Type.SS:
                 maxTeamRank = 60;
                 break;
             }
@@ -212,27 +212,27 @@ namespace ToolDB.Tools
                 int playerRank = 0;
                 switch (player.PlayerType)
                 {
-                  case Player_Type.Position1:
-                  case Player_Type.Position2:
-                  case Player_Type.Position3:
-                  case Player_Type.Position5:
-                  case Player_Type.Position6:
-                  case Player_Type.Position13:
-                  case Player_Type.Position15:
-                  case Player_Type.Position16:
+                  case Player_Type.QB:
+                  case Player_Type.HB:
+                  case Player_Type.FB:
+                  case Player_Type.TE:
+                  case Player_Type.T:
+                  case Player_Type.MLB:
+                  case Player_Type.FS:
+                  case Player_Type.SS:
                     playerRank = typePlayers.FindIndex(p => p.sqlPlayer.Id == player.Id);
                     // As on the targeted path, "top" means the first 15 or the first 30 of the
                     // league list, depending on the position.
                     if (playerRank >= 0 && playerRank < 15)
                       isTopPlayer = true;
                     break;
-                  case Player_Type.Position4:
-                  case Player_Type.Position7:
-                  case Player_Type.Position8:
-                  case Player_Type.Position9:
-                  case Player_Type.Position11:
-                  case Player_Type.Position12:
-                  case Player_Type.Position14:
+                  case Player_Type.WR:
+                  case Player_Type.G:
+                  case Player_Type.C:
+                  case Player_Type.DE:
+                  case Player_Type.NT:
+                  case Player_Type.OLB:
+                  case Player_Type.CB:
                     playerRank = typePlayers.FindIndex(p => p.sqlPlayer.Id == player.Id);
                     if (playerRank >= 0 && playerRank < 30)
                       isTopPlayer = true;

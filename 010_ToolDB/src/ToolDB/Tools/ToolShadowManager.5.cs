@@ -54,27 +54,27 @@ namespace ToolDB.Tools
                         bool allow = true;
                         switch (freeAgent.sqlPlayer.PlayerType)
                         {
-                            case Player_Type.Back2:
-                            case Player_Type.Back3:
-                            case Player_Type.CoreForward: // Les position stratégique
-                            case Player_Type.OffensiveForward:
-                            case Player_Type.OffensiveSniper:
-                            case Player_Type.Sniper:
-                            case Player_Type.SniperReccon:
-                            case Player_Type.ThunderForward:
+                            case Player_Type.QB:
+                            case Player_Type.HB:
+                            case Player_Type.FB: // Les position stratégique
+                            case Player_Type.TE:
+                            case Player_Type.C:
+                            case Player_Type.MLB:
+                            case Player_Type.FS:
+                            case Player_Type.SS:
                                 // The rank is the index in the league-wide list for this type.
                                 // Past index 60 (the 62nd entry on) the candidate is refused.
                                 // FindIndex gives -1 when the agent is absent, which passes.
                                 if (allPlayersByType.FindIndex(a => a == freeAgent) > 60)
                                     allow = false;
                                 break;
-                            case Player_Type.Back1:
-                            case Player_Type.Back2Reccon:
-                            case Player_Type.BackReccon:
-                            case Player_Type.Enforcer:
-                            case Player_Type.Grinder:
-                            case Player_Type.ReccoForward:
-                            case Player_Type.SniperReccon2:// Les position stratégique
+                            case Player_Type.WR:
+                            case Player_Type.G:
+                            case Player_Type.T:
+                            case Player_Type.DE:
+                            case Player_Type.DT:
+                            case Player_Type.OLB:
+                            case Player_Type.CB:// Les position stratégique
                                 // These types have a looser limit: the candidate is refused only
                                 // past index 120.
                                 if (allPlayersByType.FindIndex(a => a == freeAgent) > 120)
@@ -103,26 +103,26 @@ namespace ToolDB.Tools
                         switch (freeAgent.sqlPlayer.PlayerType)
                         {
                             // Forward
-                            case Player_Type.Back1:
-                            case Player_Type.Back2:
-                            case Player_Type.Back3:
-                            case Player_Type.Back2Reccon:
-                            case Player_Type.BackReccon:
-                            case Player_Type.CoreForward:
-                            case Player_Type.OffensiveForward:
-                            case Player_Type.OffensiveSniper:
+                            case Player_Type.WR:
+                            case Player_Type.QB:
+                            case Player_Type.HB:
+                            case Player_Type.G:
+                            case Player_Type.T:
+                            case Player_Type.FB:
+                            case Player_Type.TE:
+                            case Player_Type.C:
                                 if (sqlTeam.TypeCoach == TypeCoach.Forward1)
                                     adder += 10f;
                                 if (sqlTeam.TypeCoach == TypeCoach.Forward2)
                                     adder += 5f;
                                 break;
-                            case Player_Type.Enforcer:
-                            case Player_Type.Grinder:
-                            case Player_Type.ReccoForward:
-                            case Player_Type.Sniper:
-                            case Player_Type.SniperReccon:
-                            case Player_Type.SniperReccon2:
-                            case Player_Type.ThunderForward:
+                            case Player_Type.DE:
+                            case Player_Type.DT:
+                            case Player_Type.OLB:
+                            case Player_Type.MLB:
+                            case Player_Type.FS:
+                            case Player_Type.CB:
+                            case Player_Type.SS:
                                 if (sqlTeam.TypeCoach == TypeCoach.Forward4)
                                     adder += 10f;
                                 if (sqlTeam.TypeCoach == TypeCoach.Forward3)
@@ -165,29 +165,29 @@ namespace ToolDB.Tools
                 int limitUnderRooster = 0;// Si la ligne est en-dessous de l'équipe, on prend un fretin
                 switch (playerType)
                 {
-                    case Player_Type.Back1:
-                    case Player_Type.Back2:
-                    case Player_Type.Back2Reccon:
-                    case Player_Type.Back3:
-                    case Player_Type.BackReccon:
-                    case Player_Type.CoreForward:
-                    case Player_Type.OffensiveForward:
-                    case Player_Type.OffensiveSniper:
+                    case Player_Type.WR:
+                    case Player_Type.QB:
+                    case Player_Type.G:
+                    case Player_Type.HB:
+                    case Player_Type.T:
+                    case Player_Type.FB:
+                    case Player_Type.TE:
+                    case Player_Type.C:
                         limitUnderRooster = 60;// 3em ou 4em ligne
                         break;
-                    case Player_Type.Enforcer:
-                    case Player_Type.Grinder:
-                    case Player_Type.ReccoForward:
-                    case Player_Type.Sniper:
-                    case Player_Type.SniperReccon:
-                    case Player_Type.SniperReccon2:
-                    case Player_Type.ThunderForward:
+                    case Player_Type.DE:
+                    case Player_Type.DT:
+                    case Player_Type.OLB:
+                    case Player_Type.MLB:
+                    case Player_Type.FS:
+                    case Player_Type.CB:
+                    case Player_Type.SS:
                         limitUnderRooster = 60;// 3em ligne
                         break;
                 }
                 // The transfer applies only after RegularSeason2Start and only to types whose enum
-                // value is below Tender.
-                if (sqlInfoCurrent.Day > TypeDay.RegularSeason2Start && (int)playerType < (int)Player_Type.Tender) // Si on a pas un joueur fond de calsse pour le calé et qu'on veut complété notre ligne pour cause des blessures qui arrive bcp plus tard
+                // value is below K.
+                if (sqlInfoCurrent.Day > TypeDay.RegularSeason2Start && (int)playerType < (int)Player_Type.K) // Si on a pas un joueur fond de calsse pour le calé et qu'on veut complété notre ligne pour cause des blessures qui arrive bcp plus tard
                 {
                     // This is the index of the team's best-ranked player of this type. If the team
                     // has none, the result is -1 and no transfer is made. A transfer happens only
@@ -243,24 +243,24 @@ namespace ToolDB.Tools
                     bool allow = true;
                     switch (freeAgent.sqlPlayer.PlayerType)
                     {
-                        case Player_Type.Back2:
-                        case Player_Type.Back3:
-                        case Player_Type.CoreForward: // Les position stratégique
-                        case Player_Type.OffensiveForward:
-                        case Player_Type.OffensiveSniper:
-                        case Player_Type.Sniper:
-                        case Player_Type.SniperReccon:
-                        case Player_Type.ThunderForward:
+                        case Player_Type.QB:
+                        case Player_Type.HB:
+                        case Player_Type.FB: // Les position stratégique
+                        case Player_Type.TE:
+                        case Player_Type.C:
+                        case Player_Type.MLB:
+                        case Player_Type.FS:
+                        case Player_Type.SS:
                             if (allPlayersByType.FindIndex(a => a == freeAgent) > 60)
                                 allow = false;
                             break;
-                        case Player_Type.Back1:
-                        case Player_Type.Back2Reccon:
-                        case Player_Type.BackReccon:
-                        case Player_Type.Enforcer:
-                        case Player_Type.Grinder:
-                        case Player_Type.ReccoForward:
-                        case Player_Type.SniperReccon2:// Les position tratégique
+                        case Player_Type.WR:
+                        case Player_Type.G:
+                        case Player_Type.T:
+                        case Player_Type.DE:
+                        case Player_Type.DT:
+                        case Player_Type.OLB:
+                        case Player_Type.CB:// Les position tratégique
                             if (allPlayersByType.FindIndex(a => a == freeAgent) > 120)
                                 allow = false;
                             break;
@@ -276,26 +276,26 @@ namespace ToolDB.Tools
                     switch (freeAgent.sqlPlayer.PlayerType)
                     {
                         // Forward
-                        case Player_Type.Back1:
-                        case Player_Type.Back2:
-                        case Player_Type.Back3:
-                        case Player_Type.Back2Reccon:
-                        case Player_Type.BackReccon:
-                        case Player_Type.CoreForward:
-                        case Player_Type.OffensiveForward:
-                        case Player_Type.OffensiveSniper:
+                        case Player_Type.WR:
+                        case Player_Type.QB:
+                        case Player_Type.HB:
+                        case Player_Type.G:
+                        case Player_Type.T:
+                        case Player_Type.FB:
+                        case Player_Type.TE:
+                        case Player_Type.C:
                             if (sqlTeam.TypeCoach == TypeCoach.Forward1)
                                 adder += 10f;
                             if (sqlTeam.TypeCoach == TypeCoach.Forward2)
                                 adder += 5f;
                             break;
-                        case Player_Type.Enforcer:
-                        case Player_Type.Grinder:
-                        case Player_Type.ReccoForward:
-                        case Player_Type.Sniper:
-                        case Player_Type.SniperReccon:
-                        case Player_Type.SniperReccon2:
-                        case Player_Type.ThunderForward:
+                        case Player_Type.DE:
+                        case Player_Type.DT:
+                        case Player_Type.OLB:
+                        case Player_Type.MLB:
+                        case Player_Type.FS:
+                        case Player_Type.CB:
+                        case Player_Type.SS:
                             if (sqlTeam.TypeCoach == TypeCoach.Forward4)
                                 adder += 10f;
                             if (sqlTeam.TypeCoach == TypeCoach.Forward3)

@@ -81,14 +81,14 @@ namespace ToolDB.Tools
                         increment = r.Next(5, 21);
                         switch (lstPlayers.Find(p => (p.Id == sqlContractOffer.IdPlayer)).PlayerType)
                         {
-                            case Player_Type.Catcher:
-                            case Player_Type.LineBacker:
-                            case Player_Type.Cornerback:
-                            case Player_Type.DefensiveTackle:
-                            case Player_Type.DefensiveEnd:
-                            case Player_Type.Safetie:
-                            case Player_Type.Punter:
-                            case Player_Type.KickOff:
+                            case Player_Type.C:
+                            case Player_Type.MLB:
+                            case Player_Type.CB:
+                            case Player_Type.DT:
+                            case Player_Type.DE:
+                            case Player_Type.FS:
+                            case Player_Type.P:
+                            case Player_Type.K:
                                 if (sqlTeam.TypeCoach == TypeCoach.DefenseOffense)
                                 {
                                     increment += 10f;
@@ -98,13 +98,13 @@ namespace ToolDB.Tools
                                     increment += 5f;
                                 }
                                 break;
-                            case Player_Type.OffensiveLine:
-                            case Player_Type.Offense:
-                            case Player_Type.WideReceiver:
-                            case Player_Type.TightEnd:
-                            case Player_Type.Quarterback:
-                            case Player_Type.RunningBack:
-                            case Player_Type.FullBack:
+                            case Player_Type.T:
+                            case Player_Type.G:
+                            case Player_Type.WR:
+                            case Player_Type.TE:
+                            case Player_Type.QB:
+                            case Player_Type.HB:
+                            case Player_Type.FB:
                                 if (sqlTeam.TypeCoach == TypeCoach.Specialist)
                                 {
                                     increment += 10f;
@@ -176,14 +176,14 @@ namespace ToolDB.Tools
                             List<PlayerAverage> lstPlayerLimit = new List<PlayerAverage>();
                             switch (player.PlayerType)
                             {
-                                case Player_Type.Catcher:
-                                case Player_Type.LineBacker:
-                                case Player_Type.Safetie:
-                                case Player_Type.FullBack:
-                                case Player_Type.Cornerback:
-                                case Player_Type.DefensiveEnd:
-                                case Player_Type.TightEnd:
-                                case Player_Type.RunningBack:
+                                case Player_Type.C:
+                                case Player_Type.MLB:
+                                case Player_Type.FS:
+                                case Player_Type.FB:
+                                case Player_Type.CB:
+                                case Player_Type.DE:
+                                case Player_Type.TE:
+                                case Player_Type.HB:
                                     // These positions consider only the first 60 ranked players,
                                     // while the other group considers the first 120.
                                     if (lstPlayer.Count() < 60)
@@ -195,13 +195,13 @@ namespace ToolDB.Tools
                                         lstPlayerLimit = lstPlayer.GetRange(0, 60);
                                     }
                                     break;
-                                case Player_Type.OffensiveLine:
-                                case Player_Type.Offense:
-                                case Player_Type.DefensiveTackle:
-                                case Player_Type.Quarterback:
-                                case Player_Type.Punter:
-                                case Player_Type.KickOff:
-                                case Player_Type.WideReceiver:
+                                case Player_Type.T:
+                                case Player_Type.G:
+                                case Player_Type.DT:
+                                case Player_Type.QB:
+                                case Player_Type.P:
+                                case Player_Type.K:
+                                case Player_Type.WR:
                                     if (lstPlayer.Count() < 120)
                                     {
                                         lstPlayerLimit = lstPlayer;

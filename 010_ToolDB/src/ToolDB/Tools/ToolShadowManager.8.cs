@@ -155,8 +155,8 @@ namespace ToolDB.Tools
                                     transfert.DraftTurnMain = turn1;
                                     transfert.DraftTurnOptionValue = turn2;
                                     transfert.DraftTurnOption = TransfertOption.OptionNo;
-                                    transfert.DraftPlayerMain = Player_Type.PlayerTypeNone;
-                                    transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
+                                    transfert.DraftPlayerMain = Player_Type.None;
+                                    transfert.DraftPlayerOptionValue = Player_Type.None;
                                     transfert.DraftPlayerMainIdPlayer = 0;
                                     transfert.DraftPlayerOptionValueIdPlayer = 0;
 
@@ -169,8 +169,8 @@ namespace ToolDB.Tools
                                     transfert.DraftTurnMain = turn1;
                                     transfert.DraftTurnOptionValue = 0;
                                     transfert.DraftTurnOption = TransfertOption.OptionNo;
-                                    transfert.DraftPlayerMain = Player_Type.PlayerTypeNone;
-                                    transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
+                                    transfert.DraftPlayerMain = Player_Type.None;
+                                    transfert.DraftPlayerOptionValue = Player_Type.None;
                                     transfert.DraftPlayerMainIdPlayer = 0;
                                     transfert.DraftPlayerOptionValueIdPlayer = 0;
                                     sqlHandler = new SqlHandler(ShadowScheduler.Program.SqlConnectionParameters);
@@ -193,13 +193,13 @@ namespace ToolDB.Tools
                                         // higher ratings for the same tier.
                                         float rating = (float)draftPlayerMain.Position / players.DataList.Where(p => p.PlayerType == draftPlayerMain.PlayerType).ToList().Count;
 
-                                        if (rating > 0.95 && draftPlayerMain.Year < 4 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                        if (rating > 0.95 && draftPlayerMain.Year < 4 && draftPlayerMain.PlayerType != Player_Type.QB)
                                             p1 = 1;//First
-                                        else if (rating > 0.95 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper || (rating > 0.85 && draftPlayerMain.Year < 4) && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                        else if (rating > 0.95 && draftPlayerMain.PlayerType != Player_Type.QB || (rating > 0.85 && draftPlayerMain.Year < 4) && draftPlayerMain.PlayerType != Player_Type.QB)
                                             p1 = 2;//Considered In Case Of Planned Logic
-                                        else if (rating > 0.85 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper || rating > 0.95 && draftPlayerMain.PlayerType == Player_Type.PlayerTypeGoalkeeper)
+                                        else if (rating > 0.85 && draftPlayerMain.PlayerType != Player_Type.QB || rating > 0.95 && draftPlayerMain.PlayerType == Player_Type.QB)
                                             p1 = 3;//Considered In Case Of Optional Logic
-                                        else if ((rating > 0.7 && draftPlayerMain.Year < 3 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper) || (rating > 0.85 && draftPlayerMain.PlayerType == Player_Type.PlayerTypeGoalkeeper))
+                                        else if ((rating > 0.7 && draftPlayerMain.Year < 3 && draftPlayerMain.PlayerType != Player_Type.QB) || (rating > 0.85 && draftPlayerMain.PlayerType == Player_Type.QB))
                                             p1 = 4;//Secondary Young Player
                                         else if (rating > 0.7 && draftPlayerMain.Year < 5)
                                             p1 = 5;//Sporadically Interested
@@ -213,13 +213,13 @@ namespace ToolDB.Tools
                                     {
                                         float rating = (float)draftPlayerOptionValue.Position / players.DataList.Where(p => p.PlayerType == draftPlayerOptionValue.PlayerType).ToList().Count;
 
-                                        if (rating > 0.95 && draftPlayerOptionValue.Year < 4 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                        if (rating > 0.95 && draftPlayerOptionValue.Year < 4 && draftPlayerOptionValue.PlayerType != Player_Type.QB)
                                             po1 = 1;//First
-                                        else if (rating > 0.95 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper || (rating > 0.85 && draftPlayerOptionValue.Year < 4) && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                        else if (rating > 0.95 && draftPlayerOptionValue.PlayerType != Player_Type.QB || (rating > 0.85 && draftPlayerOptionValue.Year < 4) && draftPlayerOptionValue.PlayerType != Player_Type.QB)
                                             po1 = 2;//Considered In Case Of Planned Logic
-                                        else if (rating > 0.85 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper || rating > 0.95 && draftPlayerOptionValue.PlayerType == Player_Type.PlayerTypeGoalkeeper)
+                                        else if (rating > 0.85 && draftPlayerOptionValue.PlayerType != Player_Type.QB || rating > 0.95 && draftPlayerOptionValue.PlayerType == Player_Type.QB)
                                             po1 = 3;//Considered In Case Of Optional Logic
-                                        else if ((rating > 0.7 && draftPlayerOptionValue.Year < 3 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper) || (rating > 0.85 && draftPlayerOptionValue.PlayerType == Player_Type.PlayerTypeGoalkeeper))
+                                        else if ((rating > 0.7 && draftPlayerOptionValue.Year < 3 && draftPlayerOptionValue.PlayerType != Player_Type.QB) || (rating > 0.85 && draftPlayerOptionValue.PlayerType == Player_Type.QB))
                                             po1 = 4;//Secondary Young Player
                                         else if (rating > 0.7 && draftPlayerOptionValue.Year < 5)
                                             po1 = 5;//Sporadically Interested
@@ -302,7 +302,7 @@ namespace ToolDB.Tools
                                             transfert.DraftPlayerMain = draftPlayerOptionValue.PlayerType;
                                             transfert.DraftPlayerMainIdPlayer = draftPlayerOptionValue.Id;
                                         }
-                                        transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
+                                        transfert.DraftPlayerOptionValue = Player_Type.None;
                                         transfert.DraftPlayerOptionValueIdPlayer = 0;
                                         transfert.DraftPlayerOption = TransfertOption.OptionNo;
                                         sqlHandler = new SqlHandler(ShadowScheduler.Program.SqlConnectionParameters);
@@ -322,13 +322,13 @@ namespace ToolDB.Tools
                                 {
                                     float rating = (float)draftPlayerMain.Position / players.DataList.Where(p => p.PlayerType == draftPlayerMain.PlayerType).ToList().Count;
 
-                                    if (rating > 0.95 && draftPlayerMain.Year < 4 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                    if (rating > 0.95 && draftPlayerMain.Year < 4 && draftPlayerMain.PlayerType != Player_Type.QB)
                                         t1 = 1;//First
-                                    else if (rating > 0.95 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper || (rating > 0.85 && draftPlayerMain.Year < 4) && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                    else if (rating > 0.95 && draftPlayerMain.PlayerType != Player_Type.QB || (rating > 0.85 && draftPlayerMain.Year < 4) && draftPlayerMain.PlayerType != Player_Type.QB)
                                         t1 = 2;//Considered In Case Of Planned Logic
-                                    else if (rating > 0.85 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper || rating > 0.95 && draftPlayerMain.PlayerType == Player_Type.PlayerTypeGoalkeeper)
+                                    else if (rating > 0.85 && draftPlayerMain.PlayerType != Player_Type.QB || rating > 0.95 && draftPlayerMain.PlayerType == Player_Type.QB)
                                         t1 = 3;//Considered In Case Of Optional Logic
-                                    else if ((rating > 0.7 && draftPlayerMain.Year < 3 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper) || (rating > 0.85 && draftPlayerMain.PlayerType == Player_Type.PlayerTypeGoalkeeper))
+                                    else if ((rating > 0.7 && draftPlayerMain.Year < 3 && draftPlayerMain.PlayerType != Player_Type.QB) || (rating > 0.85 && draftPlayerMain.PlayerType == Player_Type.QB))
                                         t1 = 4;//Secondary Young Player
                                     else if (rating > 0.7 && draftPlayerMain.Year < 5)
                                         t1 = 5;//Sporadically Interested
@@ -342,13 +342,13 @@ namespace ToolDB.Tools
                                 {
                                     float rating = (float)draftPlayerOptionValue.Position / players.DataList.Where(p => p.PlayerType == draftPlayerOptionValue.PlayerType).ToList().Count;
 
-                                    if (rating > 0.95 && draftPlayerOptionValue.Year < 4 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                    if (rating > 0.95 && draftPlayerOptionValue.Year < 4 && draftPlayerOptionValue.PlayerType != Player_Type.QB)
                                         t2 = 1;//First
-                                    else if (rating > 0.95 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper || (rating > 0.85 && draftPlayerOptionValue.Year < 4) && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                    else if (rating > 0.95 && draftPlayerOptionValue.PlayerType != Player_Type.QB || (rating > 0.85 && draftPlayerOptionValue.Year < 4) && draftPlayerOptionValue.PlayerType != Player_Type.QB)
                                         t2 = 2;//Considered In Case Of Planned Logic
-                                    else if (rating > 0.85 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper || rating > 0.95 && draftPlayerOptionValue.PlayerType == Player_Type.PlayerTypeGoalkeeper)
+                                    else if (rating > 0.85 && draftPlayerOptionValue.PlayerType != Player_Type.QB || rating > 0.95 && draftPlayerOptionValue.PlayerType == Player_Type.QB)
                                         t2 = 3;//Considered In Case Of Optional Logic
-                                    else if ((rating > 0.7 && draftPlayerOptionValue.Year < 3 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper) || (rating > 0.85 && draftPlayerOptionValue.PlayerType == Player_Type.PlayerTypeGoalkeeper))
+                                    else if ((rating > 0.7 && draftPlayerOptionValue.Year < 3 && draftPlayerOptionValue.PlayerType != Player_Type.QB) || (rating > 0.85 && draftPlayerOptionValue.PlayerType == Player_Type.QB))
                                         t2 = 4;//Secondary Young Player
                                     else if (rating > 0.7 && draftPlayerOptionValue.Year < 5)
                                         t2 = 5;//Sporadically Interested
@@ -367,7 +367,7 @@ namespace ToolDB.Tools
                                     // Setting the dropped slot to 10 keeps it out of the combined
                                     // scoring below.
                                     t2 = 10;
-                                    transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
+                                    transfert.DraftPlayerOptionValue = Player_Type.None;
                                     transfert.DraftPlayerOptionValueIdPlayer = 0;
                                     transfert.DraftPlayerOption = TransfertOption.OptionNo;
                                 }
@@ -377,7 +377,7 @@ namespace ToolDB.Tools
                                     transfert.DraftPlayerMainIdPlayer = draftPlayerOptionValue.Id;
                                     t1 = t2;
                                     t2 = 10;
-                                    transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
+                                    transfert.DraftPlayerOptionValue = Player_Type.None;
                                     transfert.DraftPlayerOptionValueIdPlayer = 0;
                                     transfert.DraftPlayerOption = TransfertOption.OptionNo;
                                 }

@@ -16,8 +16,8 @@ namespace ToolDB.Tools
     public partial class ToolShadowManager
     {
         /// <summary>
-        /// Builds a new order on every read. Each type except Tryout is inserted at a random
-        /// position among the types already placed. Other and Retired are always appended last, in
+        /// Builds a new order on every read. Each type from QB to MLB is inserted at a random
+        /// position among the types already placed. FS and SS are always appended last, in
         /// that order.
         /// </summary>
         private static List<Player_Type> RandOrderTypePlayer
@@ -26,17 +26,17 @@ namespace ToolDB.Tools
             {
                 List<Player_Type> list = new List<Player_Type>();
                 Random rand = Rand.GetNewRandom();
-                for (Player_Type i = Player_Type.Goalkeeper; i <= Player_Type.Prospect; i++)
+                for (Player_Type i = Player_Type.QB; i <= Player_Type.MLB; i++)
                 {
-                    if (i != Player_Type.Tryout)
+                    if (i != Player_Type.CB)
                     {
                         // rand.Next(n) returns a value from 0 to n-1, and Next(0) returns 0, so
                         // the first insert lands at index 0.
                         list.Insert(rand.Next(list.Count), i);
                     }
                 }
-                list.Add(Player_Type.Other);
-                list.Add(Player_Type.Retired);
+                list.Add(Player_Type.FS);
+                list.Add(Player_Type.SS);
                 return list;
             }
         }
@@ -197,7 +197,7 @@ namespace ToolDB.Tools
         /// </summary>
         private static void UpdateDepthChart(SqlDictionaryPlayerJoin sqlPlayerToUpdate, List<SqlPlayerJoin> sqlPlayerToFire, SqlDictionaryInfoPlayerOrder sqlInfoPlayerOrderToInsert, PlayersAverage playersAverage, SqlHandler sqlHandler)
         {
-            for (Player_Type i = Player_Type.Goalkeeper; i <= Player_Type.Retired; i++)
+            for (Player_Type i = Player_Type.QB; i <= Player_Type.SS; i++)
             {
                 List<PlayerAverage> list = playersAverage.GetPlayers(i);
                 // k counts only eligible starters, so a skipped player does not use up a starter
@@ -267,7 +267,7 @@ namespace ToolDB.Tools
         }
 
         /// <summary>
-        /// Builds a new dictionary on every read, so changes to it are not kept. Tryout has all
+        /// Builds a new dictionary on every read, so changes to it are not kept. CB has all
         /// four values at zero.
         /// </summary>
         private static Dictionary<Player_Type, Tool.Player.Average.RosterProperties> PlayerTypeAndRosterProperties
@@ -275,24 +275,24 @@ namespace ToolDB.Tools
             get
             {
                 Dictionary<Player_Type, Tool.Player.Average.RosterProperties> dictionary = new Dictionary<Player_Type, Tool.Player.Average.RosterProperties>();
-                dictionary.Add(Player_Type.Goalkeeper, new RosterProperties(2, 1, 8500000, 1000000));
-                dictionary.Add(Player_Type.StartPitcher, new RosterProperties(2, 3, 5000000, 1000000));
-                dictionary.Add(Player_Type.Closer, new RosterProperties(1, 0, 1000000, 0));
-                dictionary.Add(Player_Type.Pitcher, new RosterProperties(2, 4, 4000000, 1000000));
-                dictionary.Add(Player_Type.First_Baseman, new RosterProperties(1, 2, 3000000, 1000000));
-                dictionary.Add(Player_Type.Second_Baseman, new RosterProperties(1, 1, 2000000, 1000000));
-                dictionary.Add(Player_Type.Shortstop, new RosterProperties(2, 2, 3000000, 1000000));
-                dictionary.Add(Player_Type.Third_Baseman, new RosterProperties(2, 1, 4000000, 1000000));
-                dictionary.Add(Player_Type.Outfielder, new RosterProperties(2, 2, 3000000, 2000000));
-                dictionary.Add(Player_Type.Tryout, new RosterProperties(0, 0, 0, 0));
-                dictionary.Add(Player_Type.Field_Goal_Kicker, new RosterProperties(2, 2, 3000000, 1000000));
-                dictionary.Add(Player_Type.Punter, new RosterProperties(3, 1, 3000000, 1000000));
-                dictionary.Add(Player_Type.Long_Snapper, new RosterProperties(3, 0, 3000000, 0));
-                dictionary.Add(Player_Type.Defense, new RosterProperties(2, 3, 3000000, 1000000));
-                dictionary.Add(Player_Type.Center, new RosterProperties(1, 1, 2000000, 1000000));
-                dictionary.Add(Player_Type.Prospect, new RosterProperties(1, 1, 2000000, 1000000));
-                dictionary.Add(Player_Type.Other, new RosterProperties(1, 0, 1000000, 0));
-                dictionary.Add(Player_Type.Retired, new RosterProperties(1, 0, 1000000, 0));
+                dictionary.Add(Player_Type.QB, new RosterProperties(2, 1, 8500000, 1000000));
+                dictionary.Add(Player_Type.HB, new RosterProperties(2, 3, 5000000, 1000000));
+                dictionary.Add(Player_Type.FB, new RosterProperties(1, 0, 1000000, 0));
+                dictionary.Add(Player_Type.WR, new RosterProperties(2, 4, 4000000, 1000000));
+                dictionary.Add(Player_Type.T, new RosterProperties(1, 2, 3000000, 1000000));
+                dictionary.Add(Player_Type.G, new RosterProperties(1, 1, 2000000, 1000000));
+                dictionary.Add(Player_Type.DT, new RosterProperties(2, 2, 3000000, 1000000));
+                dictionary.Add(Player_Type.NT, new RosterProperties(2, 1, 4000000, 1000000));
+                dictionary.Add(Player_Type.OLB, new RosterProperties(2, 2, 3000000, 2000000));
+                dictionary.Add(Player_Type.CB, new RosterProperties(0, 0, 0, 0));
+                dictionary.Add(Player_Type.K, new RosterProperties(2, 2, 3000000, 1000000));
+                dictionary.Add(Player_Type.P, new RosterProperties(3, 1, 3000000, 1000000));
+                dictionary.Add(Player_Type.C, new RosterProperties(3, 0, 3000000, 0));
+                dictionary.Add(Player_Type.DE, new RosterProperties(2, 3, 3000000, 1000000));
+                dictionary.Add(Player_Type.TE, new RosterProperties(1, 1, 2000000, 1000000));
+                dictionary.Add(Player_Type.MLB, new RosterProperties(1, 1, 2000000, 1000000));
+                dictionary.Add(Player_Type.FS, new RosterProperties(1, 0, 1000000, 0));
+                dictionary.Add(Player_Type.SS, new RosterProperties(1, 0, 1000000, 0));
                 return dictionary;
             }
         }
