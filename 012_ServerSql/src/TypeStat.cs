@@ -78,19 +78,6 @@ namespace Server.Sql {
 		/// <summary>
 		/// The last member has a value of 64.
 		/// </summary>
-		TACKLE_RAFFUT,
-		// Start of the scoring stats that StatCalculator sums for points and touchdowns.
-		_PASS_IN_20 = SCORE_TD_RUSH,
-		// Names the game rules (006_Tool's News) use for the values above.
-		ReceptionReceived = RECEPT_YDS_RUN, ReceptionYards = RECEPT_YDS_TOT, Sack = SACK, SackTaken = SACK_ALLOWED,
-		Pressure = BLOCK_P_OK, PressureTaken = BLOCK_P_MISS, PuntDistance = PUNT, FieldGoal = SCORE_FG,
-		Interceptions = INTERCEPTION,
-		// Names the season's fame ranking (010_ToolDB's ToolSeason) uses: the actions of a match run
-		// from FirstGameAction to LastGameAction; each position group is ranked on its own stats.
-		FirstGameAction = PASSING_ATT, LastGameAction = TACKLE_RAFFUT,
-		Adjusted = PASSING_COM_TOT, AdjustedPlus = PASSING_TD, AdjustedMinus = PASSING_INTERCEPTED,
-		Points = RUSH_YDS, activite_note = RECEPT_YDS_RUN,
-		SO_Reel = BLOCK_R_OK, SO_Faux = BLOCK_R_MISS, GBP = BLOCK_P_OK, GBC = BLOCK_P_MISS,
-		sanction = PENALTY, faute_commise = SACK, action_reussite = TACKLE
+		TACKLE_RAFFUT
 	}
 }

@@ -202,18 +202,18 @@ namespace Client.DataView
 					// This array fixes the display order; groups missing from the result are
 					// skipped.
 					SqlStatGroup[] StatGroupToLoad = new SqlStatGroup[]{
-						SqlStatGroup.RankingOffense,
-						SqlStatGroup.RankingDefense,
-						SqlStatGroup.RankingPasser,
-						SqlStatGroup.RankingRunner,
-						SqlStatGroup.RankingReceiver,
-						SqlStatGroup.RankingTackler,
-						SqlStatGroup.RankingBlocker,
-						SqlStatGroup.RankingReturnMan,
-						SqlStatGroup.RankingClockManagement,
-						SqlStatGroup.RankingPenaltyRed,
-						SqlStatGroup.RankingPenaltyYellow,
-						SqlStatGroup.RankingPenaltyBlue
+						SqlStatGroup.SACK,
+						SqlStatGroup.INTERCEPTION,
+						SqlStatGroup.PASSING,
+						SqlStatGroup.RUSHING,
+						SqlStatGroup.RECEIVING,
+						SqlStatGroup.DEFENSE,
+						SqlStatGroup.BLOCKING,
+						SqlStatGroup.PUNT_RETURN,
+						SqlStatGroup.PUNT,
+						SqlStatGroup.KICKING,
+						SqlStatGroup.FIELD_GOAL,
+						SqlStatGroup.KICKOFF_RETURN
 					};
 
 					StatCategories.Clear();

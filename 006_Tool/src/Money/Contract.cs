@@ -149,38 +149,38 @@ namespace Tool.Money
                 idTeam != 0)
             {
                 SqlStatAgrPlayer statPlayerSource;
-                SqlStatGroup statGroup = SqlStatGroup.UNKNOWN;
+                SqlStatGroup statGroup = SqlStatGroup.FAKE;
 
                 // Types not listed here leave the group UNKNOWN and are looked up with it.
                 switch (sqlPlayerSource.IdPlayerType)
                 {
                     case Player_Type.DT:
-                        statGroup = SqlStatGroup.DEFENSE_CENTRALE;
+                        statGroup = SqlStatGroup.SACK;
                         break;
 
                     case Player_Type.CB:
                     case Player_Type.SS:
-                        statGroup = SqlStatGroup.BACK_LATERAL;
+                        statGroup = SqlStatGroup.INTERCEPTION;
                         break;
 
                     case Player_Type.WR:
                     case Player_Type.TE:
-                        statGroup = SqlStatGroup.MIDFIELDER_LATERAL;
+                        statGroup = SqlStatGroup.RECEIVING;
                         break;
 
                     case Player_Type.MLB:
                     case Player_Type.OLB:
                     case Player_Type.DE:
-                        statGroup = SqlStatGroup.MIDFIELDER_CENTRAL;
+                        statGroup = SqlStatGroup.DEFENSE;
                         break;
 
                     case Player_Type.HB:
                     case Player_Type.FB:
-                        statGroup = SqlStatGroup.ATTACK_LATERAL;
+                        statGroup = SqlStatGroup.RUSHING;
                         break;
 
                     case Player_Type.QB:
-                        statGroup = SqlStatGroup.FORWARD_CENTRAL;
+                        statGroup = SqlStatGroup.PASSING;
                         break;
                 }
 

@@ -205,8 +205,8 @@ namespace Tool.NewsInsertion
                             // Receptions received and reception yards are added together into a
                             // single number, for the current season only.
                             currentValue = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.Season == sqlInfoCurrent.Season
-                                && (stat.StatType == TypeStat.ReceptionReceived
-                                || stat.StatType == TypeStat.ReceptionYards)
+                                && (stat.StatType == TypeStat.RECEPT_YDS_RUN
+                                || stat.StatType == TypeStat.RECEPT_YDS_TOT)
                             ).Sum(stat => stat.Value);
                             break;
                         case TypePlayerGroup.OL:
@@ -215,15 +215,15 @@ namespace Tool.NewsInsertion
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
                                 IEnumerable<SqlStatPlayerToTeamAndMatch> stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.Season == sqlInfoCurrent.Season
-                                    && (stat.StatType == TypeStat.SackTaken
-                                    || stat.StatType == TypeStat.PressureTaken
-                                    || stat.StatType == TypeStat.Sack
-                                    || stat.StatType == TypeStat.Pressure)
+                                    && (stat.StatType == TypeStat.SACK_ALLOWED
+                                    || stat.StatType == TypeStat.BLOCK_P_MISS
+                                    || stat.StatType == TypeStat.SACK
+                                    || stat.StatType == TypeStat.BLOCK_P_OK)
                                 );
                                 // This is a percentage of rows, not a sum of values. If there are
                                 // 3 Sack/Pressure rows out of 12 rows of the four types, the
                                 // result is 3 / 12 * 100 = 25.
-                                float numerator = stats.Count(stat => stat.StatType == TypeStat.Pressure || stat.StatType == TypeStat.Sack);
+                                float numerator = stats.Count(stat => stat.StatType == TypeStat.BLOCK_P_OK || stat.StatType == TypeStat.SACK);
                                 currentValue = numerator / stats.Count() * 100;
                             }
                             break;
@@ -232,7 +232,7 @@ namespace Tool.NewsInsertion
                                 sqlNews.Data += "/P";
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
-                                IEnumerable<SqlStatPlayerToTeamAndMatch> stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.PuntDistance);
+                                IEnumerable<SqlStatPlayerToTeamAndMatch> stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.PUNT);
                                 // Every season from first to last is visited, including seasons
                                 // with no stat rows. Because the comparison is >=, a later season
                                 // wins a tie with an earlier one.
@@ -262,7 +262,7 @@ namespace Tool.NewsInsertion
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
                                 // For kickers the value counts field goal rows in the current
                                 // season. It does not add up their values.
-                                currentValue = sqlStatPlayerToTeams.Data.Values.Count(stat => stat.StatType == TypeStat.FieldGoal && stat.Season == sqlInfoCurrent.Season);
+                                currentValue = sqlStatPlayerToTeams.Data.Values.Count(stat => stat.StatType == TypeStat.SCORE_FG && stat.Season == sqlInfoCurrent.Season);
                             }
                             break;
                         case TypePlayerGroup.DL:
@@ -273,7 +273,7 @@ namespace Tool.NewsInsertion
                             sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
                             // For defensive players the value counts interception rows in the
                             // current season.
-                            currentValue = sqlStatPlayerToTeams.Data.Values.Count(stat => stat.StatType == TypeStat.Interceptions && stat.Season == sqlInfoCurrent.Season);
+                            currentValue = sqlStatPlayerToTeams.Data.Values.Count(stat => stat.StatType == TypeStat.INTERCEPTION && stat.Season == sqlInfoCurrent.Season);
                             break;
                     }
 
@@ -541,8 +541,8 @@ namespace Tool.NewsInsertion
                             sqlNews.Data += "/OFFENSE";
                             sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                             sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
-                            var stats1 = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.ReceptionReceived
-                                || stat.StatType == TypeStat.ReceptionYards
+                            var stats1 = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.RECEPT_YDS_RUN
+                                || stat.StatType == TypeStat.RECEPT_YDS_TOT
                                 );
                             // Receptions and yards are added together per season. Because the
                             // comparison is >=, a later season wins ties, including ties at 0.
@@ -562,14 +562,14 @@ namespace Tool.NewsInsertion
                                 sqlNews.Data += "/OL";
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
-                                IEnumerable<SqlStatPlayerToTeamAndMatch> stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.SackTaken
-                                    || stat.StatType == TypeStat.PressureTaken
-                                    || stat.StatType == TypeStat.Sack
-                                    || stat.StatType == TypeStat.Pressure
+                                IEnumerable<SqlStatPlayerToTeamAndMatch> stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.SACK_ALLOWED
+                                    || stat.StatType == TypeStat.BLOCK_P_MISS
+                                    || stat.StatType == TypeStat.SACK
+                                    || stat.StatType == TypeStat.BLOCK_P_OK
                                 );
                                 for (ushort season = firstSeason; season <= currentSeason; season++)
                                 {
-                                    float numerator = stats.Where(stat => stat.Season == season && (stat.StatType == TypeStat.Pressure || stat.StatType == TypeStat.Sack)).Count();
+                                    float numerator = stats.Where(stat => stat.Season == season && (stat.StatType == TypeStat.BLOCK_P_OK || stat.StatType == TypeStat.SACK)).Count();
                                     float numerator2 = stats.Where(stat => stat.Season == season).Count();
                                     // This is the same percentage as in the dismissal entry,
                                     // computed per season. For example, 2 of 8 rows gives 25.
@@ -587,7 +587,7 @@ namespace Tool.NewsInsertion
                                 sqlNews.Data += "/P";
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
-                                IEnumerable<SqlStatPlayerToTeamAndMatch> stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.PuntDistance);
+                                IEnumerable<SqlStatPlayerToTeamAndMatch> stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.PUNT);
                                 for (ushort season = firstSeason; season <= currentSeason; season++)
                                 {
                                     float preValue = stats.Where(stat => stat.Season == season).Sum(stat => stat.Value);
@@ -605,7 +605,7 @@ namespace Tool.NewsInsertion
                             sqlNews.Data += "/K";
                             sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                             sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
-                            var stats31 = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.FieldGoal);
+                            var stats31 = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.SCORE_FG);
                             for (ushort season = firstSeason; season <= currentSeason; season++)
                             {
                                 sum = stats31.Where(stat => stat.Season == season).Count();
@@ -623,7 +623,7 @@ namespace Tool.NewsInsertion
                             sqlNews.Data += "/DEFENSE";
                             sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                             sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
-                            var stats321 = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.Interceptions);
+                            var stats321 = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.INTERCEPTION);
                             for (ushort season = firstSeason; season <= currentSeason; season++)
                             {
                                 sum = stats321.Where(stat => stat.Season == season).Count();
@@ -832,8 +832,8 @@ namespace Tool.NewsInsertion
                 if (sqlStatPlayerToTeams.Data.Values.Count != 0)
                 {
                     var stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.Season == (sqlInfoCurrent.Season - 1)
-                                  && (stat.StatType == TypeStat.ReceptionReceived
-                                  || stat.StatType == TypeStat.ReceptionYards));
+                                  && (stat.StatType == TypeStat.RECEPT_YDS_RUN
+                                  || stat.StatType == TypeStat.RECEPT_YDS_TOT));
                     sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                     sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
                     sqlNews.Data += "/" + stats.Sum(stat => stat.Value);

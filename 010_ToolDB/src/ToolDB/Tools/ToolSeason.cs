@@ -431,16 +431,16 @@ namespace ToolDB.Tools
 
             // Counts are held as float so that the ratios below are computed in floating point,
             // not with integer division.
-            float nbAdjustedPlus = stat.Count(stat1 => stat1.TypeStat == TypeStat.AdjustedPlus);
-            float nbAdjustedMinus = stat.Count(stat1 => stat1.TypeStat == TypeStat.AdjustedMinus);
+            float nbAdjustedPlus = stat.Count(stat1 => stat1.TypeStat == TypeStat.PASSING_TD);
+            float nbAdjustedMinus = stat.Count(stat1 => stat1.TypeStat == TypeStat.PASSING_INTERCEPTED);
 
             PlayerRankStats playerRankStats = new PlayerRankStats
             {
                IdPlayer = player.Id,
                IdTeam = (UInt32)player.IdTeam,
-               Value1 = stat.Where(stat1 => stat1.TypeStat == TypeStat.Adjusted).Sum(stat1 => stat1.Value),
+               Value1 = stat.Where(stat1 => stat1.TypeStat == TypeStat.PASSING_COM_TOT).Sum(stat1 => stat1.Value),
                Value2 = nbAdjustedMinus == 0 ? 0 : nbAdjustedPlus / nbAdjustedMinus,
-               Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.FirstGameAction && stat1.TypeStat <= TypeStat.LastGameAction),
+               Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.PASSING_ATT && stat1.TypeStat <= TypeStat.TACKLE_RAFFUT),
             };
 
             groupsFame[TypePlayerGroup.SGA].GroupStats.Add(playerRankStats);
@@ -461,19 +461,19 @@ namespace ToolDB.Tools
          {
             List<SqlStatsJoin> stat = new List<SqlStatsJoin>(stats.DataList.Where(stat1 => stat1.IdPlayer == player.Id));
 
-            float nbPoints = stat.Count(stat1 => stat1.TypeStat == TypeStat.Points);
+            float nbPoints = stat.Count(stat1 => stat1.TypeStat == TypeStat.RUSH_YDS);
 
             PlayerRankStats playerRankStats = new PlayerRankStats
             {
                IdPlayer = player.Id,
                IdTeam = (UInt32)player.IdTeam,
-               Value1 = stat.Where(stat1 => stat1.TypeStat == TypeStat.Points).Sum(stat1 => stat1.Value),
+               Value1 = stat.Where(stat1 => stat1.TypeStat == TypeStat.RUSH_YDS).Sum(stat1 => stat1.Value),
             };
 
             // This is the average points per points stat. For example, 12 over 4 entries gives 3,
             // and no entries gives 0.
             playerRankStats.Value2 = nbPoints != 0 ? playerRankStats.Value1 / nbPoints : 0;
-            playerRankStats.Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.FirstGameAction && stat1.TypeStat <= TypeStat.LastGameAction);
+            playerRankStats.Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.PASSING_ATT && stat1.TypeStat <= TypeStat.TACKLE_RAFFUT);
 
             groupsFame[TypePlayerGroup.MilieuRelayeur].GroupStats.Add(playerRankStats);
          }
@@ -492,18 +492,18 @@ namespace ToolDB.Tools
          {
             List<SqlStatsJoin> stat = new List<SqlStatsJoin>(stats.DataList.Where(stat1 => stat1.IdPlayer == player.Id));
 
-            float nbNotes = stat.Count(stat1 => stat1.TypeStat == TypeStat.activite_note);
+            float nbNotes = stat.Count(stat1 => stat1.TypeStat == TypeStat.RECEPT_YDS_RUN);
 
             PlayerRankStats playerRankStats = new PlayerRankStats
             {
                IdPlayer = player.Id,
                IdTeam = (UInt32)player.IdTeam,
-               Value1 = stat.Where(stat1 => stat1.TypeStat == TypeStat.activite_note).Sum(stat1 => stat1.Value),
+               Value1 = stat.Where(stat1 => stat1.TypeStat == TypeStat.RECEPT_YDS_RUN).Sum(stat1 => stat1.Value),
             };
 
             // This is the average note value, set to 0 when there are no notes.
             playerRankStats.Value2 = nbNotes != 0 ? playerRankStats.Value1 / nbNotes : 0;
-            playerRankStats.Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.FirstGameAction && stat1.TypeStat <= TypeStat.LastGameAction);
+            playerRankStats.Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.PASSING_ATT && stat1.TypeStat <= TypeStat.TACKLE_RAFFUT);
 
             groupsFame[TypePlayerGroup.ArriereMilieuLateral].GroupStats.Add(playerRankStats);
          }
@@ -524,10 +524,10 @@ namespace ToolDB.Tools
 
             // For Central and Defenseur, Value1 is the share of real SO among all SO, and Value2
             // is the share of GBP among GBP and GBC. For example, 3 real and 1 false gives 0.75.
-            float nbSoReel = stat.Count(stat1 => stat1.TypeStat == TypeStat.SO_Reel);
-            float nbSo = stat.Count(stat1 => stat1.TypeStat == TypeStat.SO_Faux) + nbSoReel;
-            float nbGbp = stat.Count(stat1 => stat1.TypeStat == TypeStat.GBP);
-            float nbGb = stat.Count(stat1 => stat1.TypeStat == TypeStat.GBC) + nbGbp;
+            float nbSoReel = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_R_OK);
+            float nbSo = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_R_MISS) + nbSoReel;
+            float nbGbp = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_P_OK);
+            float nbGb = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_P_MISS) + nbGbp;
 
             PlayerRankStats playerRankStats = new PlayerRankStats
             {
@@ -535,7 +535,7 @@ namespace ToolDB.Tools
                IdTeam = (UInt32)player.IdTeam,
                Value1 = nbSo == 0 ? 0 : nbSoReel / nbSo,
                Value2 = nbGb == 0 ? 0 : nbGbp / nbGb,
-               Value3 = stat.Where(stat1 => stat1.TypeStat == TypeStat.activite_note).Sum(stat1 => stat1.Value),
+               Value3 = stat.Where(stat1 => stat1.TypeStat == TypeStat.RECEPT_YDS_RUN).Sum(stat1 => stat1.Value),
             };
 
             groupsFame[TypePlayerGroup.Central].GroupStats.Add(playerRankStats);
@@ -555,10 +555,10 @@ namespace ToolDB.Tools
          {
             List<SqlStatsJoin> stat = new List<SqlStatsJoin>(stats.DataList.Where(stat1 => stat1.IdPlayer == player.Id));
 
-            float nbSoReel = stat.Count(stat1 => stat1.TypeStat == TypeStat.SO_Reel);
-            float nbSo = stat.Count(stat1 => stat1.TypeStat == TypeStat.SO_Faux) + nbSoReel;
-            float nbGbp = stat.Count(stat1 => stat1.TypeStat == TypeStat.GBP);
-            float nbGb = stat.Count(stat1 => stat1.TypeStat == TypeStat.GBC) + nbGbp;
+            float nbSoReel = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_R_OK);
+            float nbSo = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_R_MISS) + nbSoReel;
+            float nbGbp = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_P_OK);
+            float nbGb = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_P_MISS) + nbGbp;
 
             PlayerRankStats playerRankStats = new PlayerRankStats
             {
@@ -588,8 +588,8 @@ namespace ToolDB.Tools
             {
                IdPlayer = player.Id,
                IdTeam = (UInt32)player.IdTeam,
-               Value1 = stat.Count(stat1 => stat1.TypeStat == TypeStat.sanction && stat1.Value == 1),
-               Value2 = stat.Count(stat1 => stat1.TypeStat == TypeStat.faute_commise),
+               Value1 = stat.Count(stat1 => stat1.TypeStat == TypeStat.PENALTY && stat1.Value == 1),
+               Value2 = stat.Count(stat1 => stat1.TypeStat == TypeStat.SACK),
             };
 
             groupsFame[TypePlayerGroup.Gardien].GroupStats.Add(playerRankStats);
@@ -612,9 +612,9 @@ namespace ToolDB.Tools
             {
                IdPlayer = player.Id,
                IdTeam = (UInt32)player.IdTeam,
-               Value1 = stat.Count(stat1 => stat1.TypeStat == TypeStat.sanction && stat1.Value == 1),
-               Value2 = stat.Count(stat1 => stat1.TypeStat == TypeStat.faute_commise),
-               Value3 = stat.Count(stat1 => stat1.TypeStat == TypeStat.action_reussite && stat1.Value == 1),
+               Value1 = stat.Count(stat1 => stat1.TypeStat == TypeStat.PENALTY && stat1.Value == 1),
+               Value2 = stat.Count(stat1 => stat1.TypeStat == TypeStat.SACK),
+               Value3 = stat.Count(stat1 => stat1.TypeStat == TypeStat.TACKLE && stat1.Value == 1),
             };
 
             groupsFame[TypePlayerGroup.Attaquant].GroupStats.Add(playerRankStats);
@@ -637,9 +637,9 @@ namespace ToolDB.Tools
             {
                IdPlayer = player.Id,
                IdTeam = (UInt32)player.IdTeam,
-               Value1 = stat.Count(stat1 => stat1.TypeStat == TypeStat.sanction && stat1.Value == 1),
-               Value2 = stat.Count(stat1 => stat1.TypeStat == TypeStat.action_reussite && stat1.Value == 0),
-               Value3 = stat.Count(stat1 => stat1.TypeStat == TypeStat.action_reussite && stat1.Value == 1),
+               Value1 = stat.Count(stat1 => stat1.TypeStat == TypeStat.PENALTY && stat1.Value == 1),
+               Value2 = stat.Count(stat1 => stat1.TypeStat == TypeStat.TACKLE && stat1.Value == 0),
+               Value3 = stat.Count(stat1 => stat1.TypeStat == TypeStat.TACKLE && stat1.Value == 1),
             };
 
             groupsFame[TypePlayerGroup.Ailier].GroupStats.Add(playerRankStats);

@@ -16,13 +16,6 @@ namespace Server.Sql.Tool.Stat {
 		KICKING,
 		FIELD_GOAL,
 		KICKOFF_RETURN,
-		SACK,
-		// Names the game rules (006_Tool's Contract) use for the stat group of a player type.
-		UNKNOWN = FAKE, FORWARD_CENTRAL = PASSING, ATTACK_LATERAL = RUSHING, MIDFIELDER_LATERAL = RECEIVING,
-		MIDFIELDER_CENTRAL = DEFENSE, DEFENSE_CENTRALE = SACK, BACK_LATERAL = INTERCEPTION,
-		// Names the client (005_Client) uses.
-		RankingPasser = PASSING, RankingRunner = RUSHING, RankingReceiver = RECEIVING, RankingTackler = DEFENSE,
-		RankingBlocker = BLOCKING, RankingReturnMan = PUNT_RETURN, RankingDefense = INTERCEPTION, RankingOffense = SACK,
-		RankingClockManagement = PUNT, RankingPenaltyRed = KICKING, RankingPenaltyYellow = FIELD_GOAL, RankingPenaltyBlue = KICKOFF_RETURN
+		SACK
 	}
 }

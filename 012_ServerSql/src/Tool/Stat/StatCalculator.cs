@@ -1172,10 +1172,10 @@ namespace Server.Sql.Tool.Stat {
 		public float Total_Points {
 			get {
 				float score = 0;
-				// Adds the sums of every TypeStat whose value lies between _PASS_IN_20 and
+				// Adds the sums of every TypeStat whose value lies between SCORE_TD_RUSH and
 				// SCORE_FG inclusive, so this total depends on the numeric order of the enum;
 				// inserting a member inside that range adds it to the points.
-				for (int i = (int)TypeStat._PASS_IN_20; i <= (int)TypeStat.SCORE_FG; i++) {
+				for (int i = (int)TypeStat.SCORE_TD_RUSH; i <= (int)TypeStat.SCORE_FG; i++) {
 					score += GetSum((TypeStat)i);
 				}
 
@@ -1186,9 +1186,9 @@ namespace Server.Sql.Tool.Stat {
 		public int Total_TD {
 			get {
 				int score = 0;
-				// Counts every TypeStat from _PASS_IN_20 to SCORE_TD_PRET inclusive, so reordering
+				// Counts every TypeStat from SCORE_TD_RUSH to SCORE_TD_PRET inclusive, so reordering
 				// or inserting enum members changes which actions count as touchdowns.
-				for (int i = (int)TypeStat._PASS_IN_20; i <= (int)TypeStat.SCORE_TD_PRET; i++) {
+				for (int i = (int)TypeStat.SCORE_TD_RUSH; i <= (int)TypeStat.SCORE_TD_PRET; i++) {
 					score += GetCount((TypeStat)i);
 				}
 				return score;
