@@ -60,20 +60,20 @@ namespace DataBaseLite
             StatusInfo info = Server.Sql.SqlQuery.Insert<SqlTableGamePlanCriteria, SqlGamePlanCriteria>(sqlCriteria, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld));
             if (info.Status)
             {
-                // Starts as a failure so a TypeGamePlan outside ATT, DEF and SPE makes the method
+                // Starts as a failure so a TypeGamePlan outside OFFENSE, DEFENSE and SPECIAL makes the method
                 // return null.
                 StatusInfo info2 = new StatusInfo("Failed");
                 switch (sqlCriteria.TypeGamePlan)
                 {
-                    case TypeGamePlan.ATT:
+                    case TypeGamePlan.OFFENSE:
                         info2 = Server.Sql.SqlQuery.Insert<SqlTableGamePlanOffensive, SqlGamePlanOffensive>(new SqlGamePlanOffensive(sqlCriteria.IdTeam, sqlCriteria.Id), DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld));
                         break;
 
-                    case TypeGamePlan.DEF:
+                    case TypeGamePlan.DEFENSE:
                         info2 = Server.Sql.SqlQuery.Insert<SqlTableGamePlanDefensive, SqlGamePlanDefensive>(new SqlGamePlanDefensive(sqlCriteria.IdTeam, sqlCriteria.Id), DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld));
                         break;
 
-                    case TypeGamePlan.SPE:
+                    case TypeGamePlan.SPECIAL:
                         // A special plan needs both a special row and an offensive row; the
                         // special id is kept separately in IdSpecial.
                         info2 = Server.Sql.SqlQuery.Insert<SqlTableGamePlanSpecial, SqlGamePlanSpecial>(new SqlGamePlanSpecial(sqlCriteria.IdTeam, sqlCriteria.Id), DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld));

@@ -67,15 +67,15 @@ namespace DataBaseLite
             StatusInfo status = new StatusInfo("Failed");
             switch (sqlPlan.TypeGamePlan)
             {
-                case TypeGamePlan.ATT:
+                case TypeGamePlan.OFFENSE:
                     status = Server.Sql.SqlQuery.Delete<SqlTableGamePlanOffensive, SqlGamePlanOffensive>(new SqlGamePlanOffensive(sqlPlan.Id), DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld));
                     break;
 
-                case TypeGamePlan.DEF:
+                case TypeGamePlan.DEFENSE:
                     status = Server.Sql.SqlQuery.Delete<SqlTableGamePlanDefensive, SqlGamePlanDefensive>(new SqlGamePlanDefensive(sqlPlan.Id), DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld));
                     break;
 
-                case TypeGamePlan.SPE:
+                case TypeGamePlan.SPECIAL:
                     // A special plan is removed by IdSpecial first, then its offensive row by Id,
                     // mirroring how it was added.
                     status = Server.Sql.SqlQuery.Delete<SqlTableGamePlanSpecial, SqlGamePlanSpecial>(new SqlGamePlanSpecial(sqlPlan.IdSpecial), DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld));

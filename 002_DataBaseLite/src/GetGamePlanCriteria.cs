@@ -47,19 +47,19 @@ namespace DataBaseLite
                 StatusInfo statusInfoResultType = new StatusInfo("Failed");
                 switch (sqlCriteria.TypeGamePlan)
                 {
-                    case TypeGamePlan.Offensive:
+                    case TypeGamePlan.OFFENSE:
                         {
                             // GamePlanOffensive
                             statusInfoResultType = SqlQuery.Insert<SqlTableGamePlanOffensive, SqlGamePlanOffensive>(new SqlGamePlanOffensive(sqlCriteria.IdTeam, sqlCriteria.Id), DBConfig.DBConfig.GetWorldParameter(idWorld));
                             break;
                         }
-                    case TypeGamePlan.Defensive:
+                    case TypeGamePlan.DEFENSE:
                         {
                             // GamePlanDefensive
                             statusInfoResultType = SqlQuery.Insert<SqlTableGamePlanDefensive, SqlGamePlanDefensive>(new SqlGamePlanDefensive(sqlCriteria.IdTeam, sqlCriteria.Id), DBConfig.DBConfig.GetWorldParameter(idWorld));
                             break;
                         }
-                    case TypeGamePlan.Special:
+                    case TypeGamePlan.SPECIAL:
                         {
                             // GamePlanSpecial
                             statusInfoResultType = SqlQuery.Insert<SqlTableGamePlanSpecial, SqlGamePlanSpecial>(new SqlGamePlanSpecial(sqlCriteria.IdTeam, sqlCriteria.Id), DBConfig.DBConfig.GetWorldParameter(idWorld));

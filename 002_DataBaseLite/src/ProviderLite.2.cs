@@ -1279,13 +1279,13 @@ namespace DataBaseLite
         [OperationContract]
         public SqlGamePlanOffensive GetClampGamePlanOffensive(ulong idTeam)
         {
-            return (SqlGamePlanOffensive)Tool.Team.TeamOperation.Instance.GetClampGamePlan(idTeam, TypeGamePlan.OFFENSIVE, DBConfig.DBConfig.ConnectionParameters);
+            return (SqlGamePlanOffensive)Tool.Team.TeamOperation.Instance.GetClampGamePlan(idTeam, TypeGamePlan.OFFENSE, DBConfig.DBConfig.ConnectionParameters);
         }
 
         [OperationContract]
         public SqlGamePlanDefensive GetClampGamePlanDefensive(ulong idTeam)
         {
-            return (SqlGamePlanDefensive)Tool.Team.TeamOperation.Instance.GetClampGamePlan(idTeam, TypeGamePlan.DEFENSIVE, DBConfig.DBConfig.ConnectionParameters);
+            return (SqlGamePlanDefensive)Tool.Team.TeamOperation.Instance.GetClampGamePlan(idTeam, TypeGamePlan.DEFENSE, DBConfig.DBConfig.ConnectionParameters);
         }
 
 
@@ -1842,10 +1842,10 @@ namespace DataBaseLite
             StatusInfo status = new StatusInfo("Failed");
             switch (sqlCriteria.TypeGamePlan)
             {
-                case TypeGamePlan.OFFENSIVE:
+                case TypeGamePlan.OFFENSE:
                     status = SqlQuery.Insert<SqlTableGamePlanOffensive, SqlGamePlanOffensive>(new SqlGamePlanOffensive(sqlCriteria.IdTeam, sqlCriteria.Id), DBConfig.DBConfig.ConnectionParameters);
                     break;
-                case TypeGamePlan.DEFENSIVE:
+                case TypeGamePlan.DEFENSE:
                     status = SqlQuery.Insert<SqlTableGamePlanDefensive, SqlGamePlanDefensive>(new SqlGamePlanDefensive(sqlCriteria.IdTeam, sqlCriteria.Id), DBConfig.DBConfig.ConnectionParameters);
                     break;
                 case TypeGamePlan.SPECIAL:
@@ -1884,10 +1884,10 @@ namespace DataBaseLite
             StatusInfo status = new StatusInfo("Failed");
             switch (sqlPlan.TypeGamePlan)
             {
-                case TypeGamePlan.OFFENSIVE:
+                case TypeGamePlan.OFFENSE:
                     status = SqlQuery.Delete<SqlTableGamePlanOffensive, SqlGamePlanOffensive>(new SqlGamePlanOffensive(sqlPlan.Id), DBConfig.DBConfig.ConnectionParameters);
                     break;
-                case TypeGamePlan.DEFENSIVE:
+                case TypeGamePlan.DEFENSE:
                     status = SqlQuery.Delete<SqlTableGamePlanDefensive, SqlGamePlanDefensive>(new SqlGamePlanDefensive(sqlPlan.Id), DBConfig.DBConfig.ConnectionParameters);
                     break;
                 case TypeGamePlan.SPECIAL:

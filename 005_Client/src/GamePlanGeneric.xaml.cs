@@ -225,12 +225,12 @@ namespace Client
             TypeGamePlan type = typeGamePlan;
             // Kick reuses the offense labels for the six regular sliders. Only the extra special
             // slider texts come from the kick row.
-            if (typeGamePlan == TypeGamePlan.GAMEPLAN_KICK)
+            if (typeGamePlan == TypeGamePlan.SPECIAL)
             {
-                type = TypeGamePlan.GAMEPLAN_OFFENSE;
+                type = TypeGamePlan.OFFENSE;
 
-                SlideLeft10.Text  = _labelArray[(int)TypeGamePlan.GAMEPLAN_KICK][0][0].Label;
-                SlideRight10.Text = _labelArray[(int)TypeGamePlan.GAMEPLAN_KICK][0][1].Label;
+                SlideLeft10.Text  = _labelArray[(int)TypeGamePlan.SPECIAL][0][0].Label;
+                SlideRight10.Text = _labelArray[(int)TypeGamePlan.SPECIAL][0][1].Label;
 
                 FootUsToolTip TooltipSlider = new FootUsToolTip();
                 // Uses the offense tooltip of slider 3 for slider 3 while in kick mode. The loop
@@ -367,7 +367,7 @@ namespace Client
 		{
 			switch(typeGamePlan)
 			{
-				case TypeGamePlan.GAMEPLAN_OFFENSE:
+				case TypeGamePlan.OFFENSE:
 				{
 					LabelAttempt      .Visibility = Visibility.Visible;
 					ComboAttempt      .Visibility = Visibility.Visible;
@@ -379,7 +379,7 @@ namespace Client
 				}
 				break;
 				
-				case TypeGamePlan.GAMEPLAN_DEFENSE:
+				case TypeGamePlan.DEFENSE:
 				{
 					LabelAttempt      .Visibility = Visibility.Visible;
 					ComboAttempt      .Visibility = Visibility.Visible;
@@ -391,7 +391,7 @@ namespace Client
 				}
 				break;
 					
-				case TypeGamePlan.GAMEPLAN_KICK:
+				case TypeGamePlan.SPECIAL:
 				{
 					LabelAttempt      .Visibility = Visibility.Hidden;
 					ComboAttempt      .Visibility = Visibility.Hidden;
@@ -521,9 +521,9 @@ namespace Client
                     // Kick has no image or value entries of its own and uses the offense ones, or
                     // the lookups below would hit null.
                     TypeGamePlan _type = View.GetTypeGamePlan();
-                    if ( _type == TypeGamePlan.GAMEPLAN_KICK )
+                    if ( _type == TypeGamePlan.SPECIAL )
                     {
-                        _type = TypeGamePlan.GAMEPLAN_OFFENSE;
+                        _type = TypeGamePlan.OFFENSE;
                     }
                     // Hides the previously focused slider's image and values first, so only one
                     // pair stays visible at a time.

@@ -10,12 +10,6 @@ namespace Server.Sql {
 		/// <summary>
 		/// Keep Last at the end so that it stays an exclusive upper bound.
 		/// </summary>
-		Last,
-		// Names the match simulation (011_SimulationServer) uses.
-		Offence = ATTACK, Offense = ATTACK, Offensive = ATTACK, PAtt = ATTACK, Defense = DEFENSE,
-		Defensive = DEFENSE, Deffense = DEFENSE, PDef = DEFENSE, Special = DEFENSE,
-		SpecialTeam = DEFENSE,
-		// Names the training tool (010_ToolDB's ToolTraining) uses for a game played at home or away.
-		Home = ATTACK, Away = DEFENSE
+		Last
 	}
 }

@@ -11,8 +11,6 @@ namespace Server.Sql {
 		Y1_2,
 		Y3_6,
 		Y7_10,
-		MORE_THAN_11,
-		// Names the match simulation (011_SimulationServer) uses.
-		Empty = NONE, YMore = MORE_THAN_11
+		MORE_THAN_11
 	}
 }

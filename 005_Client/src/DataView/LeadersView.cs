@@ -166,24 +166,24 @@ namespace Client.DataView
                 // 
 
                 OffenseLeaders.Clear();
-                OffenseLeaders.Add(new TeamLeaders { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("TOTAL_OFFENSE"), TypeLeaderTeam = TypeLeaderTeam.TOTAL_OFFENSE });
-                OffenseLeaders.Add(new TeamLeaders { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("PASSING"), TypeLeaderTeam = TypeLeaderTeam.PASSING });
-                OffenseLeaders.Add(new TeamLeaders { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("RUSHING"), TypeLeaderTeam = TypeLeaderTeam.RUSHING });
+                OffenseLeaders.Add(new TeamLeaders { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("TOTAL_OFFENSE"), TypeLeaderTeam = TypeLeaderTeam.TOTAL_OFFENSE_OFF });
+                OffenseLeaders.Add(new TeamLeaders { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("PASSING"), TypeLeaderTeam = TypeLeaderTeam.PASSING_OFF });
+                OffenseLeaders.Add(new TeamLeaders { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("RUSHING"), TypeLeaderTeam = TypeLeaderTeam.RUSHING_OFF });
 
                 OffensePlayerLeaders.Clear();
-                OffensePlayerLeaders.Add(new PlayerLeader { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("PASSING"), TypeLeaderPlayer = TypeLeaderPlayer.PASSER_RATING });
-                OffensePlayerLeaders.Add(new PlayerLeader { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("RUSHING"), TypeLeaderPlayer = TypeLeaderPlayer.RUSHING });
-                OffensePlayerLeaders.Add(new PlayerLeader { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("RECEIVING"), TypeLeaderPlayer = TypeLeaderPlayer.RECEPTIONS });
+                OffensePlayerLeaders.Add(new PlayerLeader { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("PASSING"), TypeLeaderPlayer = TypeLeaderPlayer.PASSING_COM_TOT });
+                OffensePlayerLeaders.Add(new PlayerLeader { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("RUSHING"), TypeLeaderPlayer = TypeLeaderPlayer.RUSH_YDS });
+                OffensePlayerLeaders.Add(new PlayerLeader { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("RECEIVING"), TypeLeaderPlayer = TypeLeaderPlayer.RECEPT_YDS_TOT });
 
                 DefenseLeaders.Clear();
-                DefenseLeaders.Add(new TeamLeaders { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("TOTAL_OFFENSE"), TypeLeaderTeam = TypeLeaderTeam.TOTAL_DEFENSE });
-                DefenseLeaders.Add(new TeamLeaders { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("PASSING"), TypeLeaderTeam = TypeLeaderTeam.PASSING_DEFENSE });
-                DefenseLeaders.Add(new TeamLeaders { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("RUSHING"), TypeLeaderTeam = TypeLeaderTeam.RUSHING_DEFENSE });
+                DefenseLeaders.Add(new TeamLeaders { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("TOTAL_OFFENSE"), TypeLeaderTeam = TypeLeaderTeam.TOTAL_OFFENSE_DEF });
+                DefenseLeaders.Add(new TeamLeaders { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("PASSING"), TypeLeaderTeam = TypeLeaderTeam.PASSING_DEF });
+                DefenseLeaders.Add(new TeamLeaders { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, Header = new LocalizedString("RUSHING"), TypeLeaderTeam = TypeLeaderTeam.RUSHING_DEF });
 
                 DefensePlayerLeaders.Clear();
-                DefensePlayerLeaders.Add(new PlayerLeader { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, IsStatCountEnable = true, Header = new LocalizedString("TACKLES"), TypeLeaderPlayer = TypeLeaderPlayer.TACKLES });
-                DefensePlayerLeaders.Add(new PlayerLeader { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, IsStatCountEnable = true, Header = new LocalizedString("SACKS"), TypeLeaderPlayer = TypeLeaderPlayer.SACKS });
-                DefensePlayerLeaders.Add(new PlayerLeader { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, IsStatCountEnable = true, Header = new LocalizedString("INTERCEPTIONS"), TypeLeaderPlayer = TypeLeaderPlayer.INTERCEPTIONS });
+                DefensePlayerLeaders.Add(new PlayerLeader { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, IsStatCountEnable = true, Header = new LocalizedString("TACKLES"), TypeLeaderPlayer = TypeLeaderPlayer.TACKLE });
+                DefensePlayerLeaders.Add(new PlayerLeader { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, IsStatCountEnable = true, Header = new LocalizedString("SACKS"), TypeLeaderPlayer = TypeLeaderPlayer.SACK });
+                DefensePlayerLeaders.Add(new PlayerLeader { TypeMatch = SelectedTypeMatch, League = SelectedLeague, Season = (ushort)SelectedSeason, IsStatCountEnable = true, Header = new LocalizedString("INTERCEPTIONS"), TypeLeaderPlayer = TypeLeaderPlayer.INTERCEPTION_PASS });
             }
         }
 

@@ -56,10 +56,10 @@ namespace SimulationServer.PlaybookDefinition
                 _dicReceiverCount.Add(i, new List<ulong>());
             }
             _dicGameType = new Dictionary<TypeGameGeneral, Dictionary<TypeGameSpecific, List<ulong>>>();
-            for (TypeGameGeneral i = TypeGameGeneral.Offense; i <= TypeGameGeneral.Special; ++i)
+            for (TypeGameGeneral i = TypeGameGeneral.ATTACK; i <= TypeGameGeneral.DEFENSE; ++i)
             {
                 _dicGameType.Add(i, new Dictionary<TypeGameSpecific, List<ulong>>());
-                for (TypeGameSpecific j = TypeGameSpecific.Plan; j <= TypeGameSpecific.Pass; ++ j )
+                for (TypeGameSpecific j = TypeGameSpecific.NORMAL; j <= TypeGameSpecific.FIELD_GOAL; ++ j )
                 {
                     _dicGameType[i].Add(j, new List<ulong>());
                 }
@@ -140,7 +140,7 @@ namespace SimulationServer.PlaybookDefinition
 
         private void CheckPlan<T>(SqlDictionaryGamePlanCriteria dicCriteria, SqlDictionary<T> dicPlan) where T : SqlGamePlan
         {
-            // A team without the game-plan option keeps only the plans attached to the all-Empty
+            // A team without the game-plan option keeps only the plans attached to the all-NONE
             // default criterion. If there are no criteria, or no default criterion, nothing is
             // removed.
             if (dicCriteria.Data.Count > 0)
@@ -215,14 +215,14 @@ namespace SimulationServer.PlaybookDefinition
             List<TypeFormation> listFormation = new List<TypeFormation>();
             int receiverCount = -1;
 
-            // Only Plan and Fake requests use the plan tendencies. Any other specific type, and
-            // Special with Plan, leaves listGameClass null and goes straight to the random
+            // Only NORMAL and Undefined (the fake-kick query) requests use the plan tendencies.
+            // Any other specific type leaves listGameClass null and goes straight to the random
             // fallback.
-            if (typeGameSpecific == TypeGameSpecific.Plan)
+            if (typeGameSpecific == TypeGameSpecific.NORMAL)
             {
                 switch (typeGameGeneral)
                 {
-                    case TypeGameGeneral.Offense:
+                    case TypeGameGeneral.ATTACK:
                         SqlGamePlanOffensive sqlPlanOffense = null;
                         if (listIdMerge.Count > 0)
                         {
@@ -240,7 +240,7 @@ namespace SimulationServer.PlaybookDefinition
                         listFormation = sqlPlanOffense.ListFormation;
                         break;
 
-                    case TypeGameGeneral.Defense:
+                    case TypeGameGeneral.DEFENSE:
                         SqlGamePlanDefensive sqlPlanDef = null;
                         if (listIdMerge.Count > 0)
                         {
@@ -265,7 +265,7 @@ namespace SimulationServer.PlaybookDefinition
                         break;
                 }
             }
-            else if(typeGameSpecific == TypeGameSpecific.Fake)
+            else if(typeGameSpecific == TypeGameSpecific.Undefined)
             {
                 SqlGamePlanSpecial sqlPlanSpecial = null;
                 if (listIdMerge.Count > 0)
@@ -474,7 +474,7 @@ namespace SimulationServer.PlaybookDefinition
             int count;
             foreach (SqlGamePlanCriteria sqlCriteria in sqlDicCriteria.Data.Values)
             {
-                // A criterion field left Empty acts as a wildcard and adds nothing to the score. A
+                // A criterion field left NONE acts as a wildcard and adds nothing to the score. A
                 // set field that differs from the situation rejects the whole criterion, and a set
                 // field that matches adds one.
                 count = 0;
@@ -514,7 +514,7 @@ namespace SimulationServer.PlaybookDefinition
                     }
                 }
                 
-                if (sqlCriteria.TypePosition != TypePosition.Empty)
+                if (sqlCriteria.TypePosition != TypePosition.NONE)
                 {
                     if (sqlCriteriaSource.TypePosition != sqlCriteria.TypePosition)
                     {
@@ -526,7 +526,7 @@ namespace SimulationServer.PlaybookDefinition
                     }
                 }
                 
-                if (sqlCriteria.TypeScore != TypeScore.Empty)
+                if (sqlCriteria.TypeScore != TypeScore.NONE)
                 {
                     if (sqlCriteriaSource.TypeScore != sqlCriteria.TypeScore)
                     {
@@ -538,7 +538,7 @@ namespace SimulationServer.PlaybookDefinition
                     }
                 }
                 
-                if (sqlCriteria.TypeYardToCover != TypeYardToCover.Empty)
+                if (sqlCriteria.TypeYardToCover != TypeYardToCover.NONE)
                 {
                     if (sqlCriteriaSource.TypeYardToCover != sqlCriteria.TypeYardToCover)
                     {

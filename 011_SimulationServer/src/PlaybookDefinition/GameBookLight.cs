@@ -44,10 +44,10 @@ namespace SimulationServer.PlaybookDefinition
             }
 
             _dicGameType = new Dictionary<TypeGameGeneral, Dictionary<TypeGameSpecific, List<ulong>>>();
-            for (TypeGameGeneral i = TypeGameGeneral.Offense; i <= TypeGameGeneral.SpecialTeam; ++i)
+            for (TypeGameGeneral i = TypeGameGeneral.ATTACK; i <= TypeGameGeneral.DEFENSE; ++i)
             {
                 _dicGameType.Add(i, new Dictionary<TypeGameSpecific, List<ulong>>());
-                for (TypeGameSpecific j = TypeGameSpecific.Field; j <= TypeGameSpecific.Punt; ++j)
+                for (TypeGameSpecific j = TypeGameSpecific.NORMAL; j <= TypeGameSpecific.PUNT; ++j)
                 {
                     _dicGameType[i].Add(j, new List<ulong>());
                 }
@@ -82,12 +82,12 @@ namespace SimulationServer.PlaybookDefinition
             List<TypeGameClass> listGameClass = null;
             int iReceiverCount = -1;
 
-            if (typeGameSpecific == TypeGameSpecific.Field)
+            if (typeGameSpecific == TypeGameSpecific.NORMAL)
             {
                 switch (typeGameGeneral)
                 {
-                    case TypeGameGeneral.Offense: listGameClass = GetGameClassOffense(sqGamePlanLight); break;
-                    case TypeGameGeneral.Deffense: 
+                    case TypeGameGeneral.ATTACK: listGameClass = GetGameClassOffense(sqGamePlanLight); break;
+                    case TypeGameGeneral.DEFENSE: 
                         listGameClass = GetGameClassDefense(sqGamePlanLight);
                         // Defense on the field looks up the opponent's selected play, so
                         // idGameAttackSelected must be a loaded play id or the lookup throws.
@@ -98,8 +98,8 @@ namespace SimulationServer.PlaybookDefinition
             }
 
             // This check comes after the class selection, so a kickoff still draws nothing from
-            // the random source: classes are only picked for Field.
-            if (typeGameSpecific == TypeGameSpecific.Kickoff)
+            // the random source: classes are only picked for NORMAL.
+            if (typeGameSpecific == TypeGameSpecific.KICK_OFF)
             {
                 //Always the same play
                 return 0;

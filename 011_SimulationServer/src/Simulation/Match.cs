@@ -1605,7 +1605,7 @@ namespace SimulationServer.Simulation
                             {
                                 if (!MomentumEventsOff.ContainsKey((ulong)passStat.PlayerID))
                                     MomentumEventsOff.Add((ulong)passStat.PlayerID, new List<TypeMatchMomentumEvent> { });
-                                MomentumEventsOff[(ulong)passStat.PlayerID].Add(TypeMatchMomentumEvent.longue_passe_complete);
+                                MomentumEventsOff[(ulong)passStat.PlayerID].Add(TypeMatchMomentumEvent.PASS_15YDS_MORE);
                             }
                         }
                         else
@@ -1617,7 +1617,7 @@ namespace SimulationServer.Simulation
 
                     if (!MomentumEventsOff.ContainsKey((ulong)passStat.ReceverID))
                         MomentumEventsOff.Add((ulong)passStat.ReceverID, new List<TypeMatchMomentumEvent> {});
-                    MomentumEventsOff[(ulong)passStat.ReceverID].Add(TypeMatchMomentumEvent.reception_complete);
+                    MomentumEventsOff[(ulong)passStat.ReceverID].Add(TypeMatchMomentumEvent.RECEIVING);
                 }
                 else if (passStat.IsIntercepted || passStat.IsDeflected)
                 {
@@ -1630,7 +1630,7 @@ namespace SimulationServer.Simulation
                     
                     if (!MomentumEventsDef.ContainsKey((ulong)interceptionStat.PlayerID))
                         MomentumEventsDef.Add((ulong)interceptionStat.PlayerID, new List<TypeMatchMomentumEvent> {});
-                    MomentumEventsDef[(ulong)interceptionStat.PlayerID].Add(TypeMatchMomentumEvent.interception_completee);
+                    MomentumEventsDef[(ulong)interceptionStat.PlayerID].Add(TypeMatchMomentumEvent.INTERCEPTION_DEFLECTION);
                 }
             }
             else if (rushStat != null)
@@ -1644,7 +1644,7 @@ namespace SimulationServer.Simulation
                         {
                             if (!MomentumEventsOff.ContainsKey((ulong)rushStat.PlayerID))
                                 MomentumEventsOff.Add((ulong)rushStat.PlayerID, new List<TypeMatchMomentumEvent> { });
-                            MomentumEventsOff[(ulong)rushStat.PlayerID].Add(TypeMatchMomentumEvent.course_longue);
+                            MomentumEventsOff[(ulong)rushStat.PlayerID].Add(TypeMatchMomentumEvent.RUN_7YDS_MORE);
 
                             foreach (var playerJob in Teams[GetAttackIndex()].PlayerAndJob.Keys)
                             {
@@ -1656,7 +1656,7 @@ namespace SimulationServer.Simulation
                                         ulong bonusPlayerID = Teams[GetAttackIndex()].PlayerAndJob[playerJob].Id;
                                         if (!MomentumEventsOff.ContainsKey(bonusPlayerID))
                                             MomentumEventsOff.Add(bonusPlayerID, new List<TypeMatchMomentumEvent> { });
-                                        MomentumEventsOff[bonusPlayerID].Add(TypeMatchMomentumEvent.course_longue);
+                                        MomentumEventsOff[bonusPlayerID].Add(TypeMatchMomentumEvent.RUN_7YDS_MORE);
                                         break;
                                 }
                             }
@@ -1673,7 +1673,7 @@ namespace SimulationServer.Simulation
                             {
                                 if (!MomentumEventsDef.ContainsKey((ulong)tackleStatistic.PlayerID))
                                     MomentumEventsDef.Add((ulong)tackleStatistic.PlayerID, new List<TypeMatchMomentumEvent> { });
-                                MomentumEventsDef[(ulong)tackleStatistic.PlayerID].Add(TypeMatchMomentumEvent.perte);
+                                MomentumEventsDef[(ulong)tackleStatistic.PlayerID].Add(TypeMatchMomentumEvent.TACKLE);
                             }
                         }
                         MotivationEventsDef.Add(TypeMatchMotivationEvent.carry_short_loss);
@@ -1709,7 +1709,7 @@ namespace SimulationServer.Simulation
                     {
                         if (!MomentumEventsOff.ContainsKey((ulong)event_.PlayerID))
                             MomentumEventsOff.Add((ulong)event_.PlayerID, new List<TypeMatchMomentumEvent> { });
-                        MomentumEventsOff[(ulong)event_.PlayerID].Add(TypeMatchMomentumEvent.perte);
+                        MomentumEventsOff[(ulong)event_.PlayerID].Add(TypeMatchMomentumEvent.TACKLE);
 
                         ShapeMalusOff.Add((ulong)((TackleStatistic)event_).PlayerID);
                         ShapeMalusDef.Add(((TackleStatistic)event_).IdTarget);
@@ -1718,7 +1718,7 @@ namespace SimulationServer.Simulation
                     {
                         if (!MomentumEventsDef.ContainsKey((ulong)event_.PlayerID))
                             MomentumEventsDef.Add((ulong)event_.PlayerID, new List<TypeMatchMomentumEvent> { });
-                        MomentumEventsDef[(ulong)event_.PlayerID].Add(TypeMatchMomentumEvent.perte);
+                        MomentumEventsDef[(ulong)event_.PlayerID].Add(TypeMatchMomentumEvent.TACKLE);
 
                         ShapeMalusDef.Add((ulong)((TackleStatistic)event_).PlayerID);
                         ShapeMalusOff.Add(((TackleStatistic)event_).IdTarget);
@@ -2106,7 +2106,7 @@ namespace SimulationServer.Simulation
             }
             else
             {
-                criteria.TypeYardToCover = TypeYardToCover.YMore;
+                criteria.TypeYardToCover = TypeYardToCover.MORE_THAN_11;
             }
 
             int attackScore = 0;
@@ -2114,11 +2114,11 @@ namespace SimulationServer.Simulation
 
             switch (typeGameGeneral)
             {
-                case TypeGameGeneral.Offensive:
+                case TypeGameGeneral.ATTACK:
                     attackScore = Scores[GetAttackIndex()];
                     defenseScore = Scores[GetDefenseIndex()];
                     break;
-                case TypeGameGeneral.Defensive:
+                case TypeGameGeneral.DEFENSE:
                     attackScore = Scores[GetDefenseIndex()];
                     defenseScore = Scores[GetAttackIndex()];
                     break;
@@ -2128,28 +2128,28 @@ namespace SimulationServer.Simulation
 
             if (attackScore == defenseScore)
             {
-                criteria.TypeScore = TypeScore.Equality;
+                criteria.TypeScore = TypeScore.EGALITY;
             }
             else
             {
                 // The score gap is taken from the viewpoint of the team choosing. A deficit of
-                // exactly 7 falls into Down_less_than_7, and a lead of exactly 7 falls into
-                // Up_1_7.
+                // exactly 7 falls into LOOSE_MORE_7, and a lead of exactly 7 falls into
+                // WIN_LESS_7.
                 if ((attackScore - defenseScore) > 7)
                 {
-                    criteria.TypeScore = TypeScore.Up_more_than_7;
+                    criteria.TypeScore = TypeScore.WIN_MORE_7;
                 }
                 else if ((attackScore - defenseScore) > 0)
                 {
-                    criteria.TypeScore = TypeScore.Up_1_7;
+                    criteria.TypeScore = TypeScore.WIN_LESS_7;
                 }
                 else if ((attackScore - defenseScore) <= -7)
                 {
-                    criteria.TypeScore = TypeScore.Down_less_than_7;
+                    criteria.TypeScore = TypeScore.LOOSE_MORE_7;
                 }
                 else
                 {
-                    criteria.TypeScore = TypeScore.Down_1_7;
+                    criteria.TypeScore = TypeScore.LOOSE_LESS_7;
                 }
             }
 
@@ -2157,10 +2157,10 @@ namespace SimulationServer.Simulation
 
             switch (typeGameGeneral)
             {
-                case TypeGameGeneral.Offensive:
+                case TypeGameGeneral.ATTACK:
                     scrimmageLine = Teams[GetAttackIndex()].Direction.Y * GamePosition.Y;
                     break;
-                case TypeGameGeneral.Defensive:
+                case TypeGameGeneral.DEFENSE:
                     scrimmageLine = (Teams[GetAttackIndex()].Direction.Y) * GamePosition.Y;
                     break;
                 default:
@@ -2171,27 +2171,27 @@ namespace SimulationServer.Simulation
             // values are in the opponent half.
             if (scrimmageLine > Tools.YardToMeter(20))
             {
-                criteria.TypePosition = TypePosition.Opponent_20_40;
+                criteria.TypePosition = TypePosition.ADVERSE_20_50;
             }
             else if (scrimmageLine > Tools.YardToMeter(10))
             {
-                criteria.TypePosition = TypePosition.Opponent_10_20;
+                criteria.TypePosition = TypePosition.ADVERSE_10_20;
             }
             else if (scrimmageLine > Tools.YardToMeter(0))
             {
-                criteria.TypePosition = TypePosition.Opponent_0_10;
+                criteria.TypePosition = TypePosition.ADVERSE_9_AND_LESS;
             }
             else if (scrimmageLine > Tools.YardToMeter(-10))
             {
-                criteria.TypePosition = TypePosition.Owner_0_10;
+                criteria.TypePosition = TypePosition.OWN_9_AND_LESS;
             }
             else if (scrimmageLine > Tools.YardToMeter(-20))
             {
-                criteria.TypePosition = TypePosition.Owner_10_20;
+                criteria.TypePosition = TypePosition.OWN_10_20;
             }
             else
             {
-                criteria.TypePosition = TypePosition.Owner_20_40;
+                criteria.TypePosition = TypePosition.OWN_20_50;
             }
 
             return criteria;
@@ -2204,32 +2204,32 @@ namespace SimulationServer.Simulation
             switch (currentGameFormationType)
             {
                 case GameFormationType.Normal:
-                    typeGameSpecific = TypeGameSpecific.Regular;
+                    typeGameSpecific = TypeGameSpecific.NORMAL;
                     break;
                 case GameFormationType.KickOff:
-                    typeGameSpecific = TypeGameSpecific.KickOff;
+                    typeGameSpecific = TypeGameSpecific.KICK_OFF;
                     break;
                 case GameFormationType.Punt:
-                    typeGameSpecific = TypeGameSpecific.Punt;
+                    typeGameSpecific = TypeGameSpecific.PUNT;
                     break;
                 case GameFormationType.FieldGoal:
-                    typeGameSpecific = TypeGameSpecific.FieldGoal;
+                    typeGameSpecific = TypeGameSpecific.FIELD_GOAL;
                     break;
             }
 
-            CriteriaAttack = BuildCriteria(TypeGameGeneral.Offensive);
-            CriteriaDefense = BuildCriteria(TypeGameGeneral.Defensive);
+            CriteriaAttack = BuildCriteria(TypeGameGeneral.ATTACK);
+            CriteriaDefense = BuildCriteria(TypeGameGeneral.DEFENSE);
 
             // For punt and field-goal downs the attack first looks up a general offensive choice.
             // Game ID 1 turns the down into a regular play, and after a touchdown this marks a
             // two-point try.
-            if (typeGameSpecific == TypeGameSpecific.Punt || typeGameSpecific == TypeGameSpecific.FieldGoal)
+            if (typeGameSpecific == TypeGameSpecific.PUNT || typeGameSpecific == TypeGameSpecific.FIELD_GOAL)
             {
-                int gameID = Teams[GetAttackIndex()].GetGameId(CriteriaAttack, TypeGameGeneral.Offensive, TypeGameSpecific.Undefined, 0);
+                int gameID = Teams[GetAttackIndex()].GetGameId(CriteriaAttack, TypeGameGeneral.ATTACK, TypeGameSpecific.Undefined, 0);
                 if (gameID == 1)
                 {
                     CurrentGameFormationType = GameFormationType.Normal;
-                    typeGameSpecific = TypeGameSpecific.Regular;
+                    typeGameSpecific = TypeGameSpecific.NORMAL;
                     if (TouchdownHappen)
                     {
                         ReplayLogger.BeginTwoPoint(GetAttackIndex());
@@ -2239,9 +2239,9 @@ namespace SimulationServer.Simulation
 
             // A play ID from the scheduler overrides the automatic choice only for the user's
             // team. Zero means no override.
-            int gameIDAttack = Teams[GetAttackIndex()].isUserTeam && idGameUser != 0 ? idGameUser : Teams[GetAttackIndex()].GetGameId(CriteriaAttack, TypeGameGeneral.Offensive, typeGameSpecific, 0);
+            int gameIDAttack = Teams[GetAttackIndex()].isUserTeam && idGameUser != 0 ? idGameUser : Teams[GetAttackIndex()].GetGameId(CriteriaAttack, TypeGameGeneral.ATTACK, typeGameSpecific, 0);
             // The defense choice receives the attack play ID, so the defense may react to it.
-            int gameIDDefense = Teams[GetDefenseIndex()].isUserTeam && idGameUser != 0 ? idGameUser : Teams[GetDefenseIndex()].GetGameId(CriteriaDefense, TypeGameGeneral.Defensive, typeGameSpecific, gameIDAttack);
+            int gameIDDefense = Teams[GetDefenseIndex()].isUserTeam && idGameUser != 0 ? idGameUser : Teams[GetDefenseIndex()].GetGameId(CriteriaDefense, TypeGameGeneral.DEFENSE, typeGameSpecific, gameIDAttack);
 
             _gameAttack = _playbook.GetGame(gameIDAttack);
             _gameDefense = _playbook.GetGame(gameIDDefense);

@@ -378,10 +378,10 @@ namespace SimulationServer.Simulation
         {
             // Each modifier counts only if at least one entry matches this player's Id; duplicate
             // entries have no extra effect.
-            IsLeader = (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.Leader) != null);
-            WasFit = (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.WasFit) != null);
-            WasAnalysed = (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.WasAnalysed) != null);
-            if (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.Motivated) != null)
+            IsLeader = (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.LEADER) != null);
+            WasFit = (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.PLAYBOOK_BONUS) != null);
+            WasAnalysed = (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.PLAYBOOK_MALUS) != null);
+            if (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.CHARACTERISTICS) != null)
             {
                 Strenght += 2;
                 Speed += 2;
@@ -398,11 +398,11 @@ namespace SimulationServer.Simulation
                 Foot += 2;
                 Kick += 2;
             }
-            if (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.NormalDrive) != null)
+            if (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.STAMINA) != null)
             {
                 Stamina += 5;
             }
-            if (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.NormalMoralUp) != null)
+            if (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.MORAL) != null)
             {
                 // Raises MoralBase, not Moral, so the boost survives every InitGame/ReleaseGame
                 // reset for the rest of the match.

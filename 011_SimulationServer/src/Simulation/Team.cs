@@ -239,11 +239,11 @@ namespace SimulationServer.Simulation
             _sqlPlanSpecial = SqlQuery.Select<SqlTableGamePlanSpecial, SqlDictionaryGamePlanSpecial>(filterGamePlan, sqlHandler);
 
             SqlFilterGamePlanCriteria filterGamePlanCriteria = new SqlFilterGamePlanCriteria { IdTeam = (ulong)_id };
-            filterGamePlanCriteria.TypeGamePlan = TypeGamePlan.PlanAtt;
+            filterGamePlanCriteria.TypeGamePlan = TypeGamePlan.OFFENSE;
             _sqlCriteriaOffense = SqlQuery.Select<SqlTableGamePlanCriteria, SqlDictionaryGamePlanCriteria>(filterGamePlanCriteria, sqlHandler);
-            filterGamePlanCriteria.TypeGamePlan = TypeGamePlan.PlanDef;
+            filterGamePlanCriteria.TypeGamePlan = TypeGamePlan.DEFENSE;
             _sqlCriteriaDefense = SqlQuery.Select<SqlTableGamePlanCriteria, SqlDictionaryGamePlanCriteria>(filterGamePlanCriteria, sqlHandler);
-            filterGamePlanCriteria.TypeGamePlan = TypeGamePlan.PlanSpe;
+            filterGamePlanCriteria.TypeGamePlan = TypeGamePlan.SPECIAL;
             _sqlCriteriaSpecial = SqlQuery.Select<SqlTableGamePlanCriteria, SqlDictionaryGamePlanCriteria>(filterGamePlanCriteria, sqlHandler);
             _match.GameBook.CheckPurchaseGamePlan(   _sqlTeam, sqlHandler,
                                         _sqlCriteriaOffense,_sqlPlanOffense,
@@ -415,8 +415,8 @@ namespace SimulationServer.Simulation
         /// </summary>
         public void InitRoster()
         {
-            TypeGameGeneral typeGameGeneral = (Index == _match.GetAttackIndex() ) ? TypeGameGeneral.PAtt : TypeGameGeneral.PDef;
-            SqlGamePlanCriteria criteria = typeGameGeneral == TypeGameGeneral.PAtt ? _match.CriteriaAttack : _match.CriteriaDefense;
+            TypeGameGeneral typeGameGeneral = (Index == _match.GetAttackIndex() ) ? TypeGameGeneral.ATTACK : TypeGameGeneral.DEFENSE;
+            SqlGamePlanCriteria criteria = typeGameGeneral == TypeGameGeneral.ATTACK ? _match.CriteriaAttack : _match.CriteriaDefense;
 
             Dictionary<uint, ulong> idByItems = _teamSelect.GetPlayerByItem(CurrentGame, criteria, typeGameGeneral);
 
@@ -624,14 +624,14 @@ namespace SimulationServer.Simulation
         public int GetGameId(SqlGamePlanCriteria sqlCriteriaSource, TypeGameGeneral typeGameGeneral, TypeGameSpecific typeGameSpecific , int idGameAttackSelected)
         {
             ulong idGame = 0;
-            if (typeGameSpecific == TypeGameSpecific.Playbook)
+            if (typeGameSpecific == TypeGameSpecific.NORMAL)
             {
                 switch (typeGameGeneral)
                 {
-                    case TypeGameGeneral.PAtt:
+                    case TypeGameGeneral.ATTACK:
                         idGame = _match.GameBookLight.GetGame(typeGameGeneral, typeGameSpecific, _listGame, _sqlPlanLightAtt);
                         break;
-                    case TypeGameGeneral.PDef:
+                    case TypeGameGeneral.DEFENSE:
                         idGame = _match.GameBookLight.GetGame(typeGameGeneral, typeGameSpecific, _listGame, _sqlPlanLightDef, idGameAttackSelected);
                         break;
                 }

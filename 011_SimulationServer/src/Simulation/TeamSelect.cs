@@ -266,30 +266,30 @@ namespace SimulationServer.Simulation
             
             // Types SearchAnyPlayer may draw from per side; kickers are listed for both.
             _typeAllowed = new Dictionary<TypeGameGeneral, List<Player_Type>>();
-            _typeAllowed.Add(TypeGameGeneral.Offence, new List<Player_Type>());
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.QB);
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.G);
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.T);
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.TE); 
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.C); 
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.HB); 
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.FB); 
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.WR); 
+            _typeAllowed.Add(TypeGameGeneral.ATTACK, new List<Player_Type>());
+            _typeAllowed[TypeGameGeneral.ATTACK].Add(Player_Type.QB);
+            _typeAllowed[TypeGameGeneral.ATTACK].Add(Player_Type.G);
+            _typeAllowed[TypeGameGeneral.ATTACK].Add(Player_Type.T);
+            _typeAllowed[TypeGameGeneral.ATTACK].Add(Player_Type.TE); 
+            _typeAllowed[TypeGameGeneral.ATTACK].Add(Player_Type.C); 
+            _typeAllowed[TypeGameGeneral.ATTACK].Add(Player_Type.HB); 
+            _typeAllowed[TypeGameGeneral.ATTACK].Add(Player_Type.FB); 
+            _typeAllowed[TypeGameGeneral.ATTACK].Add(Player_Type.WR); 
             
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.P);
-            _typeAllowed[TypeGameGeneral.Offence].Add(Player_Type.K);
+            _typeAllowed[TypeGameGeneral.ATTACK].Add(Player_Type.P);
+            _typeAllowed[TypeGameGeneral.ATTACK].Add(Player_Type.K);
 
-            _typeAllowed.Add(TypeGameGeneral.Defense, new List<Player_Type>());
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.OLB);
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.NT);  
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.DT);
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.DE);
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.CB);
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.FS); 
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.SS); 
+            _typeAllowed.Add(TypeGameGeneral.DEFENSE, new List<Player_Type>());
+            _typeAllowed[TypeGameGeneral.DEFENSE].Add(Player_Type.OLB);
+            _typeAllowed[TypeGameGeneral.DEFENSE].Add(Player_Type.NT);  
+            _typeAllowed[TypeGameGeneral.DEFENSE].Add(Player_Type.DT);
+            _typeAllowed[TypeGameGeneral.DEFENSE].Add(Player_Type.DE);
+            _typeAllowed[TypeGameGeneral.DEFENSE].Add(Player_Type.CB);
+            _typeAllowed[TypeGameGeneral.DEFENSE].Add(Player_Type.FS); 
+            _typeAllowed[TypeGameGeneral.DEFENSE].Add(Player_Type.SS); 
             
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.P);
-            _typeAllowed[TypeGameGeneral.Defense].Add(Player_Type.K);
+            _typeAllowed[TypeGameGeneral.DEFENSE].Add(Player_Type.P);
+            _typeAllowed[TypeGameGeneral.DEFENSE].Add(Player_Type.K);
         }
         
         /// <summary>
@@ -481,7 +481,7 @@ namespace SimulationServer.Simulation
             foreach( var item in infoGamePlayerList)
                 playerByItemDicMemo.Add((uint)item.IdFormationItem.Value, item.IdPlayer.Value);
             
-            var flip = (typeGameGeneral == TypeGameGeneral.Offence) ? TypeGameGeneral.Defense : TypeGameGeneral.Offence;
+            var flip = (typeGameGeneral == TypeGameGeneral.ATTACK) ? TypeGameGeneral.DEFENSE : TypeGameGeneral.ATTACK;
 
             UpdateRotationLastGame();
             

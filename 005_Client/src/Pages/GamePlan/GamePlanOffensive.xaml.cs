@@ -30,7 +30,7 @@ namespace Client.Pages.GamePlan
         {
             // Init must run before base.Show so the generic plan control is set to the offensive
             // plan before the page appears.
-            _gamePlanGeneric.Init(TypeGamePlan.TYPE_OFFENSIVE);
+            _gamePlanGeneric.Init(TypeGamePlan.OFFENSE);
             base.Show();
 
             // When the game plan is not handled by the user, a message box still appears after the

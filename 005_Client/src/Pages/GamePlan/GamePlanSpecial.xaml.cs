@@ -27,7 +27,7 @@ namespace Client.Pages.GamePlan
         {
             // The generic plan control is initialised with the Special type before the base page
             // is shown.
-            _gamePlanGeneric.Init(Server.Sql.TypeGamePlan.Special);
+            _gamePlanGeneric.Init(Server.Sql.TypeGamePlan.SPECIAL);
             base.Show();
             // The warning is raised after base.Show so it appears over the displayed page; the
             // plan still loads when automation handles the task.

@@ -158,7 +158,7 @@ namespace ToolDB.Tools
                     // left after the loop is what gets passed when regenerating trainings below.
                     typeLeague = (TypeLeague)teams.Data[currentIdTeam].League;
 
-                    // Home games compare against the team's plain bonus columns and away games
+                    // ATTACK games compare against the team's plain bonus columns and DEFENSE games
                     // against the Def columns. That is why two sets are kept.
                     oldBonus = new FormationBonus()
                     {
@@ -212,8 +212,8 @@ namespace ToolDB.Tools
                         TypeBonusHC hc = (TypeBonusHC)bonusAssitants.Data[(ulong)assitant].IdTypeBonusHC.Value;
                         TypeBonusGM gm = (TypeBonusGM)bonusHCs.Data[(ulong)hc].IdTypeBonusGM.Value;
                         // Matches add 15, 10 and 5, so the bonus is at most 30. Neutral games,
-                        // which are neither Home nor Away, add nothing.
-                        if (game.TypeGameGeneral == TypeGameGeneral.Home)
+                        // which are neither ATTACK nor DEFENSE, add nothing.
+                        if (game.TypeGameGeneral == TypeGameGeneral.ATTACK)
                         {
                             if (oldBonus.BonusAssist == assitant)
                             {
@@ -230,7 +230,7 @@ namespace ToolDB.Tools
                                 bonus += 5;
                             }
                         }
-                        else if (game.TypeGameGeneral == TypeGameGeneral.Away)
+                        else if (game.TypeGameGeneral == TypeGameGeneral.DEFENSE)
                         {
                             if (curBonus.BonusAssist == assitant)
                             {
@@ -302,23 +302,23 @@ namespace ToolDB.Tools
                         break;
 
                     case TypeTraining.MatchModifier1:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic1, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.PLAYBOOK_MALUS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifier2:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic1, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.PLAYBOOK_MALUS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifierGame1:
-                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.Game1, sqlHandler);
+                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.GAME_BONUS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifierGame2:
-                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.Game1, sqlHandler);
+                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.GAME_BONUS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifierGame3:
-                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.Game1, sqlHandler);
+                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.GAME_BONUS, sqlHandler);
                         break;
 
                     case TypeTraining.Game:
@@ -337,27 +337,27 @@ namespace ToolDB.Tools
                         break;
 
                     case TypeTraining.MatchModifier3:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic2, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.PLAYBOOK_BONUS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifier4:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic2, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.PLAYBOOK_BONUS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifier5:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Future, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.CHARACTERISTICS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifier6:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Future, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.CHARACTERISTICS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifier7:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Fever, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.LEADER, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifier8:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Fever, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.LEADER, sqlHandler);
                         break;
                 }
 
@@ -1188,8 +1188,8 @@ namespace ToolDB.Tools
             }
             foreach (SqlPlayerAllFieldJoin player in players)
             {
-                // Each selected player gets one Mental match modifier row per Recovery session.
-                if (!MatchModifierTraining((uint)training.IdTeam, player.Id, TypeMatchModifier.Mental, sqlHandler))
+                // Each selected player gets one MORAL match modifier row per Recovery session.
+                if (!MatchModifierTraining((uint)training.IdTeam, player.Id, TypeMatchModifier.MORAL, sqlHandler))
                 {
                     return false;
                 }
@@ -1206,7 +1206,7 @@ namespace ToolDB.Tools
             }
             foreach (SqlPlayerAllFieldJoin player in players)
             {
-                if (!MatchModifierTraining((uint)training.IdTeam, player.Id, TypeMatchModifier.Physic3, sqlHandler))
+                if (!MatchModifierTraining((uint)training.IdTeam, player.Id, TypeMatchModifier.STAMINA, sqlHandler))
                 {
                     return false;
                 }
