@@ -300,14 +300,14 @@ namespace Client
       {
       ListTypePlaybookAtt = new ObservableCollection<TypeGameClass>();
 
-      // Relies on the offensive enum values being contiguous from OffensiveBalanced to
-      // OffensiveDominant; the defensive loop below relies on the same.
-      for (TypeGameClass i = TypeGameClass.OffensiveBalanced; i <= TypeGameClass.OffensiveDominant; i++)
+      // Relies on the offensive enum values being contiguous from POWER_FOOTBALL to
+      // I_FORM; the defensive loop below relies on the same.
+      for (TypeGameClass i = TypeGameClass.POWER_FOOTBALL; i <= TypeGameClass.I_FORM; i++)
         ListTypePlaybookAtt.Add(i);
 
       ListTypePlaybookDef = new ObservableCollection<TypeGameClass>();
 
-      for (TypeGameClass i = TypeGameClass.DefensiveBalanced; i <= TypeGameClass.DefensiveDominant; i++)
+      for (TypeGameClass i = TypeGameClass.UNIVERSAL; i <= TypeGameClass.THREE_THREE_FIVE; i++)
         ListTypePlaybookDef.Add(i);
       }
 

@@ -115,7 +115,7 @@ namespace Client
 
         #region public methods
         /// <summary>
-        /// Offense selects part 0 and Defense part 1; any other group, such as SpecialTeams, falls
+        /// OFFENSIVE selects part 0 and DEFENSIVE part 1; any other group, such as SPECIAL, falls
         /// back to 0.
         /// </summary>
         public void Init(Server.Sql.TypeGameGroup gtg)
@@ -123,8 +123,8 @@ namespace Client
             int iPart = 0;
             switch(gtg)
             {
-                case Server.Sql.TypeGameGroup.Offense : iPart = 0; break; 
-                case Server.Sql.TypeGameGroup.Defense : iPart = 1; break; 
+                case Server.Sql.TypeGameGroup.OFFENSIVE : iPart = 0; break; 
+                case Server.Sql.TypeGameGroup.DEFENSIVE : iPart = 1; break; 
             }
 
             // Old player visuals are cleared before the team visual is replaced.

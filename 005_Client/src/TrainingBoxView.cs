@@ -191,7 +191,7 @@ namespace Client
             {
                 Value   = (ulong)group1;
                 Display = group1.ToString();
-                if (group2 != TypePlayerGroup.PLAYER_GROUP_UNDEFINED)
+                if (group2 != TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED)
                 {
                     Display += " + " + group2.ToString();
                 }
@@ -277,7 +277,7 @@ namespace Client
             {
                 // The fully undefined entry stays a normal localized string, while real groups
                 // show by ID.
-                if (group1 != TypePlayerGroup.PLAYER_GROUP_UNDEFINED || group2 != TypePlayerGroup.PLAYER_GROUP_UNDEFINED)
+                if (group1 != TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED || group2 != TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED)
                 {
                     this.UseIDOnly = true;
                 }
@@ -582,7 +582,7 @@ namespace Client
             row.SelectedEffects = item.ToolTip as LocalizedString;
             // The undefined group entry always heads the choices, so Choices.Count is at least one
             // for any defined type.
-            row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_UNDEFINED, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
+            row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED, TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED));
             
             switch (row.SelectedTraining)
             {
@@ -599,16 +599,16 @@ namespace Client
                     // managers see just the empty entry.
                     if (_managerType == TypeManager.TEAM_MANAGER || _managerType == TypeManager.TEAM_ASSIST_MANAGER)
                     {
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_PLAYER, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_COMPETITIVE, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.QB, TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.HB, TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED));
                         // Paired groups are shown as one entry whose Value is the first group;
                         // RegisterTraining rebuilds the second from it.
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_GAMEPLAYERS, TypePlayerGroup.PLAYER_GROUP_DOJOSPOTPLAYERS));
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_ADVANCED, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_CONFIRMED, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_REGULAR, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_WEAK, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_JUNIOR, TypePlayerGroup.PLAYER_GROUP_BEGINNER));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.WR, TypePlayerGroup.TE));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.OL, TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.DL, TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.LB, TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.DB, TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.P, TypePlayerGroup.K));
                     }
                     break;
 
@@ -807,10 +807,10 @@ namespace Client
                             training.IdGame = 0;
                             training.TypePlayerGroup1 = (TypePlayerGroup)(int)row.SelectedChoice.Value;
                             // Paired entries store only the first group, so the second is derived
-                            // here: game players gives dojospot players, junior gives beginner,
+                            // here: WR gives TE, P gives K,
                             // anything else gives undefined.
-                            training.TypePlayerGroup2 = training.TypePlayerGroup1 == TypePlayerGroup.PLAYER_GROUP_GAMEPLAYERS ? TypePlayerGroup.PLAYER_GROUP_DOJOSPOTPLAYERS :
-                                                        training.TypePlayerGroup1 == TypePlayerGroup.PLAYER_GROUP_JUNIOR ? TypePlayerGroup.PLAYER_GROUP_BEGINNER : TypePlayerGroup.PLAYER_GROUP_UNDEFINED;
+                            training.TypePlayerGroup2 = training.TypePlayerGroup1 == TypePlayerGroup.WR ? TypePlayerGroup.TE :
+                                                        training.TypePlayerGroup1 == TypePlayerGroup.P ? TypePlayerGroup.K : TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
                             break;
                         }
                         case TypeTraining.TRAINING_YOURSELF_V_GAME_PLAYER:
@@ -822,8 +822,8 @@ namespace Client
                         {
                             training.IdPlayer = 0;
                             training.IdGame = (uint)row.SelectedChoice.Value;
-                            training.TypePlayerGroup1 = TypePlayerGroup.PLAYER_GROUP_UNDEFINED;
-                            training.TypePlayerGroup2 = TypePlayerGroup.PLAYER_GROUP_UNDEFINED;
+                            training.TypePlayerGroup1 = TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
+                            training.TypePlayerGroup2 = TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
                             break;
                         }
                         case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_PLAYER:
@@ -837,8 +837,8 @@ namespace Client
                         {
                             training.IdPlayer = (ulong)row.SelectedChoice.Value;
                             training.IdGame = 0;
-                            training.TypePlayerGroup1 = TypePlayerGroup.PLAYER_GROUP_UNDEFINED;
-                            training.TypePlayerGroup2 = TypePlayerGroup.PLAYER_GROUP_UNDEFINED;
+                            training.TypePlayerGroup1 = TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
+                            training.TypePlayerGroup2 = TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
                             break;
                         }
                     }

@@ -23,14 +23,7 @@ namespace Server.Sql {
 		OPPONENT_FOUL,
 		GO_BACK_ON_PUNT_10YDS_MORE,
 		GO_BACK_ON_KICK_22YDS_MORE,
-		// Names the match simulation (011_SimulationServer) uses. The _matchMotivation* members are the ones Team.SumMotivationEvent scores.
-		first_down = FIRSTDOWN, touchdown = TOUCHDOWN, safety = SAFETY, field_goal = FIELD_GOAL,
-		completion_long = PASS_15YDS_MORE, completion_short = OPPONENT_PASS_5YDS_LESS,
-		carry_large_gain = RUN_4_5YDS_MORE, carry_short_loss = OPPONENT_RUN_2YDS_LESS, sack = SACK,
-		interception = INTERCEPTION, punt_stort_football = OPPONENT_PUNT,
-		miss_kick = OPPONENT_FIELD_GOAL_FAILED, injury = OPPONENT_INJURED,
-		fumble = OPPONENT_FUMBLE_RECOVERY, foul = OPPONENT_FOUL,
-		return_punt = GO_BACK_ON_PUNT_10YDS_MORE, return_kickoff = GO_BACK_ON_KICK_22YDS_MORE,
+		// The events Team.SumMotivationEvent scores.
 		_matchMotivationAlign, _matchMotivationOffTurnover, _matchMotivationDefTurnover,
 		_matchMotivationOffSack, _matchMotivationDefSack, _matchMotivationOffFairCatch,
 		_matchMotivationDefFairCatch, _matchMotivationOffTd, _matchMotivationDefTd,

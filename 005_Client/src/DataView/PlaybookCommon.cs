@@ -20,7 +20,7 @@ namespace Client.DataView
         private Dictionary<TypeGameGroup, SqlDictionaryFullGame> _sqlDicFullGame;
         private Dictionary<TypeGameGroup, SqlDictionaryInfoGameType> _sqlDicInfoGameType;
         /// <summary>
-        /// Group whose full-game load is in flight, or none when idle. When the answer arrives, it
+        /// Group whose full-game load is in flight, or Undefined when idle. When the answer arrives, it
         /// selects both the cache key and the callback queue.
         /// </summary>
         private TypeGameGroup _typeGameGroupFullgame;
@@ -29,17 +29,17 @@ namespace Client.DataView
         private PlaybookCommon()
         {
             this._listCallbackFullGame = new Dictionary<TypeGameGroup, List<CallbackFullGame>>();
-            // Only nfl8 and college8 get queues, so asking for any other uncached group throws
+            // Only OFFENSIVE and DEFENSIVE get queues, so asking for any other uncached group throws
             // KeyNotFoundException.
-            this._listCallbackFullGame.Add(TypeGameGroup.nfl8, new List<CallbackFullGame>());
-            this._listCallbackFullGame.Add(TypeGameGroup.college8, new List<CallbackFullGame>());
+            this._listCallbackFullGame.Add(TypeGameGroup.OFFENSIVE, new List<CallbackFullGame>());
+            this._listCallbackFullGame.Add(TypeGameGroup.DEFENSIVE, new List<CallbackFullGame>());
             this._listCallbackInfoGameType = new Dictionary<TypeGameGroup, List<CallbackInfoGameType>>();
-            this._listCallbackInfoGameType.Add(TypeGameGroup.nfl8, new List<CallbackInfoGameType>());
-            this._listCallbackInfoGameType.Add(TypeGameGroup.college8, new List<CallbackInfoGameType>());
+            this._listCallbackInfoGameType.Add(TypeGameGroup.OFFENSIVE, new List<CallbackInfoGameType>());
+            this._listCallbackInfoGameType.Add(TypeGameGroup.DEFENSIVE, new List<CallbackInfoGameType>());
             this._sqlDicInfoGameType = new Dictionary<TypeGameGroup, SqlDictionaryInfoGameType>();
             this._sqlDicFullGame = new Dictionary<TypeGameGroup, SqlDictionaryFullGame>();
-            this._typeGameGroupInfoGameType = TypeGameGroup.none;
-            this._typeGameGroupFullgame = TypeGameGroup.none;
+            this._typeGameGroupInfoGameType = TypeGameGroup.Undefined;
+            this._typeGameGroupFullgame = TypeGameGroup.Undefined;
         }
 
         public void GetDictionaryFullGame(CallbackFullGame callbackFullGame, TypeGameGroup typeGameGroup)
@@ -48,8 +48,8 @@ namespace Client.DataView
             {
                 this._listCallbackFullGame[typeGameGroup].Add(callbackFullGame);
                 // A request for another group while a load is running only queues its callback.
-                // Its own load starts on a later call, once this field is back to none.
-                if (this._typeGameGroupFullgame == TypeGameGroup.none)
+                // Its own load starts on a later call, once this field is back to Undefined.
+                if (this._typeGameGroupFullgame == TypeGameGroup.Undefined)
                 {
                     this._typeGameGroupFullgame = typeGameGroup;
                     SelectFullGame game = new SelectFullGame();
@@ -71,7 +71,7 @@ namespace Client.DataView
             {
                 this._listCallbackInfoGameType[typeGameGroup].Add(callbackInfoGameType);
                 // Same queueing rules as GetDictionaryFullGame.
-                if (this._typeGameGroupInfoGameType == TypeGameGroup.none)
+                if (this._typeGameGroupInfoGameType == TypeGameGroup.Undefined)
                 {
                     this._typeGameGroupInfoGameType = typeGameGroup;
                     SelectInfoGameType type = new SelectInfoGameType();
@@ -115,7 +115,7 @@ namespace Client.DataView
                 // Clear before resetting the field, because the field selects which queue to
                 // clear.
                 this._listCallbackFullGame[this._typeGameGroupFullgame].Clear();
-                this._typeGameGroupFullgame = TypeGameGroup.none;
+                this._typeGameGroupFullgame = TypeGameGroup.Undefined;
                 // Pairs with the StartWaiting made when this load began.
                 LoadingManager.Instance.StopWaiting();
             }
@@ -145,7 +145,7 @@ namespace Client.DataView
                     FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
                 }
                 this._listCallbackInfoGameType[this._typeGameGroupInfoGameType].Clear();
-                this._typeGameGroupInfoGameType = TypeGameGroup.none;
+                this._typeGameGroupInfoGameType = TypeGameGroup.Undefined;
                 LoadingManager.Instance.StopWaiting();
             }
         }

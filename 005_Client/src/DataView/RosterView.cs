@@ -858,16 +858,16 @@ namespace Client.DataView
         }
         #region Methods
         /// <summary>
-        /// Refills RosterRowList for one group. Attack, Defense and Special list the whole unit,
-        /// the Starting* groups list players whose selected slot is in the named positions, and the
-        /// *Unassigned groups list players with no slot.
+        /// Refills RosterRowList for one group. OFFENSIVE, DEFENSIVE and SPECIAL list the whole unit,
+        /// the position groups list players whose selected slot is in the named positions, and the
+        /// PRACTICE_* groups list players with no slot.
         /// </summary>
         public void FilterRowList(TypeGameGroup typeGameGroup)
         {
             RosterRowList.Clear();
-            if (typeGameGroup == TypeGameGroup.Default)
+            if (typeGameGroup == TypeGameGroup.Undefined)
             {
-                // Default is ordered by annual salary, highest first, and the order is kept in
+                // Undefined is ordered by annual salary, highest first, and the order is kept in
                 // _rowList. The Count < 8 test below therefore keeps the best-paid offensive
                 // players.
                 _rowList = _rowList.OrderByDescending(row => row.salary).ToList();
@@ -884,13 +884,13 @@ namespace Client.DataView
                     case Player_Type.C:
                     case Player_Type.G:
                     case Player_Type.T:
-                        if (typeGameGroup == TypeGameGroup.Attack 
-                            || (typeGameGroup == TypeGameGroup.StartingAttack && rr.JobSelected.IdPlayerType==(uint)Player_Type.QB)
-                            || (typeGameGroup == TypeGameGroup.StartingOffense && (rr.JobSelected.IdPlayerType == (uint)Player_Type.HB || rr.JobSelected.IdPlayerType == (uint)Player_Type.FB))
-                            || (typeGameGroup == TypeGameGroup.StartingOline && (rr.JobSelected.IdPlayerType == (uint)Player_Type.C || rr.JobSelected.IdPlayerType == (uint)Player_Type.G || rr.JobSelected.IdPlayerType == (uint)Player_Type.T))
-                            || (typeGameGroup == TypeGameGroup.StartingReceiver && (rr.JobSelected.IdPlayerType == (uint)Player_Type.WR || rr.JobSelected.IdPlayerType == (uint)Player_Type.TE))
-                            || (typeGameGroup == TypeGameGroup.AttackUnassigned && rr.JobSelected.IdPlayerType == 0)
-                            || (typeGameGroup==TypeGameGroup.Default && RosterRowList.Count < 8))
+                        if (typeGameGroup == TypeGameGroup.OFFENSIVE 
+                            || (typeGameGroup == TypeGameGroup.QB && rr.JobSelected.IdPlayerType==(uint)Player_Type.QB)
+                            || (typeGameGroup == TypeGameGroup.RB && (rr.JobSelected.IdPlayerType == (uint)Player_Type.HB || rr.JobSelected.IdPlayerType == (uint)Player_Type.FB))
+                            || (typeGameGroup == TypeGameGroup.CGT && (rr.JobSelected.IdPlayerType == (uint)Player_Type.C || rr.JobSelected.IdPlayerType == (uint)Player_Type.G || rr.JobSelected.IdPlayerType == (uint)Player_Type.T))
+                            || (typeGameGroup == TypeGameGroup.WRTE && (rr.JobSelected.IdPlayerType == (uint)Player_Type.WR || rr.JobSelected.IdPlayerType == (uint)Player_Type.TE))
+                            || (typeGameGroup == TypeGameGroup.PRACTICE_OFF && rr.JobSelected.IdPlayerType == 0)
+                            || (typeGameGroup==TypeGameGroup.Undefined && RosterRowList.Count < 8))
                         {
                             RosterRowList.Add(rr);
                         }
@@ -903,23 +903,23 @@ namespace Client.DataView
                     case Player_Type.CB:
                     case Player_Type.SS:
                     case Player_Type.FS:
-                        if (typeGameGroup == TypeGameGroup.Defense 
-                            || (typeGameGroup == TypeGameGroup.StartingDefDE && (rr.JobSelected.IdPlayerType == (uint)Player_Type.DT || rr.JobSelected.IdPlayerType == (uint)Player_Type.DE))
-                            || (typeGameGroup == TypeGameGroup.StartingLBBack && (rr.JobSelected.IdPlayerType == (uint)Player_Type.MLB || rr.JobSelected.IdPlayerType == (uint)Player_Type.OLB))
-                            || (typeGameGroup == TypeGameGroup.StartingSecondary && (rr.JobSelected.IdPlayerType == (uint)Player_Type.CB || rr.JobSelected.IdPlayerType == (uint)Player_Type.SS || rr.JobSelected.IdPlayerType == (uint)Player_Type.FS))
-                            || (typeGameGroup == TypeGameGroup.DefenseUnassigned && rr.JobSelected.IdPlayerType == 0)
-                            || (typeGameGroup == TypeGameGroup.Default && (rr.Pastille == Brushes.OrangeRed || rr.Pastille == Brushes.Gold)))
+                        if (typeGameGroup == TypeGameGroup.DEFENSIVE 
+                            || (typeGameGroup == TypeGameGroup.DTDE && (rr.JobSelected.IdPlayerType == (uint)Player_Type.DT || rr.JobSelected.IdPlayerType == (uint)Player_Type.DE))
+                            || (typeGameGroup == TypeGameGroup.MLB && (rr.JobSelected.IdPlayerType == (uint)Player_Type.MLB || rr.JobSelected.IdPlayerType == (uint)Player_Type.OLB))
+                            || (typeGameGroup == TypeGameGroup.CB && (rr.JobSelected.IdPlayerType == (uint)Player_Type.CB || rr.JobSelected.IdPlayerType == (uint)Player_Type.SS || rr.JobSelected.IdPlayerType == (uint)Player_Type.FS))
+                            || (typeGameGroup == TypeGameGroup.PRACTICE_DEF && rr.JobSelected.IdPlayerType == 0)
+                            || (typeGameGroup == TypeGameGroup.Undefined && (rr.Pastille == Brushes.OrangeRed || rr.Pastille == Brushes.Gold)))
                         {
                             RosterRowList.Add(rr);
                         }
                         break;
                     case Player_Type.P:
                     case Player_Type.K:
-                        if ( typeGameGroup == TypeGameGroup.Special
-                            || (typeGameGroup==TypeGameGroup.StartingSpecial && rr.JobSelected.IdPlayerType==(uint) Player_Type.P)
-                            ||(typeGameGroup==TypeGameGroup.StartingSpecial_K && rr.JobSelected.IdPlayerType==(uint) Player_Type.K)
-                            || (typeGameGroup == TypeGameGroup.SpecialUnassigned && rr.JobSelected.IdPlayerType == 0)
-                            ||( typeGameGroup == TypeGameGroup.Default && (rr.Pastille == Brushes.OrangeRed || rr.Pastille == Brushes.Gold)))
+                        if ( typeGameGroup == TypeGameGroup.SPECIAL
+                            || (typeGameGroup==TypeGameGroup.P && rr.JobSelected.IdPlayerType==(uint) Player_Type.P)
+                            ||(typeGameGroup==TypeGameGroup.K && rr.JobSelected.IdPlayerType==(uint) Player_Type.K)
+                            || (typeGameGroup == TypeGameGroup.PRACTICE_SPE && rr.JobSelected.IdPlayerType == 0)
+                            ||( typeGameGroup == TypeGameGroup.Undefined && (rr.Pastille == Brushes.OrangeRed || rr.Pastille == Brushes.Gold)))
                         {
                             RosterRowList.Add(rr);  
                         }
@@ -931,7 +931,7 @@ namespace Client.DataView
                 ObservableCollection<JobInfo> jobInfoList = new ObservableCollection<JobInfo>();
                 switch (typeGameGroup)
                 {
-                    case TypeGameGroup.Attack:
+                    case TypeGameGroup.OFFENSIVE:
                         jobInfoList.Add(new JobInfo { PlayerType = Player_Type.QB, PlayersList = new List<RosterRow>() });
                         jobInfoList.Add(new JobInfo { PlayerType = Player_Type.HB, PlayersList = new List<RosterRow>() });
                         jobInfoList.Add(new JobInfo { PlayerType = Player_Type.FB, PlayersList = new List<RosterRow>() });
@@ -941,7 +941,7 @@ namespace Client.DataView
                         jobInfoList.Add(new JobInfo { PlayerType = Player_Type.G, PlayersList = new List<RosterRow>() });
                         jobInfoList.Add(new JobInfo { PlayerType = Player_Type.T, PlayersList = new List<RosterRow>() });
                         break;
-                    case TypeGameGroup.Defense:
+                    case TypeGameGroup.DEFENSIVE:
                         jobInfoList.Add(new JobInfo { PlayerType = Player_Type.DT, PlayersList = new List<RosterRow>() });
                         jobInfoList.Add(new JobInfo { PlayerType = Player_Type.DE, PlayersList = new List<RosterRow>() });
                         jobInfoList.Add(new JobInfo { PlayerType = Player_Type.OLB, PlayersList = new List<RosterRow>() });
@@ -950,7 +950,7 @@ namespace Client.DataView
                         jobInfoList.Add(new JobInfo { PlayerType = Player_Type.SS, PlayersList = new List<RosterRow>() });
                         jobInfoList.Add(new JobInfo { PlayerType = Player_Type.FS, PlayersList = new List<RosterRow>() });
                         break;
-                    case TypeGameGroup.Special:
+                    case TypeGameGroup.SPECIAL:
                         jobInfoList.Add(new JobInfo { PlayerType = Player_Type.P, PlayersList = new List<RosterRow>() });
                         jobInfoList.Add(new JobInfo { PlayerType = Player_Type.K, PlayersList = new List<RosterRow>() });
                         break;
@@ -993,7 +993,7 @@ namespace Client.DataView
             rosterRow.EndContract = endContract;
             rosterRow.AnnualSalary = annualSalary;
 
-            // The raw salary is kept apart from the formatted text so that Default sorting works
+            // The raw salary is kept apart from the formatted text so that sorting the whole roster (Undefined) works
             // on numbers.
             rosterRow.salary = (contractJoin == null ? 0u : contractJoin.AnnualSalary);
 
@@ -1331,16 +1331,16 @@ namespace Client.DataView
             switch(TypeRoster)
             {
                 case 1:
-                    FilterRowList(TypeGameGroup.Attack);
+                    FilterRowList(TypeGameGroup.OFFENSIVE);
                     break;
                 case 2:
-                    FilterRowList(TypeGameGroup.Defense);
+                    FilterRowList(TypeGameGroup.DEFENSIVE);
                     break;
                 case 3:
-                    FilterRowList(TypeGameGroup.Special);
+                    FilterRowList(TypeGameGroup.SPECIAL);
                     break;
                 case 4:
-                    FilterRowList(TypeGameGroup.Default);
+                    FilterRowList(TypeGameGroup.Undefined);
                     break;
             }
             // Runs after the filter because the per-position lists are built from each row's

@@ -103,14 +103,14 @@ namespace Tool.Team
                 // Status now follows the game select, so a failed select skips all inserts below.
                 status = dicGame.StatusInfoValue;
                 dicPlanClamp = new Dictionary<TypeGameClass, SqlGamePlanLight>();
-                for (TypeGameClass typeGameClass = TypeGameClass.Offense57; typeGameClass <= TypeGameClass.Defense8433; typeGameClass = typeGameClass + 1)
+                for (TypeGameClass typeGameClass = TypeGameClass.POWER_FOOTBALL; typeGameClass <= TypeGameClass.THREE_THREE_FIVE; typeGameClass = typeGameClass + 1)
                 {
                     SqlGamePlanLight planLight = TeamOperation.Instance.GetClampPlaybook(typeGameClass, dicGame);
                     dicPlanClamp.Add(typeGameClass, planLight);
                 }
             }
 
-            for (TypeGameClass typeGameClass = TypeGameClass.Offense57; typeGameClass <= TypeGameClass.Defense8433; typeGameClass = typeGameClass + 1)
+            for (TypeGameClass typeGameClass = TypeGameClass.POWER_FOOTBALL; typeGameClass <= TypeGameClass.THREE_THREE_FIVE; typeGameClass = typeGameClass + 1)
             {
                 // Stops at the first failed insert. Rows already inserted are kept.
                 if (status.Status == false)
@@ -118,7 +118,7 @@ namespace Tool.Team
                     break;
                 }
                 // Throws KeyNotFoundException if a caller-supplied dictionary lacks any value from
-                // Offense57 to Defense8433.
+                // POWER_FOOTBALL to THREE_THREE_FIVE.
                 SqlGamePlanLight planLight = dicPlanClamp[typeGameClass];
                 // The team id is set only for the insert and then put back to 0, so the same plan
                 // objects can be inserted again for another team.
@@ -141,8 +141,8 @@ namespace Tool.Team
             SqlGamePlanLight plan = new SqlGamePlanLight();
             plan.TypePlaybook = typePlaybook;
             // Steps by 2 because each balance is a pair of adjacent enum values, X against X + 1,
-            // from Pass to ZoneBlitz. Only pairs with a case in the switch below are stored.
-            for (TypeGameClass typeGameClass = TypeGameClass.Pass; typeGameClass <= TypeGameClass.ZoneBlitz; typeGameClass = typeGameClass + 2)
+            // from PASS to ZONE_BLITZ. Only pairs with a case in the switch below are stored.
+            for (TypeGameClass typeGameClass = TypeGameClass.PASS; typeGameClass <= TypeGameClass.ZONE_BLITZ; typeGameClass = typeGameClass + 2)
             {
                 byte value = 50;
                 float count1 = listGame.Where(item => item.ListGameClass.Contains(typeGameClass)).Count();
@@ -157,15 +157,15 @@ namespace Tool.Team
                 }
                 switch (typeGameClass)
                 {
-                    case TypeGameClass.Pass: plan.PassRun = value; break;
-                    case TypeGameClass.Short: plan.ShortLong = value; break;
-                    case TypeGameClass.Tackle: plan.TackleLine = value; break;
-                    case TypeGameClass.Direct: plan.DirectFeint = value; break;
-                    case TypeGameClass.Rb: plan.HbFb = value; break;
-                    // This pair is stored inverted: 3 Blitz plays and 1 of the next class give 75,
+                    case TypeGameClass.PASS: plan.PassRun = value; break;
+                    case TypeGameClass.PASS_SHORT: plan.ShortLong = value; break;
+                    case TypeGameClass.OFF_TACKLE: plan.TackleLine = value; break;
+                    case TypeGameClass.DIRECT: plan.DirectFeint = value; break;
+                    case TypeGameClass.HB: plan.HbFb = value; break;
+                    // This pair is stored inverted: 3 BLITZ_YES plays and 1 of the next class give 75,
                     // saved as 25.
-                    case TypeGameClass.Blitz: plan.BlitzNoYes = (byte)(100 - value); break;
-                    case TypeGameClass.ZoneCover: plan.ZoneMan = value; break;
+                    case TypeGameClass.BLITZ_YES: plan.BlitzNoYes = (byte)(100 - value); break;
+                    case TypeGameClass.ZONE: plan.ZoneMan = value; break;
                 }
             }
             return plan;
@@ -186,28 +186,28 @@ namespace Tool.Team
                 return null;
             }
 
-            TypeGameClass typePlaybookAtt = TypeGameClass.GameNone;
-            TypeGameClass typePlaybookDef = TypeGameClass.GameNone;
-            // Any value not listed leaves both sides at GameNone. GetTeamPlaybook then returns the
+            TypeGameClass typePlaybookAtt = TypeGameClass.Undefined;
+            TypeGameClass typePlaybookDef = TypeGameClass.Undefined;
+            // Any value not listed leaves both sides at Undefined. GetTeamPlaybook then returns the
             // full game list rather than one playbook.
             switch (typePlaybook)
             {
                 //进攻
-                case TypeGameClass.Offense57: typePlaybookAtt = typePlaybook; break;
-                case TypeGameClass.Offense79: typePlaybookAtt = typePlaybook; break;
-                case TypeGameClass.Offense911: typePlaybookAtt = typePlaybook; break;
-                case TypeGameClass.Offense1113: typePlaybookAtt = typePlaybook; break;
-                case TypeGameClass.Offense1315: typePlaybookAtt = typePlaybook; break;
-                case TypeGameClass.Offense1517: typePlaybookAtt = typePlaybook; break;
-                case TypeGameClass.Offense1921: typePlaybookAtt = typePlaybook; break;
-                case TypeGameClass.Offense2123: typePlaybookAtt = typePlaybook; break;
+                case TypeGameClass.POWER_FOOTBALL: typePlaybookAtt = typePlaybook; break;
+                case TypeGameClass.PRO_SET: typePlaybookAtt = typePlaybook; break;
+                case TypeGameClass.VERTICAL_OFFENSE: typePlaybookAtt = typePlaybook; break;
+                case TypeGameClass.WEST_COAST_OFFENSE: typePlaybookAtt = typePlaybook; break;
+                case TypeGameClass.THE_SPREAD: typePlaybookAtt = typePlaybook; break;
+                case TypeGameClass.ONE_BACK: typePlaybookAtt = typePlaybook; break;
+                case TypeGameClass.SHOTGUN: typePlaybookAtt = typePlaybook; break;
+                case TypeGameClass.I_FORM: typePlaybookAtt = typePlaybook; break;
                 //防守
-                case TypeGameClass.Defense1921: typePlaybookDef = typePlaybook; break;
-                case TypeGameClass.Defense2123: typePlaybookDef = typePlaybook; break;
-                case TypeGameClass.Defense2325: typePlaybookDef = typePlaybook; break;
-                case TypeGameClass.Defense2527: typePlaybookDef = typePlaybook; break;
-                case TypeGameClass.Defense2729: typePlaybookDef = typePlaybook; break;
-                case TypeGameClass.Defense8433: typePlaybookDef = typePlaybook; break;
+                case TypeGameClass.UNIVERSAL: typePlaybookDef = typePlaybook; break;
+                case TypeGameClass.MULTIPLE_D: typePlaybookDef = typePlaybook; break;
+                case TypeGameClass.FOUR_THREE: typePlaybookDef = typePlaybook; break;
+                case TypeGameClass.THREE_FOUR: typePlaybookDef = typePlaybook; break;
+                case TypeGameClass.FOUR_TWO_FIVE: typePlaybookDef = typePlaybook; break;
+                case TypeGameClass.THREE_THREE_FIVE: typePlaybookDef = typePlaybook; break;
             }
             List<ulong> listIdGame = GetTeamPlaybook(idTeam, typePlaybookAtt, typePlaybookDef, sqlHandler);
             if (listIdGame == null)
@@ -226,7 +226,7 @@ namespace Tool.Team
             }
             SqlGamePlanLight plan = new SqlGamePlanLight();
             plan.TypePlaybook = typePlaybook;
-            for (TypeGameClass typeGameClass = TypeGameClass.Pass; typeGameClass <= TypeGameClass.ZoneBlitz; typeGameClass = typeGameClass + 2)
+            for (TypeGameClass typeGameClass = TypeGameClass.PASS; typeGameClass <= TypeGameClass.ZONE_BLITZ; typeGameClass = typeGameClass + 2)
             {
                 byte value = 50;
                 float count1 = listGame.Where(item => item.ListGameClass.Contains(typeGameClass)).Count();
@@ -237,13 +237,13 @@ namespace Tool.Team
                 }
                 switch (typeGameClass)
                 {
-                    case TypeGameClass.Pass: plan.PassRun = value; break;
-                    case TypeGameClass.Short: plan.ShortLong = value; break;
-                    case TypeGameClass.Tackle: plan.TackleLine = value; break;
-                    case TypeGameClass.Direct: plan.DirectFeint = value; break;
-                    case TypeGameClass.Rb: plan.HbFb = value; break;
-                    case TypeGameClass.Blitz: plan.BlitzNoYes = (byte)(100 - value); break;
-                    case TypeGameClass.ZoneCover: plan.ZoneMan = value; break;
+                    case TypeGameClass.PASS: plan.PassRun = value; break;
+                    case TypeGameClass.PASS_SHORT: plan.ShortLong = value; break;
+                    case TypeGameClass.OFF_TACKLE: plan.TackleLine = value; break;
+                    case TypeGameClass.DIRECT: plan.DirectFeint = value; break;
+                    case TypeGameClass.HB: plan.HbFb = value; break;
+                    case TypeGameClass.BLITZ_YES: plan.BlitzNoYes = (byte)(100 - value); break;
+                    case TypeGameClass.ZONE: plan.ZoneMan = value; break;
                 }
             }
             return plan;
@@ -263,7 +263,7 @@ namespace Tool.Team
             List<ulong> listIdGame = new List<ulong>();
 
             //获取团队自定义的战术
-            if (typePlaybookAtt != TypeGameClass.GameNone)
+            if (typePlaybookAtt != TypeGameClass.Undefined)
             {
                 SqlFilterTeamGame filter = new SqlFilterTeamGame()
                 {
@@ -296,7 +296,7 @@ namespace Tool.Team
             }
 
             //获取团队自定义的防守
-            if (typePlaybookDef != TypeGameClass.GameNone)
+            if (typePlaybookDef != TypeGameClass.Undefined)
             {
                 SqlFilterTeamGame filter = new SqlFilterTeamGame()
                 {
@@ -322,25 +322,25 @@ namespace Tool.Team
 
             }
 
-            if (typePlaybookAtt == TypeGameClass.GameNone && typePlaybookDef == TypeGameClass.GameNone)
+            if (typePlaybookAtt == TypeGameClass.Undefined && typePlaybookDef == TypeGameClass.Undefined)
             {
                 SqlDictionaryFullGame dicGame = SqlQuery.Select<SqlJoinGame, SqlDictionaryFullGame>(new SqlFilter(), sqlHandler);
                 foreach (SqlFullGame game in dicGame.Data.Values)
                 {
                     // With no playbook chosen, every game is taken except those in group 3, which
-                    // are taken only when they carry WithoutBlitz.
-                    if (game.IdGameTypeGroup != 3 || game.ListGameClass.Contains(TypeGameClass.WithoutBlitz))
+                    // are taken only when they carry BLITZ_NO.
+                    if (game.IdGameTypeGroup != 3 || game.ListGameClass.Contains(TypeGameClass.BLITZ_NO))
                     {
                         listIdGame.Add(game.Id);
                     }
                 }
             }
 
-            // WithoutBlitz games are added whenever a playbook is chosen, including ones the team
+            // BLITZ_NO games are added whenever a playbook is chosen, including ones the team
             // removed.
-            if ((typePlaybookAtt != TypeGameClass.GameNone || typePlaybookDef != TypeGameClass.GameNone))
+            if ((typePlaybookAtt != TypeGameClass.Undefined || typePlaybookDef != TypeGameClass.Undefined))
             {
-                SqlDictionaryInfoGameClass dic = SqlQuery.Select<SqlTableInfoGameClass, SqlDictionaryInfoGameClass>(new SqlFilterInfoGameClass() { TypeGameClass = TypeGameClass.WithoutBlitz }, sqlHandler);
+                SqlDictionaryInfoGameClass dic = SqlQuery.Select<SqlTableInfoGameClass, SqlDictionaryInfoGameClass>(new SqlFilterInfoGameClass() { TypeGameClass = TypeGameClass.BLITZ_NO }, sqlHandler);
                 foreach (SqlInfoGameClass info in dic.DataList)
                 {
                     listIdGame.Add(info.IdGame.Value);
@@ -357,21 +357,21 @@ namespace Tool.Team
             SqlGamePlanOffensive planOffensive = new SqlGamePlanOffensive();
             SqlGamePlanDefensive planDefensive = new SqlGamePlanDefensive();
 
-            TypeGameClass begin = TypeGameClass.GameNone;
-            TypeGameClass end = TypeGameClass.GameNone;
+            TypeGameClass begin = TypeGameClass.Undefined;
+            TypeGameClass end = TypeGameClass.Undefined;
             if (typeGamePlan == TypeGamePlan.OFFENSE)
             {
-                begin = TypeGameClass.Pass;
-                end = TypeGameClass.Rb;
+                begin = TypeGameClass.PASS;
+                end = TypeGameClass.HB;
             }
             if (typeGamePlan == TypeGamePlan.DEFENSE)
             {
-                begin = TypeGameClass.Blitz;
-                end = TypeGameClass.ZoneBlitz;
+                begin = TypeGameClass.BLITZ_YES;
+                end = TypeGameClass.ZONE_BLITZ;
             }
             
-            // Any other plan type leaves begin and end at GameNone, so the loop runs once on
-            // GameNone and the method returns null.
+            // Any other plan type leaves begin and end at Undefined, so the loop runs once on
+            // Undefined and the method returns null.
             for (TypeGameClass typeGameClass = begin; typeGameClass <= end; typeGameClass = typeGameClass + 2)
             {
                 byte value = 50;
@@ -384,20 +384,20 @@ namespace Tool.Team
                 
                 switch (typeGameClass)
                 {
-                    case TypeGameClass.Pass: planOffensive.PassVsRun= value; break;
-                    case TypeGameClass.Block: planOffensive.BlockVSTrace= value; break;
-                    case TypeGameClass.Short: planOffensive.ShortVsMiddleLong= value; break;
-                    case TypeGameClass.Tackle: planOffensive.TackleVsLine= value; break;
-                    case TypeGameClass.Direct: planOffensive.DirectVsFeint = value; break;
-                    case TypeGameClass.Rb: planOffensive.RbVSFb = value; break;
+                    case TypeGameClass.PASS: planOffensive.PassVsRun= value; break;
+                    case TypeGameClass.HBTE_BLOCK: planOffensive.BlockVSTrace= value; break;
+                    case TypeGameClass.PASS_SHORT: planOffensive.ShortVsMiddleLong= value; break;
+                    case TypeGameClass.OFF_TACKLE: planOffensive.TackleVsLine= value; break;
+                    case TypeGameClass.DIRECT: planOffensive.DirectVsFeint = value; break;
+                    case TypeGameClass.HB: planOffensive.RbVSFb = value; break;
                     // Inverted like the blitz pair in GetClampPlaybook: the stored value is 100
-                    // minus the Blitz share.
-                    case TypeGameClass.Blitz: planDefensive.WithoutBlitzVsWith = (byte)(100 - value); break;
-                    case TypeGameClass.DbBlitz: planDefensive.DbBlitzVsLbBlitz = value; break;
-                    case TypeGameClass.DlGapC: planDefensive.DlGapCVsDlRush = value; break;
-                    case TypeGameClass.ZoneCover: planDefensive.ZoneCoverVsManCover = value; break;
-                    case TypeGameClass.ManBump: planDefensive.ManBumpVsManShader = value; break;
-                    case TypeGameClass.ZoneBlitz: planDefensive.ZoneBlitzVsLbCover = value; break;
+                    // minus the BLITZ_YES share.
+                    case TypeGameClass.BLITZ_YES: planDefensive.WithoutBlitzVsWith = (byte)(100 - value); break;
+                    case TypeGameClass.BLITZ_DB: planDefensive.DbBlitzVsLbBlitz = value; break;
+                    case TypeGameClass.DL_GAP: planDefensive.DlGapCVsDlRush = value; break;
+                    case TypeGameClass.ZONE: planDefensive.ZoneCoverVsManCover = value; break;
+                    case TypeGameClass.MAN_BUMP: planDefensive.ManBumpVsManShader = value; break;
+                    case TypeGameClass.ZONE_BLITZ: planDefensive.ZoneBlitzVsLbCover = value; break;
                 }
             }
             if (typeGamePlan == TypeGamePlan.OFFENSE)

@@ -271,13 +271,13 @@ namespace ShadowScheduler
             order.Add(Player_Type.QB);
             int nIndex1 = 1;
             int nIndex2 = 0;
-            // Offensive adds two offensive types for each defensive one, Balanced alternates
-            // starting with offense, Defensive alternates starting with defense, and VeryDefensive
+            // Offense adds two offensive types for each defensive one, Offense_Defense alternates
+            // starting with offense, Defense_Offense alternates starting with defense, and Defense
             // adds two defensive types for each offensive one. Any other coach type gives only QB,
             // kicker and punter.
             switch (sqlTeam.TypeCoach)
             {
-                case TypeCoach.Offensive:
+                case TypeCoach.Offense:
                     while (nIndex1 < list1.Count || nIndex2 < list2.Count)
                     {
                         if (nIndex1 < list1.Count) order.Add(list1[nIndex1++]);
@@ -285,21 +285,21 @@ namespace ShadowScheduler
                         if (nIndex2 < list2.Count) order.Add(list2[nIndex2++]);
                     };
                     break;
-                case TypeCoach.Balanced:
+                case TypeCoach.Offense_Defense:
                     while (nIndex1 < list1.Count || nIndex2 < list2.Count)
                     {
                         if (nIndex1 < list1.Count) order.Add(list1[nIndex1++]);
                         if (nIndex2 < list2.Count) order.Add(list2[nIndex2++]);
                     };
                     break;
-                case TypeCoach.Defensive:
+                case TypeCoach.Defense_Offense:
                     while (nIndex1 < list1.Count || nIndex2 < list2.Count)
                     {
                         if (nIndex2 < list2.Count) order.Add(list2[nIndex2++]);
                         if (nIndex1 < list1.Count) order.Add(list1[nIndex1++]);
                     };
                     break;
-                case TypeCoach.VeryDefensive:
+                case TypeCoach.Defense:
                     while (nIndex1 < list1.Count || nIndex2 < list2.Count)
                     {
                         if (nIndex2 < list2.Count) order.Add(list2[nIndex2++]);

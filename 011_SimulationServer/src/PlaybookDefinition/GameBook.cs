@@ -35,9 +35,9 @@ namespace SimulationServer.PlaybookDefinition
 
             // Create all dictionary
             _dicGameClass = new Dictionary<TypeGameClass, List<ulong>>();
-            // Buckets are made only for classes ordered before Default, and the constructor fills
+            // Buckets are made only for classes ordered before DEFAULT_GAME, and the constructor fills
             // only those.
-            for (TypeGameClass i = 0; i < TypeGameClass.Default; ++i)
+            for (TypeGameClass i = 0; i < TypeGameClass.DEFAULT_GAME; ++i)
             {
                 _dicGameClass.Add(i, new List<ulong>());
             }
@@ -74,19 +74,19 @@ namespace SimulationServer.PlaybookDefinition
                 // Game Class
                 foreach (TypeGameClass i in fullGame.ListGameClass)
                 {
-                    // Default and Advanced are kept out of the class buckets and go into their own
+                    // DEFAULT_GAME and ADVANCED are kept out of the class buckets and go into their own
                     // lists, which the purchase checks use.
-                    if (i < TypeGameClass.Default)
+                    if (i < TypeGameClass.DEFAULT_GAME)
                     {
                         _dicGameClass[i].Add(fullGame.Id);
                     }
                     else
                     {
-                        if (i == TypeGameClass.Default)
+                        if (i == TypeGameClass.DEFAULT_GAME)
                         {
                             _defaultGame.Add(fullGame.Id);
                         }
-                        if (i == TypeGameClass.Advanced)
+                        if (i == TypeGameClass.ADVANCED)
                         {
                             _advancedGame.Add(fullGame.Id);
                         }
@@ -184,8 +184,8 @@ namespace SimulationServer.PlaybookDefinition
             bool purchase = false;
             foreach (ulong id in listGame)
             {
-                // If the team's list holds any Advanced game and the team lacks the playbook
-                // option, the list is replaced entirely with the Default games.
+                // If the team's list holds any ADVANCED game and the team lacks the playbook
+                // option, the list is replaced entirely with the DEFAULT_GAME games.
                 if (_advancedGame.Contains(id))
                 {
                     purchase = true;
@@ -652,21 +652,21 @@ namespace SimulationServer.PlaybookDefinition
             foreach (TypeGameClass typeClass in listGameClass)
             {
                 // Pass/run and man/zone coverage classes weigh 10 against 1 for the others, so
-                // they dominate the sort. A game in PassVsRun and Bunch scores 11 and beats one
+                // they dominate the sort. A game in PASS and HBTE_BLOCK scores 11 and beats one
                 // matching three minor classes, which scores 3.
                 value = 1;
                 switch (typeClass)
                 {
-                    case TypeGameClass.PassVsRun:
-                    case TypeGameClass.RunVsPass:
-                    case TypeGameClass.ManCover:
-                    case TypeGameClass.ZoneCover:
+                    case TypeGameClass.PASS:
+                    case TypeGameClass.RUN:
+                    case TypeGameClass.MAN:
+                    case TypeGameClass.ZONE:
                         value = 10;
                         break;
                     default:
                         break;
                 }
-                // Only classes below Default have buckets. A Default or Advanced class in the list
+                // Only classes below DEFAULT_GAME have buckets. A DEFAULT_GAME or ADVANCED class in the list
                 // would throw KeyNotFoundException.
                 foreach (ulong id in _dicGameClass[typeClass])
                 {
@@ -704,61 +704,61 @@ namespace SimulationServer.PlaybookDefinition
             //PassVsRun
             if (_random.RandClamped(100) < sqlPlan.PassVsRun)
             {
-                listGameClass.Add(TypeGameClass.PassVsRun);
+                listGameClass.Add(TypeGameClass.PASS);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.RunVsPass);
+                listGameClass.Add(TypeGameClass.RUN);
             }
 
             //TackleVsLine
             if (_random.RandClamped(100) < sqlPlan.TackleVsLine)
             {
-                listGameClass.Add(TypeGameClass.DirectVSFeint);
+                listGameClass.Add(TypeGameClass.OFF_TACKLE);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.FeintVSDirect);
+                listGameClass.Add(TypeGameClass.LINE);
             }
 
             //DirectVSFeint
             if (_random.RandClamped(100) < sqlPlan.DirectVsFeint)
             {
-                listGameClass.Add(TypeGameClass.DirectOption);
+                listGameClass.Add(TypeGameClass.DIRECT);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.FeintOption);
+                listGameClass.Add(TypeGameClass.FAKE);
             }
 
             // RbVSFb
             if (_random.RandClamped(100) < sqlPlan.RbVSFb)
             {
-                listGameClass.Add(TypeGameClass.RbInside);
+                listGameClass.Add(TypeGameClass.HB);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.RbDash);
+                listGameClass.Add(TypeGameClass.FB);
             }
 
             // BlockVSTrace
             if (_random.RandClamped(100) < sqlPlan.BlockVSTrace)
             {
-                listGameClass.Add(TypeGameClass.Bunch);
+                listGameClass.Add(TypeGameClass.HBTE_BLOCK);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.Spread);
+                listGameClass.Add(TypeGameClass.HBTE_PATH);
             }
 
             // ShortVsMiddleLong
             if (_random.RandClamped(100) < sqlPlan.ShortVsMiddleLong)
             {
-                listGameClass.Add(TypeGameClass.DropPass);
+                listGameClass.Add(TypeGameClass.PASS_SHORT);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.ConservativePass);
+                listGameClass.Add(TypeGameClass.PASS_LONG);
             }
 
             return listGameClass;
@@ -771,31 +771,31 @@ namespace SimulationServer.PlaybookDefinition
             //WBlitzVsNoBlitz
             if (_random.RandClamped(100) < sqlPlan.WithoutBlitzVsWith)
             {
-                listGameClass.Add(TypeGameClass.WithoutBlitz);
+                listGameClass.Add(TypeGameClass.BLITZ_NO);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.WithBlitz);
+                listGameClass.Add(TypeGameClass.BLITZ_YES);
             }
 
             //DlGapCVsDlRush
             if (_random.RandClamped(100) < sqlPlan.DlGapCVsDlRush)
             {
-                listGameClass.Add(TypeGameClass.DlGep);
+                listGameClass.Add(TypeGameClass.DL_GAP);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.DlRush);
+                listGameClass.Add(TypeGameClass.DL_RUSH);
             }
 
             //ZoneCoverVsManCover
             if (_random.RandClamped(100) < sqlPlan.ZoneCoverVsManCover)
             {
-                listGameClass.Add(TypeGameClass.ManCover);
+                listGameClass.Add(TypeGameClass.MAN);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.ZoneCover);
+                listGameClass.Add(TypeGameClass.ZONE);
             }
 
             return listGameClass;

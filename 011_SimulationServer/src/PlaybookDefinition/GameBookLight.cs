@@ -29,9 +29,9 @@ namespace SimulationServer.PlaybookDefinition
             SqlDictionaryFullGame sqlallGame = SqlQuery.Select<SqlJoinGame, SqlDictionaryFullGame>(sqlHandler);
 
             _dicGameClass = new Dictionary<TypeGameClass, List<ulong>>();
-            // NoCondition is excluded, so plays tagged only with it never enter the class index
+            // DEFAULT_GAME is excluded, so plays tagged only with it never enter the class index
             // and never score in GetFitGame.
-            for (TypeGameClass i = TypeGameClass.OffensiveInside; i < TypeGameClass.NoCondition; ++i)
+            for (TypeGameClass i = TypeGameClass.PASS; i < TypeGameClass.DEFAULT_GAME; ++i)
             {
                 _dicGameClass.Add(i, new List<ulong>());
             }
@@ -59,7 +59,7 @@ namespace SimulationServer.PlaybookDefinition
             {
                 foreach (TypeGameClass typeGameClass in game.ListGameClass)
                 {
-                    if (typeGameClass < TypeGameClass.NoCondition)
+                    if (typeGameClass < TypeGameClass.DEFAULT_GAME)
                     {
                         _dicGameClass[typeGameClass].Add(game.Id);
                     }
@@ -143,33 +143,33 @@ namespace SimulationServer.PlaybookDefinition
             List<TypeGameClass> listGameClass = new List<TypeGameClass>();
             int iRand = _random.RandClamped(100);
             if (iRand < sqlPlan.PassRun)
-                listGameClass.Add(TypeGameClass.Pass);
+                listGameClass.Add(TypeGameClass.PASS);
             else
-                listGameClass.Add(TypeGameClass.Run);
+                listGameClass.Add(TypeGameClass.RUN);
 
             iRand = _random.RandClamped(100);
             if (iRand < sqlPlan.TackleLine)
-                listGameClass.Add(TypeGameClass.Line);
+                listGameClass.Add(TypeGameClass.LINE);
             else
-                listGameClass.Add(TypeGameClass.Tackle);
+                listGameClass.Add(TypeGameClass.OFF_TACKLE);
 
             iRand = _random.RandClamped(100);
             if (iRand < sqlPlan.DirectFeint)
-                listGameClass.Add(TypeGameClass.Direct);
+                listGameClass.Add(TypeGameClass.DIRECT);
             else
-                listGameClass.Add(TypeGameClass.Feint);
+                listGameClass.Add(TypeGameClass.FAKE);
 
             iRand = _random.RandClamped(100);
             if (iRand < sqlPlan.HbFb)
-                listGameClass.Add(TypeGameClass.Hb);
+                listGameClass.Add(TypeGameClass.HB);
             else
-                listGameClass.Add(TypeGameClass.Fb);
+                listGameClass.Add(TypeGameClass.FB);
 
             iRand = _random.RandClamped(100);
             if (iRand < sqlPlan.ShortLong)
-                listGameClass.Add(TypeGameClass.Short);
+                listGameClass.Add(TypeGameClass.PASS_SHORT);
             else
-                listGameClass.Add(TypeGameClass.Long);
+                listGameClass.Add(TypeGameClass.PASS_LONG);
 
             return listGameClass;
         }
@@ -178,15 +178,15 @@ namespace SimulationServer.PlaybookDefinition
             List<TypeGameClass> listGameClass = new List<TypeGameClass>();
             int iRand = _random.RandClamped(100);
             if (iRand < sqlPlan.BlitzNoYes)
-                listGameClass.Add(TypeGameClass.Blitz);
+                listGameClass.Add(TypeGameClass.BLITZ_YES);
             else
-                listGameClass.Add(TypeGameClass.No);
+                listGameClass.Add(TypeGameClass.BLITZ_NO);
 
             iRand = _random.RandClamped(100);
             if (iRand < sqlPlan.ZoneMan)
-                listGameClass.Add(TypeGameClass.Zone);
+                listGameClass.Add(TypeGameClass.ZONE);
             else
-                listGameClass.Add(TypeGameClass.Man);
+                listGameClass.Add(TypeGameClass.MAN);
 
             return listGameClass;
         }
@@ -204,10 +204,10 @@ namespace SimulationServer.PlaybookDefinition
                 int iWeight = 1;
                 switch (typeClass)
                 {
-                    case TypeGameClass.Pass:
-                    case TypeGameClass.Run:
-                    case TypeGameClass.Zone:
-                    case TypeGameClass.Man: iWeight = 10; break;
+                    case TypeGameClass.PASS:
+                    case TypeGameClass.RUN:
+                    case TypeGameClass.ZONE:
+                    case TypeGameClass.MAN: iWeight = 10; break;
                         default:
                         break;
                 }

@@ -1551,9 +1551,9 @@ namespace SimulationServer.Simulation
             if (foulStat != null)
             {
                 if (foulStat.TeamIndex == GetAttackIndex())
-                    MotivationEventsDef.Add(TypeMatchMotivationEvent.foul);
+                    MotivationEventsDef.Add(TypeMatchMotivationEvent.OPPONENT_FOUL);
                 else
-                    MotivationEventsOff.Add(TypeMatchMotivationEvent.foul);
+                    MotivationEventsOff.Add(TypeMatchMotivationEvent.OPPONENT_FOUL);
             }
 
             if (scoreStat != null)
@@ -1562,29 +1562,29 @@ namespace SimulationServer.Simulation
                 {
                     case ScoreEvent.TouchDown:
                         if (scoreStat.TeamIndex == GetAttackIndex())
-                            MotivationEventsOff.Add(TypeMatchMotivationEvent.touchdown);
+                            MotivationEventsOff.Add(TypeMatchMotivationEvent.TOUCHDOWN);
                         else
-                            MotivationEventsDef.Add(TypeMatchMotivationEvent.touchdown);
+                            MotivationEventsDef.Add(TypeMatchMotivationEvent.TOUCHDOWN);
                         break;
                     case ScoreEvent.Safety:
                         if (scoreStat.TeamIndex == GetAttackIndex())
-                            MotivationEventsOff.Add(TypeMatchMotivationEvent.safety);
+                            MotivationEventsOff.Add(TypeMatchMotivationEvent.SAFETY);
                         else
-                            MotivationEventsDef.Add(TypeMatchMotivationEvent.safety);
+                            MotivationEventsDef.Add(TypeMatchMotivationEvent.SAFETY);
                         break;
                     case ScoreEvent.FieldGoal:
-                        MotivationEventsOff.Add(TypeMatchMotivationEvent.field_goal);
+                        MotivationEventsOff.Add(TypeMatchMotivationEvent.FIELD_GOAL);
                         break;
                 }
             }
 
             if (firstDownOnPassStat != null || firstDownOnRunStat != null)
             {
-                MotivationEventsOff.Add(TypeMatchMotivationEvent.first_down);
+                MotivationEventsOff.Add(TypeMatchMotivationEvent.FIRSTDOWN);
             }
             else if (sackStat != null)
             {
-                MotivationEventsDef.Add(TypeMatchMotivationEvent.sack);
+                MotivationEventsDef.Add(TypeMatchMotivationEvent.SACK);
             }
 
             if (passStat != null)
@@ -1599,7 +1599,7 @@ namespace SimulationServer.Simulation
                     {
                         if (passStat.TotalProgressionInYards >= 15.0f)
                         {
-                            MotivationEventsOff.Add(TypeMatchMotivationEvent.completion_long);
+                            MotivationEventsOff.Add(TypeMatchMotivationEvent.PASS_15YDS_MORE);
 
                             if (passStat.TotalProgressionInYards >= 15.0f)
                             {
@@ -1611,7 +1611,7 @@ namespace SimulationServer.Simulation
                         else
                         {
                             if (passStat.TotalProgressionInYards <= 5)
-                                MotivationEventsDef.Add(TypeMatchMotivationEvent.completion_short);
+                                MotivationEventsDef.Add(TypeMatchMotivationEvent.OPPONENT_PASS_5YDS_LESS);
                         }
                     }
 
@@ -1622,7 +1622,7 @@ namespace SimulationServer.Simulation
                 else if (passStat.IsIntercepted || passStat.IsDeflected)
                 {
                     if (passStat.IsIntercepted)
-                        MotivationEventsDef.Add(TypeMatchMotivationEvent.interception);
+                        MotivationEventsDef.Add(TypeMatchMotivationEvent.INTERCEPTION);
                     
                     InterceptionStatistic interceptionStat = statEventList.Content.FirstOrDefault(statEvent => statEvent.GetType() == typeof(InterceptionStatistic)) as InterceptionStatistic;
                     if (interceptionStat == null)
@@ -1639,7 +1639,7 @@ namespace SimulationServer.Simulation
                 {
                     if (rushStat.ProgressionInYards >= 4.5f)
                     {
-                        MotivationEventsOff.Add(TypeMatchMotivationEvent.carry_large_gain);
+                        MotivationEventsOff.Add(TypeMatchMotivationEvent.RUN_4_5YDS_MORE);
                         if (rushStat.ProgressionInYards >= 7.0f)
                         {
                             if (!MomentumEventsOff.ContainsKey((ulong)rushStat.PlayerID))
@@ -1676,7 +1676,7 @@ namespace SimulationServer.Simulation
                                 MomentumEventsDef[(ulong)tackleStatistic.PlayerID].Add(TypeMatchMomentumEvent.TACKLE);
                             }
                         }
-                        MotivationEventsDef.Add(TypeMatchMotivationEvent.carry_short_loss);
+                        MotivationEventsDef.Add(TypeMatchMotivationEvent.OPPONENT_RUN_2YDS_LESS);
                     }
                 }
             }
@@ -1684,20 +1684,20 @@ namespace SimulationServer.Simulation
             {
                 if (!fieldGoalStat.IsSuccessFull)
                 {
-                    MotivationEventsDef.Add(TypeMatchMotivationEvent.miss_kick);
+                    MotivationEventsDef.Add(TypeMatchMotivationEvent.OPPONENT_FIELD_GOAL_FAILED);
                 }
             }
             else if (puntStat != null)
             {
-                MotivationEventsDef.Add(TypeMatchMotivationEvent.punt_stort_football);
+                MotivationEventsDef.Add(TypeMatchMotivationEvent.OPPONENT_PUNT);
                 PuntReturnStatistic puntReturnStat = statEventList.Content.FirstOrDefault(statEvent => statEvent.GetType() == typeof(PuntReturnStatistic)) as PuntReturnStatistic;
                 if (puntReturnStat != null && puntReturnStat.ProgressionInYards >= 10.0f)
-                    MotivationEventsDef.Add(TypeMatchMotivationEvent.return_punt);
+                    MotivationEventsDef.Add(TypeMatchMotivationEvent.GO_BACK_ON_PUNT_10YDS_MORE);
             }
             else if (kickOffReturnStat != null)
             {
                 if (kickOffReturnStat.ProgressionInYards >= 22.0f)
-                    MotivationEventsDef.Add(TypeMatchMotivationEvent.return_kickoff);
+                    MotivationEventsDef.Add(TypeMatchMotivationEvent.GO_BACK_ON_KICK_22YDS_MORE);
             }
 
             foreach (var event_ in statEventList.Content)
@@ -1727,16 +1727,16 @@ namespace SimulationServer.Simulation
                 else if (event_.GetType() == typeof(FumbleRecoveryStatistic))
                 {
                     if (event_.TeamIndex == GetAttackIndex())
-                        MotivationEventsDef.Add(TypeMatchMotivationEvent.fumble);
+                        MotivationEventsDef.Add(TypeMatchMotivationEvent.OPPONENT_FUMBLE_RECOVERY);
                     else
-                        MotivationEventsOff.Add(TypeMatchMotivationEvent.fumble);
+                        MotivationEventsOff.Add(TypeMatchMotivationEvent.OPPONENT_FUMBLE_RECOVERY);
                 }
                 else if (event_.GetType() == typeof(InjuryStatistic))
                 {
                     if (event_.TeamIndex == GetAttackIndex())
-                        MotivationEventsDef.Add(TypeMatchMotivationEvent.injury);
+                        MotivationEventsDef.Add(TypeMatchMotivationEvent.OPPONENT_INJURED);
                     else
-                        MotivationEventsOff.Add(TypeMatchMotivationEvent.injury);
+                        MotivationEventsOff.Add(TypeMatchMotivationEvent.OPPONENT_INJURED);
                 }
             }
             

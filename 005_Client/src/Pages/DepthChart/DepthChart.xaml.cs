@@ -77,7 +77,7 @@ namespace Client.Pages.DepthChart
         private Dictionary<Server.Sql.TypeGameGroup, Dictionary<int, Server.Sql.Player_Type>> _dicJob = null;
         private Dictionary<Server.Sql.Player_Type, List<Server.Sql.Player_Type>> _dicInfoAvailable = null;
 
-        private Server.Sql.TypeGameGroup _typeGameGroup = Server.Sql.TypeGameGroup.Attack;
+        private Server.Sql.TypeGameGroup _typeGameGroup = Server.Sql.TypeGameGroup.OFFENSIVE;
 
         private Dictionary<ulong, Server.Sql.Object.SqlPlayerRotation> _dicRotation;
         private bool _loaded = false;
@@ -111,28 +111,28 @@ namespace Client.Pages.DepthChart
 
             _dicJob = new Dictionary<Server.Sql.TypeGameGroup, Dictionary<int, Server.Sql.Player_Type>>();
 
-            _dicJob.Add(Server.Sql.TypeGameGroup.Attack, new Dictionary<int, Server.Sql.Player_Type>());
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobQB, Server.Sql.Player_Type.QB);
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobRB, Server.Sql.Player_Type.HB);
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobFB, Server.Sql.Player_Type.FB);
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobC, Server.Sql.Player_Type.C);
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobG, Server.Sql.Player_Type.G);
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobT, Server.Sql.Player_Type.T);
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobTE, Server.Sql.Player_Type.TE);
-            _dicJob[Server.Sql.TypeGameGroup.Attack].Add((int)JobAttack.JobWR, Server.Sql.Player_Type.WR);
+            _dicJob.Add(Server.Sql.TypeGameGroup.OFFENSIVE, new Dictionary<int, Server.Sql.Player_Type>());
+            _dicJob[Server.Sql.TypeGameGroup.OFFENSIVE].Add((int)JobAttack.JobQB, Server.Sql.Player_Type.QB);
+            _dicJob[Server.Sql.TypeGameGroup.OFFENSIVE].Add((int)JobAttack.JobRB, Server.Sql.Player_Type.HB);
+            _dicJob[Server.Sql.TypeGameGroup.OFFENSIVE].Add((int)JobAttack.JobFB, Server.Sql.Player_Type.FB);
+            _dicJob[Server.Sql.TypeGameGroup.OFFENSIVE].Add((int)JobAttack.JobC, Server.Sql.Player_Type.C);
+            _dicJob[Server.Sql.TypeGameGroup.OFFENSIVE].Add((int)JobAttack.JobG, Server.Sql.Player_Type.G);
+            _dicJob[Server.Sql.TypeGameGroup.OFFENSIVE].Add((int)JobAttack.JobT, Server.Sql.Player_Type.T);
+            _dicJob[Server.Sql.TypeGameGroup.OFFENSIVE].Add((int)JobAttack.JobTE, Server.Sql.Player_Type.TE);
+            _dicJob[Server.Sql.TypeGameGroup.OFFENSIVE].Add((int)JobAttack.JobWR, Server.Sql.Player_Type.WR);
 
-            _dicJob.Add(Server.Sql.TypeGameGroup.Defense, new Dictionary<int, Server.Sql.Player_Type>());
-            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobDT, Server.Sql.Player_Type.DT);
-            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobDE, Server.Sql.Player_Type.DE);
-            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobMLB, Server.Sql.Player_Type.MLB);
-            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobOLB, Server.Sql.Player_Type.OLB);
-            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobCB, Server.Sql.Player_Type.CB);
-            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobSS, Server.Sql.Player_Type.SS);
-            _dicJob[Server.Sql.TypeGameGroup.Defense].Add((int)JtalteViase.JobFS, Server.Sql.Player_Type.FS);
+            _dicJob.Add(Server.Sql.TypeGameGroup.DEFENSIVE, new Dictionary<int, Server.Sql.Player_Type>());
+            _dicJob[Server.Sql.TypeGameGroup.DEFENSIVE].Add((int)JtalteViase.JobDT, Server.Sql.Player_Type.DT);
+            _dicJob[Server.Sql.TypeGameGroup.DEFENSIVE].Add((int)JtalteViase.JobDE, Server.Sql.Player_Type.DE);
+            _dicJob[Server.Sql.TypeGameGroup.DEFENSIVE].Add((int)JtalteViase.JobMLB, Server.Sql.Player_Type.MLB);
+            _dicJob[Server.Sql.TypeGameGroup.DEFENSIVE].Add((int)JtalteViase.JobOLB, Server.Sql.Player_Type.OLB);
+            _dicJob[Server.Sql.TypeGameGroup.DEFENSIVE].Add((int)JtalteViase.JobCB, Server.Sql.Player_Type.CB);
+            _dicJob[Server.Sql.TypeGameGroup.DEFENSIVE].Add((int)JtalteViase.JobSS, Server.Sql.Player_Type.SS);
+            _dicJob[Server.Sql.TypeGameGroup.DEFENSIVE].Add((int)JtalteViase.JobFS, Server.Sql.Player_Type.FS);
 
-            _dicJob.Add(Server.Sql.TypeGameGroup.SpecialTeam, new Dictionary<int, Server.Sql.Player_Type>());
-            _dicJob[Server.Sql.TypeGameGroup.SpecialTeam].Add((int)JobSpecial.JobP, Server.Sql.Player_Type.P);
-            _dicJob[Server.Sql.TypeGameGroup.SpecialTeam].Add((int)JobSpecial.JobK, Server.Sql.Player_Type.K);
+            _dicJob.Add(Server.Sql.TypeGameGroup.SPECIAL, new Dictionary<int, Server.Sql.Player_Type>());
+            _dicJob[Server.Sql.TypeGameGroup.SPECIAL].Add((int)JobSpecial.JobP, Server.Sql.Player_Type.P);
+            _dicJob[Server.Sql.TypeGameGroup.SPECIAL].Add((int)JobSpecial.JobK, Server.Sql.Player_Type.K);
 
             _dicInfoAvailable = new Dictionary<Server.Sql.Player_Type, List<Server.Sql.Player_Type>>();
             // One entry is created for each Player_Type between QB and K.
@@ -322,7 +322,7 @@ namespace Client.Pages.DepthChart
 
             _loaded = true;
 
-            _typeGameGroup = Server.Sql.TypeGameGroup.Attack;
+            _typeGameGroup = Server.Sql.TypeGameGroup.OFFENSIVE;
 
             // The combo items follow TypeGameGroup order with an offset of one (Attack is index
             // 0), so this cast and the one in ComboTypeGame_SelectionChanged assume the enum
@@ -532,13 +532,13 @@ namespace Client.Pages.DepthChart
             int max = 0;
             switch (_typeGameGroup)
             {
-                case Server.Sql.TypeGameGroup.Attack:
+                case Server.Sql.TypeGameGroup.OFFENSIVE:
                     max = (int)JobAttack.JobLast;
                     break;
-                case Server.Sql.TypeGameGroup.Defense:
+                case Server.Sql.TypeGameGroup.DEFENSIVE:
                     max = (int)JtalteViase.JobLast;
                     break;
-                case Server.Sql.TypeGameGroup.SpecialTeam:
+                case Server.Sql.TypeGameGroup.SPECIAL:
                     max = (int)JobSpecial.JobLast;
                     break;
                 default:

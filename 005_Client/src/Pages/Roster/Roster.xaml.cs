@@ -425,13 +425,13 @@ namespace Client.Pages.Roster
             switch (TypeRoster)
             {
                 case 1:
-                    View.FilterRowList(TypeGameGroup.Offensive);
+                    View.FilterRowList(TypeGameGroup.OFFENSIVE);
                     break;
                 case 2:
-                    View.FilterRowList(TypeGameGroup.Defensive);
+                    View.FilterRowList(TypeGameGroup.DEFENSIVE);
                     break;
                 case 3:
-                    View.FilterRowList(TypeGameGroup.Special);
+                    View.FilterRowList(TypeGameGroup.SPECIAL);
                     break;
             }
             View.RefreshJobsPlayersList();
@@ -659,7 +659,7 @@ namespace Client.Pages.Roster
         /// </summary>
         private void Button_ClickOffensive(object sender, RoutedEventArgs e)
         {
-            View.FilterRowList(TypeGameGroup.Offensive);
+            View.FilterRowList(TypeGameGroup.OFFENSIVE);
             View.RefreshJobsPlayersList();
             VisualStateManager.GoToState(this, "Offensive", true);
             VisualStateManager.GoToState(this, "Loaded", true);
@@ -668,7 +668,7 @@ namespace Client.Pages.Roster
 
         private void Button_ClickDefensive(object sender, RoutedEventArgs e)
         {
-            View.FilterRowList(TypeGameGroup.Defensive);
+            View.FilterRowList(TypeGameGroup.DEFENSIVE);
             View.RefreshJobsPlayersList();
             VisualStateManager.GoToState(this, "Defensive", true);
             ClearJobInfo();
@@ -676,7 +676,7 @@ namespace Client.Pages.Roster
 
         private void Button_ClickSpecial(object sender, RoutedEventArgs e)
         {
-            View.FilterRowList(TypeGameGroup.Special);
+            View.FilterRowList(TypeGameGroup.SPECIAL);
             View.RefreshJobsPlayersList();
             VisualStateManager.GoToState(this, "Special", true);
             ClearJobInfo();
@@ -1067,13 +1067,13 @@ namespace Client.Pages.Roster
             switch (TypeRoster)
             {
                 case 1:
-                    View.FilterRowList(TypeGameGroup.Offensive);
+                    View.FilterRowList(TypeGameGroup.OFFENSIVE);
                     break;
                 case 2:
-                    View.FilterRowList(TypeGameGroup.Defensive);
+                    View.FilterRowList(TypeGameGroup.DEFENSIVE);
                     break;
                 case 3:
-                    View.FilterRowList(TypeGameGroup.Special);
+                    View.FilterRowList(TypeGameGroup.SPECIAL);
                     break;
             }
             View.RefreshJobsPlayersList();
@@ -1083,7 +1083,7 @@ namespace Client.Pages.Roster
         }
 
         /// <summary>
-        /// The first position tab. It filters QB, WLB or P by TypeRoster and switches to the
+        /// The first position tab. It filters QB, DTDE or P by TypeRoster and switches to the
         /// numeric characteristic layout.
         /// </summary>
         private void Type1_Click(object sender, RoutedEventArgs e)
@@ -1108,7 +1108,7 @@ namespace Client.Pages.Roster
                     View.FilterRowList(TypeGameGroup.QB);
                     break;
                 case 2:
-                    View.FilterRowList(TypeGameGroup.WLB);
+                    View.FilterRowList(TypeGameGroup.DTDE);
                     break;
                 case 3:
                     View.FilterRowList(TypeGameGroup.P);
@@ -1120,7 +1120,7 @@ namespace Client.Pages.Roster
         }
 
         /// <summary>
-        /// Practice tab: 1 shows Practice, 2 Training and 3 K.
+        /// Practice tab: 1 shows PRACTICE_OFF, 2 PRACTICE_DEF and 3 K.
         /// </summary>
         private void Practice_Click(object sender, RoutedEventArgs e)
         {
@@ -1140,10 +1140,10 @@ namespace Client.Pages.Roster
             switch (TypeRoster)
             {
                 case 1:
-                    View.FilterRowList(TypeGameGroup.Practice);
+                    View.FilterRowList(TypeGameGroup.PRACTICE_OFF);
                     break;
                 case 2:
-                    View.FilterRowList(TypeGameGroup.Training);
+                    View.FilterRowList(TypeGameGroup.PRACTICE_DEF);
                     break;
                 case 3:
                     View.FilterRowList(TypeGameGroup.K);
@@ -1173,10 +1173,10 @@ namespace Client.Pages.Roster
                     View.FilterRowList(TypeGameGroup.RB);
                     break;
                 case 2:
-                    View.FilterRowList(TypeGameGroup.LB);
+                    View.FilterRowList(TypeGameGroup.MLB);
                     break;
                 case 3:
-                    View.FilterRowList(TypeGameGroup.KICK);
+                    View.FilterRowList(TypeGameGroup.K);
                     break;
             }
             View.RefreshJobsPlayersList();
@@ -1202,10 +1202,10 @@ namespace Client.Pages.Roster
             switch (TypeRoster)
             {
                 case 1:
-                    View.FilterRowList(TypeGameGroup.OL);
+                    View.FilterRowList(TypeGameGroup.CGT);
                     break;
                 case 2:
-                    View.FilterRowList(TypeGameGroup.DB);
+                    View.FilterRowList(TypeGameGroup.CB);
                     break;
             }
             View.RefreshJobsPlayersList();
@@ -1231,7 +1231,7 @@ namespace Client.Pages.Roster
             switch (TypeRoster)
             {
                 case 1:
-                    View.FilterRowList(TypeGameGroup.WR);
+                    View.FilterRowList(TypeGameGroup.WRTE);
                     break;
             }
             View.RefreshJobsPlayersList();

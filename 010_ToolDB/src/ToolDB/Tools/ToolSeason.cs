@@ -415,15 +415,15 @@ namespace ToolDB.Tools
          Dictionary<TypePlayerGroup, RankStatsList> groupsFame = new Dictionary<TypePlayerGroup, RankStatsList>();
 
 
-         groupsFame.Add(TypePlayerGroup.SGA, new RankStatsList {
+         groupsFame.Add(TypePlayerGroup.QB, new RankStatsList {
                                             GroupStats = new List<PlayerRankStats>()
                                          });
          // The same filter object is reused for every group, with only TypePlayerGroup changed
          // before each select.
-         SqlFilterStatsJoin filterStat = new SqlFilterStatsJoin { IdWorld = idWorld, TypeLeague = typeLeague, Season = (uint)season, TypePlayerGroup = TypePlayerGroup.SGA };
+         SqlFilterStatsJoin filterStat = new SqlFilterStatsJoin { IdWorld = idWorld, TypeLeague = typeLeague, Season = (uint)season, TypePlayerGroup = TypePlayerGroup.QB };
          SqlDictionaryStatsJoin stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersSGA = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.SGA));
-         groupsFame[TypePlayerGroup.SGA].nbPlayers = playersSGA.Count;
+         List<SqlPlayerAllFieldJoin> playersSGA = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.QB));
+         groupsFame[TypePlayerGroup.QB].nbPlayers = playersSGA.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersSGA)
          {
@@ -443,19 +443,19 @@ namespace ToolDB.Tools
                Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.PASSING_ATT && stat1.TypeStat <= TypeStat.TACKLE_RAFFUT),
             };
 
-            groupsFame[TypePlayerGroup.SGA].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.QB].GroupStats.Add(playerRankStats);
          }
 
 
-         groupsFame.Add(TypePlayerGroup.MilieuRelayeur, new RankStatsList
+         groupsFame.Add(TypePlayerGroup.HB, new RankStatsList
          {
             GroupStats = new List<PlayerRankStats>()
          });
 
-         filterStat.TypePlayerGroup = TypePlayerGroup.MilieuRelayeur;
+         filterStat.TypePlayerGroup = TypePlayerGroup.HB;
          stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersMR = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.MilieuRelayeur));
-         groupsFame[TypePlayerGroup.MilieuRelayeur].nbPlayers = playersMR.Count;
+         List<SqlPlayerAllFieldJoin> playersMR = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.HB));
+         groupsFame[TypePlayerGroup.HB].nbPlayers = playersMR.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersMR)
          {
@@ -475,18 +475,18 @@ namespace ToolDB.Tools
             playerRankStats.Value2 = nbPoints != 0 ? playerRankStats.Value1 / nbPoints : 0;
             playerRankStats.Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.PASSING_ATT && stat1.TypeStat <= TypeStat.TACKLE_RAFFUT);
 
-            groupsFame[TypePlayerGroup.MilieuRelayeur].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.HB].GroupStats.Add(playerRankStats);
          }
 
 
-         groupsFame.Add(TypePlayerGroup.ArriereMilieuLateral, new RankStatsList
+         groupsFame.Add(TypePlayerGroup.WR, new RankStatsList
          {
             GroupStats = new List<PlayerRankStats>()
          });
-         filterStat.TypePlayerGroup = TypePlayerGroup.ArriereMilieuLateral;
+         filterStat.TypePlayerGroup = TypePlayerGroup.WR;
          stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersAML = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.ArriereMilieuLateral));
-         groupsFame[TypePlayerGroup.ArriereMilieuLateral].nbPlayers = playersAML.Count;
+         List<SqlPlayerAllFieldJoin> playersAML = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.WR));
+         groupsFame[TypePlayerGroup.WR].nbPlayers = playersAML.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersAML)
          {
@@ -505,18 +505,18 @@ namespace ToolDB.Tools
             playerRankStats.Value2 = nbNotes != 0 ? playerRankStats.Value1 / nbNotes : 0;
             playerRankStats.Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.PASSING_ATT && stat1.TypeStat <= TypeStat.TACKLE_RAFFUT);
 
-            groupsFame[TypePlayerGroup.ArriereMilieuLateral].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.WR].GroupStats.Add(playerRankStats);
          }
 
 
-         groupsFame.Add(TypePlayerGroup.Central, new RankStatsList
+         groupsFame.Add(TypePlayerGroup.TE, new RankStatsList
          {
             GroupStats = new List<PlayerRankStats>()
          });
-         filterStat.TypePlayerGroup = TypePlayerGroup.Central;
+         filterStat.TypePlayerGroup = TypePlayerGroup.TE;
          stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersC = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.Central));
-         groupsFame[TypePlayerGroup.Central].nbPlayers = playersC.Count;
+         List<SqlPlayerAllFieldJoin> playersC = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.TE));
+         groupsFame[TypePlayerGroup.TE].nbPlayers = playersC.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersC)
          {
@@ -538,18 +538,18 @@ namespace ToolDB.Tools
                Value3 = stat.Where(stat1 => stat1.TypeStat == TypeStat.RECEPT_YDS_RUN).Sum(stat1 => stat1.Value),
             };
 
-            groupsFame[TypePlayerGroup.Central].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.TE].GroupStats.Add(playerRankStats);
          }
 
 
-         groupsFame.Add(TypePlayerGroup.Defenseur, new RankStatsList
+         groupsFame.Add(TypePlayerGroup.OL, new RankStatsList
          {
             GroupStats = new List<PlayerRankStats>()
          });
-         filterStat.TypePlayerGroup = TypePlayerGroup.Defenseur;
+         filterStat.TypePlayerGroup = TypePlayerGroup.OL;
          stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersD = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.Defenseur));
-         groupsFame[TypePlayerGroup.Defenseur].nbPlayers = playersD.Count;
+         List<SqlPlayerAllFieldJoin> playersD = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.OL));
+         groupsFame[TypePlayerGroup.OL].nbPlayers = playersD.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersD)
          {
@@ -568,18 +568,18 @@ namespace ToolDB.Tools
                Value2 = nbGb == 0 ? 0 : nbGbp / nbGb,
             };
 
-            groupsFame[TypePlayerGroup.Defenseur].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.OL].GroupStats.Add(playerRankStats);
          }
 
 
-         groupsFame.Add(TypePlayerGroup.Gardien, new RankStatsList
+         groupsFame.Add(TypePlayerGroup.DL, new RankStatsList
          {
             GroupStats = new List<PlayerRankStats>()
          });
-         filterStat.TypePlayerGroup = TypePlayerGroup.Gardien;
+         filterStat.TypePlayerGroup = TypePlayerGroup.DL;
          stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersG = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.Gardien));
-         groupsFame[TypePlayerGroup.Gardien].nbPlayers = playersG.Count;
+         List<SqlPlayerAllFieldJoin> playersG = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.DL));
+         groupsFame[TypePlayerGroup.DL].nbPlayers = playersG.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersG)
          {
@@ -592,18 +592,18 @@ namespace ToolDB.Tools
                Value2 = stat.Count(stat1 => stat1.TypeStat == TypeStat.SACK),
             };
 
-            groupsFame[TypePlayerGroup.Gardien].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.DL].GroupStats.Add(playerRankStats);
          }
 
 
-         groupsFame.Add(TypePlayerGroup.Attaquant, new RankStatsList
+         groupsFame.Add(TypePlayerGroup.LB, new RankStatsList
          {
             GroupStats = new List<PlayerRankStats>()
          });
-         filterStat.TypePlayerGroup = TypePlayerGroup.Attaquant;
+         filterStat.TypePlayerGroup = TypePlayerGroup.LB;
          stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersA = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.Attaquant));
-         groupsFame[TypePlayerGroup.Attaquant].nbPlayers = playersA.Count;
+         List<SqlPlayerAllFieldJoin> playersA = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.LB));
+         groupsFame[TypePlayerGroup.LB].nbPlayers = playersA.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersA)
          {
@@ -617,18 +617,18 @@ namespace ToolDB.Tools
                Value3 = stat.Count(stat1 => stat1.TypeStat == TypeStat.TACKLE && stat1.Value == 1),
             };
 
-            groupsFame[TypePlayerGroup.Attaquant].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.LB].GroupStats.Add(playerRankStats);
          }
 
 
-         groupsFame.Add(TypePlayerGroup.Ailier, new RankStatsList
+         groupsFame.Add(TypePlayerGroup.DB, new RankStatsList
          {
             GroupStats = new List<PlayerRankStats>()
          });
-         filterStat.TypePlayerGroup = TypePlayerGroup.Ailier;
+         filterStat.TypePlayerGroup = TypePlayerGroup.DB;
          stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersAi = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.Ailier));
-         groupsFame[TypePlayerGroup.Ailier].nbPlayers = playersAi.Count;
+         List<SqlPlayerAllFieldJoin> playersAi = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.DB));
+         groupsFame[TypePlayerGroup.DB].nbPlayers = playersAi.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersAi)
          {
@@ -642,12 +642,12 @@ namespace ToolDB.Tools
                Value3 = stat.Count(stat1 => stat1.TypeStat == TypeStat.TACKLE && stat1.Value == 1),
             };
 
-            groupsFame[TypePlayerGroup.Ailier].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.DB].GroupStats.Add(playerRankStats);
          }
 
          Program.Logger.LogInfo(idWorld + " : Update Fame, Resistance, Year..." + typeLeague);
 
-         // Players in the Capitaine and Entraineur groups skip the fame step. Every other group
+         // Players in the P and K groups skip the fame step. Every other group
          // must have been filled above, or the dictionary lookup throws.
          foreach (SqlPlayerAllFieldJoin player in players.DataList)
          {
@@ -666,8 +666,8 @@ namespace ToolDB.Tools
 
 
             if (
-                player.TypePlayerGroup != TypePlayerGroup.Capitaine &&
-                player.TypePlayerGroup != TypePlayerGroup.Entraineur
+                player.TypePlayerGroup != TypePlayerGroup.P &&
+                player.TypePlayerGroup != TypePlayerGroup.K
                )
             {
                for (int i = 0;i < 3;i++)

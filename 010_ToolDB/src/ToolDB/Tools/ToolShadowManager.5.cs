@@ -111,9 +111,9 @@ namespace ToolDB.Tools
                             case Player_Type.FB:
                             case Player_Type.TE:
                             case Player_Type.C:
-                                if (sqlTeam.TypeCoach == TypeCoach.Forward1)
+                                if (sqlTeam.TypeCoach == TypeCoach.Offense)
                                     adder += 10f;
-                                if (sqlTeam.TypeCoach == TypeCoach.Forward2)
+                                if (sqlTeam.TypeCoach == TypeCoach.Offense_Defense)
                                     adder += 5f;
                                 break;
                             case Player_Type.DE:
@@ -123,9 +123,9 @@ namespace ToolDB.Tools
                             case Player_Type.FS:
                             case Player_Type.CB:
                             case Player_Type.SS:
-                                if (sqlTeam.TypeCoach == TypeCoach.Forward4)
+                                if (sqlTeam.TypeCoach == TypeCoach.Defense)
                                     adder += 10f;
-                                if (sqlTeam.TypeCoach == TypeCoach.Forward3)
+                                if (sqlTeam.TypeCoach == TypeCoach.Defense_Offense)
                                     adder += 5f;
                                 break;
 
@@ -284,9 +284,9 @@ namespace ToolDB.Tools
                         case Player_Type.FB:
                         case Player_Type.TE:
                         case Player_Type.C:
-                            if (sqlTeam.TypeCoach == TypeCoach.Forward1)
+                            if (sqlTeam.TypeCoach == TypeCoach.Offense)
                                 adder += 10f;
-                            if (sqlTeam.TypeCoach == TypeCoach.Forward2)
+                            if (sqlTeam.TypeCoach == TypeCoach.Offense_Defense)
                                 adder += 5f;
                             break;
                         case Player_Type.DE:
@@ -296,9 +296,9 @@ namespace ToolDB.Tools
                         case Player_Type.FS:
                         case Player_Type.CB:
                         case Player_Type.SS:
-                            if (sqlTeam.TypeCoach == TypeCoach.Forward4)
+                            if (sqlTeam.TypeCoach == TypeCoach.Defense)
                                 adder += 10f;
-                            if (sqlTeam.TypeCoach == TypeCoach.Forward3)
+                            if (sqlTeam.TypeCoach == TypeCoach.Defense_Offense)
                                 adder += 5f;
                             break;
                     }

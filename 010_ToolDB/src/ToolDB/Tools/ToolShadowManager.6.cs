@@ -89,11 +89,11 @@ namespace ToolDB.Tools
                             case Player_Type.FS:
                             case Player_Type.P:
                             case Player_Type.K:
-                                if (sqlTeam.TypeCoach == TypeCoach.DefenseOffense)
+                                if (sqlTeam.TypeCoach == TypeCoach.Defense_Offense)
                                 {
                                     increment += 10f;
                                 }
-                                if (sqlTeam.TypeCoach == TypeCoach.SpecialOffense)
+                                if (sqlTeam.TypeCoach == TypeCoach.Offense)
                                 {
                                     increment += 5f;
                                 }
@@ -105,11 +105,11 @@ namespace ToolDB.Tools
                             case Player_Type.QB:
                             case Player_Type.HB:
                             case Player_Type.FB:
-                                if (sqlTeam.TypeCoach == TypeCoach.Specialist)
+                                if (sqlTeam.TypeCoach == TypeCoach.Defense)
                                 {
                                     increment += 10f;
                                 }
-                                if (sqlTeam.TypeCoach == TypeCoach.OffenseDefense)
+                                if (sqlTeam.TypeCoach == TypeCoach.Offense_Defense)
                                 {
                                     increment += 5f;
                                 }

@@ -100,8 +100,8 @@ namespace ToolDB.Tools
                 sqlTeam.Latitude = (TypeLatitude)random.Next(1, 4);
                 sqlTeam.TypeCoach = (TypeCoach)random.Next(1, 5);
                 sqlTeam.IdOwner = 0;
-                sqlTeam.TypePlaybookAtt = TypeGameClass.AttCommon;
-                sqlTeam.TypePlaybookDef = TypeGameClass.DefCommon;
+                sqlTeam.TypePlaybookAtt = TypeGameClass.POWER_FOOTBALL;
+                sqlTeam.TypePlaybookDef = TypeGameClass.UNIVERSAL;
                 // On a failed insert the loop stops and returns false. Any teams already inserted
                 // are kept.
                 result = SqlQuery.Insert<SqlTableTeam>(sqlTeam, sqlHandler).Status;
@@ -134,8 +134,8 @@ namespace ToolDB.Tools
                 if (!sqlFullGames.StatusInfoValue.Status) return false;
 
                 Dictionary<TypeGameClass, SqlGamePlanLight> dicGameClass = new Dictionary<TypeGameClass, SqlGamePlanLight>();
-                // This relies on TypeGameClass values from OneRun to EightPunt being contiguous.
-                for (TypeGameClass typeGameClass = TypeGameClass.OneRun; typeGameClass <= TypeGameClass.EightPunt; ++typeGameClass)
+                // This relies on TypeGameClass values from POWER_FOOTBALL to THREE_THREE_FIVE being contiguous.
+                for (TypeGameClass typeGameClass = TypeGameClass.POWER_FOOTBALL; typeGameClass <= TypeGameClass.THREE_THREE_FIVE; ++typeGameClass)
                 {
                     SqlGamePlanLight sqlGame = TeamOperation.Instance.GetClampPlaybook(typeGameClass, sqlFullGames);
                     dicGameClass.Add(typeGameClass, sqlGame);

@@ -588,14 +588,14 @@ namespace ToolDB.Tools
                 // five new sessions exist for the team.
                 for (uint i = 0; i < 5; )
                 {
-                    // rand.Next(9)+1 gives groups 1 to 9. MIDD_OFFE is folded into MIDD, and MIDD
-                    // then pairs with MIDD_OFFE as its second group. Every other group pairs with
-                    // MIDD_NONE.
+                    // rand.Next(9)+1 gives groups 1 to 9. TE is folded into OL, and OL
+                    // then pairs with TE as its second group. Every other group pairs with
+                    // TYPE_PLAYERGROUPE_UNDEFINED.
                     TypePlayerGroup group1 = (TypePlayerGroup)(rand.Next(9) + 1);
-                    if(group1 == TypePlayerGroup.MIDD_OFFE)
-                        group1 = TypePlayerGroup.MIDD;
+                    if(group1 == TypePlayerGroup.TE)
+                        group1 = TypePlayerGroup.OL;
 
-                    TypePlayerGroup group2 = group1 == TypePlayerGroup.MIDD ? TypePlayerGroup.MIDD_OFFE : TypePlayerGroup.MIDD_NONE;
+                    TypePlayerGroup group2 = group1 == TypePlayerGroup.OL ? TypePlayerGroup.TE : TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
                     // One of the three session types listed for the group is picked with equal
                     // chance.
                     TypeTraining typeTraining = trainings[(uint)group1][rand.Next(3)];
@@ -1266,9 +1266,9 @@ namespace ToolDB.Tools
                         break;
 
                     case TypeTraining.BloodGame:
-                        // BloodGame excludes groups strictly between MIDD_NONE and HC_ON. This
+                        // BloodGame excludes groups strictly between TYPE_PLAYERGROUPE_UNDEFINED and HC_ON. This
                         // depends on the enum order of TypePlayerGroup.
-                        if (player.TypePlayerGroup > TypePlayerGroup.MIDD_NONE
+                        if (player.TypePlayerGroup > TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED
                             && player.TypePlayerGroup < TypePlayerGroup.HC_ON)
                         {
                             continue;
