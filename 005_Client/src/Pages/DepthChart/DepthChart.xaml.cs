@@ -324,9 +324,9 @@ namespace Client.Pages.DepthChart
 
             _typeGameGroup = Server.Sql.TypeGameGroup.OFFENSIVE;
 
-            // The combo items follow TypeGameGroup order with an offset of one (Attack is index
+            // The combo items follow TypeGameGroup order with an offset of one (OFFENSIVE is index
             // 0), so this cast and the one in ComboTypeGame_SelectionChanged assume the enum
-            // values for Attack, Defense and SpecialTeam are consecutive and start at 1.
+            // values for OFFENSIVE, DEFENSIVE and SPECIAL are consecutive and start at 1.
             ComboTypeGame.SelectedIndex = ((int)_typeGameGroup) - 1;
             UpdateDepthChartList();
 
