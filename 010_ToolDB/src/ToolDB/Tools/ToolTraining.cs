@@ -158,7 +158,7 @@ namespace ToolDB.Tools
                     // left after the loop is what gets passed when regenerating trainings below.
                     typeLeague = (TypeLeague)teams.Data[currentIdTeam].League;
 
-                    // Home games compare against the team's plain bonus columns and away games
+                    // ATTACK games compare against the team's plain bonus columns and DEFENSE games
                     // against the Def columns. That is why two sets are kept.
                     oldBonus = new FormationBonus()
                     {
@@ -212,8 +212,8 @@ namespace ToolDB.Tools
                         TypeBonusHC hc = (TypeBonusHC)bonusAssitants.Data[(ulong)assitant].IdTypeBonusHC.Value;
                         TypeBonusGM gm = (TypeBonusGM)bonusHCs.Data[(ulong)hc].IdTypeBonusGM.Value;
                         // Matches add 15, 10 and 5, so the bonus is at most 30. Neutral games,
-                        // which are neither Home nor Away, add nothing.
-                        if (game.TypeGameGeneral == TypeGameGeneral.Home)
+                        // which are neither ATTACK nor DEFENSE, add nothing.
+                        if (game.TypeGameGeneral == TypeGameGeneral.ATTACK)
                         {
                             if (oldBonus.BonusAssist == assitant)
                             {
@@ -230,7 +230,7 @@ namespace ToolDB.Tools
                                 bonus += 5;
                             }
                         }
-                        else if (game.TypeGameGeneral == TypeGameGeneral.Away)
+                        else if (game.TypeGameGeneral == TypeGameGeneral.DEFENSE)
                         {
                             if (curBonus.BonusAssist == assitant)
                             {
@@ -302,23 +302,23 @@ namespace ToolDB.Tools
                         break;
 
                     case TypeTraining.MatchModifier1:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic1, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.PLAYBOOK_MALUS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifier2:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic1, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.PLAYBOOK_MALUS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifierGame1:
-                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.Game1, sqlHandler);
+                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.GAME_BONUS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifierGame2:
-                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.Game1, sqlHandler);
+                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.GAME_BONUS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifierGame3:
-                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.Game1, sqlHandler);
+                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.GAME_BONUS, sqlHandler);
                         break;
 
                     case TypeTraining.Game:
@@ -337,27 +337,27 @@ namespace ToolDB.Tools
                         break;
 
                     case TypeTraining.MatchModifier3:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic2, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.PLAYBOOK_BONUS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifier4:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic2, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.PLAYBOOK_BONUS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifier5:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Future, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.CHARACTERISTICS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifier6:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Future, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.CHARACTERISTICS, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifier7:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Fever, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.LEADER, sqlHandler);
                         break;
 
                     case TypeTraining.MatchModifier8:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Fever, sqlHandler);
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.LEADER, sqlHandler);
                         break;
                 }
 
@@ -588,14 +588,14 @@ namespace ToolDB.Tools
                 // five new sessions exist for the team.
                 for (uint i = 0; i < 5; )
                 {
-                    // rand.Next(9)+1 gives groups 1 to 9. MIDD_OFFE is folded into MIDD, and MIDD
-                    // then pairs with MIDD_OFFE as its second group. Every other group pairs with
-                    // MIDD_NONE.
+                    // rand.Next(9)+1 gives groups 1 to 9. TE is folded into OL, and OL
+                    // then pairs with TE as its second group. Every other group pairs with
+                    // TYPE_PLAYERGROUPE_UNDEFINED.
                     TypePlayerGroup group1 = (TypePlayerGroup)(rand.Next(9) + 1);
-                    if(group1 == TypePlayerGroup.MIDD_OFFE)
-                        group1 = TypePlayerGroup.MIDD;
+                    if(group1 == TypePlayerGroup.TE)
+                        group1 = TypePlayerGroup.OL;
 
-                    TypePlayerGroup group2 = group1 == TypePlayerGroup.MIDD ? TypePlayerGroup.MIDD_OFFE : TypePlayerGroup.MIDD_NONE;
+                    TypePlayerGroup group2 = group1 == TypePlayerGroup.OL ? TypePlayerGroup.TE : TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
                     // One of the three session types listed for the group is picked with equal
                     // chance.
                     TypeTraining typeTraining = trainings[(uint)group1][rand.Next(3)];
@@ -1188,8 +1188,8 @@ namespace ToolDB.Tools
             }
             foreach (SqlPlayerAllFieldJoin player in players)
             {
-                // Each selected player gets one Mental match modifier row per Recovery session.
-                if (!MatchModifierTraining((uint)training.IdTeam, player.Id, TypeMatchModifier.Mental, sqlHandler))
+                // Each selected player gets one MORAL match modifier row per Recovery session.
+                if (!MatchModifierTraining((uint)training.IdTeam, player.Id, TypeMatchModifier.MORAL, sqlHandler))
                 {
                     return false;
                 }
@@ -1206,7 +1206,7 @@ namespace ToolDB.Tools
             }
             foreach (SqlPlayerAllFieldJoin player in players)
             {
-                if (!MatchModifierTraining((uint)training.IdTeam, player.Id, TypeMatchModifier.Physic3, sqlHandler))
+                if (!MatchModifierTraining((uint)training.IdTeam, player.Id, TypeMatchModifier.STAMINA, sqlHandler))
                 {
                     return false;
                 }
@@ -1266,9 +1266,9 @@ namespace ToolDB.Tools
                         break;
 
                     case TypeTraining.BloodGame:
-                        // BloodGame excludes groups strictly between MIDD_NONE and HC_ON. This
+                        // BloodGame excludes groups strictly between TYPE_PLAYERGROUPE_UNDEFINED and HC_ON. This
                         // depends on the enum order of TypePlayerGroup.
-                        if (player.TypePlayerGroup > TypePlayerGroup.MIDD_NONE
+                        if (player.TypePlayerGroup > TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED
                             && player.TypePlayerGroup < TypePlayerGroup.HC_ON)
                         {
                             continue;
