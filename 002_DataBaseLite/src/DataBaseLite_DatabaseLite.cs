@@ -116,7 +116,7 @@ namespace DataBaseLite
         {
             // The scout type is reset before the insert, so a new shortlist entry never keeps the
             // type it came in with.
-            sqlObject.TypeScout = TypeScout.vide;
+            sqlObject.TypeScout = TypeScout.NONE;
             SqlQuery.Insert<SqlTableTeamShortList, SqlTeamShortList>(sqlObject, DBConfig.DBConfig.GetWorldParameter(idWorld));
             // The insert's status is not kept, so the event reports that the job finished, not
             // whether it succeeded.

@@ -77,7 +77,7 @@ namespace Client
             // defaults: no world, Advanced league, UTC time zone.
             DataView.FilterWorld = null;
 			DataView.FilterLeague = TypeLeague.PRO;
-			DataView.FilterTimezone = TypeTimezone.UTC;
+			DataView.FilterTimezone = TypeTimezone.GMT_0_0;
 			DataView.SelectedObjectives.Clear();
             // An IdTeam of 0 clears the header so it shows no team until a new row is picked.
             m_teamHeader.IdTeam = 0;
@@ -120,22 +120,22 @@ namespace Client
 			TypeManager type = DataView.ManagerType;
 			switch (type)
 			{
-				case TypeManager.GeneralManager:
+				case TypeManager.GENERAL_MANAGER:
 					// Only a general manager sets all three objectives. Each manager type must
 					// already be a key in SelectedObjectives, which GoalSelectionChange fills, or
 					// the indexer throws; Clear empties it, so goals must be picked again after a
 					// reset.
-					newTeam.IdObjectiveHead = (int)DataView.SelectedObjectives[TypeManager.PlayerManager].Id;
-					newTeam.IdObjectiveAtt = (int)DataView.SelectedObjectives[TypeManager.AttackManager].Id;
-					newTeam.IdObjectiveDef = (int)DataView.SelectedObjectives[TypeManager.DefenseManager].Id;
+					newTeam.IdObjectiveHead = (int)DataView.SelectedObjectives[TypeManager.HEAD_COACH].Id;
+					newTeam.IdObjectiveAtt = (int)DataView.SelectedObjectives[TypeManager.ASSIST_ATT].Id;
+					newTeam.IdObjectiveDef = (int)DataView.SelectedObjectives[TypeManager.ASSIST_DEF].Id;
 					break;
-				case TypeManager.AttackManager:
+				case TypeManager.ASSIST_ATT:
 					break;
-				case TypeManager.DefenseManager:
+				case TypeManager.ASSIST_DEF:
 					break;
-				case TypeManager.PlayerManager:
+				case TypeManager.HEAD_COACH:
 					break;
-				case TypeManager.SpecialGeneralManager:
+				case TypeManager.OWNER:
 					break;
 			}
 			return newTeam;
@@ -170,8 +170,8 @@ namespace Client
 			{
 				// Only general manager types may create a new team; every other type is sent back
 				// to picking an existing team.
-				if ((view.ManagerType == Server.Sql.TypeManager.GeneralManager) ||
-					(view.ManagerType == Server.Sql.TypeManager.SpecialGeneralManager))
+				if ((view.ManagerType == Server.Sql.TypeManager.GENERAL_MANAGER) ||
+					(view.ManagerType == Server.Sql.TypeManager.OWNER))
 				{
 					view.Mode = CharacterInscriptionView.InscriptionMode.Creation;
 					VisualStateManager.GoToState(this, "ApplyCriteriaCreation", true);
@@ -301,8 +301,8 @@ namespace Client
             if (team != null && view != null)
             {
 				view.GetFullTeam(team.Id, null, team.IdWorld.Value);
-				if ((view.ManagerType == Server.Sql.TypeManager.GeneralManager) ||
-					(view.ManagerType == Server.Sql.TypeManager.SpecialGeneralManager))
+				if ((view.ManagerType == Server.Sql.TypeManager.GENERAL_MANAGER) ||
+					(view.ManagerType == Server.Sql.TypeManager.OWNER))
 				{
 					VisualStateManager.GoToState(this, "ShowTeamGeneralManager", true);
 				}
@@ -326,8 +326,8 @@ namespace Client
 				// The team handed in becomes the selection, so GetTeam and CreateTeamClick then
 				// act on it.
 				view.SelectedTeam = team;
-				if ((view.ManagerType == Server.Sql.TypeManager.GeneralManager) ||
-					(view.ManagerType == Server.Sql.TypeManager.SpecialGeneralManager))
+				if ((view.ManagerType == Server.Sql.TypeManager.GENERAL_MANAGER) ||
+					(view.ManagerType == Server.Sql.TypeManager.OWNER))
 				{
 					VisualStateManager.GoToState(this, "ShowTeamGeneralManager", true);
 				}
@@ -347,7 +347,7 @@ namespace Client
 				// GeneralManager gets its own buy state; SpecialGeneralManager uses the plain
 				// "Buy" state.
 				view.SeasonsBought = 10;
-				if (view.ManagerType == Server.Sql.TypeManager.GeneralManager)
+				if (view.ManagerType == Server.Sql.TypeManager.GENERAL_MANAGER)
 				{
 					VisualStateManager.GoToState(this, "BuyGeneralManager", true);
 				}
@@ -364,7 +364,7 @@ namespace Client
 			if (view != null)
 			{
 				view.SeasonsBought = 5;
-				if (view.ManagerType == Server.Sql.TypeManager.GeneralManager)
+				if (view.ManagerType == Server.Sql.TypeManager.GENERAL_MANAGER)
 				{
 					VisualStateManager.GoToState(this, "BuyGeneralManager", true);
 				}

@@ -206,22 +206,22 @@ namespace Client
                     string key = "NEWS_" + news.TypeNews + "_TITLE" + "_" + data[0];
                     switch (news.TypeNews)
                     {
-                        case TypeNews.Injured:
+                        case TypeNews.INJURY:
                             Data1 = data[4];
                             Data2 = data[5];
                             keys = new[] { "$PLAYER_NAME", "$TEAM_NAME" };
                             properties = new[] { "Data1", "Data2" };
 
                             break;
-                        case TypeNews.OffToWork:
-                        case TypeNews.Suspended:
-                        case TypeNews.AbsentWithoutLeave:
+                        case TypeNews.TIMEOFF:
+                        case TypeNews.SUSPENSION:
+                        case TypeNews.PROBLEM:
                             Data1 = data[3];
                             Data2 = data[4];
                             keys = new[] { "$PLAYER_NAME", "$TEAM_NAME" };
                             properties = new[] { "Data1", "Data2" };
                             break;
-                        case TypeNews.Drafted:
+                        case TypeNews.DRAFT:
                             Data1 = data[0];
                             Data2 = data[1];
                             keys = new[] { "$PLAYER_NAME", "$TEAM_NAME" };
@@ -229,15 +229,15 @@ namespace Client
                             key = "NEWS_" + news.TypeNews + "_TITLE";
                             break;
                         case TypeNews.Recovered:
-                        case TypeNews.Fired:
+                        case TypeNews.DISMISSALL:
                         case TypeNews.Retired:
-                        case TypeNews.Contract:
+                        case TypeNews.SIGNATURE:
                             Data1 = data[2];
                             Data2 = data[3];
                             keys = new[] { "$PLAYER_NAME", "$TEAM_NAME" };
                             properties = new[] { "Data1", "Data2" };
                             break;
-                        case TypeNews.BadTransfert:
+                        case TypeNews.TRANSFER_REFUSED:
                             Data1 = "";
                             Data2 = "";
                             keys = new string[] { };
@@ -255,7 +255,7 @@ namespace Client
                             keys = new[] { "$TEAM_NAME" };
                             properties = new[] { "Data2" };
                             break;
-                        case TypeNews.Loan:
+                        case TypeNews.TRANSFER:
                             Data1 = data[2];
                             Data2 = data[3];
                             Data3 = data[4];
@@ -268,7 +268,7 @@ namespace Client
                             properties = new[] { "Data1" };
                             key = "NEWS_" + news.TypeNews + "_TITLE"+ data[0];
                             break;
-                        case TypeNews.Opportunity:
+                        case TypeNews.TRANSFER_OFFER:
                             Data1 = data[1];
                             Data2 = data[2];
                             keys = new[] { "$PLAYER_NAME", "$TEAM_NAME" };

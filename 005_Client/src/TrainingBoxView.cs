@@ -121,7 +121,7 @@ namespace Client
             /// </summary>
             public void CheckChoices()
             {
-                TrainChoiceEnabled = SelectedTraining != TypeTraining.TRAINING_UNDEFINED && Choices.Count > 0;
+                TrainChoiceEnabled = SelectedTraining != TypeTraining.TYPETRAINING_UNDEFINED && Choices.Count > 0;
             }
 
             public RowData(int index)
@@ -328,7 +328,7 @@ namespace Client
                 {
                     // Choosing a session rebuilds the type list and then resets the type, which
                     // raises SelectedTraining and rebuilds the choice list in turn.
-                    case "SelectedSession" : InitRowTraining(row); row.SelectedTraining = TypeTraining.TRAINING_UNDEFINED; break;
+                    case "SelectedSession" : InitRowTraining(row); row.SelectedTraining = TypeTraining.TYPETRAINING_UNDEFINED; break;
                     // The first choice is the empty group entry that InitRowChoices always adds,
                     // so a new type starts with that entry selected.
                     case "SelectedTraining": InitRowChoices(row);  row.SelectedChoice = row.Choices.Count > 0 ? row.Choices[0] : null; break;
@@ -566,7 +566,7 @@ namespace Client
 
             // A blank undefined entry heads the list so the user can clear the type;
             // CheckTrainingType still counts it, so the list is never empty for a defined session.
-            row.Trainings.Add(new ParameterLocalized(TypeTraining.TRAINING_UNDEFINED, " "));			
+            row.Trainings.Add(new ParameterLocalized(TypeTraining.TYPETRAINING_UNDEFINED, " "));			
             foreach (var training in _managerScheme[row.SelectedSession])
             {
                 row.Trainings.Add(training);
@@ -576,7 +576,7 @@ namespace Client
         public void InitRowChoices(RowData row)
         {
             row.Choices.Clear();
-            if (row.SelectedTraining == TypeTraining.TRAINING_UNDEFINED)
+            if (row.SelectedTraining == TypeTraining.TYPETRAINING_UNDEFINED)
                 return;
             ParameterLocalized item = row.Trainings.FirstOrDefault(value => ((TypeTraining)value.Value == row.SelectedTraining));               
             row.SelectedEffects = item.ToolTip as LocalizedString;
@@ -597,7 +597,7 @@ namespace Client
                 case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_GAME_PLAYER:
                     // Group choices are offered only to team managers and their assistants; other
                     // managers see just the empty entry.
-                    if (_managerType == TypeManager.TEAM_MANAGER || _managerType == TypeManager.TEAM_ASSIST_MANAGER)
+                    if (_managerType == TypeManager.HEAD_COACH || _managerType == TypeManager.ASSIST_ATT)
                     {
                         row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_PLAYER, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
                         row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_COMPETITIVE, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
@@ -868,7 +868,7 @@ namespace Client
         public void OpenGameSelector(int index, TrainingComboBox currentCombo )
         {
             _currentRow = _rows[index];
-            if ( _currentRow.SelectedTraining != TypeTraining.TRAINING_UNDEFINED )
+            if ( _currentRow.SelectedTraining != TypeTraining.TYPETRAINING_UNDEFINED )
             {
                 switch (_currentRow.SelectedTraining)
                 {

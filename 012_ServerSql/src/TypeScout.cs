@@ -9,9 +9,8 @@ namespace Server.Sql {
 		NONE,
 		TO_SCOUT,
 		SCOUTED,
-		// Used by the data service (002_DataBaseLite): vide (empty) is NONE; the short list's own kinds follow.
+		// The short list's own kinds (002_DataBaseLite's data service).
 		SHORT_LIST = SCOUTED + 1,
-		Custom,
-		vide = NONE
+		Custom
 	}
 }

@@ -15,14 +15,6 @@ namespace Server.Sql {
 		END_DAY,
 		END_SEASON,
 		ADD_FIRST_TASK,
-		DISPLAY_MATCH,
-		// Names the scheduler (010_ToolDB) writes and reads for the values above.
-		Calendar = GENERATE_CALENDAR, Generer = GENERATE_CALENDAR,
-		Match = PLAY_MATCH, Terminer = PLAY_MATCH,
-		Draft = DRAFT, Training = TRAINING, ShadowManager = SHADOW_MANAGEMENT,
-		GenerateTeam = GENERATE_TEAM, GenerateShadowLeagueTeam = GENERATE_TEAM,
-		GeneratePlayer = GENERATE_PLAYER, CreatePlayerWorld = GENERATE_PLAYER,
-		Day = END_DAY, DAY_SCHEDULE = END_DAY, Season = END_SEASON, ScheduleSeason = END_SEASON,
-		First = ADD_FIRST_TASK, Display = DISPLAY_MATCH, DisplayMatch = DISPLAY_MATCH
+		DISPLAY_MATCH
 	}
 }

@@ -30,8 +30,6 @@ namespace Server.Sql {
 		GMT_P_9,
 		GMT_P_10,
 		GMT_P_11,
-		GMT_P_12,
-		// Names the client (005_Client) uses.
-		None = Undefined, UTC = GMT_0_0
+		GMT_P_12
 	}
 }

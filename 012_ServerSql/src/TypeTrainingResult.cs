@@ -20,10 +20,6 @@ namespace Server.Sql {
 		INTELLIGENCE,
 		COORDINATION,
 		DISCIPLINE,
-		GAME_KNOWLEDGE,
-		// Names the training tool (010_ToolDB's ToolTraining) uses for the attributes above.
-		StaminaO = STAMINA, StrenghtO = STRENGHT, AgilityO = AGILITY, SpeedO = SPEED,
-		AccelerationO = ACCELERATION, JumpingO = JUMPING, ArmTechO = ARM, HandTechO = HAND, FootTechO = FOOT,
-		KickTechO = KICK, IntelligenceO = INTELLIGENCE, CoordinationO = COORDINATION, DisciplineO = DISCIPLINE
+		GAME_KNOWLEDGE
    }
 }

@@ -94,10 +94,10 @@ namespace ShadowScheduler.Tests
             Assert.NotEmpty(players.Data);
 
             var tasks = SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(world);
-            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.GeneratePlayer && t.TypeStatus == TypeStatus.DONE);
-            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.First && t.TypeStatus == TypeStatus.DONE);
-            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.Training && t.TypeStatus == TypeStatus.DONE);
-            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.Draft && t.TypeStatus == TypeStatus.DONE);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.GENERATE_PLAYER && t.TypeStatus == TypeStatus.DONE);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.ADD_FIRST_TASK && t.TypeStatus == TypeStatus.DONE);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.TRAINING && t.TypeStatus == TypeStatus.DONE);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.DRAFT && t.TypeStatus == TypeStatus.DONE);
             Assert.NotEmpty(SqlQuery.Select<SqlTableDraftRound, SqlDictionaryDraftRound>(world).Data);
             // The first week's tasks have run: none before Friday hour 8 is still planned.
             Assert.DoesNotContain(tasks.Data.Values, t => t.TypeStatus == TypeStatus.PLANNED
@@ -141,7 +141,7 @@ namespace ShadowScheduler.Tests
 
             // The End Season task the first season queued is done, and every pro player kept his row, a year older.
             Assert.Equal(TypeStatus.DONE, SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(world).Data.Values
-                .Single(t => t.TypeTask == TypeTask.Season && t.Day == TypeDay.EndSeason).TypeStatus);
+                .Single(t => t.TypeTask == TypeTask.END_SEASON && t.Day == TypeDay.EndSeason).TypeStatus);
             var after = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(world).Data;
             Assert.NotEmpty(before);
             Assert.All(before.Where(p => p.IdTeam != 0), p => Assert.Equal(p.Year + 1, after[p.Id].Year));

@@ -94,16 +94,16 @@ namespace DataBaseLite.Handler
                 case TypeManager.OWNER:
                     sqlTeam.IdOwner = sqlManager.Id;
                     break;
-                case TypeManager.GENERALMANAGER:
+                case TypeManager.GENERAL_MANAGER:
                     sqlTeam.IdGeneralManager = sqlManager.Id;
                     break;
-                case TypeManager.HEADCOACH:
+                case TypeManager.HEAD_COACH:
                     sqlTeam.IdHeadCoach = sqlManager.Id;
                     break;
-                case TypeManager.ASSISTDEF:
+                case TypeManager.ASSIST_DEF:
                     sqlTeam.IdAssistDef = sqlManager.Id;
                     break;
-                case TypeManager.ASSISTATT:
+                case TypeManager.ASSIST_ATT:
                     sqlTeam.IdAssistAtt = sqlManager.Id;
                     break;
             }

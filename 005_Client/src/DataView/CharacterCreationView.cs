@@ -49,7 +49,7 @@ namespace Client.DataView
         /// <summary>
         /// Defaults to TypeManagerHC, which has entries in both label tables.
         /// </summary>
-        private Server.Sql.TypeManager characterType = TypeManager.TypeManagerHC;
+        private Server.Sql.TypeManager characterType = TypeManager.OWNER;
         private string characterName = string.Empty;
         Dictionary<TypeManager, string> descriptionLabels;
 
@@ -82,40 +82,40 @@ namespace Client.DataView
 
             // Every type that CharacterType can hold needs an entry in all four slots, or the Char
             // label getters throw KeyNotFoundException.
-            _labels[0].Add(TypeManager.TypeManagerHC, new CharacLabels("Business", "HELP_OW_BUSINESS"));
-            _labels[1].Add(TypeManager.TypeManagerHC, new CharacLabels("Tractation", "HELP_OW_TRACTATION"));
-            _labels[2].Add(TypeManager.TypeManagerHC, new CharacLabels("Trainning", "HELP_OW_TRAINNING"));
-            _labels[3].Add(TypeManager.TypeManagerHC, new CharacLabels("On the line", "HELP_OW_ON_THE_LINE"));
+            _labels[0].Add(TypeManager.OWNER, new CharacLabels("Business", "HELP_OW_BUSINESS"));
+            _labels[1].Add(TypeManager.OWNER, new CharacLabels("Tractation", "HELP_OW_TRACTATION"));
+            _labels[2].Add(TypeManager.OWNER, new CharacLabels("Trainning", "HELP_OW_TRAINNING"));
+            _labels[3].Add(TypeManager.OWNER, new CharacLabels("On the line", "HELP_OW_ON_THE_LINE"));
 
-            _labels[0].Add(TypeManager.TypeManagerAGENT, new CharacLabels("Leadership", "HELP_GM_LEADERSHIP"));
-            _labels[1].Add(TypeManager.TypeManagerAGENT, new CharacLabels("Negociation", "HELP_GM_NEGOCIATION"));
-            _labels[2].Add(TypeManager.TypeManagerAGENT, new CharacLabels("Gestion", "HELP_GM_GESTION"));
-            _labels[3].Add(TypeManager.TypeManagerAGENT, new CharacLabels("Marketing", "HELP_GM_MARKETING"));
+            _labels[0].Add(TypeManager.GENERAL_MANAGER, new CharacLabels("Leadership", "HELP_GM_LEADERSHIP"));
+            _labels[1].Add(TypeManager.GENERAL_MANAGER, new CharacLabels("Negociation", "HELP_GM_NEGOCIATION"));
+            _labels[2].Add(TypeManager.GENERAL_MANAGER, new CharacLabels("Gestion", "HELP_GM_GESTION"));
+            _labels[3].Add(TypeManager.GENERAL_MANAGER, new CharacLabels("Marketing", "HELP_GM_MARKETING"));
 
-            _labels[0].Add(TypeManager.TypeManagerDEF, new CharacLabels("Presence", "HELP_AC_PRESENCE"));
-            _labels[1].Add(TypeManager.TypeManagerDEF, new CharacLabels("Transmission", "HELP_AC_TRANSMISSION"));
-            _labels[2].Add(TypeManager.TypeManagerDEF, new CharacLabels("Analysis", "HELP_AC_ANALYSE"));
-            _labels[3].Add(TypeManager.TypeManagerDEF, new CharacLabels("Technician", "HELP_AC_TECHNICIEN"));
+            _labels[0].Add(TypeManager.ASSIST_DEF, new CharacLabels("Presence", "HELP_AC_PRESENCE"));
+            _labels[1].Add(TypeManager.ASSIST_DEF, new CharacLabels("Transmission", "HELP_AC_TRANSMISSION"));
+            _labels[2].Add(TypeManager.ASSIST_DEF, new CharacLabels("Analysis", "HELP_AC_ANALYSE"));
+            _labels[3].Add(TypeManager.ASSIST_DEF, new CharacLabels("Technician", "HELP_AC_TECHNICIEN"));
 
             // The OFF entries copy the DEF ones, so both assistant types show the same four
             // traits.
-            _labels[0].Add(TypeManager.TypeManagerOFF, new CharacLabels("Presence", "HELP_AC_PRESENCE"));
-            _labels[1].Add(TypeManager.TypeManagerOFF, new CharacLabels("Transmission", "HELP_AC_TRANSMISSION"));
-            _labels[2].Add(TypeManager.TypeManagerOFF, new CharacLabels("Analysis", "HELP_AC_ANALYSE"));
-            _labels[3].Add(TypeManager.TypeManagerOFF, new CharacLabels("Technician", "HELP_AC_TECHNICIEN"));
+            _labels[0].Add(TypeManager.ASSIST_ATT, new CharacLabels("Presence", "HELP_AC_PRESENCE"));
+            _labels[1].Add(TypeManager.ASSIST_ATT, new CharacLabels("Transmission", "HELP_AC_TRANSMISSION"));
+            _labels[2].Add(TypeManager.ASSIST_ATT, new CharacLabels("Analysis", "HELP_AC_ANALYSE"));
+            _labels[3].Add(TypeManager.ASSIST_ATT, new CharacLabels("Technician", "HELP_AC_TECHNICIEN"));
 
-            _labels[0].Add(TypeManager.TypeManagerCF, new CharacLabels("Leadership", "HELP_HC_LEADERSHIP"));
-            _labels[1].Add(TypeManager.TypeManagerCF, new CharacLabels("Self control", "HELP_HC_SELF_CONTROL"));
-            _labels[2].Add(TypeManager.TypeManagerCF, new CharacLabels("Offensive", "HELP_HC_OFFENSIF"));
-            _labels[3].Add(TypeManager.TypeManagerCF, new CharacLabels("Defensive", "HELP_HC_DEFENSIF"));
+            _labels[0].Add(TypeManager.HEAD_COACH, new CharacLabels("Leadership", "HELP_HC_LEADERSHIP"));
+            _labels[1].Add(TypeManager.HEAD_COACH, new CharacLabels("Self control", "HELP_HC_SELF_CONTROL"));
+            _labels[2].Add(TypeManager.HEAD_COACH, new CharacLabels("Offensive", "HELP_HC_OFFENSIF"));
+            _labels[3].Add(TypeManager.HEAD_COACH, new CharacLabels("Defensive", "HELP_HC_DEFENSIF"));
 
             descriptionLabels = new Dictionary<TypeManager, string>();
-            descriptionLabels.Add(TypeManager.TypeManagerUndefined, "Undefined");
-            descriptionLabels.Add(TypeManager.TypeManagerAGENT, "HELP_GENERAL_MANAGER");
-            descriptionLabels.Add(TypeManager.TypeManagerDEF, "HELP_ASSISTANT_DEFENSE");
-            descriptionLabels.Add(TypeManager.TypeManagerOFF, "HELP_ASSISTANT_OFFENSE");
-            descriptionLabels.Add(TypeManager.TypeManagerCF, "HELP_HEAD_COACH");
-            descriptionLabels.Add(TypeManager.TypeManagerHC, "HELP_OWNER");
+            descriptionLabels.Add(TypeManager.Undefined, "Undefined");
+            descriptionLabels.Add(TypeManager.GENERAL_MANAGER, "HELP_GENERAL_MANAGER");
+            descriptionLabels.Add(TypeManager.ASSIST_DEF, "HELP_ASSISTANT_DEFENSE");
+            descriptionLabels.Add(TypeManager.ASSIST_ATT, "HELP_ASSISTANT_OFFENSE");
+            descriptionLabels.Add(TypeManager.HEAD_COACH, "HELP_HEAD_COACH");
+            descriptionLabels.Add(TypeManager.OWNER, "HELP_OWNER");
 
             // The handler keeps this view reachable from the static event as long as the event
             // holds it.

@@ -44,7 +44,7 @@ namespace Client.DataView
         private TypeLeague _filterleague = TypeLeague.PRO;
         private TypeTimezone _timeZone;
         private SqlWorld _world;
-        private TypeManager _managerType = TypeManager.GM;
+        private TypeManager _managerType = TypeManager.GENERAL_MANAGER;
         private int _micros;
         private int _availablePosition;
         public int SeasonsBought;
@@ -153,9 +153,9 @@ namespace Client.DataView
                     worlds = Worlds.Data.Values;
                 else
                     worlds = Worlds.Data.Values.Where(world => !Identifier.Instance.WorldRegistred.Contains(world.Id));
-                // TypeTimezone.None means no time-zone filter. Any other value keeps only the
+                // TypeTimezone.Undefined means no time-zone filter. Any other value keeps only the
                 // worlds in exactly that zone.
-                if (FilterTimezone != TypeTimezone.None)
+                if (FilterTimezone != TypeTimezone.Undefined)
                     worlds = worlds.Where(FilterWorldByTimeZone);
                 // This is null when no world passes the filters, and GetCurrentSeason then returns
                 // without a request.
@@ -258,7 +258,7 @@ namespace Client.DataView
             {
                 _managerType = value;
                 ManagerLabel.ID = _managerType.ToString();
-                if (ManagerType == TypeManager.GM_HEADCOACH || ManagerType == TypeManager.GM)
+                if (ManagerType == TypeManager.HEAD_COACH || ManagerType == TypeManager.GENERAL_MANAGER)
                     ButtonSearchNewTeamLabel.ID = "Create new team";
                 else
                     ButtonSearchNewTeamLabel.ID = "Search a free position in a new team";
@@ -333,7 +333,7 @@ namespace Client.DataView
 
                 // The three per-manager lists are rebuilt from the new dictionary. A null
                 // dictionary sets each of them to null.
-                ObjectiveHEADCOACH = GetObjective(TypeManager.HEADCOACH);
+                ObjectiveHEADCOACH = GetObjective(TypeManager.HEAD_COACH);
                 ObjectiveASSIST_ATT = GetObjective(TypeManager.ASSIST_ATT);
                 ObjectiveASSIST_DEF = GetObjective(TypeManager.ASSIST_DEF);
 
@@ -361,7 +361,7 @@ namespace Client.DataView
             {
                 // No goal is shown for the GM types. For other types, ElementAt(0) throws if the
                 // dictionary holds no objective for the chosen manager type.
-                if ((CurrentObjectives == null) || (ManagerType == TypeManager.GM_HEADCOACH || ManagerType == TypeManager.GM))
+                if ((CurrentObjectives == null) || (ManagerType == TypeManager.HEAD_COACH || ManagerType == TypeManager.GENERAL_MANAGER))
                     return null;
                 return Localization.FormatString(CurrentObjectives.ElementAt(0).Name);
             }
@@ -495,7 +495,7 @@ namespace Client.DataView
         {
             // GM and GM_HEADCOACH create a team. The other manager types look for a free position.
             // The ManagerType setter keeps this label in step.
-            if (ManagerType == TypeManager.GM_HEADCOACH || ManagerType == TypeManager.GM)
+            if (ManagerType == TypeManager.HEAD_COACH || ManagerType == TypeManager.GENERAL_MANAGER)
                 ButtonSearchNewTeamLabel = new LocalizedString("Create new team", false);
             else
                 ButtonSearchNewTeamLabel = new LocalizedString("Search a free position in a new team", false);

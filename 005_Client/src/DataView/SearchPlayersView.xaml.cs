@@ -743,7 +743,7 @@ namespace Client.DataView
                         switch (sqlNews.TypeNews.Value)
                         {
                             // On est dans une equipe differente que celle qui a propose
-                            case TypeNews.NEWS_NEWS_CYA_NO_CONTRACT_PERSONNAL_DIFF_TEAM:
+                            case TypeNews.TRANSFER:
                                 foundItem = _shortListRowList.FirstOrDefault(item => item.Player.Id == sqlNews.IdPlayer);
                                 if (foundItem != null && (foundItem.Player.IdTeam == 0 || foundItem.Player.IdTeam == null))
                                 {
@@ -752,7 +752,7 @@ namespace Client.DataView
                                     typeNews = sqlNews.TypeNews.Value;
                                 }
                                 break;
-                            case TypeNews.NEWS_NEWS_CYA_NO_CONTRACT_TEAM:
+                            case TypeNews.SIGNATURE:
                                 foundItem = _shortListRowList.FirstOrDefault(item => item.Player.Id == sqlNews.IdPlayer);
                                 if (foundItem != null && (foundItem.Player.IdTeam == 0 || foundItem.Player.IdTeam == null))
                                 {
@@ -765,25 +765,25 @@ namespace Client.DataView
                                         if (playerItem.Id == sqlNews.IdPlayer &&
                                             playerItem.IdTeam == Identifier.Instance.IdTeam)
                                         {
-                                            typeNews = TypeNews.NEWS_NEWS_CYA_NO_CONTRACT_TEAM_OFFER;
+                                            typeNews = TypeNews.TRANSFER_CONFIRMED;
                                             break;
                                         }
                                     }
-                                    if (typeNews != TypeNews.NEWS_NEWS_CYA_NO_CONTRACT_TEAM_OFFER)
-                                        typeNews = TypeNews.NEWS_NEWS_CYA_NO_CONTRACT_OTHER_TEAM;
+                                    if (typeNews != TypeNews.TRANSFER_CONFIRMED)
+                                        typeNews = TypeNews.TRANSFER_OFFER;
                                     
                                 }
                                 break;
 
                                 // Ou pas encore d'offre d'emploi ou booked
-                            case TypeNews.NEWS_NEWS_CYA_NO_CONTRACT_NEGOCIATION:
+                            case TypeNews.CONTRACT_OFFER:
                                 uiTeamId = sqlNews.IdTeam.Value;
                                 day = sqlNews.Week.Value;
                                 typeNews = sqlNews.TypeNews.Value;
                                 break;
 
                                 // Le player est booke
-                            case TypeNews.NEWS_NEWS_CYA_NO_CONTRACT_OTHER_TEAM:
+                            case TypeNews.TRANSFER_OFFER:
                                 if (sqlNews.IdTeam.Value != Identifier.Instance.IdTeam)
                                 {
                                     uiTeamId = sqlNews.IdTeam.Value;
@@ -803,22 +803,22 @@ namespace Client.DataView
                 {
                     switch (typeNews)
                     {
-                        case TypeNews.NEWS_NEWS_CYA_NO_CONTRACT_PERSONNAL_DIFF_TEAM:
+                        case TypeNews.TRANSFER:
                             if (uiTeamId == Identifier.Instance.IdTeam)
                                 UpdatePlayerState(uiPlayerId, 2);
                             else
                                 UpdatePlayerState(uiPlayerId, 1);
                             break;
-                        case TypeNews.NEWS_NEWS_CYA_NO_CONTRACT_TEAM:
+                        case TypeNews.SIGNATURE:
                             UpdatePlayerState(uiPlayerId, 2);
                             break;
-                        case TypeNews.NEWS_NEWS_CYA_NO_CONTRACT_OTHER_TEAM:
+                        case TypeNews.TRANSFER_OFFER:
                             UpdatePlayerState(uiPlayerId, 5);
                             break;
-                        case TypeNews.NEWS_NEWS_CYA_NO_CONTRACT_NEGOCIATION:
+                        case TypeNews.CONTRACT_OFFER:
                             UpdatePlayerState(uiPlayerId, 6);
                             break;
-                        case TypeNews.NEWS_NEWS_CYA_NO_CONTRACT_TEAM_OFFER:
+                        case TypeNews.TRANSFER_CONFIRMED:
                             UpdatePlayerState(uiPlayerId, 3);
                             break;
                     }

@@ -218,45 +218,45 @@ namespace Client.DataView
 
             _managerScheme.Add(TrainingSession.PAGE_TRAINING_WORKSHOP, new ParameterLocalizedList<TypeTraining>
             {
-                new ParameterLocalized(TypeTraining.TypeTraining_Description , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_TEAMPLAY" ),
-                new ParameterLocalized(TypeTraining.TypeTraining_Conditioning , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_BRAS"  ),
-                new ParameterLocalized(TypeTraining.TypeTraining_Pitching , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_MAINS"  ),
-                new ParameterLocalized(TypeTraining.TypeTraining_Catching , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_PIEDS"  ),
-                new ParameterLocalized(TypeTraining.TypeTraining_Running , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_COUPSDEPIED"  )
+                new ParameterLocalized(TypeTraining.TEAM_PLAY , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_TEAMPLAY" ),
+                new ParameterLocalized(TypeTraining.ARM_TECHNIC , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_BRAS"  ),
+                new ParameterLocalized(TypeTraining.HAND_TECHNIC , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_MAINS"  ),
+                new ParameterLocalized(TypeTraining.FOOT_TECHNIC , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_PIEDS"  ),
+                new ParameterLocalized(TypeTraining.KICK_TECHNIC , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_COUPSDEPIED"  )
             });
             _managerScheme.Add(TrainingSession.PAGE_TRAINING_PHYSICAL, new ParameterLocalizedList<TypeTraining>
             {
-                new ParameterLocalized(TypeTraining.TypeTraining_Endurance , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_PROGRESSION" ),
-                new ParameterLocalized(TypeTraining.TypeTraining_Recovery , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_RECOVERY"  ),
-                new ParameterLocalized(TypeTraining.TypeTraining_Stamina , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_STAMINA"  )
+                new ParameterLocalized(TypeTraining.PROGRESSION , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_PROGRESSION" ),
+                new ParameterLocalized(TypeTraining.RECOVERY , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_RECOVERY"  ),
+                new ParameterLocalized(TypeTraining.STAMINA , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_STAMINA"  )
             });
             _managerScheme.Add(TrainingSession.PAGE_TRAINING_VIDEO, new ParameterLocalizedList<TypeTraining>
             {
-                new ParameterLocalized(TypeTraining.TypeTraining_VideoOffensive , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_ANALYSEOFFENSE" ),
-                new ParameterLocalized(TypeTraining.TypeTraining_VideoDefensive , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_ANALYSEDEFENSE"  ),
-                new ParameterLocalized(TypeTraining.TypeTraining_PlayExercisesOffensive , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_OFFENSEGAME"  ),
-                new ParameterLocalized(TypeTraining.TypeTraining_PlayExercisesDefensive , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_DEFENSEGAME"  ),
-                new ParameterLocalized(TypeTraining.TypeTraining_PlayExercisesSpecialTeam , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_SPECIALTEAM"  )
+                new ParameterLocalized(TypeTraining.OFFENSIVE_PLAYER_ANALYSIS , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_ANALYSEOFFENSE" ),
+                new ParameterLocalized(TypeTraining.DEFENSIVE_PLAYER_ANALYSIS , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_ANALYSEDEFENSE"  ),
+                new ParameterLocalized(TypeTraining.OFFENSIVE_GAME_FIT , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_OFFENSEGAME"  ),
+                new ParameterLocalized(TypeTraining.DEFENSIVE_GAME_FIT , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_DEFENSEGAME"  ),
+                new ParameterLocalized(TypeTraining.SPECIAL_TEAM_GAME_FIT , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_SPECIALTEAM"  )
             });
             _managerScheme.Add(TrainingSession.PAGE_TRAINING_SCRIMMAGE, new ParameterLocalizedList<TypeTraining>
             {
-                new ParameterLocalized(TypeTraining.TypeTraining_ScrimmageOffensive , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_SCRIMMAGEOFFENSE" ),
-                new ParameterLocalized(TypeTraining.TypeTraining_ScrimmageDefensive , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_SCRIMMAGEDEFENSE"  ),
-                new ParameterLocalized(TypeTraining.TypeTraining_ScrimmageSpecialTeam , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_SCRIMMAGESPECIALTEAM"  )
+                new ParameterLocalized(TypeTraining.SCRIMMAGE_OFFENSE , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_SCRIMMAGEOFFENSE" ),
+                new ParameterLocalized(TypeTraining.SCRIMMAGE_DEFENSE , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_SCRIMMAGEDEFENSE"  ),
+                new ParameterLocalized(TypeTraining.SCRIMMAGE_SPECIAL_TEAM , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_SCRIMMAGESPECIALTEAM"  )
             });
             _managerScheme.Add(TrainingSession.PAGE_TRAINING_MEETING, new ParameterLocalizedList<TypeTraining>
             {
-                new ParameterLocalized(TypeTraining.TypeTraining_OffensiveFit , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_OFFENSIVEFIT" ),
-                new ParameterLocalized(TypeTraining.TypeTraining_DefensiveFit , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_DEFENSIVEFIT"  ),
-                new ParameterLocalized(TypeTraining.TypeTraining_AdviseOffensivePlayer , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_ADVISEOFFENSIVEPLAYER"  ),
-                new ParameterLocalized(TypeTraining.TypeTraining_AdviseDefensivePlayer , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_ADVISEDEFENSIVEPLAYER"  ),
-                new ParameterLocalized(TypeTraining.TypeTraining_OffensiveLeader , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_OFFENSIVELEADER"  ),
-                new ParameterLocalized(TypeTraining.TypeTraining_DefensiveLeader , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_DEFENSIVELEADER"  )
+                new ParameterLocalized(TypeTraining.OFFENSIVE_PLAYER_FIT , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_OFFENSIVEFIT" ),
+                new ParameterLocalized(TypeTraining.DEFENSIVE_PLAYER_FIT , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_DEFENSIVEFIT"  ),
+                new ParameterLocalized(TypeTraining.ADVISE_OFFENSIVE_PLAYER , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_ADVISEOFFENSIVEPLAYER"  ),
+                new ParameterLocalized(TypeTraining.ADVISE_DEFENSIVE_PLAYER , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_ADVISEDEFENSIVEPLAYER"  ),
+                new ParameterLocalized(TypeTraining.CHOOSE_OFFENSIVE_LEADER , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_OFFENSIVELEADER"  ),
+                new ParameterLocalized(TypeTraining.CHOOSE_DEFENSIVE_LEADER , "TOOL_TIPS_INTERFACE_ENTRAINEMENT_DEFENSIVELEADER"  )
             });
             if (_trainingBoxHC != null)
             {
-                _trainingBoxHC.View.InitManagerScheme(TypeManager.TypeManager_HC, _managerScheme);
-                _trainingBoxUndef.View.InitManagerScheme(TypeManager.TypeManager_Undef, _managerScheme);
+                _trainingBoxHC.View.InitManagerScheme(TypeManager.HEAD_COACH, _managerScheme);
+                _trainingBoxUndef.View.InitManagerScheme(TypeManager.Undefined, _managerScheme);
             }
             // Each placeholder binds, by name, to the Total property at the same position.
             // Renaming a Total property breaks the label.
@@ -804,8 +804,8 @@ namespace Client.DataView
                     }
                     // The HC box receives only HC trainings with the morning choices, and the
                     // Undef box receives only Undef trainings with the afternoon choices.
-                    _trainingBoxHC.View.Init(e.Result.Data.Values.Where(obj => obj.TypeManager == TypeManager.TypeManager_HC).ToList(), _trainingSessions, TrainingSessionsAvailableMorning);
-                    _trainingBoxUndef.View.Init(e.Result.Data.Values.Where(obj => obj.TypeManager == TypeManager.TypeManager_Undef).ToList(), _trainingSessions, TrainingSessionsAvailableAfternoon); 
+                    _trainingBoxHC.View.Init(e.Result.Data.Values.Where(obj => obj.TypeManager == TypeManager.HEAD_COACH).ToList(), _trainingSessions, TrainingSessionsAvailableMorning);
+                    _trainingBoxUndef.View.Init(e.Result.Data.Values.Where(obj => obj.TypeManager == TypeManager.Undefined).ToList(), _trainingSessions, TrainingSessionsAvailableAfternoon); 
                 }
 
                 // Raised only after a successful load, once the totals and the session lists are

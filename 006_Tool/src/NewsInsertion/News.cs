@@ -46,7 +46,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlPlayerInjury.IdPlayer,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
-                TypeNews = TypeNews.GAME_DAY_PLAYER_TIME_OFF,
+                TypeNews = TypeNews.TIMEOFF,
                 Week = sqlInfoCurrent.Day,
                 Data = random.Next(1, 4).ToString()
             };
@@ -77,7 +77,7 @@ namespace Tool.NewsInsertion
                 IdPlayer = sqlPlayer.Id,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
                 IdWorld = (uint)sqlPlayer.IdWorld.Value,
-                TypeNews = TypeNews.GAME_DAY_PLAYER_SUSPENSION,
+                TypeNews = TypeNews.SUSPENSION,
                 TypeLeague = sqlPlayer.TypeLeague,
                 Week = (TypeDay)(day + 1),
                 Data = sqlPlayer.Surname + ", " + sqlPlayer.Name
@@ -126,7 +126,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlPlayer.Id,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_DISMISSAL,
+                TypeNews = TypeNews.DISMISSALL,
                 Week = sqlInfoCurrent.Day,
                 Data = random.Next(1, 8).ToString()
             };
@@ -315,7 +315,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlTransfer.IdPlayer,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_TRANSFERT,
+                TypeNews = TypeNews.TRANSFER,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -346,7 +346,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlTransfer.IdPlayer,
                 IdTeam = sqlTransfer.IdTeam == null ? (ulong?)null : (ulong)sqlTransfer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_TRANSFERT_DECLINED,
+                TypeNews = TypeNews.TRANSFER_REFUSED,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -377,7 +377,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlTransfer.IdPlayer,
                 IdTeam = sqlTransfer.IdTeam == null ? (ulong?)null : (ulong)sqlTransfer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_TRANSFERT_DECLINED,
+                TypeNews = TypeNews.TRANSFER_REFUSED,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -402,7 +402,7 @@ namespace Tool.NewsInsertion
             SqlFilterInfoCurrent sqlFilterInfoCurrent = new SqlFilterInfoCurrent() { IdWorld = sqlPlayer.IdWorld };
             SqlInfoCurrent sqlInfoCurrent = SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(sqlFilterInfoCurrent, sqlConnectionParameters);
 
-            SqlFilterNews sqlFilterNews = new SqlFilterNews() { IdPlayer = sqlTransfer.IdPlayer, TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_TRANSFERT };
+            SqlFilterNews sqlFilterNews = new SqlFilterNews() { IdPlayer = sqlTransfer.IdPlayer, TypeNews = TypeNews.TRANSFER_OFFER };
             SqlDictionaryNews sqlDictionaryNews = SqlQuery.Select<SqlTableNews, SqlDictionaryNews>(sqlFilterNews, sqlConnectionParameters);
             SqlDictionaryNews sqlDictionaryNewsInsert = new SqlDictionaryNews();
 
@@ -415,7 +415,7 @@ namespace Tool.NewsInsertion
                     TypeLeague = sqlPlayer.TypeLeague,
                     IdTeam = news.IdTeam == null ? (ulong?)null : (ulong)news.IdTeam,
                     IdPlayer = sqlTransfer.IdPlayer,
-                    TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_TRANSFERT_CANCELLED,
+                    TypeNews = TypeNews.TRANSFER_CANCELLED,
                     Week = sqlInfoCurrent.Day,
                     Data = "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name
                 };
@@ -454,7 +454,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlContract.IdPlayer,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_RESIGNATURE,
+                TypeNews = TypeNews.RESIGNATURE,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -666,7 +666,7 @@ namespace Tool.NewsInsertion
             sqlInfoCurrent = SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(sqlFilterInfoCurrent, sqlHandler);
 
 
-            sqlFilterNews = new SqlFilterNews() { IdPlayer = sqlTransfer.IdPlayer, TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_TRANSFERT };
+            sqlFilterNews = new SqlFilterNews() { IdPlayer = sqlTransfer.IdPlayer, TypeNews = TypeNews.TRANSFER_OFFER };
             // Pending offer entries for the player are removed before the confirmation is written,
             // so only the confirmation is left.
             SqlQuery.Delete<SqlTableNews>(sqlFilterNews, sqlHandler);
@@ -680,7 +680,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlTransfer.IdPlayer,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_TRANSFERT_CONFIRMED,
+                TypeNews = TypeNews.TRANSFER_CONFIRMED,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -781,7 +781,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlContract.IdPlayer,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_RESIGNATURE,
+                TypeNews = TypeNews.SIGNATURE,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -863,7 +863,7 @@ namespace Tool.NewsInsertion
 
             // When the player signs, his pending free-agent offer entry, if there is one, is
             // removed.
-            SqlFilterNews sqlFilterNews = new SqlFilterNews(){IdPlayer = sqlContract.IdPlayer, TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_FREE_AGENT};
+            SqlFilterNews sqlFilterNews = new SqlFilterNews(){IdPlayer = sqlContract.IdPlayer, TypeNews = TypeNews.CONTRACT_OFFER};
        
             SqlNews sqlNewsOffer = SqlQuery.SelectUnique<SqlNews, SqlTableNews>(sqlFilterNews, sqlHandler);
 
@@ -902,7 +902,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlPlayer.Id,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
-                TypeNews = TypeNews.GAME_DAY_PLAYER_INJURY,
+                TypeNews = TypeNews.INJURY,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -935,7 +935,7 @@ namespace Tool.NewsInsertion
             SqlFilterInfoCurrent sqlFilterInfoCurrent = new SqlFilterInfoCurrent() { IdWorld = sqlPlayer.IdWorld };
             SqlInfoCurrent sqlInfoCurrent = SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(sqlFilterInfoCurrent, sqlHandler);
 
-            SqlFilterNews sqlFilterNews = new SqlFilterNews() { IdPlayer = sqlContract.IdPlayer, TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_FREE_AGENT };
+            SqlFilterNews sqlFilterNews = new SqlFilterNews() { IdPlayer = sqlContract.IdPlayer, TypeNews = TypeNews.CONTRACT_OFFER };
             // The existing offer is read before the new one is inserted, so that the lookup cannot
             // return the new row.
             SqlNews sqlNewsDismissall = SqlQuery.SelectUnique<SqlNews, SqlTableNews>(sqlFilterNews, sqlHandler);
@@ -946,7 +946,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlContract.IdPlayer,
                 IdTeam = sqlContract.IdTeam == null ? (ulong?)null : (ulong)sqlContract.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_FREE_AGENT,
+                TypeNews = TypeNews.CONTRACT_OFFER,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -992,7 +992,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlTransfer.IdPlayer,
                 IdTeam = sqlTransfer.IdTeam == null ? (ulong?)null : (ulong)sqlTransfer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_TRANSFERT,
+                TypeNews = TypeNews.TRANSFER_OFFER,
                 Week = sqlInfoCurrent.Day
             };
 

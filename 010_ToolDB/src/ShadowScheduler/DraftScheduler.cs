@@ -106,7 +106,7 @@ namespace ShadowScheduler
             _nextRoundIndex = 0;
 
             // Managers 
-            var filterManager = new SqlFilterManager() { TypeManagerOr1 = TypeManager.Offensive, TypeManagerOr2 = TypeManager.Defensive };
+            var filterManager = new SqlFilterManager() { TypeManagerOr1 = TypeManager.ASSIST_ATT, TypeManagerOr2 = TypeManager.ASSIST_DEF };
             var filterPlayer = new SqlFilterPlayer()
             {
                 League = _typeLeague,

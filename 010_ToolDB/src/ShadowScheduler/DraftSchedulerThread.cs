@@ -112,7 +112,7 @@ namespace ShadowScheduler
                     // make the indexing below throw.
                     news.IdPlayer = dictionaryDraftRoundJoin.DataList[0].IdPlayer;
                     news.IdTeam = 0;
-                    news.TypeNews = TypeNews.RookieDraft2;
+                    news.TypeNews = TypeNews.DRAFT_FIRST;
                     news.TypeLeague = typeLeague;
                     news.Week = TypeDay.Regular3;
                     Player_Type topPlayerType = default(Player_Type);

@@ -1184,7 +1184,7 @@ namespace ShadowScheduler
 
         private void HandleTask(SqlSchedulerTask sqlSchedulerTask, SqlInfoCurrent sqlInfo)
         {
-            if (sqlSchedulerTask.TypeTask != TypeTask.Match)
+            if (sqlSchedulerTask.TypeTask != TypeTask.PLAY_MATCH)
             {
                 Logger.LogInfo(sqlSchedulerTask.IdWorld + ": Begin Task " + sqlSchedulerTask.TypeLeague
                     + " " + sqlSchedulerTask.TypeTask);
@@ -1197,11 +1197,11 @@ namespace ShadowScheduler
             bool sucess = true;
             switch(sqlSchedulerTask.TypeTask)
             {
-                case TypeTask.Calendar:
+                case TypeTask.GENERATE_CALENDAR:
                     ScheduleCalendar scheduleCalendar = new ScheduleCalendar();
                     sucess = scheduleCalendar.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.Match:
+                case TypeTask.PLAY_MATCH:
                     // A Match task runs only after the client sent PlayMatch or PlayTeam.
                     // Otherwise sucess stays true and the task is left as it is.
                     if (this.playMatch)
@@ -1211,39 +1211,39 @@ namespace ShadowScheduler
                     if (!this.autoMatch)
                         this.autoMatch = true;
                     break;
-                case TypeTask.Draft:
+                case TypeTask.DRAFT:
                     var scheduleDraft = new ScheduleDraft();
                     sucess = scheduleDraft.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.Training:
+                case TypeTask.TRAINING:
                     ScheduleTraining scheduleTraining = new ScheduleTraining();
                     sucess = scheduleTraining.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.ShadowManager:
+                case TypeTask.SHADOW_MANAGEMENT:
                     ScheduleShadowManager scheduleShadowManager = new ScheduleShadowManager();
                     sucess = scheduleShadowManager.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.GenerateTeam:
+                case TypeTask.GENERATE_TEAM:
                     var scheduleGenerateTeam = new ScheduleGenerateTeam();
                     sucess = scheduleGenerateTeam.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.GeneratePlayer:
+                case TypeTask.GENERATE_PLAYER:
                     var scheduleGeneratePlayer = new ScheduleGeneratePlayer();
                     sucess = scheduleGeneratePlayer.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.Day:
+                case TypeTask.END_DAY:
                     var scheduleDay = new ScheduleDay();
                     sucess = scheduleDay.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.Season:
+                case TypeTask.END_SEASON:
                     var scheduleSeason = new ScheduleSeason();
                     sucess = scheduleSeason.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.First:
+                case TypeTask.ADD_FIRST_TASK:
                     var scheduleFirsttask = new ScheduleFirstTask();
                     sucess = scheduleFirsttask.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.Display:
+                case TypeTask.DISPLAY_MATCH:
                     var scheduleDisplayMatchTask = new ScheduleDisplayMatch();
                     sucess = scheduleDisplayMatchTask.HandleTask(sqlSchedulerTask);
                 break;
@@ -1251,7 +1251,7 @@ namespace ShadowScheduler
 
             // Match tasks are not logged on start or end, unlike all other task types, because
             // there can be many per hour.
-            if (sqlSchedulerTask.TypeTask != TypeTask.Match)
+            if (sqlSchedulerTask.TypeTask != TypeTask.PLAY_MATCH)
             {
                 if (sucess)
                 {

@@ -12,7 +12,7 @@ namespace ShadowScheduler
     class ScheduleCalendar
     {
         /// <summary>
-        /// Records the first job of a season, a pending Generer task on D1 at hour 1. HandleTask
+        /// Records the first job of a season, a pending GENERATE_CALENDAR task on D1 at hour 1. HandleTask
         /// then queues the later jobs.
         /// </summary>
         public bool InitTask(ulong idWorld, uint season,  TypeLeague typeLeague, SqlHandler sqlHandler)
@@ -20,7 +20,7 @@ namespace ShadowScheduler
             SqlTableSchedulerTask sqlTableSchedulerTask = new SqlTableSchedulerTask(sqlHandler);
 
             SqlSchedulerTask sqlSchedulerTask = new SqlSchedulerTask();
-            sqlSchedulerTask.TypeTask = TypeTask.Generer;
+            sqlSchedulerTask.TypeTask = TypeTask.GENERATE_CALENDAR;
             sqlSchedulerTask.IdWorld = idWorld;
             sqlSchedulerTask.Day = TypeDay.D1;
             sqlSchedulerTask.Season = season;
@@ -77,12 +77,12 @@ namespace ShadowScheduler
                         task.Season = sqlSchedulerTask.Season;
                         task.TypeStatus = TypeStatus.PLANNED;
                         task.DateEnd = DateTime.Now;
-                        task.TypeTask = TypeTask.Terminer;
-                        // Terminer tasks run at hour 23 and Generer tasks at hour 1, so each day
+                        task.TypeTask = TypeTask.PLAY_MATCH;
+                        // PLAY_MATCH tasks run at hour 23 and GENERATE_CALENDAR tasks at hour 1, so each day
                         // closes after that day's generation.
                         task.Hour = 23;
                         // The same task object is reused and only Day changes, so each Insert
-                        // stores one Terminer row for each day from D6 to D27 inclusive. The first
+                        // stores one PLAY_MATCH row for each day from D6 to D27 inclusive. The first
                         // failed insert stops the loop and leaves success false, which rolls back
                         // the rows already inserted.
                         for (TypeDay day = TypeDay.D6; day <= TypeDay.D27; day++)
@@ -93,9 +93,9 @@ namespace ShadowScheduler
                         }
                         if (success == true)
                         {
-                            task.TypeTask = TypeTask.Generer;
+                            task.TypeTask = TypeTask.GENERATE_CALENDAR;
                             task.Hour = 1;
-                            // Bronze and Silver get Generer tasks on D24 to D27, and Gold only on
+                            // HIGH_SCHOOL and UNIVERSITY get GENERATE_CALENDAR tasks on D24 to D27, and PRO only on
                             // D27. Any other league inserts nothing here, and success keeps its
                             // true value from the loop above.
                             switch (sqlSchedulerTask.TypeLeague)
@@ -131,7 +131,7 @@ namespace ShadowScheduler
                             case TypeLeague.HIGH_SCHOOL:
                                 Random random = Rand.GetNewRandom();
                                 SqlNews sqlNews = new SqlNews();
-                                sqlNews.TypeNews = TypeNews.Prolongation;
+                                sqlNews.TypeNews = TypeNews.FINAL_INCOMING;
                                 sqlNews.TypeLeague = TypeLeague.HIGH_SCHOOL;
                                 sqlNews.IdWorld = (uint)sqlSchedulerTask.IdWorld;
                                 sqlNews.IdPlayer = null;
@@ -182,7 +182,7 @@ namespace ShadowScheduler
 
                         Random random = Rand.GetNewRandom();
                         SqlNews sqlNews = new SqlNews();
-                        sqlNews.TypeNews = TypeNews.Etage6;
+                        sqlNews.TypeNews = TypeNews.FINAL;
                         sqlNews.TypeLeague = sqlSchedulerTask.TypeLeague;
                         sqlNews.IdWorld = (uint)sqlSchedulerTask.IdWorld;
                         sqlNews.IdPlayer = null;

@@ -17,7 +17,7 @@ namespace ShadowScheduler {
     public bool InitTask(ulong idWorld, UInt32 season, TypeLeague typeLeague
                        , SqlHandler sqlHandler) {
       var sqlOjbect = new SqlTableSchedulerTask(sqlHandler);
-      var sqlSchedulerTask = new SqlSchedulerTask {TypeTask = TypeTask.DAY_SCHEDULE
+      var sqlSchedulerTask = new SqlSchedulerTask {TypeTask = TypeTask.END_DAY
                                                ,IdWorld = idWorld
                                                ,Season  = season
                                                ,TypeStatus = TypeStatus.PLANNED
@@ -50,7 +50,7 @@ namespace ShadowScheduler {
       if (sqlSchedulerTask.Day == TypeDay.MONDAY && sqlSchedulerTask.Hour != 24) {
         Program.Logger.LogInfo(sqlSchedulerTask.IdWorld+":End Day schedule ...");
         for (TypeDay typeDay = TypeDay.MONDAY; typeDay <= TypeDay.END_OF_DAY; typeDay++) {
-          var schedulerTask = new SqlSchedulerTask {TypeTask = TypeTask.DAY_SCHEDULE
+          var schedulerTask = new SqlSchedulerTask {TypeTask = TypeTask.END_DAY
                                                    ,IdWorld = sqlSchedulerTask.IdWorld
                                                    ,Season  = sqlSchedulerTask.Season
                                                    ,TypeStatus = TypeStatus.PLANNED

@@ -18,7 +18,7 @@ namespace ShadowScheduler
 
             SqlSchedulerTask sqlSchedulerTask = new SqlSchedulerTask()
             {
-                TypeTask = TypeTask.DisplayMatch,
+                TypeTask = TypeTask.DISPLAY_MATCH,
                 IdWorld = idWorld,
                 Season = season,
                 TypeStatus = TypeStatus.PLANNED,

@@ -19,7 +19,7 @@ namespace ShadowScheduler
         {
             SqlTableSchedulerTask sqlTableSchedulerTask = new SqlTableSchedulerTask(sqlHandler);
             SqlSchedulerTask sqlTask = new SqlSchedulerTask();
-            sqlTask.TypeTask = TypeTask.First;
+            sqlTask.TypeTask = TypeTask.ADD_FIRST_TASK;
             sqlTask.IdWorld = idWorld;
             sqlTask.Season = season;
             sqlTask.TypeStatus = TypeStatus.PLANNED;

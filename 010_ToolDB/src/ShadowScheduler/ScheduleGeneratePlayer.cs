@@ -20,7 +20,7 @@ namespace ShadowScheduler
             SqlTableSchedulerTask sqlTableSchedulerTask = new SqlTableSchedulerTask(sqlHandler);
             SqlSchedulerTask sqlSchedulerTask = new SqlSchedulerTask
             {
-                TypeTask = TypeTask.CreatePlayerWorld,
+                TypeTask = TypeTask.GENERATE_PLAYER,
                 IdWorld = idWorld,
                 Day = TypeDay.Nan,
                 Season = season,

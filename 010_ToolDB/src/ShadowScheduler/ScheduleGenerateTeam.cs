@@ -18,7 +18,7 @@ namespace ShadowScheduler
 
             SqlSchedulerTask sqlSchedulerTask = new SqlSchedulerTask()
             {
-                TypeTask = TypeTask.GenerateShadowLeagueTeam,
+                TypeTask = TypeTask.GENERATE_TEAM,
                 IdWorld = idWorld,
                 Day = TypeDay.None,
                 Season = season,

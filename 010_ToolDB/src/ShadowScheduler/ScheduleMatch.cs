@@ -863,7 +863,7 @@ namespace ShadowScheduler
                     Random rand = Rand.GetNewRandom();
 
                     SqlNews sqlNews = new SqlNews();
-                    sqlNews.TypeNews = TypeNews.Calendar;
+                    sqlNews.TypeNews = TypeNews.PLAYOFF;
                     sqlNews.TypeLeague = sqlSchedulerTask.TypeLeague;
                     sqlNews.IdWorld = (uint)sqlSchedulerTask.IdWorld;
                     sqlNews.IdPlayer = null;

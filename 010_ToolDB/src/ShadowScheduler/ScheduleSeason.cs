@@ -21,7 +21,7 @@ namespace ShadowScheduler
             var sqlTableSchedulerTask = new SqlTableSchedulerTask(sqlHandler);
 
             var sqlSchedulerTask = new SqlSchedulerTask();
-            sqlSchedulerTask.TypeTask = TypeTask.ScheduleSeason;
+            sqlSchedulerTask.TypeTask = TypeTask.END_SEASON;
             sqlSchedulerTask.IdWorld = idWorld;
             sqlSchedulerTask.Season = season;
             sqlSchedulerTask.TypeStatus = TypeStatus.PLANNED;

@@ -28,7 +28,7 @@ namespace ShadowScheduler
             // Insert calendar generation ...
             return (SqlQuery.Insert<SqlTableSchedulerTask>(new SqlSchedulerTask()
                     {
-                        TypeTask = TypeTask.ShadowManager,
+                        TypeTask = TypeTask.SHADOW_MANAGEMENT,
                         IdWorld = idWorld,
                         Day = TypeDay.Monday,
                         Season = season,
@@ -100,7 +100,7 @@ namespace ShadowScheduler
 						sqlSchedulerTaskNew.TypeLeague	= sqlSchedulerTask.TypeLeague;
 						sqlSchedulerTaskNew.Season		= sqlSchedulerTask.Season;
 						sqlSchedulerTaskNew.TypeStatus	= TypeStatus.PLANNED;
-						sqlSchedulerTaskNew.TypeTask	= TypeTask.ShadowManager;
+						sqlSchedulerTaskNew.TypeTask	= TypeTask.SHADOW_MANAGEMENT;
 						sqlSchedulerTaskNew.DateEnd		= DateTime.Now;
 						// Strict less-than stops before Sunday, so the 7, 8 and 21 o'clock tasks
 						// are queued for Thursday up to the day before Sunday only.

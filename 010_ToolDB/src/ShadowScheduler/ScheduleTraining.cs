@@ -15,7 +15,7 @@ namespace ShadowScheduler
         public bool InitTask(ulong idWorld, uint season, TypeLeague typeLeague, bool firstSeason, SqlHandler sqlHandler)
         {
             SqlSchedulerTask sqlTask = new SqlSchedulerTask();
-            sqlTask.TypeTask = TypeTask.Training;
+            sqlTask.TypeTask = TypeTask.TRAINING;
             sqlTask.IdWorld = idWorld;
             sqlTask.Season = season;
             sqlTask.TypeStatus = TypeStatus.PLANNED;
@@ -76,7 +76,7 @@ namespace ShadowScheduler
                     sqlSchedulerTask2.TypeLeague = sqlSchedulerTask.TypeLeague;
                     sqlSchedulerTask2.Season = sqlSchedulerTask.Season;
                     sqlSchedulerTask2.TypeStatus = TypeStatus.PLANNED;
-                    sqlSchedulerTask2.TypeTask = TypeTask.Training;
+                    sqlSchedulerTask2.TypeTask = TypeTask.TRAINING;
                     sqlSchedulerTask2.Hour = 16;
                     sqlSchedulerTask2.DateEnd = DateTime.Now;
                     // Handling Regular1 queues every later training day up to Last, so those tasks

@@ -766,7 +766,7 @@ namespace SimulationServer.Simulation
                     news.TypeLeague = sqlPlayer.TypeLeague;
                     news.IdPlayer = sqlPlayer.Id;
                     news.IdTeam = (sqlPlayer.IdTeam != null) ? (ulong?)sqlPlayer.IdTeam : null;
-                    news.TypeNews = TypeNews.InjuryFriendly;
+                    news.TypeNews = TypeNews.INJURY;
                     // The news week is the following day, wrapping from Sunday back to Monday.
                     news.Week = (day < TypeDay.Sunday) ? (TypeDay?)(day + 1) : TypeDay.Monday;
                     // News data is a slash-separated record. In order: a random pick in the

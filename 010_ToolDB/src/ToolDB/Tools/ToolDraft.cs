@@ -184,7 +184,7 @@ namespace ToolDB.Tools
             sqlNews.IdWorld = idWorld;
             sqlNews.IdTeam = 0;
             sqlNews.IdPlayer = null;
-            sqlNews.TypeNews = TypeNews.Draft;
+            sqlNews.TypeNews = TypeNews.DRAFT;
             sqlNews.TypeLeague = typeLeague;
             sqlNews.Week = TypeDay.Week;
             // Random.Next's upper bound is exclusive, so this gives 1 to 3 and the next gives 1 or

@@ -196,8 +196,8 @@ namespace ToolDB.Tools
                 // This range test depends on the enum order: every TypeTraining value from Game
                 // through PenaltyTest is treated as a game session with an IdGame. Reordering the
                 // enum changes which sessions look up a game.
-                if (training.TypeTraining >= TypeTraining.Game
-                    && training.TypeTraining <= TypeTraining.PenaltyTest)
+                if (training.TypeTraining >= TypeTraining.OFFENSIVE_GAME_FIT
+                    && training.TypeTraining <= TypeTraining.SPECIAL_TEAM_GAME_FIT)
                 {
                     SqlFilterFullGame filterGame = new SqlFilterFullGame();
                     filterGame.Id = training.IdGame;
@@ -253,7 +253,7 @@ namespace ToolDB.Tools
                 bool trainingResultIsOK = true;
                 switch (training.TypeTraining)
                 {
-                    case TypeTraining.TeamPlay:
+                    case TypeTraining.TEAM_PLAY:
                         // TeamPlay applies two upgrade passes per session. The second pass runs
                         // only if the first succeeded and reuses the same damage factor, so each
                         // pass narrows the remaining gap again.
@@ -268,95 +268,95 @@ namespace ToolDB.Tools
                             break;
                         }
 
-                    case TypeTraining.ArmTechnic:
+                    case TypeTraining.ARM_TECHNIC:
                         trainingResultIsOK = ArmTechnicTraining(playerTrain, day, trainingResult, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, bonusManager, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.HandTechnic:
+                    case TypeTraining.HAND_TECHNIC:
                         trainingResultIsOK = HandTechnicTraining(playerTrain, day, trainingResult, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, bonusManager, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.FootTechnic:
+                    case TypeTraining.FOOT_TECHNIC:
                         trainingResultIsOK = FootTechnicTraining(playerTrain, day, trainingResult, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, bonusManager, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.KickTechnic:
+                    case TypeTraining.KICK_TECHNIC:
                         trainingResultIsOK = KickTechnicTraining(playerTrain, day, trainingResult, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, bonusManager, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.Progression:
+                    case TypeTraining.PROGRESSION:
                         trainingResultIsOK = ProgressionTraining(playerTrain, day, trainingResult, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, bonusManager, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
                     // Recovery, Stamina and Challenge take no result list and no boost. They only
                     // roll injuries and, for the first two, record match modifiers.
-                    case TypeTraining.Recovery:
+                    case TypeTraining.RECOVERY:
                         trainingResultIsOK = RecoveryTraining(playerTrain, day, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
-                    case TypeTraining.Stamina:
+                    case TypeTraining.STAMINA:
                         trainingResultIsOK = StaminaTraining(playerTrain, day, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.Challenge:
+                    case TypeTraining.CHALLENGE:
                         trainingResultIsOK = ChallengeTraining(playerTrain, day, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier1:
+                    case TypeTraining.OFFENSIVE_PLAYER_ANALYSIS:
                         trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic1, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier2:
+                    case TypeTraining.DEFENSIVE_PLAYER_ANALYSIS:
                         trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic1, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifierGame1:
+                    case TypeTraining.SCRIMMAGE_OFFENSE:
                         trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.Game1, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifierGame2:
+                    case TypeTraining.SCRIMMAGE_DEFENSE:
                         trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.Game1, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifierGame3:
+                    case TypeTraining.SCRIMMAGE_SPECIAL_TEAM:
                         trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.Game1, sqlHandler);
                         break;
 
-                    case TypeTraining.Game:
+                    case TypeTraining.OFFENSIVE_GAME_FIT:
                         // The game bonus is added to efficiency only for game sessions. For
                         // example, Thursday at 220 plus a full 30 gives 250, which EvalInfluence
                         // turns into a 2.5 factor.
                         trainingResultIsOK = GameTraining(playerTrain, day, trainingGameResult, playerGameKnowledge, playerGameKnowledgeUpdate, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration + bonus, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.BloodGame:
+                    case TypeTraining.DEFENSIVE_GAME_FIT:
                         trainingResultIsOK = GameTraining(playerTrain, day, trainingGameResult, playerGameKnowledge, playerGameKnowledgeUpdate, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration + bonus, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.PenaltyTest:
+                    case TypeTraining.SPECIAL_TEAM_GAME_FIT:
                         trainingResultIsOK = GameTraining(playerTrain, day, trainingGameResult, playerGameKnowledge, playerGameKnowledgeUpdate, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration + bonus, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier3:
+                    case TypeTraining.OFFENSIVE_PLAYER_FIT:
                         trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic2, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier4:
+                    case TypeTraining.DEFENSIVE_PLAYER_FIT:
                         trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic2, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier5:
+                    case TypeTraining.ADVISE_OFFENSIVE_PLAYER:
                         trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Future, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier6:
+                    case TypeTraining.ADVISE_DEFENSIVE_PLAYER:
                         trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Future, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier7:
+                    case TypeTraining.CHOOSE_OFFENSIVE_LEADER:
                         trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Fever, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier8:
+                    case TypeTraining.CHOOSE_DEFENSIVE_LEADER:
                         trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Fever, sqlHandler);
                         break;
                 }
@@ -491,58 +491,58 @@ namespace ToolDB.Tools
             TypeTraining[][] trainings = new TypeTraining[10][];
             trainings[1] = new TypeTraining[]
                 {
-                    TypeTraining.TeamPlay,
-                    TypeTraining.TeamPlay,
-                    TypeTraining.ArmTechnic,
+                    TypeTraining.TEAM_PLAY,
+                    TypeTraining.TEAM_PLAY,
+                    TypeTraining.ARM_TECHNIC,
                 };
 
             trainings[2] = new TypeTraining[]
                 {
-                    TypeTraining.TeamPlay,
-                    TypeTraining.Progression,
-                    TypeTraining.Progression,
+                    TypeTraining.TEAM_PLAY,
+                    TypeTraining.PROGRESSION,
+                    TypeTraining.PROGRESSION,
                 };
 
             trainings[3] = new TypeTraining[]
                 {
-                    TypeTraining.TeamPlay,
-                    TypeTraining.ArmTechnic,
-                    TypeTraining.Progression
+                    TypeTraining.TEAM_PLAY,
+                    TypeTraining.ARM_TECHNIC,
+                    TypeTraining.PROGRESSION
                 };
 
             trainings[5] = new TypeTraining[]
                 {
-                    TypeTraining.ArmTechnic,
-                    TypeTraining.FootTechnic,
-                    TypeTraining.Progression
+                    TypeTraining.ARM_TECHNIC,
+                    TypeTraining.FOOT_TECHNIC,
+                    TypeTraining.PROGRESSION
                 };
 
             trainings[6] = new TypeTraining[]
                 {
-                    TypeTraining.ArmTechnic,
-                    TypeTraining.FootTechnic,
-                    TypeTraining.Progression
+                    TypeTraining.ARM_TECHNIC,
+                    TypeTraining.FOOT_TECHNIC,
+                    TypeTraining.PROGRESSION
                 };
 
             trainings[7] = new TypeTraining[]
                 {
-                    TypeTraining.TeamPlay,
-                    TypeTraining.FootTechnic,
-                    TypeTraining.Progression
+                    TypeTraining.TEAM_PLAY,
+                    TypeTraining.FOOT_TECHNIC,
+                    TypeTraining.PROGRESSION
                 };
 
             trainings[8] = new TypeTraining[]
                 {
-                    TypeTraining.TeamPlay,
-                    TypeTraining.ArmTechnic,
-                    TypeTraining.Progression
+                    TypeTraining.TEAM_PLAY,
+                    TypeTraining.ARM_TECHNIC,
+                    TypeTraining.PROGRESSION
                 };
 
             trainings[9] = new TypeTraining[]
                 {
-                    TypeTraining.TeamPlay,
-                    TypeTraining.KickTechnic,
-                    TypeTraining.Progression
+                    TypeTraining.TEAM_PLAY,
+                    TypeTraining.KICK_TECHNIC,
+                    TypeTraining.PROGRESSION
                 };
 
             SqlFilterTeam filter = new SqlFilterTeam();
@@ -612,7 +612,7 @@ namespace ToolDB.Tools
                     {
                         SqlTraining sqlTraining = new SqlTraining();
                         sqlTraining.IdTeam = (uint)team.Id;
-                        sqlTraining.TypeManager = TypeManager.NormalTeam;
+                        sqlTraining.TypeManager = TypeManager.HEAD_COACH;
                         sqlTraining.TypeTraining = typeTraining;
                         sqlTraining.IdPlayer = 0;
                         sqlTraining.IdGame = 0;
@@ -847,7 +847,7 @@ namespace ToolDB.Tools
                 if (periodTrainingCoef > (float)player.Coordination)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.CoordinationO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.COORDINATION;
                     sqlTrainingResult.IdPlayer = player.Id;
                     // The ref to the backing field writes the new value straight into the player
                     // object. RegisValue then reads the post-upgrade value.
@@ -867,7 +867,7 @@ namespace ToolDB.Tools
                 if (periodTrainingCoef > (float)player.Intelligence)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.IntelligenceO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.INTELLIGENCE;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.IntelligenceField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Intelligence;
@@ -884,7 +884,7 @@ namespace ToolDB.Tools
                 if (periodTrainingCoef > (float)player.Discipline)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.DisciplineO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.DISCIPLINE;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.DisciplineField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Discipline;
@@ -923,7 +923,7 @@ namespace ToolDB.Tools
                 if (periodTrainingCoef > (float)player.Arm)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.ArmTechO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.ARM;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.ArmField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Arm;
@@ -960,7 +960,7 @@ namespace ToolDB.Tools
                 if (periodTrainingCoef > (float)player.Hand)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.HandTechO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.HAND;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.HandField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Hand;
@@ -997,7 +997,7 @@ namespace ToolDB.Tools
                 if (periodTrainingCoef > (float)player.Foot)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.FootTechO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.FOOT;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.FootField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Foot;
@@ -1034,7 +1034,7 @@ namespace ToolDB.Tools
                 if (periodTrainingCoef > (float)player.Kick)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.KickTechO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.KICK;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.KickField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Kick;
@@ -1074,7 +1074,7 @@ namespace ToolDB.Tools
                 if (periodTrainingCoef > (float)player.Strenght)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.StrenghtO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.STRENGHT;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.StrenghtField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Strenght;
@@ -1092,7 +1092,7 @@ namespace ToolDB.Tools
                 if (periodTrainingCoef > (float)player.Agility)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.AgilityO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.AGILITY;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.AgilityField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Agility;
@@ -1110,7 +1110,7 @@ namespace ToolDB.Tools
                 if (periodTrainingCoef > (float)player.Speed)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.SpeedO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.SPEED;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.SpeedField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Speed;
@@ -1128,7 +1128,7 @@ namespace ToolDB.Tools
                 if (periodTrainingCoef > (float)player.Acceleration)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.AccelerationO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.ACCELERATION;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.AccelerationField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Acceleration;
@@ -1146,7 +1146,7 @@ namespace ToolDB.Tools
                 if (periodTrainingCoef > (float)player.Jumping)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.JumpingO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.JUMPING;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.JumpingField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Jumping;
@@ -1164,7 +1164,7 @@ namespace ToolDB.Tools
                 if (periodTrainingCoef > (float)player.Stamina)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.StaminaO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.STAMINA;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.StaminaField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Stamina;
@@ -1255,7 +1255,7 @@ namespace ToolDB.Tools
             {
                 switch (training.TypeTraining)
                 {
-                    case TypeTraining.Game:
+                    case TypeTraining.OFFENSIVE_GAME_FIT:
                         // Game sessions exclude the HC_ON, HC_OFF and GM groups.
                         if (player.TypePlayerGroup == TypePlayerGroup.HC_ON
                             || player.TypePlayerGroup == TypePlayerGroup.HC_OFF
@@ -1265,7 +1265,7 @@ namespace ToolDB.Tools
                         }
                         break;
 
-                    case TypeTraining.BloodGame:
+                    case TypeTraining.DEFENSIVE_GAME_FIT:
                         // BloodGame excludes groups strictly between MIDD_NONE and HC_ON. This
                         // depends on the enum order of TypePlayerGroup.
                         if (player.TypePlayerGroup > TypePlayerGroup.MIDD_NONE
