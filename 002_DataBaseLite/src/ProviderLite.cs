@@ -144,7 +144,7 @@ namespace DataBaseLite
                     IdWorld = (uint)sqlInfoCurrent.IdWorld.Value,
                     IdTeam = (uint?)sqlPlayer.IdTeam,
                     IdPlayer = sqlPlayer.Id,
-                    TypeTransaction = (ushort)Server.Sql.TypeTransaction.FIRE,
+                    TypeTransaction = (ushort)Server.Sql.TypeTransaction.CUT,
                     Season = (ushort)sqlInfoCurrent.Season.Value,
                     Day = (ushort)sqlInfoCurrent.Day.Value
                 };

@@ -228,7 +228,7 @@ namespace Client
             Utils.ImageManager.Loading res = ib.ImportImageFile();
             switch (res)
             {
-                case Utils.ImageManager.Loading.Correct:
+                case Utils.ImageManager.Loading.Successed:
                     CharacterCreationView CharacView = this.Resources["CharacterCreationViewDS"] as CharacterCreationView;
                     // No null check here, unlike the other handlers, so this case needs the
                     // resource to exist.
@@ -237,7 +237,7 @@ namespace Client
                     // the displayed image.
                     CharacView.ImageBuffer = ib.Buffer;
                     break;
-                case Utils.ImageManager.Loading.IncorrectSizeImage:
+                case Utils.ImageManager.Loading.InvalidImageSize:
                     FootUsPage.CurrentPage.ShowMessageBox("ERROR_SIZE_IMAGE", true);
                     break;
                 default:

@@ -73,11 +73,11 @@ namespace Client
 			// preview change.
 			switch (_iManager.ImportImageFile())
 			{
-				case ImageManager.Loading.UPLOADED:
+				case ImageManager.Loading.Successed:
 					DisplayBuffer(true);
 					break;
 
-				case ImageManager.Loading.ERROR_SIZE:
+				case ImageManager.Loading.InvalidImageSize:
 					FootUsPage.CurrentPage.ShowMessageBox("ERROR_SIZE_IMAGE", true);
 					break;
 			}

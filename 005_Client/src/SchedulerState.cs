@@ -12,5 +12,5 @@ namespace Client
     /// <summary>
     /// OFF is first, so a default-initialized scheduler state reads as OFF.
     /// </summary>
-    public enum SchedulerState { OFF, CONNECT, NOTCONNECT, AUTOMATCH, PLAYMATCH, Stopped = OFF };
+    public enum SchedulerState { OFF, CONNECT, NOTCONNECT, AUTOMATCH, PLAYMATCH };
 }

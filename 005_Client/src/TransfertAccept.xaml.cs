@@ -189,7 +189,7 @@ namespace Client
 			DataView.PlayerCommon.Instance.GetDictionary(CallbackCompletePlayer, t.IdTeam.Value, null);
 
 			// Initialisation du RadioButton Turn/Player
-			if ((t.ChoiceTurnPlayer == TransfertOption.None) && (t.ChoiceTurnPlayer != null))
+			if ((t.ChoiceTurnPlayer == TransfertOption.NONE) && (t.ChoiceTurnPlayer != null))
 			{
 				RadioPlayer.IsEnabled = false;
 				RadioTurn.IsEnabled = false;
@@ -204,7 +204,7 @@ namespace Client
 			}
 
 			// Initialisation du RadioButton Tour1/Tour2
-			if ((t.DraftTurnOption == TransfertOption.None) && (t.DraftTurnOption != null))
+			if ((t.DraftTurnOption == TransfertOption.NONE) && (t.DraftTurnOption != null))
 			{
 				RadioTurn1.IsEnabled = false;
 				RadioTurn2.IsEnabled = false;
@@ -232,7 +232,7 @@ namespace Client
 			}
 
 			// Initialisation du RadioButton Player1/Player2
-			if ((t.DraftPlayerOption == TransfertOption.None) && (t.DraftPlayerOption != null))
+			if ((t.DraftPlayerOption == TransfertOption.NONE) && (t.DraftPlayerOption != null))
 			{
 				RadioPlayer1.IsEnabled = false;
 				RadioPlayer2.IsEnabled = false;
@@ -285,7 +285,7 @@ namespace Client
 
 			// Before sending, the side the manager did not pick is zeroed so the server receives
 			// only the chosen part of the offer.
-			if (t.ChoiceTurnPlayer == TransfertOption.Choice)
+			if (t.ChoiceTurnPlayer == TransfertOption.AJOIN)
 			{
 				// Player chosen over rounds: both draft round values are cleared.
 				if (RadioPlayer.IsChecked.Value)
@@ -304,7 +304,7 @@ namespace Client
 			}
 			else
 			{
-				if (t.DraftPlayerOption == TransfertOption.Choice)
+				if (t.DraftPlayerOption == TransfertOption.AJOIN)
 				{
 					// RadioPlayer1 keeps the main player and drops the option player; otherwise
 					// the main player is dropped.
@@ -320,7 +320,7 @@ namespace Client
 					}
 				}
 
-				if (t.DraftTurnOption == TransfertOption.Choice)
+				if (t.DraftTurnOption == TransfertOption.AJOIN)
 				{
 					// RadioTurn1 keeps the main round and drops the option round; otherwise the
 					// main round is dropped.

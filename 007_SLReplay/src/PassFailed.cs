@@ -23,9 +23,7 @@ namespace SLReplay
             Failed,
             Intercepted,
             Forced,
-            BadlyReceived,
-            // Names the match simulation (011_SimulationServer ReplayLogger) uses.
-            Interception = Intercepted, PassForced = Forced, Fumble = Failed
+            BadlyReceived
         }
         #endregion
 

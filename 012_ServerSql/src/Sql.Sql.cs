@@ -58,8 +58,6 @@ namespace Server.Sql
         /// <summary>
         /// New kinds go after this member so existing numbers stay unchanged.
         /// </summary>
-        _1_5_5,
-        // Name the client uses (a test formation of PhilosophieView).
-        FlyPass = ATTACK_TEST
+        _1_5_5
     }
 }

@@ -11,10 +11,6 @@ namespace Server.Sql {
 		DRAFT,
 		RETIRED,
 		TRANSFERIN,
-		TRANSFEROUT,
-		// Name the data service (002_DataBaseLite) uses when a player is fired.
-		FIRE = CUT,
-		// Names the scheduler and world tools (010_ToolDB) use.
-		Signature = SIGNATURE, SIGNED_BY = SIGNATURE
+		TRANSFEROUT
 	}
 }

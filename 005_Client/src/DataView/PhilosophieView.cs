@@ -668,7 +668,7 @@ namespace Client.DataView
                 {
                     SqlFormation f = new SqlFormation(){
                         Name="Test",
-                        TypeGame=TypeGame.FlyPass
+                        TypeGame=TypeGame.ATTACK_TEST
                     };
                     List<SqlFormation> l = new List<SqlFormation>(){
                        f

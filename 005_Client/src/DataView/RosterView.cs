@@ -1989,7 +1989,6 @@ namespace Client.DataView
             /// Pas de besc.
             /// </summary>
             WithOutCharacteristic = 0,
-            NoCharacteristic = WithOutCharacteristic,
             /// <summary>
             /// Besc en Lettre.
             /// </summary>

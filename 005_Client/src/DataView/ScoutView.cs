@@ -156,7 +156,7 @@ namespace Client.DataView
             selectPlayerToScout.DoWork(new SqlFilterPlayerJoin()
             {
                 ScoutIdTeam = (ulong)Identifier.Instance.IdTeam,
-                Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.STATE_IN_PROGRESS),
+                Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.ScoutedNextWeek),
                 IdWorld = Identifier.Instance.IdWorld
             }, this);
         }
@@ -173,7 +173,7 @@ namespace Client.DataView
             selectPlayerScouted.DoWork(new SqlFilterPlayerJoin()
             {
                 ScoutIdTeam = (ulong)Identifier.Instance.IdTeam,
-                Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.STATE_IN_PROGRESS),
+                Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.ScoutedNextWeek),
                 ScoutedDiff = true,
                 IdWorld = Identifier.Instance.IdWorld
             }, this);

@@ -38,8 +38,7 @@ namespace Client.DataView
         LAP_FOUR,
         LAP_FIVE,
         LAP_SIX,
-        LAP_SEVEN,
-        LAP_7 = LAP_SEVEN
+        LAP_SEVEN
     }
 
     /// <summary>

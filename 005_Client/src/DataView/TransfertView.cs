@@ -66,9 +66,9 @@ namespace Client.DataView
                 if (_DraftTurnsMain == null)
                 {
                     _DraftTurnsMain = new ObservableCollection<PropertieDescriptorLocalized>();
-                    // Covers every TypeLap from LAP_NONE through LAP_7 in declaration order. It
+                    // Covers every TypeLap from LAP_NONE through LAP_SEVEN in declaration order. It
                     // assumes these values are contiguous.
-                    for (TypeLap LAP = TypeLap.LAP_NONE; LAP <= TypeLap.LAP_7; LAP++)
+                    for (TypeLap LAP = TypeLap.LAP_NONE; LAP <= TypeLap.LAP_SEVEN; LAP++)
                         _DraftTurnsMain.Add(new PropertieDescriptorLocalized(LAP.ToString(), LAP));
                 }
                 return _DraftTurnsMain;
@@ -81,7 +81,7 @@ namespace Client.DataView
                 if (_DraftTurnsOptional == null)
                 {
                     _DraftTurnsOptional = new ObservableCollection<PropertieDescriptorLocalized>();
-                    for (TypeLap LAP = TypeLap.LAP_NONE; LAP <= TypeLap.LAP_7; LAP++)
+                    for (TypeLap LAP = TypeLap.LAP_NONE; LAP <= TypeLap.LAP_SEVEN; LAP++)
                         _DraftTurnsOptional.Add(new PropertieDescriptorLocalized(LAP.ToString(), LAP));
                 }
                 return _DraftTurnsOptional;

@@ -4,8 +4,7 @@ namespace Tool.Championship
 {
     /// <summary>
     /// The titles of a season. A championship row's division number, 0 to 7, is the value of its
-    /// division title: divisions 0 to 3 are the Association side, 4 to 7 the Union side. The
-    /// upper-case names are the ones the client's champions page reads.
+    /// division title: divisions 0 to 3 are the Association side, 4 to 7 the Union side.
     /// </summary>
     [Serializable]
     public enum TypeChampion
@@ -20,18 +19,6 @@ namespace Tool.Championship
         DivisionUnionOuest = 7,
         ConferenceAssociation = 8,
         ConferenceUnion = 9,
-        Bowl = 10,
-
-        DIVASSONORD = DivisionAssociationNord,
-        DIVASSOSUD = DivisionAssociationSud,
-        DIVASSOEST = DivisionAssociationEst,
-        DIVASSOOUEST = DivisionAssociationOuest,
-        DIVUNIONNORD = DivisionUnionNord,
-        DIVUNIONSUD = DivisionUnionSud,
-        DIVUNIONEST = DivisionUnionEst,
-        DIVUNIONEOUEST = DivisionUnionOuest,
-        ASSOCIATION = ConferenceAssociation,
-        UNION = ConferenceUnion,
-        ALLSTARGAME = Bowl
+        Bowl = 10
     }
 }

@@ -102,7 +102,7 @@ namespace ShadowScheduler
                                 trans.IdWorld = (uint) sqlInfoCurrent.IdWorld;
                                 trans.IdTeam = contrat.IdTeam;
                                 trans.IdPlayer = contrat.IdPlayer;
-                                trans.TypeTransaction = (ushort) TypeTransaction.Signature;
+                                trans.TypeTransaction = (ushort) TypeTransaction.SIGNATURE;
                                 trans.Season = (ushort) sqlInfoCurrent.Season;
                                 trans.Day = (ushort) sqlInfoCurrent.Day;
                                 // The length counts the current season, so an offer ending this

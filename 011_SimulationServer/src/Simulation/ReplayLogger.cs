@@ -1357,27 +1357,27 @@ namespace SimulationServer.Simulation
                 {
                     case TypePassFaillure.Interception:
                         currentPass.CloseByInterception(looseInMeters);
-                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Interception);
+                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Intercepted);
                         break;
                     case TypePassFaillure.Fumble:
                         currentPass.CloseByFumble(looseInMeters);
-                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Fumble);
+                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Failed);
                         break;
                     case TypePassFaillure.PassForced:
                         currentPass.DefaultClose();
-                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.PassForced);
+                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Forced);
                         break;
                     case TypePassFaillure.TouchedFloor:
                         currentPass.DefaultClose();
                         if (currentPass.IsForced)
-                            this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.PassForced);
+                            this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Forced);
                         else
-                            this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Fumble);
+                            this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Failed);
                         break;
 
                     default:
                         currentPass.DefaultClose();
-                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Fumble);
+                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Failed);
                         break;
                 }
             }

@@ -20,11 +20,7 @@ namespace Server.Sql.Object {
         public enum ScoutState : int {
             InScoutList = 0,
             ScoutedNextWeek = 1,
-            Scouted = 2,
-            // Names the day's work (010_ToolDB's ToolDay) uses: a scout bought for next week is done the next day.
-            PurchaseDone = ScoutedNextWeek, Renegotiated = Scouted,
-                // Name the client uses.
-                STATE_IN_PROGRESS = ScoutedNextWeek
+            Scouted = 2
         }
     }
 }

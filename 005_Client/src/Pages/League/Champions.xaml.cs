@@ -113,17 +113,17 @@ namespace Client.Pages.League
         /// </summary>
         void GetChampionsCompleted(object sender, GetChampionsCompletedEventArgs e)
         {
-            _smallTeamChampion.SetChampion(e.Result[TypeChampion.ALLSTARGAME]);
-            _smallTeamChampionConfUnion.SetChampion(e.Result[TypeChampion.UNION]);
-            _smallTeamChampionConfAssociation.SetChampion(e.Result[TypeChampion.ASSOCIATION]);
-            _smallTeamChampionDivUnionEst.SetChampion(e.Result[TypeChampion.DIVUNIONEST]);
-            _smallTeamChampionDivUnionOuest.SetChampion(e.Result[TypeChampion.DIVUNIONEOUEST]);
-            _smallTeamChampionDivUnionNord.SetChampion(e.Result[TypeChampion.DIVUNIONNORD]);
-            _smallTeamChampionDivUnionSud.SetChampion(e.Result[TypeChampion.DIVUNIONSUD]);
-            _smallTeamChampionDivAssociationEst.SetChampion(e.Result[TypeChampion.DIVASSOEST]);
-            _smallTeamChampionDivAssociationOuest.SetChampion(e.Result[TypeChampion.DIVASSOOUEST]);
-            _smallTeamChampionDivAssociationNord.SetChampion(e.Result[TypeChampion.DIVASSONORD]);
-            _smallTeamChampionDivAssociationSud.SetChampion(e.Result[TypeChampion.DIVASSOSUD]);
+            _smallTeamChampion.SetChampion(e.Result[TypeChampion.Bowl]);
+            _smallTeamChampionConfUnion.SetChampion(e.Result[TypeChampion.ConferenceUnion]);
+            _smallTeamChampionConfAssociation.SetChampion(e.Result[TypeChampion.ConferenceAssociation]);
+            _smallTeamChampionDivUnionEst.SetChampion(e.Result[TypeChampion.DivisionUnionEst]);
+            _smallTeamChampionDivUnionOuest.SetChampion(e.Result[TypeChampion.DivisionUnionOuest]);
+            _smallTeamChampionDivUnionNord.SetChampion(e.Result[TypeChampion.DivisionUnionNord]);
+            _smallTeamChampionDivUnionSud.SetChampion(e.Result[TypeChampion.DivisionUnionSud]);
+            _smallTeamChampionDivAssociationEst.SetChampion(e.Result[TypeChampion.DivisionAssociationEst]);
+            _smallTeamChampionDivAssociationOuest.SetChampion(e.Result[TypeChampion.DivisionAssociationOuest]);
+            _smallTeamChampionDivAssociationNord.SetChampion(e.Result[TypeChampion.DivisionAssociationNord]);
+            _smallTeamChampionDivAssociationSud.SetChampion(e.Result[TypeChampion.DivisionAssociationSud]);
 
             CheckChampionsCompleted(e.Result);
         }

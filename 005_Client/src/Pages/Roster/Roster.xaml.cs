@@ -60,7 +60,7 @@ namespace Client.Pages.Roster
         {
             if (e.PropertyName == "DisplayConstraint")
             {
-                if (View.DisplayConstraint == RosterView.RosterDisplayType.NoCharacteristic)
+                if (View.DisplayConstraint == RosterView.RosterDisplayType.WithOutCharacteristic)
                 {
                     ChangeCaracColumnsVisibility(Visibility.Collapsed);
                     contractEndColumn.Visibility = Visibility.Visible;

@@ -394,7 +394,7 @@ namespace Client.Pages.UserMatch
 				}
 				// Stopping the scheduler or closing the application ends this thread through
 				// Abort.
-				if (Application.Current == null || (SchedulerState)Application.Current.Properties["SchedulerState"] == SchedulerState.Stopped)
+				if (Application.Current == null || (SchedulerState)Application.Current.Properties["SchedulerState"] == SchedulerState.OFF)
 				{
 					Thread.CurrentThread.Abort();
 					bw.CancelAsync();
@@ -475,7 +475,7 @@ namespace Client.Pages.UserMatch
 			input = streamString.ReadString();
 			while (!input.Equals("EndMatch"))
 			{
-				if (Application.Current == null || (SchedulerState)Application.Current.Properties["SchedulerState"] == SchedulerState.Stopped)
+				if (Application.Current == null || (SchedulerState)Application.Current.Properties["SchedulerState"] == SchedulerState.OFF)
 				{
 					streamString.WriteString("EndScheduler");
 					Thread.CurrentThread.Abort();

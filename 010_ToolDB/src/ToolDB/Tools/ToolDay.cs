@@ -450,9 +450,9 @@ namespace ToolDB.Tools
 
                 foreach (KeyValuePair<ulong, SqlTeamScout> scoutIndex in dictionaryTeamScout.Data)
                 {
-                    if (scoutIndex.Value.Scouted == Convert.ToUInt16(SqlTeamScout.ScoutState.PurchaseDone))
+                    if (scoutIndex.Value.Scouted == Convert.ToUInt16(SqlTeamScout.ScoutState.ScoutedNextWeek))
                     {
-                        scoutIndex.Value.Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.Renegotiated);
+                        scoutIndex.Value.Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.Scouted);
 
                         if (!Server.Sql.SqlQuery.Update<SqlTableTeamScout>(scoutIndex.Value, sqlHandler).Status)
                         {

@@ -655,7 +655,7 @@ namespace ToolDB.Tools
             // all later steps.
             if (player.IdTeam == 0)
             {
-               if (SqlQuery.Select<SqlTableTransaction, SqlDictionaryTransaction>(new SqlFilterTransaction { Season = season, IdPlayer = player.Id, TypeTransaction = TypeTransaction.SIGNED_BY }, sqlHandler).Data.Count == 0)
+               if (SqlQuery.Select<SqlTableTransaction, SqlDictionaryTransaction>(new SqlFilterTransaction { Season = season, IdPlayer = player.Id, TypeTransaction = TypeTransaction.SIGNATURE }, sqlHandler).Data.Count == 0)
                {
                   if (!(statusInfo = DeletePlayer(player, sqlHandler)).Status)
                      return statusInfo;

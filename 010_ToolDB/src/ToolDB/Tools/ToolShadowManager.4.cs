@@ -143,15 +143,15 @@ namespace ToolDB.Tools
             IdPlayer = transferPlayer.sqlPlayer.Id,
             IsOffer = true,
             DraftTurnMain = draft,
-            DraftTurnOption = TransfertOption.Nothing,
+            DraftTurnOption = TransfertOption.NONE,
             DraftTurnOptionValue = draft2,
             IdWorld = sqlInfoCurrent.IdWorld,
             DraftPlayerMain = Player_Type.None,
             DraftPlayerMainIdPlayer = 0,
-            DraftPlayerOption = TransfertOption.Nothing,
+            DraftPlayerOption = TransfertOption.NONE,
             DraftPlayerOptionValue = Player_Type.None,
             DraftPlayerOptionValueIdPlayer = 0,
-            ChoiceTurnPlayer = TransfertOption.Nothing
+            ChoiceTurnPlayer = TransfertOption.NONE
           };
           SqlQuery.Insert<SqlTableTransfert>(sqlTransfert, sqlHandler);
         }
@@ -295,15 +295,15 @@ namespace ToolDB.Tools
             IdPlayer = bestTransfert.sqlPlayer.Id,
             IsOffer = true,
             DraftTurnMain = draft,
-            DraftTurnOption = TransfertOption.Nothing,
+            DraftTurnOption = TransfertOption.NONE,
             DraftTurnOptionValue = draft2,
             IdWorld = sqlInfoCurrent.IdWorld,
             DraftPlayerMain = Player_Type.None,
             DraftPlayerMainIdPlayer = 0,
-            DraftPlayerOption = TransfertOption.Nothing,
+            DraftPlayerOption = TransfertOption.NONE,
             DraftPlayerOptionValue = Player_Type.None,
             DraftPlayerOptionValueIdPlayer = 0,
-            ChoiceTurnPlayer = TransfertOption.Nothing
+            ChoiceTurnPlayer = TransfertOption.NONE
           };
           SqlQuery.Insert<SqlTableTransfert>(sqlTransfert, sqlHandler);
         }

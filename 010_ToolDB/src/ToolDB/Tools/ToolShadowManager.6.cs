@@ -282,7 +282,7 @@ namespace ToolDB.Tools
                                     IdPlayer = player.Id,
                                     IsOffer = false,
                                     DraftTurnMain = draftTurnMain,
-                                    DraftTurnOption = TransfertOption.None,
+                                    DraftTurnOption = TransfertOption.NONE,
                                     DraftTurnOptionValue = draftTurnOptionValue,
                                     IdWorld = sqlInfoCurrent.IdWorld
                                 };
@@ -349,7 +349,7 @@ namespace ToolDB.Tools
                                         IdPlayer = player.Id,
                                         IsOffer = false,
                                         DraftTurnMain = draftTurnMain,
-                                        DraftTurnOption = TransfertOption.None,
+                                        DraftTurnOption = TransfertOption.NONE,
                                         DraftTurnOptionValue = 0,
                                         IdWorld = sqlInfoCurrent.IdWorld
                                     };
@@ -473,7 +473,7 @@ namespace ToolDB.Tools
                                         IdPlayer = player.Id,
                                         IsOffer = false,
                                         DraftTurnMain = draftTurnMain,
-                                        DraftTurnOption = TransfertOption.None,
+                                        DraftTurnOption = TransfertOption.NONE,
                                         DraftTurnOptionValue = 0,
                                         IdWorld = sqlInfoCurrent.IdWorld
                                     };

@@ -145,16 +145,16 @@ namespace ToolDB.Tools
 
                             // The offer is paid in draft rounds. Otherwise it is weighed as a mix
                             // of rounds and players further down.
-                            if (transfert.ChoiceTurnPlayer == TransfertOption.OptionTurn)
+                            if (transfert.ChoiceTurnPlayer == TransfertOption.AJOIN)
                             {
                                 // When both rounds are required and they are worth at least the
                                 // asking price, both rounds are accepted and any players in the
                                 // offer are cleared.
-                                if (priority2 <= priority1 && transfert.DraftTurnOption == TransfertOption.OptionNo)
+                                if (priority2 <= priority1 && transfert.DraftTurnOption == TransfertOption.NONE)
                                 {
                                     transfert.DraftTurnMain = turn1;
                                     transfert.DraftTurnOptionValue = turn2;
-                                    transfert.DraftTurnOption = TransfertOption.OptionNo;
+                                    transfert.DraftTurnOption = TransfertOption.NONE;
                                     transfert.DraftPlayerMain = Player_Type.PlayerTypeNone;
                                     transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
                                     transfert.DraftPlayerMainIdPlayer = 0;
@@ -164,11 +164,11 @@ namespace ToolDB.Tools
                                     if (Transfert.Instance.ValidateTransfert(sqlHandler, transfert).Status)
                                         break;
                                 }
-                                else if (transfert.DraftTurnOption == TransfertOption.OptionTurn && (turn1 < transfertOffer.DraftTurnMain || (turn1 == transfertOffer.DraftTurnMain && transfertOffer.DraftTurnOptionValue == 0)))
+                                else if (transfert.DraftTurnOption == TransfertOption.AJOIN && (turn1 < transfertOffer.DraftTurnMain || (turn1 == transfertOffer.DraftTurnMain && transfertOffer.DraftTurnOptionValue == 0)))
                                 {
                                     transfert.DraftTurnMain = turn1;
                                     transfert.DraftTurnOptionValue = 0;
-                                    transfert.DraftTurnOption = TransfertOption.OptionNo;
+                                    transfert.DraftTurnOption = TransfertOption.NONE;
                                     transfert.DraftPlayerMain = Player_Type.PlayerTypeNone;
                                     transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
                                     transfert.DraftPlayerMainIdPlayer = 0;
@@ -270,11 +270,11 @@ namespace ToolDB.Tools
                                     // When both players are required and they are worth at least
                                     // the asking price, both players are taken and the rounds are
                                     // cleared.
-                                    if (priority3 <= priority1 && transfert.DraftPlayerOption == TransfertOption.OptionNo)
+                                    if (priority3 <= priority1 && transfert.DraftPlayerOption == TransfertOption.NONE)
                                     {
                                         transfert.DraftTurnMain = 0;
                                         transfert.DraftTurnOptionValue = 0;
-                                        transfert.DraftTurnOption = TransfertOption.OptionNo;
+                                        transfert.DraftTurnOption = TransfertOption.NONE;
                                         transfert.DraftPlayerMain = draftPlayerMain.PlayerType;
                                         transfert.DraftPlayerOptionValue = draftPlayerOptionValue.PlayerType;
                                         transfert.DraftPlayerMainIdPlayer = draftPlayerMain.Id;
@@ -284,11 +284,11 @@ namespace ToolDB.Tools
                                         if (Transfert.Instance.ValidateTransfert(sqlHandler, transfert).Status)
                                             break;
                                     }
-                                    else if (transfert.DraftPlayerOption == TransfertOption.OptionTurn && (p1 < transfertOffer.DraftTurnMain || (p1 == transfertOffer.DraftTurnMain && transfertOffer.DraftTurnOptionValue == 0)))
+                                    else if (transfert.DraftPlayerOption == TransfertOption.AJOIN && (p1 < transfertOffer.DraftTurnMain || (p1 == transfertOffer.DraftTurnMain && transfertOffer.DraftTurnOptionValue == 0)))
                                     {
                                         transfert.DraftTurnMain = 0;
                                         transfert.DraftTurnOptionValue = 0;
-                                        transfert.DraftTurnOption = TransfertOption.OptionNo;
+                                        transfert.DraftTurnOption = TransfertOption.NONE;
 
                                         // Keeps whichever player scored the better tier, and only
                                         // that one becomes the main player.
@@ -304,7 +304,7 @@ namespace ToolDB.Tools
                                         }
                                         transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
                                         transfert.DraftPlayerOptionValueIdPlayer = 0;
-                                        transfert.DraftPlayerOption = TransfertOption.OptionNo;
+                                        transfert.DraftPlayerOption = TransfertOption.NONE;
                                         sqlHandler = new SqlHandler(ShadowScheduler.Program.SqlConnectionParameters);
                                         if (Transfert.Instance.ValidateTransfert(sqlHandler, transfert).Status)
                                             break;
@@ -360,7 +360,7 @@ namespace ToolDB.Tools
 
                                 // An optional player choice keeps only the better-rated player. On
                                 // a tie the main player is kept.
-                                if (transfert.DraftPlayerOption == TransfertOption.OptionTurn && t1 <= t2 && draftPlayerMain != null)
+                                if (transfert.DraftPlayerOption == TransfertOption.AJOIN && t1 <= t2 && draftPlayerMain != null)
                                 {
                                     transfert.DraftPlayerMain = draftPlayerMain.PlayerType;
                                     transfert.DraftPlayerMainIdPlayer = draftPlayerMain.Id;
@@ -369,9 +369,9 @@ namespace ToolDB.Tools
                                     t2 = 10;
                                     transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
                                     transfert.DraftPlayerOptionValueIdPlayer = 0;
-                                    transfert.DraftPlayerOption = TransfertOption.OptionNo;
+                                    transfert.DraftPlayerOption = TransfertOption.NONE;
                                 }
-                                else if (transfert.DraftPlayerOption == TransfertOption.OptionTurn)
+                                else if (transfert.DraftPlayerOption == TransfertOption.AJOIN)
                                 {
                                     transfert.DraftPlayerMain = draftPlayerOptionValue.PlayerType;
                                     transfert.DraftPlayerMainIdPlayer = draftPlayerOptionValue.Id;
@@ -379,15 +379,15 @@ namespace ToolDB.Tools
                                     t2 = 10;
                                     transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
                                     transfert.DraftPlayerOptionValueIdPlayer = 0;
-                                    transfert.DraftPlayerOption = TransfertOption.OptionNo;
+                                    transfert.DraftPlayerOption = TransfertOption.NONE;
                                 }
 
                                 // An optional round choice keeps only the earlier round, and the
                                 // later one is marked as dropped.
-                                if (transfert.DraftTurnOption == TransfertOption.OptionTurn)
+                                if (transfert.DraftTurnOption == TransfertOption.AJOIN)
                                 {
                                     transfert.DraftTurnMain = turn1;
-                                    transfert.DraftTurnOption = TransfertOption.OptionNo;
+                                    transfert.DraftTurnOption = TransfertOption.NONE;
                                     transfert.DraftTurnOptionValue = 0;
                                     turn2 = 10;
                                 }

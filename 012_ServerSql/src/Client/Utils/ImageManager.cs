@@ -17,9 +17,7 @@ namespace Client.Utils
         {
             Successed,
             InvalidImageSize,
-            Canceled,
-            // Names the client's character wizard uses.
-            Correct = Successed, IncorrectSizeImage = InvalidImageSize, UPLOADED = Successed, ERROR_SIZE = InvalidImageSize
+            Canceled
         }
 
         public Boolean ImageChanged;
