@@ -41,7 +41,7 @@ namespace Tool.Championship
             if (!sqlDictionaryChampionship.StatusInfoValue.Status)
                 return null;
 
-            // The final is the SuperBowl match of week 20. Its two teams become the conference
+            // The final is the PLAY_OFF match of week 20. Its two teams become the conference
             // winners, and its winner takes the Bowl.
             SqlStatMatch sqlStatMatch = SqlQuery.SelectUnique<SqlStatMatch, SqlTableStatMatch>
                 (new SqlFilterStatMatch() { IdWorld = (ulong)idWorld, TypeLeague = typeLeague, TypeMatch = TypeMatch.PLAY_OFF, Week = 20, Season = season }, sqlHandler);

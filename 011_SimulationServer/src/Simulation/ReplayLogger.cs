@@ -379,7 +379,7 @@ namespace SimulationServer.Simulation
                 _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamLocal;
             if (_match.SqlStatMatch.ScoreLocal < _match.SqlStatMatch.ScoreVisitor && _match.SqlStatMatch.ScoreLocal != null && _match.SqlStatMatch.ScoreVisitor != null)
                 _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamVisitor;
-            // A Displaying match with no winner yet gives the win to the local team.
+            // An EXHIBITION match with no winner yet gives the win to the local team.
             if (_match.SqlStatMatch.IdTeamWin == 0 && _match.SqlStatMatch.TypeMatch == TypeMatch.EXHIBITION)
                 _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamLocal;
 

@@ -51,7 +51,7 @@ namespace Client.Pages.Roster
         private bool caracDisplayed = false;
         private bool columnAdded = false;
         /// <summary>
-        /// Reacts to DisplayConstraint changes from the view or the team selector. NoCharacteristic
+        /// Reacts to DisplayConstraint changes from the view or the team selector. WithOutCharacteristic
         /// and WithAllChar both show the contract, experience and status columns and hide the
         /// characteristic ones. Any other value shows the characteristics instead. The transfer and
         /// job columns change only for a team with an owner.
