@@ -3,7 +3,8 @@ namespace Server.Sql {
 	public enum Player_Type {
 		/// <summary>
 		/// Stored as a byte in TablePlayer.IdPlayerType: None is 0, then the offence, the
-		/// defence and the kickers in declaration order.
+		/// defence and the kickers in declaration order, the order of ToolShadowManager's
+		/// TypeQuantities: NT (10) is the position no roster holds.
 		/// </summary>
 		None,
 		QB,
@@ -11,12 +12,12 @@ namespace Server.Sql {
 		FB,
 		WR,
 		TE,
-		T,
-		G,
 		C,
-		DE,
+		G,
+		T,
 		DT,
 		NT,
+		DE,
 		OLB,
 		MLB,
 		CB,

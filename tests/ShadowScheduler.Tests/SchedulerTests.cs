@@ -92,6 +92,10 @@ namespace ShadowScheduler.Tests
             var players = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(world);
             Assert.NotEmpty(teams.Data);
             Assert.NotEmpty(players.Data);
+            // Rosters follow ToolPlayer.TypeQuantities by position number: DT (9) has places,
+            // NT (10) has none.
+            Assert.Contains(players.Data.Values, p => p.IdPlayerType == Player_Type.DT);
+            Assert.DoesNotContain(players.Data.Values, p => p.IdPlayerType == Player_Type.NT);
 
             var tasks = SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(world);
             Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.GENERATE_PLAYER && t.TypeStatus == TypeStatus.DONE);

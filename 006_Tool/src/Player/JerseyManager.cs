@@ -88,7 +88,7 @@ namespace Tool.Player
                             max = 89;
                             break;
                         }
-                    case Player_Type.T: // 50 to 59 and 69-79
+                    case Player_Type.C: // 50 to 59 and 69-79
                         {
                             min = 50;
                             max = 59;
@@ -103,19 +103,10 @@ namespace Tool.Player
                             max = 79;
                             break;
                         }
-                    case Player_Type.C: // 60 - 79
+                    case Player_Type.T: // 60 - 79
                         {
                             min = 60;
                             max = 79;
-                            break;
-                        }
-                    case Player_Type.DE: // 60 - 79 and 90-99
-                        {
-                            min = 60;
-                            max = 79;
-
-                            min2 = 90;
-                            max2 = 99;
                             break;
                         }
                     case Player_Type.DT: // 60 - 79 and 90-99
@@ -128,6 +119,15 @@ namespace Tool.Player
                             break;
                         }
                     case Player_Type.NT: // 60 - 79 and 90-99
+                        {
+                            min = 60;
+                            max = 79;
+
+                            min2 = 90;
+                            max2 = 99;
+                            break;
+                        }
+                    case Player_Type.DE: // 60 - 79 and 90-99
                         {
                             min = 60;
                             max = 79;

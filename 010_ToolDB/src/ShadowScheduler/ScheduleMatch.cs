@@ -454,7 +454,7 @@ namespace ShadowScheduler
                 filterValue = -50;
                 for (Player_Type i = Player_Type.QB; i <= Player_Type.DE; i++)
                 {
-                    if (i == Player_Type.None)
+                    if (i == Player_Type.NT)
                     {
                         continue;
                     }
@@ -524,7 +524,7 @@ namespace ShadowScheduler
                 filterValue = -50;
                 for (Player_Type i = Player_Type.QB; i <= Player_Type.DE; i++)
                 {
-                    if (i == Player_Type.None)
+                    if (i == Player_Type.NT)
                     {
                         continue;
                     }

@@ -30,7 +30,7 @@ namespace ToolDB.Tools
           case Player_Type.HB:
           case Player_Type.FB:
           case Player_Type.TE:
-          case Player_Type.T:
+          case Player_Type.C:
           case Player_Type.MLB:
           case Player_Type.FS:
           case Player_Type.SS:
@@ -43,9 +43,9 @@ namespace ToolDB.Tools
             break;
           case Player_Type.WR:
           case Player_Type.G:
-          case Player_Type.C:
+          case Player_Type.T:
+          case Player_Type.DT:
           case Player_Type.DE:
-          case Player_Type.NT:
           case Player_Type.OLB:
           case Player_Type.CB:
             if (allPlayersList.Count() < 30)
@@ -185,13 +185,13 @@ namespace ToolDB.Tools
               case Player_Type.FB:
               case Player_Type.WR:
               case Player_Type.TE:
-              case Player_Type.T:
-              case Player_Type.G:
               case Player_Type.C:
+              case Player_Type.G:
+              case Player_Type.T:
                 maxTeamRank = 60;
                 break;
+              case Player_Type.DT:
               case Player_Type.DE:
-              case Player_Type.NT:
               case Player_Type.OLB:
               case Player_Type.MLB:
               case Player_Type.CB:
@@ -216,7 +216,7 @@ namespace ToolDB.Tools
                   case Player_Type.HB:
                   case Player_Type.FB:
                   case Player_Type.TE:
-                  case Player_Type.T:
+                  case Player_Type.C:
                   case Player_Type.MLB:
                   case Player_Type.FS:
                   case Player_Type.SS:
@@ -228,9 +228,9 @@ namespace ToolDB.Tools
                     break;
                   case Player_Type.WR:
                   case Player_Type.G:
-                  case Player_Type.C:
+                  case Player_Type.T:
+                  case Player_Type.DT:
                   case Player_Type.DE:
-                  case Player_Type.NT:
                   case Player_Type.OLB:
                   case Player_Type.CB:
                     playerRank = typePlayers.FindIndex(p => p.sqlPlayer.Id == player.Id);
