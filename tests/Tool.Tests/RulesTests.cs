@@ -151,5 +151,15 @@ namespace Tool.Tests
                 Assert.ThrowsAny<Exception>(() => Championship.Championship.Instance.GetChampions(1, 2014, TypeLeague.PRO, world.Handler));
             }
         }
+        [Fact]
+        public void EveryPositionARosterHoldsGetsARawAverage()
+        {
+            // NT (10) is the one position ToolPlayer.TypeQuantities gives no place.
+            foreach (Player_Type type in Enum.GetValues(typeof(Player_Type)))
+                if (type != Player_Type.None && type != Player_Type.NT)
+                    Assert.True(Average.GetRawAverage(new SqlPlayer { IdPlayerType = type, Average = 60, Coordination = 0, Intelligence = 0,
+                        Discipline = 0, Moral = 0, Playmaker = 0, Strenght = 0, Speed = 0, Acceleration = 0, Agility = 0, Jumping = 0,
+                        Stamina = 0, Height = 0, Weight = 0, Arm = 0, Hand = 0, Foot = 0, Kick = 0 }) > 0, type.ToString());
+        }
     }
 }

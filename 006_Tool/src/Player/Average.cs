@@ -67,7 +67,7 @@ namespace Tool.Player
                 case Player_Type.G:
                 case Player_Type.C:
                 case Player_Type.DE:
-                case Player_Type.NT:
+                case Player_Type.DT:
                 case Player_Type.OLB:
                 case Player_Type.MLB:
                 case Player_Type.CB:
