@@ -185,7 +185,7 @@ namespace Client.DataView
         private void InitDepthChart()
         {
             _dicInfoAvailable = new Dictionary<Player_Type, List<Player_Type>>();
-            for (Player_Type pt = Player_Type.QB; pt <= Player_Type.K; pt++)
+            for (Player_Type pt = Player_Type.QB; pt <= Player_Type.P; pt++)
             {
                 InitAvailableJob(pt);
             }
@@ -1377,9 +1377,9 @@ namespace Client.DataView
             {
                 RemoveOrder(order.IdPlayer.Value);
             }
-            // Renumbering every position, QB through K, closes the gaps left by the removals
+            // Renumbering every position, QB through P, closes the gaps left by the removals
             // above.
-            for (Player_Type pt = Player_Type.QB; pt <= Player_Type.K; pt++)
+            for (Player_Type pt = Player_Type.QB; pt <= Player_Type.P; pt++)
             {
                 ReOrder((uint)pt);
             }
@@ -1851,7 +1851,7 @@ namespace Client.DataView
 
             // Closes the numbering gaps in all positions before the combos are rebuilt from the
             // list.
-            for (Player_Type pt = Player_Type.QB; pt <= Player_Type.K; pt++)
+            for (Player_Type pt = Player_Type.QB; pt <= Player_Type.P; pt++)
             {
                 ReFavorite((uint)pt);
             }
