@@ -10,7 +10,7 @@ using Xunit;
 namespace ShadowScheduler.Tests
 {
     /// <summary>
-    /// Training injuries drawn by ToolTraining on a copy of the shipped world database, whose
+    /// Training injuries and AI sessions drawn by ToolTraining on a copy of the shipped world database, whose
     /// TypeInjury table holds one row for each TypeInjury but Undefined.
     /// </summary>
     public class InjuryDrawTests
@@ -42,6 +42,28 @@ namespace ShadowScheduler.Tests
                     Assert.Single(SqlQuery.Select<SqlTableInjuryClass, SqlDictionaryInjuryClass>(
                         new SqlFilterInjuryClass { TypeInjury = injury.TypeInjury }, sqlHandler).DataList);
                 }
+            }
+            finally
+            {
+                sqlHandler.TerminateConnection();
+            }
+        }
+
+        [Fact]
+        public void TheAiPairsTrainingsOfWrWithTeAsTheTrainingBoxDoes()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "InjuryDrawTests." + Guid.NewGuid().ToString("N") + ".db");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FootUsWorld.db"), path);
+            var sqlHandler = new SqlHandler(new SqlConnectionParameters { Database = path, Offline = true });
+            sqlHandler.OpenConnection();
+            try
+            {
+                Assert.True(ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
+                Assert.True(ToolTraining.GenerateFirstTraining(1, TypeLeague.PRO, sqlHandler));
+                var paired = SqlQuery.Select<SqlTableTraining, SqlDictionaryTraining>(new SqlFilterTraining(), sqlHandler).DataList
+                    .FindAll(t => t.TypePlayerGroup2 != TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED);
+                Assert.NotEmpty(paired);
+                Assert.All(paired, t => Assert.Equal(TypePlayerGroup.WR + "+" + TypePlayerGroup.TE, t.TypePlayerGroup1 + "+" + t.TypePlayerGroup2));
             }
             finally
             {

@@ -588,14 +588,14 @@ namespace ToolDB.Tools
                 // five new sessions exist for the team.
                 for (uint i = 0; i < 5; )
                 {
-                    // rand.Next(9)+1 gives groups 1 to 9. TE is folded into OL, and OL
-                    // then pairs with TE as its second group. Every other group pairs with
-                    // TYPE_PLAYERGROUPE_UNDEFINED.
+                    // rand.Next(9)+1 gives groups 1 to 9. TE is folded into WR, and WR
+                    // then pairs with TE as its second group, as the training box pairs them.
+                    // Every other group pairs with TYPE_PLAYERGROUPE_UNDEFINED.
                     TypePlayerGroup group1 = (TypePlayerGroup)(rand.Next(9) + 1);
                     if(group1 == TypePlayerGroup.TE)
-                        group1 = TypePlayerGroup.OL;
+                        group1 = TypePlayerGroup.WR;
 
-                    TypePlayerGroup group2 = group1 == TypePlayerGroup.OL ? TypePlayerGroup.TE : TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
+                    TypePlayerGroup group2 = group1 == TypePlayerGroup.WR ? TypePlayerGroup.TE : TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
                     // One of the three session types listed for the group is picked with equal
                     // chance.
                     TypeTraining typeTraining = trainings[(uint)group1][rand.Next(3)];
