@@ -218,3 +218,112 @@ WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 18) INS
 -- The playbook settings TeamOperation.RestoreTeamGame reads (ToolTeam.AssignBasePlaybook, on
 -- world creation) before it draws each team's attack (30 .. 37) and defence (38 .. 43) playbook.
 INSERT INTO InfoData (Name, Value) VALUES ('PlaybookAtt', 30), ('PlaybookDef', 38);
+
+-- The plays a match (011's Match.Init and Play1Game) loads and picks. One play per kind the
+-- match asks for: attack and defence on a normal down (Game_Type group 1 and 2), and the
+-- special teams (group 3, side read off the CONSTANT by SqlJoinGame). Game_Type.ID is the
+-- Server.Sql.TypeGame value (Playbook casts it), Formation_Item.idPlayer_Type a Player_Type,
+-- Playbook_Actions.ID the SimulationServer PlaybookAction it stands for (its select reads the ID
+-- as the action) with its Playbook_Actions_Arg kinds (6 JOB, 9 GAP, 11 PUSH, 18 NONE,
+-- 24 SPECIALTEAM_DIRECTION) and Playbook_Actions_Step (1 before, 2 after the snap).
+-- The kickoff is game 0: GameBookLight answers every kickoff with 0 and both sides play it.
+INSERT INTO Game_Type (ID, CONSTANT, idGame_Type_Group, FormationFast, FormationHandy, FormationElusive, FormationVersatil,
+  FormationNormal, FormationWeight, FormationStrong, FormationPower, FormationPrevent, FormationCover)
+  SELECT column1, column2, column3, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 FROM (VALUES (4, 'I_FORM', 1), (21, '_4_3', 2),
+  (31, 'KICK_OFF', 3), (30, 'PUNT', 3), (32, 'PUNT_RETURN', 3), (34, 'FIELD_GOAL', 3), (35, 'FIELD_GOAL_BLOCK', 3));
+INSERT INTO Formation (ID, CONSTANT, idGame_Type, idTypeBonusAssitant, ReceiverCount) VALUES (1, 'I_FORM', 4, 0, 3),
+  (2, '_4_3', 21, 0, 0), (3, 'KICK_OFF', 31, 0, 0), (4, 'PUNT', 30, 0, 0), (5, 'PUNT_RETURN', 32, 0, 0),
+  (6, 'FIELD_GOAL', 34, 0, 0), (7, 'FIELD_GOAL_BLOCK', 35, 0, 0);
+INSERT INTO Game (ID, Name, idFormation) VALUES (0, 'KICK_OFF', 3), (1, 'I_FORM_RUN', 1), (2, '4_3_RUSH', 2), (3, 'PUNT', 4),
+  (4, 'PUNT_RETURN', 5), (5, 'FIELD_GOAL', 6), (6, 'FIELD_GOAL_BLOCK', 7);
+-- The attack plays in each attack playbook (TeamOperation draws 30 .. 37), the defence plays in
+-- each defence playbook (38 .. 43): GetTeamPlaybook lists a team's plays from these rows.
+WITH RECURSIVE n(i) AS (SELECT 30 UNION ALL SELECT i + 1 FROM n WHERE i < 43)
+  INSERT INTO InfoGameClass (IdGame, TypeGameClass) SELECT Game.ID, i FROM Game, n
+  WHERE (i < 38) = (Game.ID IN (0, 1, 3, 5));
+-- Places in metres from the ball, X across, Y < 0 the side's own half (Team turns it its way).
+INSERT INTO Formation_Item (ID, idFormation, idPlayer_Type, iNumber, X, Y) VALUES
+  (1, 1, 8, 1, 0, -0.5), (2, 1, 7, 1, -1.2, -0.5), (3, 1, 7, 2, 1.2, -0.5), (4, 1, 6, 1, -2.4, -0.5), (5, 1, 6, 2, 2.4, -0.5),
+  (6, 1, 5, 1, 3.6, -0.5), (7, 1, 1, 1, 0, -1.2), (8, 1, 3, 1, 0, -4), (9, 1, 2, 1, 0, -6), (10, 1, 4, 1, -10, -0.5),
+  (11, 1, 4, 2, 10, -1),
+  (12, 2, 9, 1, -3, -1), (13, 2, 9, 2, 3, -1), (14, 2, 10, 1, -1, -1), (15, 2, 10, 2, 1, -1), (16, 2, 12, 1, -4, -4),
+  (17, 2, 12, 2, 4, -4), (18, 2, 13, 1, 0, -4), (19, 2, 14, 1, -10, -6), (20, 2, 14, 2, 10, -6), (21, 2, 15, 1, -4, -12),
+  (22, 2, 16, 1, 4, -12),
+  (23, 3, 17, 1, 0, -1), (24, 3, 9, 1, -3, -1), (25, 3, 9, 2, 3, -1), (26, 3, 12, 1, -6, -1), (27, 3, 12, 2, 6, -1),
+  (28, 3, 13, 1, -9, -1), (29, 3, 14, 1, 9, -1), (30, 3, 14, 2, -12, -1), (31, 3, 16, 1, 12, -1), (32, 3, 15, 1, 0, -5),
+  (33, 3, 2, 1, 0, -40),
+  (34, 4, 8, 1, 0, -0.5), (35, 4, 7, 1, -1.2, -0.5), (36, 4, 7, 2, 1.2, -0.5), (37, 4, 6, 1, -2.4, -0.5), (38, 4, 6, 2, 2.4, -0.5),
+  (39, 4, 5, 1, -3.6, -0.5), (40, 4, 5, 2, 3.6, -0.5), (41, 4, 4, 1, -10, -0.5), (42, 4, 4, 2, 10, -0.5), (43, 4, 3, 1, 0, -5),
+  (44, 4, 18, 1, 0, -13),
+  (45, 5, 9, 1, -3, -1), (46, 5, 9, 2, 3, -1), (47, 5, 10, 1, -1, -1), (48, 5, 10, 2, 1, -1), (49, 5, 12, 1, -4, -4),
+  (50, 5, 12, 2, 4, -4), (51, 5, 13, 1, 0, -4), (52, 5, 14, 1, -10, -6), (53, 5, 14, 2, 10, -6), (54, 5, 16, 1, 0, -12),
+  (55, 5, 15, 1, 0, -40),
+  (56, 6, 8, 1, 0, -0.5), (57, 6, 7, 1, -1.2, -0.5), (58, 6, 7, 2, 1.2, -0.5), (59, 6, 6, 1, -2.4, -0.5), (60, 6, 6, 2, 2.4, -0.5),
+  (61, 6, 5, 1, -3.6, -0.5), (62, 6, 5, 2, 3.6, -0.5), (63, 6, 3, 1, -1, -5), (64, 6, 2, 1, 1, -5), (65, 6, 1, 1, 0, -6.4),
+  (66, 6, 17, 1, -1.5, -8.5),
+  (67, 7, 9, 1, -3, -1), (68, 7, 9, 2, 3, -1), (69, 7, 10, 1, -1, -1), (70, 7, 10, 2, 1, -1), (71, 7, 12, 1, -4, -1),
+  (72, 7, 12, 2, 4, -1), (73, 7, 13, 1, 0, -4), (74, 7, 14, 1, -6, -1), (75, 7, 14, 2, 6, -1), (76, 7, 15, 1, -2, -6),
+  (77, 7, 16, 1, 2, -6);
+INSERT INTO Playbook_Actions (ID, idPlaybook_Action_Arg1, idPlaybook_Action_Arg2, idPlaybook_Action_Step) VALUES
+  (10, 6, 18, 2), (11, 6, 18, 1), (13, 9, 18, 2), (26, 11, 18, 2), (31, 18, 18, 2), (56, 18, 18, 2), (57, 18, 18, 2),
+  (60, 24, 18, 2), (65, 24, 18, 1), (70, 18, 18, 2), (71, 18, 18, 2);
+-- Each player's actions in order: the centre snaps (to the formation item the argument names)
+-- and blocks, the QB hands off to the HB, who runs through gap 1; the defence rushes the carrier;
+-- the kicker kicks off to the centre and the far player returns; the punter punts; the holder
+-- holds and the kicker kicks; everyone else blocks (push straight) or rushes.
+INSERT INTO Game_Player_Actions (idGame, idFormation_Item, idPlaybook_Actions, Argument1, Argument2, iOrder) VALUES
+  (0, 23, 65, 'Center', '', 2), (0, 24, 31, '', '', 2), (0, 25, 31, '', '', 2), (0, 26, 31, '', '', 2),
+  (0, 27, 31, '', '', 2), (0, 28, 31, '', '', 2), (0, 29, 31, '', '', 2), (0, 30, 31, '', '', 2), (0, 31, 31, '', '', 2),
+  (0, 32, 31, '', '', 2), (0, 33, 60, 'Center', '', 2),
+  (1, 1, 11, '7', '', 1), (1, 1, 26, 'Straight', '', 2), (1, 2, 26, 'Straight', '', 2), (1, 3, 26, 'Straight', '', 2),
+  (1, 4, 26, 'Straight', '', 2), (1, 5, 26, 'Straight', '', 2), (1, 6, 26, 'Straight', '', 2), (1, 7, 10, '9', '', 2),
+  (1, 8, 26, 'Straight', '', 2), (1, 9, 13, 'Gap_1', '', 2), (1, 10, 26, 'Straight', '', 2),
+  (1, 11, 26, 'Straight', '', 2),
+  (2, 12, 31, '', '', 2), (2, 13, 31, '', '', 2), (2, 14, 31, '', '', 2), (2, 15, 31, '', '', 2), (2, 16, 31, '', '', 2),
+  (2, 17, 31, '', '', 2), (2, 18, 31, '', '', 2), (2, 19, 31, '', '', 2), (2, 20, 31, '', '', 2), (2, 21, 31, '', '', 2),
+  (2, 22, 31, '', '', 2),
+  (3, 34, 11, '44', '', 1), (3, 34, 31, '', '', 2), (3, 35, 31, '', '', 2), (3, 36, 31, '', '', 2), (3, 37, 31, '', '', 2),
+  (3, 38, 31, '', '', 2), (3, 39, 31, '', '', 2), (3, 40, 31, '', '', 2), (3, 41, 31, '', '', 2), (3, 42, 31, '', '', 2),
+  (3, 43, 31, '', '', 2), (3, 44, 56, '', '', 2),
+  (4, 45, 57, '', '', 2), (4, 46, 57, '', '', 2), (4, 47, 57, '', '', 2), (4, 48, 57, '', '', 2), (4, 49, 57, '', '', 2),
+  (4, 50, 57, '', '', 2), (4, 51, 57, '', '', 2), (4, 52, 57, '', '', 2), (4, 53, 57, '', '', 2), (4, 54, 57, '', '', 2),
+  (4, 55, 60, 'Center', '', 2),
+  (5, 56, 11, '65', '', 1), (5, 56, 26, 'Straight', '', 2), (5, 57, 26, 'Straight', '', 2), (5, 58, 26, 'Straight', '', 2),
+  (5, 59, 26, 'Straight', '', 2), (5, 60, 26, 'Straight', '', 2), (5, 61, 26, 'Straight', '', 2),
+  (5, 62, 26, 'Straight', '', 2), (5, 63, 26, 'Straight', '', 2), (5, 64, 26, 'Straight', '', 2), (5, 65, 70, '', '', 2),
+  (5, 66, 71, '', '', 2),
+  (6, 67, 31, '', '', 2), (6, 68, 31, '', '', 2), (6, 69, 31, '', '', 2), (6, 70, 31, '', '', 2), (6, 71, 31, '', '', 2),
+  (6, 72, 31, '', '', 2), (6, 73, 31, '', '', 2), (6, 74, 31, '', '', 2), (6, 75, 31, '', '', 2), (6, 76, 31, '', '', 2),
+  (6, 77, 31, '', '', 2);
+
+-- Formulas: one per SimulationServer.Enums.Formulas value (the ID), the statements EditorFormula
+-- compiles into the method of that formula's signature (they set result, a Single, from the
+-- method's arguments). Characteristics read the player's matching attribute; contests compare
+-- the same attribute on both sides; chances are percentages, distances yards, times seconds,
+-- speeds factors; what the match only subtracts or adds (fatigue, boosts, fouls, injuries) is 0.
+INSERT INTO Formulas (ID, FORMULA) VALUES
+  (1, 'result = x + y;'), (2, 'result = player.Moral;'), (3, 'result = player.Agility;'), (4, 'result = player.Strenght;'),
+  (5, 'result = player.Strenght;'), (6, 'result = player.Strenght;'), (7, 'result = speed;'), (8, 'result = player.Strenght;'),
+  (9, 'result = player.Strenght;'), (10, 'result = player.Strenght;'), (11, 'result = speed;'),
+  (12, 'result = player.Agility;'), (13, 'result = player.Agility;'), (14, 'result = player.Agility;'),
+  (15, 'result = player.Agility;'), (16, 'result = player.Strenght;'), (17, 'result = player.Strenght;'),
+  (18, 'result = player.Strenght;'), (19, 'result = player.Strenght;'), (20, 'result = player.Strenght;'),
+  (21, 'result = player.Strenght;'), (22, 'result = player.Strenght;'), (23, 'result = player.Strenght;'),
+  (24, 'result = speedAttack - speedDefense;'), (25, 'result = player.Agility;'), (26, 'result = 1 - angle / 180;'),
+  (27, 'result = 0;'), (28, 'result = player.Hand;'), (29, 'result = player.Hand;'), (30, 'result = player.Hand;'),
+  (31, 'result = player.Hand;'), (32, 'result = player.Hand;'), (33, 'result = player.Hand;'), (34, 'result = player.Hand;'),
+  (35, 'result = player.Hand;'), (36, 'result = player.Hand;'), (37, 'result = player.Hand;'), (38, 'result = 0;'),
+  (39, 'result = player.Intelligence;'), (40, 'result = 0;'), (41, 'result = player.Arm;'), (42, 'result = player.Arm;'),
+  (43, 'result = player.Hand;'), (44, 'result = player.Hand;'), (45, 'result = 0;'), (46, 'result = player.Hand;'),
+  (47, 'result = player.Hand;'), (48, 'result = 0;'), (49, 'result = player.Arm;'), (50, 'result = player.Arm;'),
+  (51, 'result = player.Agility;'), (52, 'result = angle / 180;'), (53, 'result = 0;'), (54, 'result = player.Intelligence;'),
+  (55, 'result = 0;'), (56, 'result = 0;'), (57, 'result = 0;'), (58, 'result = player.Intelligence;'),
+  (59, 'result = player.Intelligence;'), (60, 'result = 0;'), (61, 'result = player.Agility;'), (62, 'result = 0;'),
+  (63, 'result = player.Discipline;'), (64, 'result = 0;'), (65, 'result = 0;'), (66, 'result = 0;'),
+  (67, 'result = player.Kick;'), (68, 'result = player.Kick;'), (69, 'result = player.Foot;'), (70, 'result = player.Foot / 4;'),
+  (71, 'result = player.Kick;'), (72, 'result = player.Kick;'), (73, 'result = player.Foot;'), (74, 'result = player.Foot / 4;'),
+  (75, 'result = player.Kick;'), (76, 'result = player.Kick;'), (77, 'result = player.Foot;'),
+  (78, 'result = 100 - 100 * distance / distanceMax;'), (79, 'result = 0;'), (80, 'result = player.Hand;'), (81, 'result = 0;'),
+  (82, 'result = 0;'), (83, 'result = 2;'), (84, 'result = player.Intelligence;'), (85, 'result = 0;'),
+  (86, 'result = player.Discipline;'), (87, 'result = 0;'), (88, 'result = 0;'), (89, 'result = 0;'), (90, 'result = 0;'),
+  (91, 'result = 0;'), (92, 'result = 0;'), (93, 'result = player.Intelligence;');

@@ -636,11 +636,11 @@ namespace SimulationServer.Editor
             cp.GenerateInMemory = true;
             cp.GenerateExecutable = false;
 
-            cp.ReferencedAssemblies.Add("system.dll");
+            cp.ReferencedAssemblies.Add("System.dll");
 
             //Include the assembly of the calling program
             Assembly currentAssembly = Assembly.GetCallingAssembly();
-            string location = currentAssembly.CodeBase.Substring(8);
+            string location = new Uri(currentAssembly.CodeBase).LocalPath;
 
             //Needs important assembly 
             cp.ReferencedAssemblies.Add(location);

@@ -47,7 +47,9 @@ namespace SimulationServer.PlaybookDefinition
             for (TypeGameGeneral i = TypeGameGeneral.Offense; i <= TypeGameGeneral.SpecialTeam; ++i)
             {
                 _dicGameType.Add(i, new Dictionary<TypeGameSpecific, List<ulong>>());
-                for (TypeGameSpecific j = TypeGameSpecific.Field; j <= TypeGameSpecific.Punt; ++j)
+                // Every kind of play a game can be (SqlJoinGame's normal, punt, kickoff and field
+                // goal), so that the kickoff and field-goal plays find their bucket too.
+                for (TypeGameSpecific j = TypeGameSpecific.Field; j <= TypeGameSpecific.FieldGoal; ++j)
                 {
                     _dicGameType[i].Add(j, new List<ulong>());
                 }

@@ -636,6 +636,12 @@ namespace SimulationServer.Simulation
                         break;
                 }
             }
+            else if (typeGameSpecific == TypeGameSpecific.Fake)
+            {
+                // Whether a punt or field goal turns into a play is the full book's question, read
+                // off the team's special plan (1 for a play, else 0).
+                idGame = _match.GameBook.GetGame(sqlCriteriaSource, typeGameGeneral, typeGameSpecific, _sqlCriteriaSpecial, _listGame, _sqlPlanSpecial, idGameAttackSelected);
+            }
             else
             {
                 idGame = _match.GameBookLight.GetGame(typeGameGeneral, typeGameSpecific, _listGame, null);
