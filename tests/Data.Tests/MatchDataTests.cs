@@ -42,7 +42,8 @@ namespace Data.Tests
 
         /// <summary>
         /// Play1Game's asks, as Team.GetGameId hands them on, from a team's playbooks as
-        /// TeamOperation lists them: each finds a play of its side and kind, and Playbook holds it.
+        /// TeamOperation lists them: each finds a play of its side and kind, and the play its places
+        /// and actions.
         /// </summary>
         [Fact]
         public void GameBooksFindAPlayForEachDownTheMatchPlays()
@@ -81,20 +82,20 @@ namespace Data.Tests
             foreach (SqlFullGame game in games.Values)
             {
                 // Game_Type.ID is the TypeGame the play's formation is named after.
-                    Assert.Equal(((TypeGame)(int)game.IdGameType).ToString(), formations[game.IdFormation].Name);
+                Assert.Equal(((TypeGame)(int)game.IdGameType).ToString(), formations[game.IdFormation].Name);
                 var places = items.Where(item => item.IdFormation == (int)game.IdFormation).ToList();
+                // Team keys its players by job, a place's type and number.
+                Assert.Equal(places.Count, places.Select(place => Tuple.Create(place.PlayerType, place.Number)).Distinct().Count());
+                // InitOneGame gives a play no players unless it has places and actions.
+                var own = actions.Where(action => action.IdGame == (int)game.Id).ToList();
                 Assert.NotEmpty(places);
-                foreach (SqlFormationItem place in places)
+                Assert.NotEmpty(own);
+                foreach (SqlGamePlayerAction action in own)
                 {
-                    var own = actions.Where(action => action.IdGame == (int)game.Id && action.IdFormationItem == (int)place.Id).ToList();
-                    Assert.NotEmpty(own);
-                    foreach (SqlGamePlayerAction action in own)
-                    {
-                        SqlPlaybookAction actionKind = actionKinds[(ulong)action.IdPlaybookActions];
-                        // A job argument names a place of the same formation (PlayerAction reads it so).
-                        if (actionKind.Arg1 == Playbook_Actions_Arg.JOB)
-                            Assert.Contains(places, other => other.Id == ulong.Parse(action.Argument1));
-                    }
+                    Assert.Contains(places, place => (int)place.Id == action.IdFormationItem);
+                    // A job argument names a place of the same formation (PlayerAction reads it so).
+                    if (actionKinds[(ulong)action.IdPlaybookActions].Arg1 == Playbook_Actions_Arg.JOB)
+                        Assert.Contains(places, place => place.Id == ulong.Parse(action.Argument1));
                 }
             }
         }
