@@ -46,7 +46,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlPlayerInjury.IdPlayer,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
-                TypeNews = TypeNews.GAME_DAY_PLAYER_TIME_OFF,
+                TypeNews = TypeNews.TIMEOFF,
                 Week = sqlInfoCurrent.Day,
                 Data = random.Next(1, 4).ToString()
             };
@@ -77,7 +77,7 @@ namespace Tool.NewsInsertion
                 IdPlayer = sqlPlayer.Id,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
                 IdWorld = (uint)sqlPlayer.IdWorld.Value,
-                TypeNews = TypeNews.GAME_DAY_PLAYER_SUSPENSION,
+                TypeNews = TypeNews.SUSPENSION,
                 TypeLeague = sqlPlayer.TypeLeague,
                 Week = (TypeDay)(day + 1),
                 Data = sqlPlayer.Surname + ", " + sqlPlayer.Name
@@ -126,7 +126,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlPlayer.Id,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_DISMISSAL,
+                TypeNews = TypeNews.DISMISSALL,
                 Week = sqlInfoCurrent.Day,
                 Data = random.Next(1, 8).ToString()
             };
@@ -205,8 +205,8 @@ namespace Tool.NewsInsertion
                             // Receptions received and reception yards are added together into a
                             // single number, for the current season only.
                             currentValue = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.Season == sqlInfoCurrent.Season
-                                && (stat.StatType == TypeStat.ReceptionReceived
-                                || stat.StatType == TypeStat.ReceptionYards)
+                                && (stat.StatType == TypeStat.RECEPT_YDS_RUN
+                                || stat.StatType == TypeStat.RECEPT_YDS_TOT)
                             ).Sum(stat => stat.Value);
                             break;
                         case TypePlayerGroup.OL:
@@ -215,15 +215,15 @@ namespace Tool.NewsInsertion
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
                                 IEnumerable<SqlStatPlayerToTeamAndMatch> stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.Season == sqlInfoCurrent.Season
-                                    && (stat.StatType == TypeStat.SackTaken
-                                    || stat.StatType == TypeStat.PressureTaken
-                                    || stat.StatType == TypeStat.Sack
-                                    || stat.StatType == TypeStat.Pressure)
+                                    && (stat.StatType == TypeStat.SACK_ALLOWED
+                                    || stat.StatType == TypeStat.BLOCK_P_MISS
+                                    || stat.StatType == TypeStat.SACK
+                                    || stat.StatType == TypeStat.BLOCK_P_OK)
                                 );
                                 // This is a percentage of rows, not a sum of values. If there are
                                 // 3 Sack/Pressure rows out of 12 rows of the four types, the
                                 // result is 3 / 12 * 100 = 25.
-                                float numerator = stats.Count(stat => stat.StatType == TypeStat.Pressure || stat.StatType == TypeStat.Sack);
+                                float numerator = stats.Count(stat => stat.StatType == TypeStat.BLOCK_P_OK || stat.StatType == TypeStat.SACK);
                                 currentValue = numerator / stats.Count() * 100;
                             }
                             break;
@@ -232,7 +232,7 @@ namespace Tool.NewsInsertion
                                 sqlNews.Data += "/P";
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
-                                IEnumerable<SqlStatPlayerToTeamAndMatch> stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.PuntDistance);
+                                IEnumerable<SqlStatPlayerToTeamAndMatch> stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.PUNT);
                                 // Every season from first to last is visited, including seasons
                                 // with no stat rows. Because the comparison is >=, a later season
                                 // wins a tie with an earlier one.
@@ -262,7 +262,7 @@ namespace Tool.NewsInsertion
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
                                 // For kickers the value counts field goal rows in the current
                                 // season. It does not add up their values.
-                                currentValue = sqlStatPlayerToTeams.Data.Values.Count(stat => stat.StatType == TypeStat.FieldGoal && stat.Season == sqlInfoCurrent.Season);
+                                currentValue = sqlStatPlayerToTeams.Data.Values.Count(stat => stat.StatType == TypeStat.SCORE_FG && stat.Season == sqlInfoCurrent.Season);
                             }
                             break;
                         case TypePlayerGroup.DL:
@@ -273,7 +273,7 @@ namespace Tool.NewsInsertion
                             sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
                             // For defensive players the value counts interception rows in the
                             // current season.
-                            currentValue = sqlStatPlayerToTeams.Data.Values.Count(stat => stat.StatType == TypeStat.Interceptions && stat.Season == sqlInfoCurrent.Season);
+                            currentValue = sqlStatPlayerToTeams.Data.Values.Count(stat => stat.StatType == TypeStat.INTERCEPTION && stat.Season == sqlInfoCurrent.Season);
                             break;
                     }
 
@@ -315,7 +315,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlTransfer.IdPlayer,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_TRANSFERT,
+                TypeNews = TypeNews.TRANSFER,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -346,7 +346,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlTransfer.IdPlayer,
                 IdTeam = sqlTransfer.IdTeam == null ? (ulong?)null : (ulong)sqlTransfer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_TRANSFERT_DECLINED,
+                TypeNews = TypeNews.TRANSFER_REFUSED,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -377,7 +377,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlTransfer.IdPlayer,
                 IdTeam = sqlTransfer.IdTeam == null ? (ulong?)null : (ulong)sqlTransfer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_TRANSFERT_DECLINED,
+                TypeNews = TypeNews.TRANSFER_REFUSED,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -402,7 +402,7 @@ namespace Tool.NewsInsertion
             SqlFilterInfoCurrent sqlFilterInfoCurrent = new SqlFilterInfoCurrent() { IdWorld = sqlPlayer.IdWorld };
             SqlInfoCurrent sqlInfoCurrent = SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(sqlFilterInfoCurrent, sqlConnectionParameters);
 
-            SqlFilterNews sqlFilterNews = new SqlFilterNews() { IdPlayer = sqlTransfer.IdPlayer, TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_TRANSFERT };
+            SqlFilterNews sqlFilterNews = new SqlFilterNews() { IdPlayer = sqlTransfer.IdPlayer, TypeNews = TypeNews.TRANSFER_OFFER };
             SqlDictionaryNews sqlDictionaryNews = SqlQuery.Select<SqlTableNews, SqlDictionaryNews>(sqlFilterNews, sqlConnectionParameters);
             SqlDictionaryNews sqlDictionaryNewsInsert = new SqlDictionaryNews();
 
@@ -415,7 +415,7 @@ namespace Tool.NewsInsertion
                     TypeLeague = sqlPlayer.TypeLeague,
                     IdTeam = news.IdTeam == null ? (ulong?)null : (ulong)news.IdTeam,
                     IdPlayer = sqlTransfer.IdPlayer,
-                    TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_TRANSFERT_CANCELLED,
+                    TypeNews = TypeNews.TRANSFER_CANCELLED,
                     Week = sqlInfoCurrent.Day,
                     Data = "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name
                 };
@@ -454,7 +454,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlContract.IdPlayer,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_RESIGNATURE,
+                TypeNews = TypeNews.RESIGNATURE,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -541,8 +541,8 @@ namespace Tool.NewsInsertion
                             sqlNews.Data += "/OFFENSE";
                             sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                             sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
-                            var stats1 = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.ReceptionReceived
-                                || stat.StatType == TypeStat.ReceptionYards
+                            var stats1 = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.RECEPT_YDS_RUN
+                                || stat.StatType == TypeStat.RECEPT_YDS_TOT
                                 );
                             // Receptions and yards are added together per season. Because the
                             // comparison is >=, a later season wins ties, including ties at 0.
@@ -562,14 +562,14 @@ namespace Tool.NewsInsertion
                                 sqlNews.Data += "/OL";
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
-                                IEnumerable<SqlStatPlayerToTeamAndMatch> stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.SackTaken
-                                    || stat.StatType == TypeStat.PressureTaken
-                                    || stat.StatType == TypeStat.Sack
-                                    || stat.StatType == TypeStat.Pressure
+                                IEnumerable<SqlStatPlayerToTeamAndMatch> stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.SACK_ALLOWED
+                                    || stat.StatType == TypeStat.BLOCK_P_MISS
+                                    || stat.StatType == TypeStat.SACK
+                                    || stat.StatType == TypeStat.BLOCK_P_OK
                                 );
                                 for (ushort season = firstSeason; season <= currentSeason; season++)
                                 {
-                                    float numerator = stats.Where(stat => stat.Season == season && (stat.StatType == TypeStat.Pressure || stat.StatType == TypeStat.Sack)).Count();
+                                    float numerator = stats.Where(stat => stat.Season == season && (stat.StatType == TypeStat.BLOCK_P_OK || stat.StatType == TypeStat.SACK)).Count();
                                     float numerator2 = stats.Where(stat => stat.Season == season).Count();
                                     // This is the same percentage as in the dismissal entry,
                                     // computed per season. For example, 2 of 8 rows gives 25.
@@ -587,7 +587,7 @@ namespace Tool.NewsInsertion
                                 sqlNews.Data += "/P";
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                                 sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
-                                IEnumerable<SqlStatPlayerToTeamAndMatch> stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.PuntDistance);
+                                IEnumerable<SqlStatPlayerToTeamAndMatch> stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.PUNT);
                                 for (ushort season = firstSeason; season <= currentSeason; season++)
                                 {
                                     float preValue = stats.Where(stat => stat.Season == season).Sum(stat => stat.Value);
@@ -605,7 +605,7 @@ namespace Tool.NewsInsertion
                             sqlNews.Data += "/K";
                             sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                             sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
-                            var stats31 = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.FieldGoal);
+                            var stats31 = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.SCORE_FG);
                             for (ushort season = firstSeason; season <= currentSeason; season++)
                             {
                                 sum = stats31.Where(stat => stat.Season == season).Count();
@@ -623,7 +623,7 @@ namespace Tool.NewsInsertion
                             sqlNews.Data += "/DEFENSE";
                             sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                             sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
-                            var stats321 = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.Interceptions);
+                            var stats321 = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.StatType == TypeStat.INTERCEPTION);
                             for (ushort season = firstSeason; season <= currentSeason; season++)
                             {
                                 sum = stats321.Where(stat => stat.Season == season).Count();
@@ -666,7 +666,7 @@ namespace Tool.NewsInsertion
             sqlInfoCurrent = SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(sqlFilterInfoCurrent, sqlHandler);
 
 
-            sqlFilterNews = new SqlFilterNews() { IdPlayer = sqlTransfer.IdPlayer, TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_TRANSFERT };
+            sqlFilterNews = new SqlFilterNews() { IdPlayer = sqlTransfer.IdPlayer, TypeNews = TypeNews.TRANSFER_OFFER };
             // Pending offer entries for the player are removed before the confirmation is written,
             // so only the confirmation is left.
             SqlQuery.Delete<SqlTableNews>(sqlFilterNews, sqlHandler);
@@ -680,7 +680,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlTransfer.IdPlayer,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_TRANSFERT_CONFIRMED,
+                TypeNews = TypeNews.TRANSFER_CONFIRMED,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -781,7 +781,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlContract.IdPlayer,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_RESIGNATURE,
+                TypeNews = TypeNews.SIGNATURE,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -832,8 +832,8 @@ namespace Tool.NewsInsertion
                 if (sqlStatPlayerToTeams.Data.Values.Count != 0)
                 {
                     var stats = sqlStatPlayerToTeams.Data.Values.Where(stat => stat.Season == (sqlInfoCurrent.Season - 1)
-                                  && (stat.StatType == TypeStat.ReceptionReceived
-                                  || stat.StatType == TypeStat.ReceptionYards));
+                                  && (stat.StatType == TypeStat.RECEPT_YDS_RUN
+                                  || stat.StatType == TypeStat.RECEPT_YDS_TOT));
                     sqlNews.Data = sqlNews.Data + "/" + sqlPlayer.Surname + ", " + sqlPlayer.Name;
                     sqlNews.Data = sqlNews.Data + "/" + sqlPlayerMore.TeamCity + " " + sqlPlayerMore.TeamName;
                     sqlNews.Data += "/" + stats.Sum(stat => stat.Value);
@@ -863,7 +863,7 @@ namespace Tool.NewsInsertion
 
             // When the player signs, his pending free-agent offer entry, if there is one, is
             // removed.
-            SqlFilterNews sqlFilterNews = new SqlFilterNews(){IdPlayer = sqlContract.IdPlayer, TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_FREE_AGENT};
+            SqlFilterNews sqlFilterNews = new SqlFilterNews(){IdPlayer = sqlContract.IdPlayer, TypeNews = TypeNews.CONTRACT_OFFER};
        
             SqlNews sqlNewsOffer = SqlQuery.SelectUnique<SqlNews, SqlTableNews>(sqlFilterNews, sqlHandler);
 
@@ -902,7 +902,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlPlayer.Id,
                 IdTeam = sqlPlayer.IdTeam == null ? (ulong?)null : (ulong)sqlPlayer.IdTeam,
-                TypeNews = TypeNews.GAME_DAY_PLAYER_INJURY,
+                TypeNews = TypeNews.INJURY,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -935,7 +935,7 @@ namespace Tool.NewsInsertion
             SqlFilterInfoCurrent sqlFilterInfoCurrent = new SqlFilterInfoCurrent() { IdWorld = sqlPlayer.IdWorld };
             SqlInfoCurrent sqlInfoCurrent = SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(sqlFilterInfoCurrent, sqlHandler);
 
-            SqlFilterNews sqlFilterNews = new SqlFilterNews() { IdPlayer = sqlContract.IdPlayer, TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_FREE_AGENT };
+            SqlFilterNews sqlFilterNews = new SqlFilterNews() { IdPlayer = sqlContract.IdPlayer, TypeNews = TypeNews.CONTRACT_OFFER };
             // The existing offer is read before the new one is inserted, so that the lookup cannot
             // return the new row.
             SqlNews sqlNewsDismissall = SqlQuery.SelectUnique<SqlNews, SqlTableNews>(sqlFilterNews, sqlHandler);
@@ -946,7 +946,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlContract.IdPlayer,
                 IdTeam = sqlContract.IdTeam == null ? (ulong?)null : (ulong)sqlContract.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_FREE_AGENT,
+                TypeNews = TypeNews.CONTRACT_OFFER,
                 Week = sqlInfoCurrent.Day
             };
 
@@ -992,7 +992,7 @@ namespace Tool.NewsInsertion
                 TypeLeague = sqlPlayer.TypeLeague,
                 IdPlayer = sqlTransfer.IdPlayer,
                 IdTeam = sqlTransfer.IdTeam == null ? (ulong?)null : (ulong)sqlTransfer.IdTeam,
-                TypeNews = TypeNews.TEAM_PLAYER_SIGN_WITH_TRANSFERT,
+                TypeNews = TypeNews.TRANSFER_OFFER,
                 Week = sqlInfoCurrent.Day
             };
 

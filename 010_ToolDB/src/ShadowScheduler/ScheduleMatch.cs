@@ -452,9 +452,9 @@ namespace ShadowScheduler
                 // Starting below any possible ratio lets the first position that has a candidate
                 // win even when that position is already over its quota.
                 filterValue = -50;
-                for (Player_Type i = Player_Type.PG; i <= Player_Type.DE; i++)
+                for (Player_Type i = Player_Type.QB; i <= Player_Type.DE; i++)
                 {
-                    if (i == Player_Type.IR)
+                    if (i == Player_Type.None)
                     {
                         continue;
                     }
@@ -522,9 +522,9 @@ namespace ShadowScheduler
                 //find manque
                 filter = 0;
                 filterValue = -50;
-                for (Player_Type i = Player_Type.PG; i <= Player_Type.DE; i++)
+                for (Player_Type i = Player_Type.QB; i <= Player_Type.DE; i++)
                 {
-                    if (i == Player_Type.IR)
+                    if (i == Player_Type.None)
                     {
                         continue;
                     }
@@ -660,7 +660,7 @@ namespace ShadowScheduler
                     // it and plays only matches involving that team id.
                     bool swap = false;
                     if (sqlInfoDataOnlyPro != null && sqlInfoDataOnlyPro.Value != 0
-                        && sqlStatMatch.TypeLeague != TypeLeague.ProLeague)
+                        && sqlStatMatch.TypeLeague != TypeLeague.PRO)
                     {
                         swap = true;
                     }
@@ -863,7 +863,7 @@ namespace ShadowScheduler
                     Random rand = Rand.GetNewRandom();
 
                     SqlNews sqlNews = new SqlNews();
-                    sqlNews.TypeNews = TypeNews.Calendar;
+                    sqlNews.TypeNews = TypeNews.PLAYOFF;
                     sqlNews.TypeLeague = sqlSchedulerTask.TypeLeague;
                     sqlNews.IdWorld = (uint)sqlSchedulerTask.IdWorld;
                     sqlNews.IdPlayer = null;

@@ -21,7 +21,7 @@ namespace ShadowScheduler
             var sqlTableSchedulerTask = new SqlTableSchedulerTask(sqlHandler);
 
             var sqlSchedulerTask = new SqlSchedulerTask();
-            sqlSchedulerTask.TypeTask = TypeTask.ScheduleSeason;
+            sqlSchedulerTask.TypeTask = TypeTask.END_SEASON;
             sqlSchedulerTask.IdWorld = idWorld;
             sqlSchedulerTask.Season = season;
             sqlSchedulerTask.TypeStatus = TypeStatus.PLANNED;
@@ -89,7 +89,7 @@ namespace ShadowScheduler
                 return false;
             }
             
-            if (sqlSchedulerTask.TypeLeague != TypeLeague.LDB)
+            if (sqlSchedulerTask.TypeLeague != TypeLeague.PRO)
             { 
                 var filter = new SqlFilterSchedulerTask();
                 filter.IdWorld = sqlSchedulerTask.IdWorld;
@@ -100,11 +100,11 @@ namespace ShadowScheduler
 
                 switch (sqlSchedulerTask.TypeLeague)
                 {
-                    case TypeLeague.Euro:
-                        filter.TypeLeague = TypeLeague.LDB;
+                    case TypeLeague.UNIVERSITY:
+                        filter.TypeLeague = TypeLeague.PRO;
                         break;
-                    case TypeLeague.World:
-                        filter.TypeLeague = TypeLeague.Euro;
+                    case TypeLeague.HIGH_SCHOOL:
+                        filter.TypeLeague = TypeLeague.UNIVERSITY;
                         break;
                 }
 

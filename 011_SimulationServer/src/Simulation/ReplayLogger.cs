@@ -379,7 +379,7 @@ namespace SimulationServer.Simulation
                 _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamLocal;
             if (_match.SqlStatMatch.ScoreLocal < _match.SqlStatMatch.ScoreVisitor && _match.SqlStatMatch.ScoreLocal != null && _match.SqlStatMatch.ScoreVisitor != null)
                 _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamVisitor;
-            // A Displaying match with no winner yet gives the win to the local team.
+            // An EXHIBITION match with no winner yet gives the win to the local team.
             if (_match.SqlStatMatch.IdTeamWin == 0 && _match.SqlStatMatch.TypeMatch == TypeMatch.EXHIBITION)
                 _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamLocal;
 
@@ -1357,27 +1357,27 @@ namespace SimulationServer.Simulation
                 {
                     case TypePassFaillure.Interception:
                         currentPass.CloseByInterception(looseInMeters);
-                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Interception);
+                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Intercepted);
                         break;
                     case TypePassFaillure.Fumble:
                         currentPass.CloseByFumble(looseInMeters);
-                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Fumble);
+                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Failed);
                         break;
                     case TypePassFaillure.PassForced:
                         currentPass.DefaultClose();
-                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.PassForced);
+                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Forced);
                         break;
                     case TypePassFaillure.TouchedFloor:
                         currentPass.DefaultClose();
                         if (currentPass.IsForced)
-                            this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.PassForced);
+                            this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Forced);
                         else
-                            this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Fumble);
+                            this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Failed);
                         break;
 
                     default:
                         currentPass.DefaultClose();
-                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Fumble);
+                        this.MatchReplay.LastReplay.AddPassFailed((ulong)currentPass.PlayerID, PassFailed.FailureType.Failed);
                         break;
                 }
             }

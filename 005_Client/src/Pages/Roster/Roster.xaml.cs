@@ -51,7 +51,7 @@ namespace Client.Pages.Roster
         private bool caracDisplayed = false;
         private bool columnAdded = false;
         /// <summary>
-        /// Reacts to DisplayConstraint changes from the view or the team selector. NoCharacteristic
+        /// Reacts to DisplayConstraint changes from the view or the team selector. WithOutCharacteristic
         /// and WithAllChar both show the contract, experience and status columns and hide the
         /// characteristic ones. Any other value shows the characteristics instead. The transfer and
         /// job columns change only for a team with an owner.
@@ -60,7 +60,7 @@ namespace Client.Pages.Roster
         {
             if (e.PropertyName == "DisplayConstraint")
             {
-                if (View.DisplayConstraint == RosterView.RosterDisplayType.NoCharacteristic)
+                if (View.DisplayConstraint == RosterView.RosterDisplayType.WithOutCharacteristic)
                 {
                     ChangeCaracColumnsVisibility(Visibility.Collapsed);
                     contractEndColumn.Visibility = Visibility.Visible;
@@ -341,11 +341,11 @@ namespace Client.Pages.Roster
 
             // init long term purchase
             ShopView.Instance.GotPurchase += this.GotPurchaseRoster;
-            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.RosterChar);
+            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.eRoster);
 
             ShopView.Instance.GotPurchase += this.GotPurchaseCarac;
             // Same pattern for the characteristic option, with GotPurchaseCarac as the handler.
-            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.RosterOptionChar);
+            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.eRosterCarac);
 
             // Passing null reloads every player; ExitPlayerSummary and CallbackUpdatePlayerList
             // use the same call for a full refresh.
@@ -368,7 +368,7 @@ namespace Client.Pages.Roster
             if (purchase != null &&
                 (purchase.IdAccount == Identifier.Instance.IdAccount) &&
                 (purchase.IdCharacter == Identifier.Instance.IdManager) &&
-                (purchase.TypePurchase == TypePurchase.RosterChar))
+                (purchase.TypePurchase == TypePurchase.eRoster))
             {
                 View.RosterDayLeft = ShopView.Instance.GetDaysLeft(purchase);
                 ShopView.Instance.GotPurchase -= this.GotPurchaseRoster;
@@ -385,7 +385,7 @@ namespace Client.Pages.Roster
             if (purchase != null &&
                 (purchase.IdAccount == Identifier.Instance.IdAccount) &&
                 (purchase.IdCharacter == Identifier.Instance.IdManager) &&
-                (purchase.TypePurchase == TypePurchase.RosterOptionChar))
+                (purchase.TypePurchase == TypePurchase.eRosterCarac))
             {
                 View.RosterCaracDayLeft = ShopView.Instance.GetDaysLeft(purchase);
                 View.AddNumericChoice();
@@ -425,13 +425,13 @@ namespace Client.Pages.Roster
             switch (TypeRoster)
             {
                 case 1:
-                    View.FilterRowList(TypeGameGroup.Offensive);
+                    View.FilterRowList(TypeGameGroup.OFFENSIVE);
                     break;
                 case 2:
-                    View.FilterRowList(TypeGameGroup.Defensive);
+                    View.FilterRowList(TypeGameGroup.DEFENSIVE);
                     break;
                 case 3:
-                    View.FilterRowList(TypeGameGroup.Special);
+                    View.FilterRowList(TypeGameGroup.SPECIAL);
                     break;
             }
             View.RefreshJobsPlayersList();
@@ -619,12 +619,12 @@ namespace Client.Pages.Roster
 
         private void ButtonBuyRoster_Click(object sender, RoutedEventArgs e)
         {
-            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.RosterChar, FootUsPage.CurrentPage, OnPurchaseCompleted);
+            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.eRoster, FootUsPage.CurrentPage, OnPurchaseCompleted);
         }
 
         private void ButtonBuyRosterCarac_Click(object sender, RoutedEventArgs e)
         {
-            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.RosterOptionChar, FootUsPage.CurrentPage, OnPurchaseCaracCompleted);
+            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.eRosterCarac, FootUsPage.CurrentPage, OnPurchaseCaracCompleted);
         }
 
         /// <summary>
@@ -634,13 +634,13 @@ namespace Client.Pages.Roster
         private void OnPurchaseCompleted()
         {
             ShopView.Instance.GotPurchase += this.GotPurchaseRoster;
-            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.RosterChar);
+            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.eRoster);
         }
 
         private void OnPurchaseCaracCompleted()
         {
             ShopView.Instance.GotPurchase += this.GotPurchaseCarac;
-            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.RosterOptionChar);
+            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.eRosterCarac);
         }
 
         /// <summary>
@@ -659,7 +659,7 @@ namespace Client.Pages.Roster
         /// </summary>
         private void Button_ClickOffensive(object sender, RoutedEventArgs e)
         {
-            View.FilterRowList(TypeGameGroup.Offensive);
+            View.FilterRowList(TypeGameGroup.OFFENSIVE);
             View.RefreshJobsPlayersList();
             VisualStateManager.GoToState(this, "Offensive", true);
             VisualStateManager.GoToState(this, "Loaded", true);
@@ -668,7 +668,7 @@ namespace Client.Pages.Roster
 
         private void Button_ClickDefensive(object sender, RoutedEventArgs e)
         {
-            View.FilterRowList(TypeGameGroup.Defensive);
+            View.FilterRowList(TypeGameGroup.DEFENSIVE);
             View.RefreshJobsPlayersList();
             VisualStateManager.GoToState(this, "Defensive", true);
             ClearJobInfo();
@@ -676,7 +676,7 @@ namespace Client.Pages.Roster
 
         private void Button_ClickSpecial(object sender, RoutedEventArgs e)
         {
-            View.FilterRowList(TypeGameGroup.Special);
+            View.FilterRowList(TypeGameGroup.SPECIAL);
             View.RefreshJobsPlayersList();
             VisualStateManager.GoToState(this, "Special", true);
             ClearJobInfo();
@@ -1067,13 +1067,13 @@ namespace Client.Pages.Roster
             switch (TypeRoster)
             {
                 case 1:
-                    View.FilterRowList(TypeGameGroup.Offensive);
+                    View.FilterRowList(TypeGameGroup.OFFENSIVE);
                     break;
                 case 2:
-                    View.FilterRowList(TypeGameGroup.Defensive);
+                    View.FilterRowList(TypeGameGroup.DEFENSIVE);
                     break;
                 case 3:
-                    View.FilterRowList(TypeGameGroup.Special);
+                    View.FilterRowList(TypeGameGroup.SPECIAL);
                     break;
             }
             View.RefreshJobsPlayersList();
@@ -1083,7 +1083,7 @@ namespace Client.Pages.Roster
         }
 
         /// <summary>
-        /// The first position tab. It filters QB, WLB or P by TypeRoster and switches to the
+        /// The first position tab. It filters QB, DTDE or P by TypeRoster and switches to the
         /// numeric characteristic layout.
         /// </summary>
         private void Type1_Click(object sender, RoutedEventArgs e)
@@ -1108,7 +1108,7 @@ namespace Client.Pages.Roster
                     View.FilterRowList(TypeGameGroup.QB);
                     break;
                 case 2:
-                    View.FilterRowList(TypeGameGroup.WLB);
+                    View.FilterRowList(TypeGameGroup.DTDE);
                     break;
                 case 3:
                     View.FilterRowList(TypeGameGroup.P);
@@ -1120,7 +1120,7 @@ namespace Client.Pages.Roster
         }
 
         /// <summary>
-        /// Practice tab: 1 shows Practice, 2 Training and 3 K.
+        /// Practice tab: 1 shows PRACTICE_OFF, 2 PRACTICE_DEF and 3 K.
         /// </summary>
         private void Practice_Click(object sender, RoutedEventArgs e)
         {
@@ -1140,10 +1140,10 @@ namespace Client.Pages.Roster
             switch (TypeRoster)
             {
                 case 1:
-                    View.FilterRowList(TypeGameGroup.Practice);
+                    View.FilterRowList(TypeGameGroup.PRACTICE_OFF);
                     break;
                 case 2:
-                    View.FilterRowList(TypeGameGroup.Training);
+                    View.FilterRowList(TypeGameGroup.PRACTICE_DEF);
                     break;
                 case 3:
                     View.FilterRowList(TypeGameGroup.K);
@@ -1173,10 +1173,10 @@ namespace Client.Pages.Roster
                     View.FilterRowList(TypeGameGroup.RB);
                     break;
                 case 2:
-                    View.FilterRowList(TypeGameGroup.LB);
+                    View.FilterRowList(TypeGameGroup.MLB);
                     break;
                 case 3:
-                    View.FilterRowList(TypeGameGroup.KICK);
+                    View.FilterRowList(TypeGameGroup.K);
                     break;
             }
             View.RefreshJobsPlayersList();
@@ -1202,10 +1202,10 @@ namespace Client.Pages.Roster
             switch (TypeRoster)
             {
                 case 1:
-                    View.FilterRowList(TypeGameGroup.OL);
+                    View.FilterRowList(TypeGameGroup.CGT);
                     break;
                 case 2:
-                    View.FilterRowList(TypeGameGroup.DB);
+                    View.FilterRowList(TypeGameGroup.CB);
                     break;
             }
             View.RefreshJobsPlayersList();
@@ -1231,7 +1231,7 @@ namespace Client.Pages.Roster
             switch (TypeRoster)
             {
                 case 1:
-                    View.FilterRowList(TypeGameGroup.WR);
+                    View.FilterRowList(TypeGameGroup.WRTE);
                     break;
             }
             View.RefreshJobsPlayersList();

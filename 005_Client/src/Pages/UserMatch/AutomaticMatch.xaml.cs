@@ -68,7 +68,7 @@ namespace Client.Pages.UserMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = (uint)(Identifier.Instance.Season - 1),
-						TypeLeague = TypeLeague.National,
+						TypeLeague = TypeLeague.PRO,
 						Week = 20
 						}, this);
 			}
@@ -78,7 +78,7 @@ namespace Client.Pages.UserMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
-						TypeLeague = TypeLeague.National,
+						TypeLeague = TypeLeague.PRO,
 						TypeMatch = TypeMatch.REGULAR_SEASON,
 						Week = (uint)(Identifier.Instance.Day - 1 - 5)
 						}, this);
@@ -89,7 +89,7 @@ namespace Client.Pages.UserMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
-						TypeLeague = TypeLeague.National,
+						TypeLeague = TypeLeague.PRO,
 						TypeMatch = TypeMatch.PLAY_OFF,
 						Week = (uint)(Identifier.Instance.Day - 1 - 7)
 						}, this);
@@ -100,7 +100,7 @@ namespace Client.Pages.UserMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
-						TypeLeague = TypeLeague.National,
+						TypeLeague = TypeLeague.PRO,
 						Week = (uint)(Identifier.Instance.Day - 1 - 7)
 						}, this);
 			}
@@ -199,7 +199,7 @@ namespace Client.Pages.UserMatch
 				{
 					MatchCalendarView.StatMatch = new SqlStatMatch
 															{
-																	TypeLeague = TypeLeague.National,
+																	TypeLeague = TypeLeague.PRO,
 																	Season = Identifier.Instance.Season,
 																	TypeMatch = TypeMatch.REGULAR_SEASON,
 																	Week = (uint)Identifier.Instance.Day - 5
@@ -212,7 +212,7 @@ namespace Client.Pages.UserMatch
 								{
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
-								TypeLeague = TypeLeague.National,
+								TypeLeague = TypeLeague.PRO,
 								TypeMatch = TypeMatch.REGULAR_SEASON,
 								Week = (uint)Identifier.Instance.Day - 5
 								}, this);
@@ -222,7 +222,7 @@ namespace Client.Pages.UserMatch
 				{
 					MatchCalendarView.StatMatch = new SqlStatMatch
 															{
-																	TypeLeague = TypeLeague.National,
+																	TypeLeague = TypeLeague.PRO,
 																	Season = Identifier.Instance.Season,
 																	TypeMatch = TypeMatch.PLAY_OFF,
 																	Week = (uint)Identifier.Instance.Day - 7
@@ -233,7 +233,7 @@ namespace Client.Pages.UserMatch
 								{
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
-								TypeLeague = TypeLeague.National,
+								TypeLeague = TypeLeague.PRO,
 								TypeMatch = TypeMatch.PLAY_OFF,
 								Week = (uint)Identifier.Instance.Day - 7
 								}, this);
@@ -243,7 +243,7 @@ namespace Client.Pages.UserMatch
 				{
 					MatchCalendarView.StatMatch = new SqlStatMatch
 															{
-																	TypeLeague = TypeLeague.National,
+																	TypeLeague = TypeLeague.PRO,
 																	Season = Identifier.Instance.Season,
 																	Week = (uint)Identifier.Instance.Day - 7
 															};
@@ -254,13 +254,13 @@ namespace Client.Pages.UserMatch
 								{
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
-								TypeLeague = TypeLeague.National,
+								TypeLeague = TypeLeague.PRO,
 								Week = (uint)Identifier.Instance.Day - 7,
 								}, this);
 					}
 				}
 				MatchCalendarView.Init(Identifier.Instance.IdWorld, Identifier.Instance.IdTeam, true);
-				MatchCalendarView.FilterDataGrid(TypeLeague.National, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
+				MatchCalendarView.FilterDataGrid(TypeLeague.PRO, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
 				progressText.Text = new LocalizedString("LOADING", false).LocalizedValue;
 				matchProgress.Value = 0;
 				MatchCalendarView.DateMatch = "Refresh";
@@ -316,7 +316,7 @@ namespace Client.Pages.UserMatch
 			// their match.
 			while (MatchCalendarView.ListMatchCalendarLine.Count != 16)
 			{
-				MatchCalendarView.FilterDataGrid(TypeLeague.National, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
+				MatchCalendarView.FilterDataGrid(TypeLeague.PRO, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
 			}
 			// Scores arrive packed as match id times 1000 plus score; 42003 is match 42 with
 			// score 3, so a score of 1000 or more would corrupt the id.
@@ -406,7 +406,7 @@ namespace Client.Pages.UserMatch
 				}
 				// Stopping the scheduler or closing the application ends this thread through
 				// Abort.
-				if (Application.Current == null || (SchedulerState)Application.Current.Properties["SchedulerState"] == SchedulerState.Stopped)
+				if (Application.Current == null || (SchedulerState)Application.Current.Properties["SchedulerState"] == SchedulerState.OFF)
 				{
 					Thread.CurrentThread.Abort();
 					bw.CancelAsync();
@@ -487,7 +487,7 @@ namespace Client.Pages.UserMatch
 			input = streamString.ReadString();
 			while (!input.Equals("EndMatch"))
 			{
-				if (Application.Current == null || (SchedulerState)Application.Current.Properties["SchedulerState"] == SchedulerState.Stopped)
+				if (Application.Current == null || (SchedulerState)Application.Current.Properties["SchedulerState"] == SchedulerState.OFF)
 				{
 					streamString.WriteString("EndScheduler");
 					Thread.CurrentThread.Abort();

@@ -145,18 +145,18 @@ namespace ToolDB.Tools
 
                             // The offer is paid in draft rounds. Otherwise it is weighed as a mix
                             // of rounds and players further down.
-                            if (transfert.ChoiceTurnPlayer == TransfertOption.OptionTurn)
+                            if (transfert.ChoiceTurnPlayer == TransfertOption.AJOIN)
                             {
                                 // When both rounds are required and they are worth at least the
                                 // asking price, both rounds are accepted and any players in the
                                 // offer are cleared.
-                                if (priority2 <= priority1 && transfert.DraftTurnOption == TransfertOption.OptionNo)
+                                if (priority2 <= priority1 && transfert.DraftTurnOption == TransfertOption.NONE)
                                 {
                                     transfert.DraftTurnMain = turn1;
                                     transfert.DraftTurnOptionValue = turn2;
-                                    transfert.DraftTurnOption = TransfertOption.OptionNo;
-                                    transfert.DraftPlayerMain = Player_Type.PlayerTypeNone;
-                                    transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
+                                    transfert.DraftTurnOption = TransfertOption.NONE;
+                                    transfert.DraftPlayerMain = Player_Type.None;
+                                    transfert.DraftPlayerOptionValue = Player_Type.None;
                                     transfert.DraftPlayerMainIdPlayer = 0;
                                     transfert.DraftPlayerOptionValueIdPlayer = 0;
 
@@ -164,13 +164,13 @@ namespace ToolDB.Tools
                                     if (Transfert.Instance.ValidateTransfert(sqlHandler, transfert).Status)
                                         break;
                                 }
-                                else if (transfert.DraftTurnOption == TransfertOption.OptionTurn && (turn1 < transfertOffer.DraftTurnMain || (turn1 == transfertOffer.DraftTurnMain && transfertOffer.DraftTurnOptionValue == 0)))
+                                else if (transfert.DraftTurnOption == TransfertOption.AJOIN && (turn1 < transfertOffer.DraftTurnMain || (turn1 == transfertOffer.DraftTurnMain && transfertOffer.DraftTurnOptionValue == 0)))
                                 {
                                     transfert.DraftTurnMain = turn1;
                                     transfert.DraftTurnOptionValue = 0;
-                                    transfert.DraftTurnOption = TransfertOption.OptionNo;
-                                    transfert.DraftPlayerMain = Player_Type.PlayerTypeNone;
-                                    transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
+                                    transfert.DraftTurnOption = TransfertOption.NONE;
+                                    transfert.DraftPlayerMain = Player_Type.None;
+                                    transfert.DraftPlayerOptionValue = Player_Type.None;
                                     transfert.DraftPlayerMainIdPlayer = 0;
                                     transfert.DraftPlayerOptionValueIdPlayer = 0;
                                     sqlHandler = new SqlHandler(ShadowScheduler.Program.SqlConnectionParameters);
@@ -193,13 +193,13 @@ namespace ToolDB.Tools
                                         // higher ratings for the same tier.
                                         float rating = (float)draftPlayerMain.Position / players.DataList.Where(p => p.PlayerType == draftPlayerMain.PlayerType).ToList().Count;
 
-                                        if (rating > 0.95 && draftPlayerMain.Year < 4 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                        if (rating > 0.95 && draftPlayerMain.Year < 4 && draftPlayerMain.PlayerType != Player_Type.QB)
                                             p1 = 1;//First
-                                        else if (rating > 0.95 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper || (rating > 0.85 && draftPlayerMain.Year < 4) && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                        else if (rating > 0.95 && draftPlayerMain.PlayerType != Player_Type.QB || (rating > 0.85 && draftPlayerMain.Year < 4) && draftPlayerMain.PlayerType != Player_Type.QB)
                                             p1 = 2;//Considered In Case Of Planned Logic
-                                        else if (rating > 0.85 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper || rating > 0.95 && draftPlayerMain.PlayerType == Player_Type.PlayerTypeGoalkeeper)
+                                        else if (rating > 0.85 && draftPlayerMain.PlayerType != Player_Type.QB || rating > 0.95 && draftPlayerMain.PlayerType == Player_Type.QB)
                                             p1 = 3;//Considered In Case Of Optional Logic
-                                        else if ((rating > 0.7 && draftPlayerMain.Year < 3 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper) || (rating > 0.85 && draftPlayerMain.PlayerType == Player_Type.PlayerTypeGoalkeeper))
+                                        else if ((rating > 0.7 && draftPlayerMain.Year < 3 && draftPlayerMain.PlayerType != Player_Type.QB) || (rating > 0.85 && draftPlayerMain.PlayerType == Player_Type.QB))
                                             p1 = 4;//Secondary Young Player
                                         else if (rating > 0.7 && draftPlayerMain.Year < 5)
                                             p1 = 5;//Sporadically Interested
@@ -213,13 +213,13 @@ namespace ToolDB.Tools
                                     {
                                         float rating = (float)draftPlayerOptionValue.Position / players.DataList.Where(p => p.PlayerType == draftPlayerOptionValue.PlayerType).ToList().Count;
 
-                                        if (rating > 0.95 && draftPlayerOptionValue.Year < 4 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                        if (rating > 0.95 && draftPlayerOptionValue.Year < 4 && draftPlayerOptionValue.PlayerType != Player_Type.QB)
                                             po1 = 1;//First
-                                        else if (rating > 0.95 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper || (rating > 0.85 && draftPlayerOptionValue.Year < 4) && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                        else if (rating > 0.95 && draftPlayerOptionValue.PlayerType != Player_Type.QB || (rating > 0.85 && draftPlayerOptionValue.Year < 4) && draftPlayerOptionValue.PlayerType != Player_Type.QB)
                                             po1 = 2;//Considered In Case Of Planned Logic
-                                        else if (rating > 0.85 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper || rating > 0.95 && draftPlayerOptionValue.PlayerType == Player_Type.PlayerTypeGoalkeeper)
+                                        else if (rating > 0.85 && draftPlayerOptionValue.PlayerType != Player_Type.QB || rating > 0.95 && draftPlayerOptionValue.PlayerType == Player_Type.QB)
                                             po1 = 3;//Considered In Case Of Optional Logic
-                                        else if ((rating > 0.7 && draftPlayerOptionValue.Year < 3 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper) || (rating > 0.85 && draftPlayerOptionValue.PlayerType == Player_Type.PlayerTypeGoalkeeper))
+                                        else if ((rating > 0.7 && draftPlayerOptionValue.Year < 3 && draftPlayerOptionValue.PlayerType != Player_Type.QB) || (rating > 0.85 && draftPlayerOptionValue.PlayerType == Player_Type.QB))
                                             po1 = 4;//Secondary Young Player
                                         else if (rating > 0.7 && draftPlayerOptionValue.Year < 5)
                                             po1 = 5;//Sporadically Interested
@@ -270,11 +270,11 @@ namespace ToolDB.Tools
                                     // When both players are required and they are worth at least
                                     // the asking price, both players are taken and the rounds are
                                     // cleared.
-                                    if (priority3 <= priority1 && transfert.DraftPlayerOption == TransfertOption.OptionNo)
+                                    if (priority3 <= priority1 && transfert.DraftPlayerOption == TransfertOption.NONE)
                                     {
                                         transfert.DraftTurnMain = 0;
                                         transfert.DraftTurnOptionValue = 0;
-                                        transfert.DraftTurnOption = TransfertOption.OptionNo;
+                                        transfert.DraftTurnOption = TransfertOption.NONE;
                                         transfert.DraftPlayerMain = draftPlayerMain.PlayerType;
                                         transfert.DraftPlayerOptionValue = draftPlayerOptionValue.PlayerType;
                                         transfert.DraftPlayerMainIdPlayer = draftPlayerMain.Id;
@@ -284,11 +284,11 @@ namespace ToolDB.Tools
                                         if (Transfert.Instance.ValidateTransfert(sqlHandler, transfert).Status)
                                             break;
                                     }
-                                    else if (transfert.DraftPlayerOption == TransfertOption.OptionTurn && (p1 < transfertOffer.DraftTurnMain || (p1 == transfertOffer.DraftTurnMain && transfertOffer.DraftTurnOptionValue == 0)))
+                                    else if (transfert.DraftPlayerOption == TransfertOption.AJOIN && (p1 < transfertOffer.DraftTurnMain || (p1 == transfertOffer.DraftTurnMain && transfertOffer.DraftTurnOptionValue == 0)))
                                     {
                                         transfert.DraftTurnMain = 0;
                                         transfert.DraftTurnOptionValue = 0;
-                                        transfert.DraftTurnOption = TransfertOption.OptionNo;
+                                        transfert.DraftTurnOption = TransfertOption.NONE;
 
                                         // Keeps whichever player scored the better tier, and only
                                         // that one becomes the main player.
@@ -302,9 +302,9 @@ namespace ToolDB.Tools
                                             transfert.DraftPlayerMain = draftPlayerOptionValue.PlayerType;
                                             transfert.DraftPlayerMainIdPlayer = draftPlayerOptionValue.Id;
                                         }
-                                        transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
+                                        transfert.DraftPlayerOptionValue = Player_Type.None;
                                         transfert.DraftPlayerOptionValueIdPlayer = 0;
-                                        transfert.DraftPlayerOption = TransfertOption.OptionNo;
+                                        transfert.DraftPlayerOption = TransfertOption.NONE;
                                         sqlHandler = new SqlHandler(ShadowScheduler.Program.SqlConnectionParameters);
                                         if (Transfert.Instance.ValidateTransfert(sqlHandler, transfert).Status)
                                             break;
@@ -322,13 +322,13 @@ namespace ToolDB.Tools
                                 {
                                     float rating = (float)draftPlayerMain.Position / players.DataList.Where(p => p.PlayerType == draftPlayerMain.PlayerType).ToList().Count;
 
-                                    if (rating > 0.95 && draftPlayerMain.Year < 4 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                    if (rating > 0.95 && draftPlayerMain.Year < 4 && draftPlayerMain.PlayerType != Player_Type.QB)
                                         t1 = 1;//First
-                                    else if (rating > 0.95 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper || (rating > 0.85 && draftPlayerMain.Year < 4) && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                    else if (rating > 0.95 && draftPlayerMain.PlayerType != Player_Type.QB || (rating > 0.85 && draftPlayerMain.Year < 4) && draftPlayerMain.PlayerType != Player_Type.QB)
                                         t1 = 2;//Considered In Case Of Planned Logic
-                                    else if (rating > 0.85 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper || rating > 0.95 && draftPlayerMain.PlayerType == Player_Type.PlayerTypeGoalkeeper)
+                                    else if (rating > 0.85 && draftPlayerMain.PlayerType != Player_Type.QB || rating > 0.95 && draftPlayerMain.PlayerType == Player_Type.QB)
                                         t1 = 3;//Considered In Case Of Optional Logic
-                                    else if ((rating > 0.7 && draftPlayerMain.Year < 3 && draftPlayerMain.PlayerType != Player_Type.PlayerTypeGoalkeeper) || (rating > 0.85 && draftPlayerMain.PlayerType == Player_Type.PlayerTypeGoalkeeper))
+                                    else if ((rating > 0.7 && draftPlayerMain.Year < 3 && draftPlayerMain.PlayerType != Player_Type.QB) || (rating > 0.85 && draftPlayerMain.PlayerType == Player_Type.QB))
                                         t1 = 4;//Secondary Young Player
                                     else if (rating > 0.7 && draftPlayerMain.Year < 5)
                                         t1 = 5;//Sporadically Interested
@@ -342,13 +342,13 @@ namespace ToolDB.Tools
                                 {
                                     float rating = (float)draftPlayerOptionValue.Position / players.DataList.Where(p => p.PlayerType == draftPlayerOptionValue.PlayerType).ToList().Count;
 
-                                    if (rating > 0.95 && draftPlayerOptionValue.Year < 4 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                    if (rating > 0.95 && draftPlayerOptionValue.Year < 4 && draftPlayerOptionValue.PlayerType != Player_Type.QB)
                                         t2 = 1;//First
-                                    else if (rating > 0.95 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper || (rating > 0.85 && draftPlayerOptionValue.Year < 4) && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper)
+                                    else if (rating > 0.95 && draftPlayerOptionValue.PlayerType != Player_Type.QB || (rating > 0.85 && draftPlayerOptionValue.Year < 4) && draftPlayerOptionValue.PlayerType != Player_Type.QB)
                                         t2 = 2;//Considered In Case Of Planned Logic
-                                    else if (rating > 0.85 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper || rating > 0.95 && draftPlayerOptionValue.PlayerType == Player_Type.PlayerTypeGoalkeeper)
+                                    else if (rating > 0.85 && draftPlayerOptionValue.PlayerType != Player_Type.QB || rating > 0.95 && draftPlayerOptionValue.PlayerType == Player_Type.QB)
                                         t2 = 3;//Considered In Case Of Optional Logic
-                                    else if ((rating > 0.7 && draftPlayerOptionValue.Year < 3 && draftPlayerOptionValue.PlayerType != Player_Type.PlayerTypeGoalkeeper) || (rating > 0.85 && draftPlayerOptionValue.PlayerType == Player_Type.PlayerTypeGoalkeeper))
+                                    else if ((rating > 0.7 && draftPlayerOptionValue.Year < 3 && draftPlayerOptionValue.PlayerType != Player_Type.QB) || (rating > 0.85 && draftPlayerOptionValue.PlayerType == Player_Type.QB))
                                         t2 = 4;//Secondary Young Player
                                     else if (rating > 0.7 && draftPlayerOptionValue.Year < 5)
                                         t2 = 5;//Sporadically Interested
@@ -360,34 +360,34 @@ namespace ToolDB.Tools
 
                                 // An optional player choice keeps only the better-rated player. On
                                 // a tie the main player is kept.
-                                if (transfert.DraftPlayerOption == TransfertOption.OptionTurn && t1 <= t2 && draftPlayerMain != null)
+                                if (transfert.DraftPlayerOption == TransfertOption.AJOIN && t1 <= t2 && draftPlayerMain != null)
                                 {
                                     transfert.DraftPlayerMain = draftPlayerMain.PlayerType;
                                     transfert.DraftPlayerMainIdPlayer = draftPlayerMain.Id;
                                     // Setting the dropped slot to 10 keeps it out of the combined
                                     // scoring below.
                                     t2 = 10;
-                                    transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
+                                    transfert.DraftPlayerOptionValue = Player_Type.None;
                                     transfert.DraftPlayerOptionValueIdPlayer = 0;
-                                    transfert.DraftPlayerOption = TransfertOption.OptionNo;
+                                    transfert.DraftPlayerOption = TransfertOption.NONE;
                                 }
-                                else if (transfert.DraftPlayerOption == TransfertOption.OptionTurn)
+                                else if (transfert.DraftPlayerOption == TransfertOption.AJOIN)
                                 {
                                     transfert.DraftPlayerMain = draftPlayerOptionValue.PlayerType;
                                     transfert.DraftPlayerMainIdPlayer = draftPlayerOptionValue.Id;
                                     t1 = t2;
                                     t2 = 10;
-                                    transfert.DraftPlayerOptionValue = Player_Type.PlayerTypeNone;
+                                    transfert.DraftPlayerOptionValue = Player_Type.None;
                                     transfert.DraftPlayerOptionValueIdPlayer = 0;
-                                    transfert.DraftPlayerOption = TransfertOption.OptionNo;
+                                    transfert.DraftPlayerOption = TransfertOption.NONE;
                                 }
 
                                 // An optional round choice keeps only the earlier round, and the
                                 // later one is marked as dropped.
-                                if (transfert.DraftTurnOption == TransfertOption.OptionTurn)
+                                if (transfert.DraftTurnOption == TransfertOption.AJOIN)
                                 {
                                     transfert.DraftTurnMain = turn1;
-                                    transfert.DraftTurnOption = TransfertOption.OptionNo;
+                                    transfert.DraftTurnOption = TransfertOption.NONE;
                                     transfert.DraftTurnOptionValue = 0;
                                     turn2 = 10;
                                 }

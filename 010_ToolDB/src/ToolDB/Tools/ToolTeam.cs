@@ -67,13 +67,13 @@ namespace ToolDB.Tools
             Int32 numberOfTeam = 0;
             switch (typeLeague)
             {
-                case TypeLeague.One:            // número  de times, divisão 1 - primeira
+                case TypeLeague.PRO:            // número  de times, divisão 1 - primeira
                     numberOfTeam = 32;
                     break;
-                case TypeLeague.Two:            // número  de times, divisão 2 - segunda
+                case TypeLeague.UNIVERSITY:            // número  de times, divisão 2 - segunda
                     numberOfTeam = 0;
                     break;
-                case TypeLeague.Three:          // número  de times, divisão 3 - NonLeague
+                case TypeLeague.HIGH_SCHOOL:          // número  de times, divisão 3 - NonLeague
                     numberOfTeam = 0;
                     break;
             }
@@ -100,8 +100,8 @@ namespace ToolDB.Tools
                 sqlTeam.Latitude = (TypeLatitude)random.Next(1, 4);
                 sqlTeam.TypeCoach = (TypeCoach)random.Next(1, 5);
                 sqlTeam.IdOwner = 0;
-                sqlTeam.TypePlaybookAtt = TypeGameClass.AttCommon;
-                sqlTeam.TypePlaybookDef = TypeGameClass.DefCommon;
+                sqlTeam.TypePlaybookAtt = TypeGameClass.POWER_FOOTBALL;
+                sqlTeam.TypePlaybookDef = TypeGameClass.UNIVERSAL;
                 // On a failed insert the loop stops and returns false. Any teams already inserted
                 // are kept.
                 result = SqlQuery.Insert<SqlTableTeam>(sqlTeam, sqlHandler).Status;
@@ -126,7 +126,7 @@ namespace ToolDB.Tools
         /// </summary>
         public static bool AssignBasePlaybook(UInt64 idWorld, TypeLeague typeLeague, SqlHandler sqlHandler)
         {
-            if (typeLeague == TypeLeague.One)
+            if (typeLeague == TypeLeague.PRO)
             {
                 SqlDictionaryTeam teams = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(new SqlFilterTeam { IdWorld = idWorld, League = typeLeague }, sqlHandler);
                 if (!teams.StatusInfoValue.Status) return false;
@@ -134,8 +134,8 @@ namespace ToolDB.Tools
                 if (!sqlFullGames.StatusInfoValue.Status) return false;
 
                 Dictionary<TypeGameClass, SqlGamePlanLight> dicGameClass = new Dictionary<TypeGameClass, SqlGamePlanLight>();
-                // This relies on TypeGameClass values from OneRun to EightPunt being contiguous.
-                for (TypeGameClass typeGameClass = TypeGameClass.OneRun; typeGameClass <= TypeGameClass.EightPunt; ++typeGameClass)
+                // This relies on TypeGameClass values from POWER_FOOTBALL to THREE_THREE_FIVE being contiguous.
+                for (TypeGameClass typeGameClass = TypeGameClass.POWER_FOOTBALL; typeGameClass <= TypeGameClass.THREE_THREE_FIVE; ++typeGameClass)
                 {
                     SqlGamePlanLight sqlGame = TeamOperation.Instance.GetClampPlaybook(typeGameClass, sqlFullGames);
                     dicGameClass.Add(typeGameClass, sqlGame);
