@@ -454,6 +454,7 @@ namespace ShadowScheduler
                 filterValue = -50;
                 for (Player_Type i = Player_Type.QB; i <= Player_Type.DE; i++)
                 {
+                    // NT has no places (TypeQuantities 0): the division below would throw.
                     if (i == Player_Type.NT)
                     {
                         continue;
