@@ -34,16 +34,16 @@ namespace Client
 
         /// <summary>
         /// The text is a localization key. OK (or Yes) closes the box and calls ok; with YesNo,
-        /// No calls ok2 when given, else cancel.
+        /// No calls ok2 when given. Either way cancel follows, so the page is enabled again.
         /// </summary>
         public void MessageBox(string text, Buttons buttons, DialBoxChoice ok, DialBoxChoice ok2, DialBoxChoice cancel)
         {
             StackPanel panel = new StackPanel { HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center, Background = Brushes.White };
             panel.Children.Add(new TextBlock { Text = LocalizationLib.Localization.FormatString(text), Margin = new Thickness(8), TextWrapping = TextWrapping.Wrap, MaxWidth = 400 });
             StackPanel row = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Center };
-            row.Children.Add(ChoiceButton(buttons == Buttons.OK ? "OK" : "YES", ok));
+            row.Children.Add(ChoiceButton(buttons == Buttons.OK ? "OK" : "YES", ok, cancel));
             if (buttons == Buttons.YesNo)
-                row.Children.Add(ChoiceButton("NO", ok2 ?? cancel));
+                row.Children.Add(ChoiceButton("NO", ok2, cancel));
             panel.Children.Add(row);
             Open(panel);
         }
@@ -67,7 +67,7 @@ namespace Client
             TeamSheetSimplified sheet = new TeamSheetSimplified();
             StackPanel panel = new StackPanel { HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center, Background = Brushes.White };
             panel.Children.Add(sheet);
-            panel.Children.Add(ChoiceButton("OK", cancel));
+            panel.Children.Add(ChoiceButton("OK", null, cancel));
             Open(panel);
             sheet.View.OnShow(false);
             sheet.View.IdTeam = idTeam;
@@ -112,11 +112,16 @@ namespace Client
             };
         }
 
-        private Button ChoiceButton(string key, DialBoxChoice choice)
+        private Button ChoiceButton(string key, DialBoxChoice choice, DialBoxChoice cancel)
         {
             Button button = new Button { Content = LocalizationLib.Localization.FormatString(key), Margin = new Thickness(8), MinWidth = 80 };
             DialBoxChoice close = Closing(choice);
-            button.Click += delegate { close(); };
+            button.Click += delegate
+            {
+                close();
+                if (cancel != null && cancel != choice)
+                    cancel();
+            };
             return button;
         }
     }

@@ -83,7 +83,7 @@ namespace Client
         /// map to "EMPTY", and unknown names map to an empty string. Several pages share one key,
         /// for example both injury pages map to "MENU_INJURIES".
         /// </summary>
-        public string GetID(string pageName)
+        public static string GetID(string pageName)
         {                        
             switch (pageName)
             {
@@ -91,6 +91,27 @@ namespace Client
                     return "MENU_GAMEPLAN";             
                 case "pageRosterMyTeam": 
                     return "MENU_ROSTER";
+                case "pageRosterMyTeam2":
+                    return "MENU_ROSTER_DEFENSE";
+                case "pageRosterMyTeam3":
+                    return "MENU_ROSTER_SPECIAL";
+                case "pageScoutPlayers":
+                    return "MENU_SCOUT";
+                case "pageTeamNews":
+                    return "MENU_TEAM";
+                case "pageBudget":
+                    return "MENU_BUDGET";
+                case "pageClubStatistics":
+                    return "MENU_CLUB_STATISTICS";
+                case "pagePhilosophie":
+                    return "MENU_PHILOSOPHY";
+                case "pageDepthChartMyTeam":
+                case "pageDepthChartAllTeam":
+                    return "MENU_DEPTHCHART";
+                case "pageFaq":
+                    return "MENU_FAQ";
+                case "pageShortList":
+                    return "MENU_SHORTLIST";
                 case "pageTraining":
                     return "MENU_TRAINING";
                 case "pageShop":

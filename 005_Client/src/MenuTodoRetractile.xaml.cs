@@ -27,6 +27,7 @@ namespace Client
         {
             InitializeComponent();
             SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
+            Client.Utils.Identifier.Instance.MenuTodoRetractileView = View;
         }
 
         private void Buttons_MR_MouseEnter(object sender, MouseEventArgs e)

@@ -217,7 +217,7 @@ namespace Client
 
             RegisterPage(pageGamePlan,
                 new List<FootUsPage>() { pagePlaybookOffensive, pagePlaybookDefensive },
-                pageTraining, pageGamePlan, null, null, null, null);
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
 
             #endregion
 
@@ -225,7 +225,7 @@ namespace Client
 
             RegisterPage(pagePlaybookOffensive,
                 null,
-                pageTraining, pageGamePlan, null, null, null, null);
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
 
             #endregion
 
@@ -233,7 +233,25 @@ namespace Client
 
             RegisterPage(pagePlaybookDefensive,
                 null,
-                pageTraining, pageGamePlan, null, null, null, null);
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
+
+            #endregion
+
+            #region pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam
+
+            // GamePlanGeneric's Offense, Defense and Special buttons raise Transition1 to 3.
+            RegisterPage(pageGamePlanOffensive,
+                new List<FootUsPage>() { pageGamePlanOffensive, pageGamePlan, pageGamePlanSpecial },
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
+            RegisterPage(pageGamePlanSpecial,
+                new List<FootUsPage>() { pageGamePlanOffensive, pageGamePlan, pageGamePlanSpecial },
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
+            RegisterPage(pagePhilosophie,
+                null,
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
+            RegisterPage(pageDepthChartMyTeam,
+                null,
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
 
             #endregion
 
@@ -272,6 +290,14 @@ namespace Client
             #region pageScoutPlayers
 
             RegisterPage(pageScoutPlayers,
+                null,
+                pageRosterMyTeam, pageRosterMyTeam2, pageRosterMyTeam3, pageInjuriesTeam, pageSearchPlayers, pageScoutPlayers);
+
+            #endregion
+
+            #region pageShortList
+
+            RegisterPage(pageShortList,
                 null,
                 pageRosterMyTeam, pageRosterMyTeam2, pageRosterMyTeam3, pageInjuriesTeam, pageSearchPlayers, pageScoutPlayers);
 
@@ -319,7 +345,7 @@ namespace Client
 
             RegisterPage(pageDraftPlayerList,
                 new List<FootUsPage>() { pageDraftRecap },
-                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, null, null, null);
+                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, pageNextTurn, null, null);
 
             #endregion
 
@@ -327,7 +353,7 @@ namespace Client
 
             RegisterPage(pageDraftShortList,
                 new List<FootUsPage>() { pageDraftRecap},
-                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, null, null, null);
+                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, pageNextTurn, null, null);
 
             #endregion
 
@@ -335,7 +361,7 @@ namespace Client
 
             RegisterPage(pageDraftRecap,
                 null,
-                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, null, null, null);
+                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, pageNextTurn, null, null);
 
             #endregion
             
@@ -361,7 +387,7 @@ namespace Client
 
             RegisterPage(pageLeaders,
                 null,
-                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, null, null);
+                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, pageComparaison, pageDepthChartAllTeam);
 
             #endregion
 
@@ -369,7 +395,7 @@ namespace Client
 
             RegisterPage(pageLeagueStat,
                 null,
-                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, null, null);
+                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, pageComparaison, pageDepthChartAllTeam);
 
             #endregion
 
@@ -377,7 +403,7 @@ namespace Client
 
             RegisterPage(pageStatTeams,
                 null,
-                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, null, null);
+                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, pageComparaison, pageDepthChartAllTeam);
 
             #endregion
 
@@ -385,7 +411,18 @@ namespace Client
 
             RegisterPage(pageStatGeneral,
                 null,
-                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, null, null);
+                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, pageComparaison, pageDepthChartAllTeam);
+
+            #endregion
+
+            #region pageComparaison, pageDepthChartAllTeam
+
+            RegisterPage(pageComparaison,
+                null,
+                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, pageComparaison, pageDepthChartAllTeam);
+            RegisterPage(pageDepthChartAllTeam,
+                null,
+                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, pageComparaison, pageDepthChartAllTeam);
 
             #endregion
 
@@ -393,7 +430,7 @@ namespace Client
 
             RegisterPage(pageNews,
                 null,
-                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, null, null);
+                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, pageRosterAllTeam, pageTrans_InjuriesAllTeam);
             
             #endregion
            
@@ -401,7 +438,7 @@ namespace Client
 
             RegisterPage(pageLeagueTransactions,
                 null,
-                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, null, null);
+                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, pageRosterAllTeam, pageTrans_InjuriesAllTeam);
 
             #endregion
          
@@ -409,7 +446,7 @@ namespace Client
 
             RegisterPage(pageInjuriesLeague,
                 null,
-                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, null, null);
+                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, pageRosterAllTeam, pageTrans_InjuriesAllTeam);
 
             #endregion  
            
@@ -417,10 +454,21 @@ namespace Client
 
             RegisterPage(pageChampions,
                 null,
-                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, null, null);
+                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, pageRosterAllTeam, pageTrans_InjuriesAllTeam);
 
             #endregion  
             
+            #region pageRosterAllTeam, pageTrans_InjuriesAllTeam
+
+            RegisterPage(pageRosterAllTeam,
+                null,
+                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, pageRosterAllTeam, pageTrans_InjuriesAllTeam);
+            RegisterPage(pageTrans_InjuriesAllTeam,
+                null,
+                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, pageRosterAllTeam, pageTrans_InjuriesAllTeam);
+
+            #endregion
+
             //Shop
 
             #region pagePurchases
@@ -451,7 +499,7 @@ namespace Client
 
             RegisterPage(pageTeamNews,
                 new List<FootUsPage> { pageCalendarInfo, pageGamePlan , pageLeagueStat, pageReplay},
-                pageTeamNews, pageSalaries, null, null, null, null);
+                pageTeamNews, pageSalaries, pageBudget, pageClubStatistics, pageTrans_InjuriesMyTeam, null);
 
             #endregion  
     
@@ -459,7 +507,21 @@ namespace Client
 
             RegisterPage(pageSalaries,
                 null,
-                pageTeamNews, pageSalaries, null, null, null, null);
+                pageTeamNews, pageSalaries, pageBudget, pageClubStatistics, pageTrans_InjuriesMyTeam, null);
+
+            #endregion
+
+            #region pageBudget, pageClubStatistics, pageTrans_InjuriesMyTeam
+
+            RegisterPage(pageBudget,
+                null,
+                pageTeamNews, pageSalaries, pageBudget, pageClubStatistics, pageTrans_InjuriesMyTeam, null);
+            RegisterPage(pageClubStatistics,
+                null,
+                pageTeamNews, pageSalaries, pageBudget, pageClubStatistics, pageTrans_InjuriesMyTeam, null);
+            RegisterPage(pageTrans_InjuriesMyTeam,
+                null,
+                pageTeamNews, pageSalaries, pageBudget, pageClubStatistics, pageTrans_InjuriesMyTeam, null);
 
             #endregion
 
@@ -473,7 +535,7 @@ namespace Client
 
             RegisterPage(pageTraining,
                 null,
-                pageTraining, pageGamePlan, null, null, null, null);
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
 
             #endregion  
       
@@ -537,6 +599,7 @@ namespace Client
             ShowPage(charactersProfile.Name);
 
             hyperbar.HyperItemClick += new MouseButtonEventHandler(hyperbar_HyperItemClick);
+            _menuFlat.ItemClick += MainMenu_ItemClick;
 
             ChangePage += ChangePageCallBack;
         }
@@ -659,6 +722,7 @@ namespace Client
                 
                 // Save the menu transition page
                 _menuPageTransition.SetLastPageShowned(nameMenu1, nameMenu2, nameMenu3, nameMenu4, nameMenu5, nameMenu6);
+                _menuFlat.SetLastPageShowned(pageName, nameMenu1, nameMenu2, nameMenu3);
 
                 currentApp.ShowPage(pageName, e);
             }
@@ -669,14 +733,14 @@ namespace Client
             HyperBarControl item = sender as HyperBarControl;
             if (item.PageName != String.Empty)
             {
-                ShowPage(item.PageName);
+                ShowPage(item.PageName, (FootUsPage.TransitionEventArgs)null);
             }
         }
         
         private void MenuItemClick(object sender, RoutedEventArgs e)
         {
             Button currentView = sender as Button;
-            ShowPage(currentView.Tag as string);
+            ShowPage(currentView.Tag as string, (FootUsPage.TransitionEventArgs)null);
         }
 
         #region Language

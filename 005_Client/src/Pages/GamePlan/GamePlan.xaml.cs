@@ -27,5 +27,18 @@ namespace Client.Pages.GamePlan
                 CurrentPage.ShowMessageBox("TASK_DONE_BY_IA", true);
             }
         }
+
+        /// <summary>
+        /// The playbooks are the page's Transition1 and Transition2 (Page registers them).
+        /// </summary>
+        private void OnPlaybookOffensiveClick(object sender, RoutedEventArgs e)
+        {
+            DoTransition(TransitionType.Transition1);
+        }
+
+        private void OnPlaybookDefensiveClick(object sender, RoutedEventArgs e)
+        {
+            DoTransition(TransitionType.Transition2);
+        }
     }
 }
