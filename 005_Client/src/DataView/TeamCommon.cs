@@ -11,7 +11,8 @@ namespace Client.DataView
     /// <summary>
     /// The world's teams, loaded once through SelectTeam and kept like PlayerCommon keeps the
     /// rosters: callers that ask while the load runs are queued and answered when it ends;
-    /// Invalidate drops the teams so the next request loads them again.
+    /// Invalidate drops the teams so the next request loads them again, as does a request made
+    /// in another world than the one the teams were loaded for.
     /// </summary>
     public class TeamCommon
     {
@@ -25,6 +26,7 @@ namespace Client.DataView
         }
 
         private SqlDictionaryTeam _teams;
+        private uint _teamsWorld;
         private bool _loading;
         private readonly List<KeyValuePair<CallbackComplete, object>> _waiting = new List<KeyValuePair<CallbackComplete, object>>();
 
@@ -58,7 +60,7 @@ namespace Client.DataView
 
         public void GetDictionary(CallbackComplete callback, object param)
         {
-            if (_teams != null)
+            if (_teams != null && _teamsWorld == Identifier.Instance.IdWorld)
             {
                 callback(_teams, param);
                 return;
@@ -68,9 +70,10 @@ namespace Client.DataView
                 return;
             _loading = true;
             LoadingManager.Instance.StartWaiting();
+            _teamsWorld = Identifier.Instance.IdWorld;
             SelectTeam selectTeam = new SelectTeam();
             selectTeam.Completed += SelectTeamCompleted;
-            selectTeam.DoWork(new SqlFilterTeam { IdWorld = Identifier.Instance.IdWorld }, this);
+            selectTeam.DoWork(new SqlFilterTeam { IdWorld = _teamsWorld }, this);
         }
 
         /// <summary>

@@ -176,7 +176,12 @@ namespace Client.DataView
             }
         }
 
-        public LocalizedFormatedString DrillsInfosLabel { get; private set; }
+        private LocalizedFormatedString _drillsInfosLabel;
+        public LocalizedFormatedString DrillsInfosLabel
+        {
+            get { return _drillsInfosLabel; }
+            private set { _drillsInfosLabel = value; RaisePropertyChanged("DrillsInfosLabel"); }
+        }
 
         #endregion
 

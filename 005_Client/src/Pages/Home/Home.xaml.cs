@@ -63,6 +63,8 @@ namespace Client.Pages.Home
 
             base.Show();
 
+            // Loads the team's colours, full team and the championship the other pages read.
+            CommonView.Instance.Init();
             // Init requests the team and reads the visited cookies, so the brushes are set before
             // the Loaded state plays.
             View.Init();
