@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using System.Windows.Data;
 using Client.Utils;
 using Client.Utils.Abstract;
 using DataBaseLite;
@@ -8,7 +9,10 @@ using Server.Sql.Object;
 
 namespace Client
 {
-    /// <summary>A team leaders table (LeadersView); setting the leader type, last, loads its teams.</summary>
+    /// <summary>
+    /// A team leaders table (LeadersView); setting the leader type, last, loads its teams: its
+    /// header over the ranked teams and their totals. A team opens its sheet.
+    /// </summary>
     public class TeamLeaders : UserControl
     {
         private TypeLeaderTeam _typeLeaderTeam;
@@ -42,6 +46,23 @@ namespace Client
         public TeamLeaders()
         {
             DataContext = this;
+            TextBlock header = new TextBlock();
+            header.SetBinding(TextBlock.TextProperty, new Binding("Header.LocalizedValue"));
+            DataGrid grid = new DataGrid { AutoGenerateColumns = false, IsReadOnly = true };
+            grid.Columns.Add(new DataGridTextColumn { Binding = new Binding("Rank") });
+            grid.Columns.Add(new DataGridTextColumn { Binding = new Binding("Profile") });
+            grid.Columns.Add(new DataGridTextColumn { Binding = new Binding("Total") });
+            grid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Leaders.Data.Values"));
+            grid.SelectionChanged += (sender, e) =>
+            {
+                SqlStatLeaderTeam team = grid.SelectedItem as SqlStatLeaderTeam;
+                if (team != null && FootUsPage.CurrentPage != null)
+                    FootUsPage.CurrentPage.ShowTeamSheet(team.IdTeam, true);
+            };
+            StackPanel panel = new StackPanel();
+            panel.Children.Add(header);
+            panel.Children.Add(grid);
+            Content = panel;
         }
     }
 }

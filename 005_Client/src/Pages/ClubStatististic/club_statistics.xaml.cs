@@ -23,6 +23,14 @@ namespace Client.Pages.ClubStatististic
         public ClubStatistics()
         {
             InitializeComponent();
+            // The team and season chosen for the players' statistics are the team table's too.
+            View.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == "SelectedSeason")
+                    _statTeamVsOpponent.SelectedSeason = View.SelectedSeason;
+                else if (e.PropertyName == "TeamId")
+                    _statTeamVsOpponent.IdTeam = View.TeamId;
+            };
         }
 
         #endregion // Constructors

@@ -7,8 +7,11 @@ namespace Client.Pages.Playbook
     /// <summary>
     /// The defensive playbook page (Page.xaml pagePlaybookDefensive).
     /// </summary>
-    public class PlaybookDefensive : FootUsPage
+    public class PlaybookDefensive : PlaybookPage
     {
-
+        public PlaybookDefensive()
+            : base(Server.Sql.TypeGameGroup.Defense)
+        {
+        }
     }
 }

@@ -7,8 +7,11 @@ namespace Client.Pages.Playbook
     /// <summary>
     /// The offensive playbook page (Page.xaml pagePlaybookOffensive).
     /// </summary>
-    public class PlaybookOffensive : FootUsPage
+    public class PlaybookOffensive : PlaybookPage
     {
-
+        public PlaybookOffensive()
+            : base(Server.Sql.TypeGameGroup.Offense)
+        {
+        }
     }
 }
