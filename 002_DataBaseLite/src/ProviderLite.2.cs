@@ -1296,7 +1296,9 @@ namespace DataBaseLite
             sqlHandler.OpenConnection();
 
             var listSitGamePlan = new List<SqlGamePlanLight>();
-            for (TypeGameClass gameClass = TypeGameClass.SIT_GAME_CY; gameClass <= TypeGameClass.SIT_GAME_1STAND10; gameClass++)
+            // One plan per playbook GetClampGamePlanLight knows: the eight offensive, then the six
+            // defensive ones.
+            for (TypeGameClass gameClass = TypeGameClass.POWER_FOOTBALL; gameClass <= TypeGameClass.THREE_THREE_FIVE; gameClass++)
             {
                 var sitGamePlan = Tool.Team.TeamOperation.Instance.GetClampGamePlanLight(idTeam, gameClass, sqlHandler);
                 listSitGamePlan.Add(sitGamePlan);

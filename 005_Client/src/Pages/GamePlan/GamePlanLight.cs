@@ -1,37 +1,139 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using Client.Utils;
+using DataBaseLite;
+using Server.Sql;
+using Server.Sql.Filter;
+using Server.Sql.Object;
 
 namespace Client.Pages.GamePlan
 {
     /// <summary>
-    /// The light game plan editor of the GamePlan page, over GamePlanLightView: the offensive
-    /// sliders (0 to 4) and the defensive ones (5 and 6).
+    /// The light game plan editor of the GamePlan page, over GamePlanLightView: the team's plans
+    /// (SelectGamePlanLight) and their recommended values (GetListClampGamePlanLight), a playbook
+    /// choice for attack and for defence, the offensive sliders (0 to 4) and the defensive ones
+    /// (5 and 6), reset to the recommended values, and a save (UpdateGamePlanLight).
     /// </summary>
     public class GamePlanLight : UserControl
     {
         public GamePlanLightView View { get; private set; }
+
+        private readonly StackPanel _sliders = new StackPanel { IsEnabled = false };
 
         public GamePlanLight()
         {
             View = new GamePlanLightView();
             DataContext = View;
             StackPanel panel = new StackPanel();
+            panel.Children.Add(Playbooks("ListTypePlaybookAtt", "InfoTextAtt.LocalizedValue", true));
+            panel.Children.Add(Playbooks("ListTypePlaybookDef", "InfoTextDef.LocalizedValue", false));
             for (int i = 0; i <= 6; i++)
             {
                 Slider slider = new Slider { Minimum = 0, Maximum = 100, Width = 200 };
                 slider.SetBinding(RangeBase.ValueProperty, new Binding((i < 5 ? "SliderBindAtt.Slider" : "SliderBindDef.Slider") + i) { Mode = BindingMode.TwoWay });
                 int index = i;
                 slider.ValueChanged += (sender, e) => View.ClampSlider(index, e.NewValue);
-                panel.Children.Add(slider);
+                _sliders.Children.Add(slider);
             }
+            StackPanel buttons = new StackPanel { Orientation = Orientation.Horizontal };
+            buttons.Children.Add(Action("RESET_ATTACK", View.ResetAttack));
+            buttons.Children.Add(Action("RESET_DEFENSE", View.ResetDefense));
+            buttons.Children.Add(Action("SAVE", Save));
+            _sliders.Children.Add(buttons);
+            panel.Children.Add(_sliders);
             Content = panel;
+        }
+
+        private StackPanel Playbooks(string list, string info, bool attack)
+        {
+            ComboBox combo = new ComboBox { MinWidth = 150 };
+            combo.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(list));
+            combo.SelectionChanged += (sender, e) =>
+            {
+                if (combo.SelectedItem is TypeGameClass)
+                    SelectPlaybook((TypeGameClass)combo.SelectedItem, attack);
+            };
+            TextBlock text = new TextBlock { TextWrapping = TextWrapping.Wrap };
+            text.SetBinding(TextBlock.TextProperty, new Binding(info));
+            StackPanel row = new StackPanel { Orientation = Orientation.Horizontal };
+            row.Children.Add(combo);
+            row.Children.Add(text);
+            return row;
+        }
+
+        private static Button Action(string text, System.Action action)
+        {
+            Button button = new Button { Content = text, Margin = new Thickness(2) };
+            button.Click += (sender, e) => action();
+            return button;
+        }
+
+        /// <summary>
+        /// A playbook the team holds no plan for is not taken, so the sliders always edit a plan.
+        /// </summary>
+        private void SelectPlaybook(TypeGameClass playbook, bool attack)
+        {
+            if (View.ListGamePlan == null || !View.ListGamePlan.Any(plan => plan.TypePlaybook == playbook))
+                return;
+            DisplayParameter<TypeGameClass> selected = new DisplayParameter<TypeGameClass>(playbook, playbook.ToString());
+            if (attack)
+                View.SelectedPlaybookAtt = selected;
+            else
+                View.SelectedPlaybookDef = selected;
         }
 
         public void Init()
         {
             View.Init();
+            if (Identifier.Instance.IdWorld == 0)
+                return;
+            LoadingManager.Instance.StartWaiting();
+            SelectGamePlanLight select = new SelectGamePlanLight();
+            select.Completed += (sender, e) =>
+            {
+                LoadingManager.Instance.StopWaiting();
+                if (e.Error != null || e.Result == null)
+                    return;
+                View.ListGamePlan = e.Result.Data.Values.ToList();
+                SqlGamePlanLight attack = View.ListGamePlan.FirstOrDefault(plan => View.ListTypePlaybookAtt.Contains(plan.TypePlaybook ?? TypeGameClass.Undefined));
+                SqlGamePlanLight defense = View.ListGamePlan.FirstOrDefault(plan => View.ListTypePlaybookDef.Contains(plan.TypePlaybook ?? TypeGameClass.Undefined));
+                if (attack != null)
+                    SelectPlaybook(attack.TypePlaybook.Value, true);
+                if (defense != null)
+                    SelectPlaybook(defense.TypePlaybook.Value, false);
+                _sliders.IsEnabled = attack != null && defense != null;
+
+                GetListClampGamePlanLight clamp = new GetListClampGamePlanLight();
+                clamp.Completed += (s, c) =>
+                {
+                    if (c.Error == null && c.Result != null)
+                        View.ListClampPlan = c.Result.Where(plan => plan != null).ToList();
+                };
+                clamp.DoWork(View.IdTeam, this, Identifier.Instance.IdWorld);
+            };
+            select.DoWork(new SqlFilterGamePlanLight { IdTeam = Identifier.Instance.IdTeam }, this, Identifier.Instance.IdWorld);
+        }
+
+        /// <summary>
+        /// Writes the attack and defence plans the sliders edit.
+        /// </summary>
+        private void Save()
+        {
+            foreach (SqlGamePlanLight plan in new[] { View.SliderBindAtt.GamePlanBind, View.SliderBindDef.GamePlanBind })
+            {
+                LoadingManager.Instance.StartWaiting();
+                UpdateGamePlanLight update = new UpdateGamePlanLight();
+                update.Completed += (sender, e) =>
+                {
+                    LoadingManager.Instance.StopWaiting();
+                    if (e.Result == null || !e.Result.Status)
+                        FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
+                };
+                update.DoWork(plan, this, Identifier.Instance.IdWorld);
+            }
         }
 
         public void Show()
