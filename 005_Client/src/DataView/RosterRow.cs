@@ -49,6 +49,21 @@ namespace Client.DataView
         public bool HasContract { get; set; }
         public int Total { get; set; }
 
+        /// <summary>
+        /// The roster's status column: suspended, injured, offered for transfer, or available.
+        /// </summary>
+        public string StatusString
+        {
+            get
+            {
+                string id = Suspension != null ? InjuryAction.Action.SUSPENDED.ToString()
+                    : Injury != null ? PlayerStatus.Status.IsInjured.ToString()
+                    : Proposition != null ? PlayerStatus.Status.IsInTransfert.ToString()
+                    : PlayerStatus.Status.IsAvailable.ToString();
+                return new LocalizedString(id, false).LocalizedValue;
+            }
+        }
+
         public ObservableCollection<SqlInfoPlayerOrder> JobChoice { get; set; }
 
         public SqlInfoPlayerOrder JobSelected

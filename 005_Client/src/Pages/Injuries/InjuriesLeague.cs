@@ -19,7 +19,7 @@ namespace Client.Pages.Injuries
         public override void Show()
         {
             _injuries.Init(true);
-            _injuries.InjuriesView.LoadPlayerInjury();
+            _injuries.Load();
             base.Show();
         }
     }

@@ -17,6 +17,15 @@ namespace Client.Pages.Roster
             _rosterPage.Init(false);
         }
 
+        /// <summary>
+        /// 1 offence, 2 defence, 3 special teams (Page.xaml sets it on pages 2 and 3).
+        /// </summary>
+        public int TypeRoster
+        {
+            get { return _rosterPage.TypeRoster; }
+            set { _rosterPage.TypeRoster = value; }
+        }
+
         public override void Show()
         {
             _rosterPage.Show();

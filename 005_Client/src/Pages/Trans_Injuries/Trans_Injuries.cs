@@ -20,20 +20,15 @@ namespace Client.Pages.Trans_Injuries
             Content = panel;
         }
 
-        private bool _showTeams;
-
         public void Init(bool showTeams)
         {
-            _showTeams = showTeams;
             _injuries.Init(showTeams);
         }
 
         public void Show()
         {
             _transactions.TransactionsView.UpdatePage();
-            if (!_showTeams)
-                _injuries.InjuriesView.SelectedTeam = Identifier.Instance.IdTeam;
-            _injuries.InjuriesView.LoadPlayerInjury();
+            _injuries.Load();
         }
     }
 }
