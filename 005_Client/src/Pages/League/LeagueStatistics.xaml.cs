@@ -76,6 +76,8 @@ namespace Client.Pages.League
         {
             // Requests are enabled before Init so the data loading it triggers is not skipped.
             _statTeamVsopponent.AreRequestActivated = true;
+            // The opponents table is of the current season, as the players' statistics below.
+            _statTeamVsopponent.SelectedSeason = Client.Utils.Identifier.Instance.Season;
             View.AreRequestActivated = true;
             View.Init();
             base.Show();
