@@ -79,7 +79,7 @@ namespace Client.Pages.UserMatch
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
 						TypeLeague = TypeLeague.National,
-						TypeMatch = TypeMatch.Calendar,
+						TypeMatch = TypeMatch.REGULAR_SEASON,
 						Week = (uint)(Identifier.Instance.Day - 1 - 5)
 						}, this);
 			}
@@ -90,7 +90,7 @@ namespace Client.Pages.UserMatch
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
 						TypeLeague = TypeLeague.National,
-						TypeMatch = TypeMatch.Cup,
+						TypeMatch = TypeMatch.PLAY_OFF,
 						Week = (uint)(Identifier.Instance.Day - 1 - 7)
 						}, this);
 			}
@@ -115,6 +115,14 @@ namespace Client.Pages.UserMatch
 					DataList.First(match => match.IdTeamLocal == Identifier.Instance.IdTeam || match.IdTeamVisitor == Identifier.Instance.IdTeam);
 			CurrentPage.DoTransition(TransitionType.MatchDetail, MatchDetails.SqlStatMatchProperty, stat);
 			NextWeek.Content = new LocalizedString("NEXTWEEK", false);
+		}
+
+		/// <summary>
+		/// Once the day is over, the week's scores (Score page, whose matches open the replay).
+		/// </summary>
+		private void Scores_Click(object sender, RoutedEventArgs e)
+		{
+			DoTransition(TransitionType.Transition1);
 		}
 
 		private void OnDataGridSelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -193,7 +201,7 @@ namespace Client.Pages.UserMatch
 															{
 																	TypeLeague = TypeLeague.National,
 																	Season = Identifier.Instance.Season,
-																	TypeMatch = TypeMatch.Calendar,
+																	TypeMatch = TypeMatch.REGULAR_SEASON,
 																	Week = (uint)Identifier.Instance.Day - 5
 															};
 					// With no world id no query runs and listMatch stays empty, so MatchWorker
@@ -205,7 +213,7 @@ namespace Client.Pages.UserMatch
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
 								TypeLeague = TypeLeague.National,
-								TypeMatch = TypeMatch.Calendar,
+								TypeMatch = TypeMatch.REGULAR_SEASON,
 								Week = (uint)Identifier.Instance.Day - 5
 								}, this);
 					}
@@ -216,7 +224,7 @@ namespace Client.Pages.UserMatch
 															{
 																	TypeLeague = TypeLeague.National,
 																	Season = Identifier.Instance.Season,
-																	TypeMatch = TypeMatch.Cup,
+																	TypeMatch = TypeMatch.PLAY_OFF,
 																	Week = (uint)Identifier.Instance.Day - 7
 															};
 					if (Identifier.Instance.IdWorld != 0)
@@ -226,7 +234,7 @@ namespace Client.Pages.UserMatch
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
 								TypeLeague = TypeLeague.National,
-								TypeMatch = TypeMatch.Cup,
+								TypeMatch = TypeMatch.PLAY_OFF,
 								Week = (uint)Identifier.Instance.Day - 7
 								}, this);
 					}
@@ -310,29 +318,33 @@ namespace Client.Pages.UserMatch
 			{
 				MatchCalendarView.FilterDataGrid(TypeLeague.National, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
 			}
-			switch (typeChange)
+			// Scores arrive packed as match id times 1000 plus score; 42003 is match 42 with
+			// score 3, so a score of 1000 or more would corrupt the id.
+			int value = e.ProgressPercentage % 1000;
+			int idMatch = typeChange == TypeChange.SCOREHOME || typeChange == TypeChange.SCOREVISITOR ? (e.ProgressPercentage - value) / 1000 : e.ProgressPercentage;
+			// The other leagues' matches of the day report on the same pipe; the grid shows this
+			// league's only.
+			var line = MatchCalendarView.ListMatchCalendarLine.FirstOrDefault(m => (long)m.GetId() == idMatch);
+			if (line != null)
 			{
-				case TypeChange.STATUS:
-					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == e.ProgressPercentage).StatusMatch = TypeStatus.Russing;
-					break;
-				// Scores arrive packed as match id times 1000 plus score; 42003 is match 42 with
-				// score 3, so a score of 1000 or more would corrupt the id.
-				case TypeChange.SCOREHOME:
-					int value = e.ProgressPercentage % 1000;
-					int idMatchh = (e.ProgressPercentage - value) / 1000;
-					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == idMatchh).ScoreLocal = (uint)value;
-					break;
-				case TypeChange.SCOREVISITOR:
-					value = e.ProgressPercentage % 1000;
-					int idMatchv =(e.ProgressPercentage - value) / 1000;
-					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == idMatchv).ScoreVisitor = (uint)value;
-					break;
-				case TypeChange.DONE:
-					MatchCalendarView.ListMatchCalendarLine.First(m => (long)m.GetId() == e.ProgressPercentage).StatusMatch = TypeStatus.Done;
-					break;
+				switch (typeChange)
+				{
+					case TypeChange.STATUS:
+						line.StatusMatch = TypeStatus.RUNNING;
+						break;
+					case TypeChange.SCOREHOME:
+						line.ScoreLocal = (uint)value;
+						break;
+					case TypeChange.SCOREVISITOR:
+						line.ScoreVisitor = (uint)value;
+						break;
+					case TypeChange.DONE:
+						line.StatusMatch = TypeStatus.DONE;
+						break;
+				}
 			}
 			// Forfeits count as finished so the bar can reach 16.
-			var percent = MatchCalendarView.ListMatchCalendarLine.Count(match => match.StatusMatch == TypeStatus.Done || match.StatusMatch == TypeStatus.Forfeit);
+			var percent = MatchCalendarView.ListMatchCalendarLine.Count(match => match.StatusMatch == TypeStatus.DONE || match.StatusMatch == TypeStatus.FAILED);
 			progressText.Text = new LocalizedString("MATCHES_DONE", false).LocalizedValue + percent + "/16";
 			matchProgress.Value = percent;
 			if (percent == 16)
@@ -355,7 +367,7 @@ namespace Client.Pages.UserMatch
 			Thread.Sleep(3000);
 			// With the match list not yet loaded, four is assumed until the recount below replaces
 			// it.
-			int weeksToLoad = listMatch.Count != 0 ? listMatch.FindAll(m => m.TypeStatus == TypeStatus.Russing || m.TypeStatus == TypeStatus.Scheduled).Count : 4;
+			int weeksToLoad = listMatch.Count != 0 ? listMatch.FindAll(m => m.TypeStatus == TypeStatus.RUNNING || m.TypeStatus == TypeStatus.PLANNED).Count : 4;
 			nbMatchPlayed = 0;
 			changeToDo = false;
 			// Busy-waits without sleeping until the grid holds 16 lines.
@@ -403,7 +415,7 @@ namespace Client.Pages.UserMatch
 				// listMatch.
 				if (4 == weeksToLoad && listMatch.Count != 0)
 				{
-					weeksToLoad = listMatch.FindAll(m => m.TypeStatus == TypeStatus.Russing || m.TypeStatus == TypeStatus.Scheduled).Count;
+					weeksToLoad = listMatch.FindAll(m => m.TypeStatus == TypeStatus.RUNNING || m.TypeStatus == TypeStatus.PLANNED).Count;
 				}
 			}
 			bw.CancelAsync();
