@@ -570,7 +570,7 @@ namespace Client
             #region pageHome
 
             RegisterPage(pageHome, 
-                new List<FootUsPage>{pageGamePlan, pageRosterMyTeam, pageTraining, pageShop, pageTeam, pageTeamNews,
+                new List<FootUsPage>{pageGamePlan, pageRosterMyTeam, pageTraining, pageShop, pageTeam,
                                     pageCalendarLeague, pageSalaries, pageSearchPlayers, 
                                     pageDraftPlayerList, pageRosterAllTeam, pageNews, pageLeaders, pageChampions,
                                      pageAITask},
