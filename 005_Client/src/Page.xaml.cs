@@ -643,7 +643,9 @@ namespace Client
 
         private void MainMenu_ItemClick(object sender, SubMenuItem.ClickItemEventArgs e)
         {
-            ShowPage(e);
+            // An item with no page, such as MenuFlat's tutorial check, opens nothing.
+            if (e.PageName != String.Empty)
+                ShowPage(e);
         }
 
         private void MyAccountMenu_Click(object sender, string strPage)
