@@ -65,6 +65,7 @@ namespace Client.Pages.Home
 
             // Loads the team's colours, full team and the championship the other pages read.
             CommonView.Instance.Init();
+            Identifier.Instance.MenuTodoRetractileView.Init();
             // Init requests the team and reads the visited cookies, so the brushes are set before
             // the Loaded state plays.
             View.Init();
