@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Threading;
 using Server.Sql;
+using Server.Sql.Filter;
+using Server.Sql.Join;
 using Xunit;
 
 namespace DataBaseLite.Tests
@@ -35,6 +37,31 @@ namespace DataBaseLite.Tests
                 .Select(i => (TypeGameClass)i).ToArray();
             Assert.Equal(playbooks, result.Result.Select(plan => plan.TypePlaybook.Value).ToArray());
             Assert.All(result.Result, plan => Assert.Equal(50, plan.PassRun));
+        }
+
+        [Fact]
+        public void SelectDraftRoundJoin_reads_the_season_picks_for_the_draft_recap()
+        {
+            SqlHandler handler = new SqlHandler(DataBaseLite.DBConfig.DBConfig.GetWorldParameter(1));
+            handler.OpenConnection();
+            Assert.True(handler.SqlExecuteNonQuery("INSERT INTO TableTeam (ID, Name, City, IdWorld) VALUES (7001, 'Bears', 'Austin', 99);"
+                + "INSERT INTO TableDraftRound (IdWorld, Season, TypeLeague, Lap, IdTeam) VALUES (1, 1999, 1, 2, 7001);"));
+            handler.TerminateConnection();
+
+            SynchronizationContext.SetSynchronizationContext(null);
+            SelectDraftRoundJoinCompletedEventArgs result = null;
+            ManualResetEventSlim done = new ManualResetEventSlim();
+            SelectDraftRoundJoin select = new SelectDraftRoundJoin();
+            select.Completed += (sender, e) => { result = e; done.Set(); };
+            select.DoWork(new SqlFilterDraftRound { IdWorld = 1, Season = 1999 }, null);
+            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+
+            // The joined select orders by the round's own ID: players and teams have one too.
+            Assert.True(result.Result.StatusInfoValue.Status, result.Result.StatusInfoValue.Message);
+            SqlDraftRoundJoin pick = Assert.Single(result.Result.Data.Values);
+            Assert.Equal((ushort)2, pick.Lap);
+            Assert.Equal("Austin, Bears", pick.FullTeamName);
+            Assert.Equal(string.Empty, pick.FullPlayerName);
         }
     }
 }

@@ -31,5 +31,13 @@ namespace Server.Sql.Filter
 
             return query;
         }
+
+        /// <summary>
+        /// Qualified, as SqlTableDraftRoundJoin joins players and teams, which have an ID too.
+        /// </summary>
+        public override string GetOrderBy()
+        {
+            return " TableDraftRound.ID ";
+        }
     }
 }
