@@ -60,20 +60,20 @@ namespace DataBaseLite
             StatusInfo info = Server.Sql.SqlQuery.Insert<SqlTableGamePlanCriteria, SqlGamePlanCriteria>(sqlCriteria, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld));
             if (info.Status)
             {
-                // Starts as a failure so a TypeGamePlan outside ATT, DEF and SPE makes the method
+                // Starts as a failure so a TypeGamePlan outside OFFENSE, DEFENSE and SPECIAL makes the method
                 // return null.
                 StatusInfo info2 = new StatusInfo("Failed");
                 switch (sqlCriteria.TypeGamePlan)
                 {
-                    case TypeGamePlan.ATT:
+                    case TypeGamePlan.OFFENSE:
                         info2 = Server.Sql.SqlQuery.Insert<SqlTableGamePlanOffensive, SqlGamePlanOffensive>(new SqlGamePlanOffensive(sqlCriteria.IdTeam, sqlCriteria.Id), DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld));
                         break;
 
-                    case TypeGamePlan.DEF:
+                    case TypeGamePlan.DEFENSE:
                         info2 = Server.Sql.SqlQuery.Insert<SqlTableGamePlanDefensive, SqlGamePlanDefensive>(new SqlGamePlanDefensive(sqlCriteria.IdTeam, sqlCriteria.Id), DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld));
                         break;
 
-                    case TypeGamePlan.SPE:
+                    case TypeGamePlan.SPECIAL:
                         // A special plan needs both a special row and an offensive row; the
                         // special id is kept separately in IdSpecial.
                         info2 = Server.Sql.SqlQuery.Insert<SqlTableGamePlanSpecial, SqlGamePlanSpecial>(new SqlGamePlanSpecial(sqlCriteria.IdTeam, sqlCriteria.Id), DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld));
@@ -123,7 +123,7 @@ namespace DataBaseLite
             // Filters by purchase type Plan only; any purchase of that type in the world passes
             // the check, whatever team bought it.
             SqlFilterPurchase filter = new SqlFilterPurchase {
-                TypePurchase = new TypePurchase?(TypePurchase.Plan)
+                TypePurchase = new TypePurchase?(TypePurchase.eGamePlan)
             };
             SqlDictionaryPurchase purchase = Server.Sql.SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld));
             // No plan purchases means nothing is inserted and Completed carries a null plan.

@@ -502,7 +502,7 @@ namespace DataBaseLite
         {
             var maxScout = 2;
             // Look if they have the scout subscription to add more players
-            var purchase = SqlQuery.SelectUnique<SqlPurchase, SqlTablePurchase>(new SqlFilterPurchase { TypePurchase = TypePurchase.SCOUT_4 }, DBConfig.DBConfig.ConnectionParameters);
+            var purchase = SqlQuery.SelectUnique<SqlPurchase, SqlTablePurchase>(new SqlFilterPurchase { TypePurchase = TypePurchase.eScouts }, DBConfig.DBConfig.ConnectionParameters);
             if (purchase != null)
                 maxScout = 6;
 
@@ -794,7 +794,7 @@ namespace DataBaseLite
                 if (p.Value.Titular == 1)
                 {
                     // purchase to check
-                    var purchaseDic = SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(new SqlFilterPurchase { TypePurchase = TypePurchase.DEVELOPMENT_CHANGE }, DBConfig.DBConfig.ConnectionParameters);
+                    var purchaseDic = SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(new SqlFilterPurchase { TypePurchase = TypePurchase.ePackEvolution }, DBConfig.DBConfig.ConnectionParameters);
                     if (purchaseDic.Data.Count == 0)
                     {
                         StatusInfo ret = new StatusInfo();
@@ -1279,13 +1279,13 @@ namespace DataBaseLite
         [OperationContract]
         public SqlGamePlanOffensive GetClampGamePlanOffensive(ulong idTeam)
         {
-            return (SqlGamePlanOffensive)Tool.Team.TeamOperation.Instance.GetClampGamePlan(idTeam, TypeGamePlan.OFFENSIVE, DBConfig.DBConfig.ConnectionParameters);
+            return (SqlGamePlanOffensive)Tool.Team.TeamOperation.Instance.GetClampGamePlan(idTeam, TypeGamePlan.OFFENSE, DBConfig.DBConfig.ConnectionParameters);
         }
 
         [OperationContract]
         public SqlGamePlanDefensive GetClampGamePlanDefensive(ulong idTeam)
         {
-            return (SqlGamePlanDefensive)Tool.Team.TeamOperation.Instance.GetClampGamePlan(idTeam, TypeGamePlan.DEFENSIVE, DBConfig.DBConfig.ConnectionParameters);
+            return (SqlGamePlanDefensive)Tool.Team.TeamOperation.Instance.GetClampGamePlan(idTeam, TypeGamePlan.DEFENSE, DBConfig.DBConfig.ConnectionParameters);
         }
 
 
@@ -1844,10 +1844,10 @@ namespace DataBaseLite
             StatusInfo status = new StatusInfo("Failed");
             switch (sqlCriteria.TypeGamePlan)
             {
-                case TypeGamePlan.OFFENSIVE:
+                case TypeGamePlan.OFFENSE:
                     status = SqlQuery.Insert<SqlTableGamePlanOffensive, SqlGamePlanOffensive>(new SqlGamePlanOffensive(sqlCriteria.IdTeam, sqlCriteria.Id), DBConfig.DBConfig.ConnectionParameters);
                     break;
-                case TypeGamePlan.DEFENSIVE:
+                case TypeGamePlan.DEFENSE:
                     status = SqlQuery.Insert<SqlTableGamePlanDefensive, SqlGamePlanDefensive>(new SqlGamePlanDefensive(sqlCriteria.IdTeam, sqlCriteria.Id), DBConfig.DBConfig.ConnectionParameters);
                     break;
                 case TypeGamePlan.SPECIAL:
@@ -1873,7 +1873,7 @@ namespace DataBaseLite
         [OperationContract]
         public SqlGamePlan AddGamePlanCriteria(SqlGamePlanCriteria sqlCriteria)
         {
-            var purchaseDic = SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(new SqlFilterPurchase { TypePurchase = TypePurchase.GAME_PLAN }, DBConfig.DBConfig.ConnectionParameters);
+            var purchaseDic = SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(new SqlFilterPurchase { TypePurchase = TypePurchase.eGamePlan }, DBConfig.DBConfig.ConnectionParameters);
             if (purchaseDic.Data.Count == 0)
                 return null;
 
@@ -1886,10 +1886,10 @@ namespace DataBaseLite
             StatusInfo status = new StatusInfo("Failed");
             switch (sqlPlan.TypeGamePlan)
             {
-                case TypeGamePlan.OFFENSIVE:
+                case TypeGamePlan.OFFENSE:
                     status = SqlQuery.Delete<SqlTableGamePlanOffensive, SqlGamePlanOffensive>(new SqlGamePlanOffensive(sqlPlan.Id), DBConfig.DBConfig.ConnectionParameters);
                     break;
-                case TypeGamePlan.DEFENSIVE:
+                case TypeGamePlan.DEFENSE:
                     status = SqlQuery.Delete<SqlTableGamePlanDefensive, SqlGamePlanDefensive>(new SqlGamePlanDefensive(sqlPlan.Id), DBConfig.DBConfig.ConnectionParameters);
                     break;
                 case TypeGamePlan.SPECIAL:

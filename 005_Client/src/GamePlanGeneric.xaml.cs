@@ -225,12 +225,12 @@ namespace Client
             TypeGamePlan type = typeGamePlan;
             // Kick reuses the offense labels for the six regular sliders. Only the extra special
             // slider texts come from the kick row.
-            if (typeGamePlan == TypeGamePlan.GAMEPLAN_KICK)
+            if (typeGamePlan == TypeGamePlan.SPECIAL)
             {
-                type = TypeGamePlan.GAMEPLAN_OFFENSE;
+                type = TypeGamePlan.OFFENSE;
 
-                SlideLeft10.Text  = _labelArray[(int)TypeGamePlan.GAMEPLAN_KICK][0][0].Label;
-                SlideRight10.Text = _labelArray[(int)TypeGamePlan.GAMEPLAN_KICK][0][1].Label;
+                SlideLeft10.Text  = _labelArray[(int)TypeGamePlan.SPECIAL][0][0].Label;
+                SlideRight10.Text = _labelArray[(int)TypeGamePlan.SPECIAL][0][1].Label;
 
                 FootUsToolTip TooltipSlider = new FootUsToolTip();
                 // Uses the offense tooltip of slider 3 for slider 3 while in kick mode. The loop
@@ -262,13 +262,13 @@ namespace Client
             Localization.LocalizeTraversal(StackPanelBottom);
             Localization.LocalizeTraversal(TextBuyPack);
 
-            _BuyItem.View.Price = ShopView.Instance.GetRequestedValue(TypePurchase.TypePurchase_Gameplan);
+            _BuyItem.View.Price = ShopView.Instance.GetRequestedValue(TypePurchase.eGamePlan);
             _BuyItem.View.TextDaysLeft = new LocalizedFormatedString("BUY_DAYS_LEFT", "$DAYS", View, "GamePlanDayLeft");
 
             // The handler unsubscribes itself only when a matching gameplan purchase arrives. Each
             // call to Init or OnPurchaseCompleted adds another subscription until then.
             ShopView.Instance.GotPurchase += GotPurchase;
-            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.TypePurchase_Gameplan);
+            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.eGamePlan);
         }
 
         /// <summary>
@@ -277,7 +277,7 @@ namespace Client
         /// </summary>
         private void GotPurchase(SqlPurchase purchase)
         {
-            if(purchase != null && purchase.IdAccount == Identifier.Instance.IdAccount && purchase.IdCharacter == Identifier.Instance.IdManager && purchase.TypePurchase == TypePurchase.TypePurchase_Gameplan)
+            if(purchase != null && purchase.IdAccount == Identifier.Instance.IdAccount && purchase.IdCharacter == Identifier.Instance.IdManager && purchase.TypePurchase == TypePurchase.eGamePlan)
             {
                
                 Localization.LocalizeTraversal(StackPanelButtons);
@@ -367,7 +367,7 @@ namespace Client
 		{
 			switch(typeGamePlan)
 			{
-				case TypeGamePlan.GAMEPLAN_OFFENSE:
+				case TypeGamePlan.OFFENSE:
 				{
 					LabelAttempt      .Visibility = Visibility.Visible;
 					ComboAttempt      .Visibility = Visibility.Visible;
@@ -379,7 +379,7 @@ namespace Client
 				}
 				break;
 				
-				case TypeGamePlan.GAMEPLAN_DEFENSE:
+				case TypeGamePlan.DEFENSE:
 				{
 					LabelAttempt      .Visibility = Visibility.Visible;
 					ComboAttempt      .Visibility = Visibility.Visible;
@@ -391,7 +391,7 @@ namespace Client
 				}
 				break;
 					
-				case TypeGamePlan.GAMEPLAN_KICK:
+				case TypeGamePlan.SPECIAL:
 				{
 					LabelAttempt      .Visibility = Visibility.Hidden;
 					ComboAttempt      .Visibility = Visibility.Hidden;
@@ -521,9 +521,9 @@ namespace Client
                     // Kick has no image or value entries of its own and uses the offense ones, or
                     // the lookups below would hit null.
                     TypeGamePlan _type = View.GetTypeGamePlan();
-                    if ( _type == TypeGamePlan.GAMEPLAN_KICK )
+                    if ( _type == TypeGamePlan.SPECIAL )
                     {
-                        _type = TypeGamePlan.GAMEPLAN_OFFENSE;
+                        _type = TypeGamePlan.OFFENSE;
                     }
                     // Hides the previously focused slider's image and values first, so only one
                     // pair stays visible at a time.
@@ -699,20 +699,20 @@ namespace Client
         private void OnPurchaseCompleted()
         {
             ShopView.Instance.GotPurchase += GotPurchase;
-            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.TypePurchase_Gameplan);
+            ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.eGamePlan);
         }
 
         #region BUY BUTTON
         private void ButtonBuyGameplan_Click(object sender, RoutedEventArgs e)
         {
-            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.TypePurchase_Gameplan, FootUsPage.CurrentPage, OnPurchaseCompleted);
+            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.eGamePlan, FootUsPage.CurrentPage, OnPurchaseCompleted);
         }
 
         private void ButtonBuyPack_Click(object sender, RoutedEventArgs e)
         {
             // Buying the pack also calls OnPurchaseCompleted, but GotPurchase reacts only to a
             // TypePurchase_Gameplan record.
-            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.TypePurchase_GameplanPack, FootUsPage.CurrentPage, OnPurchaseCompleted);
+            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.ePackTactic, FootUsPage.CurrentPage, OnPurchaseCompleted);
         }
 
         private void ButtonBuyGameplan_MouseEnter(object sender, MouseEventArgs e)

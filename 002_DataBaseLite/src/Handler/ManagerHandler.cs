@@ -94,16 +94,16 @@ namespace DataBaseLite.Handler
                 case TypeManager.OWNER:
                     sqlTeam.IdOwner = sqlManager.Id;
                     break;
-                case TypeManager.GENERALMANAGER:
+                case TypeManager.GENERAL_MANAGER:
                     sqlTeam.IdGeneralManager = sqlManager.Id;
                     break;
-                case TypeManager.HEADCOACH:
+                case TypeManager.HEAD_COACH:
                     sqlTeam.IdHeadCoach = sqlManager.Id;
                     break;
-                case TypeManager.ASSISTDEF:
+                case TypeManager.ASSIST_DEF:
                     sqlTeam.IdAssistDef = sqlManager.Id;
                     break;
-                case TypeManager.ASSISTATT:
+                case TypeManager.ASSIST_ATT:
                     sqlTeam.IdAssistAtt = sqlManager.Id;
                     break;
             }
@@ -217,7 +217,7 @@ namespace DataBaseLite.Handler
                             sqlFullManager.PurchaseLeaguePro = SqlQuery.SelectUnique<SqlPurchase, SqlTablePurchase>(new SqlFilterPurchase()
                             {
                                 IdCharacter = sqlFullManager.Id,
-                                TypePurchase = TypePurchase.LEAGUEPRO
+                                TypePurchase = TypePurchase.eAboLiguePro
                             }, DBConfig.DBConfig.GetWorldParameter(sqlWorldAddress));
                             break;
                         case TypeLeague.RETURN_PRO:

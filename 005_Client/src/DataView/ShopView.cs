@@ -22,7 +22,7 @@ namespace Client.DataView
         private uint? _worldId;
         private LocalizedFormatedString _sMoneyLeft;
         private bool _hasMoreCharacterSlots;
-        private TypePurchase _type = TypePurchase.None;
+        private TypePurchase _type = TypePurchase.eNoPurchase;
         private FootUsPage _page;
         private Dictionary<ulong, SqlPurchasePrice>.ValueCollection _pricesDic;
 
@@ -97,6 +97,11 @@ namespace Client.DataView
             purchaseItem.Completed += PurchaseItemCompleted;
             creditSomeCyans.Completed += CreditSomeCyansCompleted;
             _popupConfirm.Visibility = System.Windows.Visibility.Collapsed;
+
+            // The price list comes with the settings (TablePurchasePrice).
+            GetSettingContainer settings = new GetSettingContainer();
+            settings.Completed += (sender, e) => { if (e.Error == null) SetDicPrice(e.Result.DicPrice); };
+            settings.DoWork(this);
         }
 
         /// <summary>
@@ -128,7 +133,7 @@ namespace Client.DataView
                 LoadingManager.Instance.StartWaiting();
                 // Resetting _type makes GetAccountCyansCompleted only refresh the balance. This
                 // also drops any purchase that was still in progress.
-                _type = TypePurchase.None;
+                _type = TypePurchase.eNoPurchase;
 
                 // A fresh request object gets exactly one Completed handler. Reusing the old
                 // object would add the handler again on every call.
@@ -170,7 +175,7 @@ namespace Client.DataView
         {
             // _type is the "purchase in progress" flag. Any value other than None blocks a second
             // Buy, so every path that ends or fails a purchase must set it back to None.
-            if (_type != TypePurchase.None)
+            if (_type != TypePurchase.eNoPurchase)
             {
                 FootUsPage.CurrentPage.ShowMessageBox("BUY_ERROR_ALREADY_BUYING", true);
                 return;
@@ -208,6 +213,10 @@ namespace Client.DataView
             sqlFilter.IdWorld = idWorld.Value;
             LoadingManager.Instance.StartWaiting();
 
+            // A fresh request object with one Completed handler, as in UpdateMoney.
+            getPurchase = new GetPurchase();
+            getPurchase.Completed += GetPurchaseCompleted;
+            getPurchase.DoWork(sqlFilter, this);
         }
 
         public uint GetDaysLeft(SqlPurchase purchase)
@@ -238,6 +247,9 @@ namespace Client.DataView
                 {
                     if (!e.Result.StatusInfoValue.Status)
                     {
+                        // A purchase waiting on this check ends here.
+                        _type = TypePurchase.eNoPurchase;
+                        GotPurchase -= ShopView_GotPurchase;
                         FootUsPage.CurrentPage.ShowMessageBox("ERROR_ACCESS_DENIED", true);
                         LoadingManager.Instance.StopWaiting();
                         return;
@@ -261,6 +273,12 @@ namespace Client.DataView
                         }
                     }
                 }
+                else
+                {
+                    _type = TypePurchase.eNoPurchase;
+                    GotPurchase -= ShopView_GotPurchase;
+                    FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
+                }
                 LoadingManager.Instance.StopWaiting();
             }
         }
@@ -273,7 +291,7 @@ namespace Client.DataView
         public uint GetRequestedValue(TypePurchase typePurchase)
         {
             // None and a missing price list both count as free.
-            if (typePurchase == TypePurchase.None) return 0;
+            if (typePurchase == TypePurchase.eNoPurchase) return 0;
             if (_pricesDic == null) return 0;
             // The price list is read by position, not by key. Enum value N maps to the Nth entry
             // in the list's enumeration order, so value 3 reads index 2. The order of the list
@@ -283,52 +301,63 @@ namespace Client.DataView
             return price.Price;
         }
 
-        private string GetPurchaseSummary()
+        /// <summary>The localization key naming a purchase (the confirm box, the shop's items).</summary>
+        public string GetPurchaseSummary(TypePurchase type)
         {
-            switch (_type)
+            switch (type)
             {
-                case TypePurchase.SlotsCharacter:
+                case TypePurchase.eCharactersSlots:
                     return "PURCHASE_SLOTS_SUMMARY";
-                case TypePurchase.ModifyCharacter:
+                case TypePurchase.eModifyCharacter:
                     return "PURCHASE_MODIFY_CHARAC_SUMMARY";
-                case TypePurchase.ModifyTeam:
+                case TypePurchase.eModifyTeam:
                     return "PURCHASE_MODIFY_TEAM_SUMMARY";
-                case TypePurchase.ProLeaguePack:
+                case TypePurchase.ePackAboLiguePro:
                     return "PURCHASE_PROLEAGUE_PACK_SUMMARY";
-                case TypePurchase.Gameplan:
+                case TypePurchase.eGamePlan:
                     return "PURCHASE_GAMEPLAN_SUMMARY";
-                case TypePurchase.Playbook:
+                case TypePurchase.ePlayBook:
                     return "PURCHASE_PLAYBOOK_SUMMARY";
-                case TypePurchase.Training:
+                case TypePurchase.eTraining:
                     return "PURCHASE_TRAINING_SUMMARY";
-                case TypePurchase.Scouts:
+                case TypePurchase.eScouts:
                     return "PURCHASE_SCOUTS_SUMMARY";
-                case TypePurchase.Roster:
+                case TypePurchase.eRoster:
                     return "PURCHASE_ROSTER_SUMMARY";
-                case TypePurchase.MedicalOffice:
+                case TypePurchase.eInjuries:
                     return "PURCHASE_INJURIES_SUMMARY";
-                case TypePurchase.DetailedAffinityMale:
+                case TypePurchase.eAffinity:
                     return "PURCHASE_AFFINITY_SUMMARY";
-                case TypePurchase.DetailedAffinityFeamle:
+                case TypePurchase.eTeamAffinity:
                     return "PURCHASE_TEAM_AFFINITY_SUMMARY";
-                case TypePurchase.PackTactics:
+                case TypePurchase.ePackTactic:
                     return "PURCHASE_PACK_TACTIC_SUMMARY";
-                case TypePurchase.PackEvaluation:
+                case TypePurchase.ePackEvolution:
                     return "PURCHASE_PACK_EVOLUTION_SUMMARY";
-                case TypePurchase.PackTitular:
+                case TypePurchase.ePackTitular:
                     return "PURCHASE_PACK_TITULAR_SUMMARY";
-                case TypePurchase.TrainingBoost:
+                case TypePurchase.eTrainingBoost:
                     return "PURCHASE_TRAINING_BOOST_SUMMARY";
-                case TypePurchase.TrainingAuto:
+                case TypePurchase.eTrainingAuto:
                     return "PURCHASE_TRAINING_AUTO_SUMMARY";
-                case TypePurchase.RosterCarac:
+                case TypePurchase.eRosterCarac:
                     return "PURCHASE_ROSTER_CARAC_SUMMARY";
-                case TypePurchase.LeagueInformation:
+                case TypePurchase.eInfoLeague:
                     return "PURCHASE_INFO_LEAGUE_SUMMARY";
-                case TypePurchase.UniLeaguePack:
+                case TypePurchase.eAboLigueUni:
                     return "PURCHASE_UNILEAGUE_PACK_SUMMARY";
-                case TypePurchase.AddCyans:
+                case TypePurchase.eMoney:
                     return "PURCHASE_MONEY";
+                case TypePurchase.CreateTeam:
+                    return "PURCHASE_CREATE_TEAM_SUMMARY";
+                case TypePurchase.ScoutPack:
+                    return "PURCHASE_SCOUT_PACK_SUMMARY";
+                case TypePurchase.ShortListSlots:
+                    return "PURCHASE_SHORTLIST_SLOTS_SUMMARY";
+                case TypePurchase.BuySearchPlayerPack:
+                    return "PURCHASE_SEARCH_PLAYER_PACK_SUMMARY";
+                case TypePurchase.BuyRandomPack:
+                    return "PURCHASE_RANDOM_PACK_SUMMARY";
             }
 
             // Types without a summary key fall back to this key.
@@ -339,27 +368,31 @@ namespace Client.DataView
         {
             switch (_type)
             {
-                case TypePurchase.SlotsCharacter:
-                case TypePurchase.ModifyCharacter:
-                case TypePurchase.ModifyTeam:
-                case TypePurchase.DetailedAffinityMale:
-                case TypePurchase.DetailedAffinityFeamle:
-                case TypePurchase.AddCyans:
+                case TypePurchase.eCharactersSlots:
+                case TypePurchase.eModifyCharacter:
+                case TypePurchase.eModifyTeam:
+                case TypePurchase.eAffinity:
+                case TypePurchase.eTeamAffinity:
+                case TypePurchase.eMoney:
                     return 0;
-                case TypePurchase.ProLeaguePack:
-                case TypePurchase.PackTactics:
-                case TypePurchase.Gameplan:
-                case TypePurchase.Playbook:
-                case TypePurchase.Training:
-                case TypePurchase.Scouts:
-                case TypePurchase.PackEvaluation:
-                case TypePurchase.Roster:
-                case TypePurchase.MedicalOffice:
-                case TypePurchase.PackTitular:
-                case TypePurchase.TrainingBoost:
-                case TypePurchase.TrainingAuto:
-                case TypePurchase.RosterCarac:
-                case TypePurchase.UniLeaguePack:
+                case TypePurchase.ePackAboLiguePro:
+                case TypePurchase.ePackTactic:
+                case TypePurchase.eGamePlan:
+                case TypePurchase.ePlayBook:
+                case TypePurchase.eTraining:
+                case TypePurchase.eScouts:
+                case TypePurchase.ePackEvolution:
+                case TypePurchase.eRoster:
+                case TypePurchase.eInjuries:
+                case TypePurchase.ePackTitular:
+                case TypePurchase.eTrainingBoost:
+                case TypePurchase.eTrainingAuto:
+                case TypePurchase.eRosterCarac:
+                case TypePurchase.eAboLigueUni:
+                case TypePurchase.ScoutPack:
+                case TypePurchase.ShortListSlots:
+                case TypePurchase.BuySearchPlayerPack:
+                case TypePurchase.BuyRandomPack:
                     // 27 matches the season length used in GetDaysLeft. These types are shown in
                     // the popup as lasting one season's worth of days.
                     return 27;
@@ -377,7 +410,7 @@ namespace Client.DataView
                 {
                     if (!e.Result.StatusInfoValue.Status)
                     {
-                        _type = TypePurchase.None;
+                        _type = TypePurchase.eNoPurchase;
                         FootUsPage.CurrentPage.ShowMessageBox("ERROR_ACCESS_DENIED", true);
                         LoadingManager.Instance.StopWaiting();
                         return;
@@ -387,17 +420,11 @@ namespace Client.DataView
                         SqlAccount account = e.Result.Data.Values.FirstOrDefault();
                         // ExtraSlot must have a value, or this line throws.
                         HasMoreCharacterSlots = account.ExtraSlot.Value;
-                        // With no balance on the account, the flow stops here and _type is left as
-                        // it was.
-                        if (!account.Cyans.HasValue)
-                        {
-                            LoadingManager.Instance.StopWaiting();
-                            return;
-                        }
-                        Money = account.Cyans.Value;
+                        // No balance on the account counts as none, so a purchase is refused below.
+                        Money = account.Cyans ?? 0;
                         // _type is None when this load came from UpdateMoney, so only the balance
                         // is refreshed.
-                        if (_type != TypePurchase.None)
+                        if (_type != TypePurchase.eNoPurchase)
                         {
                             uint requestedValue = GetRequestedValue(_type);
                             if (Money < requestedValue)
@@ -405,7 +432,7 @@ namespace Client.DataView
                                 // OnReturnToShop, called on "Yes", also resets _type. It is reset
                                 // here as well so the "No" answer ends the purchase too.
                                 _page.ShowMessageBox(DialBox.Buttons.YesNo, "POPUP_NOT_ENOUGH_CYANS", OnReturnToShop, true);
-                                _type = TypePurchase.None;
+                                _type = TypePurchase.eNoPurchase;
                             }
                             else
                             {
@@ -415,8 +442,9 @@ namespace Client.DataView
                                 GotPurchase += ShopView_GotPurchase;
                                 // Purchases tied to a character go through CheckPurchase, except
                                 // ModifyCharacter and ModifyTeam. All other purchases answer
-                                // GotPurchase at once, based on HasMoreCharacterSlots.
-                                if (_characterID != null && _type != TypePurchase.ModifyCharacter && _type != TypePurchase.ModifyTeam)
+                                // GotPurchase at once: only the character slot is owned already,
+                                // when HasMoreCharacterSlots.
+                                if (_characterID != null && _type != TypePurchase.eModifyCharacter && _type != TypePurchase.eModifyTeam)
                                 {
                                     CheckPurchase(_characterID, _type, _worldId);
                                 }
@@ -425,7 +453,7 @@ namespace Client.DataView
                                     // A non-null SqlPurchase makes the popup open with its flag
                                     // set to true, and null makes it open with the flag set to
                                     // false.
-                                    if (HasMoreCharacterSlots)
+                                    if (HasMoreCharacterSlots && _type == TypePurchase.eCharactersSlots)
                                         GotPurchase(new SqlPurchase());
                                     else
                                         GotPurchase(null);
@@ -435,12 +463,12 @@ namespace Client.DataView
                     }
                     else
                     {
-                        _type = TypePurchase.None;
+                        _type = TypePurchase.eNoPurchase;
                     }
                 }
                 else
                 {
-                    _type = TypePurchase.None;
+                    _type = TypePurchase.eNoPurchase;
                 }
                 // This pairs with the StartWaiting in Buy or UpdateMoney.
                 LoadingManager.Instance.StopWaiting();
@@ -453,11 +481,11 @@ namespace Client.DataView
             _popupConfirm.Visibility = System.Windows.Visibility.Visible;
             if (purchase == null)
             {
-                _popupConfirm.Show(GetRequestedValue(_type), GetPurchaseDelay(), GetPurchaseSummary(), false, OnConfirmPurchase);
+                _popupConfirm.Show(GetRequestedValue(_type), GetPurchaseDelay(), GetPurchaseSummary(_type), false, OnConfirmPurchase);
             }
             else
             {
-                _popupConfirm.Show(GetRequestedValue(_type), GetPurchaseDelay(), GetPurchaseSummary(), true, OnConfirmPurchase);
+                _popupConfirm.Show(GetRequestedValue(_type), GetPurchaseDelay(), GetPurchaseSummary(_type), true, OnConfirmPurchase);
             }
 
             _page.ShowDialBoxCustom(_popupConfirm, true);
@@ -486,7 +514,7 @@ namespace Client.DataView
             }
             else
             {
-                _type = TypePurchase.None;
+                _type = TypePurchase.eNoPurchase;
             }
             // The dialog box is closed whichever answer was given.
             _page.CancelDialbox();
@@ -517,7 +545,7 @@ namespace Client.DataView
         /// </summary>
         public void CancelPurchase()
         {
-            _type = TypePurchase.None;
+            _type = TypePurchase.eNoPurchase;
             _characterID = 0; 
             PurchaseConfirmed = null; 
             PurchaseCompleted = null;
@@ -525,7 +553,7 @@ namespace Client.DataView
 
         public void OnReturnToShop()
         {
-            _type = TypePurchase.None;
+            _type = TypePurchase.eNoPurchase;
             // The navigation target is set first. Click then lets the host page switch to the shop
             // through a synthetic menu item.
             Identifier.Instance.NavigationHelperView.PageName = "pageShop";
@@ -550,7 +578,7 @@ namespace Client.DataView
                         // the server.
                         uint price = GetRequestedValue(_type);
                         Money -= price;
-                        _type = TypePurchase.None;
+                        _type = TypePurchase.eNoPurchase;
                         if (PurchaseCompleted != null)
                         {
                             PurchaseCompleted.Invoke();
@@ -561,13 +589,13 @@ namespace Client.DataView
                     {
                         // The server refused the purchase. The balance is left untouched and its
                         // message is shown.
-                        _type = TypePurchase.None;
+                        _type = TypePurchase.eNoPurchase;
                         FootUsPage.CurrentPage.ShowMessageBox(e.Result.Message, true);
                     }
                 }
                 else
                 {
-                    _type = TypePurchase.None;
+                    _type = TypePurchase.eNoPurchase;
                     FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
                 }
                 // This pairs with the StartWaiting in Buy.

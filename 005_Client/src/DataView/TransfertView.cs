@@ -66,9 +66,9 @@ namespace Client.DataView
                 if (_DraftTurnsMain == null)
                 {
                     _DraftTurnsMain = new ObservableCollection<PropertieDescriptorLocalized>();
-                    // Covers every TypeLap from LAP_NONE through LAP_7 in declaration order. It
+                    // Covers every TypeLap from LAP_NONE through LAP_SEVEN in declaration order. It
                     // assumes these values are contiguous.
-                    for (TypeLap LAP = TypeLap.LAP_NONE; LAP <= TypeLap.LAP_7; LAP++)
+                    for (TypeLap LAP = TypeLap.LAP_NONE; LAP <= TypeLap.LAP_SEVEN; LAP++)
                         _DraftTurnsMain.Add(new PropertieDescriptorLocalized(LAP.ToString(), LAP));
                 }
                 return _DraftTurnsMain;
@@ -81,7 +81,7 @@ namespace Client.DataView
                 if (_DraftTurnsOptional == null)
                 {
                     _DraftTurnsOptional = new ObservableCollection<PropertieDescriptorLocalized>();
-                    for (TypeLap LAP = TypeLap.LAP_NONE; LAP <= TypeLap.LAP_7; LAP++)
+                    for (TypeLap LAP = TypeLap.LAP_NONE; LAP <= TypeLap.LAP_SEVEN; LAP++)
                         _DraftTurnsOptional.Add(new PropertieDescriptorLocalized(LAP.ToString(), LAP));
                 }
                 return _DraftTurnsOptional;
@@ -94,9 +94,9 @@ namespace Client.DataView
                 if (_DraftPlayersMain == null)
                 {
                     _DraftPlayersMain = new ObservableCollection<PropertieDescriptorLocalized>();
-                    // Covers every Player_Type from BHB through CB in declaration order. A value
+                    // Covers every Player_Type from QB through CB in declaration order. A value
                     // declared outside this range is left out.
-                    for (Player_Type PlayerType = Player_Type.BHB; PlayerType <= Player_Type.CB; PlayerType++)
+                    for (Player_Type PlayerType = Player_Type.QB; PlayerType <= Player_Type.CB; PlayerType++)
                         _DraftPlayersMain.Add(new PropertieDescriptorLocalized(PlayerType.ToString(), PlayerType));
                 }
                 return _DraftPlayersMain;
@@ -109,7 +109,7 @@ namespace Client.DataView
                 if (_DraftPlayersOptional == null)
                 {
                     _DraftPlayersOptional = new ObservableCollection<PropertieDescriptorLocalized>();
-                    for (Player_Type PlayerType = Player_Type.BHB; PlayerType <= Player_Type.CB; PlayerType++)
+                    for (Player_Type PlayerType = Player_Type.QB; PlayerType <= Player_Type.CB; PlayerType++)
                         _DraftPlayersOptional.Add(new PropertieDescriptorLocalized(PlayerType.ToString(), PlayerType));
                 }
                 return _DraftPlayersOptional;

@@ -19,7 +19,7 @@ namespace ShadowScheduler
         {
             SqlTableSchedulerTask sqlTableSchedulerTask = new SqlTableSchedulerTask(sqlHandler);
             SqlSchedulerTask sqlTask = new SqlSchedulerTask();
-            sqlTask.TypeTask = TypeTask.First;
+            sqlTask.TypeTask = TypeTask.ADD_FIRST_TASK;
             sqlTask.IdWorld = idWorld;
             sqlTask.Season = season;
             sqlTask.TypeStatus = TypeStatus.PLANNED;
@@ -73,7 +73,7 @@ namespace ShadowScheduler
             bool firstTime = sqlSchedulerTask.Day == TypeDay.First;
             // Only the League type does any work; other types just commit with nothing changed and
             // the task left Running.
-            if (sqlSchedulerTask.TypeLeague == TypeLeague.League)
+            if (sqlSchedulerTask.TypeLeague == TypeLeague.PRO)
             {
                 Program.Logger.LogInfo(sqlSchedulerTask.IdWorld + ":Generate First Tasks ...");
                 if (result)

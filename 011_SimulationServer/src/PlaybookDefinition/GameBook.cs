@@ -35,9 +35,9 @@ namespace SimulationServer.PlaybookDefinition
 
             // Create all dictionary
             _dicGameClass = new Dictionary<TypeGameClass, List<ulong>>();
-            // Buckets are made only for classes ordered before Default, and the constructor fills
+            // Buckets are made only for classes ordered before DEFAULT_GAME, and the constructor fills
             // only those.
-            for (TypeGameClass i = 0; i < TypeGameClass.Default; ++i)
+            for (TypeGameClass i = 0; i < TypeGameClass.DEFAULT_GAME; ++i)
             {
                 _dicGameClass.Add(i, new List<ulong>());
             }
@@ -56,10 +56,10 @@ namespace SimulationServer.PlaybookDefinition
                 _dicReceiverCount.Add(i, new List<ulong>());
             }
             _dicGameType = new Dictionary<TypeGameGeneral, Dictionary<TypeGameSpecific, List<ulong>>>();
-            for (TypeGameGeneral i = TypeGameGeneral.Offense; i <= TypeGameGeneral.Special; ++i)
+            for (TypeGameGeneral i = TypeGameGeneral.ATTACK; i <= TypeGameGeneral.DEFENSE; ++i)
             {
                 _dicGameType.Add(i, new Dictionary<TypeGameSpecific, List<ulong>>());
-                for (TypeGameSpecific j = TypeGameSpecific.Plan; j <= TypeGameSpecific.Pass; ++ j )
+                for (TypeGameSpecific j = TypeGameSpecific.NORMAL; j <= TypeGameSpecific.FIELD_GOAL; ++ j )
                 {
                     _dicGameType[i].Add(j, new List<ulong>());
                 }
@@ -74,19 +74,19 @@ namespace SimulationServer.PlaybookDefinition
                 // Game Class
                 foreach (TypeGameClass i in fullGame.ListGameClass)
                 {
-                    // Default and Advanced are kept out of the class buckets and go into their own
+                    // DEFAULT_GAME and ADVANCED are kept out of the class buckets and go into their own
                     // lists, which the purchase checks use.
-                    if (i < TypeGameClass.Default)
+                    if (i < TypeGameClass.DEFAULT_GAME)
                     {
                         _dicGameClass[i].Add(fullGame.Id);
                     }
                     else
                     {
-                        if (i == TypeGameClass.Default)
+                        if (i == TypeGameClass.DEFAULT_GAME)
                         {
                             _defaultGame.Add(fullGame.Id);
                         }
-                        if (i == TypeGameClass.Advanced)
+                        if (i == TypeGameClass.ADVANCED)
                         {
                             _advancedGame.Add(fullGame.Id);
                         }
@@ -140,7 +140,7 @@ namespace SimulationServer.PlaybookDefinition
 
         private void CheckPlan<T>(SqlDictionaryGamePlanCriteria dicCriteria, SqlDictionary<T> dicPlan) where T : SqlGamePlan
         {
-            // A team without the game-plan option keeps only the plans attached to the all-Empty
+            // A team without the game-plan option keeps only the plans attached to the all-NONE
             // default criterion. If there are no criteria, or no default criterion, nothing is
             // removed.
             if (dicCriteria.Data.Count > 0)
@@ -184,8 +184,8 @@ namespace SimulationServer.PlaybookDefinition
             bool purchase = false;
             foreach (ulong id in listGame)
             {
-                // If the team's list holds any Advanced game and the team lacks the playbook
-                // option, the list is replaced entirely with the Default games.
+                // If the team's list holds any ADVANCED game and the team lacks the playbook
+                // option, the list is replaced entirely with the DEFAULT_GAME games.
                 if (_advancedGame.Contains(id))
                 {
                     purchase = true;
@@ -215,14 +215,14 @@ namespace SimulationServer.PlaybookDefinition
             List<TypeFormation> listFormation = new List<TypeFormation>();
             int receiverCount = -1;
 
-            // Only Plan and Fake requests use the plan tendencies. Any other specific type, and
-            // Special with Plan, leaves listGameClass null and goes straight to the random
+            // Only NORMAL and Undefined (the fake-kick query) requests use the plan tendencies.
+            // Any other specific type leaves listGameClass null and goes straight to the random
             // fallback.
-            if (typeGameSpecific == TypeGameSpecific.Plan)
+            if (typeGameSpecific == TypeGameSpecific.NORMAL)
             {
                 switch (typeGameGeneral)
                 {
-                    case TypeGameGeneral.Offense:
+                    case TypeGameGeneral.ATTACK:
                         SqlGamePlanOffensive sqlPlanOffense = null;
                         if (listIdMerge.Count > 0)
                         {
@@ -240,7 +240,7 @@ namespace SimulationServer.PlaybookDefinition
                         listFormation = sqlPlanOffense.ListFormation;
                         break;
 
-                    case TypeGameGeneral.Defense:
+                    case TypeGameGeneral.DEFENSE:
                         SqlGamePlanDefensive sqlPlanDef = null;
                         if (listIdMerge.Count > 0)
                         {
@@ -265,7 +265,7 @@ namespace SimulationServer.PlaybookDefinition
                         break;
                 }
             }
-            else if(typeGameSpecific == TypeGameSpecific.Fake)
+            else if(typeGameSpecific == TypeGameSpecific.Undefined)
             {
                 SqlGamePlanSpecial sqlPlanSpecial = null;
                 if (listIdMerge.Count > 0)
@@ -474,7 +474,7 @@ namespace SimulationServer.PlaybookDefinition
             int count;
             foreach (SqlGamePlanCriteria sqlCriteria in sqlDicCriteria.Data.Values)
             {
-                // A criterion field left Empty acts as a wildcard and adds nothing to the score. A
+                // A criterion field left NONE acts as a wildcard and adds nothing to the score. A
                 // set field that differs from the situation rejects the whole criterion, and a set
                 // field that matches adds one.
                 count = 0;
@@ -514,7 +514,7 @@ namespace SimulationServer.PlaybookDefinition
                     }
                 }
                 
-                if (sqlCriteria.TypePosition != TypePosition.Empty)
+                if (sqlCriteria.TypePosition != TypePosition.NONE)
                 {
                     if (sqlCriteriaSource.TypePosition != sqlCriteria.TypePosition)
                     {
@@ -526,7 +526,7 @@ namespace SimulationServer.PlaybookDefinition
                     }
                 }
                 
-                if (sqlCriteria.TypeScore != TypeScore.Empty)
+                if (sqlCriteria.TypeScore != TypeScore.NONE)
                 {
                     if (sqlCriteriaSource.TypeScore != sqlCriteria.TypeScore)
                     {
@@ -538,7 +538,7 @@ namespace SimulationServer.PlaybookDefinition
                     }
                 }
                 
-                if (sqlCriteria.TypeYardToCover != TypeYardToCover.Empty)
+                if (sqlCriteria.TypeYardToCover != TypeYardToCover.NONE)
                 {
                     if (sqlCriteriaSource.TypeYardToCover != sqlCriteria.TypeYardToCover)
                     {
@@ -652,21 +652,21 @@ namespace SimulationServer.PlaybookDefinition
             foreach (TypeGameClass typeClass in listGameClass)
             {
                 // Pass/run and man/zone coverage classes weigh 10 against 1 for the others, so
-                // they dominate the sort. A game in PassVsRun and Bunch scores 11 and beats one
+                // they dominate the sort. A game in PASS and HBTE_BLOCK scores 11 and beats one
                 // matching three minor classes, which scores 3.
                 value = 1;
                 switch (typeClass)
                 {
-                    case TypeGameClass.PassVsRun:
-                    case TypeGameClass.RunVsPass:
-                    case TypeGameClass.ManCover:
-                    case TypeGameClass.ZoneCover:
+                    case TypeGameClass.PASS:
+                    case TypeGameClass.RUN:
+                    case TypeGameClass.MAN:
+                    case TypeGameClass.ZONE:
                         value = 10;
                         break;
                     default:
                         break;
                 }
-                // Only classes below Default have buckets. A Default or Advanced class in the list
+                // Only classes below DEFAULT_GAME have buckets. A DEFAULT_GAME or ADVANCED class in the list
                 // would throw KeyNotFoundException.
                 foreach (ulong id in _dicGameClass[typeClass])
                 {
@@ -704,61 +704,61 @@ namespace SimulationServer.PlaybookDefinition
             //PassVsRun
             if (_random.RandClamped(100) < sqlPlan.PassVsRun)
             {
-                listGameClass.Add(TypeGameClass.PassVsRun);
+                listGameClass.Add(TypeGameClass.PASS);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.RunVsPass);
+                listGameClass.Add(TypeGameClass.RUN);
             }
 
             //TackleVsLine
             if (_random.RandClamped(100) < sqlPlan.TackleVsLine)
             {
-                listGameClass.Add(TypeGameClass.DirectVSFeint);
+                listGameClass.Add(TypeGameClass.OFF_TACKLE);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.FeintVSDirect);
+                listGameClass.Add(TypeGameClass.LINE);
             }
 
             //DirectVSFeint
             if (_random.RandClamped(100) < sqlPlan.DirectVsFeint)
             {
-                listGameClass.Add(TypeGameClass.DirectOption);
+                listGameClass.Add(TypeGameClass.DIRECT);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.FeintOption);
+                listGameClass.Add(TypeGameClass.FAKE);
             }
 
             // RbVSFb
             if (_random.RandClamped(100) < sqlPlan.RbVSFb)
             {
-                listGameClass.Add(TypeGameClass.RbInside);
+                listGameClass.Add(TypeGameClass.HB);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.RbDash);
+                listGameClass.Add(TypeGameClass.FB);
             }
 
             // BlockVSTrace
             if (_random.RandClamped(100) < sqlPlan.BlockVSTrace)
             {
-                listGameClass.Add(TypeGameClass.Bunch);
+                listGameClass.Add(TypeGameClass.HBTE_BLOCK);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.Spread);
+                listGameClass.Add(TypeGameClass.HBTE_PATH);
             }
 
             // ShortVsMiddleLong
             if (_random.RandClamped(100) < sqlPlan.ShortVsMiddleLong)
             {
-                listGameClass.Add(TypeGameClass.DropPass);
+                listGameClass.Add(TypeGameClass.PASS_SHORT);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.ConservativePass);
+                listGameClass.Add(TypeGameClass.PASS_LONG);
             }
 
             return listGameClass;
@@ -771,31 +771,31 @@ namespace SimulationServer.PlaybookDefinition
             //WBlitzVsNoBlitz
             if (_random.RandClamped(100) < sqlPlan.WithoutBlitzVsWith)
             {
-                listGameClass.Add(TypeGameClass.WithoutBlitz);
+                listGameClass.Add(TypeGameClass.BLITZ_NO);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.WithBlitz);
+                listGameClass.Add(TypeGameClass.BLITZ_YES);
             }
 
             //DlGapCVsDlRush
             if (_random.RandClamped(100) < sqlPlan.DlGapCVsDlRush)
             {
-                listGameClass.Add(TypeGameClass.DlGep);
+                listGameClass.Add(TypeGameClass.DL_GAP);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.DlRush);
+                listGameClass.Add(TypeGameClass.DL_RUSH);
             }
 
             //ZoneCoverVsManCover
             if (_random.RandClamped(100) < sqlPlan.ZoneCoverVsManCover)
             {
-                listGameClass.Add(TypeGameClass.ManCover);
+                listGameClass.Add(TypeGameClass.MAN);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.ZoneCover);
+                listGameClass.Add(TypeGameClass.ZONE);
             }
 
             return listGameClass;

@@ -83,7 +83,7 @@ namespace ToolDB.Tools
                 filterChampionship.Season = season - 1;
                 filterChampionship.League = typeLeague;
 
-                if (typeLeague == TypeLeague.One)
+                if (typeLeague == TypeLeague.PRO)
                 {
                     SqlDictionaryStatMatch listlast = SqlQuery.Select<SqlTableStatMatch, SqlDictionaryStatMatch>(filterCurrentStatMatch, sqlHandler);
                     SqlDictionaryChampionship championShip = SqlQuery.Select<SqlTableChampionship, SqlDictionaryChampionship>(filterChampionship, sqlHandler);
@@ -184,14 +184,14 @@ namespace ToolDB.Tools
             sqlNews.IdWorld = idWorld;
             sqlNews.IdTeam = 0;
             sqlNews.IdPlayer = null;
-            sqlNews.TypeNews = TypeNews.Draft;
+            sqlNews.TypeNews = TypeNews.DRAFT;
             sqlNews.TypeLeague = typeLeague;
             sqlNews.Week = TypeDay.Week;
             // Random.Next's upper bound is exclusive, so this gives 1 to 3 and the next gives 1 or
             // 2.
             sqlNews.Data = tool.Next(1, 4).ToString();
             sqlNews.Data += "/" + tool.Next(1, 3).ToString();
-            if (typeLeague == TypeLeague.One)
+            if (typeLeague == TypeLeague.PRO)
             {
                 // The first two and last two picks of round one are named, looked up by team id in
                 // listTeam. This needs at least two teams.

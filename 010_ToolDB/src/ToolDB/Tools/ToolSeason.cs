@@ -159,18 +159,18 @@ namespace ToolDB.Tools
          switch (typeLeague)
          {
             // Professional players have no upper year bound here and simply count up.
-            case TypeLeague.Professional:
+            case TypeLeague.PRO:
                sqlPlayer.Year = (byte?)(sqlPlayer.Year + 1);
                break;
 
-            case TypeLeague.University:
+            case TypeLeague.UNIVERSITY:
                {
                   // A University year-4 player becomes Professional year 1. The team they are
                   // leaving is kept as IdTeamUniversity.
                   if (sqlPlayer.Year == 4)
                   {
 
-                     sqlPlayer.TypeLeague = TypeLeague.Professional;
+                     sqlPlayer.TypeLeague = TypeLeague.PRO;
                      // IdTeamUniversity must be copied before LeaveTeam runs, or the team id would
                      // be lost.
                      sqlPlayer.IdTeamUniversity = sqlPlayer.IdTeam;
@@ -191,14 +191,14 @@ namespace ToolDB.Tools
 
                break;
 
-            case TypeLeague.HighSchool:
+            case TypeLeague.HIGH_SCHOOL:
                {
                   // A HighSchool year-4 player becomes University year 1, with the same
                   // capture-then-leave order as above.
                   if (sqlPlayer.Year == 4)
                   {
 
-                     sqlPlayer.TypeLeague = TypeLeague.University;
+                     sqlPlayer.TypeLeague = TypeLeague.UNIVERSITY;
                      sqlPlayer.IdTeamHighSchool = sqlPlayer.IdTeam;
                      sqlPlayer.Year = 1;
                      //Delete Team
@@ -248,14 +248,14 @@ namespace ToolDB.Tools
       {
          StatusInfo statusInfo = new StatusInfo();
 
-         SqlFilterPlayer filterPlayer = new SqlFilterPlayer { IdWorld = idWorld, League = TypeLeague.College };
+         SqlFilterPlayer filterPlayer = new SqlFilterPlayer { IdWorld = idWorld, League = TypeLeague.COLLEGE };
 
          // The result of this select is discarded; the update below uses the same filter.
          SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(filterPlayer, sqlHandler);
 
          // This is a bulk update by filter. Only the fields set on this template are expected to
          // change for the matched rows.
-         StatusInfo status = SqlQuery.Update<SqlTablePlayer>(new SqlPlayer(0) { TypeLeague = TypeLeague.HighSchool, Year = 1, IdTeam = 0, IdTeamPrevious = 0, Titular = 0, Signed = false }, filterPlayer, sqlHandler);
+         StatusInfo status = SqlQuery.Update<SqlTablePlayer>(new SqlPlayer(0) { TypeLeague = TypeLeague.HIGH_SCHOOL, Year = 1, IdTeam = 0, IdTeamPrevious = 0, Titular = 0, Signed = false }, filterPlayer, sqlHandler);
 
          statusInfo = status;
          if (!status.Status)
@@ -276,11 +276,11 @@ namespace ToolDB.Tools
       {
          StatusInfo statusInfo = new StatusInfo();
 
-         SqlFilterPlayer filterPlayer = new SqlFilterPlayer { IdWorld = idWorld, League = TypeLeague.University };
+         SqlFilterPlayer filterPlayer = new SqlFilterPlayer { IdWorld = idWorld, League = TypeLeague.UNIVERSITY };
 
          SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(filterPlayer, sqlHandler);
 
-         StatusInfo status = SqlQuery.Update<SqlTablePlayer>(new SqlPlayer(0) { TypeLeague = TypeLeague.Professional, Year = 1, IdTeam = 0, IdTeamPrevious = 0, Titular = 0, Signed = false }, filterPlayer, sqlHandler);
+         StatusInfo status = SqlQuery.Update<SqlTablePlayer>(new SqlPlayer(0) { TypeLeague = TypeLeague.PRO, Year = 1, IdTeam = 0, IdTeamPrevious = 0, Titular = 0, Signed = false }, filterPlayer, sqlHandler);
 
          statusInfo = status;
          if (!status.Status)
@@ -309,7 +309,7 @@ namespace ToolDB.Tools
          SqlPlayer update = new SqlPlayer(0);
          switch (typeLeague)
          {
-            case TypeLeague.Professional:
+            case TypeLeague.PRO:
                // Years are raised from the top down, from 9 to 1. Going upward would catch each
                // player again after the previous step raised them: for example, 1→2 and then 2→3
                // would move a year-1 player two years. Players at year 10 or above are not
@@ -415,15 +415,15 @@ namespace ToolDB.Tools
          Dictionary<TypePlayerGroup, RankStatsList> groupsFame = new Dictionary<TypePlayerGroup, RankStatsList>();
 
 
-         groupsFame.Add(TypePlayerGroup.SGA, new RankStatsList {
+         groupsFame.Add(TypePlayerGroup.QB, new RankStatsList {
                                             GroupStats = new List<PlayerRankStats>()
                                          });
          // The same filter object is reused for every group, with only TypePlayerGroup changed
          // before each select.
-         SqlFilterStatsJoin filterStat = new SqlFilterStatsJoin { IdWorld = idWorld, TypeLeague = typeLeague, Season = (uint)season, TypePlayerGroup = TypePlayerGroup.SGA };
+         SqlFilterStatsJoin filterStat = new SqlFilterStatsJoin { IdWorld = idWorld, TypeLeague = typeLeague, Season = (uint)season, TypePlayerGroup = TypePlayerGroup.QB };
          SqlDictionaryStatsJoin stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersSGA = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.SGA));
-         groupsFame[TypePlayerGroup.SGA].nbPlayers = playersSGA.Count;
+         List<SqlPlayerAllFieldJoin> playersSGA = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.QB));
+         groupsFame[TypePlayerGroup.QB].nbPlayers = playersSGA.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersSGA)
          {
@@ -431,92 +431,92 @@ namespace ToolDB.Tools
 
             // Counts are held as float so that the ratios below are computed in floating point,
             // not with integer division.
-            float nbAdjustedPlus = stat.Count(stat1 => stat1.TypeStat == TypeStat.AdjustedPlus);
-            float nbAdjustedMinus = stat.Count(stat1 => stat1.TypeStat == TypeStat.AdjustedMinus);
+            float nbAdjustedPlus = stat.Count(stat1 => stat1.TypeStat == TypeStat.PASSING_TD);
+            float nbAdjustedMinus = stat.Count(stat1 => stat1.TypeStat == TypeStat.PASSING_INTERCEPTED);
 
             PlayerRankStats playerRankStats = new PlayerRankStats
             {
                IdPlayer = player.Id,
                IdTeam = (UInt32)player.IdTeam,
-               Value1 = stat.Where(stat1 => stat1.TypeStat == TypeStat.Adjusted).Sum(stat1 => stat1.Value),
+               Value1 = stat.Where(stat1 => stat1.TypeStat == TypeStat.PASSING_COM_TOT).Sum(stat1 => stat1.Value),
                Value2 = nbAdjustedMinus == 0 ? 0 : nbAdjustedPlus / nbAdjustedMinus,
-               Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.FirstGameAction && stat1.TypeStat <= TypeStat.LastGameAction),
+               Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.PASSING_ATT && stat1.TypeStat <= TypeStat.TACKLE_RAFFUT),
             };
 
-            groupsFame[TypePlayerGroup.SGA].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.QB].GroupStats.Add(playerRankStats);
          }
 
 
-         groupsFame.Add(TypePlayerGroup.MilieuRelayeur, new RankStatsList
+         groupsFame.Add(TypePlayerGroup.HB, new RankStatsList
          {
             GroupStats = new List<PlayerRankStats>()
          });
 
-         filterStat.TypePlayerGroup = TypePlayerGroup.MilieuRelayeur;
+         filterStat.TypePlayerGroup = TypePlayerGroup.HB;
          stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersMR = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.MilieuRelayeur));
-         groupsFame[TypePlayerGroup.MilieuRelayeur].nbPlayers = playersMR.Count;
+         List<SqlPlayerAllFieldJoin> playersMR = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.HB));
+         groupsFame[TypePlayerGroup.HB].nbPlayers = playersMR.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersMR)
          {
             List<SqlStatsJoin> stat = new List<SqlStatsJoin>(stats.DataList.Where(stat1 => stat1.IdPlayer == player.Id));
 
-            float nbPoints = stat.Count(stat1 => stat1.TypeStat == TypeStat.Points);
+            float nbPoints = stat.Count(stat1 => stat1.TypeStat == TypeStat.RUSH_YDS);
 
             PlayerRankStats playerRankStats = new PlayerRankStats
             {
                IdPlayer = player.Id,
                IdTeam = (UInt32)player.IdTeam,
-               Value1 = stat.Where(stat1 => stat1.TypeStat == TypeStat.Points).Sum(stat1 => stat1.Value),
+               Value1 = stat.Where(stat1 => stat1.TypeStat == TypeStat.RUSH_YDS).Sum(stat1 => stat1.Value),
             };
 
             // This is the average points per points stat. For example, 12 over 4 entries gives 3,
             // and no entries gives 0.
             playerRankStats.Value2 = nbPoints != 0 ? playerRankStats.Value1 / nbPoints : 0;
-            playerRankStats.Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.FirstGameAction && stat1.TypeStat <= TypeStat.LastGameAction);
+            playerRankStats.Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.PASSING_ATT && stat1.TypeStat <= TypeStat.TACKLE_RAFFUT);
 
-            groupsFame[TypePlayerGroup.MilieuRelayeur].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.HB].GroupStats.Add(playerRankStats);
          }
 
 
-         groupsFame.Add(TypePlayerGroup.ArriereMilieuLateral, new RankStatsList
+         groupsFame.Add(TypePlayerGroup.WR, new RankStatsList
          {
             GroupStats = new List<PlayerRankStats>()
          });
-         filterStat.TypePlayerGroup = TypePlayerGroup.ArriereMilieuLateral;
+         filterStat.TypePlayerGroup = TypePlayerGroup.WR;
          stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersAML = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.ArriereMilieuLateral));
-         groupsFame[TypePlayerGroup.ArriereMilieuLateral].nbPlayers = playersAML.Count;
+         List<SqlPlayerAllFieldJoin> playersAML = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.WR));
+         groupsFame[TypePlayerGroup.WR].nbPlayers = playersAML.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersAML)
          {
             List<SqlStatsJoin> stat = new List<SqlStatsJoin>(stats.DataList.Where(stat1 => stat1.IdPlayer == player.Id));
 
-            float nbNotes = stat.Count(stat1 => stat1.TypeStat == TypeStat.activite_note);
+            float nbNotes = stat.Count(stat1 => stat1.TypeStat == TypeStat.RECEPT_YDS_RUN);
 
             PlayerRankStats playerRankStats = new PlayerRankStats
             {
                IdPlayer = player.Id,
                IdTeam = (UInt32)player.IdTeam,
-               Value1 = stat.Where(stat1 => stat1.TypeStat == TypeStat.activite_note).Sum(stat1 => stat1.Value),
+               Value1 = stat.Where(stat1 => stat1.TypeStat == TypeStat.RECEPT_YDS_RUN).Sum(stat1 => stat1.Value),
             };
 
             // This is the average note value, set to 0 when there are no notes.
             playerRankStats.Value2 = nbNotes != 0 ? playerRankStats.Value1 / nbNotes : 0;
-            playerRankStats.Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.FirstGameAction && stat1.TypeStat <= TypeStat.LastGameAction);
+            playerRankStats.Value3 = stat.Count(stat1 => stat1.TypeStat >= TypeStat.PASSING_ATT && stat1.TypeStat <= TypeStat.TACKLE_RAFFUT);
 
-            groupsFame[TypePlayerGroup.ArriereMilieuLateral].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.WR].GroupStats.Add(playerRankStats);
          }
 
 
-         groupsFame.Add(TypePlayerGroup.Central, new RankStatsList
+         groupsFame.Add(TypePlayerGroup.TE, new RankStatsList
          {
             GroupStats = new List<PlayerRankStats>()
          });
-         filterStat.TypePlayerGroup = TypePlayerGroup.Central;
+         filterStat.TypePlayerGroup = TypePlayerGroup.TE;
          stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersC = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.Central));
-         groupsFame[TypePlayerGroup.Central].nbPlayers = playersC.Count;
+         List<SqlPlayerAllFieldJoin> playersC = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.TE));
+         groupsFame[TypePlayerGroup.TE].nbPlayers = playersC.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersC)
          {
@@ -524,10 +524,10 @@ namespace ToolDB.Tools
 
             // For Central and Defenseur, Value1 is the share of real SO among all SO, and Value2
             // is the share of GBP among GBP and GBC. For example, 3 real and 1 false gives 0.75.
-            float nbSoReel = stat.Count(stat1 => stat1.TypeStat == TypeStat.SO_Reel);
-            float nbSo = stat.Count(stat1 => stat1.TypeStat == TypeStat.SO_Faux) + nbSoReel;
-            float nbGbp = stat.Count(stat1 => stat1.TypeStat == TypeStat.GBP);
-            float nbGb = stat.Count(stat1 => stat1.TypeStat == TypeStat.GBC) + nbGbp;
+            float nbSoReel = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_R_OK);
+            float nbSo = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_R_MISS) + nbSoReel;
+            float nbGbp = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_P_OK);
+            float nbGb = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_P_MISS) + nbGbp;
 
             PlayerRankStats playerRankStats = new PlayerRankStats
             {
@@ -535,30 +535,30 @@ namespace ToolDB.Tools
                IdTeam = (UInt32)player.IdTeam,
                Value1 = nbSo == 0 ? 0 : nbSoReel / nbSo,
                Value2 = nbGb == 0 ? 0 : nbGbp / nbGb,
-               Value3 = stat.Where(stat1 => stat1.TypeStat == TypeStat.activite_note).Sum(stat1 => stat1.Value),
+               Value3 = stat.Where(stat1 => stat1.TypeStat == TypeStat.RECEPT_YDS_RUN).Sum(stat1 => stat1.Value),
             };
 
-            groupsFame[TypePlayerGroup.Central].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.TE].GroupStats.Add(playerRankStats);
          }
 
 
-         groupsFame.Add(TypePlayerGroup.Defenseur, new RankStatsList
+         groupsFame.Add(TypePlayerGroup.OL, new RankStatsList
          {
             GroupStats = new List<PlayerRankStats>()
          });
-         filterStat.TypePlayerGroup = TypePlayerGroup.Defenseur;
+         filterStat.TypePlayerGroup = TypePlayerGroup.OL;
          stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersD = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.Defenseur));
-         groupsFame[TypePlayerGroup.Defenseur].nbPlayers = playersD.Count;
+         List<SqlPlayerAllFieldJoin> playersD = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.OL));
+         groupsFame[TypePlayerGroup.OL].nbPlayers = playersD.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersD)
          {
             List<SqlStatsJoin> stat = new List<SqlStatsJoin>(stats.DataList.Where(stat1 => stat1.IdPlayer == player.Id));
 
-            float nbSoReel = stat.Count(stat1 => stat1.TypeStat == TypeStat.SO_Reel);
-            float nbSo = stat.Count(stat1 => stat1.TypeStat == TypeStat.SO_Faux) + nbSoReel;
-            float nbGbp = stat.Count(stat1 => stat1.TypeStat == TypeStat.GBP);
-            float nbGb = stat.Count(stat1 => stat1.TypeStat == TypeStat.GBC) + nbGbp;
+            float nbSoReel = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_R_OK);
+            float nbSo = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_R_MISS) + nbSoReel;
+            float nbGbp = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_P_OK);
+            float nbGb = stat.Count(stat1 => stat1.TypeStat == TypeStat.BLOCK_P_MISS) + nbGbp;
 
             PlayerRankStats playerRankStats = new PlayerRankStats
             {
@@ -568,18 +568,18 @@ namespace ToolDB.Tools
                Value2 = nbGb == 0 ? 0 : nbGbp / nbGb,
             };
 
-            groupsFame[TypePlayerGroup.Defenseur].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.OL].GroupStats.Add(playerRankStats);
          }
 
 
-         groupsFame.Add(TypePlayerGroup.Gardien, new RankStatsList
+         groupsFame.Add(TypePlayerGroup.DL, new RankStatsList
          {
             GroupStats = new List<PlayerRankStats>()
          });
-         filterStat.TypePlayerGroup = TypePlayerGroup.Gardien;
+         filterStat.TypePlayerGroup = TypePlayerGroup.DL;
          stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersG = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.Gardien));
-         groupsFame[TypePlayerGroup.Gardien].nbPlayers = playersG.Count;
+         List<SqlPlayerAllFieldJoin> playersG = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.DL));
+         groupsFame[TypePlayerGroup.DL].nbPlayers = playersG.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersG)
          {
@@ -588,22 +588,22 @@ namespace ToolDB.Tools
             {
                IdPlayer = player.Id,
                IdTeam = (UInt32)player.IdTeam,
-               Value1 = stat.Count(stat1 => stat1.TypeStat == TypeStat.sanction && stat1.Value == 1),
-               Value2 = stat.Count(stat1 => stat1.TypeStat == TypeStat.faute_commise),
+               Value1 = stat.Count(stat1 => stat1.TypeStat == TypeStat.PENALTY && stat1.Value == 1),
+               Value2 = stat.Count(stat1 => stat1.TypeStat == TypeStat.SACK),
             };
 
-            groupsFame[TypePlayerGroup.Gardien].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.DL].GroupStats.Add(playerRankStats);
          }
 
 
-         groupsFame.Add(TypePlayerGroup.Attaquant, new RankStatsList
+         groupsFame.Add(TypePlayerGroup.LB, new RankStatsList
          {
             GroupStats = new List<PlayerRankStats>()
          });
-         filterStat.TypePlayerGroup = TypePlayerGroup.Attaquant;
+         filterStat.TypePlayerGroup = TypePlayerGroup.LB;
          stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersA = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.Attaquant));
-         groupsFame[TypePlayerGroup.Attaquant].nbPlayers = playersA.Count;
+         List<SqlPlayerAllFieldJoin> playersA = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.LB));
+         groupsFame[TypePlayerGroup.LB].nbPlayers = playersA.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersA)
          {
@@ -612,23 +612,23 @@ namespace ToolDB.Tools
             {
                IdPlayer = player.Id,
                IdTeam = (UInt32)player.IdTeam,
-               Value1 = stat.Count(stat1 => stat1.TypeStat == TypeStat.sanction && stat1.Value == 1),
-               Value2 = stat.Count(stat1 => stat1.TypeStat == TypeStat.faute_commise),
-               Value3 = stat.Count(stat1 => stat1.TypeStat == TypeStat.action_reussite && stat1.Value == 1),
+               Value1 = stat.Count(stat1 => stat1.TypeStat == TypeStat.PENALTY && stat1.Value == 1),
+               Value2 = stat.Count(stat1 => stat1.TypeStat == TypeStat.SACK),
+               Value3 = stat.Count(stat1 => stat1.TypeStat == TypeStat.TACKLE && stat1.Value == 1),
             };
 
-            groupsFame[TypePlayerGroup.Attaquant].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.LB].GroupStats.Add(playerRankStats);
          }
 
 
-         groupsFame.Add(TypePlayerGroup.Ailier, new RankStatsList
+         groupsFame.Add(TypePlayerGroup.DB, new RankStatsList
          {
             GroupStats = new List<PlayerRankStats>()
          });
-         filterStat.TypePlayerGroup = TypePlayerGroup.Ailier;
+         filterStat.TypePlayerGroup = TypePlayerGroup.DB;
          stats = SqlQuery.Select<SqlTableStatsJoin, SqlDictionaryStatsJoin>(filterStat, sqlHandler);
-         List<SqlPlayerAllFieldJoin> playersAi = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.Ailier));
-         groupsFame[TypePlayerGroup.Ailier].nbPlayers = playersAi.Count;
+         List<SqlPlayerAllFieldJoin> playersAi = new List<SqlPlayerAllFieldJoin>(players.DataList.Where(player => player.TypePlayerGroup == TypePlayerGroup.DB));
+         groupsFame[TypePlayerGroup.DB].nbPlayers = playersAi.Count;
 
          foreach (SqlPlayerAllFieldJoin player in playersAi)
          {
@@ -637,17 +637,17 @@ namespace ToolDB.Tools
             {
                IdPlayer = player.Id,
                IdTeam = (UInt32)player.IdTeam,
-               Value1 = stat.Count(stat1 => stat1.TypeStat == TypeStat.sanction && stat1.Value == 1),
-               Value2 = stat.Count(stat1 => stat1.TypeStat == TypeStat.action_reussite && stat1.Value == 0),
-               Value3 = stat.Count(stat1 => stat1.TypeStat == TypeStat.action_reussite && stat1.Value == 1),
+               Value1 = stat.Count(stat1 => stat1.TypeStat == TypeStat.PENALTY && stat1.Value == 1),
+               Value2 = stat.Count(stat1 => stat1.TypeStat == TypeStat.TACKLE && stat1.Value == 0),
+               Value3 = stat.Count(stat1 => stat1.TypeStat == TypeStat.TACKLE && stat1.Value == 1),
             };
 
-            groupsFame[TypePlayerGroup.Ailier].GroupStats.Add(playerRankStats);
+            groupsFame[TypePlayerGroup.DB].GroupStats.Add(playerRankStats);
          }
 
          Program.Logger.LogInfo(idWorld + " : Update Fame, Resistance, Year..." + typeLeague);
 
-         // Players in the Capitaine and Entraineur groups skip the fame step. Every other group
+         // Players in the P and K groups skip the fame step. Every other group
          // must have been filled above, or the dictionary lookup throws.
          foreach (SqlPlayerAllFieldJoin player in players.DataList)
          {
@@ -655,7 +655,7 @@ namespace ToolDB.Tools
             // all later steps.
             if (player.IdTeam == 0)
             {
-               if (SqlQuery.Select<SqlTableTransaction, SqlDictionaryTransaction>(new SqlFilterTransaction { Season = season, IdPlayer = player.Id, TypeTransaction = TypeTransaction.SIGNED_BY }, sqlHandler).Data.Count == 0)
+               if (SqlQuery.Select<SqlTableTransaction, SqlDictionaryTransaction>(new SqlFilterTransaction { Season = season, IdPlayer = player.Id, TypeTransaction = TypeTransaction.SIGNATURE }, sqlHandler).Data.Count == 0)
                {
                   if (!(statusInfo = DeletePlayer(player, sqlHandler)).Status)
                      return statusInfo;
@@ -666,8 +666,8 @@ namespace ToolDB.Tools
 
 
             if (
-                player.TypePlayerGroup != TypePlayerGroup.Capitaine &&
-                player.TypePlayerGroup != TypePlayerGroup.Entraineur
+                player.TypePlayerGroup != TypePlayerGroup.P &&
+                player.TypePlayerGroup != TypePlayerGroup.K
                )
             {
                for (int i = 0;i < 3;i++)
@@ -761,7 +761,7 @@ namespace ToolDB.Tools
             }
 
             // Resistance and Acceleration
-            if (typeLeague == TypeLeague.Professional)
+            if (typeLeague == TypeLeague.PRO)
             {
                // Professionals from year 4 on lose physical attributes. The loss is 0.5 in year 4
                // and grows by 0.25 per year, so year 6 loses 1.0.
@@ -854,7 +854,7 @@ namespace ToolDB.Tools
 
          // University graduates are moved only after the professional players have been aged, so
          // that graduates enter at year 1 without being aged again.
-         if (typeLeague == TypeLeague.Professional)
+         if (typeLeague == TypeLeague.PRO)
          {
             if (!(statusInfo = EndSeasonUniversity(idWorld, sqlHandler)).Status)
                return statusInfo;
@@ -927,7 +927,7 @@ namespace ToolDB.Tools
       /// </summary>
       private static bool EndSeasonAutoIncrement(TypeLeague typeLeague, SqlHandler sqlHandler)
       {
-         if (typeLeague != TypeLeague.Professional)
+         if (typeLeague != TypeLeague.PRO)
             return true;
 
          SqlTableInfoPlayerOrder sqlTableInfoPlayerOrder = new SqlTableInfoPlayerOrder(sqlHandler);
@@ -938,7 +938,7 @@ namespace ToolDB.Tools
 
          // The rows must be read before ClearTable, because they are inserted back from the copy
          // held in memory.
-         sqlTableInfoPlayerOrder.ClearTable(0, TypeLeague.None);
+         sqlTableInfoPlayerOrder.ClearTable(0, TypeLeague.Undefined);
 
          // The auto-increment counter is reset only with a live connection. Offline, the rows are
          // inserted again without it.
@@ -954,7 +954,7 @@ namespace ToolDB.Tools
          if (!sqlDictionaryInfoPlayerFavorite.StatusInfoValue.Status)
             return false;
 
-         sqlTableInfoPlayerFavorite.ClearTable(0, TypeLeague.None);
+         sqlTableInfoPlayerFavorite.ClearTable(0, TypeLeague.Undefined);
 
          if (!sqlHandler.ConnectionParams.Offline)
             sqlTableInfoPlayerFavorite.ResetAutoIncrement();
