@@ -31,9 +31,10 @@ namespace DataBaseLite.Tests
             Assert.Null(result.Error);
 
             // GamePlanLightView clamps its sliders around the plan of the playbook chosen, from the
-            // offensive ones (OffensiveBalanced to OffensiveDominant) and the defensive ones.
-            TypeGameClass[] playbooks = Enumerable.Range((int)TypeGameClass.OffensiveBalanced, TypeGameClass.OffensiveDominant - TypeGameClass.OffensiveBalanced + 1)
-                .Concat(Enumerable.Range((int)TypeGameClass.DefensiveBalanced, TypeGameClass.DefensiveDominant - TypeGameClass.DefensiveBalanced + 1))
+            // offensive ones (POWER_FOOTBALL to I_FORM) and the defensive ones (UNIVERSAL to
+            // THREE_THREE_FIVE).
+            TypeGameClass[] playbooks = Enumerable.Range((int)TypeGameClass.POWER_FOOTBALL, TypeGameClass.I_FORM - TypeGameClass.POWER_FOOTBALL + 1)
+                .Concat(Enumerable.Range((int)TypeGameClass.UNIVERSAL, TypeGameClass.THREE_THREE_FIVE - TypeGameClass.UNIVERSAL + 1))
                 .Select(i => (TypeGameClass)i).ToArray();
             Assert.Equal(playbooks, result.Result.Select(plan => plan.TypePlaybook.Value).ToArray());
             Assert.All(result.Result, plan => Assert.Equal(50, plan.PassRun));

@@ -52,7 +52,7 @@ namespace Client.Pages.Draft
                             Round = ++round,
                             TeamName = pick.FullTeamName,
                             Name = pick.FullPlayerName,
-                            Position = more != null && more.TypePlayer.HasValue ? more.TypePlayer.Value : Server.Sql.Player_Type._UNDEFINED,
+                            Position = more != null && more.TypePlayer.HasValue ? more.TypePlayer.Value : Server.Sql.Player_Type.None,
                             Height = more != null && more.Height.HasValue ? more.Height.Value.ToString() : string.Empty,
                             Weight = more != null && more.Weight.HasValue ? more.Weight.Value.ToString() : string.Empty,
                             UniversityName = more != null ? more.TeamUniversityName ?? string.Empty : string.Empty

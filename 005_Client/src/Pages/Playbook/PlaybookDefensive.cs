@@ -10,7 +10,7 @@ namespace Client.Pages.Playbook
     public class PlaybookDefensive : PlaybookPage
     {
         public PlaybookDefensive()
-            : base(Server.Sql.TypeGameGroup.Defense)
+            : base(Server.Sql.TypeGameGroup.DEFENSIVE)
         {
         }
     }

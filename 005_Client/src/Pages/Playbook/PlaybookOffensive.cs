@@ -10,7 +10,7 @@ namespace Client.Pages.Playbook
     public class PlaybookOffensive : PlaybookPage
     {
         public PlaybookOffensive()
-            : base(Server.Sql.TypeGameGroup.Offense)
+            : base(Server.Sql.TypeGameGroup.OFFENSIVE)
         {
         }
     }
