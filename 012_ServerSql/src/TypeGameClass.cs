@@ -58,8 +58,5 @@ namespace Server.Sql {
 		THREE_FOUR,
 		FOUR_TWO_FIVE,
 		THREE_THREE_FIVE,
-		// Game situations the data service (002_DataBaseLite) selects plays by.
-		SIT_GAME_CY,
-		SIT_GAME_1STAND10,
 	}
 }
