@@ -11,3 +11,8 @@ CREATE TABLE TablePurchasePrice (ID INTEGER PRIMARY KEY, Price INTEGER);
 -- world database (FootUsWorld.db beside this file).
 INSERT INTO TableWorldAddress (ID, ServerRead, ServerWrite, DatabaseRead, DatabaseWrite, IdAppServer, IdAppServerOrigin)
   VALUES (1, 'localhost', 'localhost', 'FootUsWorld.db', 'FootUsWorld.db', 0, 0);
+
+-- Account 1, the local player's, which the client signs in as it starts (Page); no password
+-- opens it from the login form.
+INSERT INTO TableAccount (ID, Email, Password, Cyans, ExtraSlot, Login, IdSponsorship, IdSponsor, Token, FacebookId)
+  VALUES (1, '', '', 0, 0, 'Player', 0, 0, '', '');

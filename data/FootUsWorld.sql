@@ -1,5 +1,5 @@
--- FootUsWorld.db: an empty world database (the client copies it for each new world) holding
--- the static rows and world 1, the world the common database's TableWorldAddress row 1 names.
+-- FootUsWorld.db: world 1's database, the world the common database's TableWorldAddress row 1
+-- names: the static rows and world 1's. A new world starts from FootUsWorldStatic.db (MultiBase.AddWorld).
 .read FootUsWorldStatic.sql
 
 -- ToolTeam.GenerateTeams reads the world (its TypeContinent picks the cities).

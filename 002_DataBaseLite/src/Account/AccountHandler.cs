@@ -15,8 +15,10 @@ namespace DataBaseLite.Account
     /// The accounts of the common database. A new account and a lost password are granted against
     /// the answer to the last captcha handed out, which the caller sends in the Password field; the
     /// password is then made by PasswordGenerator and mailed through System.Net.Mail, set up by
-    /// the program's configuration (system.net/mailSettings). Facebook sign-in is an outside
-    /// service that is not had here: it is always refused.
+    /// the program's configuration (system.net/mailSettings), and stored only once the mail is
+    /// sent. A signed-in account's e-mail and password come encrypted by CryptographyTool, as the
+    /// client sends them. Facebook sign-in is an outside service that is not had here: it is
+    /// always refused.
     /// </summary>
     public class AccountHandler
     {
@@ -52,14 +54,14 @@ namespace DataBaseLite.Account
                 return new StatusInfo("ERROR_ACCOUNT_EXIST");
             }
             sqlAccount.Password = PasswordGenerator.Generate(8, 10);
-            StatusInfo status = SqlQuery.Insert<SqlTableAccount>(sqlAccount, DBConfig.DBConfig.ConnectionParametersCommon);
-            return status.Status ? SendMail(sqlAccount.Email, mailSubject, mailMessage + sqlAccount.Password, status) : status;
+            StatusInfo mailed = SendMail(sqlAccount.Email, mailSubject, mailMessage + sqlAccount.Password, new StatusInfo());
+            return mailed.Status ? SqlQuery.Insert<SqlTableAccount>(sqlAccount, DBConfig.DBConfig.ConnectionParametersCommon) : mailed;
         }
 
         public StatusInfo IsPasswordCorrect(SqlAccount sqlAccount)
         {
-            SqlAccount account = FindAccount(sqlAccount.Login, sqlAccount.Email);
-            if (account == null || sqlAccount.Password == null || !string.Equals(account.Password, Hash(sqlAccount.Password), StringComparison.OrdinalIgnoreCase))
+            SqlAccount account = FindAccount(sqlAccount.Login, Decrypt(sqlAccount.Email));
+            if (account == null || sqlAccount.Password == null || !string.Equals(account.Password, Hash(Decrypt(sqlAccount.Password)), StringComparison.OrdinalIgnoreCase))
             {
                 return new StatusInfo("ERROR_LOGIN");
             }
@@ -72,6 +74,8 @@ namespace DataBaseLite.Account
             if (status.Status)
             {
                 sqlAccountNew.Id = status.Id;
+                sqlAccountNew.Email = Decrypt(sqlAccountNew.Email);
+                sqlAccountNew.Password = Decrypt(sqlAccountNew.Password);
                 status = SqlQuery.Update<SqlTableAccount>(sqlAccountNew, DBConfig.DBConfig.ConnectionParametersCommon);
             }
             return status;
@@ -89,13 +93,18 @@ namespace DataBaseLite.Account
                 return new StatusInfo("ERROR_EMAIL");
             }
             SqlAccount update = new SqlAccount { Id = account.Id, Password = PasswordGenerator.Generate(8, 10) };
-            StatusInfo status = SqlQuery.Update<SqlTableAccount>(update, DBConfig.DBConfig.ConnectionParametersCommon);
-            return status.Status ? SendMail(account.Email, subject, message + update.Password, status) : status;
+            StatusInfo mailed = SendMail(account.Email, subject, message + update.Password, new StatusInfo());
+            return mailed.Status ? SqlQuery.Update<SqlTableAccount>(update, DBConfig.DBConfig.ConnectionParametersCommon) : mailed;
         }
 
+        /// <summary>
+        /// Mails the signed-in account's id, which the friend gives as sponsor when registering
+        /// (the account's IdSponsor).
+        /// </summary>
         public StatusInfo SendSponsorship(SqlAccount sqlAccount, string emailSponsorship, string subject, string message)
         {
-            return SendMail(emailSponsorship, subject, message + sqlAccount.IdSponsorship, new StatusInfo());
+            StatusInfo status = IsPasswordCorrect(sqlAccount);
+            return status.Status ? SendMail(emailSponsorship, subject, message + status.Id, status) : status;
         }
 
         public StatusInfo LoginWithFacebook(string strFacebookToken, string strFacebookEmail, string strFacebookId)
@@ -128,6 +137,14 @@ namespace DataBaseLite.Account
         {
             SqlDictionaryAccount accounts = SqlQuery.Select<SqlTableAccount, SqlDictionaryAccount>(new SqlFilterAccount(), DBConfig.DBConfig.ConnectionParametersCommon);
             return accounts.Data.Values.FirstOrDefault(a => (login != null && a.Login == login) || (email != null && a.Email == email));
+        }
+
+        /// <summary>
+        /// The clear text of a field the client encrypted (AccountCreation); null stays null.
+        /// </summary>
+        private static string Decrypt(string encrypted)
+        {
+            return encrypted == null ? null : CryptographyTool.Instance.DecryptAESFromBase64(encrypted);
         }
 
         /// <summary>

@@ -99,10 +99,13 @@ namespace DataBaseLite.Account {
 					// Every letter comes from characters, and all of them were loaded as keys, so
 					// this lookup finds an entry.
 					XDocument doc = dict[item.ToString()];
-					XmlReader xmlReader = doc.CreateReader();
+					builder.Append(doc.Root.ToString(SaveOptions.DisableFormatting));
 				}
+				builder.Append("</StackPanel>");
+				// The line is drawn across the letters.
 				XDocument line = dict["line"];
-				XmlReader lineReader = line.CreateReader();
+				builder.Append(line.Root.ToString(SaveOptions.DisableFormatting));
+				builder.Append("</Grid>");
 				return builder.ToString();
 			} catch (Exception ex) {
 				throw ex;

@@ -11,10 +11,25 @@ namespace DataBaseLite.Handler
     /// </summary>
     public class FullTeamHandler
     {
+        /// <summary>
+        /// The team with its emblem (its icon) and jersey (its motif) pictures; an unknown team
+        /// comes back with a failed statusInfo.
+        /// </summary>
         public FullTeam Select(ulong idTeam, ulong idWorld)
         {
-            SqlTeam sqlTeam = SqlQuery.SelectUnique<SqlTeam, SqlTableTeam>(new Server.Sql.Filter.SqlFilter(idTeam), DBConfig.DBConfig.GetWorldParameter(idWorld));
-            return sqlTeam == null ? null : new FullTeam { sqlTeam = sqlTeam };
+            SqlConnectionParameters world = DBConfig.DBConfig.GetWorldParameter(idWorld);
+            SqlTeam sqlTeam = SqlQuery.SelectUnique<SqlTeam, SqlTableTeam>(new Server.Sql.Filter.SqlFilter(idTeam), world);
+            if (sqlTeam == null)
+            {
+                return new FullTeam { statusInfo = new StatusInfo("ERROR_DATA") };
+            }
+            return new FullTeam
+            {
+                statusInfo = new StatusInfo(),
+                sqlTeam = sqlTeam,
+                sqlImageEmblem = SqlQuery.SelectUnique<SqlImage, SqlTableImage>(new Server.Sql.Filter.SqlFilter(sqlTeam.IdImageIcon ?? 0), world),
+                sqlImageJersey = SqlQuery.SelectUnique<SqlImage, SqlTableImage>(new Server.Sql.Filter.SqlFilter(sqlTeam.IdImageMotif ?? 0), world)
+            };
         }
 
         public StatusInfo Insert(SqlHandler sqlHandler, FullTeam fullTeam)

@@ -165,9 +165,14 @@ namespace DataBaseLite.Handler
             handler.TerminateConnection();
         }
 
+        /// <summary>
+        /// A new world's database starts from the static template (no world's rows: FootUsWorld.db
+        /// is world 1's own) and holds this world's row and its day 0, hour 0, which the
+        /// scheduler's World task then creates.
+        /// </summary>
         public void AddWorld(ulong idWorld)
         {
-            System.IO.File.Copy(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\ExampleStudio\FrontPageSportsFootball\FootUsWorld.db", string.Concat(new object[] { Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"\ExampleStudio\FrontPageSportsFootball\FootUsWorld", idWorld, ".db" }), true);
+            System.IO.File.Copy(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\ExampleStudio\FrontPageSportsFootball\FootUsWorldStatic.db", string.Concat(new object[] { Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"\ExampleStudio\FrontPageSportsFootball\FootUsWorld", idWorld, ".db" }), true);
             SqlHandler handler = new SqlHandler(DBConfig.ConnectionParametersCommon);
             handler.OpenConnection();
             handler.SqlExecuteInsert(string.Concat(new object[] { "INSERT INTO TableWorldAddress (ID, ServerRead, ServerWrite, DatabaseRead, DatabaseWrite, IdAppServer, IdAppServerOrigin) VALUES (", idWorld, ", 'localhost'	, 'localhost', 'FootUsWorld", idWorld, ".db', 'FootUsWorld", idWorld, ".db', 0, 0);" }));

@@ -5,7 +5,7 @@ namespace DataBaseLite.Handler
 {
     /// <summary>
     /// What the client reads of a team it loaded: whether the load went well, whether no manager
-    /// owns the team yet, and its default logo.
+    /// owns the team yet (IdOwner 0, as the team table reads it), and its default logo.
     /// </summary>
     public partial class FullTeam
     {
@@ -13,7 +13,7 @@ namespace DataBaseLite.Handler
 
         public bool IsFree
         {
-            get { return sqlTeam != null && sqlTeam.IdOwner == null; }
+            get { return sqlTeam != null && (sqlTeam.IdOwner ?? 0) == 0; }
         }
 
         public BitmapImage DefaultLogo
