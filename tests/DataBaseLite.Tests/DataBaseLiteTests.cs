@@ -139,24 +139,6 @@ namespace DataBaseLite.Tests
         }
 
         [Fact]
-        public void IsPasswordCorrect_accepts_the_stored_password_only()
-        {
-            // The insert stores SHA1 of the password, a function SqlHandler gives SQLite.
-            StatusInfo inserted = SqlQuery.Insert<SqlTableAccount>(new SqlAccount { Email = "c@d", Password = "secret", ExtraSlot = false, Login = "rich", IdSponsorship = 0, IdSponsor = 0 }, DataBaseLite.DBConfig.DBConfig.ConnectionParametersCommon);
-            Assert.True(inserted.Status, inserted.Message);
-
-            Func<string, StatusInfo> check = password =>
-            {
-                IsPasswordCorrect call = new IsPasswordCorrect();
-                return Run<IsPasswordCorrectCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(null, new SqlAccount { Login = "rich", Password = password })).Result;
-            };
-            StatusInfo right = check("secret");
-            Assert.True(right.Status, right.Message);
-            Assert.Equal(inserted.Id, right.Id);
-            Assert.Equal("ERROR_LOGIN", check("Secret").Message);
-        }
-
-        [Fact]
         public void ProviderLite_SelectPlayerJoin_reads_the_world_players()
         {
             // Every column SqlTablePlayer reads back is set: Surname and Name, world 1, 0 elsewhere.

@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using DataBaseLite.Account;
+using DataBaseLite.Handler;
+using Server.Sql;
+using Server.Sql.Object;
+using Server.Sql.Table;
+using Server.Tool;
+using Xunit;
+
+namespace DataBaseLite.Tests
+{
+    /// <summary>
+    /// The client's way in, through its own data calls on the databases DataBaseLiteTests makes:
+    /// the login AccountCreation sends and the team CharacterInscription reads.
+    /// </summary>
+    public class AccountWorldTests
+    {
+        private const ulong World = 1;
+
+        static AccountWorldTests()
+        {
+            // The common database and world 1, made by DataBaseLiteTests' static constructor.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DataBaseLiteTests).TypeHandle);
+        }
+
+        private static T Run<T>(Action<EventHandler<T>> subscribe, Action start) where T : EventArgs
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            T result = null;
+            ManualResetEventSlim done = new ManualResetEventSlim();
+            subscribe((sender, e) => { result = e; done.Set(); });
+            start();
+            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+            return result;
+        }
+
+        [Fact]
+        public void Login_takes_the_credentials_encrypted_as_AccountCreation_sends_them()
+        {
+            StatusInfo inserted = SqlQuery.Insert<SqlTableAccount>(new SqlAccount { Email = "e@f", Password = "secret", ExtraSlot = false, Login = "eve", IdSponsorship = 0, IdSponsor = 0 }, DataBaseLite.DBConfig.DBConfig.ConnectionParametersCommon);
+            Assert.True(inserted.Status, inserted.Message);
+
+            Func<string, StatusInfo> login = password =>
+            {
+                // AccountCreation.LaunchConnection: both fields through CryptographyTool.
+                SqlAccount accountEn = new SqlAccount
+                {
+                    Email = CryptographyTool.Instance.EncryptAESToBase64("e@f"),
+                    Password = CryptographyTool.Instance.EncryptAESToBase64(password)
+                };
+                IsPasswordCorrect call = new IsPasswordCorrect();
+                return Run<IsPasswordCorrectCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(null, accountEn)).Result;
+            };
+            StatusInfo right = login("secret");
+            Assert.True(right.Status, right.Message);
+            Assert.Equal(inserted.Id, right.Id);
+            Assert.Equal("ERROR_LOGIN", login("Secret").Message);
+        }
+
+        [Fact]
+        public void SelectFullTeam_reads_the_team_with_its_pictures_and_a_free_team_is_free()
+        {
+            SqlConnectionParameters world = DataBaseLite.DBConfig.DBConfig.GetWorldParameter(World);
+            SqlImage emblem = new SqlImage { Data = new byte[] { 1, 2, 3 } };
+            SqlImage jersey = new SqlImage { Data = new byte[] { 4, 5 } };
+            emblem.Id = SqlQuery.Insert<SqlTableImage>(emblem, world).Id;
+            jersey.Id = SqlQuery.Insert<SqlTableImage>(jersey, world).Id;
+            // Every column SqlTableTeam reads back is set; IdOwner 0 is a team no manager owns.
+            string[] fields = new SqlTableTeam().GetField().Split(',').Select(f => f.Trim()).ToArray();
+            string values = string.Join(", ", fields.Select(f => f == "IdImageIcon" ? emblem.Id.ToString() : f == "IdImageMotif" ? jersey.Id.ToString() : f == "IdWorld" ? "1" : "0"));
+            SqlHandler handler = new SqlHandler(world);
+            handler.OpenConnection();
+            Assert.True(handler.SqlExecuteNonQuery("INSERT INTO TableTeam (ID, " + string.Join(", ", fields) + ") VALUES (50, " + values + ");"));
+            handler.TerminateConnection();
+
+            Func<ulong, FullTeam> select = id =>
+            {
+                SelectFullTeam call = new SelectFullTeam();
+                return Run<SelectFullTeamCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(this, id, World)).Result;
+            };
+            FullTeam team = select(50);
+            Assert.True(team.statusInfo.Status, team.statusInfo.Message);
+            Assert.Equal(new byte[] { 1, 2, 3 }, team.sqlImageEmblem.Data);
+            Assert.Equal(new byte[] { 4, 5 }, team.sqlImageJersey.Data);
+            // CharacterInscription raises LaunchTeamCreate only for a free team.
+            Assert.True(team.IsFree);
+
+            Assert.False(select(999).statusInfo.Status);
+        }
+    }
+}

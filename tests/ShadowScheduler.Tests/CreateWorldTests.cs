@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.IO.Pipes;
+using System.Linq;
+using System.Threading;
+using DataBaseLite;
+using Server.Sql;
+using Server.Sql.Filter;
+using Server.Sql.Object;
+using Server.Sql.Table;
+using Tool;
+using Xunit;
+
+// The scheduler's pipe and the ApplicationData folder (XDG_CONFIG_HOME) are one per process:
+// the scheduler tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ShadowScheduler.Tests
+{
+    /// <summary>
+    /// A player's new world: DataBaseLite's CreateWorld makes its database, then the scheduler's
+    /// World task creates it over the pipe, as the client's Next Day drives it.
+    /// </summary>
+    public class CreateWorldTests
+    {
+        private static readonly string Out = AppDomain.CurrentDomain.BaseDirectory;
+
+        [Fact]
+        public void CreateWorldMakesADatabaseOfItsOwnThatTheSchedulerCreates()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "CreateWorldTests." + Guid.NewGuid().ToString("N"));
+            string game = Path.Combine(root, "ExampleStudio", "FrontPageSportsFootball");
+            Directory.CreateDirectory(game);
+            foreach (var f in new[] { "FootUsCommon.db", "FootUsWorld.db", "FootUsWorldStatic.db", "config.txt", "config_custom_lite.txt" })
+                File.Copy(Path.Combine(Out, f), Path.Combine(game, f));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", root);
+
+            SynchronizationContext.SetSynchronizationContext(null);
+            ulong idWorld = 0;
+            var created = new ManualResetEventSlim();
+            var createWorld = new CreateWorld();
+            createWorld.Completed += (sender, e) => { idWorld = e.Result; created.Set(); };
+            createWorld.DoWork();
+            Assert.True(created.Wait(TimeSpan.FromSeconds(30)));
+            // World 1 is the shipped one: the new world is 2, in a database of its own.
+            Assert.Equal(2UL, idWorld);
+            var world = new SqlConnectionParameters { Database = Path.Combine(game, "FootUsWorld2.db"), Offline = true };
+            Assert.Equal(new ulong[] { 2 }, SqlQuery.Select<SqlTableWorld, SqlDictionaryWorld>(world).Data.Values.Select(w => w.Id));
+            var current = Assert.Single(SqlQuery.Select<SqlTableInfoCurrent, SqlDictionaryInfoCurrent>(world).Data.Values);
+            Assert.Equal(2UL, current.IdWorld);
+
+            var scheduler = new Thread(() => Program.Main(new[] { "World", idWorld.ToString() })) { IsBackground = true };
+            scheduler.Start();
+            using (var pipe = new NamedPipeClientStream(".", "ClientSchedulerPipe", PipeDirection.InOut, PipeOptions.None))
+            {
+                pipe.Connect(60000);
+                var stream = new StreamString(pipe);
+                string last = null;
+                while (last != "World Creation Complete !")
+                    last = stream.ReadString();
+            }
+            Assert.True(scheduler.Join(TimeSpan.FromMinutes(5)));
+
+            current = Assert.Single(SqlQuery.Select<SqlTableInfoCurrent, SqlDictionaryInfoCurrent>(world).Data.Values);
+            Assert.Equal(TypeDay.Friday, current.Day.Value);
+            var teams = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(world).Data.Values;
+            Assert.NotEmpty(teams);
+            Assert.All(teams, t => Assert.Equal(2UL, t.IdWorld.Value));
+            // World 1's database is left as shipped.
+            var worldOne = new SqlConnectionParameters { Database = Path.Combine(game, "FootUsWorld.db"), Offline = true };
+            Assert.Empty(SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(worldOne).Data);
+        }
+    }
+}
