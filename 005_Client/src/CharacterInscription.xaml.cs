@@ -18,6 +18,11 @@ namespace Client
 			InitializeComponent();
 			this.SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
             VisualStateManager.GoToState(this, "ApplyCriteria", false);
+            // The grid's column headers, in column order, for view_PropertyChanged.
+            ListTag tag = new ListTag();
+            foreach (DataGridColumn column in FilterName.Columns)
+                tag.stringList.Add(column.Header.ToString());
+            FilterName.Tag = tag;
             
             DataView.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(DataView_PropertyChanged);
 		}
@@ -74,10 +79,11 @@ namespace Client
             WorldsCB.SelectedIndex = -1;
             LeagueCB.SelectedIndex = -1;
             // The world and league lists are deselected first, then the filters are reset to their
-            // defaults: no world, Advanced league, UTC time zone.
+            // defaults: no world, Advanced league, no time zone (the local worlds have none, so a
+            // time-zone filter would leave no world).
             DataView.FilterWorld = null;
 			DataView.FilterLeague = TypeLeague.Advanced;
-			DataView.FilterTimezone = TypeTimezone.UTC;
+			DataView.FilterTimezone = TypeTimezone.None;
 			DataView.SelectedObjectives.Clear();
             // An IdTeam of 0 clears the header so it shows no team until a new row is picked.
             m_teamHeader.IdTeam = 0;

@@ -104,6 +104,10 @@ namespace Client
         /// </summary>
         private const string ASK_PLAYER_SELECTION = "ASK_PLAYER_SELECTION";
         private const string ASK_CONNECTION = "ASK_CONNECTION";
+        /// <summary>
+        /// What the scheduler sends, in place of NewDay, when it has created a new world.
+        /// </summary>
+        private const string WORLD_CREATION_COMPLETE = "World Creation Complete !";
 
         public const bool showLogin = false;
 
@@ -134,6 +138,8 @@ namespace Client
         {
             InitializeComponent();
             Identifier.Instance.Page = this;
+            Identifier.Instance.Shop = pageShop;
+            Identifier.Instance.NavigationHelperView = new NavigationHelperView();
 
             // Keeps this control the same size as the main window, which must already exist when
             // the page is built.
@@ -1036,6 +1042,12 @@ namespace Client
         /// </summary>
         private void OnNextDay(object sender, RoutedEventArgs e)
        {
+            // The scheduler runs a world: with none chosen (id 0) it would end the program.
+            if (Identifier.Instance.IdWorld == 0)
+            {
+                FootUsPage.CurrentPage.ShowMessageBox(ASK_PLAYER_SELECTION, true);
+                return;
+            }
             NextDay.IsEnabled = false;
             NextDay.Content = new LocalizedString("PROCESSING");
             LoadingManager.Instance.StartWaiting();
@@ -1053,6 +1065,15 @@ namespace Client
             bw.DoWork += new DoWorkEventHandler(ScheduleNextDay);
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bw_RunWorkerCompleted);
             bw.RunWorkerAsync();
+        }
+
+        /// <summary>
+        /// Creates the world Identifier's IdWorld names (CharactersProfile): the scheduler's World
+        /// task builds it, driven as a day is.
+        /// </summary>
+        public void RunWorldCreation()
+        {
+            OnNextDay(this, null);
         }
 
         /// <summary>
@@ -1192,14 +1213,14 @@ namespace Client
             
             StreamString ss = new StreamString(stream); 
             // "NextStep" is the first request. The scheduler then sends back either an hour
-            // number, "SameHour", or "NewDay".
+            // number, "SameHour", or "NewDay" ("World Creation Complete !" once it created a world).
             ss.WriteString("NextStep");
             
             string wrap = ss.ReadString();
             // Each message is answered with one of four replies before the next one is read. The
             // shared SchedulerState, which the UI thread changes through
             // Application.Current.Properties, decides which reply is sent.
-            while (wrap != "NewDay")
+            while (wrap != "NewDay" && wrap != WORLD_CREATION_COMPLETE)
             {
                 // OFF is set by OnHomeClicked, and a null Application.Current means the app is
                 // closing. In either case the scheduler is told to stop and the run is flagged as
@@ -1227,7 +1248,8 @@ namespace Client
                     ss.WriteString("Received");
                 }
 
-                // Every message other than "SameHour" and "NewDay" must be a plain integer hour,
+                // Every message other than "SameHour", "NewDay" and the end of a world's creation
+                // must be a plain integer hour,
                 // because int.Parse throws on anything else and the exception ends the worker.
                 // ReportProgress marshals the hour to bw_ProgressChanged on the UI thread.
                 if (!wrap.Equals("SameHour"))
@@ -1243,7 +1265,7 @@ namespace Client
             // When the loop ends through the OFF branch, e.Result was already set there. When it
             // ends on "NewDay", the result is set here. Both paths therefore leave e.Result as
             // OFF, which bw_RunWorkerCompleted then casts.
-            if (wrap.Equals("NewDay"))
+            if (wrap.Equals("NewDay") || wrap.Equals(WORLD_CREATION_COMPLETE))
             {
                 e.Result = SchedulerState.OFF;
             }

@@ -23,7 +23,7 @@ namespace Client
     /// <summary>
     /// Interaction logic for PageHandlerCreation.xaml
     /// </summary>
-    public class PageHandlerCreation : FootUsPage, System.Windows.Markup.IComponentConnector
+    public partial class PageHandlerCreation : FootUsPage
     {
         public AccountView AccountView { get { return Resources["AccountViewDS"] as AccountView; } }
         public bool IsDesignTime { get { return false; } }
@@ -295,78 +295,6 @@ namespace Client
 
 
 
-        #region InitializeComponent
-
-        internal System.Windows.Controls.Grid LayoutRoot;
-        internal System.Windows.VisualStateGroup VisualStateMoney;
-        internal System.Windows.VisualState ShowMoney;
-        internal System.Windows.VisualState HideMoney;
-        internal System.Windows.Controls.Image Background_Player;
-        internal System.Windows.Controls.TextBlock _headerText;
-        internal CharacterWizard characterWizard;
-        internal CharacterInscription characterInscription;
-        internal TeamCreation teamCreation;        
-        private bool _contentLoaded;
-
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-            {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Client;component/pages/characterandteamcreation/pagehandlercreation.xaml", System.UriKind.Relative);        
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        internal System.Delegate _CreateDelegate(System.Type delegateType, string handler)
-        {
-            return System.Delegate.CreateDelegate(delegateType, this, handler);
-        }
-
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    this.LayoutRoot = ((System.Windows.Controls.Grid)(target));
-                    return;
-                case 2:
-                    this.VisualStateMoney = ((System.Windows.VisualStateGroup)(target));
-                    return;
-                case 3:
-                    this.ShowMoney = ((System.Windows.VisualState)(target));
-                    return;
-                case 4:
-                    this.HideMoney = ((System.Windows.VisualState)(target));
-                    return;
-                case 5:
-                    this.Background_Player = ((System.Windows.Controls.Image)(target));
-                    return;
-                case 6:
-                    this._headerText = ((System.Windows.Controls.TextBlock)(target));
-                    return;
-                case 7:
-                    this.characterWizard = ((CharacterWizard)(target));
-                    return;
-                case 8:
-                    this.characterInscription = ((CharacterInscription)(target));
-                    return;
-                case 9:
-                    this.teamCreation = ((TeamCreation)(target));
-                    return;
-            }
-            this._contentLoaded = true;
-        }
-     
-        #endregion
 
         
         private Steps.eStep eCurrentStep = Steps.eStep.Step1;

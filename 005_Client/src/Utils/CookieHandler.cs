@@ -23,7 +23,7 @@ namespace Client.Utils
         public CookieHandler(int days)
         {
             _days = days;
-            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ExampleStudio", "FootUs");
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ExampleStudio", "FrontPageSportsFootball");
             Directory.CreateDirectory(folder);
             _path = Path.Combine(folder, "cookies.txt");
         }
