@@ -215,12 +215,14 @@ namespace Client
 					// The confirm button is shown only for a team with no owner (IdOwner of 0);
 					// picking an owned team hides it again.
 					view.ConfirmationVisibility = temp.FullTeam.sqlTeam.IdOwner == 0 ? Visibility.Visible : Visibility.Collapsed;
-					view.GetFullTeam(temp.FullTeam.sqlTeam.Id, SelectFullTeamCallBack, temp.FullTeam.sqlTeam.IdWorld.Value);
+					// The listed team carries its id and name only: its world is the one the list was read
+					// from.
+					view.GetFullTeam(temp.FullTeam.sqlTeam.Id, SelectFullTeamCallBack, view.WorldInfoCurrent.IdWorld.Value);
 					// TypeRoster must be set before IdTeam and UpdatePlayerList so the player list
 					// is fetched with the right roster type.
 					rosterView.TypeRoster = 4;
 					rosterView.IdTeam = (uint)temp.FullTeam.sqlTeam.Id;
-					rosterView.UpdatePlayerList((uint)temp.FullTeam.sqlTeam.IdWorld.Value);
+					rosterView.UpdatePlayerList((uint)view.WorldInfoCurrent.IdWorld.Value);
 				}
 			}
 		}
@@ -240,10 +242,10 @@ namespace Client
 						m_teamHeader.IdTeam = temp.FullTeam.sqlTeam.Id;
 
 					view.ConfirmationVisibility = temp.FullTeam.sqlTeam.IdOwner == 0 ? Visibility.Visible : Visibility.Collapsed;
-					view.GetFullTeam(temp.FullTeam.sqlTeam.Id, SelectFullTeamCallBack, temp.FullTeam.sqlTeam.IdWorld.Value);
+					view.GetFullTeam(temp.FullTeam.sqlTeam.Id, SelectFullTeamCallBack, view.WorldInfoCurrent.IdWorld.Value);
                     rosterView.TypeRoster = 4;
 					rosterView.IdTeam = (uint)temp.FullTeam.sqlTeam.Id;
-					rosterView.UpdatePlayerList((uint)temp.FullTeam.sqlTeam.IdWorld.Value);
+					rosterView.UpdatePlayerList((uint)view.WorldInfoCurrent.IdWorld.Value);
                 }
             }
         }

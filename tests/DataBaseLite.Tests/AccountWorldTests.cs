@@ -5,6 +5,7 @@ using System.Threading;
 using DataBaseLite.Account;
 using DataBaseLite.Handler;
 using Server.Sql;
+using Server.Sql.Join;
 using Server.Sql.Object;
 using Server.Sql.Table;
 using Server.Tool;
@@ -89,6 +90,30 @@ namespace DataBaseLite.Tests
             Assert.True(team.IsFree);
 
             Assert.False(select(999).statusInfo.Status);
+        }
+
+        [Fact]
+        public void GetDataCharacterContainer_lists_the_account_characters_with_their_team_and_world()
+        {
+            SqlConnectionParameters world = DataBaseLite.DBConfig.DBConfig.GetWorldParameter(World);
+            SqlHandler handler = new SqlHandler(world);
+            handler.OpenConnection();
+            Assert.True(handler.SqlExecuteNonQuery("INSERT INTO TableTeam (ID, Name, City, TypeLeague, IdWorld, IdOwner) VALUES (60, 'Bears', 'Town', 1, 1, 0);"
+                + "INSERT INTO TableManager (ID, Name, TypeManager, IdTeam, IdAccount, IdWorld) VALUES (70, 'Joe', 2, 60, 77, 1);"));
+            handler.TerminateConnection();
+
+            GetDataCharacterContainer call = new GetDataCharacterContainer();
+            DataCharacterContainer container = Run<GetDataCharacterContainerCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(77, this)).Result;
+
+            // CharactersProfile takes these into Identifier when the character is played.
+            SqlFullManager manager = Assert.Single(container.DicFullManager.Data.Values);
+            Assert.Equal(70UL, manager.Id);
+            Assert.Equal("Joe", manager.Name);
+            Assert.Equal((TypeManager)2, manager.Manager);
+            Assert.Equal(60UL, manager.IdTeam);
+            Assert.Equal(World, manager.IdWorld);
+            Assert.Equal((TypeLeague)1, manager.TypeLeague);
+            Assert.Equal("Bears", manager.TeamName);
         }
     }
 }
