@@ -2,9 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Xml.Linq;
 using DataBaseLite.Account;
 using DataBaseLite.Handler;
 using Server.Sql;
+using Server.Sql.Filter;
 using Server.Sql.Join;
 using Server.Sql.Object;
 using Server.Sql.Table;
@@ -90,6 +92,25 @@ namespace DataBaseLite.Tests
             Assert.True(team.IsFree);
 
             Assert.False(select(999).statusInfo.Status);
+        }
+
+        [Fact]
+        public void A_new_account_is_stored_only_once_its_password_is_mailed()
+        {
+            // RootDirectory is not set here: the captcha's letters are read under the working folder.
+            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            GetCaptcha get = new GetCaptcha();
+            Captcha captcha = Run<GetCaptchaCompletedEventArgs>(h => get.Completed += h, () => get.DoWork(null)).Result;
+            // The markup the client's Captcha parses holds the letters, in order.
+            XDocument markup = XDocument.Parse(captcha.XAML);
+            Assert.Equal(captcha.Letters, string.Concat(markup.Descendants().Where(e => e.Name.LocalName == "TextBlock").Select(e => (string)e.Attribute("Text"))));
+
+            SqlAccount account = new SqlAccount { Login = "newbie", Email = "n@x", Password = captcha.Letters.ToLowerInvariant(), Cyans = 0, ExtraSlot = false, IdSponsorship = 0, IdSponsor = 0 };
+            InsertAccountHandler insert = new InsertAccountHandler();
+            StatusInfo status = Run<InsertAccountHandlerCompletedEventArgs>(h => insert.Completed += h, () => insert.DoWork(this, account, "Welcome", "Password: ")).Result;
+            // No mail settings here: the password can't be mailed, so no account is stored with it.
+            Assert.Equal("ERROR_MAIL", status.Message);
+            Assert.DoesNotContain(SqlQuery.Select<SqlTableAccount, SqlDictionaryAccount>(new SqlFilterAccount(), DataBaseLite.DBConfig.DBConfig.ConnectionParametersCommon).Data.Values, a => a.Login == "newbie");
         }
 
         [Fact]
