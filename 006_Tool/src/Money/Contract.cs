@@ -145,42 +145,42 @@ namespace Tool.Money
             // The performance raise applies only to signed non-keepers with a team, and for a
             // season up to 2014 only until the FINISH day.
             if ((season > 2014 || sqlInfoCurrent.Day <= TypeDay.FINISH) && 
-                sqlPlayerSource.IdPlayerType != Player_Type.KEEPER && sqlPlayerSource.IdPlayerType != Player_Type.NOT_SIGNED && 
+                sqlPlayerSource.IdPlayerType != Player_Type.K && sqlPlayerSource.IdPlayerType != Player_Type.None && 
                 idTeam != 0)
             {
                 SqlStatAgrPlayer statPlayerSource;
-                SqlStatGroup statGroup = SqlStatGroup.UNKNOWN;
+                SqlStatGroup statGroup = SqlStatGroup.FAKE;
 
                 // Types not listed here leave the group UNKNOWN and are looked up with it.
                 switch (sqlPlayerSource.IdPlayerType)
                 {
-                    case Player_Type.DEFENSE_CENTRAL:
-                        statGroup = SqlStatGroup.DEFENSE_CENTRALE;
+                    case Player_Type.DT:
+                        statGroup = SqlStatGroup.SACK;
                         break;
 
-                    case Player_Type.BACK:
-                    case Player_Type.BACK_RIGHT:
-                        statGroup = SqlStatGroup.BACK_LATERAL;
+                    case Player_Type.CB:
+                    case Player_Type.SS:
+                        statGroup = SqlStatGroup.INTERCEPTION;
                         break;
 
-                    case Player_Type.MIDFIELDER_RIGHT:
-                    case Player_Type.MIDFIELDER_LEFT:
-                        statGroup = SqlStatGroup.MIDFIELDER_LATERAL;
+                    case Player_Type.WR:
+                    case Player_Type.TE:
+                        statGroup = SqlStatGroup.RECEIVING;
                         break;
 
-                    case Player_Type.MIDFIELDER_DEFENSE:
-                    case Player_Type.MIDFIELDER:
-                    case Player_Type.MIDFIELDER_ATTACK:
-                        statGroup = SqlStatGroup.MIDFIELDER_CENTRAL;
+                    case Player_Type.MLB:
+                    case Player_Type.OLB:
+                    case Player_Type.DE:
+                        statGroup = SqlStatGroup.DEFENSE;
                         break;
 
-                    case Player_Type.ATTACK_RIGHT:
-                    case Player_Type.ATTACK_LEFT:
-                        statGroup = SqlStatGroup.ATTACK_LATERAL;
+                    case Player_Type.HB:
+                    case Player_Type.FB:
+                        statGroup = SqlStatGroup.RUSHING;
                         break;
 
-                    case Player_Type.FORWARD_CENTRAL:
-                        statGroup = SqlStatGroup.FORWARD_CENTRAL;
+                    case Player_Type.QB:
+                        statGroup = SqlStatGroup.PASSING;
                         break;
                 }
 
@@ -194,7 +194,7 @@ namespace Tool.Money
                 {
                     IdPlayer = sqlPlayerSource.Id,
                     Season = seedSeason,
-                    TypeMatch = TypeMatch.NORMAL,
+                    TypeMatch = TypeMatch.REGULAR_SEASON,
                     StatGroup = statGroup
                 }, sqlHandler);
 
@@ -205,7 +205,7 @@ namespace Tool.Money
                     List<SqlStatAgrPlayer> listStatPlayerSource = SqlQuery.Select<SqlDictionaryStatAgrPlayer>(new SqlTableStatAgrPlayer(), new SqlFilterStatAgrPlayer
                     {
                         Season = seedSeason,
-                        TypeMatch = TypeMatch.NORMAL,
+                        TypeMatch = TypeMatch.REGULAR_SEASON,
                         StatGroup = statGroup,
                         IdTeam = idTeam
                     }, sqlHandler).DataList.OrderBy(sp => sp.Rank).ToList();
@@ -304,8 +304,8 @@ namespace Tool.Money
                 {
                     // In these two leagues the length is capped at 5 minus the player's Year, so a
                     // player in Year 2 gets at most 3 seasons.
-                    if (sqlPlayerSource.TypeLeague == TypeLeague.LE_CHAMPIONSHIP_N2 ||
-                        sqlPlayerSource.TypeLeague == TypeLeague.LE_CHAMPIONSHIP_N3)
+                    if (sqlPlayerSource.TypeLeague == TypeLeague.UNIVERSITY ||
+                        sqlPlayerSource.TypeLeague == TypeLeague.HIGH_SCHOOL)
                         return Math.Min(i, 5 - sqlPlayerSource.Year.Value);
 
                     return i;

@@ -609,7 +609,7 @@ namespace ShadowScheduler
                 foreach (SqlSchedulerTask value in sqlDictionary.Data.Values)
                 {
                     // Only non Done Task
-                    if (value.TypeStatus != TypeStatus.Done)
+                    if (value.TypeStatus != TypeStatus.DONE)
                     {
                         HandleTask(value, sqlInfoCurrent);
                     }
@@ -651,7 +651,7 @@ namespace ShadowScheduler
 
             // This loop walks every TypeLeague value from National to NationalWomen, so it relies
             // on those leagues being contiguous in the enum.
-            for (TypeLeague league = TypeLeague.National; league <= TypeLeague.NationalWomen; league++)
+            for (TypeLeague league = TypeLeague.PRO; league <= TypeLeague.COLLEGE; league++)
             {
                 Logger.LogInfo(sqlInfoCurrent.IdWorld + ":Init New Task... " + league);
 
@@ -707,7 +707,7 @@ namespace ShadowScheduler
             // Update Position Offeree
             SqlFilterPlayer filterPlayer = new SqlFilterPlayer();
             // Only players of the National league are ranked here.
-            filterPlayer.League = TypeLeague.National;
+            filterPlayer.League = TypeLeague.PRO;
 
             SqlDictionaryPlayer playerDico = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(filterPlayer, SqlConnectionParameters);
 
@@ -745,23 +745,23 @@ namespace ShadowScheduler
                 // Player types not listed below keep their old Position.
                 switch (p.PlayerType)
                 {
-                    case Player_Type.Qb:
+                    case Player_Type.QB:
                         positionQB++;
                         p.Position = positionQB;
                         break;
-                    case Player_Type.Rb:
+                    case Player_Type.HB:
                         positionRB++;
                         p.Position = positionRB;
                         break;
-                    case Player_Type.Fb:
+                    case Player_Type.FB:
                         positionFB++;
                         p.Position = positionFB;
                         break;
-                    case Player_Type.Te:
+                    case Player_Type.TE:
                         positionTE++;
                         p.Position = positionTE;
                         break;
-                    case Player_Type.Wr:
+                    case Player_Type.WR:
                         positionWR++;
                         p.Position = positionWR;
                         break;
@@ -785,31 +785,31 @@ namespace ShadowScheduler
                         positionK++;
                         p.Position = positionK;
                         break;
-                    case Player_Type.Ls:
+                    case Player_Type.NT:
                         positionLS++;
                         p.Position = positionLS;
                         break;
-                    case Player_Type.D:
+                    case Player_Type.DE:
                         positionD++;
                         p.Position = positionD;
                         break;
-                    case Player_Type.Cb:
+                    case Player_Type.CB:
                         positionCB++;
                         p.Position = positionCB;
                         break;
-                    case Player_Type.S:
+                    case Player_Type.FS:
                         positionS++;
                         p.Position = positionS;
                         break;
-                    case Player_Type.Olb:
+                    case Player_Type.OLB:
                         positionOLB++;
                         p.Position = positionOLB;
                         break;
-                    case Player_Type.Ilb:
+                    case Player_Type.MLB:
                         positionILB++;
                         p.Position = positionILB;
                         break;
-                    case Player_Type.Lb:
+                    case Player_Type.SS:
                         positionLB++;
                         p.Position = positionLB;
                         break;
@@ -833,7 +833,7 @@ namespace ShadowScheduler
             while (true)
             {
                 var sqlTaskFilter = new SqlFilterSchedulerTask();
-                sqlTaskFilter.TypeStatus = TypeStatus.Planned;
+                sqlTaskFilter.TypeStatus = TypeStatus.PLANNED;
 
                 SqlDictionaryInfoCurrent sqlInfoCurrentDictionary;
 
@@ -953,7 +953,7 @@ namespace ShadowScheduler
                     sqlTaskFilter.Season = sqlInfo.Season;
                     sqlTaskFilter.Day = sqlInfo.Day;
                     sqlTaskFilter.Hour = sqlInfo.Hour;
-                    sqlTaskFilter.TypeStatus = TypeStatus.Planned;
+                    sqlTaskFilter.TypeStatus = TypeStatus.PLANNED;
 
                     SqlDictionarySchedulerTask sqlDictionary =
                         SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(
@@ -1005,7 +1005,7 @@ namespace ShadowScheduler
                         continue;
                     }
 
-                    sqlTaskFilter.TypeStatus = TypeStatus.Running;
+                    sqlTaskFilter.TypeStatus = TypeStatus.RUNNING;
 
                     SqlDictionarySchedulerTask sqlDictionaryRunning =
                         SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(
@@ -1051,7 +1051,7 @@ namespace ShadowScheduler
                                 Logger.LogWarning(
                                     sqlInfo.IdWorld
                                     + ": Task Re-Planned " + sqlSchedulerTask.TypeTask + " League " + sqlSchedulerTask.TypeLeague);
-                                sqlSchedulerTask.TypeStatus = TypeStatus.Planned;
+                                sqlSchedulerTask.TypeStatus = TypeStatus.PLANNED;
                                 SqlQuery.Update<SqlTableSchedulerTask>(sqlSchedulerTask, SqlConnectionParameters);
                             }
                         }
@@ -1184,7 +1184,7 @@ namespace ShadowScheduler
 
         private void HandleTask(SqlSchedulerTask sqlSchedulerTask, SqlInfoCurrent sqlInfo)
         {
-            if (sqlSchedulerTask.TypeTask != TypeTask.Match)
+            if (sqlSchedulerTask.TypeTask != TypeTask.PLAY_MATCH)
             {
                 Logger.LogInfo(sqlSchedulerTask.IdWorld + ": Begin Task " + sqlSchedulerTask.TypeLeague
                     + " " + sqlSchedulerTask.TypeTask);
@@ -1197,11 +1197,11 @@ namespace ShadowScheduler
             bool sucess = true;
             switch(sqlSchedulerTask.TypeTask)
             {
-                case TypeTask.Calendar:
+                case TypeTask.GENERATE_CALENDAR:
                     ScheduleCalendar scheduleCalendar = new ScheduleCalendar();
                     sucess = scheduleCalendar.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.Match:
+                case TypeTask.PLAY_MATCH:
                     // A Match task runs only after the client sent PlayMatch or PlayTeam.
                     // Otherwise sucess stays true and the task is left as it is.
                     if (this.playMatch)
@@ -1211,39 +1211,39 @@ namespace ShadowScheduler
                     if (!this.autoMatch)
                         this.autoMatch = true;
                     break;
-                case TypeTask.Draft:
+                case TypeTask.DRAFT:
                     var scheduleDraft = new ScheduleDraft();
                     sucess = scheduleDraft.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.Training:
+                case TypeTask.TRAINING:
                     ScheduleTraining scheduleTraining = new ScheduleTraining();
                     sucess = scheduleTraining.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.ShadowManager:
+                case TypeTask.SHADOW_MANAGEMENT:
                     ScheduleShadowManager scheduleShadowManager = new ScheduleShadowManager();
                     sucess = scheduleShadowManager.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.GenerateTeam:
+                case TypeTask.GENERATE_TEAM:
                     var scheduleGenerateTeam = new ScheduleGenerateTeam();
                     sucess = scheduleGenerateTeam.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.GeneratePlayer:
+                case TypeTask.GENERATE_PLAYER:
                     var scheduleGeneratePlayer = new ScheduleGeneratePlayer();
                     sucess = scheduleGeneratePlayer.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.Day:
+                case TypeTask.END_DAY:
                     var scheduleDay = new ScheduleDay();
                     sucess = scheduleDay.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.Season:
+                case TypeTask.END_SEASON:
                     var scheduleSeason = new ScheduleSeason();
                     sucess = scheduleSeason.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.First:
+                case TypeTask.ADD_FIRST_TASK:
                     var scheduleFirsttask = new ScheduleFirstTask();
                     sucess = scheduleFirsttask.HandleTask(sqlSchedulerTask);
                 break;
-                case TypeTask.Display:
+                case TypeTask.DISPLAY_MATCH:
                     var scheduleDisplayMatchTask = new ScheduleDisplayMatch();
                     sucess = scheduleDisplayMatchTask.HandleTask(sqlSchedulerTask);
                 break;
@@ -1251,7 +1251,7 @@ namespace ShadowScheduler
 
             // Match tasks are not logged on start or end, unlike all other task types, because
             // there can be many per hour.
-            if (sqlSchedulerTask.TypeTask != TypeTask.Match)
+            if (sqlSchedulerTask.TypeTask != TypeTask.PLAY_MATCH)
             {
                 if (sucess)
                 {
@@ -1293,7 +1293,7 @@ namespace ShadowScheduler
             foreach (var stat in matchs.Data.Values)
             {
                 // Season matches of week 2 are skipped before PreSeason2.
-                if (stat.TypeMatch == TypeMatch.Season
+                if (stat.TypeMatch == TypeMatch.REGULAR_SEASON
                     && stat.Week == 2
                     && day < TypeDay.PreSeason2)
                 {
@@ -1311,19 +1311,19 @@ namespace ShadowScheduler
 
                 switch (stat.TypeStatus)
                 {
-                    case TypeStatus.Done:
+                    case TypeStatus.DONE:
                         nbDone++;
                         break;
-                    case TypeStatus.Failed:
+                    case TypeStatus.FAILED:
                         nbFailed++;
                         break;
-                    case TypeStatus.Planned:
+                    case TypeStatus.PLANNED:
                         nbPlannedFill++;
                         break;
-                    case TypeStatus.Play:
+                    case TypeStatus.PLAYED:
                         nbPlayed++;
                         break;
-                    case TypeStatus.Running:
+                    case TypeStatus.RUNNING:
                         nbRunning++;
                         break;
                 }

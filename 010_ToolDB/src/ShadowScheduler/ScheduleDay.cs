@@ -17,7 +17,7 @@ namespace ShadowScheduler {
     public bool InitTask(ulong idWorld, UInt32 season, TypeLeague typeLeague
                        , SqlHandler sqlHandler) {
       var sqlOjbect = new SqlTableSchedulerTask(sqlHandler);
-      var sqlSchedulerTask = new SqlSchedulerTask {TypeTask = TypeTask.DAY_SCHEDULE
+      var sqlSchedulerTask = new SqlSchedulerTask {TypeTask = TypeTask.END_DAY
                                                ,IdWorld = idWorld
                                                ,Season  = season
                                                ,TypeStatus = TypeStatus.PLANNED
@@ -36,7 +36,7 @@ namespace ShadowScheduler {
       sqlHandler.OpenConnection();
       // The EXECUTING status with a one-minute end time is saved before the transaction starts, so
       // it stays even if the work is rolled back.
-      sqlSchedulerTask.TypeStatus = TypeStatus.EXECUTING;
+      sqlSchedulerTask.TypeStatus = TypeStatus.RUNNING;
       sqlSchedulerTask.DateEnd = DateTime.Now.AddMinutes(1);
       if (!sqlTable.Update(sqlSchedulerTask)) {
         sqlHandler.TerminateConnection();
@@ -50,7 +50,7 @@ namespace ShadowScheduler {
       if (sqlSchedulerTask.Day == TypeDay.MONDAY && sqlSchedulerTask.Hour != 24) {
         Program.Logger.LogInfo(sqlSchedulerTask.IdWorld+":End Day schedule ...");
         for (TypeDay typeDay = TypeDay.MONDAY; typeDay <= TypeDay.END_OF_DAY; typeDay++) {
-          var schedulerTask = new SqlSchedulerTask {TypeTask = TypeTask.DAY_SCHEDULE
+          var schedulerTask = new SqlSchedulerTask {TypeTask = TypeTask.END_DAY
                                                    ,IdWorld = sqlSchedulerTask.IdWorld
                                                    ,Season  = sqlSchedulerTask.Season
                                                    ,TypeStatus = TypeStatus.PLANNED
@@ -79,7 +79,7 @@ namespace ShadowScheduler {
         Program.Logger.LogError(sqlSchedulerTask.IdWorld+":...End Day Failed ");
       }
       if (result) {
-        sqlSchedulerTask.TypeStatus = TypeStatus.ENDED;
+        sqlSchedulerTask.TypeStatus = TypeStatus.DONE;
         result = sqlTable.Update(sqlSchedulerTask);
       }
       // The inserts, the end-of-day work and the ENDED status commit together or roll back

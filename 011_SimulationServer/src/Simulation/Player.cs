@@ -378,10 +378,10 @@ namespace SimulationServer.Simulation
         {
             // Each modifier counts only if at least one entry matches this player's Id; duplicate
             // entries have no extra effect.
-            IsLeader = (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.Leader) != null);
-            WasFit = (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.WasFit) != null);
-            WasAnalysed = (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.WasAnalysed) != null);
-            if (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.Motivated) != null)
+            IsLeader = (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.LEADER) != null);
+            WasFit = (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.PLAYBOOK_BONUS) != null);
+            WasAnalysed = (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.PLAYBOOK_MALUS) != null);
+            if (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.CHARACTERISTICS) != null)
             {
                 Strenght += 2;
                 Speed += 2;
@@ -398,11 +398,11 @@ namespace SimulationServer.Simulation
                 Foot += 2;
                 Kick += 2;
             }
-            if (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.NormalDrive) != null)
+            if (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.STAMINA) != null)
             {
                 Stamina += 5;
             }
-            if (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.NormalMoralUp) != null)
+            if (listInfo.FirstOrDefault(info => info.IdPlayer == Id && info.TypeMatchModifier == TypeMatchModifier.MORAL) != null)
             {
                 // Raises MoralBase, not Moral, so the boost survives every InitGame/ReleaseGame
                 // reset for the rest of the match.
@@ -410,7 +410,7 @@ namespace SimulationServer.Simulation
             }
             // Penalises a carried injury, whether loaded from the database or set by Injure. The
             // class must have a dictionary entry keyed by the injury's byte value.
-            if (TypeInjury != TypeInjury.None)
+            if (TypeInjury != TypeInjury.Undefined)
             {
                 float malus;
                 SqlInjuryClass currentInjuryClass = sqlDictionaryInjury.Data[(byte)TypeInjury];
@@ -766,7 +766,7 @@ namespace SimulationServer.Simulation
                     news.TypeLeague = sqlPlayer.TypeLeague;
                     news.IdPlayer = sqlPlayer.Id;
                     news.IdTeam = (sqlPlayer.IdTeam != null) ? (ulong?)sqlPlayer.IdTeam : null;
-                    news.TypeNews = TypeNews.InjuryFriendly;
+                    news.TypeNews = TypeNews.INJURY;
                     // The news week is the following day, wrapping from Sunday back to Monday.
                     news.Week = (day < TypeDay.Sunday) ? (TypeDay?)(day + 1) : TypeDay.Monday;
                     // News data is a slash-separated record. In order: a random pick in the
@@ -844,8 +844,8 @@ namespace SimulationServer.Simulation
                 {
                     // A player who already carries an injury type is always made serious;
                     // otherwise seriousness is a 50/50 roll.
-                    IsSerious = (TypeInjury != TypeInjury.None) ? true : ((rand.RandClamped(100) < 50) ? false : true);
-                    if (TypeInjury == TypeInjury.None)
+                    IsSerious = (TypeInjury != TypeInjury.Undefined) ? true : ((rand.RandClamped(100) < 50) ? false : true);
+                    if (TypeInjury == TypeInjury.Undefined)
                     {
                         // The new type is picked by numeric value, from 1 up to the number of
                         // TypeInjury members, so it relies on those values being consecutive.
@@ -900,7 +900,7 @@ namespace SimulationServer.Simulation
             Hand = (float)sqlPlayer.Hand;
             Foot = (float)sqlPlayer.Foot;
             Kick = (float)sqlPlayer.Kick;
-            IsPro = (typeLeague == TypeLeague.Pro);
+            IsPro = (typeLeague == TypeLeague.PRO);
             Loyalty = (byte)sqlPlayer.Loyalty;
             Affinity = (byte)sqlPlayer.Affinity;
             RefuseToPlay = (bool)sqlPlayer.RefuseToPlay;
@@ -917,7 +917,7 @@ namespace SimulationServer.Simulation
             }
             else
             {
-                TypeInjury = TypeInjury.None;
+                TypeInjury = TypeInjury.Undefined;
             }
             SqlPlayerSuspension sqlPlayerSuspension = sqlPlayer.GetJoin<SqlPlayerSuspension>();
             IsSuspended = (sqlPlayerSuspension != null);

@@ -247,7 +247,7 @@ namespace ToolDB.Tools
                         {
                             SqlFilterPurchase sqlFilterPurchase = new SqlFilterPurchase()
                             {
-                                TypePurchase = TypePurchase.Physician,
+                                TypePurchase = TypePurchase.eInjuries,
                                 IdCharacter = sqlDictionaryTeamJoin.Data.First().Value.IdOwner
                             };
 
@@ -450,9 +450,9 @@ namespace ToolDB.Tools
 
                 foreach (KeyValuePair<ulong, SqlTeamScout> scoutIndex in dictionaryTeamScout.Data)
                 {
-                    if (scoutIndex.Value.Scouted == Convert.ToUInt16(SqlTeamScout.ScoutState.PurchaseDone))
+                    if (scoutIndex.Value.Scouted == Convert.ToUInt16(SqlTeamScout.ScoutState.ScoutedNextWeek))
                     {
-                        scoutIndex.Value.Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.Renegotiated);
+                        scoutIndex.Value.Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.Scouted);
 
                         if (!Server.Sql.SqlQuery.Update<SqlTableTeamScout>(scoutIndex.Value, sqlHandler).Status)
                         {
@@ -481,11 +481,11 @@ namespace ToolDB.Tools
             ///
             /// Afiliates
             ///
-            if (typeLeague == TypeLeague.Affiliate)
+            if (typeLeague == TypeLeague.HIGH_SCHOOL)
             {
                 sqlFilterPurchase.ExpirationDay = typeDay;
                 sqlFilterPurchase.ExpirationSeason = season;
-                sqlFilterPurchase.TypePurchase = TypePurchase.ContractAffiliate;
+                sqlFilterPurchase.TypePurchase = TypePurchase.eAboLigueUni;
 
                 SqlDictionaryPurchase dictionaryPurchaseContractAffiliate = Server.Sql.SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(sqlFilterPurchase, sqlHandler);
                 if (!dictionaryPurchaseContractAffiliate.StatusInfoValue.Status)
@@ -516,7 +516,7 @@ namespace ToolDB.Tools
             /// Challenger
             /// Managers who not have more purchase lose their team
             ///
-            if (typeLeague == TypeLeague.Challenger)
+            if (typeLeague == TypeLeague.UNIVERSITY)
             {
                 // The filter sets no world, so managers of this league in every world are checked.
                 // A failed select is not tested here.
@@ -552,7 +552,7 @@ namespace ToolDB.Tools
             /// Championship game
             /// If the managers has 336h of inactivity, you lost a team
             ///
-            if (typeLeague == TypeLeague.Championship)
+            if (typeLeague == TypeLeague.PRO)
             {
                 // Like the Challenger branch, this covers every world of the league.
                 SqlFilterFullManager sqlFilterFullManager = new SqlFilterFullManager()
@@ -617,11 +617,11 @@ namespace ToolDB.Tools
                 if (typeDay < TypeDay.EndMatchDay1)
                 {
                     sqlFilterStatMatch.Week = (uint)typeDay - (uint)TypeDay.StarteMatchOdd1;
-                    sqlFilterStatMatch.TypeMatch = TypeMatch.Duel;
+                    sqlFilterStatMatch.TypeMatch = TypeMatch.PLAY_OFF;
                 }
                 else
                 {
-                    sqlFilterStatMatch.TypeMatch = TypeMatch.Match;
+                    sqlFilterStatMatch.TypeMatch = TypeMatch.REGULAR_SEASON;
                 }
             }                                 
 

@@ -86,7 +86,7 @@ namespace ToolDB.Tools
             SqlDictionaryPurchase purchases = SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(new SqlFilterPurchase()
             {
                 IdWorld = idWorld,
-                TypePurchase = TypePurchase.BigDeal
+                TypePurchase = TypePurchase.eTrainingAuto
             }, sqlHandler);
 
             if (!purchases.StatusInfoValue.Status)
@@ -158,7 +158,7 @@ namespace ToolDB.Tools
                     // left after the loop is what gets passed when regenerating trainings below.
                     typeLeague = (TypeLeague)teams.Data[currentIdTeam].League;
 
-                    // Home games compare against the team's plain bonus columns and away games
+                    // ATTACK games compare against the team's plain bonus columns and DEFENSE games
                     // against the Def columns. That is why two sets are kept.
                     oldBonus = new FormationBonus()
                     {
@@ -196,8 +196,8 @@ namespace ToolDB.Tools
                 // This range test depends on the enum order: every TypeTraining value from Game
                 // through PenaltyTest is treated as a game session with an IdGame. Reordering the
                 // enum changes which sessions look up a game.
-                if (training.TypeTraining >= TypeTraining.Game
-                    && training.TypeTraining <= TypeTraining.PenaltyTest)
+                if (training.TypeTraining >= TypeTraining.OFFENSIVE_GAME_FIT
+                    && training.TypeTraining <= TypeTraining.SPECIAL_TEAM_GAME_FIT)
                 {
                     SqlFilterFullGame filterGame = new SqlFilterFullGame();
                     filterGame.Id = training.IdGame;
@@ -212,8 +212,8 @@ namespace ToolDB.Tools
                         TypeBonusHC hc = (TypeBonusHC)bonusAssitants.Data[(ulong)assitant].IdTypeBonusHC.Value;
                         TypeBonusGM gm = (TypeBonusGM)bonusHCs.Data[(ulong)hc].IdTypeBonusGM.Value;
                         // Matches add 15, 10 and 5, so the bonus is at most 30. Neutral games,
-                        // which are neither Home nor Away, add nothing.
-                        if (game.TypeGameGeneral == TypeGameGeneral.Home)
+                        // which are neither ATTACK nor DEFENSE, add nothing.
+                        if (game.TypeGameGeneral == TypeGameGeneral.ATTACK)
                         {
                             if (oldBonus.BonusAssist == assitant)
                             {
@@ -230,7 +230,7 @@ namespace ToolDB.Tools
                                 bonus += 5;
                             }
                         }
-                        else if (game.TypeGameGeneral == TypeGameGeneral.Away)
+                        else if (game.TypeGameGeneral == TypeGameGeneral.DEFENSE)
                         {
                             if (curBonus.BonusAssist == assitant)
                             {
@@ -253,7 +253,7 @@ namespace ToolDB.Tools
                 bool trainingResultIsOK = true;
                 switch (training.TypeTraining)
                 {
-                    case TypeTraining.TeamPlay:
+                    case TypeTraining.TEAM_PLAY:
                         // TeamPlay applies two upgrade passes per session. The second pass runs
                         // only if the first succeeded and reuses the same damage factor, so each
                         // pass narrows the remaining gap again.
@@ -268,96 +268,96 @@ namespace ToolDB.Tools
                             break;
                         }
 
-                    case TypeTraining.ArmTechnic:
+                    case TypeTraining.ARM_TECHNIC:
                         trainingResultIsOK = ArmTechnicTraining(playerTrain, day, trainingResult, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, bonusManager, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.HandTechnic:
+                    case TypeTraining.HAND_TECHNIC:
                         trainingResultIsOK = HandTechnicTraining(playerTrain, day, trainingResult, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, bonusManager, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.FootTechnic:
+                    case TypeTraining.FOOT_TECHNIC:
                         trainingResultIsOK = FootTechnicTraining(playerTrain, day, trainingResult, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, bonusManager, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.KickTechnic:
+                    case TypeTraining.KICK_TECHNIC:
                         trainingResultIsOK = KickTechnicTraining(playerTrain, day, trainingResult, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, bonusManager, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.Progression:
+                    case TypeTraining.PROGRESSION:
                         trainingResultIsOK = ProgressionTraining(playerTrain, day, trainingResult, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, bonusManager, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
                     // Recovery, Stamina and Challenge take no result list and no boost. They only
                     // roll injuries and, for the first two, record match modifiers.
-                    case TypeTraining.Recovery:
+                    case TypeTraining.RECOVERY:
                         trainingResultIsOK = RecoveryTraining(playerTrain, day, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
-                    case TypeTraining.Stamina:
+                    case TypeTraining.STAMINA:
                         trainingResultIsOK = StaminaTraining(playerTrain, day, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.Challenge:
+                    case TypeTraining.CHALLENGE:
                         trainingResultIsOK = ChallengeTraining(playerTrain, day, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier1:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic1, sqlHandler);
+                    case TypeTraining.OFFENSIVE_PLAYER_ANALYSIS:
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.PLAYBOOK_MALUS, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier2:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic1, sqlHandler);
+                    case TypeTraining.DEFENSIVE_PLAYER_ANALYSIS:
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.PLAYBOOK_MALUS, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifierGame1:
-                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.Game1, sqlHandler);
+                    case TypeTraining.SCRIMMAGE_OFFENSE:
+                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.GAME_BONUS, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifierGame2:
-                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.Game1, sqlHandler);
+                    case TypeTraining.SCRIMMAGE_DEFENSE:
+                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.GAME_BONUS, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifierGame3:
-                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.Game1, sqlHandler);
+                    case TypeTraining.SCRIMMAGE_SPECIAL_TEAM:
+                        trainingResultIsOK = MatchModifierGameTraining(training, TypeMatchModifier.GAME_BONUS, sqlHandler);
                         break;
 
-                    case TypeTraining.Game:
+                    case TypeTraining.OFFENSIVE_GAME_FIT:
                         // The game bonus is added to efficiency only for game sessions. For
                         // example, Thursday at 220 plus a full 30 gives 250, which EvalInfluence
                         // turns into a 2.5 factor.
                         trainingResultIsOK = GameTraining(playerTrain, day, trainingGameResult, playerGameKnowledge, playerGameKnowledgeUpdate, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration + bonus, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.BloodGame:
+                    case TypeTraining.DEFENSIVE_GAME_FIT:
                         trainingResultIsOK = GameTraining(playerTrain, day, trainingGameResult, playerGameKnowledge, playerGameKnowledgeUpdate, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration + bonus, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.PenaltyTest:
+                    case TypeTraining.SPECIAL_TEAM_GAME_FIT:
                         trainingResultIsOK = GameTraining(playerTrain, day, trainingGameResult, playerGameKnowledge, playerGameKnowledgeUpdate, training, iterationSamePlayerTrainingDamage[iterationMaxSamePlayerTraining], bonusGeneration + bonus, typeLeague, injuredPlayers, rand, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier3:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic2, sqlHandler);
+                    case TypeTraining.OFFENSIVE_PLAYER_FIT:
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.PLAYBOOK_BONUS, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier4:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Physic2, sqlHandler);
+                    case TypeTraining.DEFENSIVE_PLAYER_FIT:
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.PLAYBOOK_BONUS, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier5:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Future, sqlHandler);
+                    case TypeTraining.ADVISE_OFFENSIVE_PLAYER:
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.CHARACTERISTICS, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier6:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Future, sqlHandler);
+                    case TypeTraining.ADVISE_DEFENSIVE_PLAYER:
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.CHARACTERISTICS, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier7:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Fever, sqlHandler);
+                    case TypeTraining.CHOOSE_OFFENSIVE_LEADER:
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.LEADER, sqlHandler);
                         break;
 
-                    case TypeTraining.MatchModifier8:
-                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.Fever, sqlHandler);
+                    case TypeTraining.CHOOSE_DEFENSIVE_LEADER:
+                        trainingResultIsOK = MatchModifierTraining((uint)training.IdTeam, (ulong)training.IdPlayer, TypeMatchModifier.LEADER, sqlHandler);
                         break;
                 }
 
@@ -491,58 +491,58 @@ namespace ToolDB.Tools
             TypeTraining[][] trainings = new TypeTraining[10][];
             trainings[1] = new TypeTraining[]
                 {
-                    TypeTraining.TeamPlay,
-                    TypeTraining.TeamPlay,
-                    TypeTraining.ArmTechnic,
+                    TypeTraining.TEAM_PLAY,
+                    TypeTraining.TEAM_PLAY,
+                    TypeTraining.ARM_TECHNIC,
                 };
 
             trainings[2] = new TypeTraining[]
                 {
-                    TypeTraining.TeamPlay,
-                    TypeTraining.Progression,
-                    TypeTraining.Progression,
+                    TypeTraining.TEAM_PLAY,
+                    TypeTraining.PROGRESSION,
+                    TypeTraining.PROGRESSION,
                 };
 
             trainings[3] = new TypeTraining[]
                 {
-                    TypeTraining.TeamPlay,
-                    TypeTraining.ArmTechnic,
-                    TypeTraining.Progression
+                    TypeTraining.TEAM_PLAY,
+                    TypeTraining.ARM_TECHNIC,
+                    TypeTraining.PROGRESSION
                 };
 
             trainings[5] = new TypeTraining[]
                 {
-                    TypeTraining.ArmTechnic,
-                    TypeTraining.FootTechnic,
-                    TypeTraining.Progression
+                    TypeTraining.ARM_TECHNIC,
+                    TypeTraining.FOOT_TECHNIC,
+                    TypeTraining.PROGRESSION
                 };
 
             trainings[6] = new TypeTraining[]
                 {
-                    TypeTraining.ArmTechnic,
-                    TypeTraining.FootTechnic,
-                    TypeTraining.Progression
+                    TypeTraining.ARM_TECHNIC,
+                    TypeTraining.FOOT_TECHNIC,
+                    TypeTraining.PROGRESSION
                 };
 
             trainings[7] = new TypeTraining[]
                 {
-                    TypeTraining.TeamPlay,
-                    TypeTraining.FootTechnic,
-                    TypeTraining.Progression
+                    TypeTraining.TEAM_PLAY,
+                    TypeTraining.FOOT_TECHNIC,
+                    TypeTraining.PROGRESSION
                 };
 
             trainings[8] = new TypeTraining[]
                 {
-                    TypeTraining.TeamPlay,
-                    TypeTraining.ArmTechnic,
-                    TypeTraining.Progression
+                    TypeTraining.TEAM_PLAY,
+                    TypeTraining.ARM_TECHNIC,
+                    TypeTraining.PROGRESSION
                 };
 
             trainings[9] = new TypeTraining[]
                 {
-                    TypeTraining.TeamPlay,
-                    TypeTraining.KickTechnic,
-                    TypeTraining.Progression
+                    TypeTraining.TEAM_PLAY,
+                    TypeTraining.KICK_TECHNIC,
+                    TypeTraining.PROGRESSION
                 };
 
             SqlFilterTeam filter = new SqlFilterTeam();
@@ -588,14 +588,14 @@ namespace ToolDB.Tools
                 // five new sessions exist for the team.
                 for (uint i = 0; i < 5; )
                 {
-                    // rand.Next(9)+1 gives groups 1 to 9. MIDD_OFFE is folded into MIDD, and MIDD
-                    // then pairs with MIDD_OFFE as its second group. Every other group pairs with
-                    // MIDD_NONE.
+                    // rand.Next(9)+1 gives groups 1 to 9. TE is folded into OL, and OL
+                    // then pairs with TE as its second group. Every other group pairs with
+                    // TYPE_PLAYERGROUPE_UNDEFINED.
                     TypePlayerGroup group1 = (TypePlayerGroup)(rand.Next(9) + 1);
-                    if(group1 == TypePlayerGroup.MIDD_OFFE)
-                        group1 = TypePlayerGroup.MIDD;
+                    if(group1 == TypePlayerGroup.TE)
+                        group1 = TypePlayerGroup.OL;
 
-                    TypePlayerGroup group2 = group1 == TypePlayerGroup.MIDD ? TypePlayerGroup.MIDD_OFFE : TypePlayerGroup.MIDD_NONE;
+                    TypePlayerGroup group2 = group1 == TypePlayerGroup.OL ? TypePlayerGroup.TE : TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
                     // One of the three session types listed for the group is picked with equal
                     // chance.
                     TypeTraining typeTraining = trainings[(uint)group1][rand.Next(3)];
@@ -612,7 +612,7 @@ namespace ToolDB.Tools
                     {
                         SqlTraining sqlTraining = new SqlTraining();
                         sqlTraining.IdTeam = (uint)team.Id;
-                        sqlTraining.TypeManager = TypeManager.NormalTeam;
+                        sqlTraining.TypeManager = TypeManager.HEAD_COACH;
                         sqlTraining.TypeTraining = typeTraining;
                         sqlTraining.IdPlayer = 0;
                         sqlTraining.IdGame = 0;
@@ -777,7 +777,7 @@ namespace ToolDB.Tools
         /// </summary>
         private static float EvalInfluence(SqlPlayerAllFieldJoin player, float periodEfficiency, TypeLeague typeLeague)
         {
-            float ageEfficiency = (typeLeague == TypeLeague.Pro) ? ((6 - (int)player.Year) * 10) + 100 : 100;
+            float ageEfficiency = (typeLeague == TypeLeague.PRO) ? ((6 - (int)player.Year) * 10) + 100 : 100;
             ageEfficiency /= 100;
             periodEfficiency /= 100;
             return ageEfficiency * periodEfficiency;
@@ -795,7 +795,7 @@ namespace ToolDB.Tools
             // Continuing the example: influence 1.4 and conditions 100 give 6.4 * 140 / 1000 =
             // 0.896 in Pro, or twice that under the 500 divisor in other leagues. A boost adds
             // 0.299 on top.
-            float upgrade = progression * (influence * conditions) / (typeLeague == TypeLeague.Pro ? 1000 : 500);
+            float upgrade = progression * (influence * conditions) / (typeLeague == TypeLeague.PRO ? 1000 : 500);
             float boostIncrease = boost ? (upgrade / 3) : 0;
             charac = Math.Min(99, (float)charac + upgrade + boostIncrease);
             return upgrade;
@@ -840,14 +840,14 @@ namespace ToolDB.Tools
                 {
                     // The target is a share of the base value: 100% in Pro, 90% in High, 80% in
                     // University. Training stops once the current value reaches that share.
-                    case TypeLeague.Pro: periodTrainingCoef = (float)player.Coordination_Base * 1; break;
-                    case TypeLeague.High: periodTrainingCoef = (float)player.Coordination_Base * 0.9f; break;
-                    case TypeLeague.University: periodTrainingCoef = (float)player.Coordination_Base * 0.8f; break;
+                    case TypeLeague.PRO: periodTrainingCoef = (float)player.Coordination_Base * 1; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef = (float)player.Coordination_Base * 0.9f; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef = (float)player.Coordination_Base * 0.8f; break;
                 }
                 if (periodTrainingCoef > (float)player.Coordination)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.CoordinationO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.COORDINATION;
                     sqlTrainingResult.IdPlayer = player.Id;
                     // The ref to the backing field writes the new value straight into the player
                     // object. RegisValue then reads the post-upgrade value.
@@ -860,14 +860,14 @@ namespace ToolDB.Tools
 
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef = (float)player.Intelligence_Base * 1; break;
-                    case TypeLeague.High: periodTrainingCoef = (float)player.Intelligence_Base * 0.9f; break;
-                    case TypeLeague.University: periodTrainingCoef = (float)player.Intelligence_Base * 0.8f; break;
+                    case TypeLeague.PRO: periodTrainingCoef = (float)player.Intelligence_Base * 1; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef = (float)player.Intelligence_Base * 0.9f; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef = (float)player.Intelligence_Base * 0.8f; break;
                 }
                 if (periodTrainingCoef > (float)player.Intelligence)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.IntelligenceO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.INTELLIGENCE;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.IntelligenceField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Intelligence;
@@ -877,14 +877,14 @@ namespace ToolDB.Tools
 
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef = (float)player.Discipline_Base * 1; break;
-                    case TypeLeague.High: periodTrainingCoef = (float)player.Discipline_Base * 0.9f; break;
-                    case TypeLeague.University: periodTrainingCoef = (float)player.Discipline_Base * 0.8f; break;
+                    case TypeLeague.PRO: periodTrainingCoef = (float)player.Discipline_Base * 1; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef = (float)player.Discipline_Base * 0.9f; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef = (float)player.Discipline_Base * 0.8f; break;
                 }
                 if (periodTrainingCoef > (float)player.Discipline)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.DisciplineO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.DISCIPLINE;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.DisciplineField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Discipline;
@@ -915,15 +915,15 @@ namespace ToolDB.Tools
                 periodTrainingCoef = 0;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef = (float)player.Arm_Base * 1; break;
-                    case TypeLeague.High: periodTrainingCoef = (float)player.Arm_Base * 0.9f; break;
-                    case TypeLeague.University: periodTrainingCoef = (float)player.Arm_Base * 0.8f; break;
+                    case TypeLeague.PRO: periodTrainingCoef = (float)player.Arm_Base * 1; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef = (float)player.Arm_Base * 0.9f; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef = (float)player.Arm_Base * 0.8f; break;
                 }
                 // Technic sessions add a player to playerTrain only when something was upgraded.
                 if (periodTrainingCoef > (float)player.Arm)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.ArmTechO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.ARM;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.ArmField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Arm;
@@ -953,14 +953,14 @@ namespace ToolDB.Tools
                 periodTrainingCoef = 0;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef = (float)player.Hand_Base * 1; break;
-                    case TypeLeague.High: periodTrainingCoef = (float)player.Hand_Base * 0.9f; break;
-                    case TypeLeague.University: periodTrainingCoef = (float)player.Hand_Base * 0.8f; break;
+                    case TypeLeague.PRO: periodTrainingCoef = (float)player.Hand_Base * 1; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef = (float)player.Hand_Base * 0.9f; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef = (float)player.Hand_Base * 0.8f; break;
                 }
                 if (periodTrainingCoef > (float)player.Hand)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.HandTechO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.HAND;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.HandField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Hand;
@@ -990,14 +990,14 @@ namespace ToolDB.Tools
                 periodTrainingCoef = 0;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef = (float)player.Foot_Base * 1; break;
-                    case TypeLeague.High: periodTrainingCoef = (float)player.Foot_Base * 0.9f; break;
-                    case TypeLeague.University: periodTrainingCoef = (float)player.Foot_Base * 0.8f; break;
+                    case TypeLeague.PRO: periodTrainingCoef = (float)player.Foot_Base * 1; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef = (float)player.Foot_Base * 0.9f; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef = (float)player.Foot_Base * 0.8f; break;
                 }
                 if (periodTrainingCoef > (float)player.Foot)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.FootTechO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.FOOT;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.FootField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Foot;
@@ -1027,14 +1027,14 @@ namespace ToolDB.Tools
                 periodTrainingCoef = 0;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef = (float)player.Kick_Base * 1; break;
-                    case TypeLeague.High: periodTrainingCoef = (float)player.Kick_Base * 0.9f; break;
-                    case TypeLeague.University: periodTrainingCoef = (float)player.Kick_Base * 0.8f; break;
+                    case TypeLeague.PRO: periodTrainingCoef = (float)player.Kick_Base * 1; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef = (float)player.Kick_Base * 0.9f; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef = (float)player.Kick_Base * 0.8f; break;
                 }
                 if (periodTrainingCoef > (float)player.Kick)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.KickTechO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.KICK;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.KickField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Kick;
@@ -1067,14 +1067,14 @@ namespace ToolDB.Tools
                 periodTrainingCoef = (float)player.Strenght_Base;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef += (float)player.Strenght_Potential * 3 / 3; break;
-                    case TypeLeague.High: periodTrainingCoef += (float)player.Strenght_Potential * 2 / 3; break;
-                    case TypeLeague.University: periodTrainingCoef += (float)player.Strenght_Potential * 1 / 3; break;
+                    case TypeLeague.PRO: periodTrainingCoef += (float)player.Strenght_Potential * 3 / 3; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef += (float)player.Strenght_Potential * 2 / 3; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef += (float)player.Strenght_Potential * 1 / 3; break;
                 }
                 if (periodTrainingCoef > (float)player.Strenght)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.StrenghtO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.STRENGHT;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.StrenghtField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Strenght;
@@ -1085,14 +1085,14 @@ namespace ToolDB.Tools
                 periodTrainingCoef = (float)player.Agility_Base;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef += (float)player.Agility_Potential * 3 / 3; break;
-                    case TypeLeague.High: periodTrainingCoef += (float)player.Agility_Potential * 2 / 3; break;
-                    case TypeLeague.University: periodTrainingCoef += (float)player.Agility_Potential * 1 / 3; break;
+                    case TypeLeague.PRO: periodTrainingCoef += (float)player.Agility_Potential * 3 / 3; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef += (float)player.Agility_Potential * 2 / 3; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef += (float)player.Agility_Potential * 1 / 3; break;
                 }
                 if (periodTrainingCoef > (float)player.Agility)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.AgilityO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.AGILITY;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.AgilityField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Agility;
@@ -1103,14 +1103,14 @@ namespace ToolDB.Tools
                 periodTrainingCoef = (float)player.Speed_Base;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef += (float)player.Speed_Potential * 3 / 3; break;
-                    case TypeLeague.High: periodTrainingCoef += (float)player.Speed_Potential * 2 / 3; break;
-                    case TypeLeague.University: periodTrainingCoef += (float)player.Speed_Potential * 1 / 3; break;
+                    case TypeLeague.PRO: periodTrainingCoef += (float)player.Speed_Potential * 3 / 3; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef += (float)player.Speed_Potential * 2 / 3; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef += (float)player.Speed_Potential * 1 / 3; break;
                 }
                 if (periodTrainingCoef > (float)player.Speed)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.SpeedO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.SPEED;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.SpeedField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Speed;
@@ -1121,14 +1121,14 @@ namespace ToolDB.Tools
                 periodTrainingCoef = (float)player.Acceleration_Base;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef += (float)player.Acceleration_Potential * 3 / 3; break;
-                    case TypeLeague.High: periodTrainingCoef += (float)player.Acceleration_Potential * 2 / 3; break;
-                    case TypeLeague.University: periodTrainingCoef += (float)player.Acceleration_Potential * 1 / 3; break;
+                    case TypeLeague.PRO: periodTrainingCoef += (float)player.Acceleration_Potential * 3 / 3; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef += (float)player.Acceleration_Potential * 2 / 3; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef += (float)player.Acceleration_Potential * 1 / 3; break;
                 }
                 if (periodTrainingCoef > (float)player.Acceleration)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.AccelerationO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.ACCELERATION;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.AccelerationField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Acceleration;
@@ -1139,14 +1139,14 @@ namespace ToolDB.Tools
                 periodTrainingCoef = (float)player.Jumping_Base;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef += (float)player.Jumping_Potential * 3 / 3; break;
-                    case TypeLeague.High: periodTrainingCoef += (float)player.Jumping_Potential * 2 / 3; break;
-                    case TypeLeague.University: periodTrainingCoef += (float)player.Jumping_Potential * 1 / 3; break;
+                    case TypeLeague.PRO: periodTrainingCoef += (float)player.Jumping_Potential * 3 / 3; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef += (float)player.Jumping_Potential * 2 / 3; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef += (float)player.Jumping_Potential * 1 / 3; break;
                 }
                 if (periodTrainingCoef > (float)player.Jumping)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.JumpingO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.JUMPING;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.JumpingField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Jumping;
@@ -1157,14 +1157,14 @@ namespace ToolDB.Tools
                 periodTrainingCoef = (float)player.Stamina_Base;
                 switch (typeLeague)
                 {
-                    case TypeLeague.Pro: periodTrainingCoef += (float)player.Stamina_Potential * 3 / 3; break;
-                    case TypeLeague.High: periodTrainingCoef += (float)player.Stamina_Potential * 2 / 3; break;
-                    case TypeLeague.University: periodTrainingCoef += (float)player.Stamina_Potential * 1 / 3; break;
+                    case TypeLeague.PRO: periodTrainingCoef += (float)player.Stamina_Potential * 3 / 3; break;
+                    case TypeLeague.HIGH_SCHOOL: periodTrainingCoef += (float)player.Stamina_Potential * 2 / 3; break;
+                    case TypeLeague.UNIVERSITY: periodTrainingCoef += (float)player.Stamina_Potential * 1 / 3; break;
                 }
                 if (periodTrainingCoef > (float)player.Stamina)
                 {
                     sqlTrainingResult = new SqlTrainingResult();
-                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.StaminaO;
+                    sqlTrainingResult.TypeTrainingResult = TypeTrainingResult.STAMINA;
                     sqlTrainingResult.IdPlayer = player.Id;
                     sqlTrainingResult.Value = UpgradeCharacteristic(player, ref player.StaminaField, periodTrainingCoef, influence, boost, conditions, typeLeague);
                     sqlTrainingResult.RegisValue = player.Stamina;
@@ -1188,8 +1188,8 @@ namespace ToolDB.Tools
             }
             foreach (SqlPlayerAllFieldJoin player in players)
             {
-                // Each selected player gets one Mental match modifier row per Recovery session.
-                if (!MatchModifierTraining((uint)training.IdTeam, player.Id, TypeMatchModifier.Mental, sqlHandler))
+                // Each selected player gets one MORAL match modifier row per Recovery session.
+                if (!MatchModifierTraining((uint)training.IdTeam, player.Id, TypeMatchModifier.MORAL, sqlHandler))
                 {
                     return false;
                 }
@@ -1206,7 +1206,7 @@ namespace ToolDB.Tools
             }
             foreach (SqlPlayerAllFieldJoin player in players)
             {
-                if (!MatchModifierTraining((uint)training.IdTeam, player.Id, TypeMatchModifier.Physic3, sqlHandler))
+                if (!MatchModifierTraining((uint)training.IdTeam, player.Id, TypeMatchModifier.STAMINA, sqlHandler))
                 {
                     return false;
                 }
@@ -1255,7 +1255,7 @@ namespace ToolDB.Tools
             {
                 switch (training.TypeTraining)
                 {
-                    case TypeTraining.Game:
+                    case TypeTraining.OFFENSIVE_GAME_FIT:
                         // Game sessions exclude the HC_ON, HC_OFF and GM groups.
                         if (player.TypePlayerGroup == TypePlayerGroup.HC_ON
                             || player.TypePlayerGroup == TypePlayerGroup.HC_OFF
@@ -1265,10 +1265,10 @@ namespace ToolDB.Tools
                         }
                         break;
 
-                    case TypeTraining.BloodGame:
-                        // BloodGame excludes groups strictly between MIDD_NONE and HC_ON. This
+                    case TypeTraining.DEFENSIVE_GAME_FIT:
+                        // BloodGame excludes groups strictly between TYPE_PLAYERGROUPE_UNDEFINED and HC_ON. This
                         // depends on the enum order of TypePlayerGroup.
-                        if (player.TypePlayerGroup > TypePlayerGroup.MIDD_NONE
+                        if (player.TypePlayerGroup > TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED
                             && player.TypePlayerGroup < TypePlayerGroup.HC_ON)
                         {
                             continue;
