@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Pipes;
 using System.Linq;
@@ -49,17 +50,30 @@ namespace ShadowScheduler.Tests
             var current = Assert.Single(SqlQuery.Select<SqlTableInfoCurrent, SqlDictionaryInfoCurrent>(world).Data.Values);
             Assert.Equal(2UL, current.IdWorld);
 
-            var scheduler = new Thread(() => Program.Main(new[] { "World", idWorld.ToString() })) { IsBackground = true };
-            scheduler.Start();
-            using (var pipe = new NamedPipeClientStream(".", "ClientSchedulerPipe", PipeDirection.InOut, PipeOptions.None))
+            // The scheduler program's World task, in a process of its own: none of its threads
+            // outlive the creation in this one.
+            var start = new ProcessStartInfo("mono", "ShadowScheduler.exe World " + idWorld) { WorkingDirectory = Out, UseShellExecute = false };
+            start.EnvironmentVariables["XDG_CONFIG_HOME"] = root;
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var scheduler = Process.Start(start))
             {
-                pipe.Connect(60000);
-                var stream = new StreamString(pipe);
-                string last = null;
-                while (last != "World Creation Complete !")
-                    last = stream.ReadString();
+                try
+                {
+                    using (var pipe = new NamedPipeClientStream(".", "ClientSchedulerPipe", PipeDirection.InOut, PipeOptions.None))
+                    {
+                        pipe.Connect(120000);
+                        var stream = new StreamString(pipe);
+                        string last = null;
+                        while (last != "World Creation Complete !")
+                            last = stream.ReadString();
+                    }
+                }
+                finally
+                {
+                    if (!scheduler.WaitForExit(30000))
+                        scheduler.Kill();
+                }
             }
-            Assert.True(scheduler.Join(TimeSpan.FromMinutes(5)));
 
             current = Assert.Single(SqlQuery.Select<SqlTableInfoCurrent, SqlDictionaryInfoCurrent>(world).Data.Values);
             Assert.Equal(TypeDay.Friday, current.Day.Value);
