@@ -218,3 +218,10 @@ WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 18) INS
 -- The playbook settings TeamOperation.RestoreTeamGame reads (ToolTeam.AssignBasePlaybook, on
 -- world creation) before it draws each team's attack (30 .. 37) and defence (38 .. 43) playbook.
 INSERT INTO InfoData (Name, Value) VALUES ('PlaybookAtt', 30), ('PlaybookDef', 38);
+
+-- The goals a general manager sets for his head coach (TypeManager 2) and his defense (3) and
+-- offense (4) assistants (CharacterInscription); Name is a Localized id.
+INSERT INTO TableObjective (Name, TypeManager) VALUES
+  ('OBJECTIVE_PLAYOFFS', 2), ('OBJECTIVE_TITLE', 2), ('OBJECTIVE_YOUTH', 2),
+  ('OBJECTIVE_DEFENSE_RANK', 3), ('OBJECTIVE_SACKS', 3),
+  ('OBJECTIVE_OFFENSE_RANK', 4), ('OBJECTIVE_POINTS', 4);

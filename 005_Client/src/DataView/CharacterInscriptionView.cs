@@ -700,6 +700,9 @@ namespace Client.DataView
             ServerData.Instance.Invalidate();
             TeamCommon.Instance.Invalidate();
             selectInfoCurrent.DoWork(new SqlFilterInfoCurrent() { IdWorld = world.Id }, this);
+            // The goals a general manager picks (GetTeam), read from the world's objectives.
+            LoadingManager.Instance.StartWaiting();
+            selectObjective.DoWork(new SqlFilterObjective(), this, world.Id);
         }
         void _client_SelectInfoCurrentCompleted(object sender, SelectInfoCurrentCompletedEventArgs e)
         {
