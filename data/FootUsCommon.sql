@@ -12,6 +12,10 @@ CREATE TABLE TablePurchasePrice (ID INTEGER PRIMARY KEY, Price INTEGER);
 INSERT INTO TableWorldAddress (ID, ServerRead, ServerWrite, DatabaseRead, DatabaseWrite, IdAppServer, IdAppServerOrigin)
   VALUES (1, 'localhost', 'localhost', 'FootUsWorld.db', 'FootUsWorld.db', 0, 0);
 
+-- Account 1, the local player's, which the client signs in as it starts (Page); no password
+-- opens it from the login form.
+INSERT INTO TableAccount (ID, Email, Password, Cyans, ExtraSlot, Login, IdSponsorship, IdSponsor, Token, FacebookId)
+  VALUES (1, '', '', 0, 0, 'Player', 0, 0, '', '');
 -- The price in cyans of each purchase, one row per Server.Sql.TypePurchase value from 1: the
 -- shop reads them in ID order.
 INSERT INTO TablePurchasePrice (ID, Price) VALUES

@@ -18,6 +18,11 @@ namespace Client
 			InitializeComponent();
 			this.SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
             VisualStateManager.GoToState(this, "ApplyCriteria", false);
+            // The grid's column headers, in column order, for view_PropertyChanged.
+            ListTag tag = new ListTag();
+            foreach (DataGridColumn column in FilterName.Columns)
+                tag.stringList.Add(column.Header.ToString());
+            FilterName.Tag = tag;
             
             DataView.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(DataView_PropertyChanged);
 		}
@@ -74,10 +79,11 @@ namespace Client
             WorldsCB.SelectedIndex = -1;
             LeagueCB.SelectedIndex = -1;
             // The world and league lists are deselected first, then the filters are reset to their
-            // defaults: no world, Advanced league, UTC time zone.
+            // defaults: no world, Advanced league, no time zone (the local worlds have none, so a
+            // time-zone filter would leave no world).
             DataView.FilterWorld = null;
 			DataView.FilterLeague = TypeLeague.PRO;
-			DataView.FilterTimezone = TypeTimezone.GMT_0_0;
+			DataView.FilterTimezone = TypeTimezone.Undefined;
 			DataView.SelectedObjectives.Clear();
             // An IdTeam of 0 clears the header so it shows no team until a new row is picked.
             m_teamHeader.IdTeam = 0;
@@ -209,12 +215,14 @@ namespace Client
 					// The confirm button is shown only for a team with no owner (IdOwner of 0);
 					// picking an owned team hides it again.
 					view.ConfirmationVisibility = temp.FullTeam.sqlTeam.IdOwner == 0 ? Visibility.Visible : Visibility.Collapsed;
-					view.GetFullTeam(temp.FullTeam.sqlTeam.Id, SelectFullTeamCallBack, temp.FullTeam.sqlTeam.IdWorld.Value);
+					// The listed team carries its id and name only: its world is the one the list was read
+					// from.
+					view.GetFullTeam(temp.FullTeam.sqlTeam.Id, SelectFullTeamCallBack, view.WorldInfoCurrent.IdWorld.Value);
 					// TypeRoster must be set before IdTeam and UpdatePlayerList so the player list
 					// is fetched with the right roster type.
 					rosterView.TypeRoster = 4;
 					rosterView.IdTeam = (uint)temp.FullTeam.sqlTeam.Id;
-					rosterView.UpdatePlayerList((uint)temp.FullTeam.sqlTeam.IdWorld.Value);
+					rosterView.UpdatePlayerList((uint)view.WorldInfoCurrent.IdWorld.Value);
 				}
 			}
 		}
@@ -234,10 +242,10 @@ namespace Client
 						m_teamHeader.IdTeam = temp.FullTeam.sqlTeam.Id;
 
 					view.ConfirmationVisibility = temp.FullTeam.sqlTeam.IdOwner == 0 ? Visibility.Visible : Visibility.Collapsed;
-					view.GetFullTeam(temp.FullTeam.sqlTeam.Id, SelectFullTeamCallBack, temp.FullTeam.sqlTeam.IdWorld.Value);
+					view.GetFullTeam(temp.FullTeam.sqlTeam.Id, SelectFullTeamCallBack, view.WorldInfoCurrent.IdWorld.Value);
                     rosterView.TypeRoster = 4;
 					rosterView.IdTeam = (uint)temp.FullTeam.sqlTeam.Id;
-					rosterView.UpdatePlayerList((uint)temp.FullTeam.sqlTeam.IdWorld.Value);
+					rosterView.UpdatePlayerList((uint)view.WorldInfoCurrent.IdWorld.Value);
                 }
             }
         }
