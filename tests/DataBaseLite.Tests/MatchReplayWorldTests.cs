@@ -9,6 +9,9 @@ using Server.Sql.Object;
 using Server.Sql.Table;
 using Xunit;
 
+// The world chosen by the world connection is the data service's one current world.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace DataBaseLite.Tests
 {
     /// <summary>
@@ -65,6 +68,27 @@ namespace DataBaseLite.Tests
             GetStatReplay replay = new GetStatReplay();
             GetStatReplayCompletedEventArgs data = Run<GetStatReplayCompletedEventArgs>(h => replay.Completed += h, () => replay.DoWork(new SqlFilter { Id = match.IdStatReplay }, this, World));
             Assert.Equal(new byte[] { 10, 11, 12 }, data.Result);
+        }
+
+        [Fact]
+        public void After_the_world_connection_the_calls_with_no_world_read_and_write_that_world()
+        {
+            WorldConnection connection = new WorldConnection();
+            try
+            {
+                Run<WorldConnectionCompletedEventArgs>(h => connection.Completed += h, () => connection.DoWork(World, true, this));
+                NewMail newMail = new NewMail();
+                NewMailCompletedEventArgs sent = Run<NewMailCompletedEventArgs>(h => newMail.Completed += h, () => newMail.DoWork(new SqlNewMail { FromTeamId = 3, Subject = "World 2", Mail = "", IdToTeams = new System.Collections.ObjectModel.ObservableCollection<ulong> { 4 } }));
+                Assert.True(sent.Result.Status, sent.Result.Message);
+                Assert.NotNull(SqlQuery.SelectUnique<SqlMail, SqlTableMail>(new SqlFilter(sent.Result.Id), DataBaseLite.DBConfig.DBConfig.GetWorldParameter(World)));
+
+                SelectMail select = new SelectMail();
+                Assert.Equal("World 2", Run<SelectMailCompletedEventArgs>(h => select.Completed += h, () => select.DoWork(new SqlFilterMail(4))).Result.Data[sent.Result.Id].Subject);
+            }
+            finally
+            {
+                Run<WorldConnectionCompletedEventArgs>(h => connection.Completed += h, () => connection.DoWork(1, true, this));
+            }
         }
     }
 }

@@ -42,15 +42,20 @@ namespace DataBaseLite.DBConfig
         }
 
         /// <summary>
-        /// Resolves the world stored as row Id 1 in the common database on every access. It throws
-        /// if that row is missing.
+        /// The world chosen by SetWorldParameter (the client's world connection); null until then.
+        /// </summary>
+        static private SqlWorldAddress currentWorldAddress = null;
+
+        /// <summary>
+        /// Resolves the chosen world, or the world stored as row Id 1 in the common database
+        /// while none is chosen. It throws if that row is missing.
         /// </summary>
         static public SqlConnectionParameters ConnectionParameters
         {
             get
             {
                 SqlConnectionParameters currentWorldSqlConnection = null;
-                SqlWorldAddress currentSqlWorldAddress = SqlQuery.SelectUnique<SqlWorldAddress, SqlTableWorldAddress>(new SqlFilterWorld() { Id = 1 }, ConnectionParametersCommon);
+                SqlWorldAddress currentSqlWorldAddress = currentWorldAddress ?? SqlQuery.SelectUnique<SqlWorldAddress, SqlTableWorldAddress>(new SqlFilterWorld() { Id = 1 }, ConnectionParametersCommon);
 
                 if (currentSqlWorldAddress != null)
                 {
@@ -120,11 +125,12 @@ namespace DataBaseLite.DBConfig
 
         static public SqlWorldAddress GetCurrentWorldAddress()
         {
-            return null;
+            return currentWorldAddress;
         }
 
         static public void SetWorldParameter(SqlWorldAddress sqlWorldAddress)
         {
+            currentWorldAddress = sqlWorldAddress;
         }
 
         static private int chatPort = 0;
