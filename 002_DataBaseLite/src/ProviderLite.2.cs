@@ -1279,13 +1279,13 @@ namespace DataBaseLite
         [OperationContract]
         public SqlGamePlanOffensive GetClampGamePlanOffensive(ulong idTeam)
         {
-            return (SqlGamePlanOffensive)Tool.Team.TeamOperation.Instance.GetClampGamePlan(idTeam, TypeGamePlan.OFFENSIVE, DBConfig.DBConfig.ConnectionParameters);
+            return (SqlGamePlanOffensive)Tool.Team.TeamOperation.Instance.GetClampGamePlan(idTeam, TypeGamePlan.OFFENSE, DBConfig.DBConfig.ConnectionParameters);
         }
 
         [OperationContract]
         public SqlGamePlanDefensive GetClampGamePlanDefensive(ulong idTeam)
         {
-            return (SqlGamePlanDefensive)Tool.Team.TeamOperation.Instance.GetClampGamePlan(idTeam, TypeGamePlan.DEFENSIVE, DBConfig.DBConfig.ConnectionParameters);
+            return (SqlGamePlanDefensive)Tool.Team.TeamOperation.Instance.GetClampGamePlan(idTeam, TypeGamePlan.DEFENSE, DBConfig.DBConfig.ConnectionParameters);
         }
 
 
@@ -1296,7 +1296,9 @@ namespace DataBaseLite
             sqlHandler.OpenConnection();
 
             var listSitGamePlan = new List<SqlGamePlanLight>();
-            for (TypeGameClass gameClass = TypeGameClass.SIT_GAME_CY; gameClass <= TypeGameClass.SIT_GAME_1STAND10; gameClass++)
+            // One plan per playbook GetClampGamePlanLight knows: the eight offensive, then the six
+            // defensive ones.
+            for (TypeGameClass gameClass = TypeGameClass.POWER_FOOTBALL; gameClass <= TypeGameClass.THREE_THREE_FIVE; gameClass++)
             {
                 var sitGamePlan = Tool.Team.TeamOperation.Instance.GetClampGamePlanLight(idTeam, gameClass, sqlHandler);
                 listSitGamePlan.Add(sitGamePlan);
@@ -1842,10 +1844,10 @@ namespace DataBaseLite
             StatusInfo status = new StatusInfo("Failed");
             switch (sqlCriteria.TypeGamePlan)
             {
-                case TypeGamePlan.OFFENSIVE:
+                case TypeGamePlan.OFFENSE:
                     status = SqlQuery.Insert<SqlTableGamePlanOffensive, SqlGamePlanOffensive>(new SqlGamePlanOffensive(sqlCriteria.IdTeam, sqlCriteria.Id), DBConfig.DBConfig.ConnectionParameters);
                     break;
-                case TypeGamePlan.DEFENSIVE:
+                case TypeGamePlan.DEFENSE:
                     status = SqlQuery.Insert<SqlTableGamePlanDefensive, SqlGamePlanDefensive>(new SqlGamePlanDefensive(sqlCriteria.IdTeam, sqlCriteria.Id), DBConfig.DBConfig.ConnectionParameters);
                     break;
                 case TypeGamePlan.SPECIAL:
@@ -1884,10 +1886,10 @@ namespace DataBaseLite
             StatusInfo status = new StatusInfo("Failed");
             switch (sqlPlan.TypeGamePlan)
             {
-                case TypeGamePlan.OFFENSIVE:
+                case TypeGamePlan.OFFENSE:
                     status = SqlQuery.Delete<SqlTableGamePlanOffensive, SqlGamePlanOffensive>(new SqlGamePlanOffensive(sqlPlan.Id), DBConfig.DBConfig.ConnectionParameters);
                     break;
-                case TypeGamePlan.DEFENSIVE:
+                case TypeGamePlan.DEFENSE:
                     status = SqlQuery.Delete<SqlTableGamePlanDefensive, SqlGamePlanDefensive>(new SqlGamePlanDefensive(sqlPlan.Id), DBConfig.DBConfig.ConnectionParameters);
                     break;
                 case TypeGamePlan.SPECIAL:

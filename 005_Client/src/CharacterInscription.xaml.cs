@@ -18,6 +18,11 @@ namespace Client
 			InitializeComponent();
 			this.SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
             VisualStateManager.GoToState(this, "ApplyCriteria", false);
+            // The grid's column headers, in column order, for view_PropertyChanged.
+            ListTag tag = new ListTag();
+            foreach (DataGridColumn column in FilterName.Columns)
+                tag.stringList.Add(column.Header.ToString());
+            FilterName.Tag = tag;
             
             DataView.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(DataView_PropertyChanged);
 		}
@@ -74,10 +79,11 @@ namespace Client
             WorldsCB.SelectedIndex = -1;
             LeagueCB.SelectedIndex = -1;
             // The world and league lists are deselected first, then the filters are reset to their
-            // defaults: no world, Advanced league, UTC time zone.
+            // defaults: no world, Advanced league, no time zone (the local worlds have none, so a
+            // time-zone filter would leave no world).
             DataView.FilterWorld = null;
 			DataView.FilterLeague = TypeLeague.PRO;
-			DataView.FilterTimezone = TypeTimezone.UTC;
+			DataView.FilterTimezone = TypeTimezone.Undefined;
 			DataView.SelectedObjectives.Clear();
             // An IdTeam of 0 clears the header so it shows no team until a new row is picked.
             m_teamHeader.IdTeam = 0;
@@ -120,22 +126,22 @@ namespace Client
 			TypeManager type = DataView.ManagerType;
 			switch (type)
 			{
-				case TypeManager.GeneralManager:
+				case TypeManager.GENERAL_MANAGER:
 					// Only a general manager sets all three objectives. Each manager type must
 					// already be a key in SelectedObjectives, which GoalSelectionChange fills, or
 					// the indexer throws; Clear empties it, so goals must be picked again after a
 					// reset.
-					newTeam.IdObjectiveHead = (int)DataView.SelectedObjectives[TypeManager.PlayerManager].Id;
-					newTeam.IdObjectiveAtt = (int)DataView.SelectedObjectives[TypeManager.AttackManager].Id;
-					newTeam.IdObjectiveDef = (int)DataView.SelectedObjectives[TypeManager.DefenseManager].Id;
+					newTeam.IdObjectiveHead = (int)DataView.SelectedObjectives[TypeManager.HEAD_COACH].Id;
+					newTeam.IdObjectiveAtt = (int)DataView.SelectedObjectives[TypeManager.ASSIST_ATT].Id;
+					newTeam.IdObjectiveDef = (int)DataView.SelectedObjectives[TypeManager.ASSIST_DEF].Id;
 					break;
-				case TypeManager.AttackManager:
+				case TypeManager.ASSIST_ATT:
 					break;
-				case TypeManager.DefenseManager:
+				case TypeManager.ASSIST_DEF:
 					break;
-				case TypeManager.PlayerManager:
+				case TypeManager.HEAD_COACH:
 					break;
-				case TypeManager.SpecialGeneralManager:
+				case TypeManager.OWNER:
 					break;
 			}
 			return newTeam;
@@ -170,8 +176,8 @@ namespace Client
 			{
 				// Only general manager types may create a new team; every other type is sent back
 				// to picking an existing team.
-				if ((view.ManagerType == Server.Sql.TypeManager.GeneralManager) ||
-					(view.ManagerType == Server.Sql.TypeManager.SpecialGeneralManager))
+				if ((view.ManagerType == Server.Sql.TypeManager.GENERAL_MANAGER) ||
+					(view.ManagerType == Server.Sql.TypeManager.OWNER))
 				{
 					view.Mode = CharacterInscriptionView.InscriptionMode.Creation;
 					VisualStateManager.GoToState(this, "ApplyCriteriaCreation", true);
@@ -209,12 +215,14 @@ namespace Client
 					// The confirm button is shown only for a team with no owner (IdOwner of 0);
 					// picking an owned team hides it again.
 					view.ConfirmationVisibility = temp.FullTeam.sqlTeam.IdOwner == 0 ? Visibility.Visible : Visibility.Collapsed;
-					view.GetFullTeam(temp.FullTeam.sqlTeam.Id, SelectFullTeamCallBack, temp.FullTeam.sqlTeam.IdWorld.Value);
+					// The listed team carries its id and name only: its world is the one the list was read
+					// from.
+					view.GetFullTeam(temp.FullTeam.sqlTeam.Id, SelectFullTeamCallBack, view.WorldInfoCurrent.IdWorld.Value);
 					// TypeRoster must be set before IdTeam and UpdatePlayerList so the player list
 					// is fetched with the right roster type.
 					rosterView.TypeRoster = 4;
 					rosterView.IdTeam = (uint)temp.FullTeam.sqlTeam.Id;
-					rosterView.UpdatePlayerList((uint)temp.FullTeam.sqlTeam.IdWorld.Value);
+					rosterView.UpdatePlayerList((uint)view.WorldInfoCurrent.IdWorld.Value);
 				}
 			}
 		}
@@ -234,10 +242,10 @@ namespace Client
 						m_teamHeader.IdTeam = temp.FullTeam.sqlTeam.Id;
 
 					view.ConfirmationVisibility = temp.FullTeam.sqlTeam.IdOwner == 0 ? Visibility.Visible : Visibility.Collapsed;
-					view.GetFullTeam(temp.FullTeam.sqlTeam.Id, SelectFullTeamCallBack, temp.FullTeam.sqlTeam.IdWorld.Value);
+					view.GetFullTeam(temp.FullTeam.sqlTeam.Id, SelectFullTeamCallBack, view.WorldInfoCurrent.IdWorld.Value);
                     rosterView.TypeRoster = 4;
 					rosterView.IdTeam = (uint)temp.FullTeam.sqlTeam.Id;
-					rosterView.UpdatePlayerList((uint)temp.FullTeam.sqlTeam.IdWorld.Value);
+					rosterView.UpdatePlayerList((uint)view.WorldInfoCurrent.IdWorld.Value);
                 }
             }
         }
@@ -301,8 +309,8 @@ namespace Client
             if (team != null && view != null)
             {
 				view.GetFullTeam(team.Id, null, team.IdWorld.Value);
-				if ((view.ManagerType == Server.Sql.TypeManager.GeneralManager) ||
-					(view.ManagerType == Server.Sql.TypeManager.SpecialGeneralManager))
+				if ((view.ManagerType == Server.Sql.TypeManager.GENERAL_MANAGER) ||
+					(view.ManagerType == Server.Sql.TypeManager.OWNER))
 				{
 					VisualStateManager.GoToState(this, "ShowTeamGeneralManager", true);
 				}
@@ -326,8 +334,8 @@ namespace Client
 				// The team handed in becomes the selection, so GetTeam and CreateTeamClick then
 				// act on it.
 				view.SelectedTeam = team;
-				if ((view.ManagerType == Server.Sql.TypeManager.GeneralManager) ||
-					(view.ManagerType == Server.Sql.TypeManager.SpecialGeneralManager))
+				if ((view.ManagerType == Server.Sql.TypeManager.GENERAL_MANAGER) ||
+					(view.ManagerType == Server.Sql.TypeManager.OWNER))
 				{
 					VisualStateManager.GoToState(this, "ShowTeamGeneralManager", true);
 				}
@@ -347,7 +355,7 @@ namespace Client
 				// GeneralManager gets its own buy state; SpecialGeneralManager uses the plain
 				// "Buy" state.
 				view.SeasonsBought = 10;
-				if (view.ManagerType == Server.Sql.TypeManager.GeneralManager)
+				if (view.ManagerType == Server.Sql.TypeManager.GENERAL_MANAGER)
 				{
 					VisualStateManager.GoToState(this, "BuyGeneralManager", true);
 				}
@@ -364,7 +372,7 @@ namespace Client
 			if (view != null)
 			{
 				view.SeasonsBought = 5;
-				if (view.ManagerType == Server.Sql.TypeManager.GeneralManager)
+				if (view.ManagerType == Server.Sql.TypeManager.GENERAL_MANAGER)
 				{
 					VisualStateManager.GoToState(this, "BuyGeneralManager", true);
 				}

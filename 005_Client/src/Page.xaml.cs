@@ -104,6 +104,10 @@ namespace Client
         /// </summary>
         private const string ASK_PLAYER_SELECTION = "ASK_PLAYER_SELECTION";
         private const string ASK_CONNECTION = "ASK_CONNECTION";
+        /// <summary>
+        /// What the scheduler sends, in place of NewDay, when it has created a new world.
+        /// </summary>
+        private const string WORLD_CREATION_COMPLETE = "World Creation Complete !";
 
         public const bool showLogin = false;
 
@@ -134,6 +138,8 @@ namespace Client
         {
             InitializeComponent();
             Identifier.Instance.Page = this;
+            Identifier.Instance.Shop = pageShop;
+            Identifier.Instance.NavigationHelperView = new NavigationHelperView();
 
             // Keeps this control the same size as the main window, which must already exist when
             // the page is built.
@@ -217,7 +223,7 @@ namespace Client
 
             RegisterPage(pageGamePlan,
                 new List<FootUsPage>() { pagePlaybookOffensive, pagePlaybookDefensive },
-                pageTraining, pageGamePlan, null, null, null, null);
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
 
             #endregion
 
@@ -225,7 +231,7 @@ namespace Client
 
             RegisterPage(pagePlaybookOffensive,
                 null,
-                pageTraining, pageGamePlan, null, null, null, null);
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
 
             #endregion
 
@@ -233,7 +239,25 @@ namespace Client
 
             RegisterPage(pagePlaybookDefensive,
                 null,
-                pageTraining, pageGamePlan, null, null, null, null);
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
+
+            #endregion
+
+            #region pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam
+
+            // GamePlanGeneric's Offense, Defense and Special buttons raise Transition1 to 3.
+            RegisterPage(pageGamePlanOffensive,
+                new List<FootUsPage>() { pageGamePlanOffensive, pageGamePlan, pageGamePlanSpecial },
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
+            RegisterPage(pageGamePlanSpecial,
+                new List<FootUsPage>() { pageGamePlanOffensive, pageGamePlan, pageGamePlanSpecial },
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
+            RegisterPage(pagePhilosophie,
+                null,
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
+            RegisterPage(pageDepthChartMyTeam,
+                null,
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
 
             #endregion
 
@@ -272,6 +296,14 @@ namespace Client
             #region pageScoutPlayers
 
             RegisterPage(pageScoutPlayers,
+                null,
+                pageRosterMyTeam, pageRosterMyTeam2, pageRosterMyTeam3, pageInjuriesTeam, pageSearchPlayers, pageScoutPlayers);
+
+            #endregion
+
+            #region pageShortList
+
+            RegisterPage(pageShortList,
                 null,
                 pageRosterMyTeam, pageRosterMyTeam2, pageRosterMyTeam3, pageInjuriesTeam, pageSearchPlayers, pageScoutPlayers);
 
@@ -319,7 +351,7 @@ namespace Client
 
             RegisterPage(pageDraftPlayerList,
                 new List<FootUsPage>() { pageDraftRecap },
-                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, null, null, null);
+                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, pageNextTurn, null, null);
 
             #endregion
 
@@ -327,7 +359,7 @@ namespace Client
 
             RegisterPage(pageDraftShortList,
                 new List<FootUsPage>() { pageDraftRecap},
-                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, null, null, null);
+                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, pageNextTurn, null, null);
 
             #endregion
 
@@ -335,7 +367,7 @@ namespace Client
 
             RegisterPage(pageDraftRecap,
                 null,
-                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, null, null, null);
+                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, pageNextTurn, null, null);
 
             #endregion
             
@@ -361,7 +393,7 @@ namespace Client
 
             RegisterPage(pageLeaders,
                 null,
-                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, null, null);
+                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, pageComparaison, pageDepthChartAllTeam);
 
             #endregion
 
@@ -369,7 +401,7 @@ namespace Client
 
             RegisterPage(pageLeagueStat,
                 null,
-                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, null, null);
+                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, pageComparaison, pageDepthChartAllTeam);
 
             #endregion
 
@@ -377,7 +409,7 @@ namespace Client
 
             RegisterPage(pageStatTeams,
                 null,
-                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, null, null);
+                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, pageComparaison, pageDepthChartAllTeam);
 
             #endregion
 
@@ -385,7 +417,18 @@ namespace Client
 
             RegisterPage(pageStatGeneral,
                 null,
-                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, null, null);
+                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, pageComparaison, pageDepthChartAllTeam);
+
+            #endregion
+
+            #region pageComparaison, pageDepthChartAllTeam
+
+            RegisterPage(pageComparaison,
+                null,
+                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, pageComparaison, pageDepthChartAllTeam);
+            RegisterPage(pageDepthChartAllTeam,
+                null,
+                pageLeaders, pageStatTeams, pageLeagueStat, pageStatGeneral, pageComparaison, pageDepthChartAllTeam);
 
             #endregion
 
@@ -393,7 +436,7 @@ namespace Client
 
             RegisterPage(pageNews,
                 null,
-                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, null, null);
+                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, pageRosterAllTeam, pageTrans_InjuriesAllTeam);
             
             #endregion
            
@@ -401,7 +444,7 @@ namespace Client
 
             RegisterPage(pageLeagueTransactions,
                 null,
-                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, null, null);
+                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, pageRosterAllTeam, pageTrans_InjuriesAllTeam);
 
             #endregion
          
@@ -409,7 +452,7 @@ namespace Client
 
             RegisterPage(pageInjuriesLeague,
                 null,
-                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, null, null);
+                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, pageRosterAllTeam, pageTrans_InjuriesAllTeam);
 
             #endregion  
            
@@ -417,10 +460,21 @@ namespace Client
 
             RegisterPage(pageChampions,
                 null,
-                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, null, null);
+                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, pageRosterAllTeam, pageTrans_InjuriesAllTeam);
 
             #endregion  
             
+            #region pageRosterAllTeam, pageTrans_InjuriesAllTeam
+
+            RegisterPage(pageRosterAllTeam,
+                null,
+                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, pageRosterAllTeam, pageTrans_InjuriesAllTeam);
+            RegisterPage(pageTrans_InjuriesAllTeam,
+                null,
+                pageNews, pageLeagueTransactions, pageInjuriesLeague, pageChampions, pageRosterAllTeam, pageTrans_InjuriesAllTeam);
+
+            #endregion
+
             //Shop
 
             #region pagePurchases
@@ -451,7 +505,7 @@ namespace Client
 
             RegisterPage(pageTeamNews,
                 new List<FootUsPage> { pageCalendarInfo, pageGamePlan , pageLeagueStat, pageReplay},
-                pageTeamNews, pageSalaries, null, null, null, null);
+                pageTeamNews, pageSalaries, pageBudget, pageClubStatistics, pageTrans_InjuriesMyTeam, null);
 
             #endregion  
     
@@ -459,7 +513,21 @@ namespace Client
 
             RegisterPage(pageSalaries,
                 null,
-                pageTeamNews, pageSalaries, null, null, null, null);
+                pageTeamNews, pageSalaries, pageBudget, pageClubStatistics, pageTrans_InjuriesMyTeam, null);
+
+            #endregion
+
+            #region pageBudget, pageClubStatistics, pageTrans_InjuriesMyTeam
+
+            RegisterPage(pageBudget,
+                null,
+                pageTeamNews, pageSalaries, pageBudget, pageClubStatistics, pageTrans_InjuriesMyTeam, null);
+            RegisterPage(pageClubStatistics,
+                null,
+                pageTeamNews, pageSalaries, pageBudget, pageClubStatistics, pageTrans_InjuriesMyTeam, null);
+            RegisterPage(pageTrans_InjuriesMyTeam,
+                null,
+                pageTeamNews, pageSalaries, pageBudget, pageClubStatistics, pageTrans_InjuriesMyTeam, null);
 
             #endregion
 
@@ -473,7 +541,7 @@ namespace Client
 
             RegisterPage(pageTraining,
                 null,
-                pageTraining, pageGamePlan, null, null, null, null);
+                pageTraining, pageGamePlan, pageGamePlanOffensive, pageGamePlanSpecial, pagePhilosophie, pageDepthChartMyTeam);
 
             #endregion  
       
@@ -508,7 +576,7 @@ namespace Client
             #region pageHome
 
             RegisterPage(pageHome, 
-                new List<FootUsPage>{pageGamePlan, pageRosterMyTeam, pageTraining, pageShop, pageTeam, pageTeamNews,
+                new List<FootUsPage>{pageGamePlan, pageRosterMyTeam, pageTraining, pageShop, pageTeam,
                                     pageCalendarLeague, pageSalaries, pageSearchPlayers, 
                                     pageDraftPlayerList, pageRosterAllTeam, pageNews, pageLeaders, pageChampions,
                                      pageAITask},
@@ -547,6 +615,7 @@ namespace Client
             ShowPage(charactersProfile.Name);
 
             hyperbar.HyperItemClick += new MouseButtonEventHandler(hyperbar_HyperItemClick);
+            _menuFlat.ItemClick += MainMenu_ItemClick;
 
             ChangePage += ChangePageCallBack;
 
@@ -580,7 +649,9 @@ namespace Client
 
         private void MainMenu_ItemClick(object sender, SubMenuItem.ClickItemEventArgs e)
         {
-            ShowPage(e);
+            // An item with no page, such as MenuFlat's tutorial check, opens nothing.
+            if (e.PageName != String.Empty)
+                ShowPage(e);
         }
 
         private void MyAccountMenu_Click(object sender, string strPage)
@@ -673,6 +744,7 @@ namespace Client
                 
                 // Save the menu transition page
                 _menuPageTransition.SetLastPageShowned(nameMenu1, nameMenu2, nameMenu3, nameMenu4, nameMenu5, nameMenu6);
+                _menuFlat.SetLastPageShowned(pageName, nameMenu1, nameMenu2, nameMenu3);
 
                 currentApp.ShowPage(pageName, e);
             }
@@ -683,14 +755,14 @@ namespace Client
             HyperBarControl item = sender as HyperBarControl;
             if (item.PageName != String.Empty)
             {
-                ShowPage(item.PageName);
+                ShowPage(item.PageName, (FootUsPage.TransitionEventArgs)null);
             }
         }
         
         private void MenuItemClick(object sender, RoutedEventArgs e)
         {
             Button currentView = sender as Button;
-            ShowPage(currentView.Tag as string);
+            ShowPage(currentView.Tag as string, (FootUsPage.TransitionEventArgs)null);
         }
 
         #region Language
@@ -1050,6 +1122,12 @@ namespace Client
         /// </summary>
         private void OnNextDay(object sender, RoutedEventArgs e)
        {
+            // The scheduler runs a world: with none chosen (id 0) it would end the program.
+            if (Identifier.Instance.IdWorld == 0)
+            {
+                FootUsPage.CurrentPage.ShowMessageBox(ASK_PLAYER_SELECTION, true);
+                return;
+            }
             NextDay.IsEnabled = false;
             NextDay.Content = new LocalizedString("PROCESSING");
             LoadingManager.Instance.StartWaiting();
@@ -1067,6 +1145,15 @@ namespace Client
             bw.DoWork += new DoWorkEventHandler(ScheduleNextDay);
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bw_RunWorkerCompleted);
             bw.RunWorkerAsync();
+        }
+
+        /// <summary>
+        /// Creates the world Identifier's IdWorld names (CharactersProfile): the scheduler's World
+        /// task builds it, driven as a day is.
+        /// </summary>
+        public void RunWorldCreation()
+        {
+            OnNextDay(this, null);
         }
 
         /// <summary>
@@ -1206,14 +1293,14 @@ namespace Client
             
             StreamString ss = new StreamString(stream); 
             // "NextStep" is the first request. The scheduler then sends back either an hour
-            // number, "SameHour", or "NewDay".
+            // number, "SameHour", or "NewDay" ("World Creation Complete !" once it created a world).
             ss.WriteString("NextStep");
             
             string wrap = ss.ReadString();
             // Each message is answered with one of four replies before the next one is read. The
             // shared SchedulerState, which the UI thread changes through
             // Application.Current.Properties, decides which reply is sent.
-            while (wrap != "NewDay")
+            while (wrap != "NewDay" && wrap != WORLD_CREATION_COMPLETE)
             {
                 // OFF is set by OnHomeClicked, and a null Application.Current means the app is
                 // closing. In either case the scheduler is told to stop and the run is flagged as
@@ -1241,7 +1328,8 @@ namespace Client
                     ss.WriteString("Received");
                 }
 
-                // Every message other than "SameHour" and "NewDay" must be a plain integer hour,
+                // Every message other than "SameHour", "NewDay" and the end of a world's creation
+                // must be a plain integer hour,
                 // because int.Parse throws on anything else and the exception ends the worker.
                 // ReportProgress marshals the hour to bw_ProgressChanged on the UI thread.
                 if (!wrap.Equals("SameHour"))
@@ -1257,7 +1345,7 @@ namespace Client
             // When the loop ends through the OFF branch, e.Result was already set there. When it
             // ends on "NewDay", the result is set here. Both paths therefore leave e.Result as
             // OFF, which bw_RunWorkerCompleted then casts.
-            if (wrap.Equals("NewDay"))
+            if (wrap.Equals("NewDay") || wrap.Equals(WORLD_CREATION_COMPLETE))
             {
                 e.Result = SchedulerState.OFF;
             }

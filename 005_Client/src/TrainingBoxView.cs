@@ -121,7 +121,7 @@ namespace Client
             /// </summary>
             public void CheckChoices()
             {
-                TrainChoiceEnabled = SelectedTraining != TypeTraining.TRAINING_UNDEFINED && Choices.Count > 0;
+                TrainChoiceEnabled = SelectedTraining != TypeTraining.TYPETRAINING_UNDEFINED && Choices.Count > 0;
             }
 
             public RowData(int index)
@@ -191,7 +191,7 @@ namespace Client
             {
                 Value   = (ulong)group1;
                 Display = group1.ToString();
-                if (group2 != TypePlayerGroup.PLAYER_GROUP_UNDEFINED)
+                if (group2 != TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED)
                 {
                     Display += " + " + group2.ToString();
                 }
@@ -277,7 +277,7 @@ namespace Client
             {
                 // The fully undefined entry stays a normal localized string, while real groups
                 // show by ID.
-                if (group1 != TypePlayerGroup.PLAYER_GROUP_UNDEFINED || group2 != TypePlayerGroup.PLAYER_GROUP_UNDEFINED)
+                if (group1 != TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED || group2 != TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED)
                 {
                     this.UseIDOnly = true;
                 }
@@ -328,7 +328,7 @@ namespace Client
                 {
                     // Choosing a session rebuilds the type list and then resets the type, which
                     // raises SelectedTraining and rebuilds the choice list in turn.
-                    case "SelectedSession" : InitRowTraining(row); row.SelectedTraining = TypeTraining.TRAINING_UNDEFINED; break;
+                    case "SelectedSession" : InitRowTraining(row); row.SelectedTraining = TypeTraining.TYPETRAINING_UNDEFINED; break;
                     // The first choice is the empty group entry that InitRowChoices always adds,
                     // so a new type starts with that entry selected.
                     case "SelectedTraining": InitRowChoices(row);  row.SelectedChoice = row.Choices.Count > 0 ? row.Choices[0] : null; break;
@@ -566,7 +566,7 @@ namespace Client
 
             // A blank undefined entry heads the list so the user can clear the type;
             // CheckTrainingType still counts it, so the list is never empty for a defined session.
-            row.Trainings.Add(new ParameterLocalized(TypeTraining.TRAINING_UNDEFINED, " "));			
+            row.Trainings.Add(new ParameterLocalized(TypeTraining.TYPETRAINING_UNDEFINED, " "));			
             foreach (var training in _managerScheme[row.SelectedSession])
             {
                 row.Trainings.Add(training);
@@ -576,13 +576,13 @@ namespace Client
         public void InitRowChoices(RowData row)
         {
             row.Choices.Clear();
-            if (row.SelectedTraining == TypeTraining.TRAINING_UNDEFINED)
+            if (row.SelectedTraining == TypeTraining.TYPETRAINING_UNDEFINED)
                 return;
             ParameterLocalized item = row.Trainings.FirstOrDefault(value => ((TypeTraining)value.Value == row.SelectedTraining));               
             row.SelectedEffects = item.ToolTip as LocalizedString;
             // The undefined group entry always heads the choices, so Choices.Count is at least one
             // for any defined type.
-            row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_UNDEFINED, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
+            row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED, TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED));
             
             switch (row.SelectedTraining)
             {
@@ -597,18 +597,18 @@ namespace Client
                 case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_GAME_PLAYER:
                     // Group choices are offered only to team managers and their assistants; other
                     // managers see just the empty entry.
-                    if (_managerType == TypeManager.TEAM_MANAGER || _managerType == TypeManager.TEAM_ASSIST_MANAGER)
+                    if (_managerType == TypeManager.HEAD_COACH || _managerType == TypeManager.ASSIST_ATT)
                     {
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_PLAYER, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_COMPETITIVE, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.QB, TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.HB, TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED));
                         // Paired groups are shown as one entry whose Value is the first group;
                         // RegisterTraining rebuilds the second from it.
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_GAMEPLAYERS, TypePlayerGroup.PLAYER_GROUP_DOJOSPOTPLAYERS));
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_ADVANCED, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_CONFIRMED, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_REGULAR, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_WEAK, TypePlayerGroup.PLAYER_GROUP_UNDEFINED));
-                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.PLAYER_GROUP_JUNIOR, TypePlayerGroup.PLAYER_GROUP_BEGINNER));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.WR, TypePlayerGroup.TE));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.OL, TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.DL, TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.LB, TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.DB, TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED));
+                        row.Choices.Add(new LocalizedDisplayField(TypePlayerGroup.P, TypePlayerGroup.K));
                     }
                     break;
 
@@ -617,8 +617,8 @@ namespace Client
                     {
                         // Only players whose type lies in this inclusive range are listed; this
                         // relies on the Player_Type values being in that order.
-                        if (player.IdPlayerType >= Player_Type.PLAYER_TYPE_COMPETITIVE
-                         && player.IdPlayerType <= Player_Type.PLAYER_TYPE_JUNIOR)
+                        if (player.IdPlayerType >= Player_Type.QB
+                         && player.IdPlayerType <= Player_Type.P)
                         {
                             row.Choices.Add(new LocalizedDisplayField(player));
                         }
@@ -628,8 +628,8 @@ namespace Client
                 case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_ARTIFICIAL_INTELLIGENCE:
                     foreach (SqlPlayer player in OpponentPlayers.Data.Values)
                     {
-                        if (player.IdPlayerType >= Player_Type.PLAYER_TYPE_DOJOSPOT_COMPETITIVE
-                         && player.IdPlayerType <= Player_Type.PLAYER_TYPE_DOJOSPOT_JUNIOR)
+                        if (player.IdPlayerType >= Player_Type.QB
+                         && player.IdPlayerType <= Player_Type.P)
                         {
                             row.Choices.Add(new LocalizedDisplayField(player));
                         }
@@ -641,8 +641,8 @@ namespace Client
                 case TypeTraining.TRAINING_DUEL_OPPONENT_V_PLAYER:
                     foreach (SqlPlayer player in Players.Data.Values)
                     {
-                        if (player.IdPlayerType >= Player_Type.PLAYER_TYPE_COMPETITIVE
-                         && player.IdPlayerType <= Player_Type.PLAYER_TYPE_JUNIOR)
+                        if (player.IdPlayerType >= Player_Type.QB
+                         && player.IdPlayerType <= Player_Type.P)
                         {
                             row.Choices.Add(new LocalizedDisplayField(player));
                         }
@@ -654,8 +654,8 @@ namespace Client
                 case TypeTraining.TRAINING_DUEL_OPPONENT_V_ARTIFICIAL_INTELLIGENCE:
                     foreach (SqlPlayer player in Players.Data.Values)
                     {
-                        if (player.IdPlayerType >= Player_Type.PLAYER_TYPE_DOJOSPOT_COMPETITIVE
-                         && player.IdPlayerType <= Player_Type.PLAYER_TYPE_DOJOSPOT_JUNIOR)
+                        if (player.IdPlayerType >= Player_Type.QB
+                         && player.IdPlayerType <= Player_Type.P)
                         {
                             row.Choices.Add(new LocalizedDisplayField(player));
                         }
@@ -807,10 +807,10 @@ namespace Client
                             training.IdGame = 0;
                             training.TypePlayerGroup1 = (TypePlayerGroup)(int)row.SelectedChoice.Value;
                             // Paired entries store only the first group, so the second is derived
-                            // here: game players gives dojospot players, junior gives beginner,
+                            // here: WR gives TE, P gives K,
                             // anything else gives undefined.
-                            training.TypePlayerGroup2 = training.TypePlayerGroup1 == TypePlayerGroup.PLAYER_GROUP_GAMEPLAYERS ? TypePlayerGroup.PLAYER_GROUP_DOJOSPOTPLAYERS :
-                                                        training.TypePlayerGroup1 == TypePlayerGroup.PLAYER_GROUP_JUNIOR ? TypePlayerGroup.PLAYER_GROUP_BEGINNER : TypePlayerGroup.PLAYER_GROUP_UNDEFINED;
+                            training.TypePlayerGroup2 = training.TypePlayerGroup1 == TypePlayerGroup.WR ? TypePlayerGroup.TE :
+                                                        training.TypePlayerGroup1 == TypePlayerGroup.P ? TypePlayerGroup.K : TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
                             break;
                         }
                         case TypeTraining.TRAINING_YOURSELF_V_GAME_PLAYER:
@@ -822,8 +822,8 @@ namespace Client
                         {
                             training.IdPlayer = 0;
                             training.IdGame = (uint)row.SelectedChoice.Value;
-                            training.TypePlayerGroup1 = TypePlayerGroup.PLAYER_GROUP_UNDEFINED;
-                            training.TypePlayerGroup2 = TypePlayerGroup.PLAYER_GROUP_UNDEFINED;
+                            training.TypePlayerGroup1 = TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
+                            training.TypePlayerGroup2 = TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
                             break;
                         }
                         case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_PLAYER:
@@ -837,8 +837,8 @@ namespace Client
                         {
                             training.IdPlayer = (ulong)row.SelectedChoice.Value;
                             training.IdGame = 0;
-                            training.TypePlayerGroup1 = TypePlayerGroup.PLAYER_GROUP_UNDEFINED;
-                            training.TypePlayerGroup2 = TypePlayerGroup.PLAYER_GROUP_UNDEFINED;
+                            training.TypePlayerGroup1 = TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
+                            training.TypePlayerGroup2 = TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
                             break;
                         }
                     }
@@ -868,7 +868,7 @@ namespace Client
         public void OpenGameSelector(int index, TrainingComboBox currentCombo )
         {
             _currentRow = _rows[index];
-            if ( _currentRow.SelectedTraining != TypeTraining.TRAINING_UNDEFINED )
+            if ( _currentRow.SelectedTraining != TypeTraining.TYPETRAINING_UNDEFINED )
             {
                 switch (_currentRow.SelectedTraining)
                 {

@@ -98,12 +98,16 @@ namespace ShadowScheduler.Tests
             var players = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(world);
             Assert.NotEmpty(teams.Data);
             Assert.NotEmpty(players.Data);
+            // Rosters follow ToolPlayer.TypeQuantities by position number: DT (9) has places,
+            // NT (10) has none.
+            Assert.Contains(players.Data.Values, p => p.IdPlayerType == Player_Type.DT);
+            Assert.DoesNotContain(players.Data.Values, p => p.IdPlayerType == Player_Type.NT);
 
             var tasks = SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(world);
-            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.GeneratePlayer && t.TypeStatus == TypeStatus.DONE);
-            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.First && t.TypeStatus == TypeStatus.DONE);
-            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.Training && t.TypeStatus == TypeStatus.DONE);
-            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.Draft && t.TypeStatus == TypeStatus.DONE);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.GENERATE_PLAYER && t.TypeStatus == TypeStatus.DONE);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.ADD_FIRST_TASK && t.TypeStatus == TypeStatus.DONE);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.TRAINING && t.TypeStatus == TypeStatus.DONE);
+            Assert.Contains(tasks.Data.Values, t => t.TypeTask == TypeTask.DRAFT && t.TypeStatus == TypeStatus.DONE);
             Assert.NotEmpty(SqlQuery.Select<SqlTableDraftRound, SqlDictionaryDraftRound>(world).Data);
             // The first week's tasks have run: none before Friday hour 8 is still planned.
             Assert.DoesNotContain(tasks.Data.Values, t => t.TypeStatus == TypeStatus.PLANNED

@@ -453,9 +453,10 @@ namespace ShadowScheduler
                 // Starting below any possible ratio lets the first position that has a candidate
                 // win even when that position is already over its quota.
                 filterValue = -50;
-                for (Player_Type i = Player_Type.PG; i <= Player_Type.DE; i++)
+                for (Player_Type i = Player_Type.QB; i <= Player_Type.DE; i++)
                 {
-                    if (i == Player_Type.IR)
+                    // NT has no places (TypeQuantities 0): the division below would throw.
+                    if (i == Player_Type.NT)
                     {
                         continue;
                     }
@@ -523,9 +524,9 @@ namespace ShadowScheduler
                 //find manque
                 filter = 0;
                 filterValue = -50;
-                for (Player_Type i = Player_Type.PG; i <= Player_Type.DE; i++)
+                for (Player_Type i = Player_Type.QB; i <= Player_Type.DE; i++)
                 {
-                    if (i == Player_Type.IR)
+                    if (i == Player_Type.NT)
                     {
                         continue;
                     }
@@ -864,7 +865,7 @@ namespace ShadowScheduler
                     Random rand = Rand.GetNewRandom();
 
                     SqlNews sqlNews = new SqlNews();
-                    sqlNews.TypeNews = TypeNews.Calendar;
+                    sqlNews.TypeNews = TypeNews.PLAYOFF;
                     sqlNews.TypeLeague = sqlSchedulerTask.TypeLeague;
                     sqlNews.IdWorld = (uint)sqlSchedulerTask.IdWorld;
                     sqlNews.IdPlayer = null;

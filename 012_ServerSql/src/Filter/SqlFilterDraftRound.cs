@@ -35,9 +35,12 @@ namespace Server.Sql.Filter
             return query;
         }
 
+        /// <summary>
+        /// Qualified, as SqlTableDraftRoundJoin joins players and teams, which have an ID too.
+        /// </summary>
         public override string GetOrderBy()
         {
-            return " TableDraftRound.Lap ";
+            return " TableDraftRound.ID ";
         }
     }
 }
