@@ -420,8 +420,8 @@ namespace ToolDB.Tools
                                 // least the starter's, and that substitute is also younger or
                                 // earns at most 70 percent of the starter's salary. For example,
                                 // with a starter earning 200,000, a substitute at 140,000 or less
-                                // qualifies.
-                                if ((draftTurnOptionValue <= draftTurnOptionRemplacant) && ((playerRemplacant.Year < player.Year) || ((contractRemplacant.AnnualSalary <= (sqlContract.AnnualSalary * 0.7)))))
+                                // qualifies. A drafted substitute has no contract yet.
+                                if ((draftTurnOptionValue <= draftTurnOptionRemplacant) && ((playerRemplacant.Year < player.Year) || (contractRemplacant != null && (contractRemplacant.AnnualSalary <= (sqlContract.AnnualSalary * 0.7)))))
                                 {
                                     uint draftTurnMain;
                                     // Buckets 0 and 1 give an early round, adjusted by Year.
