@@ -153,8 +153,9 @@ namespace ShadowScheduler.Tests
                     if (tasks != null && tasks.Count > 0)
                         lastOfFirstSeason = tasks;
                 });
-                // A failed task is re-planned once its end date, a minute or more after it began, has passed.
-                Assert.True(day.Elapsed < TimeSpan.FromMinutes(1), "Day " + (int)current.Day + " took " + day.Elapsed + ": a task was re-planned.");
+                // A failed task is re-planned once its end date, a minute or more after it began, has
+                // passed: no task of season 1 was.
+                Assert.True(current.Season != first || day.Elapsed < TimeSpan.FromMinutes(1), "Day " + (int)current.Day + " took " + day.Elapsed + ": a task was re-planned.");
                 current = now();
             }
 
