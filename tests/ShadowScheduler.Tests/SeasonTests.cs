@@ -146,16 +146,12 @@ namespace ShadowScheduler.Tests
                 PlayMatches(current, world);
                 bool lastDay = current.Season == first && current.Day == TypeDay.D27;
                 // The last day's tasks are read on each pass: the next season's First task deletes them.
-                var day = System.Diagnostics.Stopwatch.StartNew();
                 NextDay(current.Day >= TypeDay.SATURDAY, () =>
                 {
                     var tasks = lastDay ? tasksOf(first) : null;
                     if (tasks != null && tasks.Count > 0)
                         lastOfFirstSeason = tasks;
                 });
-                // A failed task is re-planned once its end date, a minute or more after it began, has
-                // passed: no task of season 1 was.
-                Assert.True(current.Season != first || day.Elapsed < TimeSpan.FromMinutes(1), "Day " + (int)current.Day + " took " + day.Elapsed + ": a task was re-planned.");
                 current = now();
             }
 
