@@ -155,12 +155,12 @@ namespace Client
             };
             if (Identifier.Instance.Day > TypeDay.EndMatchDay1)
             {
-                filterMatch.TypeMatch = TypeMatch.PLAY_OFF;
+                filterMatch.TypeMatch = TypeMatch.REGULAR_SEASON;
                 filterMatch.Week = (uint)Identifier.Instance.Day - 1 - 7;
             }
             else if (Identifier.Instance.Day > TypeDay.SATURDAY)
             {
-                filterMatch.TypeMatch = TypeMatch.REGULAR_SEASON;
+                filterMatch.TypeMatch = TypeMatch.PRE_SEASON;
                 filterMatch.Week = (uint)Identifier.Instance.Day - 1 - 5;
             }
             else

@@ -79,7 +79,7 @@ namespace Client.Pages.UserMatch
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
 						TypeLeague = TypeLeague.PRO,
-						TypeMatch = TypeMatch.REGULAR_SEASON,
+						TypeMatch = TypeMatch.PRE_SEASON,
 						Week = (uint)(Identifier.Instance.Day - 1 - 5)
 						}, this);
 			}
@@ -90,7 +90,7 @@ namespace Client.Pages.UserMatch
 						IdWorld = Identifier.Instance.IdWorld,
 						Season = Identifier.Instance.Season,
 						TypeLeague = TypeLeague.PRO,
-						TypeMatch = TypeMatch.PLAY_OFF,
+						TypeMatch = TypeMatch.REGULAR_SEASON,
 						Week = (uint)(Identifier.Instance.Day - 1 - 7)
 						}, this);
 			}
@@ -192,16 +192,16 @@ namespace Client.Pages.UserMatch
 				var ssm = new SelectStatMatch();
 				ssm.Completed += ssm_Completed;
 
-				// Days below 8 map to calendar weeks by subtracting 5, days 8 to 23 to cup weeks
-				// by subtracting 7, later days to league weeks by subtracting 7; day 10, for
-				// example, is cup week 3.
+				// Days below 8 map to pre-season weeks by subtracting 5, days 8 to 23 to regular
+				// season weeks by subtracting 7, later days to play-off weeks by subtracting 7; day
+				// 10, for example, is regular season week 3.
 				if ((int)Identifier.Instance.Day < 8)
 				{
 					MatchCalendarView.StatMatch = new SqlStatMatch
 															{
 																	TypeLeague = TypeLeague.PRO,
 																	Season = Identifier.Instance.Season,
-																	TypeMatch = TypeMatch.REGULAR_SEASON,
+																	TypeMatch = TypeMatch.PRE_SEASON,
 																	Week = (uint)Identifier.Instance.Day - 5
 															};
 					// With no world id no query runs and listMatch stays empty, so MatchWorker
@@ -213,7 +213,7 @@ namespace Client.Pages.UserMatch
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
 								TypeLeague = TypeLeague.PRO,
-								TypeMatch = TypeMatch.REGULAR_SEASON,
+								TypeMatch = TypeMatch.PRE_SEASON,
 								Week = (uint)Identifier.Instance.Day - 5
 								}, this);
 					}
@@ -224,7 +224,7 @@ namespace Client.Pages.UserMatch
 															{
 																	TypeLeague = TypeLeague.PRO,
 																	Season = Identifier.Instance.Season,
-																	TypeMatch = TypeMatch.PLAY_OFF,
+																	TypeMatch = TypeMatch.REGULAR_SEASON,
 																	Week = (uint)Identifier.Instance.Day - 7
 															};
 					if (Identifier.Instance.IdWorld != 0)
@@ -234,7 +234,7 @@ namespace Client.Pages.UserMatch
 								IdWorld = Identifier.Instance.IdWorld,
 								Season = Identifier.Instance.Season,
 								TypeLeague = TypeLeague.PRO,
-								TypeMatch = TypeMatch.PLAY_OFF,
+								TypeMatch = TypeMatch.REGULAR_SEASON,
 								Week = (uint)Identifier.Instance.Day - 7
 								}, this);
 					}
