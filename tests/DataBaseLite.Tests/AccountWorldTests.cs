@@ -29,17 +29,6 @@ namespace DataBaseLite.Tests
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DataBaseLiteTests).TypeHandle);
         }
 
-        private static T Run<T>(Action<EventHandler<T>> subscribe, Action start) where T : EventArgs
-        {
-            SynchronizationContext.SetSynchronizationContext(null);
-            T result = null;
-            ManualResetEventSlim done = new ManualResetEventSlim();
-            subscribe((sender, e) => { result = e; done.Set(); });
-            start();
-            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
-            return result;
-        }
-
         [Fact]
         public void Login_takes_the_credentials_encrypted_as_AccountCreation_sends_them()
         {
@@ -55,7 +44,7 @@ namespace DataBaseLite.Tests
                     Password = CryptographyTool.Instance.EncryptAESToBase64(password)
                 };
                 IsPasswordCorrect call = new IsPasswordCorrect();
-                return Run<IsPasswordCorrectCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(null, accountEn)).Result;
+                return DataBaseLiteTests.Run<IsPasswordCorrectCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(null, accountEn)).Result;
             };
             StatusInfo right = login("secret");
             Assert.True(right.Status, right.Message);
@@ -82,7 +71,7 @@ namespace DataBaseLite.Tests
             Func<ulong, FullTeam> select = id =>
             {
                 SelectFullTeam call = new SelectFullTeam();
-                return Run<SelectFullTeamCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(this, id, World)).Result;
+                return DataBaseLiteTests.Run<SelectFullTeamCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(this, id, World)).Result;
             };
             FullTeam team = select(50);
             Assert.True(team.statusInfo.Status, team.statusInfo.Message);
@@ -100,14 +89,14 @@ namespace DataBaseLite.Tests
             // RootDirectory is not set here: the captcha's letters are read under the working folder.
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             GetCaptcha get = new GetCaptcha();
-            Captcha captcha = Run<GetCaptchaCompletedEventArgs>(h => get.Completed += h, () => get.DoWork(null)).Result;
+            Captcha captcha = DataBaseLiteTests.Run<GetCaptchaCompletedEventArgs>(h => get.Completed += h, () => get.DoWork(null)).Result;
             // The markup the client's Captcha parses holds the letters, in order.
             XDocument markup = XDocument.Parse(captcha.XAML);
             Assert.Equal(captcha.Letters, string.Concat(markup.Descendants().Where(e => e.Name.LocalName == "TextBlock").Select(e => (string)e.Attribute("Text"))));
 
             SqlAccount account = new SqlAccount { Login = "newbie", Email = "n@x", Password = captcha.Letters.ToLowerInvariant(), Cyans = 0, ExtraSlot = false, IdSponsorship = 0, IdSponsor = 0 };
             InsertAccountHandler insert = new InsertAccountHandler();
-            StatusInfo status = Run<InsertAccountHandlerCompletedEventArgs>(h => insert.Completed += h, () => insert.DoWork(this, account, "Welcome", "Password: ")).Result;
+            StatusInfo status = DataBaseLiteTests.Run<InsertAccountHandlerCompletedEventArgs>(h => insert.Completed += h, () => insert.DoWork(this, account, "Welcome", "Password: ")).Result;
             // No mail settings here: the password can't be mailed, so no account is stored with it.
             Assert.Equal("ERROR_MAIL", status.Message);
             Assert.DoesNotContain(SqlQuery.Select<SqlTableAccount, SqlDictionaryAccount>(new SqlFilterAccount(), DataBaseLite.DBConfig.DBConfig.ConnectionParametersCommon).Data.Values, a => a.Login == "newbie");
@@ -124,7 +113,7 @@ namespace DataBaseLite.Tests
             handler.TerminateConnection();
 
             GetDataCharacterContainer call = new GetDataCharacterContainer();
-            DataCharacterContainer container = Run<GetDataCharacterContainerCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(77, this)).Result;
+            DataCharacterContainer container = DataBaseLiteTests.Run<GetDataCharacterContainerCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(77, this)).Result;
 
             // CharactersProfile takes these into Identifier when the character is played.
             SqlFullManager manager = Assert.Single(container.DicFullManager.Data.Values);

@@ -38,7 +38,7 @@ namespace DataBaseLite.Tests
             Execute(world, File.ReadAllText(Path.Combine(dir, "FootUsWorldStatic.sql")) + "\n" + worldSql);
         }
 
-        private static void Execute(string database, string sql)
+        internal static void Execute(string database, string sql)
         {
             SqlHandler handler = new SqlHandler(new SqlConnectionParameters { Database = database });
             handler.OpenConnection();
@@ -47,7 +47,7 @@ namespace DataBaseLite.Tests
         }
 
         /// <summary>Starts a call and waits for the Completed event it posts.</summary>
-        private static T Run<T>(Action<EventHandler<T>> subscribe, Action start) where T : EventArgs
+        internal static T Run<T>(Action<EventHandler<T>> subscribe, Action start) where T : EventArgs
         {
             SynchronizationContext.SetSynchronizationContext(null);
             T result = null;

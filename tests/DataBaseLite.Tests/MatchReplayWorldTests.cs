@@ -28,28 +28,9 @@ namespace DataBaseLite.Tests
             // DataBaseLiteTests makes the ApplicationData folder, the common database and world 1.
             RuntimeHelpers.RunClassConstructor(typeof(DataBaseLiteTests).TypeHandle);
             string dir = AppDomain.CurrentDomain.BaseDirectory;
-            Execute(DataBaseLite.DBConfig.DBConfig.ConnectionParametersCommon.Database,
+            DataBaseLiteTests.Execute(DataBaseLite.DBConfig.DBConfig.ConnectionParametersCommon.Database,
                 "INSERT INTO TableWorldAddress (ID, ServerRead, ServerWrite, DatabaseRead, DatabaseWrite, IdAppServer, IdAppServerOrigin) VALUES (2, 'localhost', 'localhost', 'FootUsWorld2.db', 'FootUsWorld2.db', 0, 0);");
-            Execute(DataBaseLite.DBConfig.DBConfig.GetWorldParameter(World).Database, File.ReadAllText(Path.Combine(dir, "FootUsWorldStatic.sql")));
-        }
-
-        private static void Execute(string database, string sql)
-        {
-            SqlHandler handler = new SqlHandler(new SqlConnectionParameters { Database = database });
-            handler.OpenConnection();
-            Assert.True(handler.SqlExecuteNonQuery(sql));
-            handler.TerminateConnection();
-        }
-
-        private static T Run<T>(Action<EventHandler<T>> subscribe, Action start) where T : EventArgs
-        {
-            SynchronizationContext.SetSynchronizationContext(null);
-            T result = null;
-            ManualResetEventSlim done = new ManualResetEventSlim();
-            subscribe((sender, e) => { result = e; done.Set(); });
-            start();
-            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
-            return result;
+            DataBaseLiteTests.Execute(DataBaseLite.DBConfig.DBConfig.GetWorldParameter(World).Database, File.ReadAllText(Path.Combine(dir, "FootUsWorldStatic.sql")));
         }
 
         [Fact]
@@ -57,16 +38,16 @@ namespace DataBaseLite.Tests
         {
             string[] fields = new SqlTableStatMatch().GetField().Split(',').Select(f => f.Trim()).ToArray();
             string values = string.Join(", ", fields.Select(f => f == "IdWorld" ? "2" : f == "IdStatReplay" ? "7" : f == "DateEnd" ? "'2014-01-01 00:00:00'" : "0"));
-            Execute(DataBaseLite.DBConfig.DBConfig.GetWorldParameter(World).Database,
+            DataBaseLiteTests.Execute(DataBaseLite.DBConfig.DBConfig.GetWorldParameter(World).Database,
                 "INSERT INTO StatReplay (ID, Data) VALUES (7, X'0A0B0C');INSERT INTO StatMatch (ID, " + string.Join(", ", fields) + ") VALUES (3, " + values + ");");
 
             SelectStatMatch select = new SelectStatMatch();
-            SelectStatMatchCompletedEventArgs matches = Run<SelectStatMatchCompletedEventArgs>(h => select.Completed += h, () => select.DoWork(new SqlFilterStatMatch { IdWorld = World }, this));
+            SelectStatMatchCompletedEventArgs matches = DataBaseLiteTests.Run<SelectStatMatchCompletedEventArgs>(h => select.Completed += h, () => select.DoWork(new SqlFilterStatMatch { IdWorld = World }, this));
             SqlStatMatch match = Assert.Single(matches.Result.Data.Values);
             Assert.Equal(3UL, match.Id);
 
             GetStatReplay replay = new GetStatReplay();
-            GetStatReplayCompletedEventArgs data = Run<GetStatReplayCompletedEventArgs>(h => replay.Completed += h, () => replay.DoWork(new SqlFilter { Id = match.IdStatReplay }, this, World));
+            GetStatReplayCompletedEventArgs data = DataBaseLiteTests.Run<GetStatReplayCompletedEventArgs>(h => replay.Completed += h, () => replay.DoWork(new SqlFilter { Id = match.IdStatReplay }, this, World));
             Assert.Equal(new byte[] { 10, 11, 12 }, data.Result);
         }
 
@@ -76,18 +57,18 @@ namespace DataBaseLite.Tests
             WorldConnection connection = new WorldConnection();
             try
             {
-                Run<WorldConnectionCompletedEventArgs>(h => connection.Completed += h, () => connection.DoWork(World, true, this));
+                DataBaseLiteTests.Run<WorldConnectionCompletedEventArgs>(h => connection.Completed += h, () => connection.DoWork(World, true, this));
                 NewMail newMail = new NewMail();
-                NewMailCompletedEventArgs sent = Run<NewMailCompletedEventArgs>(h => newMail.Completed += h, () => newMail.DoWork(new SqlNewMail { FromTeamId = 3, Subject = "World 2", Mail = "", IdToTeams = new System.Collections.ObjectModel.ObservableCollection<ulong> { 4 } }));
+                NewMailCompletedEventArgs sent = DataBaseLiteTests.Run<NewMailCompletedEventArgs>(h => newMail.Completed += h, () => newMail.DoWork(new SqlNewMail { FromTeamId = 3, Subject = "World 2", Mail = "", IdToTeams = new System.Collections.ObjectModel.ObservableCollection<ulong> { 4 } }));
                 Assert.True(sent.Result.Status, sent.Result.Message);
                 Assert.NotNull(SqlQuery.SelectUnique<SqlMail, SqlTableMail>(new SqlFilter(sent.Result.Id), DataBaseLite.DBConfig.DBConfig.GetWorldParameter(World)));
 
                 SelectMail select = new SelectMail();
-                Assert.Equal("World 2", Run<SelectMailCompletedEventArgs>(h => select.Completed += h, () => select.DoWork(new SqlFilterMail(4))).Result.Data[sent.Result.Id].Subject);
+                Assert.Equal("World 2", DataBaseLiteTests.Run<SelectMailCompletedEventArgs>(h => select.Completed += h, () => select.DoWork(new SqlFilterMail(4))).Result.Data[sent.Result.Id].Subject);
             }
             finally
             {
-                Run<WorldConnectionCompletedEventArgs>(h => connection.Completed += h, () => connection.DoWork(1, true, this));
+                DataBaseLiteTests.Run<WorldConnectionCompletedEventArgs>(h => connection.Completed += h, () => connection.DoWork(1, true, this));
             }
         }
     }

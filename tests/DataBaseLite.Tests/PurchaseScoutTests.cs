@@ -25,21 +25,10 @@ namespace DataBaseLite.Tests
             RuntimeHelpers.RunClassConstructor(typeof(DataBaseLiteTests).TypeHandle);
         }
 
-        private static T Run<T>(Action<EventHandler<T>> subscribe, Action start) where T : EventArgs
-        {
-            SynchronizationContext.SetSynchronizationContext(null);
-            T result = null;
-            ManualResetEventSlim done = new ManualResetEventSlim();
-            subscribe((sender, e) => { result = e; done.Set(); });
-            start();
-            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
-            return result;
-        }
-
         private static uint Cyans(ulong idAccount)
         {
             GetAccountCyans call = new GetAccountCyans();
-            return Run<GetAccountCyansCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(new SqlFilterAccount { Id = idAccount }, null)).Result.Data.Values.Single().Cyans.Value;
+            return DataBaseLiteTests.Run<GetAccountCyansCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(new SqlFilterAccount { Id = idAccount }, null)).Result.Data.Values.Single().Cyans.Value;
         }
 
         [Fact]
@@ -48,7 +37,7 @@ namespace DataBaseLite.Tests
             // The prices the shop shows come with the settings and are read by position
             // (ShopView.GetRequestedValue), so each row must stand at its TypePurchase value.
             GetSettingContainer settings = new GetSettingContainer();
-            SqlDictionaryPurchasePrice prices = Run<GetSettingContainerCompletedEventArgs>(h => settings.Completed += h, () => settings.DoWork(null)).Result.DicPrice;
+            SqlDictionaryPurchasePrice prices = DataBaseLiteTests.Run<GetSettingContainerCompletedEventArgs>(h => settings.Completed += h, () => settings.DoWork(null)).Result.DicPrice;
             Assert.True(prices.StatusInfoValue.Status, prices.StatusInfoValue.Message);
             foreach (TypePurchase type in Enum.GetValues(typeof(TypePurchase)).Cast<TypePurchase>().Where(t => t != TypePurchase.eNoPurchase))
                 Assert.Equal((ulong)type, prices.Data.Values.ElementAt((int)type - 1).Id);
@@ -63,7 +52,7 @@ namespace DataBaseLite.Tests
             {
                 PurchaseItem call = new PurchaseItem();
                 SqlPurchase purchase = new SqlPurchase { IdAccount = (uint)idAccount, IdCharacter = 3, TypePurchase = TypePurchase.eScouts };
-                return Run<PurchaseItemCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(World, purchase, null)).Result;
+                return DataBaseLiteTests.Run<PurchaseItemCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(World, purchase, null)).Result;
             };
             Func<ulong, int> purchases = idAccount => SqlQuery.Select<SqlTablePurchase, SqlDictionaryPurchase>(new SqlFilterPurchase { IdAccount = idAccount }, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(World)).Data.Count;
 
@@ -83,7 +72,7 @@ namespace DataBaseLite.Tests
             const uint team = 77;
             SqlTeamScout scout = new SqlTeamScout { IdTeam = team, IdPlayer = 5, Scouted = (ushort)SqlTeamScout.ScoutState.InScoutList, Season = 1, Day = 2 };
             AddToScout add = new AddToScout();
-            StatusInfo added = Run<AddToScoutCompletedEventArgs>(h => add.Completed += h, () => add.DoWork(scout, null, World)).Result;
+            StatusInfo added = DataBaseLiteTests.Run<AddToScoutCompletedEventArgs>(h => add.Completed += h, () => add.DoWork(scout, null, World)).Result;
             Assert.True(added.Status, added.Message);
 
             // ScoutListCommon changes the player's own row through UpdateScout.
@@ -92,12 +81,12 @@ namespace DataBaseLite.Tests
                 UpdateScout update = new UpdateScout();
                 SqlTeamScout change = new SqlTeamScout { IdTeam = team, IdPlayer = 5, Scouted = (ushort)state, Season = 1, Day = 3 };
                 change.Id = added.Id;
-                StatusInfo updated = Run<UpdateScoutCompletedEventArgs>(h => update.Completed += h, () => update.DoWork(change, null, World)).Result;
+                StatusInfo updated = DataBaseLiteTests.Run<UpdateScoutCompletedEventArgs>(h => update.Completed += h, () => update.DoWork(change, null, World)).Result;
                 Assert.True(updated.Status, updated.Message);
             }
 
             SelectTeamScout select = new SelectTeamScout();
-            SqlDictionaryTeamScout rows = Run<SelectTeamScoutCompletedEventArgs>(h => select.Completed += h, () => select.DoWork(new SqlFilterTeamScout { IdTeam = team }, null, World)).Result;
+            SqlDictionaryTeamScout rows = DataBaseLiteTests.Run<SelectTeamScoutCompletedEventArgs>(h => select.Completed += h, () => select.DoWork(new SqlFilterTeamScout { IdTeam = team }, null, World)).Result;
             SqlTeamScout row = Assert.Single(rows.Data.Values);
             Assert.Equal(added.Id, row.Id);
             Assert.Equal((ushort)SqlTeamScout.ScoutState.InScoutList, row.Scouted);
