@@ -16,13 +16,20 @@ namespace ShadowScheduler.Tests
     [Collection("Scheduler")]
     public class InjuryDrawTests
     {
-        [Fact]
-        public void EveryTrainingInjuryFindsItsTypeInjuryRow()
+        /// <summary>A connection to a copy of the shipped world database, for this test alone.</summary>
+        private static SqlHandler OpenWorldCopy()
         {
             string path = Path.Combine(Path.GetTempPath(), "InjuryDrawTests." + Guid.NewGuid().ToString("N") + ".db");
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FootUsWorld.db"), path);
             var sqlHandler = new SqlHandler(new SqlConnectionParameters { Database = path, Offline = true });
             sqlHandler.OpenConnection();
+            return sqlHandler;
+        }
+
+        [Fact]
+        public void EveryTrainingInjuryFindsItsTypeInjuryRow()
+        {
+            SqlHandler sqlHandler = OpenWorldCopy();
             try
             {
                 // The world's pro league as world creation makes it: teams, players, first trainings.
@@ -53,10 +60,7 @@ namespace ShadowScheduler.Tests
         [Fact]
         public void TheAiPairsTrainingsOfWrWithTeAsTheTrainingBoxDoes()
         {
-            string path = Path.Combine(Path.GetTempPath(), "InjuryDrawTests." + Guid.NewGuid().ToString("N") + ".db");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FootUsWorld.db"), path);
-            var sqlHandler = new SqlHandler(new SqlConnectionParameters { Database = path, Offline = true });
-            sqlHandler.OpenConnection();
+            SqlHandler sqlHandler = OpenWorldCopy();
             try
             {
                 Assert.True(ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
