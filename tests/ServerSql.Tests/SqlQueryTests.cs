@@ -75,6 +75,37 @@ namespace ServerSql.Tests
         }
 
         [Fact]
+        public void PlayerDictionaryUpdate_WritesEachRowToItsOwnFields_WhenSomeLeavePositionUnset()
+        {
+            // Position 0 is unset and left out of a row's update, as the daily ranking leaves DTs.
+            var ids = new List<ulong>();
+            foreach (long position in new long[] { 4, 0, 6 })
+            {
+                var player = NewPlayer("P" + position, 1);
+                player.Position = position;
+                Assert.True(SqlQuery.Insert<SqlTablePlayer>(player, _parameters).Status);
+                ids.Add(player.Id);
+            }
+            foreach (var order in new[] { new[] { 0, 1, 2 }, new[] { 1, 0, 2 } })
+            {
+                var players = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(_parameters);
+                var dictionary = new SqlDictionaryPlayer();
+                foreach (int index in order)
+                {
+                    var player = players.Data[ids[index]];
+                    player.Year++;
+                    player.IdSkillOne = 7;
+                    dictionary.Add(player);
+                }
+                Assert.True(SqlQuery.Update<SqlTablePlayer, SqlPlayer>(dictionary, _parameters).Status);
+            }
+            var after = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(_parameters).Data;
+            Assert.Equal(new long[] { 4, 0, 6 }, ids.ConvertAll(id => after[id].Position).ToArray());
+            Assert.All(ids, id => Assert.Equal((byte?)5, after[id].Year));
+            Assert.All(ids, id => Assert.Equal((ulong?)7, after[id].IdSkillOne));
+        }
+
+        [Fact]
         public void Team_InsertSelectUpdateDelete_ThroughSqlTable()
         {
             var handler = new SqlHandler(_parameters);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO.Pipes;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Server.Sql;
 using Server.Sql.Filter;
@@ -25,6 +26,22 @@ namespace ShadowScheduler.Tests
     public class SeasonTests
     {
         private readonly Random _random = new Random(14);
+
+        /// <summary>Keeps the scheduler's log lines that tell of a failed or re-planned task.</summary>
+        private class FailedTasks : BitFactory.Logging.Logger
+        {
+            public readonly List<string> Lines = new List<string>();
+            private string _begun;
+
+            protected override bool DoLog(BitFactory.Logging.LogEntry logEntry)
+            {
+                if (logEntry.Message.Contains("Task Failed") || logEntry.Message.Contains("Re-Planned"))
+                    Lines.Add(_begun + " -> " + logEntry.Message);
+                if (logEntry.Message.Contains("Begin Task"))
+                    _begun = logEntry.Message;
+                return true;
+            }
+        }
 
         /// <summary>One next day: NextStep, then Received (PlayMatch first on a match day) for each pass until NewDay.</summary>
         private static void NextDay(bool matchDay, Action eachPass)
@@ -117,6 +134,8 @@ namespace ShadowScheduler.Tests
         [Fact]
         public void AWorldPlaysItsFirstSeasonAndIntoTheSecond()
         {
+            var failed = new FailedTasks();
+            typeof(Program).GetField("logger", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, failed);
             var world = SchedulerTests.CreateWorld(SchedulerTests.NewRoot());
             Func<SqlInfoCurrent> now = () => SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(new SqlFilter(), world);
             Func<uint, List<SqlSchedulerTask>> tasksOf = season => SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(
@@ -124,12 +143,6 @@ namespace ShadowScheduler.Tests
             SqlInfoCurrent current = now();
             uint first = current.Season.Value;
 
-            // The players the world was made with have faces (FaceGen=1 in config_custom_lite.txt);
-            // the pro league's year-1 players came from the university pool.
-            var faces = SqlQuery.Select<SqlTablePlayerFace, SqlDictionaryPlayerFace>(world).DataList.Select(f => f.IdPlayer).ToList();
-            var made = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(new SqlFilterPlayer { League = TypeLeague.PRO }, world).DataList.Where(p => p.Year > 1).ToList();
-            Assert.NotEmpty(made);
-            Assert.All(made, p => Assert.Contains((ulong?)p.Id, faces));
             List<SqlSchedulerTask> lastOfFirstSeason = null;
             Dictionary<ulong, SqlPlayer> beforeEnd = null;
 
@@ -155,7 +168,9 @@ namespace ShadowScheduler.Tests
                 current = now();
             }
 
-            // Season 1: every task done, the end-of-day task on each of the 27 days.
+            // No task failed or was re-planned, and season 1's tasks all ended done, the end-of-day
+            // task on each of the 27 days.
+            Assert.Empty(failed.Lines);
             Assert.Empty(lastOfFirstSeason.Where(t => t.TypeStatus != TypeStatus.DONE)
                 .Select(t => t.TypeTask + " " + t.TypeLeague + " day " + (int)t.Day + " hour " + t.Hour + " " + t.TypeStatus));
             Assert.Equal(Enumerable.Range(1, 27), lastOfFirstSeason.Where(t => t.TypeTask == TypeTask.END_DAY && t.Hour == 24 && t.TypeLeague == TypeLeague.PRO)
@@ -201,6 +216,12 @@ namespace ShadowScheduler.Tests
             // The season's end aged every pro player of a team by a year.
             var after = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(world).Data;
             Assert.All(beforeEnd.Values.Where(p => p.IdTeam != 0), p => Assert.Equal(p.Year + 1, after[p.Id].Year));
+
+            // Every player has a face (FaceGen=1 in config_custom_lite.txt): those the world was made
+            // with, and the university pool the season's end made when it moved the last to the pros.
+            var faces = new HashSet<ulong?>(SqlQuery.Select<SqlTablePlayerFace, SqlDictionaryPlayerFace>(world).DataList.Select(f => f.IdPlayer));
+            Assert.Contains(after.Values, p => p.TypeLeague == TypeLeague.UNIVERSITY);
+            Assert.All(after.Values, p => Assert.True(faces.Contains(p.Id), p.TypeLeague + " player " + p.Id + " has no face"));
 
             // Season 2 has its calendar, and its first match day has been played.
             Assert.Equal(16 * 16 + 32, SqlQuery.Select<SqlTableStatMatch, SqlDictionaryStatMatch>(new SqlFilterStatMatch { Season = first + 1,

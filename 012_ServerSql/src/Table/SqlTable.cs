@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.Linq;
 using System.Text;
 using Server.Sql.Filter;
 using Server.Sql.Object;
@@ -226,17 +227,20 @@ namespace Server.Sql.Table
         {
             List<StringBuilder> result = new List<StringBuilder>();
 
+            // Each row's values pair with its statement's fields by index, and a row leaves out its
+            // unset fields: rows with the same fields go together, and a statement ends where they change.
+            var rows = sqlDictionary.DataList.GroupBy(t => string.Join(",", GetUpdateField(t))).SelectMany(g => g).ToList();
             int indexQuery = 0;
-            while (indexQuery < sqlDictionary.DataList.Count)
+            while (indexQuery < rows.Count)
             {
                 StringBuilder query = new StringBuilder();
                 int i = 0;
                 List<StringBuilder> querySub = new List<StringBuilder>();
                 List<string> valueSub = new List<string>();
                 List<string> fieldSub = new List<string>();
-                while (indexQuery < sqlDictionary.DataList.Count && query.Length < 1024 * 1024 * 8)
+                while (indexQuery < rows.Count && query.Length < 1024 * 1024 * 8)
                 {
-                    var t = sqlDictionary.DataList[indexQuery++];
+                    var t = rows[indexQuery++];
                     if (i == 0)
                     {
                         querySub = new List<StringBuilder>();
@@ -259,7 +263,7 @@ namespace Server.Sql.Table
                         querySub[indexField].Append(" " + "WHEN" + " " + t.Id + " " + "THEN" + " " + valueSub[indexField]);
                     }
 
-                    if (i == 495)
+                    if (i == 495 || (indexQuery < rows.Count && !GetUpdateField(rows[indexQuery]).SequenceEqual(fieldSub)))
                     {
                         i = 0;
 

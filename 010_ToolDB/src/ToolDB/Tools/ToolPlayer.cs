@@ -430,7 +430,7 @@ namespace ToolDB.Tools
             // Team id 0 makes all these players unsigned; with the IA league they skip evolution.
             GenerateRoster(128, 0, idWorld, TypeLeague.COLLEGE, null, null, sqlPlayerDic, playerTypeDic, playerNameDic, playerSurnameDic, rand, sqlHandler);
             
-            return SqlQuery.Insert<SqlTablePlayerAllField, SqlPlayerAllField>(sqlPlayerDic, sqlHandler);
+            return InsertPool(sqlPlayerDic, idWorld, TypeLeague.COLLEGE, sqlHandler);
         }
 
         /// <summary>
@@ -462,7 +462,23 @@ namespace ToolDB.Tools
             // moves into the pro league's draft.
             GenerateRoster(16, 0, idWorld, TypeLeague.UNIVERSITY, null, null, sqlPlayerDic, playerTypeDic, playerNameDic, playerSurnameDic, rand, sqlHandler);
             
-            return SqlQuery.Insert<SqlTablePlayerAllField, SqlPlayerAllField>(sqlPlayerDic, sqlHandler);
+            return InsertPool(sqlPlayerDic, idWorld, TypeLeague.UNIVERSITY, sqlHandler);
+        }
+
+        /// <summary>
+        /// Inserts a new unsigned pool; with FaceGen=1 its players get their faces, as
+        /// GenerateTeamPlayers' players do. The league's unsigned players are the new pool: the
+        /// season's end moved the one before out of the league.
+        /// </summary>
+        static private StatusInfo InsertPool(SqlDictionary<SqlPlayerAllField> sqlPlayerDic, ulong idWorld, TypeLeague typeLeague, SqlHandler sqlHandler)
+        {
+            StatusInfo status = SqlQuery.Insert<SqlTablePlayerAllField, SqlPlayerAllField>(sqlPlayerDic, sqlHandler);
+            if (!status.Status || !ShadowScheduler.Program.DoFaceGen)
+                return status;
+            SqlFilterPlayer sqlFilterPlayer = new SqlFilterPlayer { IdWorld = idWorld, League = typeLeague, IdTeam = 0 };
+            if (!GeneratePlayerFaces(SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(sqlFilterPlayer, sqlHandler).DataList, sqlHandler))
+                return new StatusInfo("ERROR_FACES");
+            return status;
         }
 
         /// <summary>
