@@ -55,11 +55,15 @@ namespace ShadowScheduler.Tests
             var start = new ProcessStartInfo("mono", "ShadowScheduler.exe World " + idWorld) { WorkingDirectory = Out, UseShellExecute = false };
             start.EnvironmentVariables["XDG_CONFIG_HOME"] = root;
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            // Under Mono the pipe is a socket in the temp folder, and this process's scheduler of the
+            // other tests holds it there: the program gets a temp folder of its own, and the pipe
+            // is found there by its path.
+            start.EnvironmentVariables["TMPDIR"] = root;
             using (var scheduler = Process.Start(start))
             {
                 try
                 {
-                    using (var pipe = new NamedPipeClientStream(".", "ClientSchedulerPipe", PipeDirection.InOut, PipeOptions.None))
+                    using (var pipe = new NamedPipeClientStream(".", Path.Combine(root, "CoreFxPipe_ClientSchedulerPipe"), PipeDirection.InOut, PipeOptions.None))
                     {
                         pipe.Connect(120000);
                         var stream = new StreamString(pipe);
