@@ -229,7 +229,8 @@ namespace Server.Sql.Table
 
             // Each row's values pair with its statement's fields by index, and a row leaves out its
             // unset fields: rows with the same fields go together, and a statement ends where they change.
-            var rows = sqlDictionary.DataList.GroupBy(t => string.Join(",", GetUpdateField(t))).SelectMany(g => g).ToList();
+            var rows = sqlDictionary.DataList.GroupBy(t => string.Join(",", GetUpdateField(t)))
+                .SelectMany(g => g.Select(t => new KeyValuePair<string, T>(g.Key, t))).ToList();
             int indexQuery = 0;
             while (indexQuery < rows.Count)
             {
@@ -240,7 +241,7 @@ namespace Server.Sql.Table
                 List<string> fieldSub = new List<string>();
                 while (indexQuery < rows.Count && query.Length < 1024 * 1024 * 8)
                 {
-                    var t = rows[indexQuery++];
+                    var t = rows[indexQuery++].Value;
                     if (i == 0)
                     {
                         querySub = new List<StringBuilder>();
@@ -263,7 +264,7 @@ namespace Server.Sql.Table
                         querySub[indexField].Append(" " + "WHEN" + " " + t.Id + " " + "THEN" + " " + valueSub[indexField]);
                     }
 
-                    if (i == 495 || (indexQuery < rows.Count && !GetUpdateField(rows[indexQuery]).SequenceEqual(fieldSub)))
+                    if (i == 495 || (indexQuery < rows.Count && rows[indexQuery].Key != rows[indexQuery - 1].Key))
                     {
                         i = 0;
 
