@@ -75,10 +75,11 @@ namespace Sanford.StateMachineToolkit
         internal int EventID { get; private set; }
         internal object[] Arguments { get; private set; }
 
+        /// <summary>An event sent with no argument array (Send(id, null)) carries one null argument.</summary>
         internal StateMachineEvent(int eventID, object[] arguments)
         {
             EventID = eventID;
-            Arguments = arguments;
+            Arguments = arguments ?? new object[1];
         }
     }
 
@@ -91,10 +92,12 @@ namespace Sanford.StateMachineToolkit
 
         public int CurrentStateID { get { return CurrentState.stateID; } }
 
-        /// <summary>Starts in the initial state, with no pending event, running its entry handler on data.</summary>
+        /// <summary>
+        /// Starts in the initial state, running its entry handler on data. Events already pending
+        /// stay queued and are handled by the next Execute; Reset is what drops them.
+        /// </summary>
         public void Initialize(State initialState, StateMachineData data)
         {
-            eventDeque.Clear();
             CurrentState = initialState;
             initialState.ExecuteEntryHandler(data);
         }

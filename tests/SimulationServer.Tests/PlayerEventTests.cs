@@ -1,0 +1,45 @@
+using Sanford.StateMachineToolkit;
+using SimulationServer.Simulation;
+using SimulationServer.Simulation.Events;
+using Xunit;
+
+namespace SimulationServer.Tests
+{
+    /// <summary>
+    /// A player's Pursuit sent as PlayerLogicDefense sends it, through AbstractPlayerFSMData's
+    /// Send with no argument, queued before the machine is initialised (as Match.EnterPlacement
+    /// queues the ball's Placement before BallFSM.InitData). PlayerLogicFSMData, AbstractPlayerLogic,
+    /// BallData and BallFSM hold Media3D fields, so the data is a bare AbstractPlayerFSMData and
+    /// the transition is rebuilt with an action that casts args[0] as AbstractPlayerLogic.OnPursuit does.
+    /// </summary>
+    public class PlayerEventTests
+    {
+        private class LogicData : AbstractPlayerFSMData
+        {
+        }
+
+        [Fact]
+        public void APursuitSentWithNoArgumentBeforeInitializeReachesItsActionAfterIt()
+        {
+            var machine = new PassiveStateMachine();
+            var data = new LogicData();
+            var pending = new State((int)AbstractPlayerLogic.StateID.Pending);
+            var pursuit = new State((int)AbstractPlayerLogic.StateID.Pursuit);
+            bool reached = false;
+            EvArgOpponentBallTransmition opponentPass = null;
+            machine.DefineTransition((int)Player.EventID.Pursuit, pending, pursuit, (args, d) =>
+            {
+                opponentPass = (EvArgOpponentBallTransmition)args[0];
+                reached = true;
+            });
+
+            data.Send(Player.EventID.Pursuit);
+            data.Initialize(pending, data);
+            machine.Execute(data);
+
+            Assert.True(reached);
+            Assert.Null(opponentPass);
+            Assert.Equal((int)AbstractPlayerLogic.StateID.Pursuit, data.CurrentStateID);
+        }
+    }
+}
