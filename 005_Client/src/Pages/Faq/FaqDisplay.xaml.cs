@@ -6,24 +6,17 @@ namespace Client.Pages.Faq
 {
     /// <summary>
     /// One question and answer of the FAQ page: the question's button shows or hides the answer.
+    /// The texts come already localized from FaqView, so nothing here is handed to the
+    /// localization.
     /// </summary>
-    public class FaqDisplay : UserControl
+    public partial class FaqDisplay : UserControl
     {
         private LocalizedString _askedQuestion;
         private LocalizedString _answer;
 
-        public Button button { get; private set; }
-        public TextBlock AnswerText { get; private set; }
-
         public FaqDisplay()
         {
-            button = new Button();
-            AnswerText = new TextBlock { Text = "", Visibility = Visibility.Collapsed, TextWrapping = TextWrapping.Wrap };
-            button.Click += (sender, e) => AnswerText.Visibility = AnswerText.Visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
-            StackPanel panel = new StackPanel();
-            panel.Children.Add(button);
-            panel.Children.Add(AnswerText);
-            Content = panel;
+            InitializeComponent();
         }
 
         public LocalizedString AskedQuestion
@@ -36,6 +29,11 @@ namespace Client.Pages.Faq
         {
             get { return _answer; }
             set { _answer = value; AnswerText.Text = value == null ? "" : value.LocalizedValue; }
+        }
+
+        private void OnQuestionClick(object sender, RoutedEventArgs e)
+        {
+            AnswerText.Visibility = AnswerText.Visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
         }
     }
 }
