@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using System.Windows.Data;
 using Client.DataView;
 using Client.Utils;
 using Server.Sql.Object;
@@ -10,18 +9,15 @@ namespace Client
     /// The transfer offer panel of PlayerSummary, over TransfertView: the offer the manager's
     /// team makes for the player shown, a new one while none is saved.
     /// </summary>
-    public class TransfertOffer : UserControl
+    public partial class TransfertOffer : UserControl
     {
-        public TransfertView View { get; private set; }
+        public TransfertView View { get { return this.Resources["TransfertViewDS"] as TransfertView; } }
         public PlayerSummary Owner { get; private set; }
 
         public TransfertOffer()
         {
-            View = new TransfertView();
-            DataContext = View;
-            TextBlock summary = new TextBlock();
-            summary.SetBinding(TextBlock.TextProperty, new Binding("LabelSummary"));
-            Content = summary;
+            InitializeComponent();
+            this.SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, this.Content);
         }
 
         public void Init(ulong idPlayer, SqlTransfert transfert, PlayerSummary owner)

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using System.Windows.Data;
 using Server.Sql;
 
 namespace Client.Pages.ClubStatististic
@@ -7,22 +6,16 @@ namespace Client.Pages.ClubStatististic
     /// <summary>
     /// The team against opponents statistics table (club_statistics.xaml), over StatTeamVsOpponentView:
     /// each statistic with the team's value and the opponents'. The team, season and match type
-    /// set here each ask the view for the statistics again.
+    /// set here each ask the view for the statistics again. Its titles and headers are the view's
+    /// own localized strings, so the table is not handed to the localization.
     /// </summary>
-    public class StatTeamVsOpponent : UserControl
+    public partial class StatTeamVsOpponent : UserControl
     {
-        public StatTeamVsOpponentView View { get; private set; }
+        public StatTeamVsOpponentView View { get { return this.Resources["StatTeamVsOpponentViewDS"] as StatTeamVsOpponentView; } }
 
         public StatTeamVsOpponent()
         {
-            View = new StatTeamVsOpponentView();
-            DataContext = View;
-            DataGrid grid = new DataGrid { AutoGenerateColumns = false, IsReadOnly = true };
-            grid.Columns.Add(new DataGridTextColumn { Binding = new Binding("Title.LocalizedValue") });
-            grid.Columns.Add(new DataGridTextColumn { Header = View.Team.LocalizedValue, Binding = new Binding("TeamValue") });
-            grid.Columns.Add(new DataGridTextColumn { Header = View.Opponents.LocalizedValue, Binding = new Binding("OpponentValue") });
-            grid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Stats"));
-            Content = grid;
+            InitializeComponent();
         }
 
         public ulong IdTeam

@@ -8,13 +8,15 @@ namespace Client
     /// <summary>
     /// One statistic category of the league and club statistics: its header and its ranked lines,
     /// one column per statistic the header names. A line opens its player's summary.
+    /// The owner's view hands it the header and the lines; the statistic columns follow the
+    /// header, so they are added here, after the rank and player columns of the markup.
     /// </summary>
-    public class StatRanking : UserControl
+    public partial class StatRanking : UserControl
     {
+        private const int FixedColumns = 2;
+
         private RanckHeader _header;
         private ObservableCollection<RankLine> _stats;
-        private readonly TextBlock _title = new TextBlock();
-        private readonly DataGrid _grid = new DataGrid { AutoGenerateColumns = false, IsReadOnly = true };
 
         public RanckHeader Header
         {
@@ -30,25 +32,21 @@ namespace Client
 
         public StatRanking()
         {
-            DataContext = this;
-            _grid.SelectionChanged += (sender, e) =>
-            {
-                RankLine line = _grid.SelectedItem as RankLine;
-                if (line != null && line.IdPlayer != 0 && FootUsPage.CurrentPage != null)
-                    FootUsPage.CurrentPage.ShowPlayerSummary(line.IdPlayer, true);
-            };
-            StackPanel panel = new StackPanel();
-            panel.Children.Add(_title);
-            panel.Children.Add(_grid);
-            Content = panel;
+            InitializeComponent();
+        }
+
+        private void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            RankLine line = _grid.SelectedItem as RankLine;
+            if (line != null && line.IdPlayer != 0 && FootUsPage.CurrentPage != null)
+                FootUsPage.CurrentPage.ShowPlayerSummary(line.IdPlayer, true);
         }
 
         private void Build()
         {
             _title.Text = _header == null ? string.Empty : new Client.Utils.LocalizedString(_header.StatGroup.ToString(), false).LocalizedValue;
-            _grid.Columns.Clear();
-            _grid.Columns.Add(new DataGridTextColumn { Binding = new Binding("Rank") });
-            _grid.Columns.Add(new DataGridTextColumn { Binding = new Binding("PlayerProfile") });
+            while (_grid.Columns.Count > FixedColumns)
+                _grid.Columns.RemoveAt(FixedColumns);
             if (_header == null || _header.StatHeader == null)
                 return;
             for (int i = 0; i < _header.StatHeader.Count; i++)
