@@ -1,68 +1,36 @@
 using System.Windows.Controls;
-using System.Windows.Data;
+using Client.DataView;
 using Client.Utils;
-using Client.Utils.Abstract;
-using DataBaseLite;
 using Server.Sql;
-using Server.Sql.Filter;
 using Server.Sql.Object;
 
 namespace Client
 {
     /// <summary>
-    /// A team leaders table (LeadersView); setting the leader type, last, loads its teams: its
-    /// header over the ranked teams and their totals. A team opens its sheet.
+    /// A team leaders table (LeadersView), over TeamLeadersView; setting the leader type, last,
+    /// loads its teams: its header over the ranked teams and their totals. A team opens its sheet.
     /// </summary>
-    public class TeamLeaders : UserControl
+    public partial class TeamLeaders : UserControl
     {
-        private TypeLeaderTeam _typeLeaderTeam;
-        private SqlDictionaryStatLeaderTeam _leaders;
-
-        public TypeMatch TypeMatch { get; set; }
-        public TypeLeague League { get; set; }
-        public ushort Season { get; set; }
-        public LocalizedString Header { get; set; }
-
-        public SqlDictionaryStatLeaderTeam Leaders
-        {
-            get { return _leaders; }
-            private set { _leaders = value; DataContext = null; DataContext = this; }
-        }
-
-        public TypeLeaderTeam TypeLeaderTeam
-        {
-            get { return _typeLeaderTeam; }
-            set
-            {
-                _typeLeaderTeam = value;
-                if (Identifier.Instance.IdWorld == 0)
-                    return;
-                SelectLeaderTeams select = new SelectLeaderTeams();
-                select.Completed += (sender, e) => { if (e.Error == null) Leaders = e.Result; };
-                select.DoWork(new SqlFilterStatAgrLeaderTeam { IdWorld = Identifier.Instance.IdWorld, League = League, Season = Season, TypeLeaderTeam = value, TypeMatch = TypeMatch }, this);
-            }
-        }
+        public TeamLeadersView View { get { return this.Resources["TeamLeadersViewDS"] as TeamLeadersView; } }
 
         public TeamLeaders()
         {
-            DataContext = this;
-            TextBlock header = new TextBlock();
-            header.SetBinding(TextBlock.TextProperty, new Binding("Header.LocalizedValue"));
-            DataGrid grid = new DataGrid { AutoGenerateColumns = false, IsReadOnly = true };
-            grid.Columns.Add(new DataGridTextColumn { Binding = new Binding("Rank") });
-            grid.Columns.Add(new DataGridTextColumn { Binding = new Binding("Profile") });
-            grid.Columns.Add(new DataGridTextColumn { Binding = new Binding("Total") });
-            grid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Leaders.Data.Values"));
-            grid.SelectionChanged += (sender, e) =>
-            {
-                SqlStatLeaderTeam team = grid.SelectedItem as SqlStatLeaderTeam;
-                if (team != null && FootUsPage.CurrentPage != null)
-                    FootUsPage.CurrentPage.ShowTeamSheet(team.IdTeam, true);
-            };
-            StackPanel panel = new StackPanel();
-            panel.Children.Add(header);
-            panel.Children.Add(grid);
-            Content = panel;
+            InitializeComponent();
+        }
+
+        public TypeMatch TypeMatch { get { return View.TypeMatch; } set { View.TypeMatch = value; } }
+        public TypeLeague League { get { return View.League; } set { View.League = value; } }
+        public ushort Season { get { return View.Season; } set { View.Season = value; } }
+        public LocalizedString Header { get { return View.Header; } set { View.Header = value; } }
+        public SqlDictionaryStatLeaderTeam Leaders { get { return View.Leaders; } }
+        public TypeLeaderTeam TypeLeaderTeam { get { return View.TypeLeaderTeam; } set { View.TypeLeaderTeam = value; } }
+
+        private void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            SqlStatLeaderTeam team = (sender as DataGrid).SelectedItem as SqlStatLeaderTeam;
+            if (team != null && FootUsPage.CurrentPage != null)
+                FootUsPage.CurrentPage.ShowTeamSheet(team.IdTeam, true);
         }
     }
 }
