@@ -84,13 +84,15 @@ namespace Client.DataView
             newMail.DoWork(mail);
         }
 
-        /// <summary>A send the data service refuses is said, as a refused delete is.</summary>
+        /// <summary>
+        /// A send the data service refuses is said, as a refused delete is: its message is the
+        /// text id followed by the team or mail id ("ERROR_INSERT_NEW_MAIL TEAMID = 4"), and the
+        /// id alone is shown.
+        /// </summary>
         private void NewMailCompleted(object sender, NewMailCompletedEventArgs e)
         {
-            if (e.Error != null)
-                FootUsPage.CurrentPage.ShowMessageBox("ERROR_ACCESS_DENIED", true);
-            else if (!e.Result.Status)
-                FootUsPage.CurrentPage.ShowMessageBox(e.Result.Message, true);
+            if (!e.Result.Status)
+                FootUsPage.CurrentPage.ShowMessageBox(e.Result.Message.Split(' ')[0], true);
         }
 
         public void DeleteMail(UnitMail mail)
