@@ -401,6 +401,8 @@ namespace Client
             {
                 return;
             }
+            // The typed name goes into the view, which GetManager turns into the manager saved.
+            validationName_Click(sender, e);
 
             // Handlers receive the same shared view object. They see later edits made in the
             // wizard.
