@@ -88,7 +88,13 @@ namespace Client
             Identifier.Instance.City = manager.City;
             Identifier.Instance.IdWorld = (uint)(manager.IdWorld ?? 0);
             Identifier.Instance.TypeLeague = manager.TypeLeague;
+            // A world creation left with Home never reconnected: this connection plays the world.
+            creatingWorld = false;
             worldConnection.DoWork(Identifier.Instance.IdWorld, true, this);
+            // Home (Page.OnHomeClicked) hid the day's controls: a character played shows them again.
+            Page page = Identifier.Instance.Page;
+            if (page != null)
+                page.NextDay.Visibility = page.Home.Visibility = page._menuPageTransition.Visibility = page._faq.Visibility = Visibility.Visible;
             DoTransition(TransitionType.Transition3);
         }
 

@@ -51,6 +51,8 @@ namespace Client
         public override void Show()
         {
             base.Show();
+            // The account's cyans, which LaunchTeamCreate compares with the CreateTeam price.
+            ShopView.Instance.UpdateMoney();
 
             InitPage();
         }
