@@ -1,31 +1,30 @@
-using System.Windows.Controls;
+using System.Windows;
+using Client.DataView;
+using LocalizationLib;
 
 namespace Client
 {
     /// <summary>
     /// The box asking a new game plan name (GamePlanGeneric).
     /// </summary>
-    public class PopupNewName : DialUserControl
+    public partial class PopupNewName : DialUserControl
     {
         public delegate void ValidateHandler(string name);
         public delegate void CancelHandler();
 
-        private readonly TextBox _name = new TextBox();
         private ValidateHandler _validate;
         private CancelHandler _cancel;
         private DialBox.DialBoxChoice _close;
 
+        public PopupNewNameView View
+        {
+            get { return Resources["PopupNewNameViewDS"] as PopupNewNameView; }
+        }
+
         public PopupNewName()
         {
-            Button ok = new Button { Content = "OK" };
-            Button cancel = new Button { Content = "CANCEL" };
-            ok.Click += (sender, e) => { if (_name.Text.Trim().Length > 0) { Close(); _validate(_name.Text.Trim()); } };
-            cancel.Click += (sender, e) => { Close(); _cancel(); };
-            StackPanel panel = new StackPanel();
-            panel.Children.Add(_name);
-            panel.Children.Add(ok);
-            panel.Children.Add(cancel);
-            Content = panel;
+            InitializeComponent();
+            SetValue(LocalizedControl.ControlContentProperty, Content);
         }
 
         public override DialBox.DialBoxChoice Cancel
@@ -37,7 +36,23 @@ namespace Client
         {
             _validate = validate;
             _cancel = cancel;
-            _name.Text = "";
+            View.Name = "";
+        }
+
+        private void OnOk(object sender, RoutedEventArgs e)
+        {
+            string name = (View.Name ?? "").Trim();
+            if (name.Length > 0)
+            {
+                Close();
+                _validate(name);
+            }
+        }
+
+        private void OnCancel(object sender, RoutedEventArgs e)
+        {
+            Close();
+            _cancel();
         }
 
         private void Close()
