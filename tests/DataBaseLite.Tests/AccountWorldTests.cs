@@ -125,5 +125,37 @@ namespace DataBaseLite.Tests
             Assert.Equal((TypeLeague)1, manager.TypeLeague);
             Assert.Equal("Bears", manager.TeamName);
         }
+
+        [Fact]
+        public void InsertManagerUpdateTeamHandler_stores_the_new_manager_with_his_name_and_type_on_his_team()
+        {
+            SqlConnectionParameters world = DataBaseLite.DBConfig.DBConfig.GetWorldParameter(World);
+            SqlHandler handler = new SqlHandler(world);
+            handler.OpenConnection();
+            // A free team with every column SqlTableTeam reads back.
+            string[] fields = new SqlTableTeam().GetField().Split(',').Select(f => f.Trim()).ToArray();
+            Assert.True(handler.SqlExecuteNonQuery("INSERT INTO TableTeam (ID, " + string.Join(", ", fields) + ") VALUES (80, " + string.Join(", ", fields.Select(f => f == "IdWorld" ? "1" : "0")) + ");"));
+            handler.TerminateConnection();
+
+            // PageHandlerCreation.DoCreateManagerProfiler: the wizard's manager (CharacterCreationView.ToSqlManager),
+            // the team picked (CharacterInscription) with the name and city TeamCreation gives it, no avatar.
+            SqlManager manager = new SqlManager { Name = "Ann Lee", Manager = TypeManager.HEAD_COACH, DateCreation = DateTime.Now,
+                CarBuLsLsPr = 20, CarTtNgScTm = 15, CarTgGeOfAn = 25, CarOlMkDfTe = 20, Affinity = 0,
+                IdAccount = 88, IdWorld = World, Philosophy = true, Roster = true, Training = true, Gameplan = true, Titular = true };
+            FullTeam team = new FullTeam { sqlTeam = new SqlTeam(80) { IdWorld = World, Name = "Wolves", City = "Lyon" } };
+            InsertManagerUpdateTeamHandler call = new InsertManagerUpdateTeamHandler();
+            StatusInfo status = DataBaseLiteTests.Run<InsertManagerUpdateTeamHandlerCompletedEventArgs>(h => call.Completed += h, () => call.DoWork(manager, team, null, this, World)).Result;
+            Assert.True(status.Status, status.Message);
+
+            SqlManager stored = Assert.Single(SqlQuery.Select<SqlTableManager, SqlDictionaryManager>(new SqlFilterManager { IdAccount = 88 }, world).Data.Values);
+            Assert.Equal(status.Id, stored.Id);
+            Assert.Equal("Ann Lee", stored.Name);
+            Assert.Equal(TypeManager.HEAD_COACH, stored.Manager);
+            Assert.Equal(80UL, stored.IdTeam);
+            Assert.Equal(25, stored.CarTgGeOfAn);
+            SqlTeam updated = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(world).Data.Values.Single(t => t.Id == 80);
+            Assert.Equal("Wolves", updated.Name);
+            Assert.Equal(stored.Id, updated.IdHeadCoach);
+        }
     }
 }
