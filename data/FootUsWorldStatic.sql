@@ -225,6 +225,14 @@ INSERT INTO TableObjective (Name, TypeManager) VALUES
   ('OBJECTIVE_PLAYOFFS', 2), ('OBJECTIVE_TITLE', 2), ('OBJECTIVE_YOUTH', 2),
   ('OBJECTIVE_DEFENSE_RANK', 3), ('OBJECTIVE_SACKS', 3),
   ('OBJECTIVE_OFFENSE_RANK', 4), ('OBJECTIVE_POINTS', 4);
+-- The team philosophy (PhilosophieView, ToolTraining's game bonus): one chain a side, general
+-- manager (IsOffense), head coach (its IdTypeBonusGM), assistant (its IdTypeBonusHC); the
+-- formations name the assistant of their side (Formation.idTypeBonusAssitant). CONSTANT is a
+-- Localized id; VALUE the bonus ToolTraining gives (5, 10, 15). Id 0 is no bonus.
+INSERT INTO TypeBonusGM (ID, CONSTANT, VALUE, IsOffense) VALUES (1, 'BONUS_GM_OFFENSE', 5, 1), (2, 'BONUS_GM_DEFENSE', 5, 0);
+INSERT INTO TypeBonusHC (ID, CONSTANT, VALUE, IdTypeBonusGM) VALUES (1, 'BONUS_HC_OFFENSE', 10, 1), (2, 'BONUS_HC_DEFENSE', 10, 2);
+INSERT INTO TypeBonusAssitant (ID, CONSTANT, VALUE, IdTypeBonusHC) VALUES (1, 'BONUS_ASSISTANT_OFFENSE', 15, 1),
+  (2, 'BONUS_ASSISTANT_DEFENSE', 15, 2);
 -- The plays a match (011's Match.Init and Play1Game) loads and picks. One play per kind the
 -- match asks for: attack and defence on a normal down (Game_Type group 1 and 2), and the
 -- special teams (group 3, side read off the CONSTANT by SqlJoinGame). Game_Type.ID is the
@@ -237,9 +245,9 @@ INSERT INTO Game_Type (ID, CONSTANT, idGame_Type_Group, FormationFast, Formation
   FormationNormal, FormationWeight, FormationStrong, FormationPower, FormationPrevent, FormationCover)
   SELECT column1, column2, column3, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 FROM (VALUES (4, 'I_FORM', 1), (21, '_4_3', 2),
   (31, 'KICK_OFF', 3), (30, 'PUNT', 3), (32, 'PUNT_RETURN', 3), (34, 'FIELD_GOAL', 3), (35, 'FIELD_GOAL_BLOCK', 3));
-INSERT INTO Formation (ID, CONSTANT, idGame_Type, idTypeBonusAssitant, ReceiverCount) VALUES (1, 'I_FORM', 4, 0, 3),
-  (2, '_4_3', 21, 0, 0), (3, 'KICK_OFF', 31, 0, 0), (4, 'PUNT', 30, 0, 0), (5, 'PUNT_RETURN', 32, 0, 0),
-  (6, 'FIELD_GOAL', 34, 0, 0), (7, 'FIELD_GOAL_BLOCK', 35, 0, 0);
+INSERT INTO Formation (ID, CONSTANT, idGame_Type, idTypeBonusAssitant, ReceiverCount) VALUES (1, 'I_FORM', 4, 1, 3),
+  (2, '_4_3', 21, 2, 0), (3, 'KICK_OFF', 31, 1, 0), (4, 'PUNT', 30, 1, 0), (5, 'PUNT_RETURN', 32, 2, 0),
+  (6, 'FIELD_GOAL', 34, 1, 0), (7, 'FIELD_GOAL_BLOCK', 35, 2, 0);
 INSERT INTO Game (ID, Name, idFormation) VALUES (0, 'KICK_OFF', 3), (1, 'I_FORM_RUN', 1), (2, '4_3_RUSH', 2), (3, 'PUNT', 4),
   (4, 'PUNT_RETURN', 5), (5, 'FIELD_GOAL', 6), (6, 'FIELD_GOAL_BLOCK', 7);
 -- The attack plays in each attack playbook (TeamOperation draws 30 .. 37), the defence plays in

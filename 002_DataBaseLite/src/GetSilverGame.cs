@@ -260,22 +260,20 @@ namespace DataBaseLite
 
     public class SelectFormation
     {
-        private AsyncOperation op;
-
         public event EventHandler<SelectFormationCompletedEventArgs> Completed;
 
         public void DoWork(Server.Sql.Filter.SqlFilterFormation filter, object userState, ulong idWorld)
         {
-            op = AsyncOperationManager.CreateOperation(null);
-            ThreadPool.QueueUserWorkItem(delegate(object o) { PerformWork(filter, userState, idWorld); });
+            AsyncOperation op = AsyncOperationManager.CreateOperation(null);
+            ThreadPool.QueueUserWorkItem(delegate(object o) { PerformWork(filter, userState, idWorld, op); });
         }
 
-        private void PerformWork(Server.Sql.Filter.SqlFilterFormation filter, object userState, ulong idWorld)
+        private void PerformWork(Server.Sql.Filter.SqlFilterFormation filter, object userState, ulong idWorld, AsyncOperation op)
         {
-            PostCompleted(SqlQuery.Select<SqlTableFormation, SqlDictionaryFormation>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+            PostCompleted(SqlQuery.Select<SqlTableFormation, SqlDictionaryFormation>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld)), userState, op);
         }
 
-        private void PostCompleted(SqlDictionaryFormation result, object userState)
+        private void PostCompleted(SqlDictionaryFormation result, object userState, AsyncOperation op)
         {
             op.PostOperationCompleted(delegate(object o) { OnCompleted(new SelectFormationCompletedEventArgs((SqlDictionaryFormation)o, userState)); }, result);
         }

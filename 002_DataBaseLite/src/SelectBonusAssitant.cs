@@ -13,7 +13,6 @@ namespace DataBaseLite
     /// </summary>
     public class SelectBonusAssitant
     {
-        private AsyncOperation op;
         private EventHandler<SelectBonusAssitantCompletedEventArgs> SelectBonusAssitantOperationCompleted;
 
         public event EventHandler<SelectBonusAssitantCompletedEventArgs> Completed
@@ -48,29 +47,28 @@ namespace DataBaseLite
         }
 
         /// <summary>
-        /// op is a single field, so a second call before completion redirects both results to the
-        /// newer operation.
+        /// Each call completes on its own operation, so calls may overlap on one instance.
         /// </summary>
         public void DoWork(SqlFilterBonusAssitant filter, object userState, ulong idWorld)
         {
             // Runs before the pool hop so completion returns to the caller's synchronization
             // context.
-            this.op = AsyncOperationManager.CreateOperation(null);
+            AsyncOperation op = AsyncOperationManager.CreateOperation(null);
             ThreadPool.QueueUserWorkItem(new WaitCallback((o) =>
                 {
-                    this.PerformWork(filter, userState, idWorld);
+                    this.PerformWork(filter, userState, idWorld, op);
                 }));
         }
 
-        private void PerformWork(SqlFilterBonusAssitant filter, object userState, ulong idWorld)
+        private void PerformWork(SqlFilterBonusAssitant filter, object userState, ulong idWorld, AsyncOperation op)
         {
             // idWorld selects the world's connection; the query result is passed on unchanged.
-            this.PostCompleted(Server.Sql.SqlQuery.Select<SqlTableBonusAssitant, SqlDictionaryBonusAssitant>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+            this.PostCompleted(Server.Sql.SqlQuery.Select<SqlTableBonusAssitant, SqlDictionaryBonusAssitant>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld)), userState, op);
         }
 
-        private void PostCompleted(SqlDictionaryBonusAssitant result, object userState)
+        private void PostCompleted(SqlDictionaryBonusAssitant result, object userState, AsyncOperation op)
         {
-            this.op.PostOperationCompleted(new SendOrPostCallback((o) =>
+            op.PostOperationCompleted(new SendOrPostCallback((o) =>
             {
                 this.OnCompleted(new SelectBonusAssitantCompletedEventArgs((SqlDictionaryBonusAssitant) o, userState));
             }), result);

@@ -13,7 +13,6 @@ namespace DataBaseLite
     /// </summary>
     public class SelectBonusGM
     {
-        private AsyncOperation op;
         private EventHandler<SelectBonusGMCompletedEventArgs> SelectBonusGMOperationCompleted;
 
         public event EventHandler<SelectBonusGMCompletedEventArgs> Completed
@@ -48,27 +47,27 @@ namespace DataBaseLite
         }
 
         /// <summary>
-        /// Overlapping calls on one instance overwrite op; keep one pending call per instance.
+        /// Each call completes on its own operation, so calls may overlap on one instance.
         /// </summary>
         public void DoWork(SqlFilterBonusGM filter, object userState, ulong idWorld)
         {
             // Must run before queueing so the caller's context is captured, not the pool thread's.
-            this.op = AsyncOperationManager.CreateOperation(null);
+            AsyncOperation op = AsyncOperationManager.CreateOperation(null);
             ThreadPool.QueueUserWorkItem(new WaitCallback((o) =>
                 {
-                    this.PerformWork(filter, userState, idWorld);
+                    this.PerformWork(filter, userState, idWorld, op);
                 }));
         }
 
-        private void PerformWork(SqlFilterBonusGM filter, object userState, ulong idWorld)
+        private void PerformWork(SqlFilterBonusGM filter, object userState, ulong idWorld, AsyncOperation op)
         {
             // The world's connection parameters come from idWorld; the result is posted unchanged.
-            this.PostCompleted(Server.Sql.SqlQuery.Select<SqlTableBonusGM, SqlDictionaryBonusGM>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+            this.PostCompleted(Server.Sql.SqlQuery.Select<SqlTableBonusGM, SqlDictionaryBonusGM>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld)), userState, op);
         }
 
-        private void PostCompleted(SqlDictionaryBonusGM result, object userState)
+        private void PostCompleted(SqlDictionaryBonusGM result, object userState, AsyncOperation op)
         {
-            this.op.PostOperationCompleted(new SendOrPostCallback((o) =>
+            op.PostOperationCompleted(new SendOrPostCallback((o) =>
                 {
                     this.OnCompleted(new SelectBonusGMCompletedEventArgs((SqlDictionaryBonusGM) o, userState));
                 }), result);

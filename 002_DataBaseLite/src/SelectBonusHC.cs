@@ -13,7 +13,6 @@ namespace DataBaseLite
     /// </summary>
     public class SelectBonusHC
     {
-        private AsyncOperation op;
         private EventHandler<SelectBonusHCCompletedEventArgs> SelectBonusHCOperationCompleted;
 
         public event EventHandler<SelectBonusHCCompletedEventArgs> Completed
@@ -48,27 +47,27 @@ namespace DataBaseLite
         }
 
         /// <summary>
-        /// Starting again before completion replaces op; one pending call per instance.
+        /// Each call completes on its own operation, so calls may overlap on one instance.
         /// </summary>
         public void DoWork(SqlFiterBonusHC filter, object userState, ulong idWorld)
         {
             // Captured on the calling thread so the event is raised back there.
-            this.op = AsyncOperationManager.CreateOperation(null);
+            AsyncOperation op = AsyncOperationManager.CreateOperation(null);
             ThreadPool.QueueUserWorkItem(new WaitCallback((o) =>
                 {
-                    this.PerformWork(filter, userState, idWorld);
+                    this.PerformWork(filter, userState, idWorld, op);
                 }));
         }
 
-        private void PerformWork(SqlFiterBonusHC filter, object userState, ulong idWorld)
+        private void PerformWork(SqlFiterBonusHC filter, object userState, ulong idWorld, AsyncOperation op)
         {
             // Result for the chosen world is posted as returned, including null.
-            this.PostCompleted(Server.Sql.SqlQuery.Select<SqlTableBonusHC, SqlDictionaryBonusHC>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+            this.PostCompleted(Server.Sql.SqlQuery.Select<SqlTableBonusHC, SqlDictionaryBonusHC>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld)), userState, op);
         }
 
-        private void PostCompleted(SqlDictionaryBonusHC result, object userState)
+        private void PostCompleted(SqlDictionaryBonusHC result, object userState, AsyncOperation op)
         {
-            this.op.PostOperationCompleted(new SendOrPostCallback((o) =>
+            op.PostOperationCompleted(new SendOrPostCallback((o) =>
             {
                 this.OnCompleted(new SelectBonusHCCompletedEventArgs((SqlDictionaryBonusHC) o, userState));
             }), result);

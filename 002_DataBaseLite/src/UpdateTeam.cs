@@ -8,20 +8,18 @@ namespace DataBaseLite {
     /// thread's work.
     /// </summary>
     public class UpdateTeam {
-        AsyncOperation op;
-
         public event EventHandler<UpdateTeamCompletedEventArgs> Completed;
 
         public void DoWork(Server.Sql.Object.SqlTeam team, bool inWorld, object userState) {
             // Captures the caller's context for the Completed event.
-            op = AsyncOperationManager.CreateOperation(null);
+            AsyncOperation op = AsyncOperationManager.CreateOperation(null);
 
             ThreadPool.QueueUserWorkItem(delegate(object o) {
-                this.PerformWork(userState, team, inWorld);
+                this.PerformWork(userState, team, inWorld, op);
             });
         }
 
-        private void PerformWork(object userState, Server.Sql.Object.SqlTeam team, bool inWorld) {
+        private void PerformWork(object userState, Server.Sql.Object.SqlTeam team, bool inWorld, AsyncOperation op) {
             // Outside a world the shared world parameter is set to the team's world first, and
             // must be reset after.
             if(!inWorld){
@@ -33,10 +31,10 @@ namespace DataBaseLite {
                 // Restores the parameter to 0 only when this method set it.
                 Handler.MultiBase.Instance.SetWorldParameter(0);
             }
-            this.PostCompleted(statusInfo, userState);
+            this.PostCompleted(statusInfo, userState, op);
         }
 
-        void PostCompleted(Server.Tool.StatusInfo result, object userState) {
+        void PostCompleted(Server.Tool.StatusInfo result, object userState, AsyncOperation op) {
             op.PostOperationCompleted(delegate(object o) {
                 this.OnCompleted(new UpdateTeamCompletedEventArgs((Server.Tool.StatusInfo)o, userState));
             }, result);

@@ -79,8 +79,11 @@ namespace Client
             get.Completed += (sender, e) =>
             {
                 CriteriaList.Clear();
-                if (e.Error != null || e.Result == null)
+                if (e.Error != null || e.Result == null || !e.Result.StatusInfoValue.Status)
+                {
+                    FootUsPage.CurrentPage.ShowMessageBox(e.Result != null ? e.Result.StatusInfoValue.Message : "ERROR_COM", true);
                     return;
+                }
                 foreach (SqlGamePlanCriteria criteria in e.Result.Data.Values)
                     CriteriaList.Add(new CriteriaListLine { SqlCriteria = criteria, Label = criteria.Name, Content = criteria.Name, IsEnabled = AdvancedGamePlan });
             };
@@ -202,14 +205,19 @@ namespace Client
         public void New(string name)
         {
             AddGamePlanCriteria add = new AddGamePlanCriteria();
-            add.Completed += (sender, e) => Init(_type);
+            add.Completed += (sender, e) =>
+            {
+                if (e.Error != null || e.Result == null)
+                    FootUsPage.CurrentPage.ShowMessageBox("ERROR_ADD_CRITERIA", true);
+                Init(_type);
+            };
             add.DoWork(new SqlGamePlanCriteria { IdTeam = Identifier.Instance.IdTeam, TypeGamePlan = _type, Name = name }, this, Identifier.Instance.IdWorld);
         }
 
         private static bool IsGeneral(SqlGamePlanCriteria criteria)
         {
-            return criteria.TypeAttempt == null && criteria.TypeClock == null && criteria.TypeYardToCover == null
-                && criteria.TypeScore == null && criteria.TypePosition == null;
+            return criteria.TypeAttempt == TypeAttempt.Empty && criteria.TypeClock == TypeClock.Empty && criteria.TypeYardToCover == TypeYardToCover.NONE
+                && criteria.TypeScore == TypeScore.NONE && criteria.TypePosition == TypePosition.NONE;
         }
 
         private void Show(params byte?[] values)

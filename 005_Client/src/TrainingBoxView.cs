@@ -480,12 +480,12 @@ namespace Client
                     _rows[index].SelectedTraining = (TypeTraining)_managerScheme[session][idx].Value;
                     switch (_rows[index].SelectedTraining)
                     {
-                        case TypeTraining.TRAINING_YOURSELF_V_GAME_PLAYER:
-                        case TypeTraining.TRAINING_DUEL_OPPONENT_V_GAME_PLAYER:
-                        case TypeTraining.TRAINING_MIRROR_MATCH_V_GAME_PLAYER:
-                        case TypeTraining.TRAINING_YOURSELF_V_GAME_DOJOSPOT_PLAYER:
-                        case TypeTraining.TRAINING_DUEL_OPPONENT_V_GAME_DOJOSPOT_PLAYER:
-                        case TypeTraining.TRAINING_MIRROR_MATCH_V_GAME_DOJOSPOT_PLAYER:
+                        case TypeTraining.OFFENSIVE_GAME_FIT:
+                        case TypeTraining.SPECIAL_TEAM_GAME_FIT:
+                        case TypeTraining.DEFENSIVE_GAME_FIT:
+                        case TypeTraining.SCRIMMAGE_OFFENSE:
+                        case TypeTraining.SCRIMMAGE_SPECIAL_TEAM:
+                        case TypeTraining.SCRIMMAGE_DEFENSE:
                         {
                             // Game trainings keep only one choice, the saved game; its name comes
                             // from the selector, so Selector must be set before Init runs.
@@ -501,15 +501,15 @@ namespace Client
                     {
                         switch (training.TypeTraining)
                         {
-                            case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_DUEL_OPPONENT_V_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_MIRROR_MATCH_V_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_YOURSELF_V_SAME_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_YOURSELF_V_SAME_GAME_PLAYER:
-                            case TypeTraining.TRAINING_DUEL_ALLY_V_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_DUEL_ALLY_V_GAME_PLAYER:
-                            case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_GAME_PLAYER:
+                            case TypeTraining.TEAM_PLAY:
+                            case TypeTraining.ARM_TECHNIC:
+                            case TypeTraining.HAND_TECHNIC:
+                            case TypeTraining.FOOT_TECHNIC:
+                            case TypeTraining.KICK_TECHNIC:
+                            case TypeTraining.PROGRESSION:
+                            case TypeTraining.RECOVERY:
+                            case TypeTraining.STAMINA:
+                            case TypeTraining.CHALLENGE:
                             {
                                 if ((TypePlayerGroup)item.Value == training.TypePlayerGroup1)
                                 {
@@ -517,12 +517,12 @@ namespace Client
                                 }
                                 break;
                             }
-                            case TypeTraining.TRAINING_YOURSELF_V_GAME_PLAYER:
-                            case TypeTraining.TRAINING_DUEL_OPPONENT_V_GAME_PLAYER:
-                            case TypeTraining.TRAINING_MIRROR_MATCH_V_GAME_PLAYER:
-                            case TypeTraining.TRAINING_YOURSELF_V_GAME_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_DUEL_OPPONENT_V_GAME_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_MIRROR_MATCH_V_GAME_DOJOSPOT_PLAYER:
+                            case TypeTraining.OFFENSIVE_GAME_FIT:
+                            case TypeTraining.SPECIAL_TEAM_GAME_FIT:
+                            case TypeTraining.DEFENSIVE_GAME_FIT:
+                            case TypeTraining.SCRIMMAGE_OFFENSE:
+                            case TypeTraining.SCRIMMAGE_SPECIAL_TEAM:
+                            case TypeTraining.SCRIMMAGE_DEFENSE:
                             {
                                 if ((uint)item.Value == training.IdGame)
                                 {
@@ -530,14 +530,14 @@ namespace Client
                                 }
                                 break;
                             }
-                            case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_PLAYER:
-                            case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_ARTIFICIAL_INTELLIGENCE:
-                            case TypeTraining.TRAINING_DUEL_ALLY_V_PLAYER:
-                            case TypeTraining.TRAINING_DUEL_ALLY_V_ARTIFICIAL_INTELLIGENCE:
-                            case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_PLAYER:
-                            case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_ARTIFICIAL_INTELLIGENCE:
-                            case TypeTraining.TRAINING_DUEL_OPPONENT_V_PLAYER:
-                            case TypeTraining.TRAINING_DUEL_OPPONENT_V_ARTIFICIAL_INTELLIGENCE:
+                            case TypeTraining.OFFENSIVE_PLAYER_ANALYSIS:
+                            case TypeTraining.DEFENSIVE_PLAYER_ANALYSIS:
+                            case TypeTraining.OFFENSIVE_PLAYER_FIT:
+                            case TypeTraining.ADVISE_DEFENSIVE_PLAYER:
+                            case TypeTraining.DEFENSIVE_PLAYER_FIT:
+                            case TypeTraining.CHOOSE_OFFENSIVE_LEADER:
+                            case TypeTraining.ADVISE_OFFENSIVE_PLAYER:
+                            case TypeTraining.CHOOSE_DEFENSIVE_LEADER:
                             {
                                 if (item.Value == training.IdPlayer)
                                 {
@@ -586,15 +586,15 @@ namespace Client
             
             switch (row.SelectedTraining)
             {
-                case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_DOJOSPOT_PLAYER:
-                case TypeTraining.TRAINING_DUEL_OPPONENT_V_DOJOSPOT_PLAYER:
-                case TypeTraining.TRAINING_MIRROR_MATCH_V_DOJOSPOT_PLAYER:
-                case TypeTraining.TRAINING_YOURSELF_V_SAME_DOJOSPOT_PLAYER:
-                case TypeTraining.TRAINING_YOURSELF_V_SAME_GAME_PLAYER:
-                case TypeTraining.TRAINING_DUEL_ALLY_V_DOJOSPOT_PLAYER:
-                case TypeTraining.TRAINING_DUEL_ALLY_V_GAME_PLAYER:
-                case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_DOJOSPOT_PLAYER:
-                case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_GAME_PLAYER:
+                case TypeTraining.TEAM_PLAY:
+                case TypeTraining.ARM_TECHNIC:
+                case TypeTraining.HAND_TECHNIC:
+                case TypeTraining.FOOT_TECHNIC:
+                case TypeTraining.KICK_TECHNIC:
+                case TypeTraining.PROGRESSION:
+                case TypeTraining.RECOVERY:
+                case TypeTraining.STAMINA:
+                case TypeTraining.CHALLENGE:
                     // Group choices are offered only to team managers and their assistants; other
                     // managers see just the empty entry.
                     if (_managerType == TypeManager.HEAD_COACH || _managerType == TypeManager.ASSIST_ATT)
@@ -612,7 +612,7 @@ namespace Client
                     }
                     break;
 
-                case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_PLAYER:
+                case TypeTraining.OFFENSIVE_PLAYER_ANALYSIS:
                     foreach (SqlPlayer player in OpponentPlayers.Data.Values)
                     {
                         // Only players whose type lies in this inclusive range are listed; this
@@ -625,7 +625,7 @@ namespace Client
                     }
                     break;
 
-                case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_ARTIFICIAL_INTELLIGENCE:
+                case TypeTraining.DEFENSIVE_PLAYER_ANALYSIS:
                     foreach (SqlPlayer player in OpponentPlayers.Data.Values)
                     {
                         if (player.IdPlayerType >= Player_Type.QB
@@ -636,9 +636,9 @@ namespace Client
                     }
                     break;
 
-                case TypeTraining.TRAINING_DUEL_ALLY_V_PLAYER:
-                case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_PLAYER:
-                case TypeTraining.TRAINING_DUEL_OPPONENT_V_PLAYER:
+                case TypeTraining.OFFENSIVE_PLAYER_FIT:
+                case TypeTraining.DEFENSIVE_PLAYER_FIT:
+                case TypeTraining.ADVISE_OFFENSIVE_PLAYER:
                     foreach (SqlPlayer player in Players.Data.Values)
                     {
                         if (player.IdPlayerType >= Player_Type.QB
@@ -649,9 +649,9 @@ namespace Client
                     }
                     break;
 
-                case TypeTraining.TRAINING_DUEL_ALLY_V_ARTIFICIAL_INTELLIGENCE:
-                case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_ARTIFICIAL_INTELLIGENCE:
-                case TypeTraining.TRAINING_DUEL_OPPONENT_V_ARTIFICIAL_INTELLIGENCE:
+                case TypeTraining.ADVISE_DEFENSIVE_PLAYER:
+                case TypeTraining.CHOOSE_OFFENSIVE_LEADER:
+                case TypeTraining.CHOOSE_DEFENSIVE_LEADER:
                     foreach (SqlPlayer player in Players.Data.Values)
                     {
                         if (player.IdPlayerType >= Player_Type.QB
@@ -684,12 +684,12 @@ namespace Client
                     _rows[index].SelectedTraining = (TypeTraining)_managerScheme[session][idx].Value;
                     switch (_rows[index].SelectedTraining)
                     {
-                        case TypeTraining.TRAINING_YOURSELF_V_GAME_PLAYER:
-                        case TypeTraining.TRAINING_DUEL_OPPONENT_V_GAME_PLAYER:
-                        case TypeTraining.TRAINING_MIRROR_MATCH_V_GAME_PLAYER:
-                        case TypeTraining.TRAINING_YOURSELF_V_GAME_DOJOSPOT_PLAYER:
-                        case TypeTraining.TRAINING_DUEL_OPPONENT_V_GAME_DOJOSPOT_PLAYER:
-                        case TypeTraining.TRAINING_MIRROR_MATCH_V_GAME_DOJOSPOT_PLAYER:
+                        case TypeTraining.OFFENSIVE_GAME_FIT:
+                        case TypeTraining.SPECIAL_TEAM_GAME_FIT:
+                        case TypeTraining.DEFENSIVE_GAME_FIT:
+                        case TypeTraining.SCRIMMAGE_OFFENSE:
+                        case TypeTraining.SCRIMMAGE_SPECIAL_TEAM:
+                        case TypeTraining.SCRIMMAGE_DEFENSE:
                             {
                                 LocalizedDisplayField gameField = new LocalizedDisplayField((ulong)training.IdGame.Value, string.Empty, true);
                             gameField.Display = Selector.GetFullGameName((uint)gameField.Value);
@@ -701,15 +701,15 @@ namespace Client
                     {
                         switch( training.TypeTraining )
                         {                           
-                            case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_DUEL_OPPONENT_V_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_MIRROR_MATCH_V_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_YOURSELF_V_SAME_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_YOURSELF_V_SAME_GAME_PLAYER:
-                            case TypeTraining.TRAINING_DUEL_ALLY_V_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_DUEL_ALLY_V_GAME_PLAYER:
-                            case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_GAME_PLAYER:
+                            case TypeTraining.TEAM_PLAY:
+                            case TypeTraining.ARM_TECHNIC:
+                            case TypeTraining.HAND_TECHNIC:
+                            case TypeTraining.FOOT_TECHNIC:
+                            case TypeTraining.KICK_TECHNIC:
+                            case TypeTraining.PROGRESSION:
+                            case TypeTraining.RECOVERY:
+                            case TypeTraining.STAMINA:
+                            case TypeTraining.CHALLENGE:
                                 {
                                     if ( (TypePlayerGroup)item.Value == training.TypePlayerGroup1 )
                                     {
@@ -721,12 +721,12 @@ namespace Client
                                     }
                                     break;
                                 }
-                            case TypeTraining.TRAINING_YOURSELF_V_GAME_PLAYER:
-                            case TypeTraining.TRAINING_DUEL_OPPONENT_V_GAME_PLAYER:
-                            case TypeTraining.TRAINING_MIRROR_MATCH_V_GAME_PLAYER:
-                            case TypeTraining.TRAINING_YOURSELF_V_GAME_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_DUEL_OPPONENT_V_GAME_DOJOSPOT_PLAYER:
-                            case TypeTraining.TRAINING_MIRROR_MATCH_V_GAME_DOJOSPOT_PLAYER:
+                            case TypeTraining.OFFENSIVE_GAME_FIT:
+                            case TypeTraining.SPECIAL_TEAM_GAME_FIT:
+                            case TypeTraining.DEFENSIVE_GAME_FIT:
+                            case TypeTraining.SCRIMMAGE_OFFENSE:
+                            case TypeTraining.SCRIMMAGE_SPECIAL_TEAM:
+                            case TypeTraining.SCRIMMAGE_DEFENSE:
                                 {
                                     if ( (uint)item.Value == training.IdGame )
                                     {
@@ -735,14 +735,14 @@ namespace Client
                                     }
                                     break;
                                 }
-                            case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_PLAYER:
-                            case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_ARTIFICIAL_INTELLIGENCE:
-                            case TypeTraining.TRAINING_DUEL_ALLY_V_PLAYER:
-                            case TypeTraining.TRAINING_DUEL_ALLY_V_ARTIFICIAL_INTELLIGENCE:
-                            case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_PLAYER:
-                            case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_ARTIFICIAL_INTELLIGENCE:
-                            case TypeTraining.TRAINING_DUEL_OPPONENT_V_PLAYER:
-                            case TypeTraining.TRAINING_DUEL_OPPONENT_V_ARTIFICIAL_INTELLIGENCE:
+                            case TypeTraining.OFFENSIVE_PLAYER_ANALYSIS:
+                            case TypeTraining.DEFENSIVE_PLAYER_ANALYSIS:
+                            case TypeTraining.OFFENSIVE_PLAYER_FIT:
+                            case TypeTraining.ADVISE_DEFENSIVE_PLAYER:
+                            case TypeTraining.DEFENSIVE_PLAYER_FIT:
+                            case TypeTraining.CHOOSE_OFFENSIVE_LEADER:
+                            case TypeTraining.ADVISE_OFFENSIVE_PLAYER:
+                            case TypeTraining.CHOOSE_DEFENSIVE_LEADER:
                                 {
                                     if ( item.Value == training.IdPlayer )
                                     {
@@ -793,15 +793,15 @@ namespace Client
 
                     switch (training.TypeTraining)
                     {
-                        case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_DOJOSPOT_PLAYER:
-                        case TypeTraining.TRAINING_DUEL_OPPONENT_V_DOJOSPOT_PLAYER:
-                        case TypeTraining.TRAINING_MIRROR_MATCH_V_DOJOSPOT_PLAYER:
-                        case TypeTraining.TRAINING_YOURSELF_V_SAME_DOJOSPOT_PLAYER:
-                        case TypeTraining.TRAINING_YOURSELF_V_SAME_GAME_PLAYER:
-                        case TypeTraining.TRAINING_DUEL_ALLY_V_DOJOSPOT_PLAYER:
-                        case TypeTraining.TRAINING_DUEL_ALLY_V_GAME_PLAYER:
-                        case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_DOJOSPOT_PLAYER:
-                        case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_GAME_PLAYER:
+                        case TypeTraining.TEAM_PLAY:
+                        case TypeTraining.ARM_TECHNIC:
+                        case TypeTraining.HAND_TECHNIC:
+                        case TypeTraining.FOOT_TECHNIC:
+                        case TypeTraining.KICK_TECHNIC:
+                        case TypeTraining.PROGRESSION:
+                        case TypeTraining.RECOVERY:
+                        case TypeTraining.STAMINA:
+                        case TypeTraining.CHALLENGE:
                         {
                             training.IdPlayer = 0;
                             training.IdGame = 0;
@@ -813,12 +813,12 @@ namespace Client
                                                         training.TypePlayerGroup1 == TypePlayerGroup.P ? TypePlayerGroup.K : TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
                             break;
                         }
-                        case TypeTraining.TRAINING_YOURSELF_V_GAME_PLAYER:
-                        case TypeTraining.TRAINING_DUEL_OPPONENT_V_GAME_PLAYER:
-                        case TypeTraining.TRAINING_MIRROR_MATCH_V_GAME_PLAYER:
-                        case TypeTraining.TRAINING_YOURSELF_V_GAME_DOJOSPOT_PLAYER:
-                        case TypeTraining.TRAINING_DUEL_OPPONENT_V_GAME_DOJOSPOT_PLAYER:
-                        case TypeTraining.TRAINING_MIRROR_MATCH_V_GAME_DOJOSPOT_PLAYER:
+                        case TypeTraining.OFFENSIVE_GAME_FIT:
+                        case TypeTraining.SPECIAL_TEAM_GAME_FIT:
+                        case TypeTraining.DEFENSIVE_GAME_FIT:
+                        case TypeTraining.SCRIMMAGE_OFFENSE:
+                        case TypeTraining.SCRIMMAGE_SPECIAL_TEAM:
+                        case TypeTraining.SCRIMMAGE_DEFENSE:
                         {
                             training.IdPlayer = 0;
                             training.IdGame = (uint)row.SelectedChoice.Value;
@@ -826,14 +826,14 @@ namespace Client
                             training.TypePlayerGroup2 = TypePlayerGroup.TYPE_PLAYERGROUPE_UNDEFINED;
                             break;
                         }
-                        case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_PLAYER:
-                        case TypeTraining.TRAINING_YOURSELF_V_OPPONENT_ARTIFICIAL_INTELLIGENCE:
-                        case TypeTraining.TRAINING_DUEL_ALLY_V_PLAYER:
-                        case TypeTraining.TRAINING_DUEL_ALLY_V_ARTIFICIAL_INTELLIGENCE:
-                        case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_PLAYER:
-                        case TypeTraining.TRAINING_MIRROR_MATCH_ALLY_V_ARTIFICIAL_INTELLIGENCE:
-                        case TypeTraining.TRAINING_DUEL_OPPONENT_V_PLAYER:
-                        case TypeTraining.TRAINING_DUEL_OPPONENT_V_ARTIFICIAL_INTELLIGENCE:
+                        case TypeTraining.OFFENSIVE_PLAYER_ANALYSIS:
+                        case TypeTraining.DEFENSIVE_PLAYER_ANALYSIS:
+                        case TypeTraining.OFFENSIVE_PLAYER_FIT:
+                        case TypeTraining.ADVISE_DEFENSIVE_PLAYER:
+                        case TypeTraining.DEFENSIVE_PLAYER_FIT:
+                        case TypeTraining.CHOOSE_OFFENSIVE_LEADER:
+                        case TypeTraining.ADVISE_OFFENSIVE_PLAYER:
+                        case TypeTraining.CHOOSE_DEFENSIVE_LEADER:
                         {
                             training.IdPlayer = (ulong)row.SelectedChoice.Value;
                             training.IdGame = 0;
@@ -857,6 +857,10 @@ namespace Client
         {
             LoadingManager.Instance.StopWaiting();
             registerTraining.Completed -= _RegisterTrainingCompleted;
+            // A failed save says so (its status message is a Localized id); the stored plan is
+            // then shown again.
+            if (e.Error != null || e.Result == null || !e.Result.Status)
+                FootUsPage.CurrentPage.ShowMessageBox(e.Result != null && e.Result.Message != null ? e.Result.Message : "ERROR_COM", true);
             // The save is not read back here; the flag tells the owner to reload the trainings.
             ReloadRequiered = true;
         }
@@ -872,26 +876,26 @@ namespace Client
             {
                 switch (_currentRow.SelectedTraining)
                 {
-                    case TypeTraining.TRAINING_MIRROR_MATCH_V_GAME_PLAYER:
-                    case TypeTraining.TRAINING_MIRROR_MATCH_V_GAME_DOJOSPOT_PLAYER:
+                    case TypeTraining.DEFENSIVE_GAME_FIT:
+                    case TypeTraining.SCRIMMAGE_DEFENSE:
                         // The drop-down closes before the picker shows, so both are not open at
                         // once.
                         currentCombo.IsDropDownOpen = false;
-                        Selector.Show( TypeGameGroup.TRAINING_GAME_CHOICE_GROUP_BOXER
+                        Selector.Show( TypeGameGroup.DEFENSIVE
                                      , new GameValidation( _OnGameSelection )
                                      , (uint)(_currentRow.SelectedChoice != null ? _currentRow.SelectedChoice.Value : 0) );
                         break;
-                    case TypeTraining.TRAINING_YOURSELF_V_GAME_PLAYER:
-                    case TypeTraining.TRAINING_YOURSELF_V_GAME_DOJOSPOT_PLAYER:
+                    case TypeTraining.OFFENSIVE_GAME_FIT:
+                    case TypeTraining.SCRIMMAGE_OFFENSE:
                         currentCombo.IsDropDownOpen = false;
-                        Selector.Show( TypeGameGroup.TRAINING_GAME_CHOICE_GROUP_CONTROLLER
+                        Selector.Show( TypeGameGroup.OFFENSIVE
                                      , new GameValidation( _OnGameSelection )
                                      , (uint)(_currentRow.SelectedChoice != null ? _currentRow.SelectedChoice.Value : 0) );
                         break;
-                    case TypeTraining.TRAINING_DUEL_OPPONENT_V_GAME_PLAYER:
-                    case TypeTraining.TRAINING_DUEL_OPPONENT_V_GAME_DOJOSPOT_PLAYER:
+                    case TypeTraining.SPECIAL_TEAM_GAME_FIT:
+                    case TypeTraining.SCRIMMAGE_SPECIAL_TEAM:
                         currentCombo.IsDropDownOpen = false;
-                        Selector.Show( TypeGameGroup.TRAINING_GAME_CHOICE_GROUP_RACQUET
+                        Selector.Show( TypeGameGroup.SPECIAL
                                      , new GameValidation( _OnGameSelection )
                                      , (uint)(_currentRow.SelectedChoice != null ? _currentRow.SelectedChoice.Value : 0) );
                         break;

@@ -21,8 +21,6 @@ namespace Server.Sql {
 		PRACTICE_DEF,
 		P,
 		K,
-		PRACTICE_SPE,
-		// The game choices of the training box (TrainingBoxView).
-		TRAINING_GAME_CHOICE_GROUP_BOXER, TRAINING_GAME_CHOICE_GROUP_CONTROLLER, TRAINING_GAME_CHOICE_GROUP_RACQUET
+		PRACTICE_SPE
 	}
 }

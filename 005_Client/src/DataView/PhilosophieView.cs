@@ -66,6 +66,7 @@ namespace Client.DataView
                 selectBonusHC.Completed += new EventHandler<DataBaseLite.SelectBonusHCCompletedEventArgs>(SelectBonusHCCompleted);
                 selectBonusAssitant.Completed += new EventHandler<DataBaseLite.SelectBonusAssitantCompletedEventArgs>(SelectBonusAssitantCompleted);
                 selectFormation.Completed += new EventHandler<DataBaseLite.SelectFormationCompletedEventArgs>(SelectFormationCompleted);
+                updateTeam.Completed += new EventHandler<DataBaseLite.UpdateTeamCompletedEventArgs>(UpdateTeamCompleted);
             }
             // These static events keep a reference to this view for as long as the process runs,
             // because nothing here unsubscribes.
@@ -308,7 +309,7 @@ namespace Client.DataView
                         _team.IdTypeBonusHC = (byte)HCBonusSelected.Id;
                         _team.IdTypeBonusAssitant = (byte)_AssitantBonusSelected.Id;
                         // StartWaiting is called twice on this path, once for the formations and
-                        // once for the update; the update's matching stop is not in this class.
+                        // once for the update; UpdateTeamCompleted stops the second.
                         LoadingManager.Instance.StartWaiting();
                         updateTeam.DoWork(_team, true, this);
                     }
@@ -628,6 +629,13 @@ namespace Client.DataView
                 }
                 LoadingManager.Instance.StopWaiting();
             }
+        }
+
+        void UpdateTeamCompleted(object sender, DataBaseLite.UpdateTeamCompletedEventArgs e)
+        {
+            if (e.Error != null || e.Result == null || !e.Result.Status)
+                FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
+            LoadingManager.Instance.StopWaiting();
         }
 
         /// <summary>

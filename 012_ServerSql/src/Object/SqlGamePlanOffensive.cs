@@ -27,10 +27,16 @@ namespace Server.Sql.Object
             Id = id;
         }
 
+        /// <summary>
+        /// A new plan: each share at the middle (50) and no formation, the values
+        /// SqlTableGamePlanOffensive writes as they are.
+        /// </summary>
         public SqlGamePlanOffensive(ulong idTeam, ulong idCriteria)
             : base(idTeam, idCriteria)
         {
             TypeGamePlan = TypeGamePlan.OFFENSE;
+            PassVsRun = TackleVsLine = DirectVsFeint = RbVSFb = BlockVSTrace = ShortVsMiddleLong = 50;
+            TypeFormation = Server.Sql.TypeFormation.Empty;
         }
     }
 }
