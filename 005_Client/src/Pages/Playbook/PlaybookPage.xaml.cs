@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using Client.DataView;
 using Server.Sql;
 using Server.Sql.FullObject;
@@ -11,26 +10,23 @@ namespace Client.Pages.Playbook
     /// A playbook page (PlaybookOffensive, PlaybookDefensive): the games of one group, as
     /// PlaybookCommon loads them, and the one picked drawn on a PlaybookDisplay.
     /// </summary>
-    public class PlaybookPage : FootUsPage
+    public partial class PlaybookPage : FootUsPage
     {
         private readonly TypeGameGroup _group;
-        private readonly ListBox _games = new ListBox { DisplayMemberPath = "Name", MinWidth = 200 };
-        private readonly PlaybookDisplay _display = new PlaybookDisplay();
 
         public PlaybookPage(TypeGameGroup group)
         {
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
             _group = group;
             _display.Init(group);
-            _games.SelectionChanged += (sender, e) =>
-            {
-                SqlFullGame game = _games.SelectedItem as SqlFullGame;
-                if (game != null)
-                    _display.UpdateDisplayGame(game);
-            };
-            StackPanel panel = new StackPanel { Orientation = Orientation.Horizontal };
-            panel.Children.Add(new ScrollViewer { Content = _games });
-            panel.Children.Add(_display);
-            Content = panel;
+        }
+
+        private void OnGameSelected(object sender, SelectionChangedEventArgs e)
+        {
+            SqlFullGame game = _games.SelectedItem as SqlFullGame;
+            if (game != null)
+                _display.UpdateDisplayGame(game);
         }
 
         public override void Show()

@@ -1,8 +1,6 @@
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
-using System.Windows.Data;
 using Client.Utils;
 using DataBaseLite;
 using Server.Sql;
@@ -17,58 +15,44 @@ namespace Client.Pages.GamePlan
     /// choice for attack and for defence, the offensive sliders (0 to 4) and the defensive ones
     /// (5 and 6), reset to the recommended values, and a save (UpdateGamePlanLight).
     /// </summary>
-    public class GamePlanLight : UserControl
+    public partial class GamePlanLight : UserControl
     {
-        public GamePlanLightView View { get; private set; }
-
-        private readonly StackPanel _sliders = new StackPanel { IsEnabled = false };
+        public GamePlanLightView View
+        {
+            get { return Resources["GamePlanLightViewDS"] as GamePlanLightView; }
+        }
 
         public GamePlanLight()
         {
-            View = new GamePlanLightView();
-            DataContext = View;
-            StackPanel panel = new StackPanel();
-            panel.Children.Add(Playbooks("ListTypePlaybookAtt", "InfoTextAtt.LocalizedValue", true));
-            panel.Children.Add(Playbooks("ListTypePlaybookDef", "InfoTextDef.LocalizedValue", false));
-            for (int i = 0; i <= 6; i++)
-            {
-                Slider slider = new Slider { Minimum = 0, Maximum = 100, Width = 200 };
-                slider.SetBinding(RangeBase.ValueProperty, new Binding((i < 5 ? "SliderBindAtt.Slider" : "SliderBindDef.Slider") + i) { Mode = BindingMode.TwoWay });
-                int index = i;
-                slider.ValueChanged += (sender, e) => View.ClampSlider(index, e.NewValue);
-                _sliders.Children.Add(slider);
-            }
-            StackPanel buttons = new StackPanel { Orientation = Orientation.Horizontal };
-            buttons.Children.Add(Action("RESET_ATTACK", View.ResetAttack));
-            buttons.Children.Add(Action("RESET_DEFENSE", View.ResetDefense));
-            buttons.Children.Add(Action("SAVE", Save));
-            _sliders.Children.Add(buttons);
-            panel.Children.Add(_sliders);
-            Content = panel;
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
         }
 
-        private StackPanel Playbooks(string list, string info, bool attack)
+        private void OnPlaybookChanged(object sender, SelectionChangedEventArgs e)
         {
-            ComboBox combo = new ComboBox { MinWidth = 150 };
-            combo.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(list));
-            combo.SelectionChanged += (sender, e) =>
-            {
-                if (combo.SelectedItem is TypeGameClass)
-                    SelectPlaybook((TypeGameClass)combo.SelectedItem, attack);
-            };
-            TextBlock text = new TextBlock { TextWrapping = TextWrapping.Wrap };
-            text.SetBinding(TextBlock.TextProperty, new Binding(info));
-            StackPanel row = new StackPanel { Orientation = Orientation.Horizontal };
-            row.Children.Add(combo);
-            row.Children.Add(text);
-            return row;
+            ComboBox combo = (ComboBox)sender;
+            if (combo.SelectedItem is TypeGameClass)
+                SelectPlaybook((TypeGameClass)combo.SelectedItem, (string)combo.Tag == "Att");
         }
 
-        private static Button Action(string text, System.Action action)
+        private void OnSliderChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            Button button = new Button { Content = text, Margin = new Thickness(2) };
-            button.Click += (sender, e) => action();
-            return button;
+            View.ClampSlider(int.Parse((string)((Slider)sender).Tag), e.NewValue);
+        }
+
+        private void OnResetAttack(object sender, RoutedEventArgs e)
+        {
+            View.ResetAttack();
+        }
+
+        private void OnResetDefense(object sender, RoutedEventArgs e)
+        {
+            View.ResetDefense();
+        }
+
+        private void OnSave(object sender, RoutedEventArgs e)
+        {
+            Save();
         }
 
         /// <summary>
