@@ -73,10 +73,10 @@ namespace DataBaseLite.Account
             StatusInfo status = IsPasswordCorrect(sqlAccountOld);
             if (status.Status)
             {
-                sqlAccountNew.Id = status.Id;
-                sqlAccountNew.Email = Decrypt(sqlAccountNew.Email);
-                sqlAccountNew.Password = Decrypt(sqlAccountNew.Password);
-                status = SqlQuery.Update<SqlTableAccount>(sqlAccountNew, DBConfig.DBConfig.ConnectionParametersCommon);
+                // The account form changes the e-mail and the password, nothing else: cyans come
+                // only through a purchase.
+                SqlAccount update = new SqlAccount { Id = status.Id, Email = Decrypt(sqlAccountNew.Email), Password = Decrypt(sqlAccountNew.Password) };
+                status = SqlQuery.Update<SqlTableAccount>(update, DBConfig.DBConfig.ConnectionParametersCommon);
             }
             return status;
         }

@@ -143,16 +143,23 @@ namespace Client.DataView
                 update.Completed += (sender, e) => CheckDone(e.Error, e.Result);
                 update.DoWork(scout, this, Identifier.Instance.IdWorld);
             }
+            else if (player != null)
+            {
+                // Its insert has not come back yet: the row is written once, and the state
+                // changed meanwhile follows it when its id comes back.
+                player.State = state;
+            }
             else
             {
-                if (player == null)
-                    _list.Add(player = new ScoutedPlayer { IdPlayer = idPlayer });
-                player.State = state;
+                _list.Add(player = new ScoutedPlayer { IdPlayer = idPlayer, State = state });
                 AddToScout add = new AddToScout();
                 add.Completed += (sender, e) =>
                 {
-                    if (CheckDone(e.Error, e.Result))
-                        player.Id = e.Result.Id;
+                    if (!CheckDone(e.Error, e.Result))
+                        return;
+                    player.Id = e.Result.Id;
+                    if (player.State != state && _list.Contains(player))
+                        Add(idPlayer, player.State);
                 };
                 add.DoWork(scout, this, Identifier.Instance.IdWorld);
             }

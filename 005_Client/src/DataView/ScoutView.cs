@@ -156,7 +156,7 @@ namespace Client.DataView
             selectPlayerToScout.DoWork(new SqlFilterPlayerJoin()
             {
                 ScoutIdTeam = (ulong)Identifier.Instance.IdTeam,
-                Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.ScoutedNextWeek),
+                Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.InScoutList),
                 IdWorld = Identifier.Instance.IdWorld
             }, this);
         }
@@ -173,7 +173,7 @@ namespace Client.DataView
             selectPlayerScouted.DoWork(new SqlFilterPlayerJoin()
             {
                 ScoutIdTeam = (ulong)Identifier.Instance.IdTeam,
-                Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.ScoutedNextWeek),
+                Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.InScoutList),
                 ScoutedDiff = true,
                 IdWorld = Identifier.Instance.IdWorld
             }, this);

@@ -1053,7 +1053,7 @@ namespace Client.DataView
             if (purchase != null &&
                purchase.IdAccount == Identifier.Instance.IdAccount &&
                purchase.IdCharacter == Identifier.Instance.IdManager &&
-               purchase.TypePurchase == TypePurchase.eAboLiguePro)
+               purchase.TypePurchase == TypePurchase.BuySearchPlayerPack)
             {
                 // Premium: more scouts
                 _maxScoutCount = 6;
