@@ -28,7 +28,7 @@ namespace Client.DataView
         public delegate void CallbackComplete(ObservableCollection<ScoutedPlayer> scoutedPlayerList);
         public delegate void NbrBeingScoutedPlayersChange(uint nbr);
 
-        private const uint NbrScouts = 4;
+        public const uint NbrScouts = 4;
         private static readonly ScoutListCommon _instance = new ScoutListCommon();
         private readonly ObservableCollection<ScoutedPlayer> _list = new ObservableCollection<ScoutedPlayer>();
         private bool _loaded;

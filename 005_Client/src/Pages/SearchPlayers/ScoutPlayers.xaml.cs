@@ -23,6 +23,7 @@ namespace Client.Pages.SearchPlayers
       public ScoutPlayers()
       {
          InitializeComponent();
+         this.SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, this.Content);
          // Subscribed once in the constructor, so the empty-state toggle follows every list
          // change.
          View.OnScoutListModified += new Client.DataView.ScoutView.OnComplete(OnScoutListModified);

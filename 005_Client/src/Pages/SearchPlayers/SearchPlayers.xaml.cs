@@ -59,6 +59,9 @@ namespace Client.Pages.SearchPlayers
             // GotPurchase unsubscribes itself after one call.
             ShopView.Instance.GotPurchase += GotPurchase;
             ShopView.Instance.CheckPurchase(Identifier.Instance.IdManager, TypePurchase.BuySearchPlayerPack);
+            _buyItem.TextTitle = LocalizationLib.Localization.FormatString(ShopView.Instance.GetPurchaseSummary(TypePurchase.BuySearchPlayerPack));
+            _buyItem.View.Price = ShopView.Instance.GetPurchasePrice(TypePurchase.BuySearchPlayerPack);
+            _buyItem.View.TextDaysLeft = new LocalizedFormatedString("BUY_DAYS_LEFT", "$DAYS", View, "ScoutsDayLeft");
 
             View.PageShowed = true;
             View.CurrentLeague = TypeLeague.PRO;
@@ -384,14 +387,7 @@ namespace Client.Pages.SearchPlayers
 
         private void OnBuySlots(object sender, RoutedEventArgs e)
         {
-            // Both purchase types finish in the same callback, which checks only search-pack
-            // purchases.
             ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.BuySearchPlayerPack, this, OnPurchaseCompleted);
-        }
-
-        private void OnBuyPack(object sender, RoutedEventArgs e)
-        {
-            ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.BuyRandomPack, this, OnPurchaseCompleted);
         }
 
         void OnPurchaseCompleted()

@@ -34,6 +34,9 @@ namespace Client.Pages.ShortList
       public override void Show()
       {
          LocalizationLib.Localization.LocalizeTraversal(this);
+         View.Init();
+         _buyItem.TextTitle = LocalizationLib.Localization.FormatString(ShopView.Instance.GetPurchaseSummary(TypePurchase.ShortListSlots));
+         _buyItem.View.Price = ShopView.Instance.GetPurchasePrice(TypePurchase.ShortListSlots);
          // The days-left text takes $DAYS from the view's ScoutsDayLeft property.
          this._buyItem.View.TextDaysLeft = new LocalizedFormatedString( "BUY_DAYS_LEFT", "$DAYS", View, "ScoutsDayLeft" );
          // GotPurchase unsubscribes itself, so each check delivers one callback.
@@ -61,11 +64,6 @@ namespace Client.Pages.ShortList
       private void OnBuySlots(object sender, RoutedEventArgs e)
       {
          ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.ShortListSlots, this, this.OnPurchaseCompleted);
-      }
-
-      private void OnBuyPack(object sender, RoutedEventArgs e)
-      {
-         ShopView.Instance.Buy(Identifier.Instance.IdManager, TypePurchase.ScoutPack, this, this.OnPurchaseCompleted);
       }
 
       /// <summary>
@@ -128,6 +126,8 @@ namespace Client.Pages.ShortList
 
             // On supprime l'entree dans la Scoutlist
             ScoutListCommon.Instance.RemoveFromScout(shortListRow.Player.Id);
+            View.RemoveRow(shortListRow);
+            LoadingManager.Instance.StopWaiting();
          }
       }
    }
