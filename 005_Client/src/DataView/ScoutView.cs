@@ -90,6 +90,8 @@ namespace Client.DataView
         }
 
         public LocalizedFormatedString NbrFreeScoutLabel { get; private set; }
+        public LocalizedString AddToScoutText { get; private set; }
+        public LocalizedString ScoutLaterText { get; private set; }
 
         private ObservableCollection<ScoutPlayerRow> _toScoutGridList = new ObservableCollection<ScoutPlayerRow>();
         private ObservableCollection<ScoutPlayerRow> _beingScoutedGridList = new ObservableCollection<ScoutPlayerRow>();
@@ -111,6 +113,8 @@ namespace Client.DataView
             // The label is re-formatted whenever NbrFreeScouts changes, the value filling the "$E"
             // slot.
             NbrFreeScoutLabel = new LocalizedFormatedString("NEWS_NBRSCOUTS", new string[] { "$E" }, this, new string[] { "NbrFreeScouts" });
+            AddToScoutText = new LocalizedString("ADD_TO_SCOUT");
+            ScoutLaterText = new LocalizedString("SCOUT_LATER");
         }
 
         public void _NbrBeingScoutedChanged(uint nVal)

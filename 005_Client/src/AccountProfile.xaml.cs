@@ -21,65 +21,35 @@ namespace Client
     /// ModifyTeam), the change is made in PopupModifyProfile, paid, then saved through
     /// UpdateManager or UpdateTeam.
     /// </summary>
-    public class AccountProfile : FootUsPage
+    public partial class AccountProfile : FootUsPage
     {
-        private readonly TextBlock _account = new TextBlock();
-        private readonly StackPanel _characters = new StackPanel();
+        public AccountProfileView View
+        {
+            get { return Resources["AccountProfileViewDS"] as AccountProfileView; }
+        }
 
         public AccountProfile()
         {
-            DataContext = ShopView.Instance;
-            TextBlock money = new TextBlock();
-            money.SetBinding(TextBlock.TextProperty, new Binding("MoneyLeft.LocalizedValue"));
-            StackPanel panel = new StackPanel();
-            panel.Children.Add(_account);
-            panel.Children.Add(money);
-            panel.Children.Add(_characters);
-            Content = new ScrollViewer { Content = panel };
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
         }
 
         public override void Show()
         {
             ShopView.Instance.UpdateMoney();
-
-            GetAccountCyans account = new GetAccountCyans();
-            account.Completed += (sender, e) =>
-            {
-                if (DBError.CheckDBResult(e, this) && DBError.CheckDBResult(e.Result) && e.Result.Data.Count > 0)
-                {
-                    SqlAccount sqlAccount = e.Result.Data.Values.First();
-                    _account.Text = sqlAccount.Login + " (" + sqlAccount.Email + ")";
-                }
-            };
-            account.DoWork(new SqlFilterAccount { Id = Identifier.Instance.IdAccount }, this);
-
-            LoadCharacters();
+            View.LoadAccount();
+            View.LoadCharacters();
             base.Show();
         }
 
-        private void LoadCharacters()
+        private void OnModifyCharacter(object sender, RoutedEventArgs e)
         {
-            GetDataCharacterContainer characters = new GetDataCharacterContainer();
-            characters.Completed += (sender, e) =>
-            {
-                _characters.Children.Clear();
-                if (!DBError.CheckDBResult(e, this) || e.Result == null || e.Result.DicFullManager == null)
-                    return;
-                foreach (SqlFullManager manager in e.Result.DicFullManager.Data.Values)
-                {
-                    SqlFullManager character = manager;
-                    StackPanel row = new StackPanel { Orientation = Orientation.Horizontal };
-                    row.Children.Add(new TextBlock { Text = character.Name + " - " + character.TeamName, Margin = new Thickness(4) });
-                    Button modifyCharacter = new Button { Content = Localization.FormatString("POPUP_MODIFY_PROFILE"), Margin = new Thickness(4) };
-                    modifyCharacter.Click += (s, a) => Modify(character, false);
-                    Button modifyTeam = new Button { Content = Localization.FormatString("POPUP_MODIFY_TEAM"), Margin = new Thickness(4) };
-                    modifyTeam.Click += (s, a) => Modify(character, true);
-                    row.Children.Add(modifyCharacter);
-                    row.Children.Add(modifyTeam);
-                    _characters.Children.Add(row);
-                }
-            };
-            characters.DoWork(Identifier.Instance.IdAccount, this);
+            Modify(((sender as Button).DataContext as AccountCharacterRow).Manager, false);
+        }
+
+        private void OnModifyTeam(object sender, RoutedEventArgs e)
+        {
+            Modify(((sender as Button).DataContext as AccountCharacterRow).Manager, true);
         }
 
         /// <summary>
@@ -127,7 +97,7 @@ namespace Client
         {
             if (error != null || !result.Status)
                 ShowMessageBox(error == null ? result.Message : "ERROR_COM", true);
-            LoadCharacters();
+            View.LoadCharacters();
         }
     }
 }

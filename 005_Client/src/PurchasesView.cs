@@ -1,6 +1,4 @@
 using System.Collections.ObjectModel;
-using System.Windows.Controls;
-using System.Windows.Data;
 using Client.Utils;
 using DataBaseLite;
 using Server.Sql;
@@ -44,23 +42,6 @@ namespace Client
                         });
             };
             get.DoWork((uint)Identifier.Instance.IdAccount, this);
-        }
-    }
-
-    /// <summary>
-    /// The table of the account's purchases (PagePurchase), over PurchasesView.
-    /// </summary>
-    public class Purchases : UserControl
-    {
-        public PurchasesView PurchasesView { get; private set; }
-
-        public Purchases()
-        {
-            PurchasesView = new PurchasesView();
-            DataContext = PurchasesView;
-            DataGrid grid = new DataGrid { IsReadOnly = true };
-            grid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("PurchaseList"));
-            Content = grid;
         }
     }
 }
