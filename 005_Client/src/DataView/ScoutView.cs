@@ -90,6 +90,8 @@ namespace Client.DataView
         }
 
         public LocalizedFormatedString NbrFreeScoutLabel { get; private set; }
+        public LocalizedString AddToScoutText { get; private set; }
+        public LocalizedString ScoutLaterText { get; private set; }
 
         private ObservableCollection<ScoutPlayerRow> _toScoutGridList = new ObservableCollection<ScoutPlayerRow>();
         private ObservableCollection<ScoutPlayerRow> _beingScoutedGridList = new ObservableCollection<ScoutPlayerRow>();
@@ -111,6 +113,8 @@ namespace Client.DataView
             // The label is re-formatted whenever NbrFreeScouts changes, the value filling the "$E"
             // slot.
             NbrFreeScoutLabel = new LocalizedFormatedString("NEWS_NBRSCOUTS", new string[] { "$E" }, this, new string[] { "NbrFreeScouts" });
+            AddToScoutText = new LocalizedString("ADD_TO_SCOUT");
+            ScoutLaterText = new LocalizedString("SCOUT_LATER");
         }
 
         public void _NbrBeingScoutedChanged(uint nVal)
@@ -156,7 +160,7 @@ namespace Client.DataView
             selectPlayerToScout.DoWork(new SqlFilterPlayerJoin()
             {
                 ScoutIdTeam = (ulong)Identifier.Instance.IdTeam,
-                Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.ScoutedNextWeek),
+                Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.InScoutList),
                 IdWorld = Identifier.Instance.IdWorld
             }, this);
         }
@@ -173,7 +177,7 @@ namespace Client.DataView
             selectPlayerScouted.DoWork(new SqlFilterPlayerJoin()
             {
                 ScoutIdTeam = (ulong)Identifier.Instance.IdTeam,
-                Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.ScoutedNextWeek),
+                Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.InScoutList),
                 ScoutedDiff = true,
                 IdWorld = Identifier.Instance.IdWorld
             }, this);
