@@ -166,9 +166,9 @@ namespace Client
             LoadingManager.Instance.Register(this);
             ShopView.Instance.Click += this.MainMenu_ItemClick;
 
-            //Init tuto
+            //Init tuto: the bubble stands over the pages, in their grid.
             Uri uri = new Uri("/Tutorials.xml", UriKind.Relative);
-            TutorialItem.Instance.Init(ControlsGrid.Children,
+            TutorialItem.Instance.Init(___Grid__Page_controls.Children,
                                        Application.GetResourceStream(uri).Stream);
 
             #region Language
