@@ -89,6 +89,10 @@ namespace Client
             {
                 case "pageGamePlan":
                     return "MENU_GAMEPLAN";             
+                case "pageGamePlanOffensive":
+                    return "MENU_GAMEPLAN_OFFENSE";
+                case "pageGamePlanSpecial":
+                    return "MENU_GAMEPLAN_SPECIAL";
                 case "pageRosterMyTeam": 
                     return "MENU_ROSTER";
                 case "pageRosterMyTeam2":
@@ -142,12 +146,17 @@ namespace Client
                     return "MENU_STATTEAMS"; 
                 case "pageCalendarInfo": 
                     return "MENU_SCHEDULE_LEAGUE";
+                case "pageCalendarTeam":
+                    return "MENU_SCHEDULE_TEAM";
                 case "pageInjuriesLeague": 
                     return "MENU_INJURIES"; 
                 case "pageInjuriesTeam":
                     return "MENU_INJURIES";
                 case "pageLeagueTransactions":
                     return "MENU_TRANSACTIONS"; 
+                case "pageTrans_InjuriesMyTeam":
+                case "pageTrans_InjuriesAllTeam":
+                    return "MENU_TRANS_INJURIES";
                 case "pageStatTeams": 
                     return "MENU_STATTEAMS";
                 case "pageStatGeneral":

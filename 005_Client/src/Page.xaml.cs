@@ -313,7 +313,7 @@ namespace Client
 
             RegisterPage(pageCalendarInfo,
                 new List<FootUsPage>() { pageMatchDetails, pageReplay },
-                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, null, null, null);
+                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, pageCalendarTeam, null, null);
 
             #endregion
 
@@ -321,7 +321,10 @@ namespace Client
 
             RegisterPage(pageCalendarLeague,
                 new List<FootUsPage>() { pageMatchDetails, pageReplay },
-                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, null, null, null);
+                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, pageCalendarTeam, null, null);
+            RegisterPage(pageCalendarTeam,
+                null,
+                pageCalendarLeague, pageCalendarInfo, pageDraftPlayerList, pageCalendarTeam, null, null);
 
             #endregion
 
