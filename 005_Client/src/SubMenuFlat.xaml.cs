@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
-using Client.Utils;
 
 namespace Client
 {
@@ -27,17 +26,12 @@ namespace Client
     /// A sub-menu of MenuFlat: the home menu's items, one per main page with the label MenuFlat
     /// gives it, and the tutorial item MenuFlat hooks its check box to.
     /// </summary>
-    public class SubMenuFlat : UserControl
+    public partial class SubMenuFlat : UserControl
     {
-        private static readonly string[,] HomePages =
+        public SubMenuFlatView View
         {
-            { "pageTeam", "MENU_TEAM" }, { "pageRosterMyTeam", "MENU_ROSTER" }, { "pageGamePlan", "MENU_GAMEPLAN" },
-            { "pageTraining", "MENU_TRAINING" }, { "pageCalendarLeague", "MENU_SCHEDULE" }, { "pageSalaries", "MENU_FINANCES" },
-            { "pageSearchPlayers", "MENU_RECRUTEMENT" }, { "pageDraftPlayerList", "MENU_DRAFT" }, { "pageNews", "MENU_LEAGUE_INFOS" },
-            { "pageStanding", "MENU_STANDINGS" }, { "pageMailPage", "Mail" }, { "pageShop", "MENU_BOUTIQUE" }
-        };
-
-        public SubMenuFlatView View { get; private set; }
+            get { return Resources["SubMenuFlatViewDS"] as SubMenuFlatView; }
+        }
 
         public ObservableCollection<SubMenuItem> MenuItems
         {
@@ -46,15 +40,10 @@ namespace Client
 
         public SubMenuFlat()
         {
-            View = new SubMenuFlatView();
-            DataContext = View;
-            StackPanel panel = new StackPanel();
-            for (int i = 0; i < HomePages.GetLength(0); i++)
-                Add(panel, new SubMenuItem { PageName = HomePages[i, 0], Text = HomePages[i, 1] });
-            SubMenuItem tutorial = new SubMenuItem { Uid = "_tutorial", Text = "TUTORIAL" };
-            tutorial.CheckBoxVisibility = System.Windows.Visibility.Visible;
-            Add(panel, tutorial);
-            Content = panel;
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
+            foreach (SubMenuItem item in LayoutRoot.Children)
+                MenuItems.Add(item);
         }
 
         public event SubMenuItem.ClickItemEventHandler MenuItemClick
@@ -71,12 +60,6 @@ namespace Client
         public void ClearLastPageDisplay()
         {
             View.LastPageDisplay = null;
-        }
-
-        private void Add(Panel panel, SubMenuItem item)
-        {
-            MenuItems.Add(item);
-            panel.Children.Add(item);
         }
     }
 }
