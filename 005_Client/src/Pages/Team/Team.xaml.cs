@@ -31,6 +31,7 @@ namespace Client.Pages.Team
             _injuries.Init(false);
             _injuries.InjuriesView.SelectedTeam = Identifier.Instance.IdTeam;
             _injuries.InjuriesView.LoadPlayerInjury();
+            todoList.Show();
 
             // The view is refreshed before the sheets and headers, so they can read its team and
             // opponent ids during their own OnShow.

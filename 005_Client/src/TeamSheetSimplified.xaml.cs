@@ -1,20 +1,22 @@
 using System.Windows.Controls;
-using Client.Utils;
-using Client.Utils.Abstract;
 
 namespace Client
 {
     /// <summary>
-    /// A team's season statistics or last match, from TeamSheetSimplifiedView (Team page, DialBox).
+    /// A team's season statistics or last match, beside its opponent's, from
+    /// TeamSheetSimplifiedView (Team page, DialBox).
     /// </summary>
-    public class TeamSheetSimplified : UserControl
+    public partial class TeamSheetSimplified : UserControl
     {
-        public TeamSheetSimplifiedView View { get; private set; }
+        public TeamSheetSimplifiedView View
+        {
+            get { return Resources["TeamSheetSimplifiedViewDS"] as TeamSheetSimplifiedView; }
+        }
 
         public TeamSheetSimplified()
         {
-            View = new TeamSheetSimplifiedView();
-            DataContext = View;
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
         }
 
         public ulong IdTeam

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Server.Sql;
+using Server.Sql.Object;
 
 namespace Client
 {
@@ -9,7 +11,7 @@ namespace Client
     /// One team's statistics row of the league statistics (StatTeamsView), over TeamSheetView.
     /// Clicking a stat's header asks for the teams to be ordered on it.
     /// </summary>
-    public class TeamSheet : UserControl
+    public partial class TeamSheet : UserControl
     {
         public class StatHeaderClickedEventArgs : EventArgs
         {
@@ -30,27 +32,34 @@ namespace Client
         public static readonly DependencyProperty SelectedTypeMatchProperty = DependencyProperty.Register(
             "SelectedTypeMatch", typeof(TypeMatch), typeof(TeamSheet), new PropertyMetadata(TypeMatch.Undefined));
 
-        private readonly Button _exit = new Button { Content = "X" };
         private bool _isOffenseStatDisplayed = true;
 
         public event StatHeaderClickedEventHandler StatHeaderClicked;
         public event TypeStatSwitchEventHandler TypeStatSwitch;
 
-        public TeamSheetView View { get; private set; }
+        public TeamSheetView View
+        {
+            get { return Resources["TeamSheetViewDS"] as TeamSheetView; }
+        }
+
         public ulong IdTeam { get; set; }
         public bool IsFullStat { get; set; }
 
         public bool IsOffenseStatDisplayed
         {
             get { return _isOffenseStatDisplayed; }
-            set { _isOffenseStatDisplayed = value; }
+            set
+            {
+                _isOffenseStatDisplayed = value;
+                _offStats.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
+                _defStats.Visibility = value ? Visibility.Collapsed : Visibility.Visible;
+            }
         }
 
         public TeamSheet()
         {
-            View = new TeamSheetView();
-            DataContext = View;
-            Content = _exit;
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
         }
 
         public void SetExitVisibility(Visibility visibility)
@@ -70,6 +79,19 @@ namespace Client
         {
             if (TypeStatSwitch != null)
                 TypeStatSwitch(this, new TypeStatSwitchEventArgs { IsOffense = isOffense });
+        }
+
+        /// <summary>A stat's button: the teams are ordered on that stat of the side shown.</summary>
+        private void OnStatClicked(object sender, RoutedEventArgs e)
+        {
+            PropertieDescriptorWithRank stat = ((FrameworkElement)sender).DataContext as PropertieDescriptorWithRank;
+            List<PropertieDescriptorWithRank> stats = _isOffenseStatDisplayed ? View.StatAgrTeam.OffStatLimited : View.StatAgrTeam.DefStatLimited;
+            OnStatHeaderClicked(stats.IndexOf(stat), !_isOffenseStatDisplayed);
+        }
+
+        private void OnTypeStatClicked(object sender, RoutedEventArgs e)
+        {
+            OnTypeStatSwitch(sender == _offense);
         }
     }
 }

@@ -3,16 +3,19 @@ using System.Windows.Controls;
 namespace Client
 {
     /// <summary>
-    /// A team's name, colours and record above the team pages, over TeamHeaderView.
+    /// A team's name, logo, record, stadium, last game and season titles above the team pages,
+    /// from TeamHeaderView.
     /// </summary>
-    public class TeamHeader : UserControl
+    public partial class TeamHeader : UserControl
     {
-        public TeamHeaderView View { get; private set; }
+        public TeamHeaderView View
+        {
+            get { return Resources["TeamHeaderViewDS"] as TeamHeaderView; }
+        }
 
         public TeamHeader()
         {
-            View = new TeamHeaderView();
-            DataContext = View;
+            InitializeComponent();
         }
 
         public ulong IdTeam
