@@ -220,7 +220,10 @@ namespace Client
             // called for the StartWaiting above.
             if (Identifier.Instance.IdWorld != 0)
             {
-                selectPlayerJoinLight.DoWork(new SqlFilterPlayerJoin() { IdTeam = SelectedTeam }, null, Identifier.Instance.IdWorld);
+                // SelectedTeam 0 is the league's list: its injured players, whatever their team.
+                SqlFilterPlayerJoin filter = SelectedTeam != 0 ? new SqlFilterPlayerJoin() { IdTeam = SelectedTeam }
+                    : new SqlFilterPlayerJoin() { IdWorld = Identifier.Instance.IdWorld, League = Identifier.Instance.TypeLeague, InjuryNotNull = true };
+                selectPlayerJoinLight.DoWork(filter, null, Identifier.Instance.IdWorld);
             }
         }
 

@@ -1,19 +1,14 @@
-using System.Windows.Controls;
-using Client.DataView;
-using Client.Utils;
-
 namespace Client.Pages.Injuries
 {
     /// <summary>
-    /// The injuries of every team of the league (InjuriesTeam shows the user's own).
+    /// The injured players of the user's league (InjuriesTeam shows the user's own team).
     /// </summary>
-    public class InjuriesLeague : FootUsPage
+    public partial class InjuriesLeague : FootUsPage
     {
-        private readonly Client.Injuries _injuries = new Client.Injuries();
-
         public InjuriesLeague()
         {
-            Content = _injuries;
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
         }
 
         public override void Show()

@@ -1,19 +1,14 @@
-using System.Windows.Controls;
-using Client.DataView;
-using Client.Utils;
-
 namespace Client.Pages.Trans_Injuries
 {
     /// <summary>
-    /// Transfers and injuries of the user's own team (Trans_InjuriesAllTeam lists every team).
+    /// Transfers and injuries of the user's own team (Trans_InjuriesAllTeam lists the league's).
     /// </summary>
-    public class Trans_InjuriesMyTeam : FootUsPage
+    public partial class Trans_InjuriesMyTeam : FootUsPage
     {
-        private readonly Trans_Injuries _injuriesPage = new Trans_Injuries();
-
         public Trans_InjuriesMyTeam()
         {
-            Content = _injuriesPage;
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
             _injuriesPage.Init(false);
         }
 
