@@ -1,44 +1,27 @@
-using System.Collections.ObjectModel;
-using System.Linq;
 using System.Windows.Controls;
-using Client.Utils;
-using DataBaseLite;
-using Server.Sql.Object;
 
 namespace Client.Pages.Draft
 {
     /// <summary>
     /// The next draft turn panel (DraftShortList, DraftNextTurnPage): the draft turns the team
-    /// holds, its own less those it traded away, plus those it received (GetNextDraft).
+    /// holds, from DraftNextTurnView.
     /// </summary>
-    public class DraftNextTurn : UserControl
+    public partial class DraftNextTurn : UserControl
     {
-        private readonly ListBox _turns = new ListBox();
-
-        public ObservableCollection<int> Turns { get; private set; }
+        public DraftNextTurnView View
+        {
+            get { return Resources["DraftNextTurnViewDS"] as DraftNextTurnView; }
+        }
 
         public DraftNextTurn()
         {
-            Turns = new ObservableCollection<int>();
-            _turns.ItemsSource = Turns;
-            Content = _turns;
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
         }
 
         public void Init(uint idTeam)
         {
-            GetNextDraft get = new GetNextDraft();
-            get.Completed += (sender, e) =>
-            {
-                Turns.Clear();
-                if (e.Error != null || e.Result == null)
-                    return;
-                for (int turn = 1; turn <= 7; turn++)
-                    if (!e.Result.Data.Values.Any(t => t.IdTeamSource == idTeam && t.Turn == turn))
-                        Turns.Add(turn);
-                foreach (SqlTurnExchange t in e.Result.Data.Values.Where(t => t.IdTeamSource != idTeam && t.Turn != null))
-                    Turns.Add(t.Turn.Value);
-            };
-            get.DoWork(idTeam, this, Identifier.Instance.IdWorld);
+            View.Init(idTeam);
         }
     }
 }
