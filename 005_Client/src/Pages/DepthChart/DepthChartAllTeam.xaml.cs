@@ -1,19 +1,14 @@
-using System.Windows.Controls;
-using Client.DataView;
-using Client.Utils;
-
 namespace Client.Pages.DepthChart
 {
     /// <summary>
     /// The depth chart of any team, through the shared DepthChart page.
     /// </summary>
-    public class DepthChartAllTeam : FootUsPage
+    public partial class DepthChartAllTeam : FootUsPage
     {
-        private readonly DepthChart _depthChart = new DepthChart();
-
         public DepthChartAllTeam()
         {
-            Content = _depthChart;
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
             _depthChart.Init(true);
         }
 

@@ -10,33 +10,20 @@ namespace Client.Pages.DepthChart
     /// one up or down or take him off, and the other players who may be added. Choosing a player
     /// shows him; the order changes go to the page, which saves them.
     /// </summary>
-    public class DepthChartItem : UserControl
+    public partial class DepthChartItem : UserControl
     {
         public enum ActionOrder { Add, Remove, MoveUp, MoveDown }
 
         public delegate void UpdateOrderHandler(ActionOrder actionOrder, uint idPlayerType, SqlPlayer sqlPlayer);
         public delegate void UpdatePlayerHandler(SqlPlayer sqlPlayer);
 
-        private readonly ListBox _jobList = new ListBox { DisplayMemberPath = "FullName" };
-        private readonly ComboBox _available = new ComboBox { DisplayMemberPath = "FullName" };
-        private readonly StackPanel _buttons = new StackPanel { Orientation = Orientation.Horizontal };
         private UpdateOrderHandler _updateOrder;
         private UpdatePlayerHandler _updatePlayer;
         private uint _idPlayerType;
 
         public DepthChartItem()
         {
-            AddButton("+", () => Order(ActionOrder.Add, _available.SelectedItem as SqlPlayer));
-            AddButton("-", () => Order(ActionOrder.Remove, _jobList.SelectedItem as SqlPlayer));
-            AddButton("UP", () => Order(ActionOrder.MoveUp, _jobList.SelectedItem as SqlPlayer));
-            AddButton("DOWN", () => Order(ActionOrder.MoveDown, _jobList.SelectedItem as SqlPlayer));
-            _jobList.SelectionChanged += (sender, e) => ShowPlayer(_jobList.SelectedItem as SqlPlayer);
-            _available.SelectionChanged += (sender, e) => ShowPlayer(_available.SelectedItem as SqlPlayer);
-            StackPanel panel = new StackPanel();
-            panel.Children.Add(_jobList);
-            panel.Children.Add(_available);
-            panel.Children.Add(_buttons);
-            Content = panel;
+            InitializeComponent();
         }
 
         /// <summary>Another team's chart is only shown: its order cannot be changed.</summary>
@@ -76,11 +63,34 @@ namespace Client.Pages.DepthChart
                 _updatePlayer(player);
         }
 
-        private void AddButton(string text, System.Action click)
+        private void OnJobListSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            Button button = new Button { Content = text };
-            button.Click += (sender, e) => click();
-            _buttons.Children.Add(button);
+            ShowPlayer(_jobList.SelectedItem as SqlPlayer);
+        }
+
+        private void OnAvailableSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ShowPlayer(_available.SelectedItem as SqlPlayer);
+        }
+
+        private void OnAddClick(object sender, RoutedEventArgs e)
+        {
+            Order(ActionOrder.Add, _available.SelectedItem as SqlPlayer);
+        }
+
+        private void OnRemoveClick(object sender, RoutedEventArgs e)
+        {
+            Order(ActionOrder.Remove, _jobList.SelectedItem as SqlPlayer);
+        }
+
+        private void OnMoveUpClick(object sender, RoutedEventArgs e)
+        {
+            Order(ActionOrder.MoveUp, _jobList.SelectedItem as SqlPlayer);
+        }
+
+        private void OnMoveDownClick(object sender, RoutedEventArgs e)
+        {
+            Order(ActionOrder.MoveDown, _jobList.SelectedItem as SqlPlayer);
         }
     }
 }

@@ -1,19 +1,14 @@
-using System.Windows.Controls;
-using Client.DataView;
-using Client.Utils;
-
 namespace Client.Pages.DepthChart
 {
     /// <summary>
     /// The depth chart of the user's own team, through the shared DepthChart page.
     /// </summary>
-    public class DepthChartMyTeam : FootUsPage
+    public partial class DepthChartMyTeam : FootUsPage
     {
-        private readonly DepthChart _depthChart = new DepthChart();
-
         public DepthChartMyTeam()
         {
-            Content = _depthChart;
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
             _depthChart.Init(false);
         }
 

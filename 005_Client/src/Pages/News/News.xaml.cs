@@ -3,13 +3,12 @@ namespace Client.Pages.News
     /// <summary>
     /// The league news page (Page.xaml pageNews): the news of the world, scrolled by ScrollTextControl.
     /// </summary>
-    public class News : FootUsPage
+    public partial class News : FootUsPage
     {
-        private readonly ScrollTextControl _news = new ScrollTextControl();
-
         public News()
         {
-            Content = _news;
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
         }
 
         public override void Show()

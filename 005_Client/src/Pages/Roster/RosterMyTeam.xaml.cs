@@ -1,19 +1,14 @@
-using System.Windows.Controls;
-using Client.DataView;
-using Client.Utils;
-
 namespace Client.Pages.Roster
 {
     /// <summary>
     /// The roster of the user's own team: the shared Roster control in own-team mode (RosterAllTeam shows every team).
     /// </summary>
-    public class RosterMyTeam : FootUsPage
+    public partial class RosterMyTeam : FootUsPage
     {
-        private readonly Roster _rosterPage = new Roster();
-
         public RosterMyTeam()
         {
-            Content = _rosterPage;
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
             _rosterPage.Init(false);
         }
 

@@ -3,13 +3,12 @@ namespace Client.Pages.Team
     /// <summary>
     /// The team news page (Page.xaml pageTeamNews): the news of the world, scrolled by ScrollTextControl.
     /// </summary>
-    public class TeamNews : FootUsPage
+    public partial class TeamNews : FootUsPage
     {
-        private readonly ScrollTextControl _news = new ScrollTextControl();
-
         public TeamNews()
         {
-            Content = _news;
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
         }
 
         public override void Show()
