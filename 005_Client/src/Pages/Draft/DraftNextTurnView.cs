@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Windows.Controls;
 using Client.Utils;
 using DataBaseLite;
 using Server.Sql.Object;
@@ -8,20 +7,16 @@ using Server.Sql.Object;
 namespace Client.Pages.Draft
 {
     /// <summary>
-    /// The next draft turn panel (DraftShortList, DraftNextTurnPage): the draft turns the team
-    /// holds, its own less those it traded away, plus those it received (GetNextDraft).
+    /// The draft turns a team holds: its own less those it traded away, plus those it received
+    /// (GetNextDraft).
     /// </summary>
-    public class DraftNextTurn : UserControl
+    public class DraftNextTurnView : Client.DataView.DataView
     {
-        private readonly ListBox _turns = new ListBox();
-
         public ObservableCollection<int> Turns { get; private set; }
 
-        public DraftNextTurn()
+        public DraftNextTurnView()
         {
             Turns = new ObservableCollection<int>();
-            _turns.ItemsSource = Turns;
-            Content = _turns;
         }
 
         public void Init(uint idTeam)
