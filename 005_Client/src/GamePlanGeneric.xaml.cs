@@ -261,6 +261,7 @@ namespace Client
             Localization.LocalizeTraversal(StackPanelButtons);
             Localization.LocalizeTraversal(StackPanelBottom);
             Localization.LocalizeTraversal(TextBuyPack);
+            Localization.LocalizeTraversal(StackPanelCriteria);
 
             _BuyItem.View.Price = ShopView.Instance.GetRequestedValue(TypePurchase.eGamePlan);
             _BuyItem.View.TextDaysLeft = new LocalizedFormatedString("BUY_DAYS_LEFT", "$DAYS", View, "GamePlanDayLeft");
@@ -687,8 +688,13 @@ namespace Client
 			SetEnableCriteria(true);
 		}
 
+		/// <summary>
+		/// A new plan's criteria are picked: Save adds them (as View.Save does for a new criteria)
+		/// and opens its plan.
+		/// </summary>
 		private void Next(object sender, RoutedEventArgs e)
 		{
+			ButtonSave_Click(sender, e);
 		}
 
         /// <summary>

@@ -65,6 +65,26 @@ namespace Client
             }
         }
 
+        /// <summary>
+        /// The criteria combos' selected indexes: each item's index is its criterion's value (0, the
+        /// first item, is any). They show the criteria picked or being made; only a new one, not yet
+        /// added, takes the values picked.
+        /// </summary>
+        public int Attempt { get { return _criteria == null ? -1 : (int)_criteria.TypeAttempt; } set { if (IsNew) _criteria.TypeAttempt = (TypeAttempt)Math.Max(0, value); } }
+        public int Yard { get { return _criteria == null ? -1 : (int)_criteria.TypeYardToCover; } set { if (IsNew) _criteria.TypeYardToCover = (TypeYardToCover)Math.Max(0, value); } }
+        public int Position { get { return _criteria == null ? -1 : (int)_criteria.TypePosition; } set { if (IsNew) _criteria.TypePosition = (TypePosition)Math.Max(0, value); } }
+        public int Score { get { return _criteria == null ? -1 : (int)_criteria.TypeScore; } set { if (IsNew) _criteria.TypeScore = (TypeScore)Math.Max(0, value); } }
+        public int Clock { get { return _criteria == null ? -1 : (int)_criteria.TypeClock; } set { if (IsNew) _criteria.TypeClock = (TypeClock)Math.Max(0, value); } }
+
+        private bool IsNew { get { return _criteria != null && _criteria.Id == 0; } }
+
+        private void ShowCriteria(SqlGamePlanCriteria criteria)
+        {
+            _criteria = criteria;
+            foreach (string name in new[] { "Attempt", "Yard", "Position", "Score", "Clock" })
+                RaisePropertyChanged(name);
+        }
+
         public TypeGamePlan GetTypeGamePlan()
         {
             return _type;
@@ -74,7 +94,7 @@ namespace Client
         public void Init(TypeGamePlan type)
         {
             _type = type;
-            _criteria = null;
+            ShowCriteria(null);
             GetGamePlanCriteria get = new GetGamePlanCriteria();
             get.Completed += (sender, e) =>
             {
@@ -93,7 +113,7 @@ namespace Client
         /// <summary>Loads the plan of a criteria and shows it on the sliders.</summary>
         public void SetCriteria(SqlGamePlanCriteria criteria)
         {
-            _criteria = criteria;
+            ShowCriteria(criteria);
             SqlFilterGamePlan filter = new SqlFilterGamePlan { IdTeam = Identifier.Instance.IdTeam };
             if (_type == TypeGamePlan.DEFENSE)
             {
@@ -163,9 +183,19 @@ namespace Client
             RaisePropertyChanged("Slider" + index);
         }
 
-        /// <summary>Saves the plan shown; false when no plan is chosen.</summary>
+        /// <summary>
+        /// Adds the new criteria, or saves the plan shown; false when the new criteria is a second
+        /// general one (no condition) or no plan is chosen.
+        /// </summary>
         public bool Save()
         {
+            if (IsNew)
+            {
+                if (IsGeneral(_criteria))
+                    return false;
+                Add(_criteria);
+                return true;
+            }
             if (_type == TypeGamePlan.DEFENSE)
             {
                 if (_defensive == null)
@@ -201,17 +231,29 @@ namespace Client
             return true;
         }
 
-        /// <summary>Adds a plan under a new criteria of this kind, then lists the criteria again.</summary>
+        /// <summary>Starts a new criteria of this kind under a name; the criteria combos fill it, and Save adds it.</summary>
         public void New(string name)
+        {
+            ShowCriteria(new SqlGamePlanCriteria { IdTeam = Identifier.Instance.IdTeam, TypeGamePlan = _type, Name = name });
+            _offensive = null;
+            _defensive = null;
+            _special = null;
+        }
+
+        /// <summary>Adds a criteria and its plan, lists the criteria again and shows the new plan.</summary>
+        private void Add(SqlGamePlanCriteria criteria)
         {
             AddGamePlanCriteria add = new AddGamePlanCriteria();
             add.Completed += (sender, e) =>
             {
-                if (e.Error != null || e.Result == null)
+                bool failed = e.Error != null || e.Result == null;
+                if (failed)
                     FootUsPage.CurrentPage.ShowMessageBox("ERROR_ADD_CRITERIA", true);
                 Init(_type);
+                if (!failed)
+                    SetCriteria(criteria);
             };
-            add.DoWork(new SqlGamePlanCriteria { IdTeam = Identifier.Instance.IdTeam, TypeGamePlan = _type, Name = name }, this, Identifier.Instance.IdWorld);
+            add.DoWork(criteria, this, Identifier.Instance.IdWorld);
         }
 
         private static bool IsGeneral(SqlGamePlanCriteria criteria)
