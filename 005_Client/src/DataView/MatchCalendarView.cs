@@ -13,7 +13,10 @@ namespace Client.DataView
     /// <summary>
     /// View model of MatchCalendar: a season's matches of the world, read through SelectStatMatch,
     /// and the lines of the week shown (teams, scores, status). Day 6 and 7 are the pre-season
-    /// weeks 1 and 2; from day 8 a match day is seven above its week.
+    /// weeks 1 and 2; from day 8 a match day is seven above its week. The pre-season weeks share
+    /// their numbers with regular weeks 1 and 2, so a week's lines are of one match type: the one
+    /// the page sets in StatMatch (AutomaticMatch), else the day's (pre-season to day 7, regular
+    /// season to day 23, any type in the play-offs, whose weeks hold exhibitions too).
     /// </summary>
     public class MatchCalendarView : DataView
     {
@@ -141,8 +144,11 @@ namespace Client.DataView
         private void Filter()
         {
             uint week = _day < 8 ? _day - 5 : _day - 7;
+            TypeMatch? type = StatMatch != null ? StatMatch.TypeMatch
+                : _day < 8 ? TypeMatch.PRE_SEASON : _day < 24 ? TypeMatch.REGULAR_SEASON : (TypeMatch?)null;
             ListMatchCalendarLine.Clear();
             foreach (SqlStatMatch match in _matches.Values.Where(m => m.Season == _season && m.Week == week
+                && (type == null || m.TypeMatch == type)
                 && m.TypeLeague == (_league != TypeLeague.Undefined ? _league : _teamLeague)
                 && (_idTeam == 0 || m.IdTeamLocal == _idTeam || m.IdTeamVisitor == _idTeam)))
             {
