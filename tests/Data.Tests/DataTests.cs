@@ -124,7 +124,9 @@ namespace Data.Tests
                 var parameters = ShadowScheduler.Program.SqlConnectionParameters;
                 Assert.EndsWith("FootUsCommon.db", parameters.Database);
                 Assert.Equal("localhost", parameters.WriteServer);
-                Assert.True(ShadowScheduler.Program.RunMatchOnMainThread);
+                // Off, as the game plays a PlayTeam day: the player's match on the interactive thread,
+                // the others on the match threads as automatic ones.
+                Assert.False(ShadowScheduler.Program.RunMatchOnMainThread);
                 Assert.Equal(1, (int)typeof(ShadowScheduler.Program).GetField("_processCountAggregate", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
 
                 // World 1's address row names the world database, which then holds world 1's current row.
