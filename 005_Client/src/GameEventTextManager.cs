@@ -89,13 +89,14 @@ namespace Client
         #region private
 
         /// <summary>
-        /// Returns the first free text in list order, so the earliest added are reused first.
+        /// Returns the first free text in list order, so the earliest added are reused first, of
+        /// the page shown: the pool holds the replay's texts and the interactive match's.
         /// </summary>
         private static GameEventText FindAvailableTextBlock()
         {
             foreach (GameEventText gameEventText in m_eventsList)
             {
-                if (!gameEventText.m_bIsInUse)
+                if (!gameEventText.m_bIsInUse && gameEventText.IsVisible)
                 {
                     return gameEventText;
                 }

@@ -3,8 +3,8 @@ using System.IO.Pipes;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
+using Client.DataView;
 using Client.Utils;
-using Client.Utils.Abstract;
 using SLReplay;
 using Tool;
 
@@ -14,40 +14,25 @@ namespace Client.Pages.UserMatch
     /// The interactive match page (Page.xaml pageMatchInteractif): the client side of the
     /// "MatchInteracifPipe" the user's match (SimulationServer's Match, started by the scheduler's
     /// ScheduleMatch on PlayTeam) connects to. Each down is shown and waits for the player's call;
-    /// the replay of the match so far comes back after each play. When the match is over, or the
+    /// the replay of each play comes back after it, whose points the score adds up and whose
+    /// actions are told in the page's event texts. When the match is over, or the
     /// scheduler answers MatchAlreadyDone, the day's other matches go on in the automatic match page.
     /// </summary>
-    public class MatchInteractif : FootUsPage
+    public partial class MatchInteractif : FootUsPage
     {
-        public GameEventText m_GameEventText0 = new GameEventText();
-        public GameEventText m_GameEventText1 = new GameEventText();
-        public GameEventText m_GameEventText2 = new GameEventText();
-        public GameEventText m_GameEventText3 = new GameEventText();
-        public GameEventText m_GameEventText4 = new GameEventText();
-
-        private readonly TextBlock _situation = new TextBlock { Margin = new Thickness(5) };
-        private readonly TextBlock _score = new TextBlock { Margin = new Thickness(5) };
-        private readonly Button _next = new Button { Content = new LocalizedString("NEXT_PLAY"), Margin = new Thickness(5), IsEnabled = false };
-        private readonly Button _timeOut = new Button { Content = new LocalizedString("TIMEOUT"), Margin = new Thickness(5), IsEnabled = false };
         private readonly AutoResetEvent _choiceMade = new AutoResetEvent(false);
         private string _choice;
         private bool _running;
 
+        public MatchInteractifView View
+        {
+            get { return Resources["MatchInteractifViewDS"] as MatchInteractifView; }
+        }
+
         public MatchInteractif()
         {
-            StackPanel layoutRoot = new StackPanel();
-            layoutRoot.Children.Add(_score);
-            layoutRoot.Children.Add(_situation);
-            StackPanel buttons = new StackPanel { Orientation = Orientation.Horizontal };
-            buttons.Children.Add(_next);
-            buttons.Children.Add(_timeOut);
-            layoutRoot.Children.Add(buttons);
-            foreach (GameEventText text in new[] { m_GameEventText0, m_GameEventText1, m_GameEventText2, m_GameEventText3, m_GameEventText4 })
-                layoutRoot.Children.Add(text);
-            Content = layoutRoot;
-
-            _next.Click += (sender, e) => Choose("Next");
-            _timeOut.Click += (sender, e) => Choose("TimeOut");
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
             GameEventTextManager.Create(this);
         }
 
@@ -60,13 +45,22 @@ namespace Client.Pages.UserMatch
             if (_running)
                 return;
             _running = true;
-            _score.Text = "";
-            _situation.Text = new LocalizedString("LOADING").LocalizedValue;
+            View.Init();
             BackgroundWorker bw = new BackgroundWorker { WorkerReportsProgress = true };
             bw.DoWork += MatchWorker;
             bw.ProgressChanged += OnMatchProgress;
             bw.RunWorkerCompleted += OnMatchEnded;
             bw.RunWorkerAsync(Identifier.Instance.IdTeam);
+        }
+
+        private void OnNext(object sender, RoutedEventArgs e)
+        {
+            Choose("Next");
+        }
+
+        private void OnTimeOut(object sender, RoutedEventArgs e)
+        {
+            Choose("TimeOut");
         }
 
         private void Choose(string choice)
@@ -121,31 +115,15 @@ namespace Client.Pages.UserMatch
         {
             if (e.ProgressPercentage == 0)
             {
-                string[] parts = ((string)e.UserState).Split('/');
-                if (parts[0].Equals("HalfTime"))
-                    _situation.Text = new LocalizedString("HALF_TIME").LocalizedValue;
-                else if (parts[0].Equals("Switch"))
-                    _situation.Text = new LocalizedString("CHANGE_OF_POSSESSION").LocalizedValue + " " + parts[1];
-                else
-                    _situation.Text = new LocalizedString(parts[0] == "1" ? "1ST_&" : parts[0] == "2" ? "2ND_&" : parts[0] == "3" ? "3RD_&" : "4TH_&").LocalizedValue
-                        + parts[1] + " - " + new LocalizedString("BALL_ON").LocalizedValue + " " + parts[2];
+                View.ShowSituation((string)e.UserState);
                 _next.IsEnabled = true;
                 _timeOut.IsEnabled = true;
             }
             else
             {
-                MatchReplay replay = (MatchReplay)e.UserState;
-                int count = replay.GamesReplay.Count;
-                _score.Text = replay.TeamName0 + " " + replay.GetTotalTeamScore(count, 0) + " - " + replay.GetTotalTeamScore(count, 1) + " " + replay.TeamName1;
-                if (count > 0)
-                {
-                    foreach (ReplayAction action in replay.GamesReplay[count - 1].Actions.GetContainer())
-                    {
-                        string text = EventListConverter.Localize(action);
-                        if (text.Length > 0)
-                            GameEventTextManager.StartTextAnim(text);
-                    }
-                }
+                // The texts go to this page's own event texts, the visible ones (GameEventTextManager).
+                foreach (string text in View.AddPlay((MatchReplay)e.UserState))
+                    GameEventTextManager.StartTextAnim(text);
             }
         }
 
