@@ -8,14 +8,12 @@ namespace Client.PageControls.Replay
 {
     /// <summary>
     /// The ball of the 3D replay, an engine object: where it is at a frame, read from the play's
-    /// ball key frames, and which player carries it (the one within a meter of it while it is low),
-    /// whose 3D player then holds it: the engine ball goes onto the carrier and the ball's position
+    /// ball key frames, and which player carries it (the key frame's IdPlayer), whose 3D player
+    /// then holds it: the engine ball goes onto the carrier and the ball's position
     /// (which the camera follows) is the carrier's.
     /// </summary>
     public class Cya3DBall
     {
-        private const float CarryDistance = 1f;
-        private const float CarryHeight = 1.5f;
         private const string prefabPath = "3D/Ball/Ball.prefab";
         private const string carryBone = "Ball";
 
@@ -46,26 +44,12 @@ namespace Client.PageControls.Replay
             if (key == null)
                 return;
             SetPosition(key.X, key.Y, key.Z);
-            idPlayer = FindCarrier(play, key, frameIndex);
+            // The replay stores the carrier (ReplayLogger.AddBallKeyframe), 0 while the ball is free;
+            // his id is his key in his team's replay.
+            idPlayer = key.IdPlayer == 0 ? -1 : (int)key.IdPlayer;
             // A carrier no longer on the field (hidden players are not updated) lets go of it here.
             if (idPlayer == -1 && Carrier != null)
                 DetachFromPlayer(Carrier, Carrier.m_cyaPrefab);
-        }
-
-        private static int FindCarrier(GameReplay play, BallKeyFrame key, int frameIndex)
-        {
-            if (key.Z > CarryHeight)
-                return -1;
-            foreach (TeamReplay team in play.TeamsReplay.Values)
-            {
-                foreach (KeyValuePair<int, PlayerReplay> player in team.PlayersReplay)
-                {
-                    PlayerKeyFrame p = LastKey(player.Value.KeyFrames, frameIndex);
-                    if (p != null && Math.Abs(p.X - key.X) < CarryDistance && Math.Abs(p.Y - key.Y) < CarryDistance)
-                        return player.Key;
-                }
-            }
-            return -1;
         }
 
         public void AttachToPlayer(Cya3DPlayer player, object prefab)
