@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
-using System.Windows.Data;
 using Client.DataView;
 using SLReplay;
 
@@ -11,25 +10,29 @@ namespace Client
     /// The list of a match's plays whose replay can be watched (replay.xaml), over ReplayListView;
     /// choosing a play raises SelectedGameChanged with it.
     /// </summary>
-    public class ReplayList : UserControl
+    public partial class ReplayList : UserControl
     {
         public class SelectedGameChangedEventArgs : EventArgs
         {
             public GameReplay GameReplay { get; set; }
         }
 
-        private readonly ListBox _list = new ListBox();
-
         public event EventHandler<SelectedGameChangedEventArgs> SelectedGameChanged;
 
-        public ReplayListView View { get; private set; }
+        public ReplayListView View
+        {
+            get { return Resources["ReplayListViewDS"] as ReplayListView; }
+        }
 
         public ReplayList()
         {
-            View = new ReplayListView();
-            DataContext = View;
-            _list.SelectionChanged += (sender, e) => { if (_list.SelectedIndex >= 0 && _list.SelectedIndex != View.SelectedIndex) SelectedIndex = _list.SelectedIndex; };
-            Content = _list;
+            InitializeComponent();
+        }
+
+        private void OnListSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (_list.SelectedIndex >= 0 && _list.SelectedIndex != View.SelectedIndex)
+                SelectedIndex = _list.SelectedIndex;
         }
 
         public MatchReplay MatchReplay

@@ -5,13 +5,12 @@ namespace Client
     /// <summary>
     /// The team's schedule page (Page.xaml pageCalendarTeam): its match of the current week.
     /// </summary>
-    public class CalendarTeam : FootUsPage
+    public partial class CalendarTeam : FootUsPage
     {
-        private readonly MatchCalendar _matchCalendar = new MatchCalendar();
-
         public CalendarTeam()
         {
-            Content = _matchCalendar;
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
         }
 
         public override void Show()

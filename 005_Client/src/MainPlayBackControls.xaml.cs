@@ -9,16 +9,8 @@ namespace Client
     /// match plays on and whether the view follows the ball, the live match and replay panels,
     /// and which view (2D or 3D) is shown.
     /// </summary>
-    public class MainPlayBackControls : UserControl
+    public partial class MainPlayBackControls : UserControl
     {
-        private readonly Slider _frames = new Slider { Minimum = 0, Width = 200 };
-        private readonly CheckBox _fullMatch = new CheckBox { Content = new LocalizedString("FULL_MATCH"), IsChecked = true };
-        private readonly CheckBox _centerOnView = new CheckBox { Content = new LocalizedString("CENTER_ON_BALL"), IsChecked = true };
-        private readonly CheckBox _teamNames = new CheckBox { Content = new LocalizedString("SHOW_PLAYERS"), IsChecked = true };
-        private readonly TextBlock _viewMode = new TextBlock();
-        private readonly Button _playPause = new Button { Content = new LocalizedString("PLAY") };
-        private readonly Button _stop = new Button { Content = new LocalizedString("STOP") };
-        private readonly Button _switchFields = new Button { Content = new LocalizedString("SWITCH_VIEW") };
         private bool _playing;
         private bool _frameSetByCode;
 
@@ -34,30 +26,42 @@ namespace Client
         public event RoutedEventHandler ShowTeamNames;
         public event RoutedEventHandler SliderValueChanged;
 
-        public StackPanel LiveMatchInterface { get; private set; }
-        public StackPanel ReplayInterface { get; private set; }
+        public StackPanel LiveMatchInterface
+        {
+            get { return _liveMatchInterface; }
+        }
+
+        public StackPanel ReplayInterface
+        {
+            get { return _replayInterface; }
+        }
 
         public MainPlayBackControls()
         {
-            LiveMatchInterface = new StackPanel { Orientation = Orientation.Horizontal };
-            ReplayInterface = new StackPanel { Orientation = Orientation.Horizontal };
-            ReplayInterface.Children.Add(_playPause);
-            ReplayInterface.Children.Add(_stop);
-            ReplayInterface.Children.Add(_frames);
-            ReplayInterface.Children.Add(_fullMatch);
-            ReplayInterface.Children.Add(_centerOnView);
-            ReplayInterface.Children.Add(_teamNames);
-            ReplayInterface.Children.Add(_switchFields);
-            ReplayInterface.Children.Add(_viewMode);
-            _playPause.Click += OnPlayPause;
-            _stop.Click += (sender, e) => { ShowPlay(); Raise(Stop, e); };
-            _switchFields.Click += (sender, e) => Raise(SwitchFields, e);
-            _teamNames.Click += (sender, e) => Raise(ShowTeamNames, e);
-            _frames.ValueChanged += (sender, e) => { if (!_frameSetByCode) Raise(SliderValueChanged, new RoutedEventArgs()); };
-            StackPanel root = new StackPanel();
-            root.Children.Add(LiveMatchInterface);
-            root.Children.Add(ReplayInterface);
-            Content = root;
+            InitializeComponent();
+            SetValue(LocalizationLib.LocalizedControl.ControlContentProperty, Content);
+        }
+
+        private void OnStop(object sender, RoutedEventArgs e)
+        {
+            ShowPlay();
+            Raise(Stop, e);
+        }
+
+        private void OnSwitchFields(object sender, RoutedEventArgs e)
+        {
+            Raise(SwitchFields, e);
+        }
+
+        private void OnTeamNames(object sender, RoutedEventArgs e)
+        {
+            Raise(ShowTeamNames, e);
+        }
+
+        private void OnFramesChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            if (!_frameSetByCode)
+                Raise(SliderValueChanged, new RoutedEventArgs());
         }
 
         public int FrameIndex
