@@ -113,5 +113,30 @@ namespace ShadowScheduler.Tests
             Assert.DoesNotContain(tasks.Data.Values, t => t.TypeStatus == TypeStatus.PLANNED
                 && t.Season == current.Season && t.Day < current.Day && t.Day > 0);
         }
+
+        /// <summary>
+        /// The automatic match page's list on day 6 (AutomaticMatch.Show through the client's
+        /// SelectStatMatch): pre-season week 1 shares its number with regular week 1.
+        /// </summary>
+        [Fact]
+        public void TheAutomaticMatchListOfAPreSeasonWeekHoldsThatWeeksMatchesOfItsTypeOnly()
+        {
+            var world = CreateWorld(NewRoot());
+            var current = SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(new SqlFilter(), world);
+            Assert.NotEmpty(SqlQuery.Select<SqlTableStatMatch, SqlDictionaryStatMatch>(new SqlFilterStatMatch { Season = current.Season,
+                Week = 1, TypeMatch = TypeMatch.REGULAR_SEASON, TypeLeague = TypeLeague.PRO }, world).Data);
+
+            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            DataBaseLite.SelectStatMatchCompletedEventArgs result = null;
+            var done = new ManualResetEventSlim();
+            var select = new DataBaseLite.SelectStatMatch();
+            select.Completed += (sender, e) => { result = e; done.Set(); };
+            select.DoWork(new SqlFilterStatMatch { IdWorld = 1, Season = current.Season, TypeLeague = TypeLeague.PRO,
+                TypeMatch = TypeMatch.PRE_SEASON, Week = (uint)TypeDay.SATURDAY - 5 }, this);
+            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+            // AutomaticMatch counts the matches to listen for from this list, and its grid waits for 16.
+            Assert.Equal(16, result.Result.Data.Count);
+            Assert.All(result.Result.Data.Values, m => Assert.True(m.Week == 1 && m.TypeMatch == TypeMatch.PRE_SEASON && m.TypeStatus == TypeStatus.PLANNED));
+        }
     }
 }
