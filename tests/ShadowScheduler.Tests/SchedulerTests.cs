@@ -131,9 +131,18 @@ namespace ShadowScheduler.Tests
             var done = new ManualResetEventSlim();
             var select = new DataBaseLite.SelectStatMatch();
             select.Completed += (sender, e) => { result = e; done.Set(); };
-            select.DoWork(new SqlFilterStatMatch { IdWorld = 1, Season = current.Season, TypeLeague = TypeLeague.PRO,
-                TypeMatch = TypeMatch.PRE_SEASON, Week = (uint)TypeDay.SATURDAY - 5 }, this);
-            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+            try
+            {
+                select.DoWork(new SqlFilterStatMatch { IdWorld = 1, Season = current.Season, TypeLeague = TypeLeague.PRO,
+                    TypeMatch = TypeMatch.PRE_SEASON, Week = (uint)TypeDay.SATURDAY - 5 }, this);
+                Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+            }
+            finally
+            {
+                // DBConfig keeps the common database of its first use: CreateWorldTests's is in its own folder.
+                typeof(DataBaseLite.DBConfig.DBConfig).GetField("connectionParameters", System.Reflection.BindingFlags.NonPublic
+                    | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            }
             // AutomaticMatch counts the matches to listen for from this list, and its grid waits for 16.
             Assert.Equal(16, result.Result.Data.Count);
             Assert.All(result.Result.Data.Values, m => Assert.True(m.Week == 1 && m.TypeMatch == TypeMatch.PRE_SEASON && m.TypeStatus == TypeStatus.PLANNED));
