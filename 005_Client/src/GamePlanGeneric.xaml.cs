@@ -262,6 +262,7 @@ namespace Client
             Localization.LocalizeTraversal(StackPanelBottom);
             Localization.LocalizeTraversal(TextBuyPack);
             Localization.LocalizeTraversal(StackPanelCriteria);
+            Localization.LocalizeTraversal(StackPanelPlan);
 
             _BuyItem.View.Price = ShopView.Instance.GetRequestedValue(TypePurchase.eGamePlan);
             _BuyItem.View.TextDaysLeft = new LocalizedFormatedString("BUY_DAYS_LEFT", "$DAYS", View, "GamePlanDayLeft");
