@@ -269,7 +269,7 @@ namespace Client.DataView
             collection.Add(row);            
         }
 
-        public TypeShortTypeScout GetTypeScout(UInt64 IdPlayer)
+        public static TypeShortTypeScout GetTypeScout(UInt64 IdPlayer)
         {
             // In progress is checked first, so it wins if the player is also marked scouted.
             if (ScoutListCommon.Instance.IsBeingScouted(IdPlayer))
@@ -279,7 +279,7 @@ namespace Client.DataView
             return TypeShortTypeScout.TYPESCOUT_NO;
         }
       
-        public TypeShortListStatus GetStatus(SqlTransfert sqlTransfert, string teamName)
+        public static TypeShortListStatus GetStatus(SqlTransfert sqlTransfert, string teamName)
         {
             // With no transfer record, an empty team name means free agent; any transfer record
             // means transferable whatever the team.

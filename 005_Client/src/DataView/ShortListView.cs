@@ -68,9 +68,8 @@ namespace Client.DataView
             {
                 SqlPlayerMore more = player.SqlObjectJoin.FirstOrDefault(obj => obj.GetType() == typeof(SqlPlayerMore)) as SqlPlayerMore;
                 string teamName = more != null && more.TeamName != null ? more.TeamName : "";
-                bool transferable = player.SqlObjectJoin.Any(obj => obj.GetType() == typeof(SqlTransfert));
-                TypeShortTypeScout scout = ScoutListCommon.Instance.IsBeingScouted(player.Id) ? TypeShortTypeScout.TYPESCOUT_INPROGRESS
-                    : ScoutListCommon.Instance.IsScouted(player.Id) ? TypeShortTypeScout.TYPESCOUT_YES : TypeShortTypeScout.TYPESCOUT_NO;
+                SqlTransfert transfert = player.SqlObjectJoin.FirstOrDefault(obj => obj.GetType() == typeof(SqlTransfert)) as SqlTransfert;
+                TypeShortTypeScout scout = ScoutView.GetTypeScout(player.Id);
                 ShortListRows.Add(new ShortListRow
                 {
                     Player = player,
@@ -78,7 +77,7 @@ namespace Client.DataView
                     TeamName = teamName,
                     TypeLeague = new LocalizedString(player.TypeLeague.ToString()),
                     TypeScout = new LocalizedString(scout.ToString()),
-                    Status = new LocalizedString((transferable ? TypeShortListStatus.TRANSFERABLE : teamName == "" ? TypeShortListStatus.FREE_AGENT : TypeShortListStatus.UNDER_CONTRACT).ToString()),
+                    Status = new LocalizedString(ScoutView.GetStatus(transfert, teamName).ToString()),
                     ToScout = scout == TypeShortTypeScout.TYPESCOUT_INPROGRESS
                 });
                 ShortListPlayers.Add(player);
