@@ -1,31 +1,35 @@
 using System.Windows;
 using System.Windows.Controls;
 using Server.Sql.Object;
+using Client.Utils;
 
 namespace Client
 {
-    /// <summary>The message DialBox shows: its text and the texts of its buttons.</summary>
+    /// <summary>
+    /// The message DialBox shows: its text and the texts of its buttons, as localized strings whose
+    /// LocalizedValue the box binds, so they follow a language change.
+    /// </summary>
     public class DialBoxView : Client.DataView.DataView
     {
-        private string _text;
-        private string _okText;
-        private string _noText;
+        private LocalizedString _text;
+        private LocalizedString _okText;
+        private LocalizedString _noText;
         private Visibility _noVisibility = Visibility.Collapsed;
 
-        public string Text
+        public LocalizedString Text
         {
             get { return _text; }
             set { _text = value; RaisePropertyChanged("Text"); }
         }
 
         /// <summary>OK, or YES when the box asks yes or no.</summary>
-        public string OkText
+        public LocalizedString OkText
         {
             get { return _okText; }
             set { _okText = value; RaisePropertyChanged("OkText"); }
         }
 
-        public string NoText
+        public LocalizedString NoText
         {
             get { return _noText; }
             set { _noText = value; RaisePropertyChanged("NoText"); }
@@ -78,9 +82,9 @@ namespace Client
         public void MessageBox(string text, Buttons buttons, DialBoxChoice ok, DialBoxChoice ok2, DialBoxChoice cancel)
         {
             Clear();
-            View.Text = LocalizationLib.Localization.FormatString(text);
-            View.OkText = LocalizationLib.Localization.FormatString(buttons == Buttons.OK ? "OK" : "YES");
-            View.NoText = LocalizationLib.Localization.FormatString("NO");
+            View.Text = new LocalizedString(text);
+            View.OkText = new LocalizedString(buttons == Buttons.OK ? "OK" : "YES");
+            View.NoText = new LocalizedString("NO");
             View.NoVisibility = buttons == Buttons.YesNo ? Visibility.Visible : Visibility.Collapsed;
             _ok = ok;
             _no = ok2;
@@ -108,7 +112,7 @@ namespace Client
         {
             TeamSheetSimplified sheet = new TeamSheetSimplified();
             Clear();
-            View.OkText = LocalizationLib.Localization.FormatString("OK");
+            View.OkText = new LocalizedString("OK");
             _cancel = cancel;
             _teamSheet.Content = sheet;
             Open(_teamSheetBox);
