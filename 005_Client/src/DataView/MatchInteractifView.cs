@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Client.Utils;
+using Server.Sql.Object;
 using SLReplay;
 
 namespace Client.DataView
@@ -7,11 +8,13 @@ namespace Client.DataView
     /// <summary>
     /// View model of MatchInteractif: the down the match waits on, and the match's score. The
     /// match sends each play's replay alone (Match.PlayFullMatch), so the score adds up the plays
-    /// received since Init.
+    /// received since Init. The event texts name the players of the replay page's dictionary
+    /// (ReplayView.GetPlayerDic), which Init fills with the match's two rosters.
     /// </summary>
     public class MatchInteractifView : DataView
     {
         private readonly uint[] _points = new uint[2];
+        private readonly ReplayView _replayView = new ReplayView();
         private string _score;
         private string _situation;
 
@@ -27,8 +30,10 @@ namespace Client.DataView
             set { _situation = value; RaisePropertyChanged("Situation"); }
         }
 
-        public void Init()
+        public void Init(SqlStatMatch match)
         {
+            if (match != null)
+                _replayView.GetPlayers(match.IdTeamLocal.Value, match.IdTeamVisitor.Value);
             _points[0] = 0;
             _points[1] = 0;
             Score = "";

@@ -804,19 +804,26 @@ namespace Client.DataView
         private void GetPlayers()
         {
             if (SqlStatMatch != null)
-            {
-                // The roster counter and the shared dictionary are reset before the requests go
-                // out. The callbacks then add to an empty dictionary and count from zero.
-                _playerCallBackCount = 0;
-                // _playerDic is static, so this clears the players for every ReplayView instance,
-                // not just this one.
-                _playerDic.Clear();
-                PlayerTeam0 = null;
-                PlayerTeam1 = null;
+                GetPlayers(SqlStatMatch.IdTeamLocal.Value, SqlStatMatch.IdTeamVisitor.Value);
+        }
 
-                PlayerCommon.Instance.GetDictionary(CallbackTeam0Players, SqlStatMatch.IdTeamLocal.Value, null);
-                PlayerCommon.Instance.GetDictionary(CallbackTeam1Players, SqlStatMatch.IdTeamVisitor.Value, null);
-            }
+        /// <summary>
+        /// Loads the two teams' rosters into the shared dictionary (GetPlayerDic) that the event
+        /// texts take the players' names from: the replay's match, or the interactive match's.
+        /// </summary>
+        public void GetPlayers(ulong idTeamLocal, ulong idTeamVisitor)
+        {
+            // The roster counter and the shared dictionary are reset before the requests go
+            // out. The callbacks then add to an empty dictionary and count from zero.
+            _playerCallBackCount = 0;
+            // _playerDic is static, so this clears the players for every ReplayView instance,
+            // not just this one.
+            _playerDic.Clear();
+            PlayerTeam0 = null;
+            PlayerTeam1 = null;
+
+            PlayerCommon.Instance.GetDictionary(CallbackTeam0Players, idTeamLocal, null);
+            PlayerCommon.Instance.GetDictionary(CallbackTeam1Players, idTeamVisitor, null);
         }
 
         private void CallbackTeam0Players(SqlDictionaryPlayerJoin sqlDictionaryPlayerJoin, Object data)

@@ -45,7 +45,8 @@ namespace Client.Pages.UserMatch
             if (_running)
                 return;
             _running = true;
-            View.Init();
+            // The user's match of the day, the one the scheduler plays on this page.
+            View.Init(Identifier.Instance.NextStatMatch);
             BackgroundWorker bw = new BackgroundWorker { WorkerReportsProgress = true };
             bw.DoWork += MatchWorker;
             bw.ProgressChanged += OnMatchProgress;
