@@ -90,21 +90,21 @@ namespace Client.DataView
         }
 
         /// <summary>
-        /// Loads the season's matches of the world, and the names of its teams; the ones already
+        /// Loads a season's matches of the world, and the names of its teams; the ones already
         /// loaded for this world and season are kept unless force is set. The team's league is shown
         /// while FilterDataGrid names none.
         /// </summary>
-        public void Init(uint idWorld, uint idTeam, bool force)
+        public void Init(uint idWorld, uint idTeam, bool force, uint season)
         {
             if (idWorld == 0)
                 return;
-            if (!force && idWorld == _idWorld && Identifier.Instance.Season == _loadedSeason)
+            if (!force && idWorld == _idWorld && season == _loadedSeason)
             {
                 Filter();
                 return;
             }
             _idWorld = idWorld;
-            _loadedSeason = Identifier.Instance.Season;
+            _loadedSeason = season;
             TeamCommon.Instance.GetDictionary((dic, param) =>
             {
                 _teams = dic;
@@ -121,7 +121,7 @@ namespace Client.DataView
                         _matches[match.Id] = match;
                     Filter();
                 };
-                select.DoWork(new SqlFilterStatMatch { IdWorld = idWorld, Season = Identifier.Instance.Season }, this);
+                select.DoWork(new SqlFilterStatMatch { IdWorld = idWorld, Season = season }, this);
             });
         }
 

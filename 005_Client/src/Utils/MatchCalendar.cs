@@ -29,7 +29,7 @@ namespace Client.Utils
 
         public void Init(uint idWorld, uint idTeam, bool force)
         {
-            MatchCalendarView.Init(idWorld, idTeam, force);
+            MatchCalendarView.Init(idWorld, idTeam, force, Identifier.Instance.Season);
             MatchCalendarView.FilterDataGrid(Identifier.Instance.TypeLeague, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
         }
     }

@@ -42,12 +42,15 @@ namespace Client.Pages.Score
         /// </summary>
         public override void Show()
         {
+            // The scores are those of the week last played, as AutomaticMatch reads the user's
+            // match once the day is over: the day before the current one, or on the day after the
+            // final the previous season's final (AutomaticMatch.LastDay).
+            uint season;
+            uint day = Client.Pages.UserMatch.AutomaticMatch.LastDay(out season);
             // The calendar is reloaded with the current world and team on every display, so
             // switching team takes effect on the next Show.
-            _matchCalendar.Init(Identifier.Instance.IdWorld, Identifier.Instance.IdTeam, true);
-            // The scores are those of the week last played: the day before the current one, as
-            // AutomaticMatch reads the user's match once the day is over.
-            _matchCalendar.MatchCalendarView.FilterDataGrid(Identifier.Instance.TypeLeague, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day - 1);
+            _matchCalendar.MatchCalendarView.Init(Identifier.Instance.IdWorld, Identifier.Instance.IdTeam, true, season);
+            _matchCalendar.MatchCalendarView.FilterDataGrid(Identifier.Instance.TypeLeague, season, 0, day);
             GridScore.Visibility = Visibility.Visible;
 
             base.Show();

@@ -53,6 +53,22 @@ namespace Client.Pages.UserMatch
 		private bool security;
 
 		/// <summary>
+		/// The day last played, and its season: the day before the current one, except on the
+		/// first day, after the final, when the previous match belongs to last season: its final,
+		/// D27 (week 20). NextWeek_Click and the score page (Score.Show) read that day's week.
+		/// </summary>
+		internal static uint LastDay(out uint season)
+		{
+			season = Identifier.Instance.Season;
+			if (Identifier.Instance.Day - 1 == 0)
+			{
+				season--;
+				return (uint)TypeDay.D27;
+			}
+			return (uint)Identifier.Instance.Day - 1;
+		}
+
+		/// <summary>
 		/// Opens the statistics of the user's own match for the previous day, choosing the filter
 		/// by the same day ranges that Show uses.
 		/// </summary>
@@ -60,38 +76,28 @@ namespace Client.Pages.UserMatch
 		{
 			SelectStatMatch stat = new SelectStatMatch();
 			stat.Completed += GoToStat;
-			// On the first day the previous match belongs to last season, so week 20 of the prior
-			// season is requested.
-			if (Identifier.Instance.Day - 1 == 0)
+			uint season;
+			uint day = LastDay(out season);
+			if (day < 8)
 			{
 				stat.DoWork(new SqlFilterStatMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
-						Season = (uint)(Identifier.Instance.Season - 1),
-						TypeLeague = TypeLeague.PRO,
-						Week = 20
-						}, this);
-			}
-			else if ((int)Identifier.Instance.Day - 1 < 8)
-			{
-				stat.DoWork(new SqlFilterStatMatch
-						{
-						IdWorld = Identifier.Instance.IdWorld,
-						Season = Identifier.Instance.Season,
+						Season = season,
 						TypeLeague = TypeLeague.PRO,
 						TypeMatch = TypeMatch.PRE_SEASON,
-						Week = (uint)(Identifier.Instance.Day - 1 - 5)
+						Week = day - 5
 						}, this);
 			}
-			else if ((int)Identifier.Instance.Day - 1 < 24)
+			else if (day < 24)
 			{
 				stat.DoWork(new SqlFilterStatMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
-						Season = Identifier.Instance.Season,
+						Season = season,
 						TypeLeague = TypeLeague.PRO,
 						TypeMatch = TypeMatch.REGULAR_SEASON,
-						Week = (uint)(Identifier.Instance.Day - 1 - 7)
+						Week = day - 7
 						}, this);
 			}
 			else
@@ -99,9 +105,9 @@ namespace Client.Pages.UserMatch
 				stat.DoWork(new SqlFilterStatMatch
 						{
 						IdWorld = Identifier.Instance.IdWorld,
-						Season = Identifier.Instance.Season,
+						Season = season,
 						TypeLeague = TypeLeague.PRO,
-						Week = (uint)(Identifier.Instance.Day - 1 - 7)
+						Week = day - 7
 						}, this);
 			}
 		}
@@ -259,7 +265,7 @@ namespace Client.Pages.UserMatch
 								}, this);
 					}
 				}
-				MatchCalendarView.Init(Identifier.Instance.IdWorld, Identifier.Instance.IdTeam, true);
+				MatchCalendarView.Init(Identifier.Instance.IdWorld, Identifier.Instance.IdTeam, true, Identifier.Instance.Season);
 				MatchCalendarView.FilterDataGrid(TypeLeague.PRO, Identifier.Instance.Season, 0, (uint)Identifier.Instance.Day);
 				progressText.Text = new LocalizedString("LOADING", false).LocalizedValue;
 				matchProgress.Value = 0;
