@@ -32,6 +32,8 @@ namespace Client.DataView
         private static readonly ScoutListCommon _instance = new ScoutListCommon();
         private readonly ObservableCollection<ScoutedPlayer> _list = new ObservableCollection<ScoutedPlayer>();
         private bool _loaded;
+        // The team whose rows _list holds: another team's list is read again.
+        private uint _idTeam;
 
         public static ScoutListCommon Instance
         {
@@ -94,11 +96,12 @@ namespace Client.DataView
 
         public void GetScoutedPlayerList(CallbackComplete callback, bool force = false, uint? world = null)
         {
-            if (_loaded && !force)
+            if (_loaded && !force && _idTeam == Identifier.Instance.IdTeam)
             {
                 callback(_list);
                 return;
             }
+            uint idTeam = Identifier.Instance.IdTeam;
             SelectTeamScout select = new SelectTeamScout();
             select.Completed += (sender, e) =>
             {
@@ -108,11 +111,12 @@ namespace Client.DataView
                     foreach (SqlTeamScout scout in e.Result.Data.Values)
                         _list.Add(new ScoutedPlayer { Id = scout.Id, IdPlayer = scout.IdPlayer ?? 0, State = (SqlTeamScout.ScoutState)(scout.Scouted ?? 0) });
                     _loaded = true;
+                    _idTeam = idTeam;
                     RaiseNbrChange();
                 }
                 callback(_list);
             };
-            select.DoWork(new SqlFilterTeamScout { IdTeam = Identifier.Instance.IdTeam }, this, world ?? Identifier.Instance.IdWorld);
+            select.DoWork(new SqlFilterTeamScout { IdTeam = idTeam }, this, world ?? Identifier.Instance.IdWorld);
         }
 
         private bool Has(ulong idPlayer, SqlTeamScout.ScoutState state)

@@ -129,10 +129,17 @@ namespace Client.DataView
             NbrFreeScouts = 4u - ScoutListCommon.Instance.NbrBeingScoutedPlayers;
         }
 
+        /// <summary>
+        /// Reads the team's scout rows first (Play only drops them), so the lists sort the players
+        /// by their state and the free scouts are counted.
+        /// </summary>
         public void Init()
         {
-            UpdateAllList();
-            UpdateNbrFreeScouts();
+            ScoutListCommon.Instance.GetScoutedPlayerList(list =>
+            {
+                UpdateAllList();
+                UpdateNbrFreeScouts();
+            });
         }
 
         public void UpdateAllList()

@@ -405,13 +405,17 @@ namespace Client.DataView
             // a slot again for each in-progress scout.
             _currentScoutCount = 0;
             ShortListRowList = new ObservableCollection<ShortListRow>();
-            // The shortlist query is filtered by the current PlayerType1, so the shortlist shows
-            // only that position unless the filter is ALL.
-            selectPlayerShortList.DoWork(new SqlFilterPlayerJoin { ShortListIdTeam = (uint)Identifier.Instance.IdTeam, StatSaison = Identifier.Instance.Season, IdPlayerType = PlayerType1 }, this, Identifier.Instance.IdWorld);
-                
             AvailableDisplay.Clear();
             AvailableDisplay.Add(new ParameterLocalized(SearchPlayersDisplayType.LetterCharacteristic));
-            UpdatePlayerList();
+            // The rows read the team's scout rows (scout state, mental data known): they are read
+            // first, as Play only drops them.
+            ScoutListCommon.Instance.GetScoutedPlayerList(list =>
+            {
+                // The shortlist query is filtered by the current PlayerType1, so the shortlist shows
+                // only that position unless the filter is ALL.
+                selectPlayerShortList.DoWork(new SqlFilterPlayerJoin { ShortListIdTeam = (uint)Identifier.Instance.IdTeam, StatSaison = Identifier.Instance.Season, IdPlayerType = PlayerType1 }, this, Identifier.Instance.IdWorld);
+                UpdatePlayerList();
+            });
         }
 
         public void AddNumericChoice()
