@@ -93,7 +93,7 @@ namespace Client.Pages.ShortList
 
       private void ShortListRemovePlayer_ClickAdd(object sender, RoutedEventArgs e)
       {
-         PlayerRow row = (sender as Button).DataContext as PlayerRow;
+         PlayerRow row = (sender as FrameworkElement).DataContext as PlayerRow;
 
          if (row != null)
          {
@@ -103,7 +103,7 @@ namespace Client.Pages.ShortList
 
       private void ShortListRemovePlayer_ClickRemove(object sender, RoutedEventArgs e)
       {
-         ShortListRow shortListRow = (sender as Button).DataContext as ShortListRow;
+         ShortListRow shortListRow = (sender as FrameworkElement).DataContext as ShortListRow;
 
          if (shortListRow != null)
          {
