@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using DataBaseLite.Account;
@@ -12,8 +14,9 @@ using Xunit;
 namespace DataBaseLite.Tests
 {
     /// <summary>
-    /// The scouting page's two player lists (ScoutView) and the account form's update
-    /// (AccountCreation), through the calls the client makes.
+    /// The scouting page's two player lists (ScoutView), the team's scout rows (ScoutListCommon),
+    /// the short list's Remove and the account form's update (AccountCreation), through the calls
+    /// the client makes.
     /// </summary>
     public class ScoutListAccountTests
     {
@@ -54,6 +57,58 @@ namespace DataBaseLite.Tests
             };
             Assert.Equal(new ulong[] { 51 }, list(null));
             Assert.Equal(new ulong[] { 52 }, list(true));
+        }
+
+        [Fact]
+        public void The_scout_list_loads_the_teams_rows_and_a_second_add_of_a_queued_player_changes_its_row()
+        {
+            const uint team = 89;
+            // A queued and a scouted player of the team, and another team's scout row.
+            foreach (SqlTeamScout scout in new[] {
+                new SqlTeamScout { IdTeam = team, IdPlayer = 61, Scouted = (ushort)SqlTeamScout.ScoutState.InScoutList, Season = 1, Day = 1 },
+                new SqlTeamScout { IdTeam = team, IdPlayer = 62, Scouted = (ushort)SqlTeamScout.ScoutState.Scouted, Season = 1, Day = 1 },
+                new SqlTeamScout { IdTeam = team + 1, IdPlayer = 63, Scouted = (ushort)SqlTeamScout.ScoutState.ScoutedNextWeek, Season = 1, Day = 1 } })
+            {
+                AddToScout add = new AddToScout();
+                StatusInfo added = DataBaseLiteTests.Run<AddToScoutCompletedEventArgs>(h => add.Completed += h, () => add.DoWork(scout, null, World)).Result;
+                Assert.True(added.Status, added.Message);
+            }
+            System.Func<SqlTeamScout[]> rows = () =>
+            {
+                SelectTeamScout select = new SelectTeamScout();
+                return DataBaseLiteTests.Run<SelectTeamScoutCompletedEventArgs>(h => select.Completed += h, () => select.DoWork(new SqlFilterTeamScout { IdTeam = team }, null, World)).Result.Data.Values.OrderBy(r => r.IdPlayer).ToArray();
+            };
+
+            // ScoutListCommon.GetScoutedPlayerList for the current team, as ScoutView.Init and
+            // SearchPlayersView.Init ask it: no player being scouted, four free scouts.
+            SqlTeamScout[] loaded = rows();
+            Assert.Equal(new[] { "61:InScoutList", "62:Scouted" }, loaded.Select(r => r.IdPlayer + ":" + (SqlTeamScout.ScoutState)r.Scouted));
+
+            // AddToScout on the queued player: ScoutListCommon.Add finds his loaded row and
+            // changes it through UpdateScout, with the id the load gave.
+            UpdateScout update = new UpdateScout();
+            SqlTeamScout change = new SqlTeamScout { IdTeam = team, IdPlayer = 61, Scouted = (ushort)SqlTeamScout.ScoutState.ScoutedNextWeek, Season = 1, Day = 2 };
+            change.Id = loaded[0].Id;
+            StatusInfo updated = DataBaseLiteTests.Run<UpdateScoutCompletedEventArgs>(h => update.Completed += h, () => update.DoWork(change, null, World)).Result;
+            Assert.True(updated.Status, updated.Message);
+            Assert.Equal(new[] { "61:ScoutedNextWeek", "62:Scouted" }, rows().Select(r => r.IdPlayer + ":" + (SqlTeamScout.ScoutState)r.Scouted));
+        }
+
+        [Fact]
+        public void Remove_on_the_short_list_deletes_the_players_row()
+        {
+            const uint team = 91;
+            AddListToShortList add = new AddListToShortList();
+            List<SqlTeamShortList> players = new List<SqlTeamShortList> { new SqlTeamShortList { IdTeam = team, IdPlayer = 71 }, new SqlTeamShortList { IdTeam = team, IdPlayer = 72 } };
+            StatusInfo added = DataBaseLiteTests.Run<AddListToShortListCompletedEventArgs>(h => add.Completed += h, () => add.DoWork(players, null, World)).Result;
+            Assert.True(added.Status, added.Message);
+
+            // ShortList.ShortListRemovePlayer_ClickRemove's call, then ShortListCommon's load.
+            RemoveFromShortList remove = new RemoveFromShortList();
+            DataBaseLiteTests.Run<AsyncCompletedEventArgs>(h => remove.Completed += h, () => remove.DoWork(new SqlFilterTeamShortList { IdPlayer = 71, IdTeam = (ulong)team }, (ulong)World));
+            SelectShortList select = new SelectShortList();
+            SqlDictionaryTeamShortList left = DataBaseLiteTests.Run<SelectShortListCompletedEventArgs>(h => select.Completed += h, () => select.DoWork(new SqlFilterTeamShortList { IdTeam = team }, null, World)).Result;
+            Assert.Equal(new ulong?[] { 72 }, left.Data.Values.Select(r => r.IdPlayer));
         }
 
         [Fact]
