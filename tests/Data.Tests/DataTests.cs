@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -7,6 +8,7 @@ using Server.Sql;
 using Server.Sql.Filter;
 using Server.Sql.Object;
 using Server.Sql.Table;
+using SLReplay;
 using Xunit;
 
 namespace Data.Tests
@@ -142,18 +144,83 @@ namespace Data.Tests
             }
         }
 
+        // Loads the shipped file once, as FrontPageSportFootball does.
+        private static void LoadLocalization()
+        {
+            if (!Localization.IsInitialiazed)
+                using (var stream = File.OpenRead(Path.Combine(Dir, "Localized.xml")))
+                    Localization.Init(stream, new[] { "EN", "FR" });
+        }
+
+        private static void SetLanguage(string language)
+        {
+            LoadLocalization();
+            typeof(Localization).GetField("m_sLanguage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, language);
+        }
+
+        // A replay action's text as EventListConverter.Localize makes it, player n named "Player n".
+        private static string EventText(ReplayAction action)
+        {
+            Dictionary<string, string> variables = action.GetStringVariables();
+            foreach (var player in action.GetPlayersId())
+                variables.Add(player.Key, "Player " + player.Value);
+            foreach (var id in action.GetLocalizedStringId() ?? new Dictionary<string, string>())
+                variables.Add(id.Key, Localization.FormatString(id.Value));
+            return Localization.FormatString(action.GetFormatedStringId(), variables);
+        }
+
         [Fact]
         public void LocalizedXmlLoadsInBothLanguages()
         {
-            using (var stream = File.OpenRead(Path.Combine(Dir, "Localized.xml")))
-                Localization.Init(stream, new[] { "EN", "FR" });
+            LoadLocalization();
 
             // FR is the language until SetLanguage, which takes a WPF page: it is set as SetLanguage sets it.
             Localization.SetStringVariable("$DAY", "3");
             Assert.Equal("Prochain match : jour 3 ", Localization.FormatString("NEXT_MATCH_DAY_"));
-            typeof(Localization).GetField("m_sLanguage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "EN");
+            SetLanguage("EN");
             Assert.Equal("Next match: day 3 ", Localization.FormatString("NEXT_MATCH_DAY_"));
             Assert.Equal("Back ", Localization.TraductString("BACK"));
+        }
+
+        // The tests that set the language end on FR, the language the test above starts from.
+        [Fact]
+        public void MatchEventTextsNameThePlayersAndTheYards()
+        {
+            MatchReplay match = new MatchReplay(1, 100, 200);
+            match.AddGameReplay(0f, 1, 1, 10, "Home", 1);
+            match.LastReplay.AddPass(11, 12, 15);
+            match.LastReplay.AddFoul(Fault.FoulType.Holding, -10);
+            List<ReplayAction> actions = match.LastReplay.Actions.GetContainer();
+
+            SetLanguage("EN");
+            Assert.Equal("Player 11 passes to Player 12 for 15 yards ", EventText(actions[0]));
+            SetLanguage("FR");
+            Assert.Equal("Faute, pénalité de -10 yards : Accrochage  ", EventText(actions[1]));
+        }
+
+        [Fact]
+        public void EveryReplayActionHasItsTextInBothLanguages()
+        {
+            // Each action type the replay reader builds, its fields read from one byte value, for
+            // each value below 128 (a team name's length is then one byte): every branch and enum
+            // name the actions hand out. An enum byte past its names prints as a number, which no
+            // recorded action holds.
+            foreach (string language in new[] { "EN", "FR" })
+            {
+                SetLanguage(language);
+                foreach (ReplayActionType type in Enum.GetValues(typeof(ReplayActionType)))
+                    for (int value = 0; value < 128; value++)
+                    {
+                        byte[] data = Enumerable.Repeat((byte)value, 256).ToArray();
+                        data[0] = (byte)type;
+                        ReplayAction action = ReplayEventFacory.GetReplayFrom(new BinaryReader(new MemoryStream(data)));
+                        if (action.GetFormatedStringId() == null
+                            || (action.GetLocalizedStringId() ?? new Dictionary<string, string>()).Values.Any(id => id.All(char.IsDigit)))
+                            continue;
+                        string text = EventText(action);
+                        Assert.False(text.Contains("__") || text.Contains("$"), type + ": " + text);
+                    }
+            }
         }
     }
 }
