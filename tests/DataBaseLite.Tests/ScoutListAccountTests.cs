@@ -60,7 +60,7 @@ namespace DataBaseLite.Tests
         }
 
         [Fact]
-        public void The_scout_list_loads_the_teams_rows_and_a_second_add_of_a_queued_player_changes_its_row()
+        public void The_scout_list_loads_the_teams_queued_and_scouted_rows_only()
         {
             const uint team = 89;
             // A queued and a scouted player of the team, and another team's scout row.
@@ -73,25 +73,15 @@ namespace DataBaseLite.Tests
                 StatusInfo added = DataBaseLiteTests.Run<AddToScoutCompletedEventArgs>(h => add.Completed += h, () => add.DoWork(scout, null, World)).Result;
                 Assert.True(added.Status, added.Message);
             }
-            System.Func<SqlTeamScout[]> rows = () =>
-            {
-                SelectTeamScout select = new SelectTeamScout();
-                return DataBaseLiteTests.Run<SelectTeamScoutCompletedEventArgs>(h => select.Completed += h, () => select.DoWork(new SqlFilterTeamScout { IdTeam = team }, null, World)).Result.Data.Values.OrderBy(r => r.IdPlayer).ToArray();
-            };
 
             // ScoutListCommon.GetScoutedPlayerList for the current team, as ScoutView.Init and
-            // SearchPlayersView.Init ask it: no player being scouted, four free scouts.
-            SqlTeamScout[] loaded = rows();
+            // SearchPlayersView.Init ask it: a second add of the queued player finds his row (its id)
+            // and changes it (A_scout_assignment_changed_twice_keeps_one_row); no player being
+            // scouted, four free scouts.
+            SelectTeamScout select = new SelectTeamScout();
+            SqlTeamScout[] loaded = DataBaseLiteTests.Run<SelectTeamScoutCompletedEventArgs>(h => select.Completed += h, () => select.DoWork(new SqlFilterTeamScout { IdTeam = team }, null, World)).Result.Data.Values.OrderBy(r => r.IdPlayer).ToArray();
             Assert.Equal(new[] { "61:InScoutList", "62:Scouted" }, loaded.Select(r => r.IdPlayer + ":" + (SqlTeamScout.ScoutState)r.Scouted));
-
-            // AddToScout on the queued player: ScoutListCommon.Add finds his loaded row and
-            // changes it through UpdateScout, with the id the load gave.
-            UpdateScout update = new UpdateScout();
-            SqlTeamScout change = new SqlTeamScout { IdTeam = team, IdPlayer = 61, Scouted = (ushort)SqlTeamScout.ScoutState.ScoutedNextWeek, Season = 1, Day = 2 };
-            change.Id = loaded[0].Id;
-            StatusInfo updated = DataBaseLiteTests.Run<UpdateScoutCompletedEventArgs>(h => update.Completed += h, () => update.DoWork(change, null, World)).Result;
-            Assert.True(updated.Status, updated.Message);
-            Assert.Equal(new[] { "61:ScoutedNextWeek", "62:Scouted" }, rows().Select(r => r.IdPlayer + ":" + (SqlTeamScout.ScoutState)r.Scouted));
+            Assert.All(loaded, r => Assert.NotEqual(0ul, r.Id));
         }
 
         [Fact]
