@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using LocalizationLib;
+using Server.Tool;
+using Xunit;
+
+namespace DataBaseLite.Tests
+{
+    /// <summary>
+    /// A refusal of a data call as the client's message box shows it: the StatusInfo message read
+    /// through Localization on the shipped Localized.xml, as DialBox's LocalizedString reads it.
+    /// </summary>
+    public class RefusalTextTests
+    {
+        public RefusalTextTests()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DataBaseLiteTests).TypeHandle);
+        }
+
+        [Fact]
+        public void A_fire_refused_for_the_roster_size_reads_in_english_and_french()
+        {
+            // Team 9001 of world 1 has one player, far below the minimum roster (ID, Surname,
+            // Name, IdWorld, TypeLeague, IdTeam; the other 57 columns 0).
+            DataBaseLiteTests.Execute(DataBaseLite.DBConfig.DBConfig.GetWorldParameter(1).Database,
+                "INSERT INTO TablePlayer VALUES (9101, 'A', 'Last', 1, 1, 9001" + string.Concat(Enumerable.Repeat(", 0", 57)) + ");");
+
+            // PlayerSummaryView.FirePlayer's call.
+            FirePlayer fire = new FirePlayer();
+            StatusInfo refused = DataBaseLiteTests.Run<FirePlayerCompletedEventArgs>(h => fire.Completed += h, () => fire.DoWork(9101, null, 1)).Result;
+            Assert.False(refused.Status);
+
+            using (var stream = File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Localized.xml")))
+                Localization.Init(stream, new[] { "EN", "FR" });
+            // SetLanguage walks a WPF page, which Mono lacks: the language is set as it sets it.
+            FieldInfo language = typeof(Localization).GetField("m_sLanguage", BindingFlags.NonPublic | BindingFlags.Static);
+            // Each loaded text ends with a space.
+            language.SetValue(null, "EN");
+            Assert.Equal("The roster is at its minimum size: no player can be released. ", Localization.FormatString(refused.Message));
+            language.SetValue(null, "FR");
+            Assert.Equal("L'effectif est à sa taille minimale : aucun joueur ne peut être libéré. ", Localization.FormatString(refused.Message));
+        }
+    }
+}
