@@ -91,6 +91,10 @@ namespace Client
             // A world creation left with Home never reconnected: this connection plays the world.
             creatingWorld = false;
             worldConnection.DoWork(Identifier.Instance.IdWorld, true, this);
+            // The team's scout rows are read now, as a finished day reads them (Page): the draft list
+            // and the player page read them without loading them. The select names its world itself,
+            // so it does not wait for the connection.
+            DataView.ScoutListCommon.Instance.GetScoutedPlayerList(list => { });
             // Home (Page.OnHomeClicked) hid the day's controls: a character played shows them again.
             Page page = Identifier.Instance.Page;
             if (page != null)

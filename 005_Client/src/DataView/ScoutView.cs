@@ -130,7 +130,7 @@ namespace Client.DataView
         }
 
         /// <summary>
-        /// Reads the team's scout rows first (Play only drops them), so the lists sort the players
+        /// Reads the team's scout rows first (Play's read may still run), so the lists sort the players
         /// by their state and the free scouts are counted.
         /// </summary>
         public void Init()

@@ -408,7 +408,7 @@ namespace Client.DataView
             AvailableDisplay.Clear();
             AvailableDisplay.Add(new ParameterLocalized(SearchPlayersDisplayType.LetterCharacteristic));
             // The rows read the team's scout rows (scout state, mental data known): they are read
-            // first, as Play only drops them.
+            // first, as Play's read may not be back yet.
             ScoutListCommon.Instance.GetScoutedPlayerList(list =>
             {
                 // The shortlist query is filtered by the current PlayerType1, so the shortlist shows
