@@ -102,6 +102,7 @@ namespace Client
 			VisualStateManager.GoToState(this, "FirePlayerAlert", true);
 			View.LocalizationDemand += View_LocalizationDemand;
 			View.PlayerFired += View_PlayerFired;
+			View.TransfertSaved += View_TransfertSaved;
 			View.CloseContactDemand += View_CloseContactDemand;
 		}
 
@@ -265,6 +266,10 @@ namespace Client
 				return;
 			}
 			View.ValidateTransfert();
+		}
+
+		private void View_TransfertSaved(object sender, EventArgs e)
+		{
 			VisualStateManager.GoToState(_transfertGUI, "NonEdition", true);
 		}
 

@@ -161,5 +161,18 @@ namespace Tool.Tests
                         Discipline = 0, Moral = 0, Playmaker = 0, Strenght = 0, Speed = 0, Acceleration = 0, Agility = 0, Jumping = 0,
                         Stamina = 0, Height = 0, Weight = 0, Arm = 0, Hand = 0, Foot = 0, Kick = 0 }) > 0, type.ToString());
         }
+
+        [Fact]
+        public void AcceptingAnOfferForAPlayerNoLongerThereIsRefused()
+        {
+            using (var world = new World())
+            {
+                var handler = new SqlHandler(new SqlConnectionParameters { Database = world.Path, Offline = true });
+                var status = Tool.Exchange.Transfert.Instance.ValidateTransfert(handler, new SqlTransfert { IdPlayer = 99, IdTeam = 1, IdWorld = 1, IsOffer = true });
+
+                Assert.False(status.Status);
+                Assert.Equal("TRANSFER_ERROR_PLAYER_GIVE", status.Message);
+            }
+        }
     }
 }

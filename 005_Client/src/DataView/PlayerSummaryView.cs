@@ -8,6 +8,7 @@ using Server.Sql.Filter;
 using Server.Sql.Join;
 using Server.Sql.Object;
 using Server.Sql.Tool.Stat;
+using Server.Tool;
 
 namespace Client.DataView
 {
@@ -30,6 +31,7 @@ namespace Client.DataView
 
         public event EventHandler LocalizationDemand;
         public event EventHandler PlayerFired;
+        public event EventHandler TransfertSaved;
         public event EventHandler CloseContactDemand;
 
         public PlayerSummaryPicto Picto { get; set; }
@@ -160,7 +162,16 @@ namespace Client.DataView
             if (_contractDemand == null)
                 return;
             SaveContract save = new SaveContract();
-            save.Completed += (sender, e) => { IsBackPageToBeReloaded = true; RaiseCloseContact(); };
+            save.Completed += (sender, e) =>
+            {
+                if (e.Error == null && e.Result != null && e.Result.Status)
+                {
+                    IsBackPageToBeReloaded = true;
+                    RaiseCloseContact();
+                }
+                else
+                    FootUsPage.CurrentPage.ShowMessageBox(e.Result == null ? "ERROR_COM" : e.Result.Message, true);
+            };
             save.DoWork(_contractDemand, this);
         }
 
@@ -204,11 +215,32 @@ namespace Client.DataView
         {
             if (_transfert == null)
                 return;
+            // An insert writes the new row's Id back into _transfert, so a second validation updates it.
             if (_transfert.Id == 0)
-                new InsertTransfert().DoWork(_transfert, this);
+            {
+                InsertTransfert insert = new InsertTransfert();
+                insert.Completed += (sender, e) => TransfertCompleted(e.Result);
+                insert.DoWork(_transfert, this);
+            }
             else
-                new UpdateTransfert().DoWork(_transfert, this);
-            IsBackPageToBeReloaded = true;
+            {
+                UpdateTransfert update = new UpdateTransfert();
+                update.Completed += (sender, e) => TransfertCompleted(e.Result);
+                update.DoWork(_transfert, this);
+            }
+        }
+
+        /// <summary>A saved wish closes the editor; a refused one shows why and leaves it open.</summary>
+        private void TransfertCompleted(StatusInfo result)
+        {
+            if (result != null && result.Status)
+            {
+                IsBackPageToBeReloaded = true;
+                if (TransfertSaved != null)
+                    TransfertSaved(this, EventArgs.Empty);
+            }
+            else
+                FootUsPage.CurrentPage.ShowMessageBox(result == null ? "ERROR_COM" : result.Message, true);
         }
 
         public void DeleteTransfert()

@@ -171,7 +171,9 @@ namespace Tool.Exchange
             info = sqlDictionaryPlayer.StatusInfoValue;
             if (sqlDictionaryPlayer.Data.Values.Count != 1)
             {
-                info = new StatusInfo("TRANSFER_ERROR_PLAYER_GIVE");
+                sqlHandler.RollbackTransaction();
+                sqlHandler.TerminateConnection();
+                return new StatusInfo("TRANSFER_ERROR_PLAYER_GIVE");
             }
             SqlPlayer firstOrDefault = sqlDictionaryPlayer.Data.Values.FirstOrDefault<SqlPlayer>();
             uint idTeamOwner = (uint)firstOrDefault.IdTeam.Value;
