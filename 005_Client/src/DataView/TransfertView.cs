@@ -26,9 +26,9 @@ namespace Client.DataView
         public string LabelSummary { get { return _labelSummary; } set { _labelSummary = value; RaisePropertyChanged("LabelSummary"); } }
 
         /// <summary>
-        /// Can edit the transfert (if not sent already)
+        /// Can edit the transfert (if not sent already, and not withdrawn)
         /// </summary>
-        public bool IsEditable { get { return Transfert.Id == 0; } }
+        public bool IsEditable { get { return Transfert != null && Transfert.Id == 0; } }
         #endregion
 
         #region Methods
