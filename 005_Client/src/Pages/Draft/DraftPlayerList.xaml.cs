@@ -101,6 +101,8 @@ namespace Client.Pages.Draft
         public override void Show()
         {
             VisualStateManager.GoToState(this, "Normal", true);
+            // The shared draft data (the team's draft list and its players) is read on each visit.
+            DraftSharedView.Init();
             draftPlayerListView.Init();
             searchPlayerView.PageShowed = true;
             searchPlayerView.CurrentLeague = TypeLeague.HIGH_SCHOOL;

@@ -47,6 +47,7 @@ namespace Client.Pages.Draft
 
         public override void Show()
         {
+            DraftSharedView.Init();
             View.Init();
 
             VisualStateManager.GoToState(Teams, "SubSubMenuButtonSelected", true);
