@@ -164,13 +164,11 @@ namespace Client.DataView
             SaveContract save = new SaveContract();
             save.Completed += (sender, e) =>
             {
-                if (e.Error == null && e.Result != null && e.Result.Status)
+                if (DBError.CheckDBResult(e.Result))
                 {
                     IsBackPageToBeReloaded = true;
                     RaiseCloseContact();
                 }
-                else
-                    FootUsPage.CurrentPage.ShowMessageBox(e.Result == null ? "ERROR_COM" : e.Result.Message, true);
             };
             save.DoWork(_contractDemand, this);
         }
@@ -180,14 +178,12 @@ namespace Client.DataView
             DataBaseLite.FirePlayer fire = new DataBaseLite.FirePlayer();
             fire.Completed += (sender, e) =>
             {
-                if (e.Error == null && e.Result != null && e.Result.Status)
+                if (DBError.CheckDBResult(e.Result))
                 {
                     IsBackPageToBeReloaded = true;
                     if (PlayerFired != null)
                         PlayerFired(this, EventArgs.Empty);
                 }
-                else
-                    FootUsPage.CurrentPage.ShowMessageBox(e.Result == null ? "ERROR_COM" : e.Result.Message, true);
             };
             fire.DoWork(_playerID, this, Identifier.Instance.IdWorld);
         }
@@ -233,14 +229,12 @@ namespace Client.DataView
         /// <summary>A saved wish closes the editor; a refused one shows why and leaves it open.</summary>
         private void TransfertCompleted(StatusInfo result)
         {
-            if (result != null && result.Status)
+            if (DBError.CheckDBResult(result))
             {
                 IsBackPageToBeReloaded = true;
                 if (TransfertSaved != null)
                     TransfertSaved(this, EventArgs.Empty);
             }
-            else
-                FootUsPage.CurrentPage.ShowMessageBox(result == null ? "ERROR_COM" : result.Message, true);
         }
 
         public void DeleteTransfert()

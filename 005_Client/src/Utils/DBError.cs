@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using Server.Sql.Object;
+using Server.Tool;
 
 namespace Client.Utils
 {
@@ -43,6 +44,24 @@ namespace Client.Utils
             if (!result.StatusInfoValue.Status)
             {
                 FootUsPage.CurrentPage.ShowMessageBox(result.StatusInfoValue.Message, true);
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// True when a call's StatusInfo came back successful.
+        /// </summary>
+        public static bool CheckDBResult(StatusInfo result)
+        {
+            if (result == null)
+            {
+                FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
+                return false;
+            }
+            if (!result.Status)
+            {
+                FootUsPage.CurrentPage.ShowMessageBox(result.Message, true);
                 return false;
             }
             return true;
