@@ -151,5 +151,29 @@ namespace DataBaseLite.Tests
             Assert.True(players.StatusInfoValue.Status, players.StatusInfoValue.Message);
             Assert.Equal("Doe", Assert.Single(players.Data.Values).Surname);
         }
+
+        [Fact]
+        public void The_search_page_reads_the_pro_free_agents_and_the_players_their_team_lists()
+        {
+            // Pro players (ID, Surname, Name, IdWorld, TypeLeague, IdTeam; the other 57 columns 0):
+            // 8201 without a team, 8202 listed by his team, 8203 only offered for.
+            string rest = string.Concat(Enumerable.Repeat(", 0", 57));
+            Execute(DataBaseLite.DBConfig.DBConfig.GetWorldParameter(World).Database,
+                "INSERT INTO TablePlayer VALUES (8201, 'A', 'Free', 1, 1, 0" + rest + "), (8202, 'B', 'Listed', 1, 1, 8005" + rest + "), (8203, 'C', 'Offered', 1, 1, 8005" + rest + ");"
+                + "INSERT INTO TableTransfert (IdTeam, IdPlayer, IsOffer, IdWorld) VALUES (8005, 8202, 0, 1), (8006, 8203, 1, 1);");
+
+            // SearchPlayersView.UpdatePlayerList's free agent and transferable selects.
+            SelectPlayer free = new SelectPlayer();
+            ulong[] freeIds = Run<SelectPlayerCompletedEventArgs>(h => free.Completed += h,
+                () => free.DoWork(new SqlFilterPlayer { IdTeam = 0, IdWorld = World, League = TypeLeague.PRO }, null)).Result.Data.Keys.ToArray();
+            SelectPlayerTransferable listed = new SelectPlayerTransferable();
+            SqlDictionaryPlayerJoin transferables = Run<SelectPlayerTransferableCompletedEventArgs>(h => listed.Completed += h,
+                () => listed.DoWork(new SqlFilterPlayerJoin { IdWorld = World, League = TypeLeague.PRO, IsTransfer = false }, null)).Result;
+
+            Assert.Contains(8201UL, freeIds);
+            Assert.DoesNotContain(8202UL, freeIds);
+            Assert.True(transferables.StatusInfoValue.Status, transferables.StatusInfoValue.Message);
+            Assert.Equal(new ulong[] { 8202 }, transferables.Data.Keys.Where(id => id > 8200).ToArray());
+        }
     }
 }

@@ -407,6 +407,8 @@ namespace Client.DataView
             ShortListRowList = new ObservableCollection<ShortListRow>();
             AvailableDisplay.Clear();
             AvailableDisplay.Add(new ParameterLocalized(SearchPlayersDisplayType.LetterCharacteristic));
+            // The grids' Save (SaveManager.ExportDataGridSqlPlayer) needs the player type table.
+            ServerData.Instance.SelectPlayerTypeTable(table => { });
             // The rows read the team's scout rows (scout state, mental data known): they are read
             // first, as Play's read may not be back yet.
             ScoutListCommon.Instance.GetScoutedPlayerList(list =>

@@ -143,8 +143,8 @@ namespace Client.Pages.Draft
         private void OnShortListPlayer_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Ignores selection changes while the page is hidden, such as when Show sets the
-            // index. ComparePlayer.Value is read without a null check.
-            if (Visibility == System.Windows.Visibility.Visible)
+            // index, and the choice cleared while DraftSharedView.Init reloads the combo's list.
+            if (Visibility == System.Windows.Visibility.Visible && DraftSharedView.Instance.ComparePlayer != null)
             {
                 searchPlayerView.SelectPlayerMatchupWithID(DraftSharedView.Instance.ComparePlayer.Value);
             }

@@ -70,6 +70,8 @@ namespace Client.Pages.SearchPlayers
             View.OnGetFreeAgentsComplete += OnGetFreeAgents;
             View.OnGetTransferableComplete += OnGetTransferable;
             View.Init();
+            // The matchup combo lists the team's players, which DraftSharedView reads.
+            DraftSharedView.Instance.Init();
             base.Show();
 
             // Set after Init so the page always opens in free-agent mode, whatever mode it was
@@ -141,7 +143,7 @@ namespace Client.Pages.SearchPlayers
                 m_freeAgentsGrid.Visibility = Visibility.Hidden;
                 m_NoFreeLabel.Visibility = Visibility.Hidden;
 
-                CommonView.HideOrShowOn(View.Players, m_transferPlayerGrid, m_noTransferableLabel);
+                CommonView.HideOrShowOn(View.Players2, m_transferPlayerGrid, m_noTransferableLabel);
             }
             else
             {
@@ -397,8 +399,8 @@ namespace Client.Pages.SearchPlayers
         }
 
         /// <summary>
-        /// Overload with no arguments; unlike the event handler below, it checks ComparePlayer for
-        /// null.
+        /// Overload with no arguments, which the event handler below calls; ComparePlayer is null
+        /// while DraftSharedView.Init reloads the combo's list.
         /// </summary>
         private void OnShortListPlayer_SelectionChanged()
         {
@@ -420,10 +422,9 @@ namespace Client.Pages.SearchPlayers
 
         private void OnShortListPlayer_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Acts only while visible, so selection changes during setup are skipped;
-            // ComparePlayer must have a value.
+            // Acts only while visible, so selection changes during setup are skipped.
             if (this.Visibility == Visibility.Visible)
-                View.SelectPlayerMatchupWithID(DraftSharedView.Instance.ComparePlayer.Value);
+                OnShortListPlayer_SelectionChanged();
         }
     }
 }
