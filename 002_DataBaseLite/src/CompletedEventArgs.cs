@@ -783,11 +783,11 @@ namespace DataBaseLite
 
 	public class SelectPlayerStatLogCompletedEventArgs : System.EventArgs
 	{
-		public SqlDictionaryStatAgrPlayerMatch Result { get; set; }
+		public System.Collections.Generic.List<StatEntry> Result { get; set; }
 		public Exception Error { get; set; }
 		public object UserState { get; set; }
 
-		public SelectPlayerStatLogCompletedEventArgs(SqlDictionaryStatAgrPlayerMatch result, object userState)
+		public SelectPlayerStatLogCompletedEventArgs(System.Collections.Generic.List<StatEntry> result, object userState)
 		{
 			this.Result = result;
 			this.Error = null;

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 
+using LocalizationLib;
 using Server.Sql.Filter;
+using Server.Sql.Object;
 using Server.Sql.Table;
 using DataBaseLite.DBConfig;
 
@@ -10,7 +13,7 @@ namespace DataBaseLite
 {
     /// <summary>
     /// Loads per-match player statistics that match the filter, on a pool thread, and raises
-    /// Completed on the calling thread.
+    /// Completed on the calling thread with one line per match (ByMatch).
     /// </summary>
     public class SelectPlayerStatLog
     {
@@ -50,18 +53,40 @@ namespace DataBaseLite
             var result = Server.Sql.SqlQuery.Select<SqlTableStatAgrPlayerMatch, Server.Sql.Object.SqlDictionaryStatAgrPlayerMatch>(filter,
                 DBConfig.DBConfig.GetWorldParameter(idWorld));
 
-            PostCompleted(result, userState);
+            PostCompleted(ByMatch(result), userState);
+        }
+
+        /// <summary>
+        /// StatAgregator writes a row for each stat group the player qualified in during a match:
+        /// they make one line per match, in week order, named by its week, opponent, score and
+        /// result, with the groups' stats as its description, read in the current language.
+        /// </summary>
+        public static List<StatEntry> ByMatch(SqlDictionaryStatAgrPlayerMatch rows)
+        {
+            return rows.Data.Values.GroupBy(row => row.IdStatMatch).OrderBy(match => match.First().Week).Select(match =>
+            {
+                SqlStatAgrPlayerMatch first = match.First();
+                string result = first.ScoreLocal == first.ScoreVisitor ? "SCORE_EGALITY" : first.IsVictory == true ? "STAT_LOG_VICTORY" : "STAT_LOG_DEFEAT";
+                Dictionary<string, string> values = new Dictionary<string, string> { { "$WEEK", first.Week.ToString() }, { "$OPPONENT", first.OpponentTeamName },
+                    { "$SCORE", first.ScoreLocal + "-" + first.ScoreVisitor }, { "$RESULT", Localization.FormatString(result).Trim() } };
+                return new StatEntry
+                {
+                    Name = Localization.FormatString("STAT_LOG_MATCH", values),
+                    Description = string.Join(Environment.NewLine, match.Select(row => Localization.TraductString(row.StatGroupFormated).Trim() + ": "
+                        + string.Join(", ", row.Stats.Select(stat => stat.Name + " " + stat.Value))))
+                };
+            }).ToList();
         }
 
         /// <summary>
         /// Вызывает событие завершения в нити пользовательского интерфейса.
         /// </summary>
-        private void PostCompleted(Server.Sql.Object.SqlDictionaryStatAgrPlayerMatch result, object userState)
+        private void PostCompleted(List<StatEntry> result, object userState)
         {
             // The result travels as the post state and is cast back to its type. Posting ends the
             // operation, so it happens only once.
             op.PostOperationCompleted(o =>
-                OnCompleted(new SelectPlayerStatLogCompletedEventArgs((Server.Sql.Object.SqlDictionaryStatAgrPlayerMatch)o, userState)), result);
+                OnCompleted(new SelectPlayerStatLogCompletedEventArgs((List<StatEntry>)o, userState)), result);
         }
 
         /// <summary>

@@ -19,6 +19,16 @@ namespace DataBaseLite.Tests
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DataBaseLiteTests).TypeHandle);
         }
 
+        /// <summary>Loads the shipped texts on first use (Localization loads once) and picks the language.</summary>
+        internal static void UseLanguage(string language)
+        {
+            if (!Localization.IsInitialiazed)
+                using (var stream = File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Localized.xml")))
+                    Localization.Init(stream, new[] { "EN", "FR" });
+            // SetLanguage walks a WPF page, which Mono lacks: the language is set as it sets it.
+            typeof(Localization).GetField("m_sLanguage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, language);
+        }
+
         [Fact]
         public void A_fire_refused_for_the_roster_size_reads_in_english_and_french()
         {
@@ -32,15 +42,21 @@ namespace DataBaseLite.Tests
             StatusInfo refused = DataBaseLiteTests.Run<FirePlayerCompletedEventArgs>(h => fire.Completed += h, () => fire.DoWork(9101, null, 1)).Result;
             Assert.False(refused.Status);
 
-            using (var stream = File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Localized.xml")))
-                Localization.Init(stream, new[] { "EN", "FR" });
-            // SetLanguage walks a WPF page, which Mono lacks: the language is set as it sets it.
-            FieldInfo language = typeof(Localization).GetField("m_sLanguage", BindingFlags.NonPublic | BindingFlags.Static);
             // Each loaded text ends with a space.
-            language.SetValue(null, "EN");
+            UseLanguage("EN");
             Assert.Equal("The roster is at its minimum size: no player can be released. ", Localization.FormatString(refused.Message));
-            language.SetValue(null, "FR");
+            UseLanguage("FR");
             Assert.Equal("L'effectif est à sa taille minimale : aucun joueur ne peut être libéré. ", Localization.FormatString(refused.Message));
+        }
+
+        [Fact]
+        public void A_rating_of_the_player_page_reads_in_english_and_french()
+        {
+            // PlayerSummaryView.Ratings reads RATING_<name> and RATING_<name>_DESC.
+            UseLanguage("EN");
+            Assert.Equal(new[] { "Work ethic ", "How hard he works in training. " }, new[] { Localization.FormatString("RATING_WORK_ETHIC"), Localization.FormatString("RATING_WORK_ETHIC_DESC") });
+            UseLanguage("FR");
+            Assert.Equal(new[] { "Assiduité ", "Son sérieux à l'entraînement. " }, new[] { Localization.FormatString("RATING_WORK_ETHIC"), Localization.FormatString("RATING_WORK_ETHIC_DESC") });
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Client.Utils;
 using DataBaseLite;
+using LocalizationLib;
 using Server.Sql;
 using Server.Sql.Filter;
 using Server.Sql.Join;
@@ -27,7 +28,9 @@ namespace Client.DataView
         private SqlContract _contract;
         private SqlContract _contractDemand;
         private SqlTransfert _transfert;
-        private List<StatPlayer> _statLog;
+        private List<StatEntry> _statLog;
+        // The career statistics GetCareerStats loads: the _CareerStat panel binds nothing yet.
+        private List<StatPlayer> _careerStats;
 
         public event EventHandler LocalizationDemand;
         public event EventHandler PlayerFired;
@@ -59,7 +62,38 @@ namespace Client.DataView
         public SqlPlayerJoin Player
         {
             get { return _player; }
-            set { _player = value; RaisePropertyChanged("Player"); RaisePropertyChanged("CurrentContact"); }
+            set
+            {
+                _player = value;
+                RaisePropertyChanged("Player");
+                RaisePropertyChanged("CurrentContact");
+                RaisePropertyChanged("Mental");
+                RaisePropertyChanged("Physic");
+                RaisePropertyChanged("Technical");
+            }
+        }
+
+        /// <summary>
+        /// Shown only for his own team's player or a scouted one, as the other pages show them
+        /// (RosterView's MentalKnown).
+        /// </summary>
+        public List<StatEntry> Mental
+        {
+            get
+            {
+                bool known = _player != null && (_player.IdTeam == Identifier.Instance.IdTeam || ScoutListCommon.Instance.IsScouted(_player.Id));
+                return Ratings(known, "Coordination", "Intelligence", "Discipline", "Moral", "Playmaker", "Work_Ethic", "Life_Style");
+            }
+        }
+
+        public List<StatEntry> Physic
+        {
+            get { return Ratings(true, "Strenght", "Speed", "Acceleration", "Agility", "Jumping", "Stamina", "Resistance"); }
+        }
+
+        public List<StatEntry> Technical
+        {
+            get { return Ratings(true, "Arm", "Hand", "Foot", "Kick"); }
         }
 
         public SqlManager Manager
@@ -86,7 +120,7 @@ namespace Client.DataView
             set { _transfert = value; RaisePropertyChanged("Transfert"); }
         }
 
-        public List<StatPlayer> StatLog
+        public List<StatEntry> StatLog
         {
             get { return _statLog; }
             private set { _statLog = value; RaisePropertyChanged("StatLog"); }
@@ -289,10 +323,16 @@ namespace Client.DataView
                 FootUsPage.CurrentPage.ShowMessageBox("NO_SCOUT_AVAILABLE", true);
         }
 
-        /// <summary>The player's statistics of the current season.</summary>
+        /// <summary>The player's matches of the current season, one line each.</summary>
         public void GetStatLog()
         {
-            GetStats(Identifier.Instance.Season);
+            SelectPlayerStatLog select = new SelectPlayerStatLog();
+            select.Completed += (sender, e) =>
+            {
+                if (e.Error == null)
+                    StatLog = e.Result;
+            };
+            select.DoWork(new SqlFilterStatAgrPlayerMatch { IdPlayer = _playerID, Season = Identifier.Instance.Season }, this, Identifier.Instance.IdWorld);
         }
 
         /// <summary>The player's statistics of every season.</summary>
@@ -307,9 +347,25 @@ namespace Client.DataView
             get.Completed += (sender, e) =>
             {
                 if (e.Error == null)
-                    StatLog = e.Result;
+                    _careerStats = e.Result;
             };
             get.DoWork(new SqlFilterStatAgrPlayer { IdPlayer = _playerID, Season = season }, this, Identifier.Instance.IdWorld);
+        }
+
+        /// <summary>
+        /// The player's ratings of one list, named and described in the current language
+        /// (RATING_ and RATING_..._DESC in Localized.xml); an unknown value stays blank.
+        /// </summary>
+        private List<StatEntry> Ratings(bool known, params string[] ratings)
+        {
+            if (_player == null)
+                return null;
+            return ratings.Select(rating => new StatEntry
+            {
+                Name = Localization.FormatString("RATING_" + rating.ToUpperInvariant()),
+                Value = known ? string.Format("{0:0.#}", typeof(SqlPlayer).GetProperty(rating).GetValue(_player, null)) : null,
+                Description = Localization.FormatString("RATING_" + rating.ToUpperInvariant() + "_DESC")
+            }).ToList();
         }
 
         private void RaiseCloseContact()
