@@ -221,7 +221,7 @@ namespace Client
             }
         }
 
-        static readonly string[] MentalRatings = { "Coordination", "Intelligence", "Discipline", "Moral", "Playmaker", "Work_Ethic", "Life_Style" };
+        internal static readonly string[] MentalRatings = { "Coordination", "Intelligence", "Discipline", "Moral", "Playmaker", "Work_Ethic", "Life_Style" };
 
         /// <summary>
         /// The columns generated from the player's properties hide a mental rating's cell while

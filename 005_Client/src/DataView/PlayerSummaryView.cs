@@ -82,7 +82,7 @@ namespace Client.DataView
             get
             {
                 bool known = _player != null && (_player.IdTeam == Identifier.Instance.IdTeam || ScoutListCommon.Instance.IsScouted(_player.Id));
-                return Ratings(known, "Coordination", "Intelligence", "Discipline", "Moral", "Playmaker", "Work_Ethic", "Life_Style");
+                return Ratings(known, PlayerCaracGrid.MentalRatings);
             }
         }
 
