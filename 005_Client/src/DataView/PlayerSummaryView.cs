@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Client.Utils;
 using DataBaseLite;
@@ -29,8 +30,7 @@ namespace Client.DataView
         private SqlContract _contractDemand;
         private SqlTransfert _transfert;
         private List<StatEntry> _statLog;
-        // The career statistics GetCareerStats loads: the _CareerStat panel binds nothing yet.
-        private List<StatPlayer> _careerStats;
+        private List<StatRanking> _careerStats;
 
         public event EventHandler LocalizationDemand;
         public event EventHandler PlayerFired;
@@ -124,6 +124,16 @@ namespace Client.DataView
         {
             get { return _statLog; }
             private set { _statLog = value; RaisePropertyChanged("StatLog"); }
+        }
+
+        /// <summary>
+        /// The statistics GetCareerStats loads, one StatRanking per stat group in the groups'
+        /// order, as Comparaison shows a player's statistics; the _CareerStat panel lists them.
+        /// </summary>
+        public List<StatRanking> CareerStats
+        {
+            get { return _careerStats; }
+            private set { _careerStats = value; RaisePropertyChanged("CareerStats"); }
         }
 
         public Contact CurrentContact
@@ -347,7 +357,8 @@ namespace Client.DataView
             get.Completed += (sender, e) =>
             {
                 if (e.Error == null)
-                    _careerStats = e.Result;
+                    CareerStats = e.Result.GroupBy(stat => stat.Header.StatGroup).OrderBy(group => group.Key)
+                        .Select(group => new StatRanking { Header = group.First().Header, Stats = new ObservableCollection<RankLine>(group.Select(stat => stat.Stats)) }).ToList();
             };
             get.DoWork(new SqlFilterStatAgrPlayer { IdPlayer = _playerID, Season = season }, this, Identifier.Instance.IdWorld);
         }
