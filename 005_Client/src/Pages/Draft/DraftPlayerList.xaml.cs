@@ -104,6 +104,8 @@ namespace Client.Pages.Draft
             // The shared draft data (the team's draft list and its players) is read on each visit.
             DraftSharedView.Init();
             draftPlayerListView.Init();
+            // The position combo shows the filter Init reset: None, its first item.
+            ComboPlayerType.SelectedIndex = 0;
             searchPlayerView.PageShowed = true;
             searchPlayerView.CurrentLeague = TypeLeague.HIGH_SCHOOL;
             searchPlayerView.Init();
