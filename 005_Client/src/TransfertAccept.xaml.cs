@@ -302,7 +302,8 @@ namespace Client
 					t.DraftPlayerOptionValueIdPlayer = 0;
 				}
 			}
-			else
+			// Then which player and which round: each pair is read whether or not the offer also
+			// leaves the choice between players and rounds.
 			{
 				if (t.DraftPlayerOption == TransfertOption.AJOIN)
 				{
