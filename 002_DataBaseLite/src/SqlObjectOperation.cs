@@ -62,8 +62,7 @@ namespace DataBaseLite
     }
 
     /// <summary>
-    /// Inserting a rotation is always refused: the status is ACCESS_DENIED and the database is
-    /// never touched.
+    /// Inserts a player's rotation into the world's database; the status carries the new row's Id.
     /// </summary>
     public class InsertPlayerRotation
     {
@@ -71,19 +70,19 @@ namespace DataBaseLite
 
         public event EventHandler<InsertPlayerRotationCompletedEventArgs> Completed;
 
-        public void DoWork(SqlPlayerRotation sqlPlayerRotation, object userState)
+        public void DoWork(SqlPlayerRotation sqlPlayerRotation, object userState, ulong idWorld)
         {
             this.op = AsyncOperationManager
                 .CreateOperation(null);
 
             ThreadPool.QueueUserWorkItem(o =>
             {
-                this.PerformWork(sqlPlayerRotation, userState);
+                this.PerformWork(sqlPlayerRotation, userState, idWorld);
             });
         }
-        private void PerformWork(SqlPlayerRotation sqlPlayerRotation, object userState)
+        private void PerformWork(SqlPlayerRotation sqlPlayerRotation, object userState, ulong idWorld)
         {
-            this.PostCompleted(new StatusInfo("ACCESS_DENIED"), userState);
+            this.PostCompleted(SqlQuery.Insert<SqlTablePlayerRotation>(sqlPlayerRotation, DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
         }
 
         private void PostCompleted(StatusInfo result, object userState)
@@ -105,7 +104,7 @@ namespace DataBaseLite
     }
 
     /// <summary>
-    /// Updating a rotation is always refused in the same way as inserting one.
+    /// Writes a stored rotation (found by its Id) back to the world's database.
     /// </summary>
     public class UpdatePlayerRotation
     {
@@ -113,19 +112,19 @@ namespace DataBaseLite
 
         public event EventHandler<UpdatePlayerRotationCompletedEventArgs> Completed;
 
-        public void DoWork(SqlPlayerRotation sqlPlayerRotation, object userState)
+        public void DoWork(SqlPlayerRotation sqlPlayerRotation, object userState, ulong idWorld)
         {
             this.op = AsyncOperationManager
                 .CreateOperation(null);
 
             ThreadPool.QueueUserWorkItem(o =>
             {
-                this.PerformWork(sqlPlayerRotation, userState);
+                this.PerformWork(sqlPlayerRotation, userState, idWorld);
             });
         }
-        private void PerformWork(SqlPlayerRotation sqlPlayerRotation, object userState)
+        private void PerformWork(SqlPlayerRotation sqlPlayerRotation, object userState, ulong idWorld)
         {
-            this.PostCompleted(new StatusInfo("ACCESS_DENIED"), userState);
+            this.PostCompleted(SqlQuery.Update<SqlTablePlayerRotation>(sqlPlayerRotation, DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
         }
 
         private void PostCompleted(StatusInfo result, object userState)

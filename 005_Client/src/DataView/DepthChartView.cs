@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Client.Utils;
@@ -10,7 +11,8 @@ namespace Client.DataView
     /// <summary>
     /// View model of DepthChart: the players listed for the positions shown, and the rotation of
     /// the player chosen: after how many plays he is replaced (one to his position's most plays
-    /// on the field, as the match simulation tunes them) and how many plays he rests.
+    /// on the field, as the match simulation tunes them) and how many plays he rests; Yard, Attempt
+    /// and Position are the indexes of the situations that bring him back on (0 none).
     /// </summary>
     public class DepthChartView : DataView
     {
@@ -38,8 +40,12 @@ namespace Client.DataView
         public SqlPlayerRotation PlayerRotation
         {
             get { return _playerRotation; }
-            set { _playerRotation = value; RaisePropertyChanged("PlayerRotation"); }
+            set { _playerRotation = value; RaisePropertyChanged("PlayerRotation"); RaisePropertyChanged("Yard"); RaisePropertyChanged("Attempt"); RaisePropertyChanged("Position"); }
         }
+
+        public int Yard { get { return _playerRotation == null ? -1 : (int?)_playerRotation.TypeYard ?? -1; } set { _playerRotation.TypeYard = (TypeYardToCover)Math.Max(0, value); } }
+        public int Attempt { get { return _playerRotation == null ? -1 : (int?)_playerRotation.TypeAttempt ?? -1; } set { _playerRotation.TypeAttempt = (TypeAttempt)Math.Max(0, value); } }
+        public int Position { get { return _playerRotation == null ? -1 : (int?)_playerRotation.TypePosition ?? -1; } set { _playerRotation.TypePosition = (TypePosition)Math.Max(0, value); } }
 
         public void UpdateRotationChoice(Player_Type type)
         {
@@ -55,7 +61,7 @@ namespace Client.DataView
 
         public SqlPlayerRotation GetDefaultRotation(Player_Type type)
         {
-            return new SqlPlayerRotation { RotateReplace = Max(type), RotateRest = 1 };
+            return new SqlPlayerRotation { RotateReplace = Max(type), RotateRest = 1, TypeYard = TypeYardToCover.NONE, TypeAttempt = TypeAttempt.Empty, TypePosition = TypePosition.NONE };
         }
 
         private static byte Max(Player_Type type)

@@ -489,7 +489,8 @@ namespace Client.Pages.DepthChart
         /// <summary>
         /// This does nothing before loading finishes, since _dicRotation may still be null. A
         /// player with no stored rotation gets the default for their type, with Id 0, so the save
-        /// button later inserts instead of updating.
+        /// button later inserts instead of updating. The rotation shown is dropped before the replace
+        /// and rest lists are refilled: emptying them clears the combos, which would write into it.
         /// </summary>
         public void UpdatePlayer(Server.Sql.Object.SqlPlayer sqlPlayer)
         {
@@ -497,6 +498,7 @@ namespace Client.Pages.DepthChart
                 return;
 
             PlayerDetail.View.PlayerID = sqlPlayer.Id;
+            View.PlayerRotation = null;
             View.UpdateRotationChoice(sqlPlayer.IdPlayerType.Value);
             if (_dicRotation.ContainsKey(sqlPlayer.Id))
                 View.PlayerRotation = _dicRotation[sqlPlayer.Id];
@@ -728,9 +730,9 @@ namespace Client.Pages.DepthChart
                     // Id 0 marks a rotation that isn't stored yet. After an insert, the returned
                     // Id is stored, so the next save goes through an update.
                     if (View.PlayerRotation.Id == 0)
-                        insertPlayerRotation.DoWork(View.PlayerRotation, this);
+                        insertPlayerRotation.DoWork(View.PlayerRotation, this, Identifier.Instance.IdWorld);
                     else
-                        updatePlayerRotation.DoWork(View.PlayerRotation, this);
+                        updatePlayerRotation.DoWork(View.PlayerRotation, this, Identifier.Instance.IdWorld);
                 }
             }
         }
