@@ -105,7 +105,7 @@ namespace Client
 
         private void OnGamesChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            ComboBox cb = sender as ComboBox;
+            ListBox cb = sender as ListBox;
             if (cb != null)
             {
                 SqlFullTeamGame game = cb.SelectedItem as SqlFullTeamGame;
