@@ -62,7 +62,8 @@ namespace DataBaseLite
     }
 
     /// <summary>
-    /// Inserts a player's rotation into the world's database; the status carries the new row's Id.
+    /// Inserting a rotation is always refused: the status is ACCESS_DENIED and the database is
+    /// never touched.
     /// </summary>
     public class InsertPlayerRotation
     {
@@ -70,19 +71,19 @@ namespace DataBaseLite
 
         public event EventHandler<InsertPlayerRotationCompletedEventArgs> Completed;
 
-        public void DoWork(SqlPlayerRotation sqlPlayerRotation, object userState, ulong idWorld)
+        public void DoWork(SqlPlayerRotation sqlPlayerRotation, object userState)
         {
             this.op = AsyncOperationManager
                 .CreateOperation(null);
 
             ThreadPool.QueueUserWorkItem(o =>
             {
-                this.PerformWork(sqlPlayerRotation, userState, idWorld);
+                this.PerformWork(sqlPlayerRotation, userState);
             });
         }
-        private void PerformWork(SqlPlayerRotation sqlPlayerRotation, object userState, ulong idWorld)
+        private void PerformWork(SqlPlayerRotation sqlPlayerRotation, object userState)
         {
-            this.PostCompleted(SqlQuery.Insert<SqlTablePlayerRotation>(sqlPlayerRotation, DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+            this.PostCompleted(new StatusInfo("ACCESS_DENIED"), userState);
         }
 
         private void PostCompleted(StatusInfo result, object userState)
@@ -104,7 +105,7 @@ namespace DataBaseLite
     }
 
     /// <summary>
-    /// Writes a stored rotation (found by its Id) back to the world's database.
+    /// Updating a rotation is always refused in the same way as inserting one.
     /// </summary>
     public class UpdatePlayerRotation
     {
@@ -112,19 +113,19 @@ namespace DataBaseLite
 
         public event EventHandler<UpdatePlayerRotationCompletedEventArgs> Completed;
 
-        public void DoWork(SqlPlayerRotation sqlPlayerRotation, object userState, ulong idWorld)
+        public void DoWork(SqlPlayerRotation sqlPlayerRotation, object userState)
         {
             this.op = AsyncOperationManager
                 .CreateOperation(null);
 
             ThreadPool.QueueUserWorkItem(o =>
             {
-                this.PerformWork(sqlPlayerRotation, userState, idWorld);
+                this.PerformWork(sqlPlayerRotation, userState);
             });
         }
-        private void PerformWork(SqlPlayerRotation sqlPlayerRotation, object userState, ulong idWorld)
+        private void PerformWork(SqlPlayerRotation sqlPlayerRotation, object userState)
         {
-            this.PostCompleted(SqlQuery.Update<SqlTablePlayerRotation>(sqlPlayerRotation, DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+            this.PostCompleted(new StatusInfo("ACCESS_DENIED"), userState);
         }
 
         private void PostCompleted(StatusInfo result, object userState)

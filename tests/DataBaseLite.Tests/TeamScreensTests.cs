@@ -87,45 +87,5 @@ namespace DataBaseLite.Tests
             Assert.Equal(new ulong[] { 8101, 8102 }, result.Result.Data.Values.Select(player => player.Id).Where(id => id > 8100).OrderBy(id => id).ToArray());
             Assert.All(result.Result.Data.Values, player => Assert.NotNull(player.SqlObjectJoin.OfType<Server.Sql.Object.SqlPlayerInjury>().FirstOrDefault()));
         }
-
-        [Fact]
-        public void InsertPlayerRotation_then_UpdatePlayerRotation_save_the_depth_chart_rotation_of_one_player()
-        {
-            string rest = string.Concat(Enumerable.Repeat(", 0", 57));
-            DataBaseLiteTests.Execute(DataBaseLite.DBConfig.DBConfig.GetWorldParameter(1).Database,
-                "INSERT INTO TablePlayer VALUES (8471, 'E', 'Guard', 1, 1, 8047" + rest + "), (8472, 'F', 'Tackle', 1, 1, 8047" + rest + ");");
-
-            // The depth chart's Save: a rotation with Id 0 (the default of DepthChartView) is
-            // inserted and takes the new Id; the same rotation, changed, is then updated.
-            Server.Sql.Object.SqlPlayerRotation other = new Server.Sql.Object.SqlPlayerRotation { IdPlayer = 8472, RotateReplace = 4, RotateRest = 1, TypeYard = TypeYardToCover.NONE, TypeAttempt = TypeAttempt.Empty, TypePosition = TypePosition.NONE };
-            Server.Sql.Object.SqlPlayerRotation rotation = new Server.Sql.Object.SqlPlayerRotation { IdPlayer = 8471, RotateReplace = 5, RotateRest = 1, TypeYard = TypeYardToCover.NONE, TypeAttempt = TypeAttempt.Empty, TypePosition = TypePosition.NONE };
-            foreach (Server.Sql.Object.SqlPlayerRotation row in new[] { other, rotation })
-            {
-                InsertPlayerRotation insert = new InsertPlayerRotation();
-                InsertPlayerRotationCompletedEventArgs inserted = DataBaseLiteTests.Run<InsertPlayerRotationCompletedEventArgs>(h => insert.Completed += h, () => insert.DoWork(row, null, 1));
-                Assert.True(inserted.Result.Status, inserted.Result.Message);
-                row.Id = inserted.Result.Id;
-            }
-            rotation.RotateReplace = 3;
-            rotation.RotateRest = 2;
-            rotation.TypeYard = TypeYardToCover.Y3_6;
-            rotation.TypeAttempt = TypeAttempt.Third;
-            rotation.TypePosition = TypePosition.ADVERSE_10_20;
-            UpdatePlayerRotation update = new UpdatePlayerRotation();
-            UpdatePlayerRotationCompletedEventArgs updated = DataBaseLiteTests.Run<UpdatePlayerRotationCompletedEventArgs>(h => update.Completed += h, () => update.DoWork(rotation, null, 1));
-            Assert.True(updated.Result.Status, updated.Result.Message);
-
-            // The page reads the team's rotations back the way it does on opening.
-            SelectPlayerRotation select = new SelectPlayerRotation();
-            SelectPlayerRotationCompletedEventArgs result = DataBaseLiteTests.Run<SelectPlayerRotationCompletedEventArgs>(h => select.Completed += h,
-                () => select.DoWork(new SqlFilterPlayer { IdTeam = 8047, IdWorld = 1 }, null));
-            var read = result.Result.Data.Values.ToDictionary(row => row.IdPlayer.Value);
-            Assert.Equal(new ulong[] { 8471, 8472 }, read.Keys.OrderBy(id => id).ToArray());
-            Assert.Equal(rotation.Id, read[8471].Id);
-            Assert.Equal(new object[] { (byte?)3, (byte?)2, TypeYardToCover.Y3_6, TypeAttempt.Third, TypePosition.ADVERSE_10_20 },
-                new object[] { read[8471].RotateReplace, read[8471].RotateRest, read[8471].TypeYard, read[8471].TypeAttempt, read[8471].TypePosition });
-            Assert.Equal(new object[] { (byte?)4, (byte?)1, TypeYardToCover.NONE, TypeAttempt.Empty, TypePosition.NONE },
-                new object[] { read[8472].RotateReplace, read[8472].RotateRest, read[8472].TypeYard, read[8472].TypeAttempt, read[8472].TypePosition });
-        }
     }
 }

@@ -730,9 +730,9 @@ namespace Client.Pages.DepthChart
                     // Id 0 marks a rotation that isn't stored yet. After an insert, the returned
                     // Id is stored, so the next save goes through an update.
                     if (View.PlayerRotation.Id == 0)
-                        insertPlayerRotation.DoWork(View.PlayerRotation, this, Identifier.Instance.IdWorld);
+                        insertPlayerRotation.DoWork(View.PlayerRotation, this);
                     else
-                        updatePlayerRotation.DoWork(View.PlayerRotation, this, Identifier.Instance.IdWorld);
+                        updatePlayerRotation.DoWork(View.PlayerRotation, this);
                 }
             }
         }
