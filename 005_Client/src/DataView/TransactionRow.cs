@@ -1,3 +1,4 @@
+using Client.Utils;
 using Client.Utils.Abstract;
 using Server.Sql;
 using Server.Sql.Object;
@@ -5,7 +6,8 @@ using Server.Sql.Object;
 namespace Client.DataView
 {
     /// <summary>
-    /// One transaction row (ChampionsView, transactions.xaml): when, which team and which player.
+    /// One transaction row (ChampionsView, transactions.xaml): when, which team and which player,
+    /// and what happened to him (Text: "TRANSACTION_" + Type naming Player, in the current language).
     /// </summary>
     public class TransactionRow : AbstractNotityPropertyChanged
     {
@@ -16,6 +18,7 @@ namespace Client.DataView
             Player = transaction.Name + " " + transaction.Surname;
             Type = transaction.TypeTransaction == null ? "" : ((TypeTransaction)transaction.TypeTransaction.Value).ToString();
             Date = "S" + transaction.Season + " D" + transaction.Day;
+            Text = new LocalizedFormatedString("TRANSACTION_" + Type, "$PLAYER", this, "Player");
         }
 
         public ulong IdTeam { get; private set; }
@@ -23,5 +26,6 @@ namespace Client.DataView
         public string Player { get; private set; }
         public string Type { get; private set; }
         public string Date { get; private set; }
+        public LocalizedFormatedString Text { get; private set; }
     }
 }

@@ -16,6 +16,8 @@ namespace Client.Pages.Trans_Injuries
 
         public void Init(bool showTeams)
         {
+            // The transactions are the league's, so their team column shows on both pages.
+            _transactions.Init(true);
             _injuries.Init(showTeams);
         }
 
