@@ -74,6 +74,8 @@ namespace Client.DataView
             usedSize = size;
             LoadingManager.Instance.StartWaiting();
             ListSeason = ChampionshipCommon.Instance.ListSeason;
+            // Raised once the combo has its seasons, so it shows the season whose standings are shown.
+            RaisePropertyChanged("CurrentSeason");
             TeamCommon.Instance.GetDictionary(CallbackTeam);
         }
 
