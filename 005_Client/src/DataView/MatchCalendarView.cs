@@ -78,10 +78,11 @@ namespace Client.DataView
         public ObservableCollection<MatchCalendarLine> ListMatchCalendarLine { get; private set; }
         public SqlStatMatch StatMatch { get; set; }
 
+        /// <summary>Set to "Refresh", it names the week of the lines shown, in the current language.</summary>
         public string DateMatch
         {
             get { return _dateMatch; }
-            set { _dateMatch = value; RaisePropertyChanged("DateMatch"); }
+            set { _dateMatch = value == "Refresh" ? WeekText() : value; RaisePropertyChanged("DateMatch"); }
         }
 
         public MatchCalendarView()
@@ -143,7 +144,7 @@ namespace Client.DataView
 
         private void Filter()
         {
-            uint week = _day < 8 ? _day - 5 : _day - 7;
+            uint week = Week;
             TypeMatch? type = StatMatch != null ? StatMatch.TypeMatch
                 : _day < 8 ? TypeMatch.PRE_SEASON : _day < 24 ? TypeMatch.REGULAR_SEASON : (TypeMatch?)null;
             ListMatchCalendarLine.Clear();
@@ -164,6 +165,18 @@ namespace Client.DataView
             }
             if (OnDataGridFilterDone != null)
                 OnDataGridFilterDone();
+        }
+
+        /// <summary>The week of the day FilterDataGrid shows.</summary>
+        private uint Week
+        {
+            get { return _day < 8 ? _day - 5 : _day - 7; }
+        }
+
+        private string WeekText()
+        {
+            string id = _day < 8 ? "MATCH_WEEK_PRE_SEASON" : _day < 24 ? "MATCH_WEEK" : "MATCH_WEEK_PLAYOFFS";
+            return LocalizationLib.Localization.FormatString(id, new Dictionary<string, string> { { "$WEEK", Week.ToString() } });
         }
 
         private string TeamName(ulong? idTeam)
