@@ -262,7 +262,14 @@ namespace Client.Pages.Home
                 }
                 // Raised for every assignment, whether or not a helmet was generated.
                 RaisePropertyChanged("FullTeam");
+                RaisePropertyChanged("Helmet");
             }
+        }
+
+        /// <summary>The team's helmet in its colours, which FullTeam writes onto its sqlTeam field.</summary>
+        public System.Windows.Media.Imaging.BitmapImage Helmet
+        {
+            get { return _FullTeam == null ? null : _FullTeam.sqlTeam.Helmet; }
         }
 
         public void OnFullTeamReceived(DataBaseLite.Handler.FullTeam team)
