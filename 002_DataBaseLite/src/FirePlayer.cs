@@ -53,13 +53,13 @@ namespace DataBaseLite
 			if (si.Status)
 			{
 				SqlInfoCurrent current = Server.Sql.SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(new SqlFilterInfoCurrent() { IdWorld = player.IdWorld}, BDD);
-				// The release is recorded under the PLAYERRENEWAL transaction type, stamped with
+				// The release is recorded as a CUT transaction, stamped with
 				// the current season and day.
 				SqlTransaction existing = new SqlTransaction() {
 					IdWorld = (uint)current.IdWorld,
 					IdTeam = (uint?)player.IdTeam,
 					IdPlayer = player.Id,
-					TypeTransaction = (ushort)Transaction.TypeTransaction.PLAYERRENEWAL,
+					TypeTransaction = (ushort)Server.Sql.TypeTransaction.CUT,
 					Season = (ushort)current.Season,
 					Day = (ushort)current.Day
 				};

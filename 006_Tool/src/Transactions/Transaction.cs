@@ -9,14 +9,6 @@ namespace Tool.Transactions
 
     public class Transaction
     {
-        /// <summary>
-        /// The transaction kinds the data service (002_DataBaseLite) records, in Server.Sql.TypeTransaction's values.
-        /// </summary>
-        public enum TypeTransaction
-        {
-            PLAYERRENEWAL = Server.Sql.TypeTransaction.RESIGNATURE
-        }
-
         #region Static Methods
         /// <summary>
         /// Returns only the status flag from the insert, so callers learn success or failure but
