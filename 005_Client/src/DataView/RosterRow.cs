@@ -17,11 +17,12 @@ namespace Client.DataView
         private SqlPlayerJoin _player;
         private SqlInfoPlayerOrder _jobSelected;
         private SqlInfoPlayerOrder _favoriteSelected;
+        private ObservableCollection<SqlInfoPlayerOrder> _jobChoice;
 
         public RosterView Roster { get; private set; }
-        public IEnumerable<SqlTransfert> Offers { get; private set; }
+        public List<SqlTransfert> Offers { get; private set; }
 
-        public RosterRow(RosterView roster, IEnumerable<SqlTransfert> offers)
+        public RosterRow(RosterView roster, List<SqlTransfert> offers)
         {
             Roster = roster;
             Offers = offers;
@@ -64,7 +65,11 @@ namespace Client.DataView
             }
         }
 
-        public ObservableCollection<SqlInfoPlayerOrder> JobChoice { get; set; }
+        public ObservableCollection<SqlInfoPlayerOrder> JobChoice
+        {
+            get { return _jobChoice; }
+            set { _jobChoice = value; RaisePropertyChanged("JobChoice"); }
+        }
 
         public SqlInfoPlayerOrder JobSelected
         {

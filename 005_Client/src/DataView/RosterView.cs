@@ -1888,16 +1888,16 @@ namespace Client.DataView
         }
 
         /// <summary>
-        /// The sequence is lazy and reads TransfertDic when a caller enumerates it, so it reflects
-        /// that dictionary at that time.
+        /// The offers made for the player in TransfertDic as it stands now, as a list the roster's
+        /// offer button counts.
         /// </summary>
-        public IEnumerable<SqlTransfert> GetTransfertOfferList(ulong playerId)
+        public List<SqlTransfert> GetTransfertOfferList(ulong playerId)
         {
             if (TransfertDic == null)
                 return null;
 
-            IEnumerable<SqlTransfert> result = TransfertDic.Data.Values
-                .Where(transfert => (transfert.IsOffer == true && transfert.IdPlayer == playerId));
+            List<SqlTransfert> result = TransfertDic.Data.Values
+                .Where(transfert => (transfert.IsOffer == true && transfert.IdPlayer == playerId)).ToList();
 
             return result;
         }

@@ -150,10 +150,11 @@ namespace Client.Pages.Roster
 			else
             {
                 _teamSelector.Visibility = Visibility.Visible;
+            }
 
-                // Job and transfer columns are built only on the first call, and only when it runs
-                // with ShowAllTeam false. Every other method sets their Visibility, so a first
-                // call with ShowAllTeam true leaves them null.
+                // Job and transfer columns are built only on the first call, whatever ShowAllTeam
+                // is, since every other method sets their Visibility (OnTeamSelected for an owned
+                // team even on the all-teams page).
                 if (!columnAdded)
                 {
                     jobColumn = new DataGridTemplateColumn();
@@ -169,8 +170,9 @@ namespace Client.Pages.Roster
                     transfertColumn.CellTemplate = (DataTemplate)this.Resources["TransfertOfferTemplate"];
                     // THIS IS REALLY AWFUL od DATAGRID but i have no choice :(
                     transfertColumn.SortMemberPath = "Offers.Count";
+
+                    _rosterGrid.Columns.Add(transfertColumn);
                 }
-            }
              
             
             // Set only after every column is built, so the guards above treat the first call as
@@ -985,14 +987,14 @@ namespace Client.Pages.Roster
             HighlightJob(Player_Type.K);
         }
 
-        private void OnComboSelectionChange(JobCombo jobCombo, SelectionChangedEventArgs e)
+        private void OnComboSelectionChange(object sender, SelectionChangedEventArgs e)
         {
-            var comb = jobCombo;
+            var comb = (JobCombo)sender;
             // Ignore the event unless one item replaced another for the same player. This covers
             // the combo filling up for the first time (nothing removed), clearing (nothing added),
             // and any change before the combo sets initialized. If either item is not a
             // SqlInfoPlayerOrder, the as cast gives null and reading IdPlayer throws.
-            if (e.AddedItems.Count == 0 || e.RemovedItems.Count == 0 || !jobCombo.initialized ||
+            if (e.AddedItems.Count == 0 || e.RemovedItems.Count == 0 || !comb.initialized ||
                 (e.AddedItems[0] as SqlInfoPlayerOrder).IdPlayer!=(e.RemovedItems[0] as SqlInfoPlayerOrder).IdPlayer)
             {
                 return;
