@@ -152,27 +152,27 @@ namespace Client.Pages.Roster
                 _teamSelector.Visibility = Visibility.Visible;
             }
 
-                // Job and transfer columns are built only on the first call, whatever ShowAllTeam
-                // is, since every other method sets their Visibility (OnTeamSelected for an owned
-                // team even on the all-teams page).
-                if (!columnAdded)
-                {
-                    jobColumn = new DataGridTemplateColumn();
-                    jobColumn.Header = "JOB_CHOICE";
-                    jobColumn.CellTemplate = (DataTemplate)this.Resources["JobChoiceTemplate"];
-                    // THIS IS REALLY AWFUL od DATAGRID but i have no choice :(
-                    jobColumn.SortMemberPath = "JobSelected.IdPlayerType";
+            // Job and transfer columns are built only on the first call, whatever ShowAllTeam
+            // is, since every other method sets their Visibility (OnTeamSelected for an owned
+            // team even on the all-teams page).
+            if (!columnAdded)
+            {
+                jobColumn = new DataGridTemplateColumn();
+                jobColumn.Header = "JOB_CHOICE";
+                jobColumn.CellTemplate = (DataTemplate)this.Resources["JobChoiceTemplate"];
+                // THIS IS REALLY AWFUL od DATAGRID but i have no choice :(
+                jobColumn.SortMemberPath = "JobSelected.IdPlayerType";
 
-                    _rosterGrid.Columns.Add(jobColumn); 
+                _rosterGrid.Columns.Add(jobColumn); 
 
-                    transfertColumn = new DataGridTemplateColumn();
-                    transfertColumn.Header = "Transfert offer";
-                    transfertColumn.CellTemplate = (DataTemplate)this.Resources["TransfertOfferTemplate"];
-                    // THIS IS REALLY AWFUL od DATAGRID but i have no choice :(
-                    transfertColumn.SortMemberPath = "Offers.Count";
+                transfertColumn = new DataGridTemplateColumn();
+                transfertColumn.Header = "Transfert offer";
+                transfertColumn.CellTemplate = (DataTemplate)this.Resources["TransfertOfferTemplate"];
+                // THIS IS REALLY AWFUL od DATAGRID but i have no choice :(
+                transfertColumn.SortMemberPath = "Offers.Count";
 
-                    _rosterGrid.Columns.Add(transfertColumn);
-                }
+                _rosterGrid.Columns.Add(transfertColumn);
+            }
              
             
             // Set only after every column is built, so the guards above treat the first call as
