@@ -36,5 +36,11 @@ namespace Server.Sql.Object
         {
             get { return (string.IsNullOrEmpty(Name) ? "" : Name.Substring(0, 1) + ". ") + Surname; }
         }
+
+        /// <summary>His experience (Year) as text, for the roster's EXP column; empty when unknown.</summary>
+        public string StringExperience
+        {
+            get { return Year.ToString(); }
+        }
     }
 }
