@@ -48,7 +48,7 @@ namespace Client.DataView
       public void Reset()
       {
          // IdTeam 0 means no champion, so UpdateTeam clears Team instead of querying the server.
-         this.Champion = new Tool.Championship.Champion() { IdTeam = 0, TeamName = "", CityName = "NO_CHAMPION_YET", NbVictory = 0, NbNeutral = 0, NbDefeat = 0 };
+         this.Champion = new Tool.Championship.Champion() { IdTeam = 0, TeamName = "", CityName = new LocalizedString("NO_CHAMPION_YET").LocalizedValue, NbVictory = 0, NbNeutral = 0, NbDefeat = 0 };
       }
 
       private String _victoryDefeat;
