@@ -349,9 +349,9 @@ namespace Client.DataView
             ListPlayerType = new ParameterLocalizedList<Player_Type>();
             PlayerTypeNumber = new ObservableCollection<PlayerTypeNumber>();
             PlayerTypeNumber2 = new ObservableCollection<PlayerTypeNumber>();
-            // Walks the enum range from ALL to K and leaves out NT, so NT is never offered as a
+            // Walks the enum range from ALL to P and leaves out NT, so NT is never offered as a
             // filter choice.
-            for (Player_Type i = Player_Type.None; i <= Player_Type.K; ++i)
+            for (Player_Type i = Player_Type.None; i <= Player_Type.P; ++i)
                 if(i != Player_Type.NT)
                     ListPlayerType.Add(new ParameterLocalized(i));
             ListStatus = new ParameterLocalizedList<TypePlayerStatus>();

@@ -135,10 +135,10 @@ namespace Client.Pages.DepthChart
             _dicJob[Server.Sql.TypeGameGroup.SPECIAL].Add((int)JobSpecial.JobK, Server.Sql.Player_Type.K);
 
             _dicInfoAvailable = new Dictionary<Server.Sql.Player_Type, List<Server.Sql.Player_Type>>();
-            // One entry is created for each Player_Type between QB and K.
+            // One entry is created for each Player_Type between QB and P.
             // UpdateDepthChartList indexes this dictionary directly and would throw for a type
             // outside that range.
-            for (Server.Sql.Player_Type i = Server.Sql.Player_Type.QB; i <= Server.Sql.Player_Type.K; i++)
+            for (Server.Sql.Player_Type i = Server.Sql.Player_Type.QB; i <= Server.Sql.Player_Type.P; i++)
             {
                 InitAvailableJob(i);
             }
@@ -354,9 +354,9 @@ namespace Client.Pages.DepthChart
                 RemoveOrder(item.IdPlayer.Value, true);
             }
 
-            // This loop walks every Player_Type value from QB to K, so it assumes
+            // This loop walks every Player_Type value from QB to P, so it assumes
             // these enum values are contiguous.
-            for (Server.Sql.Player_Type i = Server.Sql.Player_Type.QB; i <= Server.Sql.Player_Type.K; ++i)
+            for (Server.Sql.Player_Type i = Server.Sql.Player_Type.QB; i <= Server.Sql.Player_Type.P; ++i)
             {
                 ReOrder((uint)i);
             }

@@ -146,9 +146,9 @@ namespace Client.Pages.Draft
 
             PlayerTypes = new ObservableCollection<DisplayField>();
 
-            // Walks the enum from QB to K, which relies on those positions being declared in that
+            // Walks the enum from QB to P, which relies on those positions being declared in that
             // order. NT is left out of the selectable positions.
-            for (Player_Type lIndex = Player_Type.QB; lIndex <= Player_Type.K; lIndex = (Player_Type)(int)lIndex + 1)
+            for (Player_Type lIndex = Player_Type.QB; lIndex <= Player_Type.P; lIndex = (Player_Type)(int)lIndex + 1)
             {
                 if (lIndex != Player_Type.NT)
                 {
