@@ -31,6 +31,8 @@ namespace Client.DataView
         private SqlTransfert _transfert;
         private List<StatEntry> _statLog;
         private List<StatRanking> _careerStats;
+        private string _skill1;
+        private string _skill2;
 
         public event EventHandler LocalizationDemand;
         public event EventHandler PlayerFired;
@@ -70,7 +72,58 @@ namespace Client.DataView
                 RaisePropertyChanged("Mental");
                 RaisePropertyChanged("Physic");
                 RaisePropertyChanged("Technical");
+                RaisePropertyChanged("TeamName");
+                RaisePropertyChanged("HighSchool");
+                RaisePropertyChanged("PreviousTeam");
+                RaisePropertyChanged("ContractTerms");
+                Skill1 = Skill2 = null;
+                if (value != null)
+                    GetSkills(value);
             }
+        }
+
+        /// <summary>
+        /// The player's teams as the news name them (city, then name), from SelectPlayerJoin's
+        /// SqlPlayerMore; a team he has not got gives an empty line.
+        /// </summary>
+        public string TeamName
+        {
+            get { return Team(more => more.TeamCity + " " + more.TeamName); }
+        }
+
+        public string HighSchool
+        {
+            get { return Team(more => more.TeamHighSchoolCity + " " + more.TeamHighSchoolName); }
+        }
+
+        public string PreviousTeam
+        {
+            get { return Team(more => more.TeamPreviousCity + " " + more.TeamPreviousName); }
+        }
+
+        /// <summary>
+        /// The salary as the roster shows it (RosterView.UpdateRow), then the contract's last
+        /// season; a free agent has no contract joined and an empty line.
+        /// </summary>
+        public string ContractTerms
+        {
+            get
+            {
+                SqlContract contract = _player == null ? null : _player.GetJoin<SqlContract>();
+                return contract == null ? null : string.Format("{0:### ### ###} $ - {1}", contract.AnnualSalary, contract.EndSeason);
+            }
+        }
+
+        public string Skill1
+        {
+            get { return _skill1; }
+            private set { _skill1 = value; RaisePropertyChanged("Skill1"); }
+        }
+
+        public string Skill2
+        {
+            get { return _skill2; }
+            private set { _skill2 = value; RaisePropertyChanged("Skill2"); }
         }
 
         /// <summary>
@@ -361,6 +414,36 @@ namespace Client.DataView
                         .Select(group => new StatRanking { Header = group.First().Header, Stats = new ObservableCollection<RankLine>(group.Select(stat => stat.Stats)) }).ToList();
             };
             get.DoWork(new SqlFilterStatAgrPlayer { IdPlayer = _playerID, Season = season }, this, Identifier.Instance.IdWorld);
+        }
+
+        /// <summary>
+        /// The player's skill names (Skill table keys), in the current language; a lookup that
+        /// returns after another player was shown leaves his lines alone.
+        /// </summary>
+        private void GetSkills(SqlPlayerJoin player)
+        {
+            SelectPlayerSkillsName select = new SelectPlayerSkillsName();
+            select.Completed += (sender, e) =>
+            {
+                if (e.Error == null && player == _player)
+                {
+                    Skill1 = SkillName(e.Result1);
+                    Skill2 = SkillName(e.Result2);
+                }
+            };
+            select.DoWork(player.IdSkillOne ?? 0, player.IdSkillTwo ?? 0, Identifier.Instance.IdWorld);
+        }
+
+        /// <summary>No skill (an empty name) stays empty.</summary>
+        private static string SkillName(string name)
+        {
+            return name == string.Empty ? name : Localization.FormatString(name);
+        }
+
+        private string Team(Func<SqlPlayerMore, string> text)
+        {
+            SqlPlayerMore more = _player == null ? null : _player.GetJoin<SqlPlayerMore>();
+            return more == null ? null : text(more).Trim();
         }
 
         /// <summary>
