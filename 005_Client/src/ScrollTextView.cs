@@ -206,22 +206,22 @@ namespace Client
                     string key = "NEWS_" + news.TypeNews + "_TITLE" + "_" + data[0];
                     switch (news.TypeNews)
                     {
-                        case TypeNews.INJURY:
+                        case TypeNews.SIGNATURE:
                             Data1 = data[4];
                             Data2 = data[5];
                             keys = new[] { "$PLAYER_NAME", "$TEAM_NAME" };
                             properties = new[] { "Data1", "Data2" };
 
                             break;
-                        case TypeNews.TIMEOFF:
-                        case TypeNews.SUSPENSION:
+                        case TypeNews.INJURY:
+                        case TypeNews.RESIGNATURE:
                         case TypeNews.PROBLEM:
                             Data1 = data[3];
                             Data2 = data[4];
                             keys = new[] { "$PLAYER_NAME", "$TEAM_NAME" };
                             properties = new[] { "Data1", "Data2" };
                             break;
-                        case TypeNews.DRAFT:
+                        case TypeNews.SUSPENSION:
                             Data1 = data[0];
                             Data2 = data[1];
                             keys = new[] { "$PLAYER_NAME", "$TEAM_NAME" };
@@ -231,19 +231,25 @@ namespace Client
                         case TypeNews.Recovered:
                         case TypeNews.DISMISSALL:
                         case TypeNews.Retired:
-                        case TypeNews.SIGNATURE:
+                        case TypeNews.TIMEOFF:
+                        case TypeNews.TRANSFER:
+                        case TypeNews.DRAFT_FIRST:
                             Data1 = data[2];
                             Data2 = data[3];
                             keys = new[] { "$PLAYER_NAME", "$TEAM_NAME" };
                             properties = new[] { "Data1", "Data2" };
                             break;
                         case TypeNews.TRANSFER_REFUSED:
+                        case TypeNews.FINAL_INCOMING:
                             Data1 = "";
                             Data2 = "";
                             keys = new string[] { };
                             properties = new string[] { };
                             break;
                         case TypeNews.BadSponsor:
+                        case TypeNews.PLAYOFF:
+                        case TypeNews.FINAL:
+                        case TypeNews.DRAFT:
                             Data1 = data[2];
                             Data2 = data[3];
                             keys = new[] { "$TEAM_NAME1", "$TEAM_NAME2" };
@@ -255,7 +261,7 @@ namespace Client
                             keys = new[] { "$TEAM_NAME" };
                             properties = new[] { "Data2" };
                             break;
-                        case TypeNews.TRANSFER:
+                        case TypeNews.TRANSFER_CONFIRMED:
                             Data1 = data[2];
                             Data2 = data[3];
                             Data3 = data[4];
@@ -263,12 +269,14 @@ namespace Client
                             properties = new[] { "Data1", "Data2", "Data3" };
                             break;
                         case TypeNews.Closebox:
+                        case TypeNews.CONTRACT_OFFER:
                             Data1 = data[1];
                             keys = new[] { "$PLAYER_NAME" };
                             properties = new[] { "Data1" };
                             key = "NEWS_" + news.TypeNews + "_TITLE"+ data[0];
                             break;
                         case TypeNews.TRANSFER_OFFER:
+                        case TypeNews.TRANSFER_CANCELLED:
                             Data1 = data[1];
                             Data2 = data[2];
                             keys = new[] { "$PLAYER_NAME", "$TEAM_NAME" };
