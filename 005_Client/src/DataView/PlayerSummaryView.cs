@@ -54,7 +54,7 @@ namespace Client.DataView
                 SelectPlayerJoin select = new SelectPlayerJoin();
                 select.Completed += (sender, e) =>
                 {
-                    if (e.Error == null && e.Result != null && e.Result.Data.ContainsKey(value))
+                    if (e.Error == null && value == _playerID && e.Result != null && e.Result.Data.ContainsKey(value))
                         Player = e.Result.Data[value];
                 };
                 select.DoWork(new SqlFilterPlayerJoin { Id = value, IdWorld = Identifier.Instance.IdWorld }, this, Identifier.Instance.IdWorld);

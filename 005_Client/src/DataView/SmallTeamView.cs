@@ -11,6 +11,8 @@ namespace Client.DataView
       public SmallTeamView()
       {
          this.Reset();
+         // The empty card's text follows the language set after the view is built, and any later change.
+         LocalizationLib.Localization.LanguageChange += (sender, e) => { if (this.Champion.IdTeam == 0) this.Reset(); };
       }
 
       private Champion _champion;
