@@ -87,6 +87,10 @@ namespace ShadowScheduler.Tests
             // World 1's database is left as shipped.
             var worldOne = new SqlConnectionParameters { Database = Path.Combine(game, "FootUsWorld.db"), Offline = true };
             Assert.Empty(SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(worldOne).Data);
+
+            // No two players of a team share a jersey number.
+            var signed = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(world).Data.Values.Where(p => p.IdTeam != null && p.IdTeam != 0);
+            Assert.Empty(signed.GroupBy(p => new { p.IdTeam, p.Number }).Where(g => g.Count() > 1).Select(g => g.Key));
         }
     }
 }

@@ -205,14 +205,8 @@ namespace ToolDB.Tools
             int average;
             foreach (var sqlTeam in sqlTeamNBADic.DataList)
             {
-                // Adds one roster to the shared dictionary, which also holds earlier teams'
-                // players, hence the filter on IdTeam before numbering jerseys.
+                // Adds one roster to the shared dictionary, which also holds earlier teams' players.
                 GenerateRoster(1, (uint)sqlTeam.Id, idWorld, typeLeague, null, null, sqlPlayerDic, playerTypeDic, playerNameDic, playerSurnameDic, rand, sqlHandler);
-
-                JerseyManager jm = new JerseyManager();
-                
-                var roster = sqlPlayerDic.DataList;
-                jm.ComputeJerseyNumber(roster.Where(sqlPlayer => sqlPlayer.IdTeam == sqlTeam.Id).ToList(), sqlTeam.Id, rand, null);
 
             }
             switch (typeLeague)
@@ -256,6 +250,15 @@ namespace ToolDB.Tools
             // Runs after fame is set and before the insert, because it moves players between teams
             // by salary and only the final team ids should be stored.
             MixPlayerSalaryTeam(sqlTeamNBADic, sqlPlayerDic, typeLeague, playerTypeDic, rand, Season-1, sqlHandler);
+            // Jerseys are numbered per team on the rosters as they stand after the mix; the shared
+            // dictionary holds every team's players, hence the filter on IdTeam.
+            foreach (var sqlTeam in sqlTeamNBADic.DataList)
+            {
+                JerseyManager jm = new JerseyManager();
+                
+                var roster = sqlPlayerDic.DataList;
+                jm.ComputeJerseyNumber(roster.Where(sqlPlayer => sqlPlayer.IdTeam == sqlTeam.Id).ToList(), sqlTeam.Id, rand, null);
+            }
             SqlQuery.Insert<SqlTablePlayerAllField, SqlPlayerAllField>(sqlPlayerDic, sqlHandler);
 
             SqlFilterPlayer sqlFilterPlayer = new SqlFilterPlayer();
