@@ -87,6 +87,10 @@ namespace ShadowScheduler.Tests
             // World 1's database is left as shipped.
             var worldOne = new SqlConnectionParameters { Database = Path.Combine(game, "FootUsWorld.db"), Offline = true };
             Assert.Empty(SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(worldOne).Data);
+
+            // A free agent signed while the AI rosters are completed is re-signed by no other team (issue 57).
+            var players = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(world).Data;
+            Assert.DoesNotContain(SqlQuery.Select<SqlTableTransaction, SqlDictionaryTransaction>(new SqlFilterTransaction { TypeTransaction = TypeTransaction.RESIGNATURE }, world).DataList, t => players[t.IdPlayer.Value].IdTeam != t.IdTeam);
         }
     }
 }

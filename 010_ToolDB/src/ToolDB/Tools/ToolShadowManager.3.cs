@@ -256,7 +256,7 @@ namespace ToolDB.Tools
                     // Keeps the averages in step so that later calls see the signed player on the
                     // team and no longer in the pool.
                     teamAverage.AddPlayerAverage(freeAgentSelected);
-                    freeAgentPlayers.Remove(freeAgentSelected);
+                    freeAgentAverage.RemovePlayer(freeAgentSelected.sqlPlayer);
                     return RosterCompleting.Success;
                 }
 
