@@ -88,9 +88,12 @@ namespace ShadowScheduler.Tests
             var worldOne = new SqlConnectionParameters { Database = Path.Combine(game, "FootUsWorld.db"), Offline = true };
             Assert.Empty(SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(worldOne).Data);
 
+            var players = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(world).Data;
             // No two players of a team share a jersey number.
-            var signed = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(world).Data.Values.Where(p => p.IdTeam != null && p.IdTeam != 0);
+            var signed = players.Values.Where(p => p.IdTeam != null && p.IdTeam != 0);
             Assert.Empty(signed.GroupBy(p => new { p.IdTeam, p.Number }).Where(g => g.Count() > 1).Select(g => g.Key));
+            // A free agent signed while the AI rosters are completed is re-signed by no other team.
+            Assert.DoesNotContain(SqlQuery.Select<SqlTableTransaction, SqlDictionaryTransaction>(new SqlFilterTransaction { TypeTransaction = TypeTransaction.RESIGNATURE }, world).DataList, t => players[t.IdPlayer.Value].IdTeam != t.IdTeam);
         }
     }
 }
