@@ -49,9 +49,10 @@ namespace Client {
         public DraftSimpleTurnView():base() {
 
             PlayerTypes = new ObservableCollection<DisplayField>();
-            // Lists every type strictly after None up to P. This relies on
+            // Lists every type strictly after None up to P, leaving out NT. This relies on
             // the enum values between those bounds being contiguous.
             for( Server.Sql.Player_Type i = Server.Sql.Player_Type.None + 1; i <= Server.Sql.Player_Type.P ; ++i )
+                if(i!=Player_Type.NT)           
                     PlayerTypes.Add(new DisplayField(i));
         }
     }

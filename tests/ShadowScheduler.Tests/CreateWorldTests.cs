@@ -87,6 +87,17 @@ namespace ShadowScheduler.Tests
             // World 1's database is left as shipped.
             var worldOne = new SqlConnectionParameters { Database = Path.Combine(game, "FootUsWorld.db"), Offline = true };
             Assert.Empty(SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(worldOne).Data);
+
+            // Issue 59: each team starts its K and P with an order row (the depth chart skips one hurt, suspended or refusing), and pro DTs rank from 1.
+            {
+                var players = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(world).Data.Values;
+                var orders = SqlQuery.Select<SqlTableInfoPlayerOrder, SqlDictionaryInfoPlayerOrder>(world).Data.Values;
+                var outIds = SqlQuery.Select<SqlTableNews, SqlDictionaryNews>(new SqlFilterNews(), world).Data.Values
+                    .Where(n => n.TypeNews == TypeNews.INJURY || n.TypeNews == TypeNews.SUSPENSION).Select(n => n.IdPlayer).ToList();
+                Assert.All(teams, t => Assert.All(new[] { Player_Type.K, Player_Type.P }, type => Assert.Contains(players, p => p.IdTeam == t.Id
+                    && p.IdPlayerType == type && (p.Titular == 1 && orders.Any(o => o.IdPlayer == p.Id) || outIds.Contains(p.Id) || p.RefuseToPlay == true))));
+                Assert.DoesNotContain(players, p => p.TypeLeague == TypeLeague.PRO && p.IdPlayerType == Player_Type.DT && p.Position == 0);
+            }
         }
     }
 }

@@ -333,6 +333,11 @@ namespace Client.DataView
             // Relies on Player_Type values running contiguously from QB to P.
             for (Player_Type playerType = Player_Type.QB; playerType <= Player_Type.P; playerType++)
             {
+                // NT is left out of the position choices.
+                if (playerType == Player_Type.NT) // NT pas encore dans le jeu
+                {
+                    continue;
+                }
                 AvailablePlayerTypes.Add(new ParameterLocalized(playerType));
             }
             PlayersStat = new ObservableCollection<UserControl>();

@@ -254,18 +254,18 @@ namespace ShadowScheduler
             {
                 // A PassRun below 48 uses the run-heavy lists, above 52 the pass-heavy lists, and
                 // 48 to 52 the balanced lists.
-                list1 = new List<Player_Type>() { Player_Type.QB, Player_Type.HB, Player_Type.TE, Player_Type.FB, Player_Type.T, Player_Type.WR, Player_Type.G, Player_Type.TE, Player_Type.FB, Player_Type.C, Player_Type.G };
-                list2 = new List<Player_Type>() { Player_Type.CB, Player_Type.NT, Player_Type.DE, Player_Type.MLB, Player_Type.OLB, Player_Type.DT, Player_Type.SS, Player_Type.CB, Player_Type.DE, Player_Type.MLB, Player_Type.OLB };
+                list1 = new List<Player_Type>() { Player_Type.QB, Player_Type.HB, Player_Type.G, Player_Type.T, Player_Type.C, Player_Type.TE, Player_Type.WR, Player_Type.G, Player_Type.T, Player_Type.FB, Player_Type.WR };
+                list2 = new List<Player_Type>() { Player_Type.DE, Player_Type.MLB, Player_Type.CB, Player_Type.DT, Player_Type.OLB, Player_Type.FS, Player_Type.SS, Player_Type.DE, Player_Type.CB, Player_Type.DT, Player_Type.OLB };
             }
             else if (sqlGamePlanLight.PassRun > 52)
             {
-                list1 = new List<Player_Type>() { Player_Type.QB, Player_Type.G, Player_Type.FB, Player_Type.TE, Player_Type.T, Player_Type.WR, Player_Type.G, Player_Type.HB, Player_Type.FB, Player_Type.TE, Player_Type.C };
-                list2 = new List<Player_Type>() { Player_Type.DE, Player_Type.SS, Player_Type.OLB, Player_Type.MLB, Player_Type.DT, Player_Type.NT, Player_Type.CB, Player_Type.DE, Player_Type.OLB, Player_Type.MLB, Player_Type.CB };
+                list1 = new List<Player_Type>() { Player_Type.QB, Player_Type.WR, Player_Type.T, Player_Type.G, Player_Type.C, Player_Type.TE, Player_Type.WR, Player_Type.HB, Player_Type.T, Player_Type.G, Player_Type.FB };
+                list2 = new List<Player_Type>() { Player_Type.CB, Player_Type.SS, Player_Type.OLB, Player_Type.DT, Player_Type.FS, Player_Type.MLB, Player_Type.DE, Player_Type.CB, Player_Type.OLB, Player_Type.DT, Player_Type.DE };
             }
             else
             {
-                list1 = new List<Player_Type>() { Player_Type.QB, Player_Type.G, Player_Type.HB, Player_Type.FB, Player_Type.TE, Player_Type.T, Player_Type.WR, Player_Type.G, Player_Type.TE, Player_Type.FB, Player_Type.C };
-                list2 = new List<Player_Type>() { Player_Type.NT, Player_Type.DE, Player_Type.CB, Player_Type.MLB, Player_Type.OLB, Player_Type.DT, Player_Type.SS, Player_Type.DE, Player_Type.CB, Player_Type.MLB, Player_Type.OLB };
+                list1 = new List<Player_Type>() { Player_Type.QB, Player_Type.WR, Player_Type.HB, Player_Type.T, Player_Type.G, Player_Type.C, Player_Type.TE, Player_Type.WR, Player_Type.G, Player_Type.T, Player_Type.FB };
+                list2 = new List<Player_Type>() { Player_Type.MLB, Player_Type.CB, Player_Type.DE, Player_Type.DT, Player_Type.OLB, Player_Type.FS, Player_Type.SS, Player_Type.CB, Player_Type.DE, Player_Type.DT, Player_Type.OLB };
             }
             // QB always comes first. list1 starts at index 1 so its leading QB is not added twice.
             order.Add(Player_Type.QB);

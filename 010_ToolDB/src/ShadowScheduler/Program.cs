@@ -785,7 +785,7 @@ namespace ShadowScheduler
                         positionK++;
                         p.Position = positionK;
                         break;
-                    case Player_Type.NT:
+                    case Player_Type.DT:
                         positionLS++;
                         p.Position = positionLS;
                         break;

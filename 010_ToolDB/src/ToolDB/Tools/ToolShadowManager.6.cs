@@ -84,13 +84,13 @@ namespace ToolDB.Tools
                         switch (lstPlayers.Find(p => (p.Id == sqlContractOffer.IdPlayer)).PlayerType)
                         {
                             case Player_Type.C:
-                            case Player_Type.MLB:
-                            case Player_Type.CB:
-                            case Player_Type.DT:
-                            case Player_Type.DE:
-                            case Player_Type.FS:
-                            case Player_Type.P:
-                            case Player_Type.K:
+                            case Player_Type.QB:
+                            case Player_Type.HB:
+                            case Player_Type.FB:
+                            case Player_Type.WR:
+                            case Player_Type.TE:
+                            case Player_Type.G:
+                            case Player_Type.T:
                                 if (sqlTeam.TypeCoach == TypeCoach.Defense_Offense)
                                 {
                                     increment += 10f;
@@ -100,13 +100,13 @@ namespace ToolDB.Tools
                                     increment += 5f;
                                 }
                                 break;
-                            case Player_Type.T:
-                            case Player_Type.G:
-                            case Player_Type.WR:
-                            case Player_Type.TE:
-                            case Player_Type.QB:
-                            case Player_Type.HB:
-                            case Player_Type.FB:
+                            case Player_Type.DE:
+                            case Player_Type.DT:
+                            case Player_Type.OLB:
+                            case Player_Type.MLB:
+                            case Player_Type.CB:
+                            case Player_Type.FS:
+                            case Player_Type.SS:
                                 if (sqlTeam.TypeCoach == TypeCoach.Defense)
                                 {
                                     increment += 10f;
@@ -180,8 +180,8 @@ namespace ToolDB.Tools
                                 case Player_Type.MLB:
                                 case Player_Type.FS:
                                 case Player_Type.FB:
-                                case Player_Type.CB:
-                                case Player_Type.DE:
+                                case Player_Type.QB:
+                                case Player_Type.SS:
                                 case Player_Type.TE:
                                 case Player_Type.HB:
                                     // These positions consider only the first 60 ranked players,
@@ -198,9 +198,9 @@ namespace ToolDB.Tools
                                 case Player_Type.T:
                                 case Player_Type.G:
                                 case Player_Type.DT:
-                                case Player_Type.QB:
-                                case Player_Type.P:
-                                case Player_Type.K:
+                                case Player_Type.DE:
+                                case Player_Type.OLB:
+                                case Player_Type.CB:
                                 case Player_Type.WR:
                                     if (lstPlayer.Count() < 120)
                                     {

@@ -16,8 +16,8 @@ namespace ToolDB.Tools
     public partial class ToolShadowManager
     {
         /// <summary>
-        /// Builds a new order on every read. Each type from QB to MLB is inserted at a random
-        /// position among the types already placed. FS and SS are always appended last, in
+        /// Builds a new order on every read. Each type from QB to SS but NT is inserted at a random
+        /// position among the types already placed. K and P are always appended last, in
         /// that order.
         /// </summary>
         private static List<Player_Type> RandOrderTypePlayer
@@ -26,17 +26,17 @@ namespace ToolDB.Tools
             {
                 List<Player_Type> list = new List<Player_Type>();
                 Random rand = Rand.GetNewRandom();
-                for (Player_Type i = Player_Type.QB; i <= Player_Type.MLB; i++)
+                for (Player_Type i = Player_Type.QB; i <= Player_Type.SS; i++)
                 {
-                    if (i != Player_Type.CB)
+                    if (i != Player_Type.NT)
                     {
                         // rand.Next(n) returns a value from 0 to n-1, and Next(0) returns 0, so
                         // the first insert lands at index 0.
                         list.Insert(rand.Next(list.Count), i);
                     }
                 }
-                list.Add(Player_Type.FS);
-                list.Add(Player_Type.SS);
+                list.Add(Player_Type.K);
+                list.Add(Player_Type.P);
                 return list;
             }
         }
@@ -197,7 +197,7 @@ namespace ToolDB.Tools
         /// </summary>
         private static void UpdateDepthChart(SqlDictionaryPlayerJoin sqlPlayerToUpdate, List<SqlPlayerJoin> sqlPlayerToFire, SqlDictionaryInfoPlayerOrder sqlInfoPlayerOrderToInsert, PlayersAverage playersAverage, SqlHandler sqlHandler)
         {
-            for (Player_Type i = Player_Type.QB; i <= Player_Type.SS; i++)
+            for (Player_Type i = Player_Type.QB; i <= Player_Type.P; i++)
             {
                 List<PlayerAverage> list = playersAverage.GetPlayers(i);
                 // k counts only eligible starters, so a skipped player does not use up a starter
@@ -267,7 +267,7 @@ namespace ToolDB.Tools
         }
 
         /// <summary>
-        /// Builds a new dictionary on every read, so changes to it are not kept. CB has all
+        /// Builds a new dictionary on every read, so changes to it are not kept. NT has all
         /// four values at zero.
         /// </summary>
         private static Dictionary<Player_Type, Tool.Player.Average.RosterProperties> PlayerTypeAndRosterProperties
@@ -279,20 +279,20 @@ namespace ToolDB.Tools
                 dictionary.Add(Player_Type.HB, new RosterProperties(2, 3, 5000000, 1000000));
                 dictionary.Add(Player_Type.FB, new RosterProperties(1, 0, 1000000, 0));
                 dictionary.Add(Player_Type.WR, new RosterProperties(2, 4, 4000000, 1000000));
-                dictionary.Add(Player_Type.T, new RosterProperties(1, 2, 3000000, 1000000));
-                dictionary.Add(Player_Type.G, new RosterProperties(1, 1, 2000000, 1000000));
-                dictionary.Add(Player_Type.DT, new RosterProperties(2, 2, 3000000, 1000000));
-                dictionary.Add(Player_Type.NT, new RosterProperties(2, 1, 4000000, 1000000));
-                dictionary.Add(Player_Type.OLB, new RosterProperties(2, 2, 3000000, 2000000));
-                dictionary.Add(Player_Type.CB, new RosterProperties(0, 0, 0, 0));
-                dictionary.Add(Player_Type.K, new RosterProperties(2, 2, 3000000, 1000000));
-                dictionary.Add(Player_Type.P, new RosterProperties(3, 1, 3000000, 1000000));
-                dictionary.Add(Player_Type.C, new RosterProperties(3, 0, 3000000, 0));
-                dictionary.Add(Player_Type.DE, new RosterProperties(2, 3, 3000000, 1000000));
-                dictionary.Add(Player_Type.TE, new RosterProperties(1, 1, 2000000, 1000000));
-                dictionary.Add(Player_Type.MLB, new RosterProperties(1, 1, 2000000, 1000000));
-                dictionary.Add(Player_Type.FS, new RosterProperties(1, 0, 1000000, 0));
-                dictionary.Add(Player_Type.SS, new RosterProperties(1, 0, 1000000, 0));
+                dictionary.Add(Player_Type.TE, new RosterProperties(1, 2, 3000000, 1000000));
+                dictionary.Add(Player_Type.C, new RosterProperties(1, 1, 2000000, 1000000));
+                dictionary.Add(Player_Type.G, new RosterProperties(2, 2, 3000000, 1000000));
+                dictionary.Add(Player_Type.T, new RosterProperties(2, 1, 4000000, 1000000));
+                dictionary.Add(Player_Type.DT, new RosterProperties(2, 2, 3000000, 2000000));
+                dictionary.Add(Player_Type.NT, new RosterProperties(0, 0, 0, 0));
+                dictionary.Add(Player_Type.DE, new RosterProperties(2, 2, 3000000, 1000000));
+                dictionary.Add(Player_Type.OLB, new RosterProperties(3, 1, 3000000, 1000000));
+                dictionary.Add(Player_Type.MLB, new RosterProperties(3, 0, 3000000, 0));
+                dictionary.Add(Player_Type.CB, new RosterProperties(2, 3, 3000000, 1000000));
+                dictionary.Add(Player_Type.FS, new RosterProperties(1, 1, 2000000, 1000000));
+                dictionary.Add(Player_Type.SS, new RosterProperties(1, 1, 2000000, 1000000));
+                dictionary.Add(Player_Type.K, new RosterProperties(1, 0, 1000000, 0));
+                dictionary.Add(Player_Type.P, new RosterProperties(1, 0, 1000000, 0));
                 return dictionary;
             }
         }
