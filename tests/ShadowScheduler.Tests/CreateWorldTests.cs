@@ -94,6 +94,14 @@ namespace ShadowScheduler.Tests
             Assert.Empty(signed.GroupBy(p => new { p.IdTeam, p.Number }).Where(g => g.Count() > 1).Select(g => g.Key));
             // A free agent signed while the AI rosters are completed is re-signed by no other team.
             Assert.DoesNotContain(SqlQuery.Select<SqlTableTransaction, SqlDictionaryTransaction>(new SqlFilterTransaction { TypeTransaction = TypeTransaction.RESIGNATURE }, world).DataList, t => players[t.IdPlayer.Value].IdTeam != t.IdTeam);
+            // Each team starts its K and P with an order row (the depth chart skips one hurt, suspended or
+            // refusing), and pro DTs rank from 1.
+            var orders = SqlQuery.Select<SqlTableInfoPlayerOrder, SqlDictionaryInfoPlayerOrder>(world).Data.Values;
+            var outIds = SqlQuery.Select<SqlTableNews, SqlDictionaryNews>(new SqlFilterNews(), world).Data.Values
+                .Where(n => n.TypeNews == TypeNews.INJURY || n.TypeNews == TypeNews.SUSPENSION).Select(n => n.IdPlayer).ToList();
+            Assert.All(teams, t => Assert.All(new[] { Player_Type.K, Player_Type.P }, type => Assert.Contains(players.Values, p => p.IdTeam == t.Id
+                && p.IdPlayerType == type && (p.Titular == 1 && orders.Any(o => o.IdPlayer == p.Id) || outIds.Contains(p.Id) || p.RefuseToPlay == true))));
+            Assert.DoesNotContain(players.Values, p => p.TypeLeague == TypeLeague.PRO && p.IdPlayerType == Player_Type.DT && p.Position == 0);
         }
     }
 }
