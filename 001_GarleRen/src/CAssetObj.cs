@@ -47,11 +47,11 @@ namespace GarleRen
 
 	    #region Operators
 		/// <summary>
-		/// The hash is based on the reference, while Equals compares AssetRef.
+		/// The hash is based on AssetRef, as Equals compares AssetRef.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return AssetRef == null ? 0 : AssetRef.GetHashCode();
 		}
 
 		public override bool Equals(object obj)
