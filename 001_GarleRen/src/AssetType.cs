@@ -285,9 +285,9 @@ namespace GarleRen
 
 		public static AssetType FromAssetTypeLegacy(AssetTypelLegacy legacyType)
 		{
-			// The instance is created without registering it. It still compares equal to the
-			// registered type of the same name, because equality uses the hash.
-			return new AssetType(((Object)legacyType).ToString());
+			// The legacy name holds the current one around "_Legacy", for example Texture_Legacy
+			// gives the registered Texture.
+			return GetType(((Object)legacyType).ToString().Replace("_Legacy", ""));
 		}
 
         /// <summary>

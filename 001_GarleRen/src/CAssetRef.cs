@@ -85,10 +85,11 @@ namespace GarleRen
                     else if (value is long)
                     {
                         // Newtonsoft.Json reads untyped integers as long, which is how numeric
-                        // legacy values reach this branch. Values above 1 map to Unknown.
+                        // legacy values reach this branch. Values that are not defined legacy
+                        // values map to Unknown.
                         long? inLongVal = value as long?;
 						AssetTypelLegacy inVal = (AssetTypelLegacy)inLongVal.Value;
-                        if (inLongVal > 1)
+                        if (!Enum.IsDefined(typeof(AssetTypelLegacy), inVal))
                         {
                             m_dataType = AssetType.Unknown;
                         }
