@@ -57,7 +57,7 @@ namespace GarleRen
                 return false;
             }
 
-            return kLeft.GetHashCode() == kRight.GetHashCode();
+            return kLeft.BinaryPath == kRight.BinaryPath && kLeft.CommandLine == kRight.CommandLine && kLeft.OutputExtension == kRight.OutputExtension && kLeft.AssetType == kRight.AssetType;
         }
 
         public static bool operator !=(Converter kLeft, Converter kRight)
