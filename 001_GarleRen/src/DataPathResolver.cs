@@ -26,8 +26,8 @@ namespace GarleRen
             {
                 // Both sides are lowercased and resolved to full paths, so "A/b" and "a\B"
                 // relative to the same working directory compare equal.
-                String sP1Lower = Path.GetFullPath(Misc.FormatPathBackSlash(sP1).ToLower());
-                String sP2Lower = Path.GetFullPath(Misc.FormatPathBackSlash(sP2).ToLower());
+                String sP1Lower = Path.GetFullPath(Misc.FormatPathBackSlash(sP1)).ToLower();
+                String sP2Lower = Path.GetFullPath(Misc.FormatPathBackSlash(sP2)).ToLower();
                 res = sP1Lower == sP2Lower;
             }
 
@@ -132,10 +132,10 @@ namespace GarleRen
             {
                 if (Path.IsPathRooted(absolutePath))
                 {
-                    String localAssetPath = LocalAssetRootPath;
-                    // The root is matched anywhere in the path, case-insensitively, and the prefix
-                    // is then cut by length, which assumes the root sits at the start.
-                    if (!absolutePath.ToLower().Contains(localAssetPath.ToLower()))
+                    String localAssetPath = Misc.FormatPath(Path.GetFullPath(LocalAssetRootPath));
+                    // The resolved root is matched at the start of the path, case-insensitively,
+                    // and the prefix is then cut by length.
+                    if (!absolutePath.ToLower().StartsWith(localAssetPath.ToLower(), StringComparison.Ordinal))
                     {
                         // A rooted path outside the asset root is logged and gives an empty string
                         // rather than an exception.
