@@ -14,8 +14,8 @@ namespace GarleRen
 	public static class				ErrorHandler
 	{
 		/// <summary>
-		/// Set once a failing code is shown and never cleared, so only the first failing ErrorCode
-		/// ever gets a dialog; later ones return Cancel.
+		/// Set while a failing code is shown and cleared afterwards, so a failing ErrorCode raised
+		/// during that dialog returns Cancel.
 		/// </summary>
 		static bool						s_bEntered_DisplayErrorBox = false;
 		/// <summary>
@@ -144,7 +144,9 @@ namespace GarleRen
 				s_bEntered_DisplayErrorBox = true;
 				if (Failed(_code))
 				{
-					return DisplayErrorBox(GetErrorMsgFromCode(_code));
+					var errorResult = DisplayErrorBox(GetErrorMsgFromCode(_code));
+					s_bEntered_DisplayErrorBox = false;
+					return errorResult;
 				}
 				else
 					s_bEntered_DisplayErrorBox = false;
@@ -286,7 +288,10 @@ namespace GarleRen
 		{
 			// An exception is caught below before the release runs, so the mutex is always
 			// released.
-			m_msgBoxMutex.WaitOne();
+			// The UI thread does not wait on the mutex, since a worker holding it waits on the UI thread.
+			bool bUiThread = Application.Current != null && Application.Current.Dispatcher.CheckAccess();
+			if (!bUiThread)
+				m_msgBoxMutex.WaitOne();
 
 			MessageBoxResult			res = MessageBoxResult.None;
 
@@ -334,14 +339,16 @@ namespace GarleRen
 				var buttonIndex = DisplayCustomBox(_msg, buttons[0], buttons[1], buttons[2], buttons[3], null, null, caption);
 
 				// A click returns 1 to 4 and maps to b[0..3]. Closing the window returns 0, which
-				// also maps to b[0], the first button's result.
-				res = b[buttonIndex > 0 ? buttonIndex - 1 : 0];
+				// maps to the last button's result.
+				int lastIndex = Array.FindLastIndex(b, r => r != MessageBoxResult.None);
+				res = b[buttonIndex > 0 ? buttonIndex - 1 : lastIndex];
 			}
 			catch (Exception e)
 			{
 			}
 
-			m_msgBoxMutex.ReleaseMutex();
+			if (!bUiThread)
+				m_msgBoxMutex.ReleaseMutex();
 
 			return res;
 		}
