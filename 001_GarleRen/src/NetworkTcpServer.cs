@@ -44,7 +44,19 @@ namespace GarleRen
                 Thread.Sleep(100);
 
                 //blocks until a client has connected to the server
-                TcpClient client = m_tcpListener.AcceptTcpClient();
+                TcpClient client;
+                try
+                {
+                    client = m_tcpListener.AcceptTcpClient();
+                }
+                catch (SocketException)
+                {
+                    break;
+                }
+                catch (InvalidOperationException)
+                {
+                    break;
+                }
 
                 //create a thread to handle communication 
                 //with connected client
@@ -60,12 +72,21 @@ namespace GarleRen
             TcpClient tcpClient = (TcpClient)client;
             NetworkStream clientStream = tcpClient.GetStream();
 
-            if (m_onReadClientStream != null)
+            try
             {
-                m_onReadClientStream(clientStream);
+                if (m_onReadClientStream != null)
+                {
+                    m_onReadClientStream(clientStream);
+                }
             }
-
-            tcpClient.Close();
+            catch (Exception e)
+            {
+                OutputString(e.Message);
+            }
+            finally
+            {
+                tcpClient.Close();
+            }
         }
 
         private void OutputString(String _text)
@@ -96,12 +117,14 @@ namespace GarleRen
             {
                 mRunning = true;
                 OutputString("Server started...");
+                m_listenThread = new Thread(new ThreadStart(ListenForClients));
                 m_listenThread.Start();
             }
         }
 
         public void Stop()
         {
+            m_tcpListener.Stop();
             m_listenThread.Abort();
 
             mRunning = false;
