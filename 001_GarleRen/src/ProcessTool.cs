@@ -370,8 +370,8 @@ namespace GarleRen
 			if (ret == ErrorCode.NO_ERROR)
 				ret = processInit.StartProcess(true);
 
-			// Waits even when creation or start failed; BUILD_FAILED maps any nonzero exit code.
-			if (wait)
+			// Waits only when creation and start succeeded; BUILD_FAILED maps any nonzero exit code.
+			if (wait && ret == ErrorCode.NO_ERROR)
 			{
 				processInit.Process.WaitForExit();
 				ret = processInit.Process.ExitCode == 0 ? ErrorCode.NO_ERROR : ErrorCode.BUILD_FAILED;
