@@ -64,9 +64,9 @@ namespace GarleRen.RPC
             }
             set
             {
-                if (value is float)
+                if (value is float || value is double || value is long || value is int)
                 {
-                    float s = (float)(value);
+                    float s = Convert.ToSingle(value);
                     m_scale = new Vec3(s, s, s);
                 }
                 else if (value is Vec3)
