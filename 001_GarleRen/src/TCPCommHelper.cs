@@ -197,7 +197,12 @@ namespace GarleRen
             try
             {
                 Byte[] readBuffer = new byte[sizeof(int) / sizeof(byte)];
-                int iBytesRead = _stream.Read(readBuffer, 0, sizeof(int) / sizeof(byte));
+                int iBytesRead = 0;
+                int iRead;
+                while (iBytesRead < readBuffer.Length && (iRead = _stream.Read(readBuffer, iBytesRead, readBuffer.Length - iBytesRead)) > 0)
+                {
+                    iBytesRead += iRead;
+                }
 
                 if (iBytesRead == sizeof(int) / sizeof(byte))
                 {
@@ -398,6 +403,10 @@ namespace GarleRen
                             Byte[] data = null;
                             ErrorHandler.Log("[TCPCOM] Reading file (" + assetRef.FilePath + ")");
                             err = ReadFileStreamEx(_clientCo, out data);
+                            if (err != ErrorCode.NO_ERROR)
+                            {
+                                break;
+                            }
                             ErrorHandler.Log("[TCPCOM] Read file ("+ assetRef.FilePath +")");
 
                             CAssetRef readedAssetRef = (CAssetRef)assetRef.Clone();                                
@@ -584,9 +593,13 @@ namespace GarleRen
                     {
                         if (loop == 0)
                         {
-                            rc = _clientCo.NetStream.Read(readFileBuffer, 0, sizeof(UInt64) / sizeof(byte));    // !! known bug : force to "Read" part of sizeof(Int64) !!
+                            int headerRead = 0;
+                            while (headerRead < readFileBuffer.Length && (rc = _clientCo.NetStream.Read(readFileBuffer, headerRead, readFileBuffer.Length - headerRead)) > 0)    // !! known bug : force to "Read" part of sizeof(Int64) !!
+                            {
+                                headerRead += rc;
+                            }
                             iFileStreamSize = BitConverter.ToInt64(readFileBuffer, 0);
-                            if (iFileStreamSize < 0)
+                            if (headerRead != readFileBuffer.Length || iFileStreamSize < 0)
                             {
                                 err = ErrorCode.NETWORK_READ_STREAM_ERROR;
                                 ErrorHandler.LogError("Read file stream failed !");
