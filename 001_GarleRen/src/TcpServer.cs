@@ -53,8 +53,10 @@ namespace GarleRen
                 var header = new byte[4];
                 int read = 0;
 
-                read = stream.Read(header, 0, 4);
-                bLoop = read == 4;
+                int headerRead = 0;
+                while (headerRead < 4 && (read = stream.Read(header, headerRead, 4 - headerRead)) > 0)
+                    headerRead += read;
+                bLoop = headerRead == 4;
                 if (bLoop == true)
                 {
                     bLoop = header[0] != 255 || header[1] != 255 || header[2] != 255 || header[3] != 255;
