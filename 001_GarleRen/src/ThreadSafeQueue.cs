@@ -71,11 +71,11 @@ namespace GarleRen
 
         public T Dequeue(bool bAppplyDistinct = false)
         {
-            // The count is read before locking, so another thread may empty the queue in between
-            // and Dequeue then throws.
+            // The count is read while holding the lock, so no other thread can empty the queue
+            // before Dequeue runs.
+            m_queueMutex.WaitOne();
             if (m_queue.Count > 0)
             {
-                m_queueMutex.WaitOne();
                 if (bAppplyDistinct)
                 {
                     // The queue is deduplicated in place, keeping the first occurrence of each
@@ -86,6 +86,7 @@ namespace GarleRen
                 m_queueMutex.ReleaseMutex();
                 return res;
             }
+            m_queueMutex.ReleaseMutex();
             return default(T);
         }
 
