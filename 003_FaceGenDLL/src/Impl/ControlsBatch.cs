@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Diagnostics;
+using System.Globalization;
 
 
 namespace FaceGenDLL.Src.Impl
@@ -54,7 +55,7 @@ namespace FaceGenDLL.Src.Impl
                 {
                     Process proc = new Process();
                     proc.StartInfo.FileName = ms_FgControlsFileName;
-                    proc.StartInfo.Arguments = headerFileName + " " + batchFileName;
+                    proc.StartInfo.Arguments = "\"" + headerFileName + "\" \"" + batchFileName + "\"";
                     proc.Start();
                     proc.WaitForExit();
                     proc.Close();
@@ -70,7 +71,7 @@ namespace FaceGenDLL.Src.Impl
         {
             // Scales the value, for example 10 becomes 3.5.
             float newValue = 0.35f * value;
-            return createFGControlsArgumentsLine( Utilities.ms_faceGenLocation , fgFile , "shapeCtl" + "\nsymm\n" + index + "\n" + newValue ,terminate );
+            return createFGControlsArgumentsLine( Utilities.ms_faceGenLocation , fgFile , "shapeCtl" + "\nsymm\n" + index + "\n" + newValue.ToString( CultureInfo.InvariantCulture ) ,terminate );
         }
 
         public String changeTexParam( String fgFile , int index , float value )
@@ -82,7 +83,7 @@ namespace FaceGenDLL.Src.Impl
         {
             // Scales the value, so generateFace's fixed -2, 2 and -1 become -1.5, 1.5 and -0.75.
             float newValue = 0.75f * value;
-            return createFGControlsArgumentsLine( Utilities.ms_faceGenLocation , fgFile , "textureCtl" + "\nsymm\n" + index + "\n" + newValue, terminate );
+            return createFGControlsArgumentsLine( Utilities.ms_faceGenLocation , fgFile , "textureCtl" + "\nsymm\n" + index + "\n" + newValue.ToString( CultureInfo.InvariantCulture ), terminate );
         }
     }
 }
