@@ -243,7 +243,7 @@ namespace FaceGenDLL.Src.Impl
                     Process proc = new Process();
                     proc.StartInfo.WorkingDirectory = Utilities.ms_faceGenLocation;
                     proc.StartInfo.FileName = fgExePath;
-                    proc.StartInfo.Arguments = Utilities.ms_faceGenLocation + "\\Args " + Utilities.ms_faceGenLocation + "\\ArgsList ";
+                    proc.StartInfo.Arguments = "\"" + Utilities.ms_faceGenLocation + "\\Args\" \"" + Utilities.ms_faceGenLocation + "\\ArgsList\"";
                     proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     proc.StartInfo.CreateNoWindow = true;
                     proc.Start();
