@@ -67,7 +67,7 @@ namespace RotationManager
             get { return radius_x; }
             set
             {
-                if (radius_x != 0)
+                if (value != 0)
                     radius_x = value;
                 else
                     radius_x = double.MinValue;
@@ -83,7 +83,7 @@ namespace RotationManager
             get { return radius_y; }
             set
             {
-                if (radius_y != 0)
+                if (value != 0)
                     radius_y = value;
                 else
                     radius_y = double.MinValue;
@@ -188,7 +188,7 @@ namespace RotationManager
         {
             // Positions are recomputed only while moving; once within 0.0001 of the target, frames
             // do nothing.
-            if (Math.Abs(Math.Abs(initial) - Math.Abs(objectif)) > 0.0001)
+            if (Math.Abs(initial - objectif) > 0.0001)
             {
                 if (objectif > initial){
                     initial += speed;
