@@ -9,8 +9,8 @@ namespace SLReplay
     public class QuarterScoringStat : SerializedObject, ICustomBinarySerializable
     {
         /// <summary>
-        /// Caches the joined text of ComplementaryStatList. It is built once and is not reset when
-        /// the list changes.
+        /// Caches the joined text of ComplementaryStatList. It is built once and is reset by Init
+        /// and Release.
         /// </summary>
         public string _complementaryActions;
 
@@ -103,6 +103,7 @@ namespace SLReplay
 
         public void Init()
         {
+            _complementaryActions = null;
             IdTeam = 0;
             TeamName = string.Empty;
             ScoreType = string.Empty;
@@ -114,6 +115,7 @@ namespace SLReplay
 
         public void Release()
         {
+            _complementaryActions = null;
             IdTeam = 0;
             TeamName = string.Empty;
             ScoreType = string.Empty;
