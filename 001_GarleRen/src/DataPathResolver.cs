@@ -41,8 +41,8 @@ namespace GarleRen
         {
             // This is a plain substring test after normalising, not a folder-boundary test:
             // "c:\data2" contains "c:\data".
-            String sP1Lower = Path.GetFullPath(Misc.FormatPathBackSlash(sP1).ToLower());
-            String sP2Lower = Path.GetFullPath(Misc.FormatPathBackSlash(sP2).ToLower());
+            String sP1Lower = Path.GetFullPath(Misc.FormatPathBackSlash(sP1)).ToLower();
+            String sP2Lower = Path.GetFullPath(Misc.FormatPathBackSlash(sP2)).ToLower();
             return sP1Lower.Contains(sP2Lower);
         }
 
@@ -209,9 +209,9 @@ namespace GarleRen
             // empty one, is reported valid.
             if (System.IO.Path.IsPathRooted(_path))
             {
-                String localPath = Misc.FormatPath(LocalAssetRootPath).ToLower();
+                String localPath = Misc.FormatPath(Path.GetFullPath(LocalAssetRootPath)).ToLower();
                 String param = Misc.FormatPath(_path).ToLower();
-                if (!param.Contains(localPath))
+                if (!param.StartsWith(localPath, StringComparison.Ordinal))
                 {
                     res = false;
                 }
