@@ -91,9 +91,8 @@ m_marshaled = new RpcNetClientMarshaled(this);
 						mut.WaitOne();
 					}
 
-					// Assumes all 4 length bytes come in one Read; a short read would give a wrong
-					// reply length.
-					stream.Read(cmdLenRetBin, 0, 4);
+					// The 4 length bytes may come in more than one segment.
+					cmdLenRetBin = ReadReply(stream, 4);
 
 					int numRecBytes = BitConverter.ToInt32(cmdLenRetBin, 0);
 
@@ -178,7 +177,7 @@ m_marshaled = new RpcNetClientMarshaled(this);
                    }
                    mut.WaitOne();
                }
-               client.GetStream().Read(cmdLenRetBin, 0, 4);
+               cmdLenRetBin = ReadReply(client.GetStream(), 4);
 
 
                int numRecBytes = BitConverter.ToInt32(cmdLenRetBin, 0);
