@@ -8,8 +8,8 @@ namespace SLReplay
     public class ComplementaryAction : SerializedObject, ICustomBinarySerializable
     {
         /// <summary>
-        /// Built lazily on first call and kept afterwards, so later property changes are not
-        /// reflected.
+        /// Built lazily on first call and kept until Init or Release, so other property changes
+        /// are not reflected.
         /// </summary>
         private Dictionary<string, string> _stringVariables;    //used iff needed only at GetStringVariables()
 
@@ -74,6 +74,7 @@ namespace SLReplay
 
         public void Init()
         {
+            _stringVariables = null;
             PlayerProfile = string.Empty;
             ActionLocalizedId = string.Empty;
             ActionType = string.Empty;
@@ -82,6 +83,7 @@ namespace SLReplay
 
         public void Release()
         {
+            _stringVariables = null;
             PlayerProfile = string.Empty;
             ActionLocalizedId = string.Empty;
             ActionType = string.Empty;
