@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using GarleRen;
 using GarleRen.RPC;
@@ -93,6 +95,40 @@ namespace GarleRen.Tests
             closer.Join();
             silent.Release();
             mute.Stop();
+        }
+
+        [Fact]
+        public void EngineReplyLengthInTwoSegments_IsReadWhole()
+        {
+            TcpListener engine = new TcpListener(IPAddress.Loopback, 0);
+            engine.Start();
+            Thread answer = new Thread(() =>
+            {
+                using (TcpClient client = engine.AcceptTcpClient())
+                {
+                    NetworkStream stream = client.GetStream();
+                    BinaryReader reader = new BinaryReader(stream);
+                    reader.ReadBytes(reader.ReadInt32());
+                    byte[] reply = Encoding.ASCII.GetBytes("{\"Res\":{\"InstanceID\":0}}");
+                    byte[] length = BitConverter.GetBytes(reply.Length);
+                    stream.Write(length, 0, 2);
+                    Thread.Sleep(200);
+                    stream.Write(length, 2, 2);
+                    stream.Write(reply, 0, reply.Length);
+                    // Reads on to the close signal, and acknowledges it.
+                    int next;
+                    while ((next = reader.ReadInt32()) != -1)
+                        reader.ReadBytes(next);
+                    stream.Write(BitConverter.GetBytes(next), 0, 4);
+                }
+            });
+            answer.Start();
+            MainEngineSession session = new MainEngineSession(new EngineSession(null, ((IPEndPoint)engine.LocalEndpoint).Port));
+            Assert.True(session.Connect(EngineLauncher.EngineHost, 2));
+            Assert.Equal(0, session.RpcRoot.InstanceID);
+            session.Release();
+            answer.Join();
+            engine.Stop();
         }
     }
 }
