@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using FaceGenDLL;
 using Xunit;
@@ -9,9 +10,9 @@ public class FaceGeneratorTests
 {
     // A FaceGen folder as the program lays it out: the two tools (here the stand-ins from stubs/)
     // and the base faces new players start from.
-    static string MakeFaceGenFolder()
+    static string MakeFaceGenFolder(string name = "FaceGen")
     {
-        string dir = Path.Combine(Path.GetTempPath(), "FaceGen" + Guid.NewGuid().ToString("N"));
+        string dir = Path.Combine(Path.GetTempPath(), name + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(dir, "BaseModels"));
         foreach (string tool in new[] { "FgGenerate.exe", "FgControls.exe" })
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, tool), Path.Combine(dir, tool));
@@ -41,6 +42,25 @@ public class FaceGeneratorTests
         }
         // The files are taken as they are read.
         Assert.Empty(FaceGenerator.GetFaces(dir, new List<int> { 11, 12 }));
+    }
+
+    [Fact]
+    public void GenerateFaces_in_a_folder_with_a_space_on_a_comma_decimal_machine_writes_the_controls()
+    {
+        string dir = MakeFaceGenFolder("Face Gen ");
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+        try
+        {
+            FaceGenerator.GenerateFaces(dir, new List<int> { 13 });
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+
+        FaceGeneratorOutput face = Assert.Single(FaceGenerator.GetFaces(dir, new List<int> { 13 }));
+        Assert.Contains("textureCtl 27 -0.75", System.Text.Encoding.UTF8.GetString(face.m_fg));
     }
 
     [Fact]
