@@ -110,6 +110,23 @@ namespace SLReplay.Tests
         }
 
         [Fact]
+        public void QuarterScoringStat_ShownThenReadAgain_ShowsTheReadActions()
+        {
+            QuarterScoringStat score = new QuarterScoringStat { TeamName = "Home", ScoreType = "TD", Description = "run", Quarter = 2 };
+            score.ComplementaryStatList.Add(new ComplementaryAction("QB", "Pass", "12"));
+            MemoryStream stream = new MemoryStream();
+            score.WriteDataTo(new BinaryWriter(stream));
+            QuarterScoringStat shown = new QuarterScoringStat();
+            shown.ComplementaryStatList.Add(new ComplementaryAction("K", "Kick", "40"));
+            Assert.Contains("Kick", shown.ToString());
+
+            stream.Position = 0;
+            shown.SetDataFrom(new BinaryReader(stream));
+
+            Assert.Equal(score.ToString(), shown.ToString());
+        }
+
+        [Fact]
         public void TruncatedStream_ThrowsFromBytes_AndGivesNullFromFile()
         {
             byte[] bytes = BuildMatch().ToByteArray();
