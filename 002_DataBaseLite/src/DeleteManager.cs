@@ -52,7 +52,8 @@ namespace DataBaseLite
             // connection and not the per-world one.
             SqlDictionaryWorldAddress sqlDictionaryWorldAddress = (SqlDictionaryWorldAddress)SqlQuery.Select<SqlTableWorldAddress, SqlDictionaryWorldAddress>(new SqlFilter(), DBConfig.DBConfig.ConnectionParametersCommon);
             // Deletes only the address entry keyed by this manager's world.
-            SqlQuery.Delete<SqlTableWorldAddress>(sqlDictionaryWorldAddress.Data[sqlManager.IdWorld.Value], DBConfig.DBConfig.ConnectionParametersCommon);
+            if (sqlDictionaryWorldAddress.Data.ContainsKey(sqlManager.IdWorld.Value))
+                SqlQuery.Delete<SqlTableWorldAddress>(sqlDictionaryWorldAddress.Data[sqlManager.IdWorld.Value], DBConfig.DBConfig.ConnectionParametersCommon);
 
             // The status is always the default StatusInfo; failures above throw on the pool thread
             // instead.
