@@ -38,6 +38,8 @@ namespace DataBaseLite
 			StatusInfo si = new StatusInfo();
 
 			Server.Sql.SqlHandler BDD = new Server.Sql.SqlHandler(DBConfig.DBConfig.GetWorldParameter(idWorld));
+			try
+			{
 			BDD.OpenConnection();
 			BDD.StartTransaction();
 
@@ -94,8 +96,16 @@ namespace DataBaseLite
 			{
 				BDD.RollbackTransaction();
 			}
-
-			BDD.TerminateConnection();
+			}
+			catch (Exception)
+			{
+				si = new StatusInfo("ERROR_FIRE_PLAYER");
+				try { BDD.RollbackTransaction(); } catch (Exception) { }
+			}
+			finally
+			{
+				BDD.TerminateConnection();
+			}
 
 			this.PostCompleted(si, userState);
 		}
