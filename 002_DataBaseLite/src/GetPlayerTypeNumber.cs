@@ -34,7 +34,17 @@ namespace DataBaseLite
 
             ThreadPool.QueueUserWorkItem(delegate(object o)
             {
-				this.PerformWork(sqlFilter, userState);
+				try
+				{
+					this.PerformWork(sqlFilter, userState);
+				}
+				catch (Exception ex)
+				{
+					op.PostOperationCompleted(delegate(object state)
+					{
+						OnCompleted(new GetPlayerTypeNumberCompletedEventArgs(ex, false, userState));
+					}, null);
+				}
             }
             );
         }
@@ -50,7 +60,7 @@ namespace DataBaseLite
                 joinner.AddJoin<SqlJoinPlayerScout>(new SqlJoinPlayerScout());
             ProviderLite.PlayerTypeNumber result = new PlayerTypeNumber();
             // IdWorld must have a value; a null IdWorld throws here on the pool thread, and
-            // Completed is then never raised.
+            // Completed is then raised with that error.
             SqlDictionaryPlayerJoin dbResult = SqlQuery.Select<SqlDictionaryPlayerJoin>(joinner, sqlFilter, DBConfig.DBConfig.GetWorldParameter((ulong)sqlFilter.IdWorld.Value));
             // Each position makes a separate pass over the result list, so seventeen passes in
             // all; players whose type matches none of these positions are not counted anywhere.
@@ -77,8 +87,8 @@ namespace DataBaseLite
         {
             op.PostOperationCompleted(delegate(object o)
 				{
-				// The error is always null and cancelled always false, so callers only ever see a
-				// result, never a failure.
+				// On success the error is null and cancelled false; failures are posted with their
+				// error from DoWork.
 				OnCompleted(new GetPlayerTypeNumberCompletedEventArgs(null, false, userState) { Result = result});
 				}, result);
         }
