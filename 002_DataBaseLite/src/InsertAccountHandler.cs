@@ -15,15 +15,18 @@ namespace DataBaseLite
     {
         private AsyncOperation op;
 
+        [ThreadStatic]
+        private static AsyncOperation currentOp;
+
         public event EventHandler<DataBaseLite.InsertAccountHandlerCompletedEventArgs> Completed;
 
         public void DoWork(object userState, SqlAccount sqlAccount, String mailSubject, String mailMessage)
         {
-            // Overwritten on every call, so overlapping requests on one instance share a single
-            // operation.
-            op = AsyncOperationManager.CreateOperation(null);
+            // Each call gets its own operation, handed to the pool thread that runs the request.
+            AsyncOperation operation = AsyncOperationManager.CreateOperation(null);
+            op = operation;
 
-            ThreadPool.QueueUserWorkItem(o => { this.PerformWork(userState, sqlAccount, mailSubject, mailMessage); });
+            ThreadPool.QueueUserWorkItem(o => { currentOp = operation; this.PerformWork(userState, sqlAccount, mailSubject, mailMessage); });
         }
 
         private void PerformWork(object userState, SqlAccount sqlAccount, String mailSubject, String mailMessage)
@@ -35,7 +38,7 @@ namespace DataBaseLite
 
         private void PostCompleted(StatusInfo result, object userState)
         {
-            op.PostOperationCompleted(o => { this.OnCompleted(new InsertAccountHandlerCompletedEventArgs((StatusInfo)o, userState)); }, result);
+            currentOp.PostOperationCompleted(o => { this.OnCompleted(new InsertAccountHandlerCompletedEventArgs((StatusInfo)o, userState)); }, result);
         }
 
         protected virtual void OnCompleted(InsertAccountHandlerCompletedEventArgs e)
