@@ -20,6 +20,12 @@ namespace DataBaseLite
         private AsyncOperation op;
 
         /// <summary>
+        /// Операция текущего вызова в нити пула.
+        /// </summary>
+        [ThreadStatic]
+        private static AsyncOperation currentOp;
+
+        /// <summary>
         /// Событие, которое возникает после завершения выполнения операции.
         /// </summary>
         public event EventHandler<InsertInfoDraftTeamPlayerTypeCompletedEventArgs> Completed;
@@ -30,11 +36,13 @@ namespace DataBaseLite
         public void DoWork(SqlInfoDraftTeamPlayerType sqlInfoDraftTeamPlayerType, object userState, ulong idWorld)
         {
             // Captures the caller's synchronization context, so DoWork belongs on the UI thread. A
-            // second call replaces op, so calls on one instance should not overlap.
-            op = AsyncOperationManager.CreateOperation(null);
+            // call gets its own operation, so calls on one instance may overlap.
+            var operation = AsyncOperationManager.CreateOperation(null);
+            op = operation;
 
             System.Threading.ThreadPool.QueueUserWorkItem(o =>
             {
+                currentOp = operation;
                 PerformWork(sqlInfoDraftTeamPlayerType, userState, idWorld);
             });
         }
@@ -60,7 +68,7 @@ namespace DataBaseLite
         {
             // The args carry no error and no cancel flag. Posting ends the operation, so it
             // happens once per DoWork.
-            op.PostOperationCompleted(o =>
+            currentOp.PostOperationCompleted(o =>
                 OnCompleted(new InsertInfoDraftTeamPlayerTypeCompletedEventArgs(null, false, userState) { Result = result}), result);
         }
 
