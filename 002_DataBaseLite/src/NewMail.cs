@@ -60,6 +60,8 @@ namespace DataBaseLite
             StatusInfo result = new StatusInfo();
             SqlHandler sqlHandler = DataBaseLite.DBConfig.DBConfig.NewSqlHandler();
             sqlHandler.OpenConnection();
+            try
+            {
             // Everything until commit or rollback shares this transaction, so a failed recipient
             // also undoes the mail row.
             sqlHandler.StartTransaction();
@@ -117,9 +119,24 @@ namespace DataBaseLite
             {
                 sqlHandler.RollbackTransaction();
             }
+            }
+            catch (Exception)
+            {
+                result = new StatusInfo("ERROR_INSERT_NEW_MAIL TEAMID = " + mail.FromTeamId);
+                try
+                {
+                    sqlHandler.RollbackTransaction();
+                }
+                catch (Exception)
+                {
+                }
+            }
+            finally
+            {
             // Closed after commit or rollback, before posting, so handlers never see an open
             // connection.
             sqlHandler.TerminateConnection();
+            }
             this.PostCompleted(result);
         }
 
