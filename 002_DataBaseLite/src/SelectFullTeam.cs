@@ -27,16 +27,27 @@ namespace DataBaseLite
         {
             // A new handler is built for each request, so no handler state carries over between
             // selections.
-            FullTeamHandler organisationHandler = new FullTeamHandler();
+            FullTeam result = null;
+            Exception error = null;
+            try
+            {
+                FullTeamHandler organisationHandler = new FullTeamHandler();
+                result = organisationHandler.Select(id, idWorld);
+            }
+            catch (Exception e)
+            {
+                // The selection failed; completion is still raised, with the error, so the caller is not left waiting.
+                error = e;
+            }
 
-            this.PostCompleted(organisationHandler.Select(id, idWorld), userState);
+            this.PostCompleted(result, userState, error);
         }
 
-        private void PostCompleted(FullTeam result, object userState)
+        private void PostCompleted(FullTeam result, object userState, Exception error)
         {
             // The cast restores the type lost by passing result through the object state
             // parameter.
-            op.PostOperationCompleted(o => { this.OnCompleted(new DataBaseLite.SelectFullTeamCompletedEventArgs((DataBaseLite.Handler.FullTeam)o, userState)); }, result);
+            op.PostOperationCompleted(o => { this.OnCompleted(new DataBaseLite.SelectFullTeamCompletedEventArgs((DataBaseLite.Handler.FullTeam)o, userState) { Error = error }); }, result);
         }
 
         protected virtual void OnCompleted(DataBaseLite.SelectFullTeamCompletedEventArgs e)
