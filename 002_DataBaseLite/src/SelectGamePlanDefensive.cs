@@ -29,7 +29,17 @@ namespace DataBaseLite
 
         private void PerformWork(SqlFilterGamePlan filter, object userState, ulong idWorld)
         {
-            this.PostCompleted(SqlQuery.Select<SqlTableGamePlanDefensive, SqlDictionaryGamePlanDefensive>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+            SqlDictionaryGamePlanDefensive result = null;
+            try
+            {
+                result = SqlQuery.Select<SqlTableGamePlanDefensive, SqlDictionaryGamePlanDefensive>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld));
+            }
+            catch (Exception)
+            {
+                // A failed select still completes op; Completed is raised with a null result.
+                result = null;
+            }
+            this.PostCompleted(result, userState);
         }
 
         private void PostCompleted(SqlDictionaryGamePlanDefensive result, object userState)
