@@ -8,6 +8,7 @@ namespace DataBaseLite
     using Server.Tool;
     using System;
     using System.ComponentModel;
+    using System.Diagnostics;
     using System.Linq;
     using System.Threading;
 
@@ -29,7 +30,16 @@ namespace DataBaseLite
 
         private void PerformWork(SqlFilterGamePlan filter, object userState, ulong idWorld)
         {
-            this.PostCompleted(SqlQuery.Select<SqlTableGamePlanOffensive, SqlDictionaryGamePlanOffensive>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+            SqlDictionaryGamePlanOffensive result = null;
+            try
+            {
+                result = SqlQuery.Select<SqlTableGamePlanOffensive, SqlDictionaryGamePlanOffensive>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld));
+            }
+            catch (Exception ex)
+            {
+                Trace.TraceError(ex.ToString());
+            }
+            this.PostCompleted(result, userState);
         }
 
         private void PostCompleted(SqlDictionaryGamePlanOffensive result, object userState)
