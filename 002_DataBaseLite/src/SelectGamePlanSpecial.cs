@@ -29,7 +29,16 @@ namespace DataBaseLite
 
         private void PerformWork(SqlFilterGamePlan filter, object userState, ulong idWorld)
         {
-            this.PostCompleted(SqlQuery.Select<SqlTableGamePlanSpecial, SqlDictionaryGamePlanSpecial>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+            SqlDictionaryGamePlanSpecial result = null;
+            try
+            {
+                result = SqlQuery.Select<SqlTableGamePlanSpecial, SqlDictionaryGamePlanSpecial>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld));
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.TraceError(ex.ToString());
+            }
+            this.PostCompleted(result, userState);
         }
 
         private void PostCompleted(SqlDictionaryGamePlanSpecial result, object userState)
