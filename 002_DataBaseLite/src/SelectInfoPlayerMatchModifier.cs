@@ -31,12 +31,24 @@ namespace DataBaseLite
         {
             // A new handler per call keeps pool threads from sharing one connection.
             Server.Sql.SqlHandler sql = DBConfig.DBConfig.NewSqlHandler(idWorld);
-            sql.OpenConnection();
-            SqlTableInfoPlayerMatchModifier tbl = new SqlTableInfoPlayerMatchModifier(sql);
-            // Null is posted as Result if Select returns a different dictionary type.
-            SqlDictionaryInfoPlayerMatchModifier dic = tbl.Select(filter) as SqlDictionaryInfoPlayerMatchModifier;
-            // Skipped if Select throws, leaving the connection open and Completed never raised.
-            sql.TerminateConnection();
+            SqlDictionaryInfoPlayerMatchModifier dic = null;
+            try
+            {
+                sql.OpenConnection();
+                SqlTableInfoPlayerMatchModifier tbl = new SqlTableInfoPlayerMatchModifier(sql);
+                // Null is posted as Result if Select returns a different dictionary type.
+                dic = tbl.Select(filter) as SqlDictionaryInfoPlayerMatchModifier;
+            }
+            catch (Exception ex)
+            {
+                PostFailed(ex);
+                return;
+            }
+            finally
+            {
+                // Runs whether or not Select throws.
+                sql.TerminateConnection();
+            }
 
             PostCompleted(dic);
         }
@@ -57,6 +69,14 @@ namespace DataBaseLite
             {
                 OnCompleted(new SelectInfoPlayerMatchModifierCompletedEventArgs(null, false, null) { Result = result });
             }, result);
+        }
+
+        private void PostFailed(Exception error)
+        {
+            op.PostOperationCompleted(o =>
+            {
+                OnCompleted(new SelectInfoPlayerMatchModifierCompletedEventArgs(error, false, null));
+            }, null);
         }
     }
 }
