@@ -31,14 +31,37 @@ namespace DataBaseLite
         private void PerformWork(SqlFilterInfoTeamMatchModifier filter, ulong idWorld)
         {
             Server.Sql.SqlHandler sql = DBConfig.DBConfig.NewSqlHandler(idWorld);
-            sql.OpenConnection();
-            SqlTableInfoTeamMatchModifier tbl = new SqlTableInfoTeamMatchModifier(sql);
-            // The cast gives null on a type mismatch, and that null reaches subscribers as Result.
-            SqlDictionaryInfoTeamMatchModifier dic = tbl.Select(filter) as SqlDictionaryInfoTeamMatchModifier;
-            // Not reached when Select throws, so the connection stays open.
-            sql.TerminateConnection();
+            SqlDictionaryInfoTeamMatchModifier dic = null;
+            try
+            {
+                sql.OpenConnection();
+                try
+                {
+                    SqlTableInfoTeamMatchModifier tbl = new SqlTableInfoTeamMatchModifier(sql);
+                    // The cast gives null on a type mismatch, and that null reaches subscribers as Result.
+                    dic = tbl.Select(filter) as SqlDictionaryInfoTeamMatchModifier;
+                }
+                finally
+                {
+                    // Runs even when Select throws, so the connection is always closed.
+                    sql.TerminateConnection();
+                }
+            }
+            catch (Exception ex)
+            {
+                PostFailed(ex);
+                return;
+            }
 
             PostCompleted(dic);
+        }
+
+        private void PostFailed(Exception error)
+        {
+            op.PostOperationCompleted(o =>
+            {
+                OnCompleted(new SelectInfoTeamMatchModifierCompletedEventArgs(error, false, null));
+            }, null);
         }
 
         protected virtual void OnCompleted(SelectInfoTeamMatchModifierCompletedEventArgs e)
