@@ -58,13 +58,21 @@ namespace DataBaseLite
         {
             // The select runs before the update, so the returned mail still shows its earlier
             // received flag.
-            SqlDictionaryMail result = SqlQuery.Select<SqlTableJoinMail, SqlDictionaryMail>(filter, DataBaseLite.DBConfig.DBConfig.ConnectionParameters);
-            SqlMailRecipient objectDataToUpdate = new SqlMailRecipient {
-                Recept = true
-            };
-            // Marks received whatever the filter matches, even if the select failed; the two steps
-            // share no transaction.
-            SqlQuery.Update<Server.Sql.Table.SqlTableMailRecipient>(objectDataToUpdate, filter, DataBaseLite.DBConfig.DBConfig.ConnectionParameters);
+            SqlDictionaryMail result;
+            try
+            {
+                result = SqlQuery.Select<SqlTableJoinMail, SqlDictionaryMail>(filter, DataBaseLite.DBConfig.DBConfig.ConnectionParameters);
+                SqlMailRecipient objectDataToUpdate = new SqlMailRecipient {
+                    Recept = true
+                };
+                // Marks received whatever the filter matches, even if the select failed; the two steps
+                // share no transaction.
+                SqlQuery.Update<Server.Sql.Table.SqlTableMailRecipient>(objectDataToUpdate, filter, DataBaseLite.DBConfig.DBConfig.ConnectionParameters);
+            }
+            catch (Exception)
+            {
+                result = null;
+            }
             this.PostCompleted(result);
         }
 
