@@ -15,14 +15,16 @@ namespace DataBaseLite
     /// </summary>
     public class SelectTrainingGameResult
     {
-        private AsyncOperation op;
+        [ThreadStatic]
+        private static AsyncOperation op;
 
         public void DoWork(SqlFilterTrainingGameResult sqlFilter, ulong idWorld)
         {
-            op = AsyncOperationManager.CreateOperation(null);
+            AsyncOperation operation = AsyncOperationManager.CreateOperation(null);
 
             ThreadPool.QueueUserWorkItem(o =>
             {
+                op = operation;
                 PerformWork(sqlFilter, idWorld);
             });
         }
