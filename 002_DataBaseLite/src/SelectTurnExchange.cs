@@ -48,31 +48,32 @@ namespace DataBaseLite
         }
 
         /// <summary>
-        /// The operation is stored in one field, so starting a second call before the first
-        /// completes overwrites it and both results post through the newer operation.
+        /// The latest operation is stored in one field, but each call keeps its own operation
+        /// and posts its result through it, so calls may overlap.
         /// </summary>
         public void DoWork(SqlFilterTurnExchange filter, object userState, ulong idWorld)
         {
             // Captures the caller's synchronization context here, before the hop to the pool
             // thread, so the result comes back to the calling thread.
-            this.op = AsyncOperationManager.CreateOperation(null);
+            AsyncOperation operation = AsyncOperationManager.CreateOperation(null);
+            this.op = operation;
             ThreadPool.QueueUserWorkItem(new WaitCallback((o) =>
                 {
-                    this.PerformWork(filter, userState, idWorld);
+                    this.PerformWork(filter, userState, idWorld, operation);
                 }));
         }
 
-        private void PerformWork(SqlFilterTurnExchange filter, object userState, ulong idWorld)
+        private void PerformWork(SqlFilterTurnExchange filter, object userState, ulong idWorld, AsyncOperation operation)
         {
             // idWorld picks the world's connection parameters; the query result is posted as-is,
             // including null.
-            this.PostCompleted(Server.Sql.SqlQuery.Select<SqlTableTurnExchange, SqlDictionaryTurnExchange>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld)), userState);
+            this.PostCompleted(Server.Sql.SqlQuery.Select<SqlTableTurnExchange, SqlDictionaryTurnExchange>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(idWorld)), userState, operation);
         }
 
-        private void PostCompleted(SqlDictionaryTurnExchange result, object userState)
+        private void PostCompleted(SqlDictionaryTurnExchange result, object userState, AsyncOperation operation)
         {
             // PostOperationCompleted ends the operation, so each operation can post only once.
-            this.op.PostOperationCompleted(new SendOrPostCallback((o) =>
+            operation.PostOperationCompleted(new SendOrPostCallback((o) =>
                 {
                     this.OnCompleted(new SelectTurnExchangeCompletedEventArgs((SqlDictionaryTurnExchange)o, userState));
                 }), result);
