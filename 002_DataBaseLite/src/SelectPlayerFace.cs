@@ -13,7 +13,8 @@ namespace DataBaseLite
     /// </summary>
     public class SelectPlayerFace
     {
-        private AsyncOperation op;
+        [ThreadStatic]
+        private static AsyncOperation op;
         private EventHandler<SelectPlayerFaceCompletedEventArgs> SelectPlayerFaceOperationCompleted;
 
         public event EventHandler<SelectPlayerFaceCompletedEventArgs> Completed
@@ -48,15 +49,16 @@ namespace DataBaseLite
         }
 
         /// <summary>
-        /// A single op field means overlapping calls on one instance share the latest operation;
-        /// use one instance per pending call.
+        /// Each call posts through its own operation, held by the pool thread that runs it, so
+        /// calls on one instance may overlap.
         /// </summary>
         public void DoWork(SqlFilterPlayerFace filter, object userState, ulong idWorld)
         {
             // Created on the calling thread so completion is marshalled back there.
-            this.op = AsyncOperationManager.CreateOperation(null);
+            AsyncOperation operation = AsyncOperationManager.CreateOperation(null);
             ThreadPool.QueueUserWorkItem(new WaitCallback((o) =>
                 {
+                    op = operation;
                     this.PerformWork(filter, userState, idWorld);
                 }));
         }
@@ -69,7 +71,7 @@ namespace DataBaseLite
 
         private void PostCompleted(SqlDictionaryPlayerFace result, object userState)
         {
-            this.op.PostOperationCompleted(new SendOrPostCallback((o) =>
+            op.PostOperationCompleted(new SendOrPostCallback((o) =>
                 {
                     this.OnCompleted(new SelectPlayerFaceCompletedEventArgs((SqlDictionaryPlayerFace)o, userState));
                 }), result);
