@@ -21,8 +21,7 @@ namespace DataBaseLite
 
         public void DoWork(SqlFilterTrainingResult sqlFilter, ulong idWorld)
         {
-            // The flag is only cleared in OnCompleted, so if the query throws, this instance never
-            // accepts work again.
+            // The flag is only cleared in OnCompleted, which a failed query raises too.
             if (m_performingWork)
             {
                 return;
@@ -41,13 +40,24 @@ namespace DataBaseLite
         private void PerformWork(SqlFilterTrainingResult filter, ulong idWorld)
         {
             Server.Sql.SqlHandler sql = DBConfig.DBConfig.NewSqlHandler(idWorld);
-            sql.OpenConnection();
-            SqlTableTrainingResult tbl = new SqlTableTrainingResult(sql);
-            // The cast yields null if Select returns another dictionary type, and null is then
-            // delivered as the result.
-            SqlDictionaryTrainingResult dic = tbl.Select(filter) as SqlDictionaryTrainingResult;
-            // Reached only when Select succeeds; an exception leaves the connection open.
-            sql.TerminateConnection();
+            SqlDictionaryTrainingResult dic = null;
+            try
+            {
+                sql.OpenConnection();
+                SqlTableTrainingResult tbl = new SqlTableTrainingResult(sql);
+                // The cast yields null if Select returns another dictionary type, and null is then
+                // delivered as the result.
+                dic = tbl.Select(filter) as SqlDictionaryTrainingResult;
+            }
+            catch (Exception ex)
+            {
+                PostFailed(ex);
+                return;
+            }
+            finally
+            {
+                sql.TerminateConnection();
+            }
 
             PostCompleted(dic);
         }
@@ -69,6 +79,14 @@ namespace DataBaseLite
             {
                 OnCompleted(new SelectTrainingResultCompletedEventArgs(null, false, null) { Result = result });
             }, result);
+        }
+
+        private void PostFailed(Exception error)
+        {
+            op.PostOperationCompleted(o =>
+            {
+                OnCompleted(new SelectTrainingResultCompletedEventArgs(error, false, null));
+            }, null);
         }
     }
 }
