@@ -34,12 +34,24 @@ namespace DataBaseLite
             // Each call opens its own connection for the given world and closes it once the select
             // returns.
             Server.Sql.SqlHandler sql = DBConfig.DBConfig.NewSqlHandler(idWorld);
-            sql.OpenConnection();
-            SqlTableTrainingGameResult tbl = new SqlTableTrainingGameResult(sql);
-            // A result of another type becomes null through the cast and is still posted as
-            // Result.
-            SqlDictionaryTrainingGameResult dic = tbl.Select(filter) as SqlDictionaryTrainingGameResult;
-            sql.TerminateConnection();
+            SqlDictionaryTrainingGameResult dic = null;
+            try
+            {
+                sql.OpenConnection();
+                SqlTableTrainingGameResult tbl = new SqlTableTrainingGameResult(sql);
+                // A result of another type becomes null through the cast and is still posted as
+                // Result.
+                dic = tbl.Select(filter) as SqlDictionaryTrainingGameResult;
+            }
+            catch (Exception ex)
+            {
+                PostFailed(ex);
+                return;
+            }
+            finally
+            {
+                sql.TerminateConnection();
+            }
 
             PostCompleted(dic);
         }
@@ -60,6 +72,14 @@ namespace DataBaseLite
             {
                 OnCompleted(new SelectTrainingGameResultCompletedEventArgs(null, false, null) { Result = result });
             }, result);
+        }
+
+        private void PostFailed(Exception error)
+        {
+            op.PostOperationCompleted(o =>
+            {
+                OnCompleted(new SelectTrainingGameResultCompletedEventArgs(error, false, null));
+            }, null);
         }
     }
 }
