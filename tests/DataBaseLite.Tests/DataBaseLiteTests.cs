@@ -175,5 +175,20 @@ namespace DataBaseLite.Tests
             Assert.True(transferables.StatusInfoValue.Status, transferables.StatusInfoValue.Message);
             Assert.Equal(new ulong[] { 8202 }, transferables.Data.Keys.Where(id => id > 8200).ToArray());
         }
+
+        [Fact]
+        public void GetPlayerStat_completes_both_calls_ComparaisonView_starts_together()
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            List<object> states = new List<object>();
+            CountdownEvent done = new CountdownEvent(2);
+            GetPlayerStat get = new GetPlayerStat();
+            get.Completed += (sender, e) => { lock (states) states.Add(e.UserState); done.Signal(); };
+            // ComparaisonView.GetStatPlayers: one call per compared player, on its one instance.
+            get.DoWork(new SqlFilterStatAgrPlayer { IdPlayer = 1 }, "first", World);
+            get.DoWork(new SqlFilterStatAgrPlayer { IdPlayer = 2 }, "second", World);
+            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal(new object[] { "first", "second" }, states.OrderBy(s => s));
+        }
     }
 }
