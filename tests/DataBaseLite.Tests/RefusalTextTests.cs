@@ -50,6 +50,18 @@ namespace DataBaseLite.Tests
         }
 
         [Fact]
+        public void A_fire_of_a_player_the_world_no_longer_holds_is_refused_with_its_text()
+        {
+            // PlayerSummaryView.FirePlayer's call for a player id world 1 does not hold.
+            FirePlayer fire = new FirePlayer();
+            StatusInfo refused = DataBaseLiteTests.Run<FirePlayerCompletedEventArgs>(h => fire.Completed += h, () => fire.DoWork(9199, null, 1)).Result;
+            Assert.False(refused.Status);
+
+            UseLanguage("EN");
+            Assert.Equal("The player could not be released. ", Localization.FormatString(refused.Message));
+        }
+
+        [Fact]
         public void A_rating_of_the_player_page_reads_in_english_and_french()
         {
             // PlayerSummaryView.Ratings reads RATING_<name> and RATING_<name>_DESC.
