@@ -367,6 +367,8 @@ namespace Client
                     _accessGranted = false;
                     _currentAccount = null;
                     FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM " + e.Error, true);
+
+                    CallDelegateAccess(false);
                 }
 
                 LoadingManager.Instance.StopWaiting();
