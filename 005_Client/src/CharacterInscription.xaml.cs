@@ -305,10 +305,11 @@ namespace Client
 		private void SeeTeamsDetailsClick(object sender, RoutedEventArgs e)
 		{
 			CharacterInscriptionView view = Resources["CharacterInscriptionDS"] as CharacterInscriptionView;
-            SqlTeam team = FilterName.SelectedItem as SqlTeam;
+            DataBaseLite.SqlStatAgrTeamFull selected = FilterName.SelectedItem as DataBaseLite.SqlStatAgrTeamFull;
+            SqlTeam team = selected != null ? selected.FullTeam.sqlTeam : null;
             if (team != null && view != null)
             {
-				view.GetFullTeam(team.Id, null, team.IdWorld.Value);
+				view.GetFullTeam(team.Id, null, view.WorldInfoCurrent.IdWorld.Value);
 				if ((view.ManagerType == Server.Sql.TypeManager.GENERAL_MANAGER) ||
 					(view.ManagerType == Server.Sql.TypeManager.OWNER))
 				{
