@@ -176,6 +176,7 @@ namespace Client.DataView
             {
                 _timeZone = value;
                 RaisePropertyChanged("FilterTimezone");
+                RaisePropertyChanged("FilteredWorlds");
                 RaisePropertyChanged("FilterdedTeams");
             }
         }
@@ -603,7 +604,9 @@ namespace Client.DataView
             {
                 var mem = new System.IO.MemoryStream(data);
                 var image = new BitmapImage();
+                image.BeginInit();
                 image.StreamSource = mem;
+                image.EndInit();
                 return image;
             }
             else
