@@ -38,7 +38,7 @@ namespace Client.DataView
          set
          {
             this._IsSigningBonusShow = value;
-            this.RaisePropertyChanged("Field");
+            this.RaisePropertyChanged("IsSigningBonusShow");
          }
       }
    }
