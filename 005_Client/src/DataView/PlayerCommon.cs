@@ -86,6 +86,7 @@ namespace Client.DataView
         }
 
         DataBaseLite.SelectPlayerJoinLight selectPlayerJoinLight = new DataBaseLite.SelectPlayerJoinLight();
+        int _waitingCount = 0;
         Dictionary<ulong, InfoLoaded> _dicLoaded;
 
         private PlayerCommon()
@@ -148,6 +149,7 @@ namespace Client.DataView
                     {
                         // The waiting indicator shows only when the caller has nothing to display
                         // yet.
+                        _waitingCount++;
                         LoadingManager.Instance.StartWaiting();
                     }
 
@@ -204,8 +206,8 @@ namespace Client.DataView
                             }
 
                             _dicLoaded[idTeam].ListCallback.Clear();
+                            stop = true;
                         }
-                        stop = true;
                     }
                     else
                     {
@@ -216,7 +218,11 @@ namespace Client.DataView
                 {
                     FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
                 }
-                LoadingManager.Instance.StopWaiting();
+                if (_waitingCount > 0)
+                {
+                    _waitingCount--;
+                    LoadingManager.Instance.StopWaiting();
+                }
             }
 
             // Any failed completion, or one started by another caller, resets every team. Loading
