@@ -746,6 +746,8 @@ namespace Client.DataView
         /// keep the Total values they were given at build time.
         /// </summary>
         private void onSelectPlayerTypeCountCompleted(Object sender, GetPlayerTypeNumberCompletedEventArgs e){
+            if (e.Error != null)
+                return;
             totalQB = e.Result.QB;
             totalHB = e.Result.HB;
             totalFB = e.Result.FB;
@@ -1274,8 +1276,9 @@ namespace Client.DataView
         {
             // All five loads must have reported before rows are built, because each row reads the
             // player dictionary, the scouting state, the transfer dictionary and both order lists.
-            // Each completion handler sets its flag even when its request failed, so a failed load
-            // still lets the build run, using whatever data the field held before.
+            // Each completion handler sets its flag even when its request failed (except a failed
+            // first order load), so a failed load still lets the build run, using whatever data
+            // the field held before.
             if (!bPlayerCompleted || !bScoutCompleted || !bTransfertCompleted || !bPlayerOrderCompleted || !bPlayerFavoriteCompleted)
                 return;
 
@@ -1322,7 +1325,7 @@ namespace Client.DataView
                 _rowList.Add(rosterRow);
             }
 
-            TotalOffers = GetOfferCount(IdTeam);
+            TotalOffers = GetTeamOfferCount(IdTeam);
 
             UpdateNumbers();        
 
@@ -1579,13 +1582,16 @@ namespace Client.DataView
         void SelectInfoPlayerOrderCompleted(object sender, SelectInfoPlayerOrderCompletedEventArgs e)
         {
             // Only results requested by this view are applied. The flag is still set for any
-            // result, so a result meant for another view also counts toward the five-way gate.
+            // other result, so a result meant for another view also counts toward the five-way
+            // gate. A failed load with no earlier order list leaves the flag unset.
             if (e.UserState == this)
             {
                 if (e.Error != null)
                 {
                     LoadingManager.Instance.StopWaiting();
                     FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
+                    if (_listSqlOrder == null)
+                        return;
                 }
                 else
                 {
