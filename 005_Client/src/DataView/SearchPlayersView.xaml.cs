@@ -530,6 +530,8 @@ namespace Client.DataView
 
         private void onSelectPlayerTypeCountCompleted(object sender, GetPlayerTypeNumberCompletedEventArgs e)
         {
+            if (!DBError.CheckDBResult(e, this))
+                return;
             // Every position total except NT is copied here; totalNT keeps its initial 200.
             totalQB = e.Result.QB;
             totalHB = e.Result.HB;
@@ -579,9 +581,9 @@ namespace Client.DataView
                 }
 
                 // The argument picks which list the rows are mirrored into: 1 for Players (free
-                // agents), 2 for Players2 (transferable), 3 for neither (scouted). Both
-                // dictionaries are reset to the loaded state, so any changes not yet sent are
-                // dropped.
+                // agents), 2 for Players2 (transferable), 3 for neither (scouted). Any changes
+                // not yet sent are sent first, then both dictionaries are reset to the loaded
+                // state.
                 CopyListToModified(1);
 
                 LoadingManager.Instance.StopWaiting();
@@ -940,6 +942,9 @@ namespace Client.DataView
 
         private void CopyListToModified(int type)
         {
+            if (_AddRemoveTimer.IsEnabled)
+                SendAddRemoveFromShortList(this, EventArgs.Empty);
+
             ModifiedPlayersDictionary.Clear();
             SynchronizedPlayersDictionary.Clear();
 
