@@ -96,7 +96,11 @@ namespace Client.DataView
             SqlDictionaryChampionship dic_championship = ChampionshipCommon.Instance.GetChampionshipDictionary();
 
             if (dic_championship == null)
+            {
+                if (_sqlDictionaryTeam != null)
+                    LoadingManager.Instance.StopWaiting();
                 return;
+            }
             if (_sqlDictionaryTeam == null)
                 return;
             m_listStandingItem.Clear();
