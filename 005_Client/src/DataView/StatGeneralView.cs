@@ -260,8 +260,9 @@ namespace Client.DataView
 			{
 				StatCategories.Clear();
 				LoadingManager.Instance.StartWaiting();
-				// A new request object each time; the earlier one's handler stays attached, and
-				// its results are filtered by UserState.
+				// A new request object each time; the earlier one's handler is detached so only
+				// the latest request's results are applied.
+				getFullStat.Completed -= GetFullStatCompleted;
 				getFullStat = new GetFullStat();
 				getFullStat.Completed += GetFullStatCompleted;
 
