@@ -315,7 +315,7 @@ namespace Client.DataView
 
                     // Picks the opponent from the last realized match. If our team is not the
                     // local side, the opponent is the local team; otherwise it is the visitor.
-                    if ((ulong)Identifier.Instance.IdTeam != e.Result.Data.Values.First().IdTeamLocal || e.Result.Data.Values.First().IdTeamLocal == null)
+                    if (e.Result.Data.Values.First().IdTeamLocal != null && (ulong)Identifier.Instance.IdTeam != e.Result.Data.Values.First().IdTeamLocal)
                         idTeam = (UInt32)e.Result.Data.Values.First().IdTeamLocal;
                     else
                         idTeam = (UInt32)e.Result.Data.Values.First().IdTeamVisitor.Value;
@@ -421,14 +421,14 @@ namespace Client.DataView
 
         private void _SelectTrainingResultCompleted(Object sender, SelectTrainingResultCompletedEventArgs e)
         {
+            // All three result lists are created here and then appended to by the game,
+            // modifier and team-modifier steps that follow. Those later steps assume this step
+            // has already run.
+            LastTrainingResults = new ObservableCollection<PlayerTraining>();
+            LastTrainingResultsMorning = new ObservableCollection<PlayerTraining>();
+            LastTrainingResultsAfternoon = new ObservableCollection<PlayerTraining>();
             if (e.Error == null)
             {
-                // All three result lists are created here and then appended to by the game,
-                // modifier and team-modifier steps that follow. Those later steps assume this step
-                // has already run.
-                LastTrainingResults = new ObservableCollection<PlayerTraining>();
-                LastTrainingResultsMorning = new ObservableCollection<PlayerTraining>();
-                LastTrainingResultsAfternoon = new ObservableCollection<PlayerTraining>();
 
                 PlayerTraining playerInfo = null;
                 UInt64 idPlayer = 0;
