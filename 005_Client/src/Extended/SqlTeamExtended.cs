@@ -36,7 +36,7 @@ namespace Client.Extended
                         // Only the embedded stream is opened and disposed; the pixels come from
                         // the helmet.jpg resource below.
                         StreamResourceInfo sri = new System.Windows.Resources.StreamResourceInfo(resource, null);
-                        Uri uri = new Uri("Client;components/Images/helmet.jpg", UriKind.Relative);
+                        Uri uri = new Uri("/Client;component/Images/helmet.jpg", UriKind.Relative);
                         StreamResourceInfo streamInfo = Application.GetResourceStream(uri);
                         
                         Stream s = streamInfo.Stream;
@@ -72,7 +72,9 @@ namespace Client.Extended
 
                         // Show Modified Image
                         m_Helmet = new BitmapImage();
+                        m_Helmet.BeginInit();
                         m_Helmet.StreamSource = jersey.GetStream();
+                        m_Helmet.EndInit();
 						}
 
                     }
