@@ -401,8 +401,8 @@ namespace Client
 
     /// <summary>
     /// Puts the recommended attack values back in place. It writes through GamePlanBind, which
-    /// skips the slider setters, so it raises SliderBindAtt itself; that event does not pass
-    /// through the handler that rebuilds the mirror.
+    /// skips the slider setters, so it raises SliderBindAtt itself and rebuilds the mirror here,
+    /// since that event does not pass through the handler that rebuilds it.
     /// </summary>
     public void ResetAttack()
       {
@@ -413,6 +413,7 @@ namespace Client
         SliderBindAtt.GamePlanBind.DirectFeint = ClampPlanAtt.DirectFeint;
         SliderBindAtt.GamePlanBind.HbFb = ClampPlanAtt.HbFb;
         SliderBindAtt.GamePlanBind.ShortLong = ClampPlanAtt.ShortLong;
+        SliderBindAttReverse = new SliderBindAtt(SliderBindAtt);
 
         RaisePropertyChanged("SliderBindAtt");
         }
@@ -427,6 +428,7 @@ namespace Client
         {
         SliderBindDef.GamePlanBind.BlitzNoYes = ClampPlanDef.BlitzNoYes;
         SliderBindDef.GamePlanBind.ZoneMan = ClampPlanDef.ZoneMan;
+        SliderBindDefReverse = new SliderBindDef(SliderBindDef);
 
         RaisePropertyChanged("SliderBindDef");
         }
