@@ -58,9 +58,8 @@ namespace Client
             else
             {
                 result.X = line.X2;
-                // Vertical line: the result moves pointLength toward 0 on the Y axis, not toward
-                // Y1. Y2 equal to 0 divides zero by zero and gives NaN.
-                result.Y = (Math.Abs(line.Y2) - pointLength) * (Math.Abs(line.Y2) / line.Y2);
+                // Vertical line: the result moves pointLength from Y2 toward Y1 on the Y axis.
+                result.Y = line.Y2 - pointLength * Math.Sign(line.Y2 - line.Y1);
             }
 
             return result;
