@@ -94,6 +94,8 @@ namespace Client
                     if(manager==null)
                     {
                         FootUsPage.CurrentPage.ShowMessageBox("ERROR_DATA", true);
+                        characterWizard.Visibility = Visibility.Visible;
+                        return;
                     }
 
                     teamCreation.Visibility = Visibility.Collapsed;
@@ -188,6 +190,13 @@ namespace Client
 
             SqlManager manager = characterWizard.GetManager();
             SqlImage sqlImage = characterWizard.GetManagerImage();
+
+            if (manager == null || fullTeamBase == null)
+            {
+                FootUsPage.CurrentPage.ShowMessageBox("ERROR_DATA", true);
+                return;
+            }
+
             manager.IdAccount = Identifier.Instance.IdAccount;
             manager.IdWorld = (uint)sqlTeam.IdWorld.Value;
             manager.Philosophy = true;
@@ -195,12 +204,6 @@ namespace Client
             manager.Training =  true;
             manager.Gameplan =  true;
             manager.Titular = true;
-
-            if (manager == null || fullTeamBase == null)
-            {
-                FootUsPage.CurrentPage.ShowMessageBox("ERROR_DATA", true);
-                return;
-            }
 
             DataBaseLite.Handler.FullTeam fullTeam = new DataBaseLite.Handler.FullTeam();
             fullTeam.sqlTeam = sqlTeam;
