@@ -1277,8 +1277,8 @@ namespace Client.DataView
             // All five loads must have reported before rows are built, because each row reads the
             // player dictionary, the scouting state, the transfer dictionary and both order lists.
             // Each completion handler sets its flag even when its request failed (except a failed
-            // first order load), so a failed load still lets the build run, using whatever data
-            // the field held before.
+            // first order or favorite load), so a failed load still lets the build run, using
+            // whatever data the field held before.
             if (!bPlayerCompleted || !bScoutCompleted || !bTransfertCompleted || !bPlayerOrderCompleted || !bPlayerFavoriteCompleted)
                 return;
 
@@ -1615,6 +1615,8 @@ namespace Client.DataView
                 {
                     LoadingManager.Instance.StopWaiting();
                     FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
+                    if (_listSqlFavorite == null)
+                        return;
                 }
                 else
                 {                
