@@ -557,13 +557,14 @@ namespace Client.DataView
         }
 
         /// <summary>
-        /// A new request object is created on every call and given its own handler. The callback
-        /// stored here is the one the next completion reports to.
+        /// A new request object is created on every call and given its own handler; the earlier
+        /// one's handler is detached, so only the latest request reports to the stored callback.
         /// </summary>
         public void GetFullTeam(ulong id, SelectFullTeamCallBack statusCallback, ulong idWorld)
         {
             LoadingManager.Instance.StartWaiting();
             _statusCallback = statusCallback;
+            selectFullTeam.Completed -= SelectFullTeamCompleted;
             selectFullTeam = new SelectFullTeam();
             selectFullTeam.Completed += SelectFullTeamCompleted;
             selectFullTeam.DoWork(this, id, idWorld);
