@@ -222,6 +222,7 @@ namespace Client.DataView
         /// <param name="playerID"></param>
         public void SelectPlayerMatchupWithID(ulong playerID)
         {
+            selectPlayerMatchup.Completed -= SelectPlayerMatchupCompleted;
             selectPlayerMatchup = new SelectPlayer();
             selectPlayerMatchup.Completed += new EventHandler<SelectPlayerCompletedEventArgs>(SelectPlayerMatchupCompleted);
 
@@ -483,6 +484,7 @@ namespace Client.DataView
                     filPlayer.IdPlayerType = PlayerType1;
 
                 LoadingManager.Instance.StartWaiting();
+                selectPlayer.Completed -= SelectPlayerCompleted;
                 selectPlayer = new SelectPlayer();
                 selectPlayer.Completed += new EventHandler<SelectPlayerCompletedEventArgs>(SelectPlayerCompleted);
                 selectPlayer.DoWork(filPlayer, this);
@@ -503,6 +505,7 @@ namespace Client.DataView
                     filPlayer2.IdPlayerType = PlayerType1;
 
                 LoadingManager.Instance.StartWaiting();
+                selectPlayerTransferable.Completed -= _SelectPlayerTransferableCompleted;
                 selectPlayerTransferable = new SelectPlayerTransferable();
                 selectPlayerTransferable.Completed += new EventHandler<SelectPlayerTransferableCompletedEventArgs>(_SelectPlayerTransferableCompleted);
                 selectPlayerTransferable.DoWork(filPlayer2, this);
