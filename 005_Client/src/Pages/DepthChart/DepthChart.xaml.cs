@@ -706,6 +706,7 @@ namespace Client.Pages.DepthChart
                 {
                     FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
                 }
+                LoadingManager.Instance.StopWaiting();
             }
         }
 
