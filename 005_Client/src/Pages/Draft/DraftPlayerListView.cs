@@ -187,6 +187,10 @@ namespace Client.Pages.Draft
         /// </summary>
         private void onSelectPlayerTypeCountCompleted(object sender, GetPlayerTypeNumberCompletedEventArgs e)
         {
+            if (e.Result == null)
+            {
+                return;
+            }
             totalQB = e.Result.QB;
             totalHB = e.Result.HB;
             totalFB = e.Result.FB;
@@ -356,8 +360,7 @@ namespace Client.Pages.Draft
                 lSelectFilterDraftPlayer.IdPlayerType = (Player_Type)(Int32)_selectedPlayerType.Value;
             }
 
-            // StopWaiting is only called on a successful result, so a failed query leaves the
-            // waiting state active.
+            // StopWaiting is called when the query completes, whether it succeeds or fails.
             LoadingManager.Instance.StartWaiting();
 
             // A new request object is made on each load, and the handler is attached to that
@@ -372,7 +375,11 @@ namespace Client.Pages.Draft
             if (DBError.CheckDBResult(pE, this) && DBError.CheckDBResult(pE.Result))
             {
                 // The handler detaches itself only on success.
-                selectPlayerJoinMore.Completed -= _SelectDraftPlayerCompleted;
+                SelectPlayerJoinMore lRequest = pSender as SelectPlayerJoinMore;
+                if (lRequest != null)
+                {
+                    lRequest.Completed -= _SelectDraftPlayerCompleted;
+                }
                 // The list is rebuilt from scratch, so players that are no longer returned drop
                 // out.
                 _draftablePlayers.Clear();
@@ -500,6 +507,10 @@ namespace Client.Pages.Draft
                 // raised explicitly.
                 RaisePropertyChanged("SelectedPlayers");
                 
+                LoadingManager.Instance.StopWaiting();
+            }
+            else
+            {
                 LoadingManager.Instance.StopWaiting();
             }
         }
