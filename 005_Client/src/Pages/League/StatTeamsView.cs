@@ -186,7 +186,7 @@ namespace Client.Pages.League
 
         private TeamSheet TeamSheetFromSqlStatAgrTeamFul(SqlStatAgrTeam team)
         {
-            TeamSheet teamSheet = new TeamSheet { IdTeam = team.Id, IsFullStat = true };
+            TeamSheet teamSheet = new TeamSheet { IdTeam = team.IdTeam.Value, IsFullStat = true };
             teamSheet.View.StatAgrTeam = team;
             // Team details and manager load asynchronously into the sheet's own view callbacks.
             ServerData.Instance.SelectFullTeam(teamSheet.View.StatAgrTeam.IdTeam.Value, teamSheet.View.ServerDataCallBack);
