@@ -210,7 +210,7 @@ namespace Client
             // Clicks in columns at display index 20 or beyond do not count as a selection;
             // CurrentColumn can be null here, for instance when the selection changes from code.
             if ((sender as DataGrid).SelectedItem != null &&
-                (sender as DataGrid).CurrentColumn.DisplayIndex < 20)
+                ((sender as DataGrid).CurrentColumn == null || (sender as DataGrid).CurrentColumn.DisplayIndex < 20))
             {
                 SqlPlayer player = (sender as DataGrid).SelectedItem as SqlPlayer;
                 // The event fires only when the selected player differs from the last one, so
