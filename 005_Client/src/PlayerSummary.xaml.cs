@@ -198,9 +198,11 @@ namespace Client
 		private void View_PlayerFired(object sender, EventArgs e)
 		{
 			VisualStateManager.GoToState(this, "Close", true);
-			// Called without a null check. The player-fired path assumes Cancel was set by the
-			// host page.
-			_cancel();
+			// The host page may leave Cancel unset, so it is called only when set.
+			if (_cancel != null)
+			{
+				_cancel();
+			}
 		}
 
 		private void OnTransfertPlayer(object sender, RoutedEventArgs e)
