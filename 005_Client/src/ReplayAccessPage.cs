@@ -44,7 +44,7 @@ namespace Client
 
         public virtual void SeeMatch()
         {
-            this.IsReplayEnabled = true;
+            this.IsReplayEnabled = false;
         }
     }
 }
