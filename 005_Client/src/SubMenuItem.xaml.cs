@@ -191,9 +191,9 @@ namespace Client
                     uiElt.Height = e.NewSize.Height;
                     uiElt.Width = e.NewSize.Width;
                     int index = View.Items.IndexOf(uiElt);
-                    // This uses the Height property, not the new size, so it gives NaN when Height
-                    // was never set explicitly.
-                    Canvas.SetTop(uiElt, this.Height * index);
+                    // This uses the new size, so it stays valid when Height was never set
+                    // explicitly.
+                    Canvas.SetTop(uiElt, e.NewSize.Height * index);
                 }
 
             }
