@@ -74,6 +74,7 @@ namespace Client
                 // Reloads even if the value did not change, because there is no equality check
                 // here.
                 GetContent();
+                GetOpponentContent();
             }
         }
 
@@ -87,6 +88,7 @@ namespace Client
                 RaisePropertyChanged("SelectedSeason");
                 RaisePropertyChanged("MainStatLabel");
                 GetContent();
+                GetOpponentContent();
             }
         }
 
@@ -211,9 +213,8 @@ namespace Client
         {
             if (AreRequestActivated && IdTeam != 0)
             {
-                // In last-match mode the team side sends only the full-team request, so it adds
-                // only 1 unit. The match summary's completion on the opponent side makes up the
-                // second unit.
+                // In last-match mode the team side sends only the full-team request, so it counts
+                // the missing stats unit itself.
                 if (!_bUseLastMatch)
                 {
                     SqlFilterStatAgrTeam filterTeam = new SqlFilterStatAgrTeam() { IdTeam = IdTeam, Season = SelectedSeason, TypeMatch = SelectedTypeMatch };
@@ -226,6 +227,8 @@ namespace Client
 
                     ServerData.Instance.SelectStatAgrTeam(filterTeam, OnStatAgrTeamReceived);
                 }
+                else
+                    CompletedAndCallback(1);
                 ServerData.Instance.SelectFullTeam(IdTeam, OnFullTeamReceived);
             }
             else
@@ -270,9 +273,8 @@ namespace Client
                 }
                 else
                 {
-                    // If there is no last match, nothing is requested and only 1 unit arrives from
-                    // the opponent side. The total then stops at three and OnStatsCompleted does
-                    // not fire.
+                    // If there is no last match, nothing is requested, so one unit is counted here
+                    // in place of the summary's answer.
                     if (Identifier.Instance.LastStatMatch != null)
                     {
                         getMatchSumary = new GetMatchSumary();
@@ -281,6 +283,8 @@ namespace Client
                         // worker still reach GetMatchSumaryCompleted.
                         getMatchSumary.DoWork(new SqlFilterStatAgrMatch() { IdStatMatch = Identifier.Instance.LastStatMatch.Id }, this, Identifier.Instance.IdWorld);
                     }
+                    else
+                        CompletedAndCallback(1);
                 }
             }
             else
