@@ -243,7 +243,7 @@ namespace Client
 
         public string GetFullGameName(uint idGame)
         {
-            if (_gameDictionary.ContainsKey(idGame))
+            if (_gameDictionary != null && _gameDictionary.ContainsKey(idGame))
             {
                 SqlFullTeamGame game = _gameDictionary[idGame];
                 return game.TypeGame + "/" + game.FormationName + "/" + game.Name;
