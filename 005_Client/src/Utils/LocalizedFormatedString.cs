@@ -74,6 +74,7 @@ namespace Client.Utils
 
         string[] _propertieName;
         System.Collections.Generic.List<string> _propertieNames;
+        System.ComponentModel.INotifyPropertyChanged[] _objectsToWatch;
 
         public LocalizedFormatedString(string id, string[] variablesID,
             System.ComponentModel.INotifyPropertyChanged objectToWatch,
@@ -103,6 +104,7 @@ namespace Client.Utils
 
             VariableID = variableIDs;
             _propertieName = propertieNames;
+            _objectsToWatch = objectsToWatch;
 
             _propertieNames = new System.Collections.Generic.List<string>();
             _propertieNames.AddRange(_propertieName);
@@ -118,7 +120,7 @@ namespace Client.Utils
                 }
                 // With one object, every property is read from index 0; otherwise placeholder i
                 // reads from object i.
-                var[i] = GetConvertPropertieValue(objectsToWatch[(objectsToWatch.Length == 1) ? 0 : i], i);
+                var[i] = (objectsToWatch.Length == 0) ? string.Empty : GetConvertPropertieValue(objectsToWatch[(objectsToWatch.Length == 1) ? 0 : i], i);
             }
 
             Variable = var;
@@ -126,15 +128,18 @@ namespace Client.Utils
 
         void ObjetcToWatch_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            // Only the first placeholder bound to a given property name is refreshed, because
-            // IndexOf returns the first match.
+            // Every placeholder bound to the changed property of the sending object is refreshed.
             if (_propertieNames.Contains(e.PropertyName))
             {
-                int index = _propertieNames.IndexOf(e.PropertyName);
 
                 // Writes into the existing array in place, so the Variable setter does not run and
                 // the dictionary is rebuilt by the loop below instead.
-                Variable[index] = GetConvertPropertieValue(sender, index);
+                for (int index = 0; index < _propertieName.Length; ++index)
+                {
+                    if (_propertieName[index] == e.PropertyName
+                        && (_objectsToWatch.Length == 1 || object.ReferenceEquals(_objectsToWatch[index], sender)))
+                        Variable[index] = GetConvertPropertieValue(sender, index);
+                }
                 //Update shared variable
                 for (int i = 0; i < VariableID.Length; ++i)
                 {
