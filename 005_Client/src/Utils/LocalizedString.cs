@@ -48,9 +48,9 @@ namespace Client.Utils
         {
             ID = id;
             _IDOnly = IDOnly;
-            // Every instance subscribes to language changes and never unsubscribes, so it stays
-            // referenced by the event.
-            Localization.LanguageChange += new Localization.LanguageChangeEventHandler(LanguageChange);
+            // Every instance subscribes to language changes through a weak reference, so the
+            // event does not keep it alive.
+            Localization.LanguageChange += new Localization.LanguageChangeEventHandler(new WeakLanguageChangeHandler(this).Handle);
         }
 
         /// <summary>
@@ -71,6 +71,27 @@ namespace Client.Utils
         {
             // Only a change notice is raised; the text is looked up again on the next read.
             RaisePropertyChanged("LocalizedValue");
+        }
+
+        private sealed class WeakLanguageChangeHandler
+        {
+            private readonly WeakReference _target;
+
+            public WeakLanguageChangeHandler(LocalizedString target)
+            {
+                _target = new WeakReference(target);
+            }
+
+            public void Handle(object sender, Localization.LanguageChangeEventArgs e)
+            {
+                LocalizedString target = _target.Target as LocalizedString;
+                if (target == null)
+                {
+                    Localization.LanguageChange -= new Localization.LanguageChangeEventHandler(Handle);
+                    return;
+                }
+                target.LanguageChange(sender, e);
+            }
         }
     }
 }
