@@ -218,13 +218,13 @@ namespace Client.Utils
             if (team.sqlTeam.IdImageIcon > 1)
             {
                 // Récupération sur le serveur le détail de l'équipe
-                if (_infoLoadedTeamDic.ContainsKey(info.IdTeam))
+                if (_infoLoadedTeamDic.ContainsKey(info.IdTeam) && _infoLoadedTeamDic[info.IdTeam].IsCurrentlyLoading)
                 {
                     _infoLoadedTeamDic[info.IdTeam].CallBackList.Add(info.Callback);
                 }
                 else
                 {
-                    _infoLoadedTeamDic.Add(info.IdTeam, new InfoLoadedTeam(info.Callback));
+                    _infoLoadedTeamDic[info.IdTeam] = new InfoLoadedTeam(info.Callback);
                     GetTeam(info.IdTeam);
                 }
             }
@@ -277,8 +277,10 @@ namespace Client.Utils
                     {
                         // The full team is cached before the callbacks run, so a callback that
                         // asks for the team again gets it from the cache.
-                        _fullTeamDic.Add(e.Result.sqlTeam.Id, team);                        
-                        _infoLoadedTeamDic[e.Result.sqlTeam.Id].SetResult(team);
+                        _fullTeamDic[e.Result.sqlTeam.Id] = team;
+                        InfoLoadedTeam info;
+                        if (_infoLoadedTeamDic.TryGetValue(e.Result.sqlTeam.Id, out info))
+                            info.SetResult(team);
                     }
                     else
                     {
@@ -353,8 +355,10 @@ namespace Client.Utils
                     // FirstOrDefault yields null when the server returns no manager; that null is
                     // cached and handed to every waiting callback.
                     SqlManager manager = e.Result.Data.Values.FirstOrDefault();
-                    _fullManagerDic.Add((e.UserState as SqlManagerUserState).IdTeam, manager);
-                    _infoLoadedManagerDic[(e.UserState as SqlManagerUserState).IdTeam].SetResult(manager);
+                    _fullManagerDic[(e.UserState as SqlManagerUserState).IdTeam] = manager;
+                    InfoLoadedManager info;
+                    if (_infoLoadedManagerDic.TryGetValue((e.UserState as SqlManagerUserState).IdTeam, out info))
+                        info.SetResult(manager);
                 }
                 else
                 {
@@ -466,10 +470,17 @@ namespace Client.Utils
 
         private void SelectStatAgrTeamCompleted(object sender, SelectStatAgrTeamCompletedEventArgs e)
         {
-            if (e.UserState is SqlFilterStatAgrTeam && e.Error == null)
+            if (e.UserState is SqlFilterStatAgrTeam)
             {
                 SqlFilterStatAgrTeam filter = e.UserState as SqlFilterStatAgrTeam;
-                _StatAgrTeamDic[filter].SetResult(e.Result);                
+                InfoStatAgrTeam info;
+                if (_StatAgrTeamDic.TryGetValue(filter, out info))
+                {
+                    if (e.Error == null)
+                        info.SetResult(e.Result);
+                    else
+                        _StatAgrTeamDic.Remove(filter);
+                }
             }
         }
 
