@@ -362,6 +362,7 @@ namespace Client.Utils
                 }
                 else
                 {
+                    _infoLoadedManagerDic.Remove((e.UserState as SqlManagerUserState).IdTeam);
                     FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
                 }
                 // On arrête le loading
@@ -426,6 +427,8 @@ namespace Client.Utils
                     // has completed.
                     _PlayerTypeCallbackList.Clear();
                 }
+                if (e.Error != null)
+                    _PlayerTypeCallbackList = null;
             }
         }
         #endregion
