@@ -447,9 +447,9 @@ namespace Tool.Money
                 // An id of 0 means no player was chosen; ids not found in dicContract add nothing.
                 if (idPlayerMain != 0)
                 {
-                    if (dicContract.Data.ContainsKey(idPlayerMain))
+                    SqlContract sqlContractMain = dicContract.Data.Values.FirstOrDefault(item => (ulong)item.IdPlayer == idPlayerMain && item.IsOffer.Value == false);
+                    if (sqlContractMain != null)
                     {
-                        SqlContract sqlContractMain = dicContract.Data[idPlayerMain];
                         annualSalaryMain += (int)sqlContractMain.AnnualSalary.Value;
                     }
                 }
@@ -457,9 +457,9 @@ namespace Tool.Money
                 ulong idPlayerOption = (ulong)sqlTransfert.DraftPlayerOptionValueIdPlayer.Value;
                 if (idPlayerOption != 0)
                 {
-                    if (dicContract.Data.ContainsKey(idPlayerOption))
+                    SqlContract sqlContractOption = dicContract.Data.Values.FirstOrDefault(item => (ulong)item.IdPlayer == idPlayerOption && item.IsOffer.Value == false);
+                    if (sqlContractOption != null)
                     {
-                        SqlContract sqlContractOption = dicContract.Data[idPlayerOption];
                         annualSalaryMain += (int)sqlContractOption.AnnualSalary.Value;
                     }
                 }
@@ -504,6 +504,8 @@ namespace Tool.Money
         /// </summary>
         private bool PayTeam(SqlBudget sqlBudget, SqlHandler sqlHandler)
         {
+            if (sqlBudget == null)
+                return true;
             SqlDictionaryContract dicContract = SqlQuery.Select<SqlTableContract, SqlDictionaryContract>(
                 new SqlFilterContract { IdTeam = sqlBudget.IdTeam, IsOffer = false }, sqlHandler);
             SqlDictionaryPlayer dicPlayer = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(
