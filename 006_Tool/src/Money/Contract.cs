@@ -140,7 +140,10 @@ namespace Tool.Money
 
             sqlContract.AnnualSalary = Salary.Instance.GetSalary(sqlPlayerList, sqlPlayerSource, season, sqlHandler);
 
-            var sqlInfoCurrent = SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(new SqlFilterInfoCurrent(), sqlHandler);
+            var sqlInfoCurrent = SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(new SqlFilterInfoCurrent
+            {
+                IdWorld = sqlPlayerSource.IdWorld
+            }, sqlHandler);
 
             // The performance raise applies only to signed non-keepers with a team, and for a
             // season up to 2014 only until the FINISH day.
@@ -212,10 +215,11 @@ namespace Tool.Money
 
                     // The cast to float avoids integer division. The result is the share of
                     // teammates ranked ahead of the player, so index 2 of 10 gives 0.2.
-                    float percentRank = (float)listStatPlayerSource.FindIndex(sp => sp.Rank >= statPlayerSource.Rank) / listStatPlayerSource.Count;
+                    int rankIndex = listStatPlayerSource.FindIndex(sp => sp.Rank >= statPlayerSource.Rank);
+                    float percentRank = (float)rankIndex / listStatPlayerSource.Count;
 
-                    if (percentRank == -1)
-                        percentRank = listStatPlayerSource.Count;
+                    if (rankIndex == -1)
+                        percentRank = 1;
 
                     uint amountIncrease = 0;
 
@@ -306,7 +310,7 @@ namespace Tool.Money
                     // player in Year 2 gets at most 3 seasons.
                     if (sqlPlayerSource.TypeLeague == TypeLeague.UNIVERSITY ||
                         sqlPlayerSource.TypeLeague == TypeLeague.HIGH_SCHOOL)
-                        return Math.Min(i, 5 - sqlPlayerSource.Year.Value);
+                        return Math.Max(0, Math.Min(i, 5 - sqlPlayerSource.Year.Value));
 
                     return i;
                 }
