@@ -146,9 +146,8 @@ namespace Tool.Player
                 {
                     playerAvg.salaryRatio = -1.0f;
                 }
-                // Without roster properties, every player goes into the main list, including the
-                // contracted ones already added above.
-                if (playerTypeAndRosterProperties == null)
+                // Every player not already placed in a list above goes into the main list.
+                if (tmpp == null || tmpp.GetJoin<SqlContract>() == null || playersAverageByTypeOnlyDev == null)
                 {
                     tmpList.Add(playerAvg);
                 }
