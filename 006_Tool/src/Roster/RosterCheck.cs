@@ -158,7 +158,7 @@ namespace Tool.Roster
                 // the roles are reversed.
                 if (idTeamOrigin != 0)
                 {
-                    return this.IsFireAllowed(idTeamOrigin, roster, connection);
+                    return this.IsFireAllowed(idTeamOrigin, transfer, roster, connection);
                 }
 
                 return this.IsHireAllowed((UInt64)transfer.IdTeam, transfer, roster, connection);
@@ -172,7 +172,7 @@ namespace Tool.Roster
                     return this.IsHireAllowed(idTeamOrigin, transfer, roster, connection);
                 }
 
-                return this.IsFireAllowed((UInt64)transfer.IdTeam, roster, connection);
+                return this.IsFireAllowed((UInt64)transfer.IdTeam, transfer, roster, connection);
             }
 
             return false;
