@@ -100,8 +100,11 @@ namespace Tool.Team
                 // Without supplied plans, the defaults for each playbook in the range are worked
                 // out from every game.
                 SqlDictionaryFullGame dicGame = SqlQuery.Select<SqlJoinGame, SqlDictionaryFullGame>(new SqlFilter(), sqlHandler);
-                // Status now follows the game select, so a failed select skips all inserts below.
-                status = dicGame.StatusInfoValue;
+                // If no earlier step failed, status now follows the game select, so a failed select skips all inserts below.
+                if (status.Status == true)
+                {
+                    status = dicGame.StatusInfoValue;
+                }
                 dicPlanClamp = new Dictionary<TypeGameClass, SqlGamePlanLight>();
                 for (TypeGameClass typeGameClass = TypeGameClass.POWER_FOOTBALL; typeGameClass <= TypeGameClass.THREE_THREE_FIVE; typeGameClass = typeGameClass + 1)
                 {
