@@ -342,10 +342,10 @@ namespace ShadowScheduler
                     Order = order,
                 };
                 var sqlInfoDraftTeamPlayerType = SqlQuery.SelectUnique<SqlInfoDraftTeamPlayerType, SqlTableInfoDraftTeamPlayerType>(filterInfoDraftTeamPlayerType, sqlHandler);
-                if (sqlInfoDraftTeamPlayerType != null)
+                var average = sqlInfoDraftTeamPlayerType != null ? _playersAverageDraft.GetBestPlayer(sqlInfoDraftTeamPlayerType.TypePlayer.Value) : null;
+                if (average != null)
                 {
                     // Soit la selection type pour un joueur indique
-                    var average = _playersAverageDraft.GetBestPlayer(sqlInfoDraftTeamPlayerType.TypePlayer.Value);
                     _currentRound.IdPlayer = average.sqlPlayer.Id;
                 }
                 else
