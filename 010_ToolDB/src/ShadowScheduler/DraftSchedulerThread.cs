@@ -65,6 +65,7 @@ namespace ShadowScheduler
                 if (onlyTostart)
                 {
                     sqlHandler.CommitTransaction();
+                    sqlHandler.StartTransaction();
                 }
             }
             _scheduler.Release();
