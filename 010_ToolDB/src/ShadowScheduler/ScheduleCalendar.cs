@@ -42,6 +42,9 @@ namespace ShadowScheduler
             GenerateCalendar generateCalendar = new GenerateCalendar(sqlHandler, sqlSchedulerTask.IdWorld, (int)sqlSchedulerTask.Season, sqlSchedulerTask.TypeLeague);
             SqlTableSchedulerTask sqlTableSchedulerTask = new SqlTableSchedulerTask(sqlHandler);
             sqlHandler.OpenConnection();
+            bool transactionStarted = false;
+            try
+            {
 
             sqlSchedulerTask.TypeStatus = TypeStatus.RUNNING;
             // This status update runs before the transaction starts, so it is kept even when the
@@ -56,6 +59,7 @@ namespace ShadowScheduler
             // From here on, every insert and update, including the Executer status, is committed
             // or rolled back together.
             sqlHandler.StartTransaction();
+            transactionStarted = true;
 
             bool success = true;
 
@@ -225,9 +229,23 @@ namespace ShadowScheduler
             if (success == true)
                 sqlHandler.CommitTransaction();
             else sqlHandler.RollbackTransaction();
+            transactionStarted = false;
 
             sqlHandler.TerminateConnection();
             return success;
+            }
+            catch
+            {
+                try
+                {
+                    if (transactionStarted) sqlHandler.RollbackTransaction();
+                }
+                finally
+                {
+                    sqlHandler.TerminateConnection();
+                }
+                throw;
+            }
         }
     }
 }
