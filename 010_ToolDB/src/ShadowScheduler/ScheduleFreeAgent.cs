@@ -90,7 +90,7 @@ namespace ShadowScheduler
                         // other teams are deleted.
                         if (contrat.IdTeam == seletectedListContract.IdTeam)
                         {
-                            seletectedListContract.IsOffer = false;
+                            contrat.IsOffer = false;
                             if (result)
                             {
                                 result = tableContract.Update(contrat);
