@@ -82,11 +82,12 @@ namespace ShadowScheduler
                 case TypeDay.Monday:
                     {
                         // Contract Ending, Release, generate new offers for primary and secondary, ...
+                        bool bRenewed = true;
                         if (bSuccess)
                         {
                             // The Monday queue below still runs when this fails; its inserts are
                             // discarded by the rollback at the end.
-                            bSuccess = ToolShadowManager.RenewContract(
+                            bRenewed = ToolShadowManager.RenewContract(
                                 sqlSchedulerTask.IdWorld,
                                 sqlSchedulerTask.Season,
                                 sqlSchedulerTask.TypeLeague,
@@ -138,6 +139,7 @@ namespace ShadowScheduler
 							if (!bSuccess)
 								break;
 						} // for
+						bSuccess = bSuccess && bRenewed;
                     }
                     break;
                 case TypeDay.Thursday:
