@@ -88,9 +88,9 @@ namespace ShadowScheduler
                             break;
                     }
                     
-                    // This overwrites the result of the inserts, so a failed insert is not seen
-                    // once training succeeds.
-                    result = ToolDB.Tools.ToolTraining.ProcessTraining(sqlSchedulerTask.Day, sqlSchedulerTask.IdWorld,
+                    // Training runs only if every insert succeeded, so a failed insert is kept.
+                    if (result)
+                        result = ToolDB.Tools.ToolTraining.ProcessTraining(sqlSchedulerTask.Day, sqlSchedulerTask.IdWorld,
                                                            sqlSchedulerTask.TypeLeague,
                                                            sqlHandlerIn);
                     break;
