@@ -62,9 +62,8 @@ namespace ToolDB.Tools
                     listPosition.Add((int)i++);
                 while (--i >= 0)
                 {
-                    // Next(Count - 1) excludes the last remaining slot, so while more than one
-                    // slot is left the last one is never drawn at that step.
-                    int pos = tool.Next(listPosition.Count - 1);
+                    // Next(Count) draws uniformly from every remaining slot.
+                    int pos = tool.Next(listPosition.Count);
                     // Slots are filled in reverse team order; each pick removes its slot, so every
                     // team gets exactly one distinct position.
                     teamTable[listPosition[pos]] = listTeam.DataList[(int)i].Id;
