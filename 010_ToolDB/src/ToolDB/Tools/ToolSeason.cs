@@ -118,7 +118,7 @@ namespace ToolDB.Tools
          // This second pass is filtered by league and Signed = false only, not by world.
          SqlDictionaryPlayer sqlDictionaryPlayer = tablePlayer.Select(new SqlFilterPlayer { Signed = false, League = typeLeague }) as SqlDictionaryPlayer;
 
-         status = sqlDictionaryPlayerJoin.StatusInfoValue.Status;
+         status = sqlDictionaryPlayer != null && sqlDictionaryPlayer.StatusInfoValue.Status;
 
          if (!status)
             return status;
@@ -135,7 +135,7 @@ namespace ToolDB.Tools
                player.IdTeam = 0;
 
                if (status)
-                  tablePlayer.Update(player);
+                  status = tablePlayer.Update(player);
             }
          }
 
