@@ -68,9 +68,11 @@ namespace ToolDB.Tools
               teamsRate[(uint?)pa.sqlPlayer.IdTeam]++;
           }
         }
-        // Aggregate throws InvalidOperationException when teamsRate is empty, which happens if
-        // every top player is free or already on this team. On a tie in Value the later entry in
+        // teamsRate is empty if every top player is free or already on this team, and then no
+        // offer is made. On a tie in Value the later entry in
         // enumeration order wins, because the comparison is strict.
+        if (teamsRate.Count() == 0)
+          return;
         var posMax = teamsRate.Aggregate((l, r) => l.Value > r.Value ? l : r);
         uint? topTeam = posMax.Key;
 
@@ -105,6 +107,13 @@ namespace ToolDB.Tools
               topTeam = posMax.Key;
             }
             transferPlayer = bestPlayersList.Find(pa => pa.sqlPlayer.IdTeam == topTeam);
+            currentTransferPlayerContract = SqlQuery.SelectUnique<SqlContract, SqlTableContract>(new SqlFilterContract
+            {
+              IdWorld = sqlInfoCurrent.IdWorld,
+              IdPlayer = transferPlayer.sqlPlayer.Id,
+              IsOffer = false,
+              IdTeam = transferPlayer.sqlPlayer.IdTeam,
+            }, sqlHandler);
           }
           else
             break;
