@@ -186,10 +186,13 @@ namespace ToolDB.Tools
                     && training.IdPlayer == oldTraining.IdPlayer
                     && training.IdGame == oldTraining.IdGame
                     && training.TypePlayerGroup1 == oldTraining.TypePlayerGroup1
-                    && training.TypePlayerGroup2 == oldTraining.TypePlayerGroup2
-                    && iterationMaxSamePlayerTraining < 3)
+                    && training.TypePlayerGroup2 == oldTraining.TypePlayerGroup2)
                 {
-                    iterationMaxSamePlayerTraining++;
+                    iterationMaxSamePlayerTraining = Math.Min(3, iterationMaxSamePlayerTraining + 1);
+                }
+                else
+                {
+                    iterationMaxSamePlayerTraining = 0;
                 }
 
                 int bonus = 0;
