@@ -42,6 +42,8 @@ namespace ShadowScheduler {
         sqlHandler.TerminateConnection();
         return false;
       }
+      try
+      {
       sqlHandler.StartTransaction();
       bool result = true;
 
@@ -91,6 +93,13 @@ namespace ShadowScheduler {
       }
       sqlHandler.TerminateConnection();
       return result;
+      }
+      catch
+      {
+        // Closing the connection rolls back the open transaction.
+        sqlHandler.TerminateConnection();
+        throw;
+      }
     }
   }
 }

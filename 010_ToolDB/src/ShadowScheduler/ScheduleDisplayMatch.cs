@@ -55,6 +55,8 @@ namespace ShadowScheduler
                 return false;
             }
 
+            try
+            {
             sqlHandler.StartTransaction();
 
             // Nothing sets b to false before this point, so the Ok branch always runs. Only the
@@ -92,6 +94,13 @@ namespace ShadowScheduler
             sqlHandler.TerminateConnection();
 
             return b;
+            }
+            catch
+            {
+                // Closing the connection rolls back the open transaction.
+                sqlHandler.TerminateConnection();
+                throw;
+            }
         }
     }
 }

@@ -59,6 +59,8 @@ namespace ShadowScheduler
                 sqlHandler.TerminateConnection();
                 return false;
             }
+            try
+            {
             sqlHandler.StartTransaction();
             // If the day is not one of the four handled, nothing is done and the task is still
             // marked completed.
@@ -200,6 +202,13 @@ namespace ShadowScheduler
             }
             sqlHandler.TerminateConnection();
             return res;
+            }
+            catch
+            {
+                // Closing the connection rolls back the open transaction.
+                sqlHandler.TerminateConnection();
+                throw;
+            }
         }
         #endregion
     }

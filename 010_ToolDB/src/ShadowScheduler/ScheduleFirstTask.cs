@@ -67,6 +67,8 @@ namespace ShadowScheduler
                 sqlHandlerIn.TerminateConnection();
                 return false;
             }
+            try
+            {
             sqlHandlerIn.StartTransaction();
 
             bool result = true;
@@ -183,6 +185,13 @@ namespace ShadowScheduler
             sqlHandlerIn.TerminateConnection();
 
             return result;
+            }
+            catch
+            {
+                // Closing the connection rolls back the open transaction.
+                sqlHandlerIn.TerminateConnection();
+                throw;
+            }
         }
     }
 }

@@ -29,6 +29,8 @@ namespace ShadowScheduler
             filterContract.IdWorld = sqlInfoCurrent.IdWorld;
 
             sqlHandler.OpenConnection();
+            try
+            {
             sqlHandler.StartTransaction();
             var result = true;
             filterContract.IsOffer = true;
@@ -145,6 +147,13 @@ namespace ShadowScheduler
                 sqlHandler.RollbackTransaction();
             sqlHandler.TerminateConnection();
             return result;
+            }
+            catch
+            {
+                // Closing the connection rolls back the open transaction.
+                sqlHandler.TerminateConnection();
+                throw;
+            }
         }
     }
 }

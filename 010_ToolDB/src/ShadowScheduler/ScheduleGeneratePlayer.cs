@@ -59,6 +59,8 @@ namespace ShadowScheduler
             ///
             /// Begin Transaction
             ///
+            try
+            {
             sqlHandler.StartTransaction();
 
             bool status = true;
@@ -97,6 +99,13 @@ namespace ShadowScheduler
             sqlHandler.TerminateConnection();
 
             return status;
+            }
+            catch
+            {
+                // Closing the connection rolls back the open transaction.
+                sqlHandler.TerminateConnection();
+                throw;
+            }
         }
     }
 }

@@ -53,6 +53,8 @@ namespace ShadowScheduler
                 return false;
             }
 
+            try
+            {
             sqlHandler.StartTransaction();
 
             bool b = true;
@@ -102,6 +104,13 @@ namespace ShadowScheduler
             sqlHandler.TerminateConnection();
 
             return b;
+            }
+            catch
+            {
+                // Closing the connection rolls back the open transaction.
+                sqlHandler.TerminateConnection();
+                throw;
+            }
         }
     }
 }

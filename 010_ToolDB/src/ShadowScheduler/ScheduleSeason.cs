@@ -123,6 +123,8 @@ namespace ShadowScheduler
                 }
             }
 
+            try
+            {
             sqlHandler.StartTransaction();
 
             // Action to do
@@ -174,6 +176,13 @@ namespace ShadowScheduler
             sqlHandler.TerminateConnection();
 
             return result;
+            }
+            catch
+            {
+                // Closing the connection rolls back the open transaction.
+                sqlHandler.TerminateConnection();
+                throw;
+            }
         }
     }
 }

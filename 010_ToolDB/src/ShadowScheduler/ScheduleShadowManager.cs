@@ -75,6 +75,8 @@ namespace ShadowScheduler
 
             // Everything from here to the final status update commits or rolls back together,
             // including the tasks queued on Monday.
+            try
+            {
             sqlHandler.StartTransaction();
             bool bSuccess = true;
             switch (sqlSchedulerTask.Day)
@@ -242,6 +244,13 @@ namespace ShadowScheduler
             sqlHandler.TerminateConnection();
 
             return bSuccess;
+            }
+            catch
+            {
+                // Closing the connection rolls back the open transaction.
+                sqlHandler.TerminateConnection();
+                throw;
+            }
         }
     }
 }

@@ -58,6 +58,8 @@ namespace ShadowScheduler
                 sqlHandlerIn.TerminateConnection();
                 return false;
             }
+            try
+            {
             sqlHandlerIn.StartTransaction();
 
             bool result = true;
@@ -119,6 +121,13 @@ namespace ShadowScheduler
             sqlHandlerIn.TerminateConnection();
 
             return result;
+            }
+            catch
+            {
+                // Closing the connection rolls back the open transaction.
+                sqlHandlerIn.TerminateConnection();
+                throw;
+            }
         }
 
         
