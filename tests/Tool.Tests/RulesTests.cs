@@ -106,6 +106,39 @@ namespace Tool.Tests
         }
 
         [Fact]
+        public void ATradeSendingAPlayerAwayCountsOnlyTheSalaryDifference()
+        {
+            using (var world = new World())
+            {
+                // Team 1 pays 100,000,000 to player 10 and offers him for player 20, paid
+                // 110,000,000: the payroll after the trade, 110,000,000, is under the cap.
+                world.AddPlayer(10, 1, true);
+                world.AddContract(10, 1, 100000000, false);
+                world.AddPlayer(20, 2, true);
+                world.AddContract(20, 2, 110000000, false);
+                var trade = new SqlTransfert { IdTeam = 1, IdPlayer = 20, IdWorld = 1, IsOffer = true,
+                                               DraftPlayerMainIdPlayer = 10, DraftPlayerOptionValueIdPlayer = 0 };
+
+                Assert.True(Budget.Instance.IsEnoughBudget(trade, world.Handler));
+            }
+        }
+
+        [Fact]
+        public void PayingALeagueSkipsATeamWithoutBudget()
+        {
+            using (var world = new World())
+            {
+                world.Row("TableTeam", "ID", 2, "Name", "T2", "TypeLeague", 1, "IdWorld", 1);
+                world.AddPlayer(10, 1, true);
+                world.AddContract(10, 1, 2700000, false);
+
+                Assert.True(Budget.Instance.PayLeague(1, TypeLeague.PRO, world.Handler));
+                // One pay period is 1/27 of the salary.
+                Assert.Equal(-100000, world.Scalar("SELECT PaidWagesTitular FROM TableBudget WHERE IdTeam = 1"));
+            }
+        }
+
+        [Fact]
         public void AnUnpaidOptionStaysUnpaid()
         {
             using (var world = new World())
