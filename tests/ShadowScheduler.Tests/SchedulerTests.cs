@@ -114,6 +114,33 @@ namespace ShadowScheduler.Tests
                 && t.Season == current.Season && t.Day < current.Day && t.Day > 0);
         }
 
+        [Fact]
+        public void TheFirstDraftCanGiveAnyTeamTheLastPickOfRoundOne()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "SchedulerTests." + Guid.NewGuid().ToString("N") + ".db");
+            File.Copy(Path.Combine(Out, "FootUsWorld.db"), path);
+            var sqlHandler = new SqlHandler(new SqlConnectionParameters { Database = path, Offline = true });
+            sqlHandler.OpenConnection();
+            try
+            {
+                Assert.True(ToolDB.Tools.ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
+                int teams = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(new SqlFilterTeam { League = TypeLeague.PRO }, sqlHandler).Data.Count;
+                var lastPicks = new System.Collections.Generic.HashSet<uint?>();
+                for (int i = 0; i < 4; i++)
+                {
+                    ToolDB.Tools.ToolDraft.GenerateDraft(1, 2014, true, TypeLeague.PRO, sqlHandler);
+                    var rounds = SqlQuery.Select<SqlTableDraftRound, SqlDictionaryDraftRound>(new SqlFilterDraftRound(), sqlHandler);
+                    lastPicks.Add(rounds.DataList.Single(r => r.Lap == teams).IdTeam);
+                    Assert.True(sqlHandler.SqlExecuteNonQuery("DELETE FROM TableDraftRound"));
+                }
+                Assert.True(lastPicks.Count > 1);
+            }
+            finally
+            {
+                sqlHandler.TerminateConnection();
+            }
+        }
+
         /// <summary>
         /// The automatic match page's list on day 6 (AutomaticMatch.Show through the client's
         /// SelectStatMatch): pre-season week 1 shares its number with regular week 1.
