@@ -288,6 +288,7 @@ namespace SimulationServer.Simulation{
             // Unlike Pass and Pitch, a hand-off scales the direction by the given speed to get the
             // initial velocity.
             data.VInit = arg.direction * (double)arg.speed;
+            data.Deflections.Clear();
             data.OriginEvent = EventID.HandOff;
         }
 
