@@ -25,8 +25,8 @@ namespace SimulationServer.Simulation
             public int WeightObstacles { get; set; }
             public int NbCollisions { get; set; }
             /// <summary>
-            /// Indexed by offset times the other player's index, so teammates all land on slot 0
-            /// and opponents on 0..10; only 22 slots are allocated.
+            /// Indexed by offset times 11 plus the other player's index, so teammates land on 0..10
+            /// and opponents on 11..21; 22 slots are allocated.
             /// </summary>
             public bool[] Obstacles2 { get; set; }
             public bool[] OldObstacles2 { get; set; }
@@ -173,13 +173,13 @@ namespace SimulationServer.Simulation
                     {
                         // Weight and count are added only when the contact is new since last tick,
                         // so a sustained contact slows the player once.
-                        if (player1.OldObstacles2 == null || !player1.OldObstacles2[offset * player2.Index])
+                        if (player1.OldObstacles2 == null || !player1.OldObstacles2[offset * 11 + player2.Index])
                         {
                             // Teammates count as a collision but add no weight.
                             player1.WeightObstacles += teammate ? 0 : player2.Weight;
                             ++player1.NbCollisions;
                         }
-                        player1.Obstacles2[offset * player2.Index] = true;
+                        player1.Obstacles2[offset * 11 + player2.Index] = true;
                     }
                 }
 
@@ -189,12 +189,12 @@ namespace SimulationServer.Simulation
                     // player1.
                     if (Vector3D.AngleBetween(normal, player2.Direction) < 90.0) // Good side
                     {
-                        if (player2.OldObstacles2 == null || !player2.OldObstacles2[offset * player1.Index])
+                        if (player2.OldObstacles2 == null || !player2.OldObstacles2[offset * 11 + player1.Index])
                         {
                             player2.WeightObstacles += teammate ? 0 : player1.Weight;
                             ++player2.NbCollisions;
                         }
-                        player2.Obstacles2[offset * player1.Index] = true;
+                        player2.Obstacles2[offset * 11 + player1.Index] = true;
                     }
                 }
 
