@@ -309,7 +309,7 @@ namespace SimulationServer.Simulation
 
 					// The highest cost wins, meaning the heading farthest from every player; a tie
 					// keeps the first heading found.
-					if (arrayChoice[i + RANGE_ANGLE] > evalMax)
+					if (arrayChoice[i + RANGE_ANGLE] < 1e+32f && arrayChoice[i + RANGE_ANGLE] > evalMax)
 					{
 						evalMax = arrayChoice[i + RANGE_ANGLE];
 						curDirectionEval = RotateDirection;
