@@ -238,9 +238,8 @@ namespace SimulationServer.Simulation.Formula
       for (float d=0; d < dLength; d += currentSpeed * tDelta )
       {
         t += tDelta;
-        // t is the running total but is passed as tElapsed, so each step jumps ahead by the whole
-        // elapsed time.
-        currentSpeed = Physic.GetMovementSpeed(t10yards, v40yards, currentSpeed, t);
+        // Each step advances the speed curve by tDelta from the current speed.
+        currentSpeed = Physic.GetMovementSpeed(t10yards, v40yards, currentSpeed, tDelta);
       }
       return t;
     }
@@ -259,7 +258,7 @@ namespace SimulationServer.Simulation.Formula
       while (t < time)
       {
         t += deltaTime;
-        currentSpeed = Physic.GetMovementSpeed(t10yards, v40yards, currentSpeed, t);
+        currentSpeed = Physic.GetMovementSpeed(t10yards, v40yards, currentSpeed, deltaTime);
         // Moves along currentDir without normalizing it, so its length scales the distance.
         currentPos += currentDir * currentSpeed * deltaTime;
       }
@@ -503,9 +502,10 @@ namespace SimulationServer.Simulation.Formula
       {
         float time = distance / (speed * (float)Math.Cos(tmpAngle));
         height = (speed * (float)Math.Sin(tmpAngle) * time - (1.0f / 2) * Gravity * time * time);
-        // The angle is incremented after a successful test, so the value returned is one step
-        // above the angle that cleared. It returns PI/2 or more when no angle cleared.
-        tmpAngle += Constant.PI / 12;
+        // The angle is incremented only after a failed test, so the value returned is the angle
+        // that cleared. It returns PI/2 or more when no angle cleared.
+        if (height < FieldGoalHeight)
+          tmpAngle += Constant.PI / 12;
       }
 
       return tmpAngle; 
