@@ -45,7 +45,7 @@ namespace SimulationServer.Simulation
             // Order continues from the last kept entry, not from a running counter, so it keeps
             // increasing after old entries are removed.
             Logs.Add(new MatchEvent(time, Logs.Count > 0 ? Logs[Logs.Count - 1].Order + 1 : 0, sender, text));
-            NewLogs.Add(new MatchEvent(time, Logs.Count > 0 ? Logs[Logs.Count - 1].Order + 1 : 0, sender, text));
+            NewLogs.Add(new MatchEvent(time, Logs[Logs.Count - 1].Order, sender, text));
             SimulationServer.FootUSDebug.DebugLog.Text(text);
         }
         public void AddEvent(TimeSpan time, string sender, string state, string text)
@@ -59,7 +59,7 @@ namespace SimulationServer.Simulation
                 NewLogs.RemoveAt(0);
             }
             Logs.Add(new MatchEvent(time, Logs.Count > 0 ? Logs[Logs.Count - 1].Order + 1 : 0, sender, state, text));
-            NewLogs.Add(new MatchEvent(time, Logs.Count > 0 ? Logs[Logs.Count - 1].Order + 1 : 0, sender, state, text));
+            NewLogs.Add(new MatchEvent(time, Logs[Logs.Count - 1].Order, sender, state, text));
             SimulationServer.FootUSDebug.DebugLog.Text(text);
         }
 
@@ -74,7 +74,7 @@ namespace SimulationServer.Simulation
                 NewLogs.RemoveAt(0);
             }
             Logs.Add(new MatchEvent(time, Logs.Count > 0 ? Logs[Logs.Count - 1].Order + 1 : 0, sender, text, type));
-            NewLogs.Add(new MatchEvent(time, Logs.Count > 0 ? Logs[Logs.Count - 1].Order + 1 : 0, sender, text, type));
+            NewLogs.Add(new MatchEvent(time, Logs[Logs.Count - 1].Order, sender, text, type));
             SimulationServer.FootUSDebug.DebugLog.Text(text);
         }
 
