@@ -333,7 +333,7 @@ namespace SimulationServer.Simulation
             // Bonus points above 100 - Moral turn into whole motivation points, and the remainder
             // is kept. With Moral 60 the threshold is 40, so setting 95 adds 2 motivation and
             // stores 15.
-            set { if (value > 100 - Moral) Motivation += value / (int)(100 - Moral); _motivationBonus = value % (int)(100 - Moral); }
+            set { int threshold = (int)(100 - Moral); if (threshold == 0) { _motivationBonus = value; return; } if (value > 100 - Moral) Motivation += value / threshold; _motivationBonus = value % threshold; }
         }
         public int MotivationMalus
         {
