@@ -659,9 +659,11 @@ namespace SimulationServer.Simulation
         private void OnMoveTo(PlayerBodyFSMData data, EvArgPlayerMoveTo arg)
         {
             // Both direction vectors must be computed before data.Position changes. A destination
-            // equal to the current position gives a zero vector, and normalizing it gives NaN.
+            // equal to the current position gives a zero vector, so the current heading or facing is kept.
             Vector3D direction = arg.destination - data.Position;
             Vector3D lookAtTarget = arg.lookAtTarget - data.Position;
+            if (direction.LengthSquared == 0) direction = data.Direction;
+            if (lookAtTarget.LengthSquared == 0) lookAtTarget = data.LookAt;
             direction.Normalize();
             lookAtTarget.Normalize();
             // The turn angle is measured against the old heading, before data.Direction is
