@@ -84,8 +84,8 @@ namespace SimulationServer.Simulation
 		}
 
 		/// <summary>
-		/// ReceivingSpeedReductionTime, TackleResistSpeedReductionTime and FumbleOnFall are not
-		/// reset here, so values from the previous use remain.
+		/// ReceivingSpeedReductionTime, TackleResistSpeedReductionTime and FumbleOnFall are also
+		/// reset here, so no values from the previous use remain.
 		/// </summary>
 		public override void Reset()
 		{
@@ -106,6 +106,9 @@ namespace SimulationServer.Simulation
 			BlockTime = 0;
 			NbBlock = 0;
 			IsBlocked = false;
+			ReceivingSpeedReductionTime = 0;
+			TackleResistSpeedReductionTime = 0;
+			FumbleOnFall = false;
 			base.Reset();
 		}
 
