@@ -558,7 +558,7 @@ namespace SimulationServer.Simulation
             while (timeInfos + receiverTime < maxDelay)
             {
                 receiverTime += deltaTime;
-                currentSpeed = Physic.GetMovementSpeed(t10Yards + (1 - speedPercentPrecision) * t10Yards, v40Yards * speedPercentPrecision, currentSpeed, receiverTime);
+                currentSpeed = Physic.GetMovementSpeed(t10Yards + (1 - Math.Min(1.0f, speedPercentPrecision)) * t10Yards, v40Yards * speedPercentPrecision, currentSpeed, receiverTime);
                 positionInfos += directionInfos * currentSpeed * deltaTime;
 
                 if (timeInfos + receiverTime >= minDelay && timeInfos + receiverTime <= maxDelay)
@@ -713,7 +713,7 @@ namespace SimulationServer.Simulation
                             // only the remaining time is simulated.
                             if (route == receiver.LogicData.CurrentRouteAction)
                             {
-                                waitTime -= receiver.LogicData.Time;
+                                waitTime = receiver.LogicData.Time;
                             }
                             float limit = timeInfos + waitTime;
                             while (timeInfos < limit)
@@ -808,7 +808,7 @@ namespace SimulationServer.Simulation
             Vector3D futureDirectionReceiver = new Vector3D();
 
             var receiverInfo = new List<ReceiverInfo>();
-            float precisionValue = _match.Formula.GetPassPrecisionChance(logicData.Player, _match.Scores[logicData.Player.TeamIndex] - _match.Scores[logicData.Player.OpponentIndex], logicData.Player.IsPro, Tools.MeterToYard(logicData.PassDistance)).Value;
+            float precisionValue = _match.Formula.GetPassPrecisionChance(logicData.Player, _match.Scores[logicData.Player.TeamIndex] - _match.Scores[logicData.Player.OpponentIndex], logicData.Player.IsPro, Tools.MeterToYard(goalDistance)).Value;
             int passRandMarch = _match.Rand.RandClamped(0, 100);
             // A failed precision roll makes the forecast less accurate instead of rejecting the
             // receiver.
@@ -1075,7 +1075,7 @@ namespace SimulationServer.Simulation
                 var v2 = new Vector(0, -logicData.GetTeam(_match).Direction.Y);
                 var angle = Vector.AngleBetween(v1, v2);
                 
-                Vector3D yAvoid1 = new Vector3D(v2.Y, 0, 0);
+                Vector3D yAvoid1 = new Vector3D(-v2.Y, 0, 0);
                 Vector3D yAvoid2 = new Vector3D(v2.Y, 0, 0);
 
 
@@ -2459,8 +2459,8 @@ namespace SimulationServer.Simulation
                         qb = _match.GetPlayerInTeamFromPlayerType(playerData.Player.TeamIndex, Player_Type.P);
                     }
                     Point3D qbPos = qb.BodyData.Position;
-                    // The blocker stands 1 m in +Y from the QB, whatever the team direction.
-                    var targetPosQB = new Point3D(qbPos.X, qb.BodyData.Position.Y + 1, qb.BodyData.Position.Z);
+                    // The blocker stands 1 m upfield of the QB, along the team direction.
+                    var targetPosQB = new Point3D(qbPos.X, qb.BodyData.Position.Y + playerData.GetTeam(_match).Direction.Y, qb.BodyData.Position.Z);
                     blockDirection = targetPosQB - playerData.Player.BodyData.Position;
 
                     if (!UpdateMovementToPoint(playerData, targetPosQB, Tools.YardToMeter(0.2f)))
@@ -3142,6 +3142,7 @@ namespace SimulationServer.Simulation
             dataPlayer.DoFake = dataPlayer.CurrentAction.Action == PlaybookAction.FAKE_HAND_OFF;
             dataPlayer.Receiver = dataPlayer.CurrentAction.Argument1.Job;
             dataPlayer.CurrentStep = StateStep.LocalProcess;
+            dataPlayer.CurrentHandOffStep = HandOffStep.AnalysingReceiver;
         }
 
         /// <summary>
