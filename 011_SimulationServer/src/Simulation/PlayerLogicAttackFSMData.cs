@@ -117,7 +117,14 @@ namespace SimulationServer.Simulation
 			cloneData.ReceiversPriorityIndex = ReceiversPriorityIndex;
 
 			// ReceivingPass, IsAnHardReceiving, NbReceivers, BlockDist, CurrentReceiverStep and
-			// PassRunDestinations are not copied.
+			// PassRunDestinations are copied as well.
+			cloneData.ReceivingPass = ReceivingPass;
+			cloneData.IsAnHardReceiving = IsAnHardReceiving;
+			cloneData.NbReceivers = NbReceivers;
+			cloneData.BlockDist = BlockDist;
+			cloneData.CurrentReceiverStep = CurrentReceiverStep;
+			cloneData.PassRunDestinations.Clear();
+			cloneData.PassRunDestinations.AddRange(PassRunDestinations);
 			cloneData.ReceivingPitch = ReceivingPitch;
 			cloneData.ReceivingHandOff = ReceivingHandOff;
 
