@@ -859,11 +859,11 @@ namespace SimulationServer.Simulation
                     break;
 
                 // Runs for a single update: stop, face upfield, then look for a screen runner. The
-                // step becomes FollowAttack whether or not a target is found, so the two
-                // assignments to it have the same result.
+                // step becomes FollowAttack when a moving screen runner is found, otherwise
+                // ProtectPoint.
                 case GapControlStep.CheckAttack:
                     logicData.Player.BodyData.Send(EventID.Stop);
-                    logicData.GapControlStep = GapControlStep.FollowAttack;
+                    logicData.GapControlStep = GapControlStep.ProtectPoint;
                     logicData.RequestFieldOfVision.NewRequest(_match.Teams[logicData.Player.TeamIndex].Direction);
                     if (logicData.PlayersInFOV.Opponents.Count > 0)
                     {
@@ -1067,16 +1067,16 @@ namespace SimulationServer.Simulation
                                        logicData.FollowTarget.BodyData.Position;
                     double angle3 = Math.Abs(Vector3D.AngleBetween(fvect3, logicData.FollowTarget.BodyData.Direction));
 
-                    // The block is only resolved when the timer is exactly zero. Time is not
-                    // counted down in this step, so this relies on BumpTime or something else
-                    // setting it to zero.
-                    if (logicData.Time == 0 && angle3 <= 90)
+                    // The block is resolved once the timer runs out. Time is counted down in
+                    // this step.
+                    logicData.Time -= _match.GameTime.LogicGameStepInSecond;
+                    if (logicData.Time <= 0 && angle3 <= 90)
                     {
                         logicData.Player.BodyData.Send(EventID.Block);
                         _match.Solver.AskResolution(logicData.Player, logicData.FollowTarget, Resolution.Block);
                     }
 
-                    if (playerInTarget.IsEmpty() || logicData.Time == 0)
+                    if (playerInTarget.IsEmpty() || logicData.Time <= 0)
                     {
                         logicData.MoveType = Player.MoveType.BackPedal;
                         logicData.ManCoverStep = ManCoverStep.PostBump;
@@ -1327,7 +1327,7 @@ namespace SimulationServer.Simulation
             ActionArgument arg2 = new ActionArgument(ActionArgument.GetString(data.ContainControlPos),
                                                            Playbook_Actions_Arg.POSITION);
             data.RouteActions.Clear();
-            if (alreadyOnGood)
+            if (!alreadyOnGood)
             {
                 data.RouteActions.Enqueue(new RouteAction(Route_Actions_Type.MOVE_TO, arg1));
             }
