@@ -78,7 +78,7 @@ namespace SimulationServer.Simulation
 		public PlayerLogicFSMData Clone(PlayerLogicDefenseFSMData cloneData)
 		{
 
-			// Base fields are copied first; SenderTarget and ReceiverTarget are not copied below.
+			// Base fields are copied first.
 			base.Clone(cloneData as PlayerLogicFSMData);
 
 			cloneData.TargetDelay = TargetDelay;
@@ -101,6 +101,8 @@ namespace SimulationServer.Simulation
             //ManCover properties
             cloneData.ManCoverStep = ManCoverStep;
             cloneData.KeyPlayerMode = KeyPlayerMode;
+            cloneData.SenderTarget = SenderTarget;
+            cloneData.ReceiverTarget = ReceiverTarget;
 
             //Follow
 			cloneData.FollowTarget = FollowTarget;
