@@ -240,17 +240,17 @@ namespace SimulationServer.Simulation
 		}
 
 		/// <summary>
-		/// The field-of-vision objects are set to null here and not rebuilt, so Clone and every
-		/// field-of-vision use need the data built again first.
+		/// The field-of-vision objects are replaced here with new empty ones, so Clone and every
+		/// field-of-vision use can follow a reset.
 		/// </summary>
 		public override void Reset()
 		{
 			Actions.Clear();
 			RouteActions.Clear();
 			DirectionEvalList.Clear();
-			PlayersInFOV = null;
-			FovParameters = null;
-			RequestFieldOfVision = null;
+			PlayersInFOV = new PlayersInFieldOfVision();
+			FovParameters = new FieldOfVisionParameters();
+			RequestFieldOfVision = new RequestFieldOfVision();
 			// Each list is emptied before the dictionary is cleared, so any list still held
 			// outside this object is emptied as well.
 			foreach(PlayerJob k in ForecastReceiversInfos.Keys)
@@ -304,8 +304,8 @@ namespace SimulationServer.Simulation
 
 			cloneData.AnnoucementStep = AnnoucementStep;
 
-			// Clone is called on the field-of-vision objects, so they must not be null; after
-			// Reset they are.
+			// Clone is called on the field-of-vision objects, so they must not be null; Reset
+			// replaces them with new ones.
 			cloneData.RequestFieldOfVision = RequestFieldOfVision.Clone();
 			cloneData.FovParameters = FovParameters.Clone();
 
