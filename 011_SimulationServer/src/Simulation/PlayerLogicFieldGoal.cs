@@ -177,7 +177,7 @@ namespace SimulationServer.Simulation
                     }
 
                      //On calcul le temps que met le pied pour arriver sur le terrain
-                    float passTime = Physic.GetFieldGoalTime(distance, Physic.FieldGoalAngle);
+                    float passTime = Physic.GetFieldGoalTime(distance, angle);
 
                     // Both teams, and the body through its event args, rely on these stored
                     // values.
