@@ -68,6 +68,7 @@ namespace SimulationServer.Simulation
             // The same event id is defined several times with different source states; the
             // transition used depends on the state the player is in when the event arrives.
             DefineTransitions(Player.EventID.Punt, null, _punt, _executeActions, _receiveSnap);
+            DefineTransitions(Player.EventID.NextToP, null, _nextToP, _executeActions);
             DefineTransitions(Player.EventID.BlockAndEtc, OnBlockAndEtc, _blockAndEtc, _executeActions);
             DefineTransitions(Player.EventID.RushReceiver, OnRushReceiver, _rushReceiver, _executeActions, _cover);
             // A rusher still blocking receives RushReceiver with the kick time, so it goes
