@@ -46,6 +46,12 @@ namespace SimulationServer.Simulation
         private List<ulong> _matchPlayedPlayerIds = new List<ulong>();
 
         /// <summary>
+        /// Used by every partial save of the current match, so each one finds the games the
+        /// earlier ones wrote.
+        /// </summary>
+        private StatWrapperSql _partialStatWrapper;
+
+        /// <summary>
         /// Initializes a new instance of the ReplayLogger class
         /// </summary>
         /// <param name="match">Match</param>
@@ -352,6 +358,7 @@ namespace SimulationServer.Simulation
 
             // Team ids are narrowed to int here; ids above int.MaxValue would wrap.
             this.MatchStats = new MatchStatistics(matchId, (int)MatchReplay.TeamID0, (int)MatchReplay.TeamID1);
+            this._partialStatWrapper = new StatWrapperSql();
         }
 
         /// <summary>
@@ -388,8 +395,7 @@ namespace SimulationServer.Simulation
             this._match.SqlStatMatch.PossessionLocal = (uint)Math.Round(this._match.PossessionTimeLocal.TotalSeconds);
             this._match.SqlStatMatch.PossessionVisitor = (uint)Math.Round(this._match.PossessionTimeVisitor.TotalSeconds);
 
-            StatWrapperSql statWrapperSql = new StatWrapperSql();
-            if (statWrapperSql.PartialSaveMatchStat(this.MatchStats.DBFormater, this._match.SqlStatMatch, sqlHandler) == false)
+            if (this._partialStatWrapper.PartialSaveMatchStat(this.MatchStats.DBFormater, this._match.SqlStatMatch, sqlHandler) == false)
             {
                 throw new Exception("Cannot save stats");
             }

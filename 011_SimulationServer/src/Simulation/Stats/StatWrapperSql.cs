@@ -11,7 +11,7 @@ namespace SimulationServer.Simulation.Stats
     {
         /// <summary>
         /// Maps a formatter GameIndex to its inserted game row, so each action can store that row's
-        /// database id. It is reset at the start of every full or partial save.
+        /// database id. It is reset at the start of every full save and kept across partial saves.
         /// </summary>
         private Dictionary<int, Server.Sql.Object.SqlStatGame> _statGameDic;
 
@@ -37,19 +37,25 @@ namespace SimulationServer.Simulation.Stats
 
         /// <summary>
         /// Flags the shared SqlAccess as busy while the partial save runs. The flag is set back to
-        /// false only when SavePartialMatchStat returns; an exception would leave it set. The
+        /// false when SavePartialMatchStat returns or throws. The
         /// sqlStatMatch argument is not used here.
         /// </summary>
         public bool PartialSaveMatchStat(MatchStatisticFormater matchStatisticFormater, Server.Sql.Object.SqlStatMatch sqlStatMatch, Server.Sql.SqlHandler sqlHandler)
         {
-            // Starts empty on every call, so an action can only resolve a game inserted during
-            // this same call. In a later partial save, an action whose game was saved in an
-            // earlier call is not in the dictionary and the lookup throws.
-            _statGameDic = new Dictionary<int, Server.Sql.Object.SqlStatGame>();
+            // Kept across partial saves, so an action can resolve a game inserted during an
+            // earlier call as well as this one.
+            if (_statGameDic == null)
+                _statGameDic = new Dictionary<int, Server.Sql.Object.SqlStatGame>();
             bool executeState = true;
             Server.Sql.SqlAccess.Instance.IsDBUsed = true;
-            executeState = SavePartialMatchStat(matchStatisticFormater.MatchID, matchStatisticFormater, sqlHandler);
-            Server.Sql.SqlAccess.Instance.IsDBUsed = false;
+            try
+            {
+                executeState = SavePartialMatchStat(matchStatisticFormater.MatchID, matchStatisticFormater, sqlHandler);
+            }
+            finally
+            {
+                Server.Sql.SqlAccess.Instance.IsDBUsed = false;
+            }
             return executeState;
         }
 
@@ -196,8 +202,8 @@ namespace SimulationServer.Simulation.Stats
         /// <summary>
         /// Inserts only the nodes marked New and clears the mark once each insert succeeds.
         /// Existing quarters, teams and players are looked up by their natural keys to get parent
-        /// ids. A failure part way through leaves the earlier marks cleared even though the batch
-        /// of actions was never written.
+        /// ids. A failure part way through leaves earlier quarter, game, team and player marks
+        /// cleared; action marks are cleared only once the batch of actions is written.
         /// </summary>
         private bool SavePartialMatchStat(ulong idStatMatch, MatchStatisticFormater matchStatisticFormater, Server.Sql.SqlHandler sqlHandler)
         {
@@ -212,6 +218,7 @@ namespace SimulationServer.Simulation.Stats
             Server.Sql.Object.SqlStatTeam sqlStatTeam;
             Server.Sql.Object.SqlStatPlayer sqlStatPlayer;
             Server.Sql.Object.SqlStatAction sqlStatAction;
+            List<PlayerStat> newPlayerStats = new List<PlayerStat>();
 
 
             foreach (QuarterStatisticFormater quarterStatisticFormater in matchStatisticFormater.QuarterStat.Values)
@@ -231,8 +238,8 @@ namespace SimulationServer.Simulation.Stats
 
                 foreach (GameStatisticFormater gameStatisticFormater in quarterStatisticFormater.GameStat.Values)
                 {
-                    // Games that are not new are skipped and never added to _statGameDic. A new
-                    // action in such a game makes the lookup below throw.
+                    // Games that are not new are skipped; they were added to _statGameDic by an
+                    // earlier save.
                     if (gameStatisticFormater.New)
                     {
                         sqlStatGame = new Server.Sql.Object.SqlStatGame(sqlStatQuarter.Id);
@@ -245,7 +252,7 @@ namespace SimulationServer.Simulation.Stats
                             return false;
 
                         gameStatisticFormater.New = false;
-                        _statGameDic.Add(gameStatisticFormater.GameIndex, sqlStatGame);
+                        _statGameDic[gameStatisticFormater.GameIndex] = sqlStatGame;
                     }
 
                 }
@@ -292,10 +299,9 @@ namespace SimulationServer.Simulation.Stats
 
                             sqlStatAction.Id = (ulong)sqlDictionaryStatAction.Data.Count;
                             sqlDictionaryStatAction.Add(sqlStatAction);
-                            // The mark is cleared before the batch insert at the end. If that
-                            // insert fails, these actions will not be retried on the next partial
-                            // save.
-                            playerStat.New = false;
+                            // The mark is cleared only after the batch insert at the end succeeds,
+                            // so a failed insert is retried on the next partial save.
+                            newPlayerStats.Add(playerStat);
                         }
                        
                     }
@@ -304,6 +310,9 @@ namespace SimulationServer.Simulation.Stats
 
             if (Server.Sql.SqlQuery.Insert<Server.Sql.Table.SqlTableStatAction, Server.Sql.Object.SqlStatAction>(sqlDictionaryStatAction, sqlHandler).Status == false)
                 return false;
+
+            foreach (PlayerStat savedStat in newPlayerStats)
+                savedStat.New = false;
 
             return true;
         }
