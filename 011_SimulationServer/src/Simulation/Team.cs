@@ -443,7 +443,7 @@ namespace SimulationServer.Simulation
 
         private bool IsStarter(Player player)
         {
-            if (player.TypePlayer == Player_Type.C)
+            if (player.TypePlayer == Player_Type.C || player.TypePlayer == Player_Type.G || player.TypePlayer == Player_Type.T)
             {
                 return _teamSelect.IsStarter(player.Id, (int)PlayerGamePosition.OFFENSE);
             }
