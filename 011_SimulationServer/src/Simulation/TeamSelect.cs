@@ -397,6 +397,7 @@ namespace SimulationServer.Simulation
             int index = 0;
             int nb = 0;
             ulong idPlayer = 0;
+            uint originalPlayerType = currentPlayerType;
             while (idPlayer == 0)
             {
                 index ++;
@@ -417,8 +418,8 @@ namespace SimulationServer.Simulation
                     nb ++;
                     
                     // nb counts substitutions across the whole search and is always looked up
-                    // under the current type, which by then is already a substitute.
-                    var search = new KeyPlayerTypeOrder(currentPlayerType, nb);
+                    // under the position's original type.
+                    var search = new KeyPlayerTypeOrder(originalPlayerType, nb);
                     
                     if (!_infoPlayerTypeReplaceDic.ContainsKey(search))
                         break;
@@ -447,6 +448,9 @@ namespace SimulationServer.Simulation
                 playerList.Remove(player);
 
                 if (!_typeAllowed[typeGameGeneral].Contains(player.TypePlayer))
+                    continue;
+                
+                if (!player.IsAvailable)
                     continue;
                 
                 if (playerByItemDic.ContainsValue(player.Id))
