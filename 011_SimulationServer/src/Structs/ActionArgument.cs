@@ -44,10 +44,9 @@ namespace SimulationServer.Structs
             }
             set
             {
-                // Writes with the current culture, so on a comma-decimal culture the text may not
-                // read back through the getter.
+                // Writes with the invariant culture, so the text reads back through the getter.
                 if (ArgumentType == Playbook_Actions_Arg.POSITION)
-                    RawArgument = "(" + value.X + "," + value.Y + ")";
+                    RawArgument = "(" + value.X.ToString(CultureInfo.InvariantCulture) + "," + value.Y.ToString(CultureInfo.InvariantCulture) + ")";
             }
         }
         /// <summary>
@@ -225,9 +224,9 @@ namespace SimulationServer.Structs
             {
                 if (ArgumentType != Playbook_Actions_Arg.PLAYER_TYPE)
                     return default(Player_Type);
-                // Reads a number, yet the setter writes the enum name, so a value set here cannot
-                // be read back.
-                return (Player_Type)int.Parse(RawArgument);
+                // Reads a number or an enum name with case ignored, so a value set here can be
+                // read back.
+                return (Player_Type)Enum.Parse(typeof(Player_Type), RawArgument, true);
             }
             set
             {
