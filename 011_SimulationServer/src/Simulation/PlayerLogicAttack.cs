@@ -527,7 +527,7 @@ namespace SimulationServer.Simulation
                 // Lower precision lengthens the 10-yard time and lowers top speed, which models
                 // forecast error. For example, a precision of 0.9 makes it 1.1 × t10 and 0.9 ×
                 // v40.
-                currentSpeed = Physic.GetMovementSpeed(t10Yards + (1 - Math.Min(1.0f, speedPercentPrecision)) * t10Yards, v40Yards * speedPercentPrecision, currentSpeed, receiverTime);
+                currentSpeed = Physic.GetMovementSpeed(t10Yards + (1 - Math.Min(1.0f, speedPercentPrecision)) * t10Yards, v40Yards * speedPercentPrecision, currentSpeed, deltaTime);
                 currentDistance += currentSpeed * deltaTime;
                 receiverInfoLast.position = positionInfos + directionInfos * currentDistance;
                 receiverInfoLast.time = timeInfos + receiverTime;
@@ -558,7 +558,7 @@ namespace SimulationServer.Simulation
             while (timeInfos + receiverTime < maxDelay)
             {
                 receiverTime += deltaTime;
-                currentSpeed = Physic.GetMovementSpeed(t10Yards + (1 - Math.Min(1.0f, speedPercentPrecision)) * t10Yards, v40Yards * speedPercentPrecision, currentSpeed, receiverTime);
+                currentSpeed = Physic.GetMovementSpeed(t10Yards + (1 - Math.Min(1.0f, speedPercentPrecision)) * t10Yards, v40Yards * speedPercentPrecision, currentSpeed, deltaTime);
                 positionInfos += directionInfos * currentSpeed * deltaTime;
 
                 if (timeInfos + receiverTime >= minDelay && timeInfos + receiverTime <= maxDelay)
