@@ -61,7 +61,7 @@ namespace SimulationServer.Structs
         /// </summary>
         public static string GetString(Point3D point)
         {
-            return "(" + point.X + "," + point.Y + ")";
+            return "(" + point.X.ToString(CultureInfo.InvariantCulture) + "," + point.Y.ToString(CultureInfo.InvariantCulture) + ")";
 
         }
 
