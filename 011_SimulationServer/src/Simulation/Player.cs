@@ -340,7 +340,7 @@ namespace SimulationServer.Simulation
             get { return _motivationMalus; }
             // The threshold is 100 - Moral but the divisor is Moral. With Moral 60, setting 130
             // removes 2 motivation (130 / 60) and stores 10 (130 % 60).
-            set { if (value > 100 - Moral) Motivation -= value / (int)Moral; _motivationMalus = value % (int)Moral; }
+            set { int divisor = (int)Moral; if (divisor == 0) { _motivationMalus = value; return; } if (value > 100 - Moral) Motivation -= value / divisor; _motivationMalus = value % divisor; }
         }
         public int NbGameOut { get; set; }
 
