@@ -1,4 +1,5 @@
 using SimulationServer.Simulation;
+using SimulationServer.Simulation.Formula;
 using Xunit;
 using Rule = SimulationServer.Simulation.GameRules.RuleResult;
 using Zone = SimulationServer.Simulation.GameRules.ColZone;
@@ -21,6 +22,22 @@ namespace SimulationServer.Tests
         public void RuleTableGivesTheResultOfASituation(Zone zone, Ball ball, Action action, Rule expected)
         {
             Assert.Equal(expected, _rules.GetRuleResult(zone, ball, action));
+        }
+
+        [Fact]
+        public void RunningTenYardsFromRestTakesTheTenYardTime()
+        {
+            float time = Physic.GetTimeAtLength(1.8f, 7.3152f, 9.144f, 0.02f, 0f);
+
+            Assert.InRange(time, 1.7f, 1.9f);
+        }
+
+        [Fact]
+        public void AFieldGoalThatClearsTheBarAtTheStartingAngleKeepsIt()
+        {
+            float speed = Physic.GetFieldGoalMaxSpeed(50f);
+
+            Assert.Equal(Physic.FieldGoalAngle, Physic.GetFieldGoalAngle(speed, 40f));
         }
     }
 }

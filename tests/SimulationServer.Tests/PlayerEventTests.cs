@@ -1,4 +1,6 @@
 using Sanford.StateMachineToolkit;
+using Server.Sql;
+using Server.Sql.Join;
 using SimulationServer.Simulation;
 using SimulationServer.Simulation.Events;
 using Xunit;
@@ -40,6 +42,20 @@ namespace SimulationServer.Tests
             Assert.True(reached);
             Assert.Null(opponentPass);
             Assert.Equal((int)AbstractPlayerLogic.StateID.Pursuit, data.CurrentStateID);
+        }
+
+        [Fact]
+        public void AMotivationBonusForAPlayerOfFullMoralDoesNotThrow()
+        {
+            var player = new Player(new SqlPlayerJoin
+            {
+                IdPlayerType = Player_Type.QB, Height = 50f, Weight = 50f, Strenght = 50f, Speed = 50f, Acceleration = 50f, Agility = 50f,
+                Jumping = 50f, Stamina = 50f, Resistance = 50f, Coordination = 50f, Intelligence = 50f, Discipline = 50f, Moral = 100f,
+                Playmaker = 50f, Work_Ethic = 50f, Life_Style = 50f, Arm = 50f, Hand = 50f, Foot = 50f, Kick = 50f, Loyalty = 50,
+                Affinity = 50, RefuseToPlay = false
+            }, 0, TypeLeague.PRO);
+
+            Assert.Null(Xunit.Record.Exception(() => player.MotivationBonus += 30));
         }
     }
 }
