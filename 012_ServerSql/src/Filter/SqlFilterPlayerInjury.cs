@@ -44,6 +44,10 @@ namespace Server.Sql.Filter
             {
                 strReturn += " AND TablePlayerInjury.Day = " + Day + " ";
             }
+            if (Id != null)
+            {
+                strReturn += " AND TablePlayerInjury.Id = " + Id + " ";
+            }
 
             return (strReturn);
         }
