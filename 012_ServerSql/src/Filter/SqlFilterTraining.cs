@@ -44,9 +44,8 @@ namespace Server.Sql.Filter
             }
             if (TypeTraining != null)
             {
-                // This is a strict greater-than, so it selects the types after the given value,
-                // not that value itself.
-                filter += " AND TableTraining.TypeTraining > " + (byte)TypeTraining.Value + " ";
+                // This is an equality match, so it selects only the given value.
+                filter += " AND TableTraining.TypeTraining = " + (byte)TypeTraining.Value + " ";
             }
             if (IdPlayer != null)
             {
