@@ -40,7 +40,7 @@ namespace Server.Sql.Filter
             // Compared for exact equality, so a float only matches when it is stored and printed
             // exactly.
             if (Value.HasValue)
-                sRequest += " AND TableTrainingResult.Value = " + Value.Value + " ";
+                sRequest += " AND TableTrainingResult.Value = " + Value.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) + " ";
 
             // Filters through a join condition, so the query must include TablePlayer alongside
             // TableTrainingResult.
