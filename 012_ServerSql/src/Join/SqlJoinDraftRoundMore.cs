@@ -64,10 +64,10 @@ namespace Server.Sql.Join
         public SqlObject BindRecord(DbDataRecord dbDataRecord, SqlDraftRoundJoin sqlDraftRoundJoin, ref int i)
         {
             SqlDraftRoundMore sqlDraftRoundMore = new SqlDraftRoundMore ();
-            // Team name and city are cast without a NULL check, unlike the rest, so a round with
-            // no matching team fails here.
-            sqlDraftRoundMore.TeamName = (string) dbDataRecord[i++];
-            sqlDraftRoundMore.TeamCity = (string) dbDataRecord[i++];
+            // Team name and city are checked for NULL like the rest, so a round with no matching
+            // team reads them as empty strings.
+            sqlDraftRoundMore.TeamName = (!dbDataRecord.IsDBNull(i++)) ? (string)dbDataRecord[i - 1] : string.Empty;
+            sqlDraftRoundMore.TeamCity = (!dbDataRecord.IsDBNull(i++)) ? (string)dbDataRecord[i - 1] : string.Empty;
             // For the remaining columns, NULL becomes an empty string or 0; i is incremented in
             // the check, hence the reads at i - 1.
             sqlDraftRoundMore.PlayerName = (!dbDataRecord.IsDBNull(i++))? (string)dbDataRecord[i - 1]:string.Empty;
