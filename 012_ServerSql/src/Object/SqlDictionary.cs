@@ -15,6 +15,7 @@ namespace Server.Sql.Object
     {
         private StatusInfo StatusInfoValueField;
 
+        [field: global::System.NonSerializedAttribute()]
         public event PropertyChangedEventHandler PropertyChanged;
 
         [global::System.Runtime.Serialization.DataMemberAttribute(IsRequired = true)]
@@ -64,8 +65,8 @@ namespace Server.Sql.Object
         private global::System.Collections.Generic.Dictionary<UInt64, T> DataField;
 
         /// <summary>
-        /// NonSerialized, so binary deserialization does not restore this list and it is null
-        /// afterwards.
+        /// NonSerialized, so binary deserialization does not restore this list; it is rebuilt
+        /// from Data on the next Add or Remove.
         /// </summary>
         [global::System.NonSerializedAttribute()]
         public global::System.Collections.Generic.List<T> DataList;
@@ -93,8 +94,17 @@ namespace Server.Sql.Object
             this.DataList = new global::System.Collections.Generic.List<T>();
         }
 
+        private void EnsureDataList()
+        {
+            if (this.DataList == null)
+            {
+                this.DataList = new global::System.Collections.Generic.List<T>(this.Data.Values);
+            }
+        }
+
         public override void Add(SqlObject sqlObject)
         {
+            EnsureDataList();
             // A duplicate Id is ignored and the first record is kept. A null sqlObject throws when
             // its Id is read.
             if (!Data.ContainsKey(sqlObject.Id))
@@ -107,6 +117,7 @@ namespace Server.Sql.Object
 
         public override void Remove(SqlObject sqlObject)
         {
+            EnsureDataList();
             // Removing an absent Id does nothing. DataList drops only the first element equal to
             // the object.
             Data.Remove(sqlObject.Id);
