@@ -164,7 +164,7 @@ namespace Server.Sql.Object
         if (!object.ReferenceEquals(this.CityField, value)) {
           // Unlike Name, the setter does not lower the text first, so "NEW YORK" is stored as
           // given. Only the getter normalises it.
-          this.CityField = CultureInfo.InvariantCulture.TextInfo.ToTitleCase((value.ToString
+          this.CityField = value == null ? null : CultureInfo.InvariantCulture.TextInfo.ToTitleCase((value.ToString
                       ()));
           this.RaisePropertyChanged("City");
         }
@@ -599,7 +599,7 @@ namespace Server.Sql.Object
         if (!object.ReferenceEquals(this.NameField, value)) {
             // Lowering before ToTitleCase means the stored field is already title case. For
             // example, "THE BEARS" is stored as "The Bears".
-            this.NameField = CultureInfo.InvariantCulture.TextInfo.ToTitleCase((value.ToString
+            this.NameField = value == null ? null : CultureInfo.InvariantCulture.TextInfo.ToTitleCase((value.ToString
                     ().ToLower()));
           this.RaisePropertyChanged("Name");
         }
@@ -741,7 +741,10 @@ namespace Server.Sql.Object
       {
         // The handler is created on the first brush read and reused afterwards.
         if (m_ColorChangedHandler == null)
+        {
           m_ColorChangedHandler = new PropertyChangedEventHandler(ColorChanged);
+          this.PropertyChanged += m_ColorChangedHandler;
+        }
 
         // When no primary colour is set, the brush comes from the argument-less GetBrush instead
         // of from the colour.
@@ -762,7 +765,10 @@ namespace Server.Sql.Object
         // This uses the same shared handler as BrushPrimary, so whichever brush is read first
         // creates it.
         if (m_ColorChangedHandler == null)
+        {
           m_ColorChangedHandler = new PropertyChangedEventHandler(ColorChanged);
+          this.PropertyChanged += m_ColorChangedHandler;
+        }
 
         // When no secondary colour is set, the brush comes from the argument-less GetBrush instead
         // of from the colour.
