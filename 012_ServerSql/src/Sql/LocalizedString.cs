@@ -71,6 +71,7 @@ namespace Sql
 
         private string[] _propertieName;
         private System.Collections.Generic.List<string> _propertieNames;
+        private INotifyPropertyChanged[] _objectsToWatch;
 
         public override string LocalizedValue
         {
@@ -147,6 +148,7 @@ namespace Sql
                 throw new System.ArgumentException("variableID and propertiesName should have the same size");
             }
 
+            _objectsToWatch = objectsToWatch;
             if (objectsToWatch.Length == 1)
             {
                 objectsToWatch[0].PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ObjetcToWatch_PropertyChanged);
@@ -174,16 +176,21 @@ namespace Sql
         }
 
         /// <summary>
-        /// If the same property name appears twice, only the first index is refreshed.
+        /// Every index whose property name and watched object match the change is refreshed.
         /// </summary>
         private void ObjetcToWatch_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (_propertieNames.Contains(e.PropertyName))
             {
-                int index = _propertieNames.IndexOf(e.PropertyName);
                 // The new value is written into the array, so all pairs are copied into the
                 // dictionary again before the change is raised.
-                Variable[index] = GetConvertPropertieValue(sender, index);
+                for (int index = 0; index < _propertieName.Length; index++)
+                {
+                    if (_propertieName[index] == e.PropertyName && (_objectsToWatch.Length == 1 || object.ReferenceEquals(_objectsToWatch[index], sender)))
+                    {
+                        Variable[index] = GetConvertPropertieValue(sender, index);
+                    }
+                }
                 for (int i = 0; i < VariableID.Length; i++)
                 {
                     if (_stringVariables == null)
