@@ -57,10 +57,10 @@ namespace Server.Sql.Table
 			strReturn += "  '" + Escape(sqlAccount.Email) + "'";
 			strReturn += ", SHA1('" + Escape(sqlAccount.Password) + "')";
 			strReturn += ", " + (sqlAccount.Cyans.HasValue ? sqlAccount.Cyans : 0);
-			strReturn += ", " + (sqlAccount.ExtraSlot.Value ? 1 : 0);
+			strReturn += ", " + (sqlAccount.ExtraSlot == true ? 1 : 0);
 			strReturn += ", '" + Escape(sqlAccount.Login) + "'";
-			strReturn += ", " + sqlAccount.IdSponsorship;
-			strReturn += ", " + sqlAccount.IdSponsor;
+			strReturn += ", " + (sqlAccount.IdSponsorship.HasValue ? sqlAccount.IdSponsorship : 0);
+			strReturn += ", " + (sqlAccount.IdSponsor.HasValue ? sqlAccount.IdSponsor : 0);
 			strReturn += ", '" + Escape(sqlAccount.Token) + "'";
             strReturn += ", '" + Escape(sqlAccount.FacebookId) + "'";
 			strReturn += " ";
