@@ -43,13 +43,13 @@ namespace Server.Sql.Table
         }
 
         /// <summary>
-        /// Constant is written unquoted, even though BindRecord reads it as a string. The text
-        /// therefore lands in SQL as a bare token.
+        /// Constant is written as a quoted string literal, matching how BindRecord reads it as a
+        /// string.
         /// </summary>
         protected override string GetValue(SqlObject sqlObject)
         {
             SqlBonusAssitant sqlBonusAssitant = (SqlBonusAssitant)sqlObject;
-            String strValues = "  " + sqlBonusAssitant.Constant;
+            String strValues = "  '" + sqlBonusAssitant.Constant.Replace("'", "''") + "'";
             strValues += ", " + sqlBonusAssitant.Value;
             strValues += ", " + sqlBonusAssitant.IdTypeBonusHC;
             strValues += " ";
@@ -66,7 +66,7 @@ namespace Server.Sql.Table
             String strFieldValues = "";
             if (sqlBonusAssitant.Constant != null)
             {
-                strFieldValues += ", CONSTANT  = " + sqlBonusAssitant.Constant;
+                strFieldValues += ", CONSTANT  = '" + sqlBonusAssitant.Constant.Replace("'", "''") + "'";
             }
             if (sqlBonusAssitant.Value != null)
             {
