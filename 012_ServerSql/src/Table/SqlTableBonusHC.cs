@@ -54,13 +54,13 @@ namespace Server.Sql.Table
         }
 
         /// <summary>
-        /// Constant is added without quotes, in the same order as GetField.
+        /// Constant is added as a quoted string, in the same order as GetField.
         /// </summary>
         protected override string GetValue(SqlObject sqlObject)
         {
             SqlBonusHC sqlBonusHC = (SqlBonusHC) sqlObject;
 
-            string sqlQuery = "  " + sqlBonusHC.Constant;
+            string sqlQuery = "  '" + sqlBonusHC.Constant.Replace("'", "''") + "'";
             sqlQuery += ", " + sqlBonusHC.Value;
             sqlQuery += ", " + sqlBonusHC.IdTypeBonusGM;
 
@@ -79,7 +79,7 @@ namespace Server.Sql.Table
             string sqlQuery = "";
             if (sqlBonusHC.Constant != null)
             {
-                sqlQuery += ", CONSTANT  = " + sqlBonusHC.Constant;
+                sqlQuery += ", CONSTANT  = '" + sqlBonusHC.Constant.Replace("'", "''") + "'";
             }
             if (sqlBonusHC.Value.HasValue)
             {
