@@ -59,7 +59,7 @@ namespace Server.Sql.Table
 		{
 			SqlAccount sqlAccount = new SqlAccount();
 
-			sqlAccount.Id = (uint) dbDataRecord[0];
+			sqlAccount.Id = System.Convert.ToUInt32(dbDataRecord[0]);
 
 			return (sqlAccount);
 		}
