@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.Globalization;
 using Server.Sql.Object;
 
 #endregion
@@ -27,6 +28,15 @@ namespace Server.Sql.Table
         private static string EscapeText(string value)
         {
             return value == null ? null : value.Replace("\"", "\"\"");
+        }
+
+        /// <summary>
+        /// Writes a float with a dot as decimal separator whatever the server locale. Null gives
+        /// an empty string, as concatenation would.
+        /// </summary>
+        private static string FormatFloat(float? value)
+        {
+            return value == null ? string.Empty : value.Value.ToString(CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -342,102 +352,102 @@ namespace Server.Sql.Table
 
             if (sqlPlayer.Height != null)
             {
-                values.Add(sqlPlayer.Height.ToString());
+                values.Add(FormatFloat(sqlPlayer.Height));
             }
 
             if (sqlPlayer.Weight != null)
             {
-                values.Add(sqlPlayer.Weight.ToString());
+                values.Add(FormatFloat(sqlPlayer.Weight));
             }
 
             if (sqlPlayer.Strenght != null)
             {
-                values.Add(sqlPlayer.Strenght.ToString());
+                values.Add(FormatFloat(sqlPlayer.Strenght));
             }
 
             if (sqlPlayer.Speed != null)
             {
-                values.Add(sqlPlayer.Speed.ToString());
+                values.Add(FormatFloat(sqlPlayer.Speed));
             }
 
             if (sqlPlayer.Acceleration != null)
             {
-                values.Add(sqlPlayer.Acceleration.ToString());
+                values.Add(FormatFloat(sqlPlayer.Acceleration));
             }
 
             if (sqlPlayer.Agility != null)
             {
-                values.Add(sqlPlayer.Agility.ToString());
+                values.Add(FormatFloat(sqlPlayer.Agility));
             }
 
             if (sqlPlayer.Jumping != null)
             {
-                values.Add(sqlPlayer.Jumping.ToString());
+                values.Add(FormatFloat(sqlPlayer.Jumping));
             }
 
             if (sqlPlayer.Stamina != null)
             {
-                values.Add(sqlPlayer.Stamina.ToString());
+                values.Add(FormatFloat(sqlPlayer.Stamina));
             }
 
             if (sqlPlayer.Resistance != null)
             {
-                values.Add(sqlPlayer.Resistance.ToString());
+                values.Add(FormatFloat(sqlPlayer.Resistance));
             }
 
             if (sqlPlayer.Coordination != null)
             {
-                values.Add(sqlPlayer.Coordination.ToString());
+                values.Add(FormatFloat(sqlPlayer.Coordination));
             }
 
             if (sqlPlayer.Intelligence != null)
             {
-                values.Add(sqlPlayer.Intelligence.ToString());
+                values.Add(FormatFloat(sqlPlayer.Intelligence));
             }
 
             if (sqlPlayer.Discipline != null)
             {
-                values.Add(sqlPlayer.Discipline.ToString());
+                values.Add(FormatFloat(sqlPlayer.Discipline));
             }
 
             if (sqlPlayer.Moral != null)
             {
-                values.Add(sqlPlayer.Moral.ToString());
+                values.Add(FormatFloat(sqlPlayer.Moral));
             }
 
             if (sqlPlayer.Playmaker != null)
             {
-                values.Add(sqlPlayer.Playmaker.ToString());
+                values.Add(FormatFloat(sqlPlayer.Playmaker));
             }
 
             if (sqlPlayer.Work_Ethic != null)
             {
-                values.Add(sqlPlayer.Work_Ethic.ToString());
+                values.Add(FormatFloat(sqlPlayer.Work_Ethic));
             }
 
             if (sqlPlayer.Life_Style != null)
             {
-                values.Add(sqlPlayer.Life_Style.ToString());
+                values.Add(FormatFloat(sqlPlayer.Life_Style));
             }
 
             if (sqlPlayer.Arm != null)
             {
-                values.Add(sqlPlayer.Arm.ToString());
+                values.Add(FormatFloat(sqlPlayer.Arm));
             }
 
             if (sqlPlayer.Hand != null)
             {
-                values.Add(sqlPlayer.Hand.ToString());
+                values.Add(FormatFloat(sqlPlayer.Hand));
             }
 
             if (sqlPlayer.Foot != null)
             {
-                values.Add(sqlPlayer.Foot.ToString());
+                values.Add(FormatFloat(sqlPlayer.Foot));
             }
 
             if (sqlPlayer.Kick != null)
             {
-                values.Add(sqlPlayer.Kick.ToString());
+                values.Add(FormatFloat(sqlPlayer.Kick));
             }
 
             if (sqlPlayer.Fame != null)
@@ -638,26 +648,26 @@ namespace Server.Sql.Table
             values += ", " + Convert.ToInt32(sqlPlayer.Signed);
             values += ", " + sqlPlayer.Number;
             values += ", " + sqlPlayer.Year;
-            values += ", " + sqlPlayer.Height;
-            values += ", " + sqlPlayer.Weight;
-            values += ", " + sqlPlayer.Strenght;
-            values += ", " + sqlPlayer.Speed;
-            values += ", " + sqlPlayer.Acceleration;
-            values += ", " + sqlPlayer.Agility;
-            values += ", " + sqlPlayer.Jumping;
-            values += ", " + sqlPlayer.Stamina;
-            values += ", " + sqlPlayer.Resistance;
-            values += ", " + sqlPlayer.Coordination;
-            values += ", " + sqlPlayer.Intelligence;
-            values += ", " + sqlPlayer.Discipline;
-            values += ", " + sqlPlayer.Moral;
-            values += ", " + sqlPlayer.Playmaker;
-            values += ", " + sqlPlayer.Work_Ethic;
-            values += ", " + sqlPlayer.Life_Style;
-            values += ", " + sqlPlayer.Arm;
-            values += ", " + sqlPlayer.Hand;
-            values += ", " + sqlPlayer.Foot;
-            values += ", " + sqlPlayer.Kick;
+            values += ", " + FormatFloat(sqlPlayer.Height);
+            values += ", " + FormatFloat(sqlPlayer.Weight);
+            values += ", " + FormatFloat(sqlPlayer.Strenght);
+            values += ", " + FormatFloat(sqlPlayer.Speed);
+            values += ", " + FormatFloat(sqlPlayer.Acceleration);
+            values += ", " + FormatFloat(sqlPlayer.Agility);
+            values += ", " + FormatFloat(sqlPlayer.Jumping);
+            values += ", " + FormatFloat(sqlPlayer.Stamina);
+            values += ", " + FormatFloat(sqlPlayer.Resistance);
+            values += ", " + FormatFloat(sqlPlayer.Coordination);
+            values += ", " + FormatFloat(sqlPlayer.Intelligence);
+            values += ", " + FormatFloat(sqlPlayer.Discipline);
+            values += ", " + FormatFloat(sqlPlayer.Moral);
+            values += ", " + FormatFloat(sqlPlayer.Playmaker);
+            values += ", " + FormatFloat(sqlPlayer.Work_Ethic);
+            values += ", " + FormatFloat(sqlPlayer.Life_Style);
+            values += ", " + FormatFloat(sqlPlayer.Arm);
+            values += ", " + FormatFloat(sqlPlayer.Hand);
+            values += ", " + FormatFloat(sqlPlayer.Foot);
+            values += ", " + FormatFloat(sqlPlayer.Kick);
             values += ", " + sqlPlayer.Fame;
             values += ", " + sqlPlayer.Loyalty;
             values += ", " + sqlPlayer.Affinity;
@@ -750,102 +760,102 @@ namespace Server.Sql.Table
 
             if (sqlPlayer.Height != null)
             {
-                values += ", Height = " + sqlPlayer.Height;
+                values += ", Height = " + FormatFloat(sqlPlayer.Height);
             }
 
             if (sqlPlayer.Weight != null)
             {
-                values += ", Weight = " + sqlPlayer.Weight;
+                values += ", Weight = " + FormatFloat(sqlPlayer.Weight);
             }
 
             if (sqlPlayer.Strenght != null)
             {
-                values += ", Strenght = " + sqlPlayer.Strenght;
+                values += ", Strenght = " + FormatFloat(sqlPlayer.Strenght);
             }
 
             if (sqlPlayer.Speed != null)
             {
-                values += ", Speed = " + sqlPlayer.Speed;
+                values += ", Speed = " + FormatFloat(sqlPlayer.Speed);
             }
 
             if (sqlPlayer.Acceleration != null)
             {
-                values += ", Acceleration = " + sqlPlayer.Acceleration;
+                values += ", Acceleration = " + FormatFloat(sqlPlayer.Acceleration);
             }
 
             if (sqlPlayer.Agility != null)
             {
-                values += ", Agility = " + sqlPlayer.Agility;
+                values += ", Agility = " + FormatFloat(sqlPlayer.Agility);
             }
 
             if (sqlPlayer.Jumping != null)
             {
-                values += ", Jumping = " + sqlPlayer.Jumping;
+                values += ", Jumping = " + FormatFloat(sqlPlayer.Jumping);
             }
 
             if (sqlPlayer.Stamina != null)
             {
-                values += ", Stamina = " + sqlPlayer.Stamina;
+                values += ", Stamina = " + FormatFloat(sqlPlayer.Stamina);
             }
 
             if (sqlPlayer.Resistance != null)
             {
-                values += ", Resistance = " + sqlPlayer.Resistance;
+                values += ", Resistance = " + FormatFloat(sqlPlayer.Resistance);
             }
 
             if (sqlPlayer.Coordination != null)
             {
-                values += ", Coordination = " + sqlPlayer.Coordination;
+                values += ", Coordination = " + FormatFloat(sqlPlayer.Coordination);
             }
 
             if (sqlPlayer.Intelligence != null)
             {
-                values += ", Intelligence = " + sqlPlayer.Intelligence;
+                values += ", Intelligence = " + FormatFloat(sqlPlayer.Intelligence);
             }
 
             if (sqlPlayer.Discipline != null)
             {
-                values += ", Discipline = " + sqlPlayer.Discipline;
+                values += ", Discipline = " + FormatFloat(sqlPlayer.Discipline);
             }
 
             if (sqlPlayer.Moral != null)
             {
-                values += ", Moral = " + sqlPlayer.Moral;
+                values += ", Moral = " + FormatFloat(sqlPlayer.Moral);
             }
 
             if (sqlPlayer.Playmaker != null)
             {
-                values += ", Playmaker = " + sqlPlayer.Playmaker;
+                values += ", Playmaker = " + FormatFloat(sqlPlayer.Playmaker);
             }
 
             if (sqlPlayer.Work_Ethic != null)
             {
-                values += ", Work_Ethic = " + sqlPlayer.Work_Ethic;
+                values += ", Work_Ethic = " + FormatFloat(sqlPlayer.Work_Ethic);
             }
 
             if (sqlPlayer.Life_Style != null)
             {
-                values += ", Life_Style = " + sqlPlayer.Life_Style;
+                values += ", Life_Style = " + FormatFloat(sqlPlayer.Life_Style);
             }
 
             if (sqlPlayer.Arm != null)
             {
-                values += ", Arm = " + sqlPlayer.Arm;
+                values += ", Arm = " + FormatFloat(sqlPlayer.Arm);
             }
 
             if (sqlPlayer.Hand != null)
             {
-                values += ", Hand = " + sqlPlayer.Hand;
+                values += ", Hand = " + FormatFloat(sqlPlayer.Hand);
             }
 
             if (sqlPlayer.Foot != null)
             {
-                values += ", Foot = " + sqlPlayer.Foot;
+                values += ", Foot = " + FormatFloat(sqlPlayer.Foot);
             }
 
             if (sqlPlayer.Kick != null)
             {
-                values += ", Kick = " + sqlPlayer.Kick;
+                values += ", Kick = " + FormatFloat(sqlPlayer.Kick);
             }
 
             if (sqlPlayer.Fame != null)
