@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.Globalization;
 using Server.Sql.Object;
 
 namespace Server.Sql.Table
@@ -31,6 +32,16 @@ namespace Server.Sql.Table
 			// example, Jo"e becomes Jo""e, written as "Jo""e". A null name returns null, and the
 			// callers' concatenation then turns it into an empty literal "".
 			return text == null ? null : text.Replace("\"", "\"\"");
+		}
+
+		/// <summary>
+		/// Écrit un nombre avec le point décimal, quelle que soit la culture
+		/// </summary>
+		/// <param name="value">Nombre à écrire</param>
+		/// <returns>Le texte du nombre, vide si aucune valeur</returns>
+		private static string FormatNumber(object value)
+		{
+			return Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
@@ -377,159 +388,159 @@ namespace Server.Sql.Table
 			}
 			if(sqlPlayerAllField.Height != null) // Height
 			{
-				result.Add("" + sqlPlayerAllField.Height);
+				result.Add(FormatNumber(sqlPlayerAllField.Height));
 			}
 			if(sqlPlayerAllField.Weight != null) // Weight
 			{
-				result.Add("" + sqlPlayerAllField.Weight);
+				result.Add(FormatNumber(sqlPlayerAllField.Weight));
 			}
 			if(sqlPlayerAllField.Strenght != null) // Strenght
 			{
-				result.Add("" + sqlPlayerAllField.Strenght);
+				result.Add(FormatNumber(sqlPlayerAllField.Strenght));
 			}
 			if(sqlPlayerAllField.Strenght_Base != null) // Strenght_Base
 			{
-				result.Add("" + sqlPlayerAllField.Strenght_Base);
+				result.Add(FormatNumber(sqlPlayerAllField.Strenght_Base));
 			}
 			if(sqlPlayerAllField.Strenght_Potential != null) // Strenght_Potential
 			{
-				result.Add("" + sqlPlayerAllField.Strenght_Potential);
+				result.Add(FormatNumber(sqlPlayerAllField.Strenght_Potential));
 			}
 			if(sqlPlayerAllField.Speed != null) // Speed
 			{
-				result.Add("" + sqlPlayerAllField.Speed);
+				result.Add(FormatNumber(sqlPlayerAllField.Speed));
 			}
 			if(sqlPlayerAllField.Speed_Base != null) // Speed_Base
 			{
-				result.Add("" + sqlPlayerAllField.Speed_Base);
+				result.Add(FormatNumber(sqlPlayerAllField.Speed_Base));
 			}
 			if(sqlPlayerAllField.Speed_Potential != null) // Speed_Potential
 			{
-				result.Add("" + sqlPlayerAllField.Speed_Potential);
+				result.Add(FormatNumber(sqlPlayerAllField.Speed_Potential));
 			}
 			if(sqlPlayerAllField.Acceleration != null) // Acceleration
 			{
-				result.Add("" + sqlPlayerAllField.Acceleration);
+				result.Add(FormatNumber(sqlPlayerAllField.Acceleration));
 			}
 			if(sqlPlayerAllField.Acceleration_Base != null) // Acceleration_Base
 			{
-				result.Add("" + sqlPlayerAllField.Acceleration_Base);
+				result.Add(FormatNumber(sqlPlayerAllField.Acceleration_Base));
 			}
 			if(sqlPlayerAllField.Acceleration_Potential != null) // Acceleration_Potential
 			{
-				result.Add("" + sqlPlayerAllField.Acceleration_Potential);
+				result.Add(FormatNumber(sqlPlayerAllField.Acceleration_Potential));
 			}
 			if(sqlPlayerAllField.Agility != null) // Agility
 			{
-				result.Add("" + sqlPlayerAllField.Agility);
+				result.Add(FormatNumber(sqlPlayerAllField.Agility));
 			}
 			if(sqlPlayerAllField.Agility_Base != null) // Agility_Base
 			{
-				result.Add("" + sqlPlayerAllField.Agility_Base);
+				result.Add(FormatNumber(sqlPlayerAllField.Agility_Base));
 			}
 			if(sqlPlayerAllField.Agility_Potential != null) // Agility_Potential
 			{
-				result.Add("" + sqlPlayerAllField.Agility_Potential);
+				result.Add(FormatNumber(sqlPlayerAllField.Agility_Potential));
 			}
 			if(sqlPlayerAllField.Jumping != null) // Jumping
 			{
-				result.Add("" + sqlPlayerAllField.Jumping);
+				result.Add(FormatNumber(sqlPlayerAllField.Jumping));
 			}
 			if(sqlPlayerAllField.Jumping_Base != null) // Jumping_Base
 			{
-				result.Add("" + sqlPlayerAllField.Jumping_Base);
+				result.Add(FormatNumber(sqlPlayerAllField.Jumping_Base));
 			}
 			if(sqlPlayerAllField.Jumping_Potential != null) // Jumping_Potential
 			{
-				result.Add("" + sqlPlayerAllField.Jumping_Potential);
+				result.Add(FormatNumber(sqlPlayerAllField.Jumping_Potential));
 			}
 			if(sqlPlayerAllField.Stamina != null) // Stamina
 			{
-				result.Add("" + sqlPlayerAllField.Stamina);
+				result.Add(FormatNumber(sqlPlayerAllField.Stamina));
 			}
 			if(sqlPlayerAllField.Stamina_Base != null) // Stamina_Base
 			{
-				result.Add("" + sqlPlayerAllField.Stamina_Base);
+				result.Add(FormatNumber(sqlPlayerAllField.Stamina_Base));
 			}
 			if(sqlPlayerAllField.Stamina_Potential != null) // Stamina_Potential
 			{
-				result.Add("" + sqlPlayerAllField.Stamina_Potential);
+				result.Add(FormatNumber(sqlPlayerAllField.Stamina_Potential));
 			}
 			if(sqlPlayerAllField.Resistance != null) // Resistance
 			{
-				result.Add("" + sqlPlayerAllField.Resistance);
+				result.Add(FormatNumber(sqlPlayerAllField.Resistance));
 			}
 			if(sqlPlayerAllField.Coordination != null) // Coordination
 			{
-				result.Add("" + sqlPlayerAllField.Coordination);
+				result.Add(FormatNumber(sqlPlayerAllField.Coordination));
 			}
 			if(sqlPlayerAllField.Coordination_Base != null) // Coordination_Base
 			{
-				result.Add("" + sqlPlayerAllField.Coordination_Base);
+				result.Add(FormatNumber(sqlPlayerAllField.Coordination_Base));
 			}
 			if(sqlPlayerAllField.Intelligence != null) // Intelligence
 			{
-				result.Add("" + sqlPlayerAllField.Intelligence);
+				result.Add(FormatNumber(sqlPlayerAllField.Intelligence));
 			}
 			if(sqlPlayerAllField.Intelligence_Base != null) // Intelligence_Base
 			{
-				result.Add("" + sqlPlayerAllField.Intelligence_Base);
+				result.Add(FormatNumber(sqlPlayerAllField.Intelligence_Base));
 			}
 			if(sqlPlayerAllField.Discipline != null) // Discipline
 			{
-				result.Add("" + sqlPlayerAllField.Discipline);
+				result.Add(FormatNumber(sqlPlayerAllField.Discipline));
 			}
 			if(sqlPlayerAllField.Discipline_Base != null) // Discipline_Base
 			{
-				result.Add("" + sqlPlayerAllField.Discipline_Base);
+				result.Add(FormatNumber(sqlPlayerAllField.Discipline_Base));
 			}
 			if(sqlPlayerAllField.Moral != null) // Moral
 			{
-				result.Add("" + sqlPlayerAllField.Moral);
+				result.Add(FormatNumber(sqlPlayerAllField.Moral));
 			}
 			if(sqlPlayerAllField.Playmaker != null) // Playmaker
 			{
-				result.Add("" + sqlPlayerAllField.Playmaker);
+				result.Add(FormatNumber(sqlPlayerAllField.Playmaker));
 			}
 			if(sqlPlayerAllField.Work_Ethic != null) // Work_Ethic
 			{
-				result.Add("" + sqlPlayerAllField.Work_Ethic);
+				result.Add(FormatNumber(sqlPlayerAllField.Work_Ethic));
 			}
 			if(sqlPlayerAllField.Life_Style != null) // Life_Style
 			{
-				result.Add("" + sqlPlayerAllField.Life_Style);
+				result.Add(FormatNumber(sqlPlayerAllField.Life_Style));
 			}
 			if(sqlPlayerAllField.Arm != null) // Arm
 			{
-				result.Add("" + sqlPlayerAllField.Arm);
+				result.Add(FormatNumber(sqlPlayerAllField.Arm));
 			}
 			if(sqlPlayerAllField.Arm_Base != null) // Arm_Base
 			{
-				result.Add("" + sqlPlayerAllField.Arm_Base);
+				result.Add(FormatNumber(sqlPlayerAllField.Arm_Base));
 			}
 			if(sqlPlayerAllField.Hand != null) // Hand
 			{
-				result.Add("" + sqlPlayerAllField.Hand);
+				result.Add(FormatNumber(sqlPlayerAllField.Hand));
 			}
 			if(sqlPlayerAllField.Hand_Base != null) // Hand_Base
 			{
-				result.Add("" + sqlPlayerAllField.Hand_Base);
+				result.Add(FormatNumber(sqlPlayerAllField.Hand_Base));
 			}
 			if(sqlPlayerAllField.Foot != null) // Foot
 			{
-				result.Add("" + sqlPlayerAllField.Foot);
+				result.Add(FormatNumber(sqlPlayerAllField.Foot));
 			}
 			if(sqlPlayerAllField.Foot_Base != null) // Foot_Base
 			{
-				result.Add("" + sqlPlayerAllField.Foot_Base);
+				result.Add(FormatNumber(sqlPlayerAllField.Foot_Base));
 			}
 			if(sqlPlayerAllField.Kick != null) // Kick
 			{
-				result.Add("" + sqlPlayerAllField.Kick);
+				result.Add(FormatNumber(sqlPlayerAllField.Kick));
 			}
 			if(sqlPlayerAllField.Kick_Base != null) // Kick_Base
 			{
-				result.Add("" + sqlPlayerAllField.Kick_Base);
+				result.Add(FormatNumber(sqlPlayerAllField.Kick_Base));
 			}
 			if(sqlPlayerAllField.Fame != null) // Fame
 			{
@@ -771,45 +782,45 @@ namespace Server.Sql.Table
 			result += ", " + Convert.ToInt32(sqlPlayer.Signed);
 			result += ", " + sqlPlayer.Number;
 			result += ", " + sqlPlayer.Year;
-			result += ", " + sqlPlayer.Height;
-			result += ", " + sqlPlayer.Weight;
-			result += ", " + sqlPlayer.Strenght;
-			result += ", " + sqlPlayer.Strenght_Base;
-			result += ", " + sqlPlayer.Strenght_Potential;
-			result += ", " + sqlPlayer.Speed;
-			result += ", " + sqlPlayer.Speed_Base;
-			result += ", " + sqlPlayer.Speed_Potential;
-			result += ", " + sqlPlayer.Acceleration;
-			result += ", " + sqlPlayer.Acceleration_Base;
-			result += ", " + sqlPlayer.Acceleration_Potential;
-			result += ", " + sqlPlayer.Agility;
-			result += ", " + sqlPlayer.Agility_Base;
-			result += ", " + sqlPlayer.Agility_Potential;
-			result += ", " + sqlPlayer.Jumping;
-			result += ", " + sqlPlayer.Jumping_Base;
-			result += ", " + sqlPlayer.Jumping_Potential;
-			result += ", " + sqlPlayer.Stamina;
-			result += ", " + sqlPlayer.Stamina_Base;
-			result += ", " + sqlPlayer.Stamina_Potential;
-			result += ", " + sqlPlayer.Resistance;
-			result += ", " + sqlPlayer.Coordination;
-			result += ", " + sqlPlayer.Coordination_Base;
-			result += ", " + sqlPlayer.Intelligence;
-			result += ", " + sqlPlayer.Intelligence_Base;
-			result += ", " + sqlPlayer.Discipline;
-			result += ", " + sqlPlayer.Discipline_Base;
-			result += ", " + sqlPlayer.Moral;
-			result += ", " + sqlPlayer.Playmaker;
-			result += ", " + sqlPlayer.Work_Ethic;
-			result += ", " + sqlPlayer.Life_Style;
-			result += ", " + sqlPlayer.Arm;
-			result += ", " + sqlPlayer.Arm_Base;
-			result += ", " + sqlPlayer.Hand;
-			result += ", " + sqlPlayer.Hand_Base;
-			result += ", " + sqlPlayer.Foot;
-			result += ", " + sqlPlayer.Foot_Base;
-			result += ", " + sqlPlayer.Kick;
-			result += ", " + sqlPlayer.Kick_Base;
+			result += ", " + FormatNumber(sqlPlayer.Height);
+			result += ", " + FormatNumber(sqlPlayer.Weight);
+			result += ", " + FormatNumber(sqlPlayer.Strenght);
+			result += ", " + FormatNumber(sqlPlayer.Strenght_Base);
+			result += ", " + FormatNumber(sqlPlayer.Strenght_Potential);
+			result += ", " + FormatNumber(sqlPlayer.Speed);
+			result += ", " + FormatNumber(sqlPlayer.Speed_Base);
+			result += ", " + FormatNumber(sqlPlayer.Speed_Potential);
+			result += ", " + FormatNumber(sqlPlayer.Acceleration);
+			result += ", " + FormatNumber(sqlPlayer.Acceleration_Base);
+			result += ", " + FormatNumber(sqlPlayer.Acceleration_Potential);
+			result += ", " + FormatNumber(sqlPlayer.Agility);
+			result += ", " + FormatNumber(sqlPlayer.Agility_Base);
+			result += ", " + FormatNumber(sqlPlayer.Agility_Potential);
+			result += ", " + FormatNumber(sqlPlayer.Jumping);
+			result += ", " + FormatNumber(sqlPlayer.Jumping_Base);
+			result += ", " + FormatNumber(sqlPlayer.Jumping_Potential);
+			result += ", " + FormatNumber(sqlPlayer.Stamina);
+			result += ", " + FormatNumber(sqlPlayer.Stamina_Base);
+			result += ", " + FormatNumber(sqlPlayer.Stamina_Potential);
+			result += ", " + FormatNumber(sqlPlayer.Resistance);
+			result += ", " + FormatNumber(sqlPlayer.Coordination);
+			result += ", " + FormatNumber(sqlPlayer.Coordination_Base);
+			result += ", " + FormatNumber(sqlPlayer.Intelligence);
+			result += ", " + FormatNumber(sqlPlayer.Intelligence_Base);
+			result += ", " + FormatNumber(sqlPlayer.Discipline);
+			result += ", " + FormatNumber(sqlPlayer.Discipline_Base);
+			result += ", " + FormatNumber(sqlPlayer.Moral);
+			result += ", " + FormatNumber(sqlPlayer.Playmaker);
+			result += ", " + FormatNumber(sqlPlayer.Work_Ethic);
+			result += ", " + FormatNumber(sqlPlayer.Life_Style);
+			result += ", " + FormatNumber(sqlPlayer.Arm);
+			result += ", " + FormatNumber(sqlPlayer.Arm_Base);
+			result += ", " + FormatNumber(sqlPlayer.Hand);
+			result += ", " + FormatNumber(sqlPlayer.Hand_Base);
+			result += ", " + FormatNumber(sqlPlayer.Foot);
+			result += ", " + FormatNumber(sqlPlayer.Foot_Base);
+			result += ", " + FormatNumber(sqlPlayer.Kick);
+			result += ", " + FormatNumber(sqlPlayer.Kick_Base);
 			result += ", " + sqlPlayer.Fame;
 			result += ", " + sqlPlayer.Loyalty;
 			result += ", " + sqlPlayer.Affinity;
@@ -894,159 +905,159 @@ namespace Server.Sql.Table
 			}
 			if(sqlPlayerAllField.Height != null) // Height
 			{
-				Value += ", Height = " + sqlPlayerAllField.Height;
+				Value += ", Height = " + FormatNumber(sqlPlayerAllField.Height);
 			}
 			if(sqlPlayerAllField.Weight != null) // Weight
 			{
-				Value += ", Weight = " + sqlPlayerAllField.Weight;
+				Value += ", Weight = " + FormatNumber(sqlPlayerAllField.Weight);
 			}
 			if(sqlPlayerAllField.Strenght != null) // Strenght
 			{
-				Value += ", Strenght = " + sqlPlayerAllField.Strenght;
+				Value += ", Strenght = " + FormatNumber(sqlPlayerAllField.Strenght);
 			}
 			if(sqlPlayerAllField.Strenght_Base != null) // Strenght_Base
 			{
-				Value += ", Strenght_Base = " + sqlPlayerAllField.Strenght_Base;
+				Value += ", Strenght_Base = " + FormatNumber(sqlPlayerAllField.Strenght_Base);
 			}
 			if(sqlPlayerAllField.Strenght_Potential != null) // Strenght_Potential
 			{
-				Value += ", Strenght_Potential = " + sqlPlayerAllField.Strenght_Potential;
+				Value += ", Strenght_Potential = " + FormatNumber(sqlPlayerAllField.Strenght_Potential);
 			}
 			if(sqlPlayerAllField.Speed != null) // Speed
 			{
-				Value += ", Speed = " + sqlPlayerAllField.Speed;
+				Value += ", Speed = " + FormatNumber(sqlPlayerAllField.Speed);
 			}
 			if(sqlPlayerAllField.Speed_Base != null) // Speed_Base
 			{
-				Value += ", Speed_Base = " + sqlPlayerAllField.Speed_Base;
+				Value += ", Speed_Base = " + FormatNumber(sqlPlayerAllField.Speed_Base);
 			}
 			if(sqlPlayerAllField.Speed_Potential != null) // Speed_Potential
 			{
-				Value += ", Speed_Potential = " + sqlPlayerAllField.Speed_Potential;
+				Value += ", Speed_Potential = " + FormatNumber(sqlPlayerAllField.Speed_Potential);
 			}
 			if(sqlPlayerAllField.Acceleration != null) // Acceleration
 			{
-				Value += ", Acceleration = " + sqlPlayerAllField.Acceleration;
+				Value += ", Acceleration = " + FormatNumber(sqlPlayerAllField.Acceleration);
 			}
 			if(sqlPlayerAllField.Acceleration_Base != null) // Acceleration_Base
 			{
-				Value += ", Acceleration_Base = " + sqlPlayerAllField.Acceleration_Base;
+				Value += ", Acceleration_Base = " + FormatNumber(sqlPlayerAllField.Acceleration_Base);
 			}
 			if(sqlPlayerAllField.Acceleration_Potential != null) // Acceleration_Potential
 			{
-				Value += ", Acceleration_Potential = " + sqlPlayerAllField.Acceleration_Potential;
+				Value += ", Acceleration_Potential = " + FormatNumber(sqlPlayerAllField.Acceleration_Potential);
 			}
 			if(sqlPlayerAllField.Agility != null) // Agility
 			{
-				Value += ", Agility = " + sqlPlayerAllField.Agility;
+				Value += ", Agility = " + FormatNumber(sqlPlayerAllField.Agility);
 			}
 			if(sqlPlayerAllField.Agility_Base != null) // Agility_Base
 			{
-				Value += ", Agility_Base = " + sqlPlayerAllField.Agility_Base;
+				Value += ", Agility_Base = " + FormatNumber(sqlPlayerAllField.Agility_Base);
 			}
 			if(sqlPlayerAllField.Agility_Potential != null) // Agility_Potential
 			{
-				Value += ", Agility_Potential = " + sqlPlayerAllField.Agility_Potential;
+				Value += ", Agility_Potential = " + FormatNumber(sqlPlayerAllField.Agility_Potential);
 			}
 			if(sqlPlayerAllField.Jumping != null) // Jumping
 			{
-				Value += ", Jumping = " + sqlPlayerAllField.Jumping;
+				Value += ", Jumping = " + FormatNumber(sqlPlayerAllField.Jumping);
 			}
 			if(sqlPlayerAllField.Jumping_Base != null) // Jumping_Base
 			{
-				Value += ", Jumping_Base = " + sqlPlayerAllField.Jumping_Base;
+				Value += ", Jumping_Base = " + FormatNumber(sqlPlayerAllField.Jumping_Base);
 			}
 			if(sqlPlayerAllField.Jumping_Potential != null) // Jumping_Potential
 			{
-				Value += ", Jumping_Potential = " + sqlPlayerAllField.Jumping_Potential;
+				Value += ", Jumping_Potential = " + FormatNumber(sqlPlayerAllField.Jumping_Potential);
 			}
 			if(sqlPlayerAllField.Stamina != null) // Stamina
 			{
-				Value += ", Stamina = " + sqlPlayerAllField.Stamina;
+				Value += ", Stamina = " + FormatNumber(sqlPlayerAllField.Stamina);
 			}
 			if(sqlPlayerAllField.Stamina_Base != null) // Stamina_Base
 			{
-				Value += ", Stamina_Base = " + sqlPlayerAllField.Stamina_Base;
+				Value += ", Stamina_Base = " + FormatNumber(sqlPlayerAllField.Stamina_Base);
 			}
 			if(sqlPlayerAllField.Stamina_Potential != null) // Stamina_Potential
 			{
-				Value += ", Stamina_Potential = " + sqlPlayerAllField.Stamina_Potential;
+				Value += ", Stamina_Potential = " + FormatNumber(sqlPlayerAllField.Stamina_Potential);
 			}
 			if(sqlPlayerAllField.Resistance != null) // Resistance
 			{
-				Value += ", Resistance = " + sqlPlayerAllField.Resistance;
+				Value += ", Resistance = " + FormatNumber(sqlPlayerAllField.Resistance);
 			}
 			if(sqlPlayerAllField.Coordination != null) // Coordination
 			{
-				Value += ", Coordination = " + sqlPlayerAllField.Coordination;
+				Value += ", Coordination = " + FormatNumber(sqlPlayerAllField.Coordination);
 			}
 			if(sqlPlayerAllField.Coordination_Base != null) // Coordination_Base
 			{
-				Value += ", Coordination_Base = " + sqlPlayerAllField.Coordination_Base;
+				Value += ", Coordination_Base = " + FormatNumber(sqlPlayerAllField.Coordination_Base);
 			}
 			if(sqlPlayerAllField.Intelligence != null) // Intelligence
 			{
-				Value += ", Intelligence = " + sqlPlayerAllField.Intelligence;
+				Value += ", Intelligence = " + FormatNumber(sqlPlayerAllField.Intelligence);
 			}
 			if(sqlPlayerAllField.Intelligence_Base != null) // Intelligence_Base
 			{
-				Value += ", Intelligence_Base = " + sqlPlayerAllField.Intelligence_Base;
+				Value += ", Intelligence_Base = " + FormatNumber(sqlPlayerAllField.Intelligence_Base);
 			}
 			if(sqlPlayerAllField.Discipline != null) // Discipline
 			{
-				Value += ", Discipline = " + sqlPlayerAllField.Discipline;
+				Value += ", Discipline = " + FormatNumber(sqlPlayerAllField.Discipline);
 			}
 			if(sqlPlayerAllField.Discipline_Base != null) // Discipline_Base
 			{
-				Value += ", Discipline_Base = " + sqlPlayerAllField.Discipline_Base;
+				Value += ", Discipline_Base = " + FormatNumber(sqlPlayerAllField.Discipline_Base);
 			}
 			if(sqlPlayerAllField.Moral != null) // Moral
 			{
-				Value += ", Moral = " + sqlPlayerAllField.Moral;
+				Value += ", Moral = " + FormatNumber(sqlPlayerAllField.Moral);
 			}
 			if(sqlPlayerAllField.Playmaker != null) // Playmaker
 			{
-				Value += ", Playmaker = " + sqlPlayerAllField.Playmaker;
+				Value += ", Playmaker = " + FormatNumber(sqlPlayerAllField.Playmaker);
 			}
 			if(sqlPlayerAllField.Work_Ethic != null) // Work_Ethic
 			{
-				Value += ", Work_Ethic = " + sqlPlayerAllField.Work_Ethic;
+				Value += ", Work_Ethic = " + FormatNumber(sqlPlayerAllField.Work_Ethic);
 			}
 			if(sqlPlayerAllField.Life_Style != null) // Life_Style
 			{
-				Value += ", Life_Style = " + sqlPlayerAllField.Life_Style;
+				Value += ", Life_Style = " + FormatNumber(sqlPlayerAllField.Life_Style);
 			}
 			if(sqlPlayerAllField.Arm != null) // Arm
 			{
-				Value += ", Arm = " + sqlPlayerAllField.Arm;
+				Value += ", Arm = " + FormatNumber(sqlPlayerAllField.Arm);
 			}
 			if(sqlPlayerAllField.Arm_Base != null) // Arm_Base
 			{
-				Value += ", Arm_Base = " + sqlPlayerAllField.Arm_Base;
+				Value += ", Arm_Base = " + FormatNumber(sqlPlayerAllField.Arm_Base);
 			}
 			if(sqlPlayerAllField.Hand != null) // Hand
 			{
-				Value += ", Hand = " + sqlPlayerAllField.Hand;
+				Value += ", Hand = " + FormatNumber(sqlPlayerAllField.Hand);
 			}
 			if(sqlPlayerAllField.Hand_Base != null) // Hand_Base
 			{
-				Value += ", Hand_Base = " + sqlPlayerAllField.Hand_Base;
+				Value += ", Hand_Base = " + FormatNumber(sqlPlayerAllField.Hand_Base);
 			}
 			if(sqlPlayerAllField.Foot != null) // Foot
 			{
-				Value += ", Foot = " + sqlPlayerAllField.Foot;
+				Value += ", Foot = " + FormatNumber(sqlPlayerAllField.Foot);
 			}
 			if(sqlPlayerAllField.Foot_Base != null) // Foot_Base
 			{
-				Value += ", Foot_Base = " + sqlPlayerAllField.Foot_Base;
+				Value += ", Foot_Base = " + FormatNumber(sqlPlayerAllField.Foot_Base);
 			}
 			if(sqlPlayerAllField.Kick != null) // Kick
 			{
-				Value += ", Kick = " + sqlPlayerAllField.Kick;
+				Value += ", Kick = " + FormatNumber(sqlPlayerAllField.Kick);
 			}
 			if(sqlPlayerAllField.Kick_Base != null) // Kick_Base
 			{
-				Value += ", Kick_Base = " + sqlPlayerAllField.Kick_Base;
+				Value += ", Kick_Base = " + FormatNumber(sqlPlayerAllField.Kick_Base);
 			}
 			if(sqlPlayerAllField.Fame != null) // Fame
 			{
@@ -1076,7 +1087,7 @@ namespace Server.Sql.Table
 			{
 				Value += ", WeekSuspension = " + sqlPlayerAllField.WeekSuspension;
 			}
-			// Position
+			if(sqlPlayerAllField.Position != default(long)) // Position
 			{
 				Value += ", Position = " + sqlPlayerAllField.Position;
 			}
@@ -1094,9 +1105,8 @@ namespace Server.Sql.Table
 			Value += " ";
 			// When the player has an Id, the leading comma is kept so the text can follow another
 			// assignment. When the Id is 0, the first character is cut off. For example, ", Name =
-			// \"A\" " becomes " Name = \"A\" ". When no pair at all was added, which cannot happen
-			// here because Position is always written, this would cut off the trailing space
-			// instead.
+			// \"A\" " becomes " Name = \"A\" ". When no pair at all was added, this cuts off the
+			// trailing space instead.
 			return sqlPlayerAllField.Id != default(ulong) ? Value : Value.Substring(1);
 		}
 
