@@ -134,6 +134,8 @@ namespace Server.Sql.Table
 
             // If the query threw, the reader stays null and the loop throws after the error is
             // logged.
+            try
+            {
             foreach (DbDataRecord record in dbDataReader)
                     {
                 // AVG returns NULL when no rows match, which reads as an empty string and falls
@@ -144,6 +146,11 @@ namespace Server.Sql.Table
                 }
             }
             return 0;
+            }
+            finally
+            {
+                if (dbDataReader != null) dbDataReader.Dispose();
+            }
         }
     }
 }
