@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Server.Sql.Object;
 using Server.Sql.Filter;
 using System;
+using System.Globalization;
 
 namespace Server.Sql.Table
 {
@@ -76,7 +77,7 @@ namespace Server.Sql.Table
             string strReturn            = " ";
             strReturn                   = strReturn + sqlPlayerInjury.IdPlayer;
             strReturn                   = strReturn + ", " + (byte)sqlPlayerInjury.TypeInjury;
-            strReturn                   = strReturn + ", " + sqlPlayerInjury.Duration;
+            strReturn                   = strReturn + ", " + Convert.ToString(sqlPlayerInjury.Duration, CultureInfo.InvariantCulture);
             strReturn                   = strReturn + ", " + Convert.ToInt32(sqlPlayerInjury.IsSerious);
             strReturn                   = strReturn + ", " + Convert.ToInt32(sqlPlayerInjury.TimeOff);
             strReturn                   = strReturn + ", " + sqlPlayerInjury.Day;
@@ -97,7 +98,7 @@ namespace Server.Sql.Table
             }
             if (sqlPlayerInjury.Duration.HasValue)
             {
-                strReturn = strReturn + ", Duration = " + (float)sqlPlayerInjury.Duration;
+                strReturn = strReturn + ", Duration = " + Convert.ToString(sqlPlayerInjury.Duration, CultureInfo.InvariantCulture);
             }
             if (sqlPlayerInjury.IsSerious.HasValue)
             {
