@@ -1,5 +1,6 @@
 using System;
 using System.Data.Common;
+using System.Globalization;
 using Server.Sql.Object;
 
 namespace Server.Sql.Table
@@ -51,7 +52,7 @@ namespace Server.Sql.Table
             string querry        = "" +
                                    "  " + sqlStatAction.IdStatPlayer;
             querry += ", " + sqlStatAction.IdTypeStat;
-            querry += ", " + sqlStatAction.Value;
+            querry += ", " + Convert.ToString(sqlStatAction.Value, CultureInfo.InvariantCulture);
             querry += ", " + sqlStatAction.IdStatGame;
             querry += ", " + sqlStatAction.Second;
             querry += " ";
@@ -73,7 +74,7 @@ namespace Server.Sql.Table
             }
             if (sqlStatAction.Value != null)
             {
-                querry += ", Value    = " + sqlStatAction.Value;
+                querry += ", Value    = " + Convert.ToString(sqlStatAction.Value, CultureInfo.InvariantCulture);
             }
             if (sqlStatAction.IdStatGame != null)
             {
