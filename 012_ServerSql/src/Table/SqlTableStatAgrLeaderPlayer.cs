@@ -120,9 +120,9 @@ namespace Server.Sql.Table
             }
             if (sqlStatAgrLeaderPlayer.League != null)
             {
-                // Here the enum is put into the text by its name, not its number, unlike TypeMatch
+                // Here the enum is put into the text by its number, like TypeMatch
                 // below and GetValue above.
-                values += ", League  = '" + sqlStatAgrLeaderPlayer.League + "'";
+                values += ", League  = '" + (int)sqlStatAgrLeaderPlayer.League.Value + "'";
             }
             if (sqlStatAgrLeaderPlayer.Total != null)
             {
@@ -134,7 +134,7 @@ namespace Server.Sql.Table
             }
             if (sqlStatAgrLeaderPlayer.TypeLeaderPlayer != null)
             {
-                values += ", TypeLeaderPlayer  = '" + sqlStatAgrLeaderPlayer.TypeLeaderPlayer + "'";
+                values += ", TypeLeaderPlayer  = '" + (int)sqlStatAgrLeaderPlayer.TypeLeaderPlayer.Value + "'";
             }
             if (sqlStatAgrLeaderPlayer.PlayerName != null)
             {
@@ -150,7 +150,7 @@ namespace Server.Sql.Table
             }
             if (sqlStatAgrLeaderPlayer.PlayerType != null)
             {
-                values += ", PlayerType  = '" + sqlStatAgrLeaderPlayer.PlayerType + "'";
+                values += ", PlayerType  = '" + (int)sqlStatAgrLeaderPlayer.PlayerType.Value + "'";
             }
             if (sqlStatAgrLeaderPlayer.TypeMatch != null)
             {
