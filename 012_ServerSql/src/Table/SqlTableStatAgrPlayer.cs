@@ -1,5 +1,6 @@
 using System;
 using System.Data.Common;
+using System.Globalization;
 using Server.Sql.Object;
 using Server.Sql.Tool.Stat;
 
@@ -70,7 +71,7 @@ namespace Server.Sql.Table
             // Single quotes inside the text are doubled so the value stays inside its quoted
             // literal, for example "it's" becomes "it''s".
             querry += ", '" + EscapeQuote(sqlStatAgrPlayer.RawStats) + "'";
-            querry += ", '" + sqlStatAgrPlayer.RankCriteria + "'";
+            querry += ", '" + Convert.ToString(sqlStatAgrPlayer.RankCriteria, CultureInfo.InvariantCulture) + "'";
             querry += ", '" + EscapeQuote(sqlStatAgrPlayer.RawStatsHeader) + "'";
             // This column is delimited by double quotes, so double quotes inside it are doubled
             // instead of single quotes.
@@ -110,7 +111,7 @@ namespace Server.Sql.Table
             }
             if (sqlStatAgrPlayer.RankCriteria != null)
             {
-                querry += ", RankCriteria  = '" + sqlStatAgrPlayer.RankCriteria + "'";
+                querry += ", RankCriteria  = '" + Convert.ToString(sqlStatAgrPlayer.RankCriteria, CultureInfo.InvariantCulture) + "'";
             }
             if (sqlStatAgrPlayer.RawStatsHeader != null)
             {
