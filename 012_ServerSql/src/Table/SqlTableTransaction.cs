@@ -131,12 +131,13 @@ namespace Server.Sql.Table
             // throws OverflowException instead of being read.
             transaction.Day = new ushort?(Convert.ToUInt16(Convert.ToByte(dbDataRecord[ordinal++])));
             transaction.ContractLength = Convert.ToUInt16(Convert.ToByte(dbDataRecord[ordinal++]));
-            transaction.Surname = (string) dbDataRecord[ordinal++];
-            transaction.Name = (string) dbDataRecord[ordinal++];
-            transaction.TeamName = (string) dbDataRecord[ordinal++];
+            transaction.Surname = dbDataRecord[ordinal++] as string;
+            transaction.Name = dbDataRecord[ordinal++] as string;
+            transaction.TeamName = dbDataRecord[ordinal++] as string;
             // The stored byte is cast straight to TypeLeague, so the column holds the enum's
             // numeric value.
-            transaction.TypeLeague = (TypeLeague) Convert.ToByte(dbDataRecord[ordinal++]);
+            transaction.TypeLeague = dbDataRecord.IsDBNull(ordinal) ? default(TypeLeague) : (TypeLeague) Convert.ToByte(dbDataRecord[ordinal]);
+            ordinal++;
             return transaction;
         }
 
