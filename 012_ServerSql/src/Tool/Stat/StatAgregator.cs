@@ -1161,10 +1161,10 @@ namespace Server.Sql.Tool.Stat
 
             HistoricChampionShipLeaders historicLeaders = new HistoricChampionShipLeaders();
             // The loop walks back from the season before the current one down to the world's start
-            // season; with a uint counter, a start season of 0 makes "i >= 0" always true and the
-            // counter wraps, and a current season equal to the start season adds no history at
+            // season; with a uint counter, the upper bound ends the loop once the counter wraps
+            // below 0, and a current season equal to the start season adds no history at
             // all.
-            for (uint i = task.Season - 1; i >= infoCurrent.StartSeason; i--)
+            for (uint i = task.Season - 1; i >= infoCurrent.StartSeason && i < task.Season; i--)
             {
                 SqlFilterChampionship filterChampionship = new SqlFilterChampionship() { League = task.TypeLeague, IdWorld = task.IdWorld, Season = i };
                 SqlDictionaryChampionship championshipDic = SqlQuery.Select<SqlTableChampionship, SqlDictionaryChampionship>(filterChampionship, _sqlHandler);
@@ -1223,14 +1223,15 @@ namespace Server.Sql.Tool.Stat
                 rank = 1;
                 foreach (RankLine line in statDic[ranckheader])
                 {
-                   // The lookup uses only player, league and season, so whatever row comes back
-                   // first is reused, no matter its group or match type.
+                   // The lookup uses player, league and season, and the first row of the same
+                   // group is reused, whatever its match type.
                    var statAgrPlayerDic = SqlQuery.Select<SqlTableStatAgrPlayer, SqlDictionaryStatAgrPlayer>(new SqlFilterStatAgrPlayer()
                     { IdPlayer = line.IdPlayer, League = league, Season = season }, this._sqlHandler);
+                   var sameGroupRows = statAgrPlayerDic.Data.Values.Where(item => item.StatGroup == ranckheader.StatGroup).ToList();
 
 
                    SqlStatAgrPlayer sqlStatPlayer;
-                   if (statAgrPlayerDic.Data.Count == 0)
+                   if (sameGroupRows.Count == 0)
                    {
                        sqlStatPlayer = new SqlStatAgrPlayer()
                        {
@@ -1244,7 +1245,7 @@ namespace Server.Sql.Tool.Stat
                    }
                    else
                    {
-                       sqlStatPlayer = statAgrPlayerDic.Data.Values.First();
+                       sqlStatPlayer = sameGroupRows.First();
                        sqlStatPlayer.ClearAllExceptId();
                    }
                    // With DoRank off, an existing row is still cleared and rewritten, yet its rank
