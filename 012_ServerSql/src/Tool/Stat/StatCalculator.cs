@@ -537,8 +537,8 @@ namespace Server.Sql.Tool.Stat {
 					list.Add(new PropertieDescriptor("CP %", Qb_PTC));
 					list.Add(new PropertieDescriptor("YDS", System.Math.Round(Qb_YDS, 0)));
 					// Qb_ATT is an int but Qb_YDS is a float, so the division is floating point;
-					// with no attempts it yields NaN or infinity instead of 0.
-					list.Add(new PropertieDescriptor("YDS/ATT", System.Math.Round(Qb_YDS / Qb_ATT, 0)));
+					// with no attempts it yields 0.
+					list.Add(new PropertieDescriptor("YDS/ATT", System.Math.Round(DivideSecure(Qb_YDS, Qb_ATT, 0), 0)));
 					list.Add(new PropertieDescriptor("TD/ATT", string.Format("{0}/{1}", Qb_TDS, Qb_ATT)));
 					list.Add(new PropertieDescriptor("TD %", Qb_PTDS));
 					list.Add(new PropertieDescriptor("INT", Qb_INT));
@@ -565,9 +565,8 @@ namespace Server.Sql.Tool.Stat {
 					List<PropertieDescriptor> list = new List<PropertieDescriptor>();
 					list.Add(new PropertieDescriptor("REC", TeWr_REC));
 					list.Add(new PropertieDescriptor("YDS", Math.Round(TeWr_YDS_REC, 0)));
-					// With no receptions this divides by zero in floating point, unlike TeWr_AVG
-					// which gives 0.
-					list.Add(new PropertieDescriptor("YDS/Rec", Math.Round(TeWr_YDS_REC / TeWr_REC, 1)));
+					// With no receptions this gives 0, like TeWr_AVG.
+					list.Add(new PropertieDescriptor("YDS/Rec", Math.Round(DivideSecure(TeWr_YDS_REC, TeWr_REC), 1)));
 					list.Add(new PropertieDescriptor("TD", TeWr_TDS));
 					list.Add(new PropertieDescriptor("Long", System.Math.Round(TeWr_YDS_REC_LG, 0)));
 					_Stat_Receiving = list;
@@ -584,7 +583,7 @@ namespace Server.Sql.Tool.Stat {
 				return new List<PropertieDescriptor>() {
 					new PropertieDescriptor("ATT", RbFbHb_CAR),
 					new PropertieDescriptor("YDS", Math.Round(RbFbHb_YDS, 0)),
-					new PropertieDescriptor("YDS/Att", Math.Round(RbFbHb_YDS / RbFbHb_CAR, 1)), 
+					new PropertieDescriptor("YDS/Att", Math.Round(DivideSecure(RbFbHb_YDS, RbFbHb_CAR), 1)), 
 					new PropertieDescriptor("Long", Math.Round(RbFbHb_YDS_LG, 0)), 
 					new PropertieDescriptor("TD", RbFbHb_TDS)
 				};
@@ -796,8 +795,10 @@ namespace Server.Sql.Tool.Stat {
 		/// </summary>
 		public float Qb_RTG { 
 			get {
-				// Each part uses the passer rating formula divided by Qb_ATT with no zero guard,
-				// so a player with no attempts gets NaN or infinity.
+				// Each part uses the passer rating formula divided by Qb_ATT; a player with no
+				// attempts gets 0.
+				if (Qb_ATT <= 0)
+					return 0;
 				var compPart = ((((float)Qb_COMP / (float)Qb_ATT) * 100) - 30) / 20;
 				var yardPart = ((Qb_YDS / Qb_ATT) - 3) * 0.25f;
 				var tdPart = ((float)Qb_TDS / (float)Qb_ATT) * 20;
