@@ -90,8 +90,8 @@ namespace Server.Sql.Tool.Stat
         }
 
         /// <summary>
-        /// Floats are converted with the current culture, which may write a comma as the decimal
-        /// mark; TryParse reads them back with the invariant culture.
+        /// Floats are converted with the invariant culture, the same culture TryParse uses to
+        /// read them back.
         /// </summary>
         public static String ConvertToRaw(List<float> offStat)
         {
@@ -101,7 +101,7 @@ namespace Server.Sql.Tool.Stat
             foreach(float item in offStat)
             {
                 float stat = (float)item;
-                rawOffStat += stat;
+                rawOffStat += stat.ToString(CultureInfo.InvariantCulture);
                 if (i != stop)
                     rawOffStat += StatSeparator;
                 i++;
