@@ -72,7 +72,7 @@ namespace Server.Sql.Table
             querry += ", " + playerGameKnowledge.IdGame;
             // Knowledge is capped at 99 before storage, so 120 is stored as 99. Knowledge must be
             // non-null here, or .Value throws.
-            querry += ", " + Math.Min(playerGameKnowledge.Knowledge.Value, 99);
+            querry += ", " + Math.Min(playerGameKnowledge.Knowledge.Value, 99).ToString(System.Globalization.CultureInfo.InvariantCulture);
             querry += " ";
             return querry;
         }
@@ -91,7 +91,7 @@ namespace Server.Sql.Table
             }
             if (playerGameKnowledge.Knowledge != null)
             {
-                querry += ", Knowledge = " + Math.Min(playerGameKnowledge.Knowledge.Value, 99);
+                querry += ", Knowledge = " + Math.Min(playerGameKnowledge.Knowledge.Value, 99).ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             querry += " ";
             return querry;

@@ -81,7 +81,7 @@ namespace Server.Sql.Table
             values = values + ", '" + EscapeSql(sqlStatAgrLeaderPlayer.TeamCity) + "'";
             values += ", '" + sqlStatAgrLeaderPlayer.Season + "'";
             values += ", '" + (int)sqlStatAgrLeaderPlayer.League.Value + "'";
-            values += ", '" + sqlStatAgrLeaderPlayer.Total + "'";
+            values += ", '" + System.Convert.ToString(sqlStatAgrLeaderPlayer.Total, System.Globalization.CultureInfo.InvariantCulture) + "'";
             values += ", '" + sqlStatAgrLeaderPlayer.Rank + "'";
             values += ", '" + (int)sqlStatAgrLeaderPlayer.TypeLeaderPlayer.Value + "'";
             values = values + ", '" + EscapeSql(sqlStatAgrLeaderPlayer.PlayerName) + "'";
@@ -126,7 +126,7 @@ namespace Server.Sql.Table
             }
             if (sqlStatAgrLeaderPlayer.Total != null)
             {
-                values += ", Total  = '" + sqlStatAgrLeaderPlayer.Total + "'";
+                values += ", Total  = '" + System.Convert.ToString(sqlStatAgrLeaderPlayer.Total, System.Globalization.CultureInfo.InvariantCulture) + "'";
             }
             if (sqlStatAgrLeaderPlayer.Rank != null)
             {

@@ -64,8 +64,8 @@ namespace Server.Sql.Table
 			retVal = "  "  + sqlObj.IdStatQuarter;
 			retVal += ", " + sqlObj.IdGameLocal;
 			retVal += ", " + sqlObj.IdGameVisitor;
-			retVal += ", " + sqlObj.ProgressionLocal;
-			retVal += ", " + sqlObj.ProgressionVisitor;
+			retVal += ", " + Convert.ToString(sqlObj.ProgressionLocal, System.Globalization.CultureInfo.InvariantCulture);
+			retVal += ", " + Convert.ToString(sqlObj.ProgressionVisitor, System.Globalization.CultureInfo.InvariantCulture);
 			retVal += " ";
 			return retVal;
 		}
@@ -86,9 +86,9 @@ namespace Server.Sql.Table
 			if (sqlObj.IdGameVisitor != null)
 				retVal += ", IdGameVisitor  = " + sqlObj.IdGameVisitor;
 			if (sqlObj.ProgressionLocal != null)
-				retVal += ", ProgressionLocal  = " + sqlObj.ProgressionLocal;
+				retVal += ", ProgressionLocal  = " + Convert.ToString(sqlObj.ProgressionLocal, System.Globalization.CultureInfo.InvariantCulture);
 			if (sqlObj.ProgressionVisitor != null)
-				retVal += ", ProgressionVisitor  = " + sqlObj.ProgressionVisitor;
+				retVal += ", ProgressionVisitor  = " + Convert.ToString(sqlObj.ProgressionVisitor, System.Globalization.CultureInfo.InvariantCulture);
 			retVal += " ";
 			return retVal;
 		}

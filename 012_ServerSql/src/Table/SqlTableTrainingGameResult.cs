@@ -123,8 +123,8 @@ namespace Server.Sql.Table
             // slot in the list.
             string query = " " + sqlTrainingGameResult.IdPlayer;
             query += ", " + sqlTrainingGameResult.IdGame;
-            query += ", " + sqlTrainingGameResult.Value;
-            query += ", " + sqlTrainingGameResult.RegisValue;
+            query += ", " + Convert.ToString(sqlTrainingGameResult.Value, System.Globalization.CultureInfo.InvariantCulture);
+            query += ", " + Convert.ToString(sqlTrainingGameResult.RegisValue, System.Globalization.CultureInfo.InvariantCulture);
             query += " ";
 
             return query;
@@ -146,9 +146,9 @@ namespace Server.Sql.Table
             if (sqlTrainingGameResult.IdGame.HasValue == true)
                 query += ", IdGame = " + sqlTrainingGameResult.IdGame;
             if (sqlTrainingGameResult.Value.HasValue == true)
-                query += ", Value = " + sqlTrainingGameResult.Value;
+                query += ", Value = " + Convert.ToString(sqlTrainingGameResult.Value, System.Globalization.CultureInfo.InvariantCulture);
             if (sqlTrainingGameResult.RegisValue.HasValue == true)
-                query += ", RegisValue = " + sqlTrainingGameResult.RegisValue;
+                query += ", RegisValue = " + Convert.ToString(sqlTrainingGameResult.RegisValue, System.Globalization.CultureInfo.InvariantCulture);
             query += " ";
 
             return query;

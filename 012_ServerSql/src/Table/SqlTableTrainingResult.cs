@@ -95,8 +95,8 @@ namespace Server.Sql.Table
             string strReturn = "";
             strReturn += " " + sqlTrainingResult.IdPlayer;
             strReturn += ", " + (byte)sqlTrainingResult.TypeTrainingResult;
-            strReturn += ", " + sqlTrainingResult.Value;
-            strReturn += ", " + sqlTrainingResult.RegisValue;
+            strReturn += ", " + Convert.ToString(sqlTrainingResult.Value, System.Globalization.CultureInfo.InvariantCulture);
+            strReturn += ", " + Convert.ToString(sqlTrainingResult.RegisValue, System.Globalization.CultureInfo.InvariantCulture);
             strReturn += " ";
 
             return (strReturn);
@@ -118,12 +118,12 @@ namespace Server.Sql.Table
             }
             if (sqlTrainingResult.Value.HasValue)
             {
-                strReturn += ", Value = " + sqlTrainingResult.Value;
+                strReturn += ", Value = " + Convert.ToString(sqlTrainingResult.Value, System.Globalization.CultureInfo.InvariantCulture);
             }
 
             if (sqlTrainingResult.RegisValue.HasValue)
             {
-                strReturn += ", RegisValue = " + sqlTrainingResult.RegisValue;
+                strReturn += ", RegisValue = " + Convert.ToString(sqlTrainingResult.RegisValue, System.Globalization.CultureInfo.InvariantCulture);
             }
             strReturn += " ";
 
