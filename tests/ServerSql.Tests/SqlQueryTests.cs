@@ -164,6 +164,35 @@ namespace ServerSql.Tests
         }
 
         [Fact]
+        public void Transaction_IsReadAfterItsPlayerIsDeleted()
+        {
+            var handler = new SqlHandler(_parameters);
+            Assert.True(handler.OpenConnection());
+            var transactions = new SqlTableTransaction(handler);
+            Assert.True(handler.SqlExecuteNonQuery("CREATE TABLE " + transactions.GetTableName() + " (ID INTEGER PRIMARY KEY AUTOINCREMENT, " + transactions.GetField() + ");"));
+            var team = new SqlTeam
+            {
+                Name = "Bears", City = "Chicago", Stadium = TypeStadium.Undefined, Latitude = TypeLatitude.Undefined, League = TypeLeague.PRO,
+                ColorPrimary = 7, ColorSecondary = 0, IdImageIcon = 0, IdImageMotif = 0, IdWorld = 1, IdOwner = 0,
+                StadiumName = "", IdDefaultTeam = 0, IdDefaultCity = 0, TypePlaybookAtt = 0, TypePlaybookDef = 0, TypeCoach = TypeCoach.Undefined
+            };
+            Assert.True(new SqlTableTeam(handler).Insert(team));
+            var player = NewPlayer("Retired", team.Id);
+            Assert.True(SqlQuery.Insert<SqlTablePlayer>(player, handler).Status);
+            Assert.True(transactions.Insert(new SqlTransaction { IdWorld = 1, IdTeam = (uint)team.Id, IdPlayer = player.Id, TypeTransaction = (ushort)TypeTransaction.CUT, Season = 2014, Day = 3 }));
+            Assert.True(SqlQuery.Delete<SqlTablePlayer>(player, handler).Status);
+
+            var read = SqlQuery.Select<SqlTableTransaction, SqlDictionaryTransaction>(new SqlFilter(), handler);
+            handler.TerminateConnection();
+
+            Assert.True(read.StatusInfoValue.Status);
+            var transaction = Assert.Single(read.DataList);
+            Assert.Equal(player.Id, transaction.IdPlayer);
+            Assert.Null(transaction.Surname);
+            Assert.Equal("Bears", transaction.TeamName);
+        }
+
+        [Fact]
         public void RolledBackTransaction_LeavesNoRow()
         {
             var handler = new SqlHandler(_parameters);
