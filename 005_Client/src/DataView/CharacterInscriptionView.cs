@@ -176,6 +176,7 @@ namespace Client.DataView
             {
                 _timeZone = value;
                 RaisePropertyChanged("FilterTimezone");
+                RaisePropertyChanged("FilteredWorlds");
                 RaisePropertyChanged("FilterdedTeams");
             }
         }
@@ -556,13 +557,14 @@ namespace Client.DataView
         }
 
         /// <summary>
-        /// A new request object is created on every call and given its own handler. The callback
-        /// stored here is the one the next completion reports to.
+        /// A new request object is created on every call and given its own handler; the earlier
+        /// one's handler is detached, so only the latest request reports to the stored callback.
         /// </summary>
         public void GetFullTeam(ulong id, SelectFullTeamCallBack statusCallback, ulong idWorld)
         {
             LoadingManager.Instance.StartWaiting();
             _statusCallback = statusCallback;
+            selectFullTeam.Completed -= SelectFullTeamCompleted;
             selectFullTeam = new SelectFullTeam();
             selectFullTeam.Completed += SelectFullTeamCompleted;
             selectFullTeam.DoWork(this, id, idWorld);
@@ -603,7 +605,9 @@ namespace Client.DataView
             {
                 var mem = new System.IO.MemoryStream(data);
                 var image = new BitmapImage();
+                image.BeginInit();
                 image.StreamSource = mem;
+                image.EndInit();
                 return image;
             }
             else

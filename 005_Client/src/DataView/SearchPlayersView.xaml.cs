@@ -222,6 +222,7 @@ namespace Client.DataView
         /// <param name="playerID"></param>
         public void SelectPlayerMatchupWithID(ulong playerID)
         {
+            selectPlayerMatchup.Completed -= SelectPlayerMatchupCompleted;
             selectPlayerMatchup = new SelectPlayer();
             selectPlayerMatchup.Completed += new EventHandler<SelectPlayerCompletedEventArgs>(SelectPlayerMatchupCompleted);
 
@@ -483,6 +484,7 @@ namespace Client.DataView
                     filPlayer.IdPlayerType = PlayerType1;
 
                 LoadingManager.Instance.StartWaiting();
+                selectPlayer.Completed -= SelectPlayerCompleted;
                 selectPlayer = new SelectPlayer();
                 selectPlayer.Completed += new EventHandler<SelectPlayerCompletedEventArgs>(SelectPlayerCompleted);
                 selectPlayer.DoWork(filPlayer, this);
@@ -503,6 +505,7 @@ namespace Client.DataView
                     filPlayer2.IdPlayerType = PlayerType1;
 
                 LoadingManager.Instance.StartWaiting();
+                selectPlayerTransferable.Completed -= _SelectPlayerTransferableCompleted;
                 selectPlayerTransferable = new SelectPlayerTransferable();
                 selectPlayerTransferable.Completed += new EventHandler<SelectPlayerTransferableCompletedEventArgs>(_SelectPlayerTransferableCompleted);
                 selectPlayerTransferable.DoWork(filPlayer2, this);
@@ -530,6 +533,8 @@ namespace Client.DataView
 
         private void onSelectPlayerTypeCountCompleted(object sender, GetPlayerTypeNumberCompletedEventArgs e)
         {
+            if (!DBError.CheckDBResult(e, this))
+                return;
             // Every position total except NT is copied here; totalNT keeps its initial 200.
             totalQB = e.Result.QB;
             totalHB = e.Result.HB;
@@ -579,9 +584,9 @@ namespace Client.DataView
                 }
 
                 // The argument picks which list the rows are mirrored into: 1 for Players (free
-                // agents), 2 for Players2 (transferable), 3 for neither (scouted). Both
-                // dictionaries are reset to the loaded state, so any changes not yet sent are
-                // dropped.
+                // agents), 2 for Players2 (transferable), 3 for neither (scouted). Any changes
+                // not yet sent are sent first, then both dictionaries are reset to the loaded
+                // state.
                 CopyListToModified(1);
 
                 LoadingManager.Instance.StopWaiting();
@@ -940,6 +945,9 @@ namespace Client.DataView
 
         private void CopyListToModified(int type)
         {
+            if (_AddRemoveTimer.IsEnabled)
+                SendAddRemoveFromShortList(this, EventArgs.Empty);
+
             ModifiedPlayersDictionary.Clear();
             SynchronizedPlayersDictionary.Clear();
 

@@ -29,6 +29,8 @@ namespace ShadowScheduler
             filterContract.IdWorld = sqlInfoCurrent.IdWorld;
 
             sqlHandler.OpenConnection();
+            try
+            {
             sqlHandler.StartTransaction();
             var result = true;
             filterContract.IsOffer = true;
@@ -90,7 +92,7 @@ namespace ShadowScheduler
                         // other teams are deleted.
                         if (contrat.IdTeam == seletectedListContract.IdTeam)
                         {
-                            seletectedListContract.IsOffer = false;
+                            contrat.IsOffer = false;
                             if (result)
                             {
                                 result = tableContract.Update(contrat);
@@ -145,6 +147,13 @@ namespace ShadowScheduler
                 sqlHandler.RollbackTransaction();
             sqlHandler.TerminateConnection();
             return result;
+            }
+            catch
+            {
+                // Closing the connection rolls back the open transaction.
+                sqlHandler.TerminateConnection();
+                throw;
+            }
         }
     }
 }

@@ -75,6 +75,8 @@ namespace ShadowScheduler
 
             // Everything from here to the final status update commits or rolls back together,
             // including the tasks queued on Monday.
+            try
+            {
             sqlHandler.StartTransaction();
             bool bSuccess = true;
             switch (sqlSchedulerTask.Day)
@@ -82,11 +84,12 @@ namespace ShadowScheduler
                 case TypeDay.Monday:
                     {
                         // Contract Ending, Release, generate new offers for primary and secondary, ...
+                        bool bRenewed = true;
                         if (bSuccess)
                         {
                             // The Monday queue below still runs when this fails; its inserts are
                             // discarded by the rollback at the end.
-                            bSuccess = ToolShadowManager.RenewContract(
+                            bRenewed = ToolShadowManager.RenewContract(
                                 sqlSchedulerTask.IdWorld,
                                 sqlSchedulerTask.Season,
                                 sqlSchedulerTask.TypeLeague,
@@ -138,6 +141,7 @@ namespace ShadowScheduler
 							if (!bSuccess)
 								break;
 						} // for
+						bSuccess = bSuccess && bRenewed;
                     }
                     break;
                 case TypeDay.Thursday:
@@ -240,6 +244,13 @@ namespace ShadowScheduler
             sqlHandler.TerminateConnection();
 
             return bSuccess;
+            }
+            catch
+            {
+                // Closing the connection rolls back the open transaction.
+                sqlHandler.TerminateConnection();
+                throw;
+            }
         }
     }
 }

@@ -58,6 +58,8 @@ namespace ShadowScheduler
                 sqlHandlerIn.TerminateConnection();
                 return false;
             }
+            try
+            {
             sqlHandlerIn.StartTransaction();
 
             bool result = true;
@@ -88,9 +90,9 @@ namespace ShadowScheduler
                             break;
                     }
                     
-                    // This overwrites the result of the inserts, so a failed insert is not seen
-                    // once training succeeds.
-                    result = ToolDB.Tools.ToolTraining.ProcessTraining(sqlSchedulerTask.Day, sqlSchedulerTask.IdWorld,
+                    // Training runs only if every insert succeeded, so a failed insert is kept.
+                    if (result)
+                        result = ToolDB.Tools.ToolTraining.ProcessTraining(sqlSchedulerTask.Day, sqlSchedulerTask.IdWorld,
                                                            sqlSchedulerTask.TypeLeague,
                                                            sqlHandlerIn);
                     break;
@@ -119,6 +121,13 @@ namespace ShadowScheduler
             sqlHandlerIn.TerminateConnection();
 
             return result;
+            }
+            catch
+            {
+                // Closing the connection rolls back the open transaction.
+                sqlHandlerIn.TerminateConnection();
+                throw;
+            }
         }
 
         

@@ -333,14 +333,14 @@ namespace SimulationServer.Simulation
             // Bonus points above 100 - Moral turn into whole motivation points, and the remainder
             // is kept. With Moral 60 the threshold is 40, so setting 95 adds 2 motivation and
             // stores 15.
-            set { if (value > 100 - Moral) Motivation += value / (int)(100 - Moral); _motivationBonus = value % (int)(100 - Moral); }
+            set { int threshold = (int)(100 - Moral); if (threshold == 0) { _motivationBonus = value; return; } if (value > 100 - Moral) Motivation += value / threshold; _motivationBonus = value % threshold; }
         }
         public int MotivationMalus
         {
             get { return _motivationMalus; }
             // The threshold is 100 - Moral but the divisor is Moral. With Moral 60, setting 130
             // removes 2 motivation (130 / 60) and stores 10 (130 % 60).
-            set { if (value > 100 - Moral) Motivation -= value / (int)Moral; _motivationMalus = value % (int)Moral; }
+            set { int divisor = (int)Moral; if (divisor == 0) { _motivationMalus = value; return; } if (value > 100 - Moral) Motivation -= value / divisor; _motivationMalus = value % divisor; }
         }
         public int NbGameOut { get; set; }
 

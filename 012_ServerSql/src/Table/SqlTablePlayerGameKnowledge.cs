@@ -72,7 +72,7 @@ namespace Server.Sql.Table
             querry += ", " + playerGameKnowledge.IdGame;
             // Knowledge is capped at 99 before storage, so 120 is stored as 99. Knowledge must be
             // non-null here, or .Value throws.
-            querry += ", " + Math.Min(playerGameKnowledge.Knowledge.Value, 99);
+            querry += ", " + Math.Min(playerGameKnowledge.Knowledge.Value, 99).ToString(System.Globalization.CultureInfo.InvariantCulture);
             querry += " ";
             return querry;
         }
@@ -91,7 +91,7 @@ namespace Server.Sql.Table
             }
             if (playerGameKnowledge.Knowledge != null)
             {
-                querry += ", Knowledge = " + Math.Min(playerGameKnowledge.Knowledge.Value, 99);
+                querry += ", Knowledge = " + Math.Min(playerGameKnowledge.Knowledge.Value, 99).ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             querry += " ";
             return querry;
@@ -134,6 +134,8 @@ namespace Server.Sql.Table
 
             // If the query threw, the reader stays null and the loop throws after the error is
             // logged.
+            try
+            {
             foreach (DbDataRecord record in dbDataReader)
                     {
                 // AVG returns NULL when no rows match, which reads as an empty string and falls
@@ -144,6 +146,11 @@ namespace Server.Sql.Table
                 }
             }
             return 0;
+            }
+            finally
+            {
+                if (dbDataReader != null) dbDataReader.Dispose();
+            }
         }
     }
 }

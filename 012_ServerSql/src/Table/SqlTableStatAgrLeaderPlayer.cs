@@ -81,7 +81,7 @@ namespace Server.Sql.Table
             values = values + ", '" + EscapeSql(sqlStatAgrLeaderPlayer.TeamCity) + "'";
             values += ", '" + sqlStatAgrLeaderPlayer.Season + "'";
             values += ", '" + (int)sqlStatAgrLeaderPlayer.League.Value + "'";
-            values += ", '" + sqlStatAgrLeaderPlayer.Total + "'";
+            values += ", '" + System.Convert.ToString(sqlStatAgrLeaderPlayer.Total, System.Globalization.CultureInfo.InvariantCulture) + "'";
             values += ", '" + sqlStatAgrLeaderPlayer.Rank + "'";
             values += ", '" + (int)sqlStatAgrLeaderPlayer.TypeLeaderPlayer.Value + "'";
             values = values + ", '" + EscapeSql(sqlStatAgrLeaderPlayer.PlayerName) + "'";
@@ -120,13 +120,13 @@ namespace Server.Sql.Table
             }
             if (sqlStatAgrLeaderPlayer.League != null)
             {
-                // Here the enum is put into the text by its name, not its number, unlike TypeMatch
+                // Here the enum is put into the text by its number, like TypeMatch
                 // below and GetValue above.
-                values += ", League  = '" + sqlStatAgrLeaderPlayer.League + "'";
+                values += ", League  = '" + (int)sqlStatAgrLeaderPlayer.League.Value + "'";
             }
             if (sqlStatAgrLeaderPlayer.Total != null)
             {
-                values += ", Total  = '" + sqlStatAgrLeaderPlayer.Total + "'";
+                values += ", Total  = '" + System.Convert.ToString(sqlStatAgrLeaderPlayer.Total, System.Globalization.CultureInfo.InvariantCulture) + "'";
             }
             if (sqlStatAgrLeaderPlayer.Rank != null)
             {
@@ -134,7 +134,7 @@ namespace Server.Sql.Table
             }
             if (sqlStatAgrLeaderPlayer.TypeLeaderPlayer != null)
             {
-                values += ", TypeLeaderPlayer  = '" + sqlStatAgrLeaderPlayer.TypeLeaderPlayer + "'";
+                values += ", TypeLeaderPlayer  = '" + (int)sqlStatAgrLeaderPlayer.TypeLeaderPlayer.Value + "'";
             }
             if (sqlStatAgrLeaderPlayer.PlayerName != null)
             {
@@ -150,7 +150,7 @@ namespace Server.Sql.Table
             }
             if (sqlStatAgrLeaderPlayer.PlayerType != null)
             {
-                values += ", PlayerType  = '" + sqlStatAgrLeaderPlayer.PlayerType + "'";
+                values += ", PlayerType  = '" + (int)sqlStatAgrLeaderPlayer.PlayerType.Value + "'";
             }
             if (sqlStatAgrLeaderPlayer.TypeMatch != null)
             {
