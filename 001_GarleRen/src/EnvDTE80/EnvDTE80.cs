@@ -44,7 +44,7 @@ namespace EnvDTE80
     [ComImport()]
     public interface Process2 : EnvDTE.Process
     {
-        new int ProcessID
+        int ProcessID
         {
             [DispId(100)]
             get;
