@@ -287,7 +287,7 @@ namespace GarleRen
 		{
 			// The legacy name holds the current one around "_Legacy", for example Texture_Legacy
 			// gives the registered Texture.
-			return GetType(((Object)legacyType).ToString().Replace("_Legacy", ""));
+			return GetType(legacyType.ToString().Replace("_Legacy", ""));
 		}
 
         /// <summary>

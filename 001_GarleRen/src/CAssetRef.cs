@@ -243,7 +243,7 @@ namespace GarleRen
         {
             if (obj == null) return false;
             CAssetRef c = obj as CAssetRef;
-            if ((CAssetRef)c == null) return false;
+            if (c == null) return false;
             // Delegates to the operator so Equals and == always agree.
             return this == c;
         }

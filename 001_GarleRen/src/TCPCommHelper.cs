@@ -141,7 +141,7 @@ namespace GarleRen
                 }
             }
 
-            return bIsIpPortAvailable; ;
+            return bIsIpPortAvailable;
         }
 
 
@@ -220,7 +220,7 @@ namespace GarleRen
                 ErrorHandler.LogError(err.ToString() + "\n" + ex.ToString());
             }
 
-            return err; ;
+            return err;
         }
 
 
@@ -318,7 +318,7 @@ namespace GarleRen
                 ErrorHandler.LogError("ReadValueFromStream " + ex.ToString());
             }
 
-            return err; ;
+            return err;
         }
 
 

@@ -118,7 +118,7 @@ namespace GarleRen.RPC
             // Scale always holds a Vec3, so this cast does not produce null.
             Vec3 s = this.Scale as Vec3;
 
-            return new RPCTransform(new Vec3(t.x, t.y, t.z), new Quat(r.x, r.y, r.z, r.w), new Vec3(s.x, s.y, s.z)); ;
+            return new RPCTransform(new Vec3(t.x, t.y, t.z), new Quat(r.x, r.y, r.z, r.w), new Vec3(s.x, s.y, s.z));
         }
 
         public override string ToString()

@@ -154,12 +154,12 @@ namespace FaceGenDLL.Src.Impl
             int destHeight = (int)( sourceHeight * nPercent );
 
             Bitmap b = new Bitmap( destWidth , destHeight );
-            Graphics g = Graphics.FromImage( (Image)b );
+            Graphics g = Graphics.FromImage( b );
             g.InterpolationMode = InterpolationMode.HighQualityBicubic;
 
             g.DrawImage( imgToResize , 0 , 0 , destWidth , destHeight );
             g.Dispose();
-            return (Image)b;
+            return b;
         }
 
         /// <summary>
