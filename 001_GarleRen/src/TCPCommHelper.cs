@@ -609,7 +609,7 @@ namespace GarleRen
                         }
                         else
                         {
-                            int iBytesToRead = (int)Math.Min(65536, iFileStreamSize - bytesRead);
+                            int iBytesToRead = (int)Math.Min(FILE_STERAM_PACKAGE_MAX_SIZE, iFileStreamSize - bytesRead);
 
                             Byte[] bufferData = new byte[FILE_STERAM_PACKAGE_MAX_SIZE];
                             rc = _clientCo.NetStream.Read(bufferData, 0, iBytesToRead);
