@@ -13,7 +13,7 @@ namespace GarleRen
 {
     public class TcpCommHelper
     {
-        const int FILE_STERAM_PACKAGE_MAX_SIZE = 65536;
+        const int FILE_STREAM_PACKAGE_MAX_SIZE = 65536;
 
         public static int READ_WRITE_STREAM_TIMEOUT = 0;
 
@@ -246,7 +246,7 @@ namespace GarleRen
 
                 if (err == ErrorCode.NO_ERROR)
                 {
-                    int chunkSize = Math.Min(iStringSize, FILE_STERAM_PACKAGE_MAX_SIZE);
+                    int chunkSize = Math.Min(iStringSize, FILE_STREAM_PACKAGE_MAX_SIZE);
                     MemoryStream readStream = new MemoryStream(chunkSize);
                     Byte[] readBuffer = new byte[chunkSize];
                     int bytesReaded = 0;
@@ -536,8 +536,8 @@ namespace GarleRen
                     long totalBytesSent = 0;
                     do
                     {
-                        Byte[] bufferData = new byte[FILE_STERAM_PACKAGE_MAX_SIZE];
-                        iBytesRead = fsFile.Read(bufferData, 0, FILE_STERAM_PACKAGE_MAX_SIZE);   // note : different of ReadFileStream !!
+                        Byte[] bufferData = new byte[FILE_STREAM_PACKAGE_MAX_SIZE];
+                        iBytesRead = fsFile.Read(bufferData, 0, FILE_STREAM_PACKAGE_MAX_SIZE);   // note : different of ReadFileStream !!
 
                         if (iBytesRead > 0)
                         {
@@ -605,13 +605,13 @@ namespace GarleRen
                                 ErrorHandler.LogError("Read file stream failed !");
                                 break;
                             }
-                            fileStream = new MemoryStream((int)Math.Min(iFileStreamSize, FILE_STERAM_PACKAGE_MAX_SIZE));
+                            fileStream = new MemoryStream((int)Math.Min(iFileStreamSize, FILE_STREAM_PACKAGE_MAX_SIZE));
                         }
                         else
                         {
-                            int iBytesToRead = (int)Math.Min(FILE_STERAM_PACKAGE_MAX_SIZE, iFileStreamSize - bytesRead);
+                            int iBytesToRead = (int)Math.Min(FILE_STREAM_PACKAGE_MAX_SIZE, iFileStreamSize - bytesRead);
 
-                            Byte[] bufferData = new byte[FILE_STERAM_PACKAGE_MAX_SIZE];
+                            Byte[] bufferData = new byte[FILE_STREAM_PACKAGE_MAX_SIZE];
                             rc = _clientCo.NetStream.Read(bufferData, 0, iBytesToRead);
 
                             if (rc <= 0 || rc + bytesRead > iFileStreamSize)
