@@ -55,7 +55,7 @@ namespace FaceGenDLL.Src
         /// <summary>
         /// Prints text only when output is null; otherwise it does nothing.
         /// </summary>
-        public static void tv( object output , string text )
+        public static void printIfNull( object output , string text )
         {
             if( output == null )
             {
