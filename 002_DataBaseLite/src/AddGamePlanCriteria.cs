@@ -22,30 +22,30 @@ namespace DataBaseLite
         {
             add
             {
-                EventHandler<AddGamePlanCriteriaCompletedEventArgs> eventHandler2;
+                EventHandler<AddGamePlanCriteriaCompletedEventArgs> comparand;
                 EventHandler<AddGamePlanCriteriaCompletedEventArgs> addGamePlanCriteriaOperationCompleted = this.AddGamePlanCriteriaOperationCompleted;
                 do
                 {
-                    eventHandler2 = addGamePlanCriteriaOperationCompleted;
-                    EventHandler<AddGamePlanCriteriaCompletedEventArgs> handler3 = (EventHandler<AddGamePlanCriteriaCompletedEventArgs>) Delegate.Combine(eventHandler2, value);
+                    comparand = addGamePlanCriteriaOperationCompleted;
+                    EventHandler<AddGamePlanCriteriaCompletedEventArgs> updated = (EventHandler<AddGamePlanCriteriaCompletedEventArgs>) Delegate.Combine(comparand, value);
                     // Compare-and-swap retry keeps concurrent subscriptions from overwriting each
                     // other.
-                    addGamePlanCriteriaOperationCompleted = Interlocked.CompareExchange<EventHandler<AddGamePlanCriteriaCompletedEventArgs>>(ref this.AddGamePlanCriteriaOperationCompleted, handler3, eventHandler2);
+                    addGamePlanCriteriaOperationCompleted = Interlocked.CompareExchange<EventHandler<AddGamePlanCriteriaCompletedEventArgs>>(ref this.AddGamePlanCriteriaOperationCompleted, updated, comparand);
                 }
-                while (addGamePlanCriteriaOperationCompleted != eventHandler2);
+                while (addGamePlanCriteriaOperationCompleted != comparand);
             }
             remove
             {
-                EventHandler<AddGamePlanCriteriaCompletedEventArgs> eventHandler2;
+                EventHandler<AddGamePlanCriteriaCompletedEventArgs> comparand;
                 EventHandler<AddGamePlanCriteriaCompletedEventArgs> addGamePlanCriteriaOperationCompleted = this.AddGamePlanCriteriaOperationCompleted;
                 do
                 {
-                    eventHandler2 = addGamePlanCriteriaOperationCompleted;
-                    EventHandler<AddGamePlanCriteriaCompletedEventArgs> handler3 = (EventHandler<AddGamePlanCriteriaCompletedEventArgs>)Delegate.Remove(eventHandler2, value);
+                    comparand = addGamePlanCriteriaOperationCompleted;
+                    EventHandler<AddGamePlanCriteriaCompletedEventArgs> updated = (EventHandler<AddGamePlanCriteriaCompletedEventArgs>)Delegate.Remove(comparand, value);
                     // Same retry for removal.
-                    addGamePlanCriteriaOperationCompleted = Interlocked.CompareExchange<EventHandler<AddGamePlanCriteriaCompletedEventArgs>>(ref this.AddGamePlanCriteriaOperationCompleted, handler3, eventHandler2);
+                    addGamePlanCriteriaOperationCompleted = Interlocked.CompareExchange<EventHandler<AddGamePlanCriteriaCompletedEventArgs>>(ref this.AddGamePlanCriteriaOperationCompleted, updated, comparand);
                 }
-                while (addGamePlanCriteriaOperationCompleted != eventHandler2);
+                while (addGamePlanCriteriaOperationCompleted != comparand);
             }
         }
 

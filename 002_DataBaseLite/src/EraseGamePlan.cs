@@ -21,30 +21,30 @@ namespace DataBaseLite
         {
             add
             {
-                EventHandler<EraseGamePlanCompletedEventArgs> eventHandler2;
+                EventHandler<EraseGamePlanCompletedEventArgs> comparand;
                 EventHandler<EraseGamePlanCompletedEventArgs> eraseGamePlanOperationCompleted = this.EraseGamePlanOperationCompleted;
                 do
                 {
-                    eventHandler2 = eraseGamePlanOperationCompleted;
-                    EventHandler<EraseGamePlanCompletedEventArgs> handler3 = (EventHandler<EraseGamePlanCompletedEventArgs>)Delegate.Combine(eventHandler2, value);
+                    comparand = eraseGamePlanOperationCompleted;
+                    EventHandler<EraseGamePlanCompletedEventArgs> updated = (EventHandler<EraseGamePlanCompletedEventArgs>)Delegate.Combine(comparand, value);
                     // Retries until the new handler list is swapped in without losing a concurrent
                     // change.
-                    eraseGamePlanOperationCompleted = Interlocked.CompareExchange<EventHandler<EraseGamePlanCompletedEventArgs>>(ref this.EraseGamePlanOperationCompleted, handler3, eventHandler2);
+                    eraseGamePlanOperationCompleted = Interlocked.CompareExchange<EventHandler<EraseGamePlanCompletedEventArgs>>(ref this.EraseGamePlanOperationCompleted, updated, comparand);
                 }
-                while (eraseGamePlanOperationCompleted != eventHandler2);
+                while (eraseGamePlanOperationCompleted != comparand);
             }
             remove
             {
-                EventHandler<EraseGamePlanCompletedEventArgs> eventHandler2;
+                EventHandler<EraseGamePlanCompletedEventArgs> comparand;
                 EventHandler<EraseGamePlanCompletedEventArgs> eraseGamePlanOperationCompleted = this.EraseGamePlanOperationCompleted;
                 do
                 {
-                    eventHandler2 = eraseGamePlanOperationCompleted;
-                    EventHandler<EraseGamePlanCompletedEventArgs> handler3 = (EventHandler<EraseGamePlanCompletedEventArgs>)Delegate.Remove(eventHandler2, value);
+                    comparand = eraseGamePlanOperationCompleted;
+                    EventHandler<EraseGamePlanCompletedEventArgs> updated = (EventHandler<EraseGamePlanCompletedEventArgs>)Delegate.Remove(comparand, value);
                     // Same retry for removal.
-                    eraseGamePlanOperationCompleted = Interlocked.CompareExchange<EventHandler<EraseGamePlanCompletedEventArgs>>(ref this.EraseGamePlanOperationCompleted, handler3, eventHandler2);
+                    eraseGamePlanOperationCompleted = Interlocked.CompareExchange<EventHandler<EraseGamePlanCompletedEventArgs>>(ref this.EraseGamePlanOperationCompleted, updated, comparand);
                 }
-                while (eraseGamePlanOperationCompleted != eventHandler2);
+                while (eraseGamePlanOperationCompleted != comparand);
             }
         }
 

@@ -19,30 +19,30 @@ namespace DataBaseLite
         {
             add
             {
-                EventHandler<SelectBonusAssitantCompletedEventArgs> eventHandler2;
+                EventHandler<SelectBonusAssitantCompletedEventArgs> comparand;
                 EventHandler<SelectBonusAssitantCompletedEventArgs> selectBonusAssitantOperationCompleted = this.SelectBonusAssitantOperationCompleted;
                 do
                 {
-                    eventHandler2 = selectBonusAssitantOperationCompleted;
-                    EventHandler<SelectBonusAssitantCompletedEventArgs> handler3 = (EventHandler<SelectBonusAssitantCompletedEventArgs>) Delegate.Combine(eventHandler2, value);
+                    comparand = selectBonusAssitantOperationCompleted;
+                    EventHandler<SelectBonusAssitantCompletedEventArgs> updated = (EventHandler<SelectBonusAssitantCompletedEventArgs>) Delegate.Combine(comparand, value);
                     // Lock-free add: the loop repeats if another thread replaced the list after it
                     // was read.
-                    selectBonusAssitantOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusAssitantCompletedEventArgs>>(ref this.SelectBonusAssitantOperationCompleted, handler3, eventHandler2);
+                    selectBonusAssitantOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusAssitantCompletedEventArgs>>(ref this.SelectBonusAssitantOperationCompleted, updated, comparand);
                 }
-                while (selectBonusAssitantOperationCompleted != eventHandler2);
+                while (selectBonusAssitantOperationCompleted != comparand);
             }
             remove
             {
-                EventHandler<SelectBonusAssitantCompletedEventArgs> eventHandler2;
+                EventHandler<SelectBonusAssitantCompletedEventArgs> comparand;
                 EventHandler<SelectBonusAssitantCompletedEventArgs> selectBonusAssitantOperationCompleted = this.SelectBonusAssitantOperationCompleted;
                 do
                 {
-                    eventHandler2 = selectBonusAssitantOperationCompleted;
-                    EventHandler<SelectBonusAssitantCompletedEventArgs> handler3 = (EventHandler<SelectBonusAssitantCompletedEventArgs>) Delegate.Remove(eventHandler2, value);
+                    comparand = selectBonusAssitantOperationCompleted;
+                    EventHandler<SelectBonusAssitantCompletedEventArgs> updated = (EventHandler<SelectBonusAssitantCompletedEventArgs>) Delegate.Remove(comparand, value);
                     // Lock-free remove with the same retry rule.
-                    selectBonusAssitantOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusAssitantCompletedEventArgs>>(ref this.SelectBonusAssitantOperationCompleted, handler3, eventHandler2);
+                    selectBonusAssitantOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusAssitantCompletedEventArgs>>(ref this.SelectBonusAssitantOperationCompleted, updated, comparand);
                 }
-                while (selectBonusAssitantOperationCompleted != eventHandler2);
+                while (selectBonusAssitantOperationCompleted != comparand);
             }
         }
 

@@ -19,30 +19,30 @@ namespace DataBaseLite
         {
             add
             {
-                EventHandler<SelectBonusGMCompletedEventArgs> eventHandler2;
+                EventHandler<SelectBonusGMCompletedEventArgs> comparand;
                 EventHandler<SelectBonusGMCompletedEventArgs> selectBonusGMOperationCompleted = this.SelectBonusGMOperationCompleted;
                 do
                 {
-                    eventHandler2 = selectBonusGMOperationCompleted;
-                    EventHandler<SelectBonusGMCompletedEventArgs> handler3 = (EventHandler<SelectBonusGMCompletedEventArgs>) Delegate.Combine(eventHandler2, value);
+                    comparand = selectBonusGMOperationCompleted;
+                    EventHandler<SelectBonusGMCompletedEventArgs> updated = (EventHandler<SelectBonusGMCompletedEventArgs>) Delegate.Combine(comparand, value);
                     // Compare-and-swap loop: retried whenever another thread changed the handler
                     // list meanwhile.
-                    selectBonusGMOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusGMCompletedEventArgs>>(ref this.SelectBonusGMOperationCompleted, handler3, eventHandler2);
+                    selectBonusGMOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusGMCompletedEventArgs>>(ref this.SelectBonusGMOperationCompleted, updated, comparand);
                 }
-                while (selectBonusGMOperationCompleted != eventHandler2);
+                while (selectBonusGMOperationCompleted != comparand);
             }
             remove
             {
-                EventHandler<SelectBonusGMCompletedEventArgs> eventHandler2;
+                EventHandler<SelectBonusGMCompletedEventArgs> comparand;
                 EventHandler<SelectBonusGMCompletedEventArgs> selectBonusGMOperationCompleted = this.SelectBonusGMOperationCompleted;
                 do
                 {
-                    eventHandler2 = selectBonusGMOperationCompleted;
-                    EventHandler<SelectBonusGMCompletedEventArgs> handler3 = (EventHandler<SelectBonusGMCompletedEventArgs>) Delegate.Remove(eventHandler2, value);
+                    comparand = selectBonusGMOperationCompleted;
+                    EventHandler<SelectBonusGMCompletedEventArgs> updated = (EventHandler<SelectBonusGMCompletedEventArgs>) Delegate.Remove(comparand, value);
                     // Same retry loop for removal.
-                    selectBonusGMOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusGMCompletedEventArgs>>(ref this.SelectBonusGMOperationCompleted, handler3, eventHandler2);
+                    selectBonusGMOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusGMCompletedEventArgs>>(ref this.SelectBonusGMOperationCompleted, updated, comparand);
                 }
-                while (selectBonusGMOperationCompleted != eventHandler2);
+                while (selectBonusGMOperationCompleted != comparand);
             }
         }
 

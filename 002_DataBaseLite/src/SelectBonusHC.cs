@@ -19,30 +19,30 @@ namespace DataBaseLite
         {
             add
             {
-                EventHandler<SelectBonusHCCompletedEventArgs> eventHandler2;
+                EventHandler<SelectBonusHCCompletedEventArgs> comparand;
                 EventHandler<SelectBonusHCCompletedEventArgs> selectBonusHCOperationCompleted = this.SelectBonusHCOperationCompleted;
                 do
                 {
-                    eventHandler2 = selectBonusHCOperationCompleted;
-                    EventHandler<SelectBonusHCCompletedEventArgs> handler3 = (EventHandler<SelectBonusHCCompletedEventArgs>) Delegate.Combine(eventHandler2, value);
+                    comparand = selectBonusHCOperationCompleted;
+                    EventHandler<SelectBonusHCCompletedEventArgs> updated = (EventHandler<SelectBonusHCCompletedEventArgs>) Delegate.Combine(comparand, value);
                     // Retries until the swap succeeds against an unchanged list, so concurrent
                     // subscribers are all kept.
-                    selectBonusHCOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusHCCompletedEventArgs>>(ref this.SelectBonusHCOperationCompleted, handler3, eventHandler2);
+                    selectBonusHCOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusHCCompletedEventArgs>>(ref this.SelectBonusHCOperationCompleted, updated, comparand);
                 }
-                while (selectBonusHCOperationCompleted != eventHandler2);
+                while (selectBonusHCOperationCompleted != comparand);
             }
             remove
             {
-                EventHandler<SelectBonusHCCompletedEventArgs> eventHandler2;
+                EventHandler<SelectBonusHCCompletedEventArgs> comparand;
                 EventHandler<SelectBonusHCCompletedEventArgs> selectBonusHCOperationCompleted = this.SelectBonusHCOperationCompleted;
                 do
                 {
-                    eventHandler2 = selectBonusHCOperationCompleted;
-                    EventHandler<SelectBonusHCCompletedEventArgs> handler3 = (EventHandler<SelectBonusHCCompletedEventArgs>) Delegate.Remove(eventHandler2, value);
+                    comparand = selectBonusHCOperationCompleted;
+                    EventHandler<SelectBonusHCCompletedEventArgs> updated = (EventHandler<SelectBonusHCCompletedEventArgs>) Delegate.Remove(comparand, value);
                     // Removal uses the same retry so no concurrent change is dropped.
-                    selectBonusHCOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusHCCompletedEventArgs>>(ref this.SelectBonusHCOperationCompleted, handler3, eventHandler2);
+                    selectBonusHCOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectBonusHCCompletedEventArgs>>(ref this.SelectBonusHCOperationCompleted, updated, comparand);
                 }
-                while (selectBonusHCOperationCompleted != eventHandler2);
+                while (selectBonusHCOperationCompleted != comparand);
             }
         }
 

@@ -21,30 +21,30 @@ namespace DataBaseLite
         {
             add
             {
-                EventHandler<SelectPlayerFaceCompletedEventArgs> eventHandler2;
+                EventHandler<SelectPlayerFaceCompletedEventArgs> comparand;
                 EventHandler<SelectPlayerFaceCompletedEventArgs> selectPlayerFaceOperationCompleted = this.SelectPlayerFaceOperationCompleted;
                 do
                 {
-                    eventHandler2 = selectPlayerFaceOperationCompleted;
-                    EventHandler<SelectPlayerFaceCompletedEventArgs> handler3 = (EventHandler<SelectPlayerFaceCompletedEventArgs>) Delegate.Combine(eventHandler2, value);
+                    comparand = selectPlayerFaceOperationCompleted;
+                    EventHandler<SelectPlayerFaceCompletedEventArgs> updated = (EventHandler<SelectPlayerFaceCompletedEventArgs>) Delegate.Combine(comparand, value);
                     // Retries until the combined list is swapped in without a concurrent change
                     // being overwritten.
-                    selectPlayerFaceOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectPlayerFaceCompletedEventArgs>>(ref this.SelectPlayerFaceOperationCompleted, handler3, eventHandler2);
+                    selectPlayerFaceOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectPlayerFaceCompletedEventArgs>>(ref this.SelectPlayerFaceOperationCompleted, updated, comparand);
                 }
-                while (selectPlayerFaceOperationCompleted != eventHandler2);
+                while (selectPlayerFaceOperationCompleted != comparand);
             }
             remove
             {
-                EventHandler<SelectPlayerFaceCompletedEventArgs> eventHandler2;
+                EventHandler<SelectPlayerFaceCompletedEventArgs> comparand;
                 EventHandler<SelectPlayerFaceCompletedEventArgs> selectPlayerFaceOperationCompleted = this.SelectPlayerFaceOperationCompleted;
                 do
                 {
-                    eventHandler2 = selectPlayerFaceOperationCompleted;
-                    EventHandler<SelectPlayerFaceCompletedEventArgs> handler3 = (EventHandler<SelectPlayerFaceCompletedEventArgs>) Delegate.Remove(eventHandler2, value);
+                    comparand = selectPlayerFaceOperationCompleted;
+                    EventHandler<SelectPlayerFaceCompletedEventArgs> updated = (EventHandler<SelectPlayerFaceCompletedEventArgs>) Delegate.Remove(comparand, value);
                     // Retries removal the same way so concurrent unsubscribes are not lost.
-                    selectPlayerFaceOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectPlayerFaceCompletedEventArgs>>(ref this.SelectPlayerFaceOperationCompleted, handler3, eventHandler2);
+                    selectPlayerFaceOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectPlayerFaceCompletedEventArgs>>(ref this.SelectPlayerFaceOperationCompleted, updated, comparand);
                 }
-                while (selectPlayerFaceOperationCompleted != eventHandler2);
+                while (selectPlayerFaceOperationCompleted != comparand);
             }
         }
 

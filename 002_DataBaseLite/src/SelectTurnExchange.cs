@@ -20,30 +20,30 @@ namespace DataBaseLite
         {
             add
             {
-                EventHandler<SelectTurnExchangeCompletedEventArgs> eventHandler2;
+                EventHandler<SelectTurnExchangeCompletedEventArgs> comparand;
                 EventHandler<SelectTurnExchangeCompletedEventArgs> selectTurnExchangeOperationCompleted = this.SelectTurnExchangeOperationCompleted;
                 do
                 {
-                    eventHandler2 = selectTurnExchangeOperationCompleted;
-                    EventHandler<SelectTurnExchangeCompletedEventArgs> handler3 = (EventHandler<SelectTurnExchangeCompletedEventArgs>) Delegate.Combine(eventHandler2, value);
+                    comparand = selectTurnExchangeOperationCompleted;
+                    EventHandler<SelectTurnExchangeCompletedEventArgs> updated = (EventHandler<SelectTurnExchangeCompletedEventArgs>) Delegate.Combine(comparand, value);
                     // Lock-free subscribe: if another thread changed the list since it was read,
                     // the swap fails and the loop retries with the newer list.
-                    selectTurnExchangeOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectTurnExchangeCompletedEventArgs>>(ref this.SelectTurnExchangeOperationCompleted, handler3, eventHandler2);
+                    selectTurnExchangeOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectTurnExchangeCompletedEventArgs>>(ref this.SelectTurnExchangeOperationCompleted, updated, comparand);
                 }
-                while (selectTurnExchangeOperationCompleted != eventHandler2);
+                while (selectTurnExchangeOperationCompleted != comparand);
             }
             remove
             {
-                EventHandler<SelectTurnExchangeCompletedEventArgs> eventHandler2;
+                EventHandler<SelectTurnExchangeCompletedEventArgs> comparand;
                 EventHandler<SelectTurnExchangeCompletedEventArgs> selectTurnExchangeOperationCompleted = this.SelectTurnExchangeOperationCompleted;
                 do
                 {
-                    eventHandler2 = selectTurnExchangeOperationCompleted;
-                    EventHandler<SelectTurnExchangeCompletedEventArgs> handler3 = (EventHandler<SelectTurnExchangeCompletedEventArgs>) Delegate.Remove(eventHandler2, value);
+                    comparand = selectTurnExchangeOperationCompleted;
+                    EventHandler<SelectTurnExchangeCompletedEventArgs> updated = (EventHandler<SelectTurnExchangeCompletedEventArgs>) Delegate.Remove(comparand, value);
                     // Same retry loop as add, so a concurrent unsubscribe is never lost.
-                    selectTurnExchangeOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectTurnExchangeCompletedEventArgs>>(ref this.SelectTurnExchangeOperationCompleted, handler3, eventHandler2);
+                    selectTurnExchangeOperationCompleted = Interlocked.CompareExchange<EventHandler<SelectTurnExchangeCompletedEventArgs>>(ref this.SelectTurnExchangeOperationCompleted, updated, comparand);
                 }
-                while (selectTurnExchangeOperationCompleted != eventHandler2);
+                while (selectTurnExchangeOperationCompleted != comparand);
             }
         }
 
