@@ -1539,7 +1539,7 @@ namespace DataBaseLite
             return SqlQuery.Select<SqlTableFormation, SqlDictionaryFormation>(filter, DBConfig.DBConfig.ConnectionParameters);
         }
 
-        #region CrappyShit
+        #region Match Modifiers
         [OperationContract]
         public SqlDictionaryInfoPlayerMatchModifier SelectInfoPlayerMatchModifier(SqlFilterInfoPlayerMatchModifier filter)
         {
