@@ -33,20 +33,20 @@ namespace ShadowScheduler
             Program.Logger.LogInfo("Start Draft on : world =" + idWorld + " season =" + season);
             // True when this method owns the connection, so it must open, commit, roll back and
             // close it itself.
-            bool onlyTostart = false;
+            bool ownsConnection = false;
             if (sqlHandler == null)
             {
                 sqlHandler = new SqlHandler(Program.SqlConnectionParameters);
-                onlyTostart = true;
+                ownsConnection = true;
             }
             bool hr = true;
-            if (onlyTostart)
+            if (ownsConnection)
             {
                 sqlHandler.OpenConnection();
             }
             _scheduler = new DraftScheduler(idWorld, season, typeLeague, toLap);
             _scheduler.Init(sqlHandler);
-            if (onlyTostart)
+            if (ownsConnection)
             {
                 sqlHandler.StartTransaction();
             }
@@ -62,7 +62,7 @@ namespace ShadowScheduler
                     break;
                 // Commits after each round only on an owned connection, so finished rounds stay
                 // saved even if a later round fails.
-                if (onlyTostart)
+                if (ownsConnection)
                 {
                     sqlHandler.CommitTransaction();
                     sqlHandler.StartTransaction();
@@ -165,7 +165,7 @@ namespace ShadowScheduler
 
             // A caller-supplied handler is left open with its transaction untouched for the caller
             // to finish.
-            if (onlyTostart)
+            if (ownsConnection)
             {
                 if (!hr)
                 {
