@@ -50,7 +50,7 @@ namespace ShadowScheduler
 
                 listContractForPlayer.Add(sqlContract);
             }
-            SqlContract seletectedListContract;
+            SqlContract selectedContract;
             DateTime endGwTime;
             SqlPlayer newPlayer;
             var contracts1 = dicContEqualPlayer.Keys;
@@ -59,14 +59,14 @@ namespace ShadowScheduler
                 // The placeholder starts with a bonus of 0 and no team. An offer replaces it only
                 // with a strictly higher bonus, so when bonuses tie the first offer seen wins. If
                 // no offer has a positive bonus, the team check below skips the player.
-                seletectedListContract = new SqlContract();
-                seletectedListContract.SigningBonus = 0;
+                selectedContract = new SqlContract();
+                selectedContract.SigningBonus = 0;
                 endGwTime = DateTime.MaxValue;
 
                 foreach (var lst in dicContEqualPlayer[n])
                 {
-                    if (lst.SigningBonus > seletectedListContract.SigningBonus)
-                        seletectedListContract = lst;
+                    if (lst.SigningBonus > selectedContract.SigningBonus)
+                        selectedContract = lst;
 
                     // The earliest deadline among a player's offers decides when bidding on that
                     // player closes.
@@ -75,11 +75,11 @@ namespace ShadowScheduler
                 }
                 var currentTime = sqlInfoCurrent.Date.Value;
                 if (endGwTime <= currentTime
-                    && seletectedListContract.IdTeam != 0 && seletectedListContract.IdTeam != null)
+                    && selectedContract.IdTeam != 0 && selectedContract.IdTeam != null)
                 {
                     //Contrat valider <= Date actuelle
                     newPlayer = new SqlPlayer(n);
-                    newPlayer.IdTeam = seletectedListContract.IdTeam;
+                    newPlayer.IdTeam = selectedContract.IdTeam;
                     newPlayer.Signed = true;
                     newPlayer.Number = 0;
                     
@@ -90,7 +90,7 @@ namespace ShadowScheduler
                     {
                         // Every offer from the winning team is kept and recorded. Offers from
                         // other teams are deleted.
-                        if (contrat.IdTeam == seletectedListContract.IdTeam)
+                        if (contrat.IdTeam == selectedContract.IdTeam)
                         {
                             contrat.IsOffer = false;
                             if (result)
