@@ -52,7 +52,7 @@ namespace ToolDB.Tools
             SqlDictionaryTeam listTeam = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(filterTeam, sqlHandler);
             int numTeamLast = listTeam.Data.Count;
             ulong[] teamTable = new ulong[numTeamLast];
-            Random tool = Rand.GetNewRandom();
+            Random random = Rand.GetNewRandom();
 
             if (firstDraft)
             {
@@ -63,7 +63,7 @@ namespace ToolDB.Tools
                 while (--i >= 0)
                 {
                     // Next(Count) draws uniformly from every remaining slot.
-                    int pos = tool.Next(listPosition.Count);
+                    int pos = random.Next(listPosition.Count);
                     // Slots are filled in reverse team order; each pick removes its slot, so every
                     // team gets exactly one distinct position.
                     teamTable[listPosition[pos]] = listTeam.DataList[(int)i].Id;
@@ -188,8 +188,8 @@ namespace ToolDB.Tools
             sqlNews.Week = TypeDay.Thursday;
             // Random.Next's upper bound is exclusive, so this gives 1 to 3 and the next gives 1 or
             // 2.
-            sqlNews.Data = tool.Next(1, 4).ToString();
-            sqlNews.Data += "/" + tool.Next(1, 3).ToString();
+            sqlNews.Data = random.Next(1, 4).ToString();
+            sqlNews.Data += "/" + random.Next(1, 3).ToString();
             if (typeLeague == TypeLeague.PRO)
             {
                 // The first two and last two picks of round one are named, looked up by team id in
