@@ -106,7 +106,7 @@ namespace Tool.Player
         /// </summary>
         public static void GetPlayersAverage<T>(Dictionary<Player_Type, List<PlayerAverage>> playersAverageByType, Dictionary<Player_Type, List<PlayerAverage>> playersAverageByTypeOnlyDev, List<T> sqlPlayers, Dictionary<Player_Type, RosterProperties> playerTypeAndRosterProperties) where T : SqlPlayer
         {
-            List<PlayerAverage> tmpList = new List<PlayerAverage>(), tmpList2 = new List<PlayerAverage>();
+            List<PlayerAverage> mainList = new List<PlayerAverage>(), devList = new List<PlayerAverage>();
 
             foreach (T tmplayer in sqlPlayers)
             {
@@ -115,11 +115,11 @@ namespace Tool.Player
                 playerAvg.sqlPlayer = sqlPlayer;
                 playerAvg.average = GetAverage(sqlPlayer);
 
-                var tmpp = sqlPlayer as SqlPlayerJoin;
-                if (tmpp != null && tmpp.GetJoin<SqlContract>() != null)
+                var playerJoin = sqlPlayer as SqlPlayerJoin;
+                if (playerJoin != null && playerJoin.GetJoin<SqlContract>() != null)
                 {
                     // An average of 0 gives an infinite or NaN ratio.
-                    playerAvg.salaryRatio = tmpp.GetJoin<SqlContract>().AnnualSalary.Value / playerAvg.average;
+                    playerAvg.salaryRatio = playerJoin.GetJoin<SqlContract>().AnnualSalary.Value / playerAvg.average;
 
                     if (playersAverageByTypeOnlyDev != null)
                     {
@@ -127,18 +127,18 @@ namespace Tool.Player
                         {
                             // Contracts paid at or below the type's substitute salary go into the
                             // dev list; all others go into the main list.
-                            if (tmpp.GetJoin<SqlContract>().AnnualSalary <= playerTypeAndRosterProperties[sqlPlayer.PlayerType].SalarySubstitute)
+                            if (playerJoin.GetJoin<SqlContract>().AnnualSalary <= playerTypeAndRosterProperties[sqlPlayer.PlayerType].SalarySubstitute)
                             {
-                                tmpList2.Add(playerAvg);
+                                devList.Add(playerAvg);
                             }
                             else
                             {
-                                tmpList.Add(playerAvg);
+                                mainList.Add(playerAvg);
                             }
                         }
                         else
                         {
-                            tmpList.Add(playerAvg);
+                            mainList.Add(playerAvg);
                         }
                     }
                 }
@@ -147,18 +147,18 @@ namespace Tool.Player
                     playerAvg.salaryRatio = -1.0f;
                 }
                 // Every player not already placed in a list above goes into the main list.
-                if (tmpp == null || tmpp.GetJoin<SqlContract>() == null || playersAverageByTypeOnlyDev == null)
+                if (playerJoin == null || playerJoin.GetJoin<SqlContract>() == null || playersAverageByTypeOnlyDev == null)
                 {
-                    tmpList.Add(playerAvg);
+                    mainList.Add(playerAvg);
                 }
             }
 
             for (Player_Type type = Player_Type.QB; type <= Player_Type.P; ++type)
             {
-                playersAverageByType.Add(type, tmpList.Where(pa => pa.sqlPlayer.IdPlayerType.Value == type).OrderByDescending(pa => pa.average).ToList());
+                playersAverageByType.Add(type, mainList.Where(pa => pa.sqlPlayer.IdPlayerType.Value == type).OrderByDescending(pa => pa.average).ToList());
                 if (playersAverageByTypeOnlyDev != null)
                 {
-                    playersAverageByTypeOnlyDev.Add(type, tmpList2.Where(pa => pa.sqlPlayer.IdPlayerType.Value == type).OrderByDescending(pa => pa.average).ToList());
+                    playersAverageByTypeOnlyDev.Add(type, devList.Where(pa => pa.sqlPlayer.IdPlayerType.Value == type).OrderByDescending(pa => pa.average).ToList());
                 }
             }
         }
