@@ -72,7 +72,7 @@ namespace ShadowScheduler
         new NamedPipeServerStream("ClientSchedulerPipe", PipeDirection.InOut, 3);
         private static Logger logger = null;
 
-        private static void BecauseEnvironementVariablesSucks()
+        private static void UseDotAsDecimalSeparator()
         {
             try
             {
@@ -388,7 +388,7 @@ namespace ShadowScheduler
 
             // The culture must be set before ReadConfig so that any numbers parsed or formatted
             // after it on this thread use '.' as the decimal separator.
-            BecauseEnvironementVariablesSucks();
+            UseDotAsDecimalSeparator();
             ReadConfig();
 
             if (args.Length == 1)
