@@ -113,10 +113,10 @@ namespace SimulationServer.PlaybookDefinition
 
                 //Return the game that fit better
                 List<ulong> listGameBoth = GetListGameBoth(listIdGame, listGameFit);
-                List<ulong> listGameJones = GetListGameBest(listGameBoth, iReceiverCount);
-                if (listGameJones.Count > 0)
+                List<ulong> listGameBest = GetListGameBest(listGameBoth, iReceiverCount);
+                if (listGameBest.Count > 0)
                 {
-                    idGame = listGameJones[_random.RandClamped(listGameJones.Count)];
+                    idGame = listGameBest[_random.RandClamped(listGameBest.Count)];
                 }
             }
 
@@ -274,7 +274,7 @@ namespace SimulationServer.PlaybookDefinition
             {
                 return listGameSource;
             }
-            List<ulong> listGameJones = new List<ulong>();
+            List<ulong> listGameReceiver = new List<ulong>();
             int[] tabDiff = new int[] { 0, 1, -1, 2, -2, 3, -3, 4, -4, 5, -5 };
             foreach (int iDiff in tabDiff)
             {
@@ -286,19 +286,19 @@ namespace SimulationServer.PlaybookDefinition
                     {
                         if (listGame.Contains(item))
                         {
-                            listGameJones.Add(item);
+                            listGameReceiver.Add(item);
                         }
                     }
                 }
-                if (listGameJones.Count > 0)
+                if (listGameReceiver.Count > 0)
                     break;
             }
-            if (listGameJones.Count == 0)
+            if (listGameReceiver.Count == 0)
             {
                 return listGameSource;
             }
 
-            return listGameJones;
+            return listGameReceiver;
         }
         /// <summary>
         /// Keeps the order of listSpecific; the result is empty when the team owns no play of that
