@@ -165,8 +165,8 @@ namespace SimulationServer.Simulation
                     if (FieldGoalSuccessed(dataLogic, distance, distanceMax) == false)
                     {
                         // On rentre ni entre la barre et les poteaux
-                        GoalPost laPosteTeamFive = _match.GetOpponentGoalPost(dataLogic.Player);
-                        Point3D to2 = laPosteTeamFive.uprightRight;
+                        GoalPost opponentGoalPost = _match.GetOpponentGoalPost(dataLogic.Player);
+                        Point3D to2 = opponentGoalPost.uprightRight;
                         diff = to2 - dataLogic.Player.BodyData.Position;
                     }
                     else
