@@ -28,7 +28,7 @@ namespace SimulationServer.FootUSDebug
 		{
         }
 
-        public static void Text(string text, bool isSimuRutureRunning)
+        public static void Text(string text, bool isFuturSimulationRunning)
         {
         }
 
@@ -48,7 +48,7 @@ namespace SimulationServer.FootUSDebug
         {
         }
 
-        public static void PrintPlayerSpeedVariation(PlayerBodyFSMData data, bool isSimuRutureRunning)
+        public static void PrintPlayerSpeedVariation(PlayerBodyFSMData data, bool isFuturSimulationRunning)
         {
         }
 
