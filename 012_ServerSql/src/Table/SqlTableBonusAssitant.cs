@@ -88,10 +88,10 @@ namespace Server.Sql.Table
         {
             return new SqlBonusAssitant()
             {
-                Id = (Byte)Convert.ToByte(dbDataRecord[0]),
+                Id = Convert.ToByte(dbDataRecord[0]),
                 Constant = (String)dbDataRecord[1],
-                Value = (Byte)Convert.ToByte(dbDataRecord[2]),
-                IdTypeBonusHC = (Byte)Convert.ToByte(dbDataRecord[3]),
+                Value = Convert.ToByte(dbDataRecord[2]),
+                IdTypeBonusHC = Convert.ToByte(dbDataRecord[3]),
             };
         }
 

@@ -116,7 +116,7 @@ namespace Server.Sql.Table
             sqlGameOffensivePlan.TypePosition = (TypePosition) Convert.ToByte(dbDataRecord[index++]);
 
             sqlGameOffensivePlan.TypeFormation = (TypeFormation) Convert.ToByte(dbDataRecord[index++]);
-            sqlGameOffensivePlan.IdTeam = (ulong)Convert.ToUInt64(dbDataRecord[index++]);
+            sqlGameOffensivePlan.IdTeam = Convert.ToUInt64(dbDataRecord[index++]);
 
             sqlGameOffensivePlan.TypeGamePlan = (TypeGamePlan) Convert.ToByte(dbDataRecord[index++]);
             sqlGameOffensivePlan.Name = (string) dbDataRecord[index++];

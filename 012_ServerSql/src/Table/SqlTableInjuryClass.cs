@@ -54,12 +54,12 @@ namespace Server.Sql.Table
             int index = 0;
             // Id receives TypeInjury.ID and Class receives TableInjuryClass.ID, following the
             // SELECT order. Values above 255 throw OverflowException.
-            sqlInjuryClass.Id = (Byte)Convert.ToByte(dbDataRecord[index++]);
-            sqlInjuryClass.Class = (Byte)Convert.ToByte(dbDataRecord[index++]);
-            sqlInjuryClass.DurationLevel1 = (Byte)Convert.ToByte(dbDataRecord[index++]);
-            sqlInjuryClass.DurationLevel2 = (Byte)Convert.ToByte(dbDataRecord[index++]);
-            sqlInjuryClass.MalusLevel1 = (Byte)Convert.ToByte(dbDataRecord[index++]);
-            sqlInjuryClass.MalusLevel2 = (Byte)Convert.ToByte(dbDataRecord[index++]);
+            sqlInjuryClass.Id = Convert.ToByte(dbDataRecord[index++]);
+            sqlInjuryClass.Class = Convert.ToByte(dbDataRecord[index++]);
+            sqlInjuryClass.DurationLevel1 = Convert.ToByte(dbDataRecord[index++]);
+            sqlInjuryClass.DurationLevel2 = Convert.ToByte(dbDataRecord[index++]);
+            sqlInjuryClass.MalusLevel1 = Convert.ToByte(dbDataRecord[index++]);
+            sqlInjuryClass.MalusLevel2 = Convert.ToByte(dbDataRecord[index++]);
             
             return sqlInjuryClass;
         }

@@ -85,8 +85,8 @@ namespace Server.Sql.Table
             SqlMailRecipient sqlMailRecipient = new SqlMailRecipient();
             int index = 0;
             sqlMailRecipient.Id = Convert.ToUInt64(dbDataRecord[index++]);
-            sqlMailRecipient.IdMail = (UInt64)Convert.ToUInt64(dbDataRecord[index++]);
-            sqlMailRecipient.IdToTeam = (UInt64)Convert.ToUInt64(dbDataRecord[index++]);
+            sqlMailRecipient.IdMail = Convert.ToUInt64(dbDataRecord[index++]);
+            sqlMailRecipient.IdToTeam = Convert.ToUInt64(dbDataRecord[index++]);
             sqlMailRecipient.Recept = Convert.ToBoolean(dbDataRecord[index++]);
             return sqlMailRecipient;
         }
