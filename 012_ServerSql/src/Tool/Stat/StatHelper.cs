@@ -100,8 +100,7 @@ namespace Server.Sql.Tool.Stat
             int i =1;
             foreach(float item in offStat)
             {
-                float stat = (float)item;
-                rawOffStat += stat.ToString(CultureInfo.InvariantCulture);
+                rawOffStat += item.ToString(CultureInfo.InvariantCulture);
                 if (i != stop)
                     rawOffStat += StatSeparator;
                 i++;
@@ -142,7 +141,7 @@ namespace Server.Sql.Tool.Stat
         {
             float result = 0f;
             if (float.TryParse(toParse, NumberStyles.Any, CultureInfo.InvariantCulture.NumberFormat, out result) == true)
-                return (float)result;
+                return result;
             else
                 return 0f;
             
