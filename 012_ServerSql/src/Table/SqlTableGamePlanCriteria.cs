@@ -54,17 +54,17 @@ namespace Server.Sql.Table
         /// </summary>
         protected override string GetValue(SqlObject sqlObject)
         {
-            var    sqlGameOffensivePlan = sqlObject as SqlGamePlanCriteria;
+            var    sqlGamePlanCriteria = sqlObject as SqlGamePlanCriteria;
             string querry               = "" + 
-                                          " " + (byte) sqlGameOffensivePlan.TypeAttempt;
-            querry += ", " + (byte) sqlGameOffensivePlan.TypeClock;
-            querry += ", " + (byte) sqlGameOffensivePlan.TypeYardToCover;
-            querry += ", " + (byte) sqlGameOffensivePlan.TypeScore;
-            querry += ", " + (byte) sqlGameOffensivePlan.TypePosition;
-            querry += ", " + (byte) sqlGameOffensivePlan.TypeFormation;
-            querry += ", " + sqlGameOffensivePlan.IdTeam;
-            querry += ", " + (byte) sqlGameOffensivePlan.TypeGamePlan;
-            querry += ",'" + EscapeQuote(sqlGameOffensivePlan.Name) + "'";
+                                          " " + (byte) sqlGamePlanCriteria.TypeAttempt;
+            querry += ", " + (byte) sqlGamePlanCriteria.TypeClock;
+            querry += ", " + (byte) sqlGamePlanCriteria.TypeYardToCover;
+            querry += ", " + (byte) sqlGamePlanCriteria.TypeScore;
+            querry += ", " + (byte) sqlGamePlanCriteria.TypePosition;
+            querry += ", " + (byte) sqlGamePlanCriteria.TypeFormation;
+            querry += ", " + sqlGamePlanCriteria.IdTeam;
+            querry += ", " + (byte) sqlGamePlanCriteria.TypeGamePlan;
+            querry += ",'" + EscapeQuote(sqlGamePlanCriteria.Name) + "'";
             querry += " ";
             return querry;
         }
@@ -74,26 +74,26 @@ namespace Server.Sql.Table
         /// </summary>
         protected override string GetFieldValue(SqlObject sqlObject)
         {
-            var    sqlGameOffensivePlan = sqlObject as SqlGamePlanCriteria;
+            var    sqlGamePlanCriteria = sqlObject as SqlGamePlanCriteria;
             string querry               = "" 
                                           ;
 
-                querry += ", TypeAttempt = '" + (byte) sqlGameOffensivePlan.TypeAttempt + "'";
+                querry += ", TypeAttempt = '" + (byte) sqlGamePlanCriteria.TypeAttempt + "'";
 
-                querry += ", TypeClock = '" + (byte) sqlGameOffensivePlan.TypeClock + "'";
+                querry += ", TypeClock = '" + (byte) sqlGamePlanCriteria.TypeClock + "'";
 
-                querry += ", TypeYardToCover = '" + (byte) sqlGameOffensivePlan.TypeYardToCover + "'";
+                querry += ", TypeYardToCover = '" + (byte) sqlGamePlanCriteria.TypeYardToCover + "'";
 
-                querry += ", TypeScore = '" + (byte) sqlGameOffensivePlan.TypeScore + "'";
+                querry += ", TypeScore = '" + (byte) sqlGamePlanCriteria.TypeScore + "'";
 
-                querry += ", TypePosition = '" + (byte) sqlGameOffensivePlan.TypePosition + "'";
+                querry += ", TypePosition = '" + (byte) sqlGamePlanCriteria.TypePosition + "'";
 
-                querry += ", TypeFormation = '" + (byte) sqlGameOffensivePlan.TypeFormation + "'";
+                querry += ", TypeFormation = '" + (byte) sqlGamePlanCriteria.TypeFormation + "'";
 
-                querry += ", IdTeam = '" + sqlGameOffensivePlan.IdTeam + "'";
+                querry += ", IdTeam = '" + sqlGamePlanCriteria.IdTeam + "'";
 
-                querry += ", TypeGamePlan = '" + (byte) sqlGameOffensivePlan.TypeGamePlan + "'";
-                querry += ", Name ='" + EscapeQuote(sqlGameOffensivePlan.Name) + "'";
+                querry += ", TypeGamePlan = '" + (byte) sqlGamePlanCriteria.TypeGamePlan + "'";
+                querry += ", Name ='" + EscapeQuote(sqlGamePlanCriteria.Name) + "'";
             return querry;
         }
 
@@ -102,25 +102,25 @@ namespace Server.Sql.Table
         /// </summary>
         public override SqlObject BindRecord(DbDataRecord dbDataRecord)
         {
-            var sqlGameOffensivePlan = new SqlGamePlanCriteria();
+            var sqlGamePlanCriteria = new SqlGamePlanCriteria();
             int index                = 0;
-                sqlGameOffensivePlan.Id = Convert.ToUInt64(dbDataRecord[index++]);
-            sqlGameOffensivePlan.TypeAttempt = (TypeAttempt) Convert.ToByte(dbDataRecord[index++]);
+                sqlGamePlanCriteria.Id = Convert.ToUInt64(dbDataRecord[index++]);
+            sqlGamePlanCriteria.TypeAttempt = (TypeAttempt) Convert.ToByte(dbDataRecord[index++]);
 
-            sqlGameOffensivePlan.TypeClock = (TypeClock) Convert.ToByte(dbDataRecord[index++]);
+            sqlGamePlanCriteria.TypeClock = (TypeClock) Convert.ToByte(dbDataRecord[index++]);
 
-            sqlGameOffensivePlan.TypeYardToCover = (TypeYardToCover) Convert.ToByte(dbDataRecord[index++]);
+            sqlGamePlanCriteria.TypeYardToCover = (TypeYardToCover) Convert.ToByte(dbDataRecord[index++]);
 
-            sqlGameOffensivePlan.TypeScore = (TypeScore) Convert.ToByte(dbDataRecord[index++]);
+            sqlGamePlanCriteria.TypeScore = (TypeScore) Convert.ToByte(dbDataRecord[index++]);
 
-            sqlGameOffensivePlan.TypePosition = (TypePosition) Convert.ToByte(dbDataRecord[index++]);
+            sqlGamePlanCriteria.TypePosition = (TypePosition) Convert.ToByte(dbDataRecord[index++]);
 
-            sqlGameOffensivePlan.TypeFormation = (TypeFormation) Convert.ToByte(dbDataRecord[index++]);
-            sqlGameOffensivePlan.IdTeam = Convert.ToUInt64(dbDataRecord[index++]);
+            sqlGamePlanCriteria.TypeFormation = (TypeFormation) Convert.ToByte(dbDataRecord[index++]);
+            sqlGamePlanCriteria.IdTeam = Convert.ToUInt64(dbDataRecord[index++]);
 
-            sqlGameOffensivePlan.TypeGamePlan = (TypeGamePlan) Convert.ToByte(dbDataRecord[index++]);
-            sqlGameOffensivePlan.Name = (string) dbDataRecord[index++];
-            return sqlGameOffensivePlan;
+            sqlGamePlanCriteria.TypeGamePlan = (TypeGamePlan) Convert.ToByte(dbDataRecord[index++]);
+            sqlGamePlanCriteria.Name = (string) dbDataRecord[index++];
+            return sqlGamePlanCriteria;
         }
 
         public override SqlDictionary GetDictionary()
