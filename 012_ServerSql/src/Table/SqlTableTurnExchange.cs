@@ -36,43 +36,43 @@ namespace Server.Sql.Table {
         }
 
         protected override string GetValue(Server.Sql.Object.SqlObject sqlObject) {
-            Server.Sql.Object.SqlTurnExchange rowDeserialized = (Server.Sql.Object.SqlTurnExchange)sqlObject;
-            string values = "  "+rowDeserialized.IdTeamSource;
-            values += ", "+rowDeserialized.Turn;
-            values += ", "+rowDeserialized.IdTeamExchange;
+            Server.Sql.Object.SqlTurnExchange sqlTurnExchange = (Server.Sql.Object.SqlTurnExchange)sqlObject;
+            string values = "  "+sqlTurnExchange.IdTeamSource;
+            values += ", "+sqlTurnExchange.Turn;
+            values += ", "+sqlTurnExchange.IdTeamExchange;
             values += " ";
             return values;
         }
 
         protected override string GetFieldValue(Server.Sql.Object.SqlObject sqlObject) {
-            Server.Sql.Object.SqlTurnExchange rowDeserialized = (Server.Sql.Object.SqlTurnExchange)sqlObject;
+            Server.Sql.Object.SqlTurnExchange sqlTurnExchange = (Server.Sql.Object.SqlTurnExchange)sqlObject;
             string values = "";
             // Each set column adds a leading ", " so the caller must strip or absorb the first
             // comma; an empty result means no column is updated.
-            if (rowDeserialized.IdTeamSource != null) {
-                values += ", IdTeamSource = "+rowDeserialized.IdTeamSource;
+            if (sqlTurnExchange.IdTeamSource != null) {
+                values += ", IdTeamSource = "+sqlTurnExchange.IdTeamSource;
             }
-            if (rowDeserialized.Turn != null) {
-                values += ", Turn = "+rowDeserialized.Turn;
+            if (sqlTurnExchange.Turn != null) {
+                values += ", Turn = "+sqlTurnExchange.Turn;
             }
-            if (rowDeserialized.IdTeamExchange != null) {
-                values += ", IdTeamExchange = "+rowDeserialized.IdTeamExchange;
+            if (sqlTurnExchange.IdTeamExchange != null) {
+                values += ", IdTeamExchange = "+sqlTurnExchange.IdTeamExchange;
             }
             values += " ";
             return values;
         }
 
         public override Server.Sql.Object.SqlObject BindRecord(DbDataRecord dbDataRecord) {
-            Server.Sql.Object.SqlTurnExchange rowDeserialized = new Server.Sql.Object.SqlTurnExchange();
+            Server.Sql.Object.SqlTurnExchange sqlTurnExchange = new Server.Sql.Object.SqlTurnExchange();
             int indexerValue = 0;
             // Reads by position: column 0 is Id, then the three fields in GetField order;
             // reordering the select columns shifts every value.
-            rowDeserialized.Id = Convert.ToUInt64(dbDataRecord[indexerValue++]);
-            rowDeserialized.IdTeamSource = Convert.ToUInt32(dbDataRecord[indexerValue++]);
+            sqlTurnExchange.Id = Convert.ToUInt64(dbDataRecord[indexerValue++]);
+            sqlTurnExchange.IdTeamSource = Convert.ToUInt32(dbDataRecord[indexerValue++]);
             // Convert.ToByte throws on a stored Turn above 255 or below 0.
-            rowDeserialized.Turn = Convert.ToByte(dbDataRecord[indexerValue++]);
-            rowDeserialized.IdTeamExchange = Convert.ToUInt32(dbDataRecord[indexerValue++]);
-            return rowDeserialized;
+            sqlTurnExchange.Turn = Convert.ToByte(dbDataRecord[indexerValue++]);
+            sqlTurnExchange.IdTeamExchange = Convert.ToUInt32(dbDataRecord[indexerValue++]);
+            return sqlTurnExchange;
         }
 
         public override Server.Sql.Object.SqlDictionary GetDictionary() {
