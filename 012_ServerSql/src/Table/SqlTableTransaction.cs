@@ -40,32 +40,32 @@ namespace Server.Sql.Table
         protected override string GetFieldValue(SqlObject sqlObject)
         {
             SqlTransaction transaction = sqlObject as SqlTransaction;
-            string additionalWhere = "";
+            string fieldValues = "";
             if (transaction.IdWorld.HasValue)
             {
-                additionalWhere = additionalWhere + ", IdWorld = " + transaction.IdWorld.Value;
+                fieldValues = fieldValues + ", IdWorld = " + transaction.IdWorld.Value;
             }
             if (transaction.IdTeam.HasValue)
             {
-                additionalWhere = additionalWhere + ", IdTeam = " + transaction.IdTeam.Value;
+                fieldValues = fieldValues + ", IdTeam = " + transaction.IdTeam.Value;
             }
             if (transaction.IdPlayer.HasValue)
             {
-                additionalWhere = additionalWhere + ", IdPlayer = " + transaction.IdPlayer.Value;
+                fieldValues = fieldValues + ", IdPlayer = " + transaction.IdPlayer.Value;
             }
             if (transaction.TypeTransaction.HasValue)
             {
-                additionalWhere = additionalWhere + ", TypeTransaction = " + transaction.TypeTransaction.Value;
+                fieldValues = fieldValues + ", TypeTransaction = " + transaction.TypeTransaction.Value;
             }
             if (transaction.Season.HasValue)
             {
-                additionalWhere = additionalWhere + ", Season = " + transaction.Season.Value;
+                fieldValues = fieldValues + ", Season = " + transaction.Season.Value;
             }
             if (transaction.Day.HasValue)
             {
-                additionalWhere = additionalWhere + ", Day = " + transaction.Day.Value;
+                fieldValues = fieldValues + ", Day = " + transaction.Day.Value;
             }
-            return additionalWhere;
+            return fieldValues;
         }
 
         public override SqlDictionary GetDictionary()
