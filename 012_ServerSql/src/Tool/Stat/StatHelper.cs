@@ -57,9 +57,9 @@ namespace Server.Sql.Tool.Stat
             string rawTeamVsOpponent = string.Empty;
             int stop = teamVsOpponent.Count;
             int i = 1;
-            foreach (String String in teamVsOpponent)
+            foreach (String stat in teamVsOpponent)
             {
-                rawTeamVsOpponent += String;
+                rawTeamVsOpponent += stat;
                 if (i != stop)
                     rawTeamVsOpponent += StatSeparator;
                 i++;
