@@ -151,7 +151,7 @@ namespace Sql
             _objectsToWatch = objectsToWatch;
             if (objectsToWatch.Length == 1)
             {
-                objectsToWatch[0].PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ObjetcToWatch_PropertyChanged);
+                objectsToWatch[0].PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ObjectToWatch_PropertyChanged);
             }
 
             // VariableID must be set before Variable, whose setter loops over it.
@@ -166,7 +166,7 @@ namespace Sql
             {
                 if (objectsToWatch.Length > 1)
                 {
-                    objectsToWatch[i].PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ObjetcToWatch_PropertyChanged);
+                    objectsToWatch[i].PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ObjectToWatch_PropertyChanged);
                 }
                 // With one watched object every property is read from it; for example, two
                 // variables and one object read both properties from objectsToWatch[0].
@@ -178,7 +178,7 @@ namespace Sql
         /// <summary>
         /// Every index whose property name and watched object match the change is refreshed.
         /// </summary>
-        private void ObjetcToWatch_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void ObjectToWatch_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (_propertieNames.Contains(e.PropertyName))
             {
