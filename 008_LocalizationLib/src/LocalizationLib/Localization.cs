@@ -115,7 +115,7 @@ namespace LocalizationLib
                                     // string.Empty, so Replace throws on it.
                                     String str = (string)xElement.Attribute(_Languages[l]);
                                     if (str != string.Empty)
-                                        LocalizeTables[l].Trads.Add(sID, str.Replace("|", System.Environment.NewLine) + " ");
+                                        LocalizeTables[l].Trads.Add(sID, str.Replace(NewLine, System.Environment.NewLine) + " ");
                                     else
                                         LocalizeTables[l].Trads.Add(sID, str);
                                 }
