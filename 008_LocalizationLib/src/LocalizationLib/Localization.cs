@@ -470,7 +470,7 @@ namespace LocalizationLib
                     {
                         String strContent = btn.Content as String;
                         if (strContent != null)
-                            btn.Content = Localize((FrameworkElement)btn, strContent);
+                            btn.Content = Localize(btn, strContent);
                     }
                 }
 
@@ -480,7 +480,7 @@ namespace LocalizationLib
                 {
                     ContentControl cc = _pElem as ContentControl;
                     if (cc != null)
-                        panel = (Panel)(cc.Content as Panel);
+                        panel = cc.Content as Panel;
                 }
                 if (panel != null) // null if _pElem is not a Panel nor a ContentControl of Panel
                 {
