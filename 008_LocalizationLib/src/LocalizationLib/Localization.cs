@@ -85,8 +85,7 @@ namespace LocalizationLib
                     XElement root = xdoc.Element("Localized");
                     // With a root that has no child nodes, nothing is loaded, yet IsInitialiazed
                     // is still set true below.
-                    int nNodeCount = root.Nodes().Count();
-                    if (nNodeCount > 0)
+                    if (root.Nodes().Count() > 0)
                     {
                         OneLanguage[] LocalizeTables = new OneLanguage[nLanguagesCount];
                         int i;
@@ -292,15 +291,13 @@ namespace LocalizationLib
             {
                 if (string.IsNullOrEmpty(_sValue))
                     return "";
-                string s = _sValue;
                 foreach (string sLanguage in Langs.Keys)
                 {
                     if (Langs[sLanguage].Trads.Keys.Contains(_sValue))
                     {
                         if (sLanguage == m_sLanguage)
                         {
-                            s = Langs[sLanguage].Trads[_sValue];
-                            return s;
+                            return Langs[sLanguage].Trads[_sValue];
                         }
                     }
                 }
@@ -448,8 +445,7 @@ namespace LocalizationLib
                     {
                         if (cmb.Items[i].GetType() == typeof(Canvas))
                         {
-                            Canvas pCanvas = (Canvas)cmb.Items[i];
-                            LocalizeTraversal(pCanvas);
+                            LocalizeTraversal((Canvas)cmb.Items[i]);
                         }
                     }
                 }
@@ -487,8 +483,7 @@ namespace LocalizationLib
                     int UIElementCount = panel.Children.Count;
                     for (int i = 0; i < UIElementCount; i++)
                     {
-                        UIElement pUIElem = panel.Children[i];
-                        FrameworkElement pElem = pUIElem as FrameworkElement;
+                        FrameworkElement pElem = panel.Children[i] as FrameworkElement;
                         if (pElem != null)
                         {
                             LocalizeTraversal(pElem);
