@@ -8,12 +8,12 @@ namespace System.Windows.Controls
     {
         public static string LoadText(string InResPath)
         {
-            Stream ImageStreamSource = typeof(ResourceManager).Assembly.GetManifestResourceStream(InResPath);
+            Stream TextStream = typeof(ResourceManager).Assembly.GetManifestResourceStream(InResPath);
 
             // The whole resource is read into one buffer, so its size is taken from the stream
             // Length.
-            byte[] Includedtext = new byte[ImageStreamSource.Length];
-            ImageStreamSource.Read(Includedtext, 0, Includedtext.Length);
+            byte[] Includedtext = new byte[TextStream.Length];
+            TextStream.Read(Includedtext, 0, Includedtext.Length);
 
             // Bytes are decoded as UTF-8.
             return System.Text.Encoding.UTF8.GetString(Includedtext, 0, Includedtext.Length);
