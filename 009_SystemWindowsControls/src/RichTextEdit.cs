@@ -66,8 +66,7 @@ namespace System.Windows.Controls
 
         public void MoveCursor(int offset)
         {
-            TextPointer position = Document.ContentStart.GetPositionAtOffset(offset) ?? Document.ContentStart;
-            CaretPosition = position;
+            CaretPosition = Document.ContentStart.GetPositionAtOffset(offset) ?? Document.ContentStart;
         }
 
         public void RemoveSelection()
