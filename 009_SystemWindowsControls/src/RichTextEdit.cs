@@ -36,7 +36,7 @@ namespace System.Windows.Controls
                 _range = range;
             }
 
-            /// <summary>Writes the selection only when selectionOnly, else the whole text.</summary>
+            /// <summary>Writes the snapshot's whole text as XAML; selectionOnly is not read (Mail passes false).</summary>
             public void Serialize(bool selectionOnly, Stream stream)
             {
                 _range.Save(stream, DataFormats.Xaml);
