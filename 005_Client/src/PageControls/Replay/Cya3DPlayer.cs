@@ -185,10 +185,10 @@ namespace Client.PageControls.Replay
         /// <summary>
         /// Convert position of the FSM to a sprite direction number to the same space
         /// 
-        /// UI orientaion
-        /// [   2   1   0]
-        /// [   3       7]
-        /// [   4   5   6]
+        /// UI orientation
+        /// [   1   0   7]
+        /// [   2       6]
+        /// [   3   4   5]
         /// 
         /// FSM orientation
         /// [   3   2   1]
@@ -350,7 +350,6 @@ namespace Client.PageControls.Replay
 		public void Rotate(float rot)
 		{
 			Point3D rotation = m_cyaEngine.GetRotation(m_cyaPrefab);
-			double temp = rotation.Z;
 			// Adds rot to the current Z rotation and resets X and Y to 0.
 			m_cyaEngine.SetRotation(m_cyaPrefab, 0.0f, 0.0f, (float)(m_cyaEngine.GetRotation(m_cyaPrefab).Z + rot));
 		}
@@ -379,7 +378,6 @@ namespace Client.PageControls.Replay
 
             m_direction = FSMToSpriteOrientationCoordinates(tReplay.PlayersReplay[m_playerID].DirectionList[frameIndex].EnumValue);
             PlayerDirection lookAt = FSMToSpriteOrientationCoordinates(tReplay.PlayersReplay[m_playerID].LookAtList[frameIndex].EnumValue);
-            byte stateFSM = player.StateList[frameIndex].EnumValue;
 
             if (m_ball != null)
             {
@@ -414,17 +412,15 @@ namespace Client.PageControls.Replay
                 if ( id != 0)
                 {
                     opponentPlayer = opponentsReplay.PlayersReplay[id];
-                    byte tmpDir = opponentPlayer.DirectionList[frameIndex].EnumValue;
-                    opponentDirection = (PlayerDirection)tmpDir;
-                    opponentDirection = (PlayerDirection)tmpDir;
+                    opponentDirection = (PlayerDirection)opponentPlayer.DirectionList[frameIndex].EnumValue;
                     opponent = opponentContent[id];
                 }
             }
 
             // True only for frames after the snap.
-            bool ixmetraDebug = frameIndex > play.SnapFrameIndex;
+            bool afterSnap = frameIndex > play.SnapFrameIndex;
            
-            State = StaticSritePlayer.Instance.FSMStateToAnimState( this, player, play.BallReplay, frameIndex, m_direction, opponentDirection, lookAt, ixmetraDebug, opponent, tReplay.GameType, true);
+            State = StaticSritePlayer.Instance.FSMStateToAnimState( this, player, play.BallReplay, frameIndex, m_direction, opponentDirection, lookAt, afterSnap, opponent, tReplay.GameType, true);
 
 			if (m_cyaPrefab != null )
             {
@@ -568,7 +564,7 @@ namespace Client.PageControls.Replay
                 //Rotate the upper part of the body when a player is passung or giving the ball (to match with the ball launch)
                 SLReplay.BallKeyFrame ballKeyFrame = ballReplay.KeyFrames[((frameIndex + ballTrajectoryFrames) < ballReplay.KeyFrames.Count) ? (frameIndex + ballTrajectoryFrames) : (ballReplay.KeyFrames.Count-1)];
                 // Ball straight along +X: atan2 gives 0, plus 90 is 90, so angle is 270 and the
-                // target on line 520 becomes 90.
+                // target below becomes 90.
                 angle = (float)(360 - ((System.Math.Atan2(ballKeyFrame.Y - m_oldPos.y, ballKeyFrame.X - m_oldPos.x) * dRadToDeg + 90.0) % 360));
             }
             else if (useLookAtRotationStates.Contains(m_state))
