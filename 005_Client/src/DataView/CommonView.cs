@@ -137,7 +137,6 @@ namespace Client.DataView
                     System.Windows.Media.Color colorLine = ImageManager.GetColor(_FullTeam.sqlTeam.ColorSecondary);
                     using (System.IO.Stream bmpStream = typeof(TeamCreation).Assembly.GetManifestResourceStream("Client.helmet.zip"))
                     {
-                        StreamResourceInfo info = new StreamResourceInfo(bmpStream, null);
                         Uri uri = new Uri("Client;component/Images/helmet.jpg", System.UriKind.Relative);
                         StreamResourceInfo infoB = Application.GetResourceStream(uri);
                         System.IO.Stream imageStream = infoB.Stream;
@@ -159,7 +158,7 @@ namespace Client.DataView
                                 int i = (y * dimx + x) * 4;
                                 // Each group of four bytes is taken as alpha, red, green, blue, in
                                 // that order.
-                                System.Windows.Media.Color pixelColor = System.Windows.Media.Color.FromArgb(pixels[i], pixels[i + 1], pixels[i + 2], pixels[i + 3]); ;
+                                System.Windows.Media.Color pixelColor = System.Windows.Media.Color.FromArgb(pixels[i], pixels[i + 1], pixels[i + 2], pixels[i + 3]);
                                 // These fixed values go to ChangePixelColor for every pixel,
                                 // together with the two team colours.
                                 int red = 105;

@@ -35,7 +35,6 @@ namespace Client.Extended
 
                         // Only the embedded stream is opened and disposed; the pixels come from
                         // the helmet.jpg resource below.
-                        StreamResourceInfo sri = new System.Windows.Resources.StreamResourceInfo(resource, null);
                         Uri uri = new Uri("/Client;component/Images/helmet.jpg", UriKind.Relative);
                         StreamResourceInfo streamInfo = Application.GetResourceStream(uri);
                         
@@ -64,8 +63,8 @@ namespace Client.Extended
                                 int GPoint = 135;
                                 int BPoint = 225;
                                 int A = 255;
-                                bool fluotest = false;
-                                pixel = StaticSritePlayer.Instance.ChangePixelColor(pixel, RPoint, GPoint, BPoint, A, Primary, Secondary, fluotest ); 
+                                bool adapt = false;
+                                pixel = StaticSritePlayer.Instance.ChangePixelColor(pixel, RPoint, GPoint, BPoint, A, Primary, Secondary, adapt ); 
                                 jersey.SetPixel(x, y, pixel);
                             }
                         }
