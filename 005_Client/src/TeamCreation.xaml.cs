@@ -130,7 +130,7 @@ namespace Client
                 stream.Seek(0, SeekOrigin.Begin);
                 // Read may return fewer bytes than requested; the rest of the array stays zero and
                 // those pixels are recoloured from zero values.
-                int nbBytesRead = stream.Read(array, 0, nbBytes);
+                stream.Read(array, 0, nbBytes);
                 EditableImage image = new EditableImage(width, height);
                 for (int y = 0; y < height; y++)
                 {
@@ -141,9 +141,9 @@ namespace Client
                         int index = (y * width + x) * 4;
                         // The four bytes are taken as A, R, G, B in that order.
                         Color color = Color.FromArgb(array[index], array[index + 1], array[index + 2], array[index + 3]);
-                        int localColorA = 105, localColorR = 135, localColorG = 225, localColorB = 255;
-                        bool isShade = false;
-                        Color newColor = StaticSritePlayer.Instance.ChangePixelColor(color, localColorA, localColorR, localColorG, localColorB, colorPrimary, colorSecondary, isShade);
+                        int keyR = 105, keyG = 135, keyB = 225, keyA = 255;
+                        bool adapt = false;
+                        Color newColor = StaticSritePlayer.Instance.ChangePixelColor(color, keyR, keyG, keyB, keyA, colorPrimary, colorSecondary, adapt);
                         image.SetPixel(x, y, newColor);
                     }
                 }
@@ -165,8 +165,6 @@ namespace Client
 
             using (Stream stream = typeof(TeamCreation).Assembly.GetManifestResourceStream("Client.helmet.zip"))
             {
-               StreamResourceInfo sri = new StreamResourceInfo(stream, null);
-
                 Uri uri = new Uri("Client;component/Images/helmet.jpg", UriKind.Relative);
                 StreamResourceInfo sri2 = Application.GetResourceStream(uri);
                 Stream stream2 = sri2.Stream;
@@ -176,7 +174,7 @@ namespace Client
                 int nbBytes = width * height * 4;
                 byte[] array = new byte[nbBytes];
                 stream2.Seek(0, SeekOrigin.Begin);
-                int nbBytesRead = stream2.Read(array, 0, nbBytes);
+                stream2.Read(array, 0, nbBytes);
                 EditableImage image = new EditableImage(width, height);
                 for (int y = 0; y < height; y++)
                 {
@@ -184,9 +182,9 @@ namespace Client
                     {
                         int index = (y * width + x) * 4;
                         Color color = Color.FromArgb(array[index], array[index + 1], array[index + 2], array[index + 3]);
-                        int localColorA = 105, localColorR = 135, localColorG = 225, localColorB = 255;
-                        bool isShade = false;
-                        Color newColor = StaticSritePlayer.Instance.ChangePixelColor(color, localColorA, localColorR, localColorG, localColorB, colorPrimary, colorSecondary, isShade);
+                        int keyR = 105, keyG = 135, keyB = 225, keyA = 255;
+                        bool adapt = false;
+                        Color newColor = StaticSritePlayer.Instance.ChangePixelColor(color, keyR, keyG, keyB, keyA, colorPrimary, colorSecondary, adapt);
                         image.SetPixel(x, y, newColor);
                     }
                 }
