@@ -58,8 +58,6 @@ namespace Client
                         var resourceAssembly = typeof(TeamCreation).Assembly;
                         using (var imgStream = resourceAssembly.GetManifestResourceStream("Client.helmet.zip"))
                         {
-                            var si = new System.Windows.Resources.StreamResourceInfo(imgStream, null);
-
                             var packUri = new Uri("Client;component/Images/helmet.jpg", UriKind.Relative);
                             var resourceInfo = System.Windows.Application.GetResourceStream(packUri);
 
@@ -92,14 +90,14 @@ namespace Client
                                     // Pixels matching this reference colour are the ones
                                     // ChangePixelColor is given to recolour with the team's
                                     // primary and secondary colours.
-                                    int NewR = 105;
-                                    int NewG = 135;
-                                    int NewB = 225;
-                                    int NewA = 255;
+                                    int keyR = 105;
+                                    int keyG = 135;
+                                    int keyB = 225;
+                                    int keyA = 255;
 
-                                    bool applyPhotoshopFilter = false;
-                                    System.Windows.Media.Color currentPlayerColor = Client.SpriteAnimation.StaticSritePlayer.Instance.ChangePixelColor(color, NewR, NewG, NewB, NewA, primaryColor, secondaryColor, applyPhotoshopFilter);
-                                    img.SetPixel(j, i, currentPlayerColor);
+                                    bool adapt = false;
+                                    System.Windows.Media.Color newColor = Client.SpriteAnimation.StaticSritePlayer.Instance.ChangePixelColor(color, keyR, keyG, keyB, keyA, primaryColor, secondaryColor, adapt);
+                                    img.SetPixel(j, i, newColor);
                                 }
                             }
 
