@@ -66,7 +66,6 @@ namespace Client.Pages.Draft
                     Color color2 = ImageManager.GetColor(_FullTeam.sqlTeam.ColorSecondary.Value);
                     using (Stream stream = typeof(TeamCreation).Assembly.GetManifestResourceStream("Client.helmet.zip"))
                     {
-                        StreamResourceInfo src = new StreamResourceInfo(stream, null);
                         Uri uri = new Uri("Client;component/Images/helmet.jpg", UriKind.Relative);
                         StreamResourceInfo streamInfo = Application.GetResourceStream(uri);
                         Stream stream2 = streamInfo.Stream;
@@ -95,8 +94,8 @@ namespace Client.Pages.Draft
                                 int matchG = 0x87;
                                 int matchB = 0xe1;
                                 int matchA = 0xff;
-                                bool infection = false;
-                                Color result = StaticSritePlayer.Instance.ChangePixelColor(color, matchR, matchG, matchB, matchA, color1, color2, infection);
+                                bool adapt = false;
+                                Color result = StaticSritePlayer.Instance.ChangePixelColor(color, matchR, matchG, matchB, matchA, color1, color2, adapt);
                                 eimage.SetPixel(x, y, result);
                             }
                         }
