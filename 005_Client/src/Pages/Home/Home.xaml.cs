@@ -208,11 +208,9 @@ namespace Client.Pages.Home
 
                     using (Stream stream = typeof(TeamCreation).Assembly.GetManifestResourceStream("Client.helmet.zip"))
                     {
-                        new System.Windows.Resources.StreamResourceInfo(stream, null);
-
                         Uri resourceUri = new Uri("Client;component/Images/helmet.jpg", UriKind.Relative);
-                        var _streamInfo = Application.GetResourceStream(resourceUri);
-                        Stream inputStream = _streamInfo.Stream;
+                        var streamInfo = Application.GetResourceStream(resourceUri);
+                        Stream inputStream = streamInfo.Stream;
 
                         // 256 x 256 pixels at 4 bytes each gives 262144 bytes of raw pixel data.
                         const int width = 256;
