@@ -20,7 +20,6 @@ namespace Client.Utils
             set
             {
                 _variableID = value;
-                SetField<string[]>(ref _variableID, value, "LocalizedValue");
             }
         }
 
@@ -99,7 +98,7 @@ namespace Client.Utils
             // A single object is shared by every placeholder, so it is subscribed only once.
             if (objectsToWatch.Length == 1)
             {
-                objectsToWatch[0].PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ObjetcToWatch_PropertyChanged);
+                objectsToWatch[0].PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ObjectToWatch_PropertyChanged);
             }
 
             VariableID = variableIDs;
@@ -109,24 +108,24 @@ namespace Client.Utils
             _propertieNames = new System.Collections.Generic.List<string>();
             _propertieNames.AddRange(_propertieName);
 
-            string[] var = new string[variableIDs.Length];
+            string[] values = new string[variableIDs.Length];
 
             for (int i = 0; i < variableIDs.Length; ++i)
             {
                 if (objectsToWatch.Length > 1)
                 {
                     //Subscribe to event only if requested
-                    objectsToWatch[i].PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ObjetcToWatch_PropertyChanged);
+                    objectsToWatch[i].PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ObjectToWatch_PropertyChanged);
                 }
                 // With one object, every property is read from index 0; otherwise placeholder i
                 // reads from object i.
-                var[i] = (objectsToWatch.Length == 0) ? string.Empty : GetConvertPropertieValue(objectsToWatch[(objectsToWatch.Length == 1) ? 0 : i], i);
+                values[i] = (objectsToWatch.Length == 0) ? string.Empty : GetConvertPropertieValue(objectsToWatch[(objectsToWatch.Length == 1) ? 0 : i], i);
             }
 
-            Variable = var;
+            Variable = values;
         }
 
-        void ObjetcToWatch_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        void ObjectToWatch_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             // Every placeholder bound to the changed property of the sending object is refreshed.
             if (_propertieNames.Contains(e.PropertyName))
