@@ -202,10 +202,10 @@ namespace Client.Utils
         private void GetDefaultTeam(ulong idTeam, SelectFullTeamCompleted callback)
         {
             // Récupération de l'équipe par défaut, càd pas à partir du serveur
-            TeamCommon.Instance.GetDictionary(new TeamCommon.CallbackComplete(CallbackSendDefaulTeam), new InfoDataTeam() { IdTeam = idTeam, Callback = callback });            
+            TeamCommon.Instance.GetDictionary(new TeamCommon.CallbackComplete(CallbackSendDefaultTeam), new InfoDataTeam() { IdTeam = idTeam, Callback = callback });            
         }
 
-        private void CallbackSendDefaulTeam(SqlDictionaryTeam dic, object param)
+        private void CallbackSendDefaultTeam(SqlDictionaryTeam dic, object param)
         {
             InfoDataTeam info = param as InfoDataTeam;
             FullTeam team = new FullTeam();
