@@ -109,7 +109,7 @@ namespace Client
         /// <summary>
         /// Remembers the last player reported, to suppress repeated selection events.
         /// </summary>
-        SqlPlayer _LastSelectplayer = null;
+        SqlPlayer _lastSelectedPlayer = null;
 
 
 
@@ -133,7 +133,7 @@ namespace Client
                 OnPlayerAdded(this, new OnPlayerAddedEventArgs() { Player = player }, btnSender);
         }
 
-        protected void RaiseOnPlayedScouted(SqlPlayer player, object btnSender)
+        protected void RaiseOnPlayerScouted(SqlPlayer player, object btnSender)
         {
             if (OnPlayerScouted != null)
                 OnPlayerScouted(this, new OnPlayerAddedEventArgs() { Player = player }, btnSender);
@@ -194,7 +194,7 @@ namespace Client
             ShortListRemovePlayer border = (ShortListRemovePlayer)sender;
             SqlPlayer player = border.DataContext as SqlPlayer;
             if (player != null)
-                RaiseOnPlayedScouted(player, sender);
+                RaiseOnPlayerScouted(player, sender);
         }
 
         private void OnPlayerScoutRemoved(object sender, RoutedEventArgs e)
@@ -215,9 +215,9 @@ namespace Client
                 SqlPlayer player = (sender as DataGrid).SelectedItem as SqlPlayer;
                 // The event fires only when the selected player differs from the last one, so
                 // re-selecting the same row raises nothing.
-                if(_LastSelectplayer != player)
+                if(_lastSelectedPlayer != player)
                     RaiseOnPlayerSelected(player);
-                _LastSelectplayer = player;
+                _lastSelectedPlayer = player;
             }
         }
 
