@@ -226,12 +226,12 @@ namespace Client
             }
             if (e.OldItems != null)
             {
-                foreach (var newItem in e.OldItems)
+                foreach (var oldItem in e.OldItems)
                 {
                     // The animations added for a removed child stay in the storyboards, because
                     // only the canvas entry and the click handler are removed here.
-                    _menuCanvas.Children.Remove(newItem as UIElement);
-                    var uiElt = newItem as SubMenuItem;
+                    _menuCanvas.Children.Remove(oldItem as UIElement);
+                    var uiElt = oldItem as SubMenuItem;
                     uiElt.Click -= new ClickItemEventHandler(uiElt_Click);
                 }
             }
