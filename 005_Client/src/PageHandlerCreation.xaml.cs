@@ -220,7 +220,7 @@ namespace Client
             }
             else
             {
-                insertManagerUpdateTeamHandler.DoWork(manager, fullTeam, sqlImage, this, (ulong)Identifier.Instance.IdWorld);
+                insertManagerUpdateTeamHandler.DoWork(manager, fullTeam, sqlImage, this, Identifier.Instance.IdWorld);
             }
 
         }

@@ -115,7 +115,7 @@ namespace Client {
                 filter.Season = this.SelectedSeason;
                 // Passing this as the user state lets GetStatTeamCompleted drop replies meant for
                 // other views.
-                getStatTeam.DoWork(filter, this, (ulong)Identifier.Instance.IdWorld);
+                getStatTeam.DoWork(filter, this, Identifier.Instance.IdWorld);
             }
         }
 

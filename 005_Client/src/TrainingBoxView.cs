@@ -850,7 +850,7 @@ namespace Client
             registerTraining = new RegisterTraining();            
             registerTraining.Completed += _RegisterTrainingCompleted;
             LoadingManager.Instance.StartWaiting();
-            registerTraining.DoWork(creation.ToList(), update.ToList(), (ulong)Identifier.Instance.IdWorld);
+            registerTraining.DoWork(creation.ToList(), update.ToList(), Identifier.Instance.IdWorld);
         }
 
         void _RegisterTrainingCompleted(object sender, RegisterTrainingCompletedEventArgs e)

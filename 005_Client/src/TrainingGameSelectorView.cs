@@ -129,7 +129,7 @@ namespace Client
             selectFullTeamGame.Completed += new EventHandler<SelectFullTeamGameCompletedEventArgs>(_SelectFullTeamGameCompleted);
             LoadingManager.Instance.StartWaiting();
             // The query is filtered on the current team and scoped by the current world.
-            selectFullTeamGame.DoWork(new SqlFilterTeamGame { IdTeam = Identifier.Instance.IdTeam }, (ulong)Identifier.Instance.IdWorld);
+            selectFullTeamGame.DoWork(new SqlFilterTeamGame { IdTeam = Identifier.Instance.IdTeam }, Identifier.Instance.IdWorld);
         }
 
 

@@ -150,7 +150,7 @@ namespace Client.DataView
                             IdTeam = TeamId,
                             TypeMatch = SelectedTypeMatch,
                             Season = SelectedSeason
-                        }, this, (ulong)Identifier.Instance.IdWorld);
+                        }, this, Identifier.Instance.IdWorld);
                     }
                 }
             }

@@ -45,7 +45,7 @@ namespace Client.DataView
 
             SelectMail selectMail = new SelectMail();
             selectMail.Completed += SelectMailCompleted;
-            selectMail.DoWork(new SqlFilterMail((ulong)Identifier.Instance.IdTeam));
+            selectMail.DoWork(new SqlFilterMail(Identifier.Instance.IdTeam));
         }
 
         private void SelectMailCompleted(object sender, SelectMailCompletedEventArgs e)
@@ -61,7 +61,7 @@ namespace Client.DataView
                     index = MailList.Count,
                     id = mail.Id,
                     From = mail.IdFromTeam != null && _sqlDictionaryTeam.Data.TryGetValue(mail.IdFromTeam.Value, out from) ? from.Name : "",
-                    To = _sqlDictionaryTeam.Data.ContainsKey((ulong)Identifier.Instance.IdTeam) ? _sqlDictionaryTeam.Data[(ulong)Identifier.Instance.IdTeam].Name : "",
+                    To = _sqlDictionaryTeam.Data.ContainsKey(Identifier.Instance.IdTeam) ? _sqlDictionaryTeam.Data[Identifier.Instance.IdTeam].Name : "",
                     Subject = mail.Subject,
                     Date = mail.Date ?? DateTime.Now,
                     Body = mail.Mail ?? ""
@@ -77,7 +77,7 @@ namespace Client.DataView
                 IdToTeams = new ObservableCollection<ulong>(TeamsList.Where(team => names.Contains(team.Name)).Select(team => team.Id)),
                 Subject = subject,
                 Mail = body,
-                FromTeamId = (ulong)Identifier.Instance.IdTeam
+                FromTeamId = Identifier.Instance.IdTeam
             };
             NewMail newMail = new NewMail();
             newMail.Completed += NewMailCompleted;

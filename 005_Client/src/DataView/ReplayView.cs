@@ -722,7 +722,7 @@ namespace Client.DataView
             LoadingManager.Instance.StartWaiting();
             // The request carries this instance as its user state, and GetStatReplayCompleted
             // checks for it.
-            getStatReplay.DoWork(new SqlFilter() { Id = replayID }, this, (ulong)Identifier.Instance.IdWorld);
+            getStatReplay.DoWork(new SqlFilter() { Id = replayID }, this, Identifier.Instance.IdWorld);
         }
 
         private void GetStatReplayCompleted(object sender, GetStatReplayCompletedEventArgs e)

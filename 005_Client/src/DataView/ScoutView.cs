@@ -166,7 +166,7 @@ namespace Client.DataView
             // update the list of the player to scout
             selectPlayerToScout.DoWork(new SqlFilterPlayerJoin()
             {
-                ScoutIdTeam = (ulong)Identifier.Instance.IdTeam,
+                ScoutIdTeam = Identifier.Instance.IdTeam,
                 Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.InScoutList),
                 IdWorld = Identifier.Instance.IdWorld
             }, this);
@@ -183,7 +183,7 @@ namespace Client.DataView
             // update the list of the player being scout
             selectPlayerScouted.DoWork(new SqlFilterPlayerJoin()
             {
-                ScoutIdTeam = (ulong)Identifier.Instance.IdTeam,
+                ScoutIdTeam = Identifier.Instance.IdTeam,
                 Scouted = Convert.ToUInt16(SqlTeamScout.ScoutState.InScoutList),
                 ScoutedDiff = true,
                 IdWorld = Identifier.Instance.IdWorld

@@ -315,7 +315,7 @@ namespace Client.DataView
 
                     // Picks the opponent from the last realized match. If our team is not the
                     // local side, the opponent is the local team; otherwise it is the visitor.
-                    if (e.Result.Data.Values.First().IdTeamLocal != null && (ulong)Identifier.Instance.IdTeam != e.Result.Data.Values.First().IdTeamLocal)
+                    if (e.Result.Data.Values.First().IdTeamLocal != null && Identifier.Instance.IdTeam != e.Result.Data.Values.First().IdTeamLocal)
                         idTeam = (UInt32)e.Result.Data.Values.First().IdTeamLocal;
                     else
                         idTeam = (UInt32)e.Result.Data.Values.First().IdTeamVisitor.Value;

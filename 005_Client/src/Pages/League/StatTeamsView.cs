@@ -152,7 +152,7 @@ namespace Client.Pages.League
             LoadingManager.Instance.StartWaiting();
 
             if (AreRequestActivated)
-                selectTeamIds.DoWork(new SqlFilterTeam { IdWorld = (ulong)Identifier.Instance.IdWorld, League = SelectedTypeLeague }, this);
+                selectTeamIds.DoWork(new SqlFilterTeam { IdWorld = Identifier.Instance.IdWorld, League = SelectedTypeLeague }, this);
         }
 
         void GetTeamsStatAgrTeamFull(bool clearTeams)

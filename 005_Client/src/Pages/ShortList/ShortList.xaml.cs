@@ -109,14 +109,13 @@ namespace Client.Pages.ShortList
          {
             SqlFilterTeamShortList filter = new SqlFilterTeamShortList();
             filter.IdPlayer = shortListRow.Player.Id;
-            // The team id is cast to the filter's unsigned type.
-            filter.IdTeam = (ulong)Identifier.Instance.IdTeam;
+            filter.IdTeam = Identifier.Instance.IdTeam;
 
             // The local short list and scout list are updated right away, without waiting for the
             // server reply.
             LoadingManager.Instance.StartWaiting();
             RemoveFromShortList handler = new RemoveFromShortList();
-            handler.DoWork(filter, (ulong)Identifier.Instance.IdWorld);
+            handler.DoWork(filter, Identifier.Instance.IdWorld);
 
             // On supprime l'entree dans la liste
             if (ShortListCommon.Instance.ShortList != null)
