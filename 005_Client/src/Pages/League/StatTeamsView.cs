@@ -81,7 +81,7 @@ namespace Client.Pages.League
                 TeamSheet teamSheet;
                 foreach (SqlStatAgrTeam sqlTeam in statAgrTeamDic.Data.Values)
                 {
-                    teamSheet = TeamSheetFromSqlStatAgrTeamFul(sqlTeam);
+                    teamSheet = TeamSheetFromSqlStatAgrTeam(sqlTeam);
                     newTeamsStat.Add(teamSheet);
                     // Add throws on a duplicate team id, so the index must be cleared whenever the
                     // sheet list is rebuilt.
@@ -184,7 +184,7 @@ namespace Client.Pages.League
             return teamSheet;
         }
 
-        private TeamSheet TeamSheetFromSqlStatAgrTeamFul(SqlStatAgrTeam team)
+        private TeamSheet TeamSheetFromSqlStatAgrTeam(SqlStatAgrTeam team)
         {
             TeamSheet teamSheet = new TeamSheet { IdTeam = team.IdTeam.Value, IsFullStat = true };
             teamSheet.View.StatAgrTeam = team;
