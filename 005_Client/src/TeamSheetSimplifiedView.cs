@@ -369,24 +369,24 @@ namespace Client
             else if (e.Result != null)
             {
                 _matchSumary = SerializedObject.GetFromByteArray<MatchSummary>(e.Result);
-                var StatAgrTeamLocal = new SqlStatAgrTeam();
-                var StatAgrTeamVisitor = new SqlStatAgrTeam();
+                var statAgrTeamLocal = new SqlStatAgrTeam();
+                var statAgrTeamVisitor = new SqlStatAgrTeam();
                 foreach (StatLine statLine in _matchSumary.GeneralStats.LocalStats)
                 {
                     if (statLine.Header == "TOTAL_NET_YARD")
                     {
-                        StatAgrTeamLocal.OffStatLimited[1] = new PropertieDescriptorWithRank("Yds", statLine.Value, "0");
-                        StatAgrTeamVisitor.DefStatLimited[1] = new PropertieDescriptorWithRank("Yds", statLine.Value, "0");
+                        statAgrTeamLocal.OffStatLimited[1] = new PropertieDescriptorWithRank("Yds", statLine.Value, "0");
+                        statAgrTeamVisitor.DefStatLimited[1] = new PropertieDescriptorWithRank("Yds", statLine.Value, "0");
                     }
                     if (statLine.Header == "NET_YARD_PASSING")
                     {
-                        StatAgrTeamLocal.OffStatLimited[2] = new PropertieDescriptorWithRank("Pass yds", statLine.Value, "0");
-                        StatAgrTeamVisitor.DefStatLimited[2] = new PropertieDescriptorWithRank("Pass yds", statLine.Value, "0");
+                        statAgrTeamLocal.OffStatLimited[2] = new PropertieDescriptorWithRank("Pass yds", statLine.Value, "0");
+                        statAgrTeamVisitor.DefStatLimited[2] = new PropertieDescriptorWithRank("Pass yds", statLine.Value, "0");
                     }
                     if (statLine.Header == "NET_YARD_RUSHING")
                     {
-                        StatAgrTeamLocal.OffStatLimited[3] = new PropertieDescriptorWithRank("Rush yds", statLine.Value, "0");
-                        StatAgrTeamVisitor.DefStatLimited[3] = new PropertieDescriptorWithRank("Rush yds", statLine.Value, "0");
+                        statAgrTeamLocal.OffStatLimited[3] = new PropertieDescriptorWithRank("Rush yds", statLine.Value, "0");
+                        statAgrTeamVisitor.DefStatLimited[3] = new PropertieDescriptorWithRank("Rush yds", statLine.Value, "0");
                     }
                 }
 
@@ -394,67 +394,67 @@ namespace Client
                 {
                     if (statLine.Header == "TOTAL_NET_YARD")
                     {
-                        StatAgrTeamVisitor.OffStatLimited[1] = new PropertieDescriptorWithRank("Yds", statLine.Value, "0");
-                        StatAgrTeamLocal.DefStatLimited[1] = new PropertieDescriptorWithRank("Yds", statLine.Value, "0");
+                        statAgrTeamVisitor.OffStatLimited[1] = new PropertieDescriptorWithRank("Yds", statLine.Value, "0");
+                        statAgrTeamLocal.DefStatLimited[1] = new PropertieDescriptorWithRank("Yds", statLine.Value, "0");
                     }
                     if (statLine.Header == "NET_YARD_PASSING")
                     {
-                        StatAgrTeamVisitor.OffStatLimited[2] = new PropertieDescriptorWithRank("Pass yds", statLine.Value, "0");
-                        StatAgrTeamLocal.DefStatLimited[2] = new PropertieDescriptorWithRank("Pass yds", statLine.Value, "0");
+                        statAgrTeamVisitor.OffStatLimited[2] = new PropertieDescriptorWithRank("Pass yds", statLine.Value, "0");
+                        statAgrTeamLocal.DefStatLimited[2] = new PropertieDescriptorWithRank("Pass yds", statLine.Value, "0");
                     }
                     if (statLine.Header == "NET_YARD_RUSHING")
                     {
-                        StatAgrTeamVisitor.OffStatLimited[3] = new PropertieDescriptorWithRank("Rush yds", statLine.Value, "0");
-                        StatAgrTeamLocal.DefStatLimited[3] = new PropertieDescriptorWithRank("Rush yds", statLine.Value, "0");
+                        statAgrTeamVisitor.OffStatLimited[3] = new PropertieDescriptorWithRank("Rush yds", statLine.Value, "0");
+                        statAgrTeamLocal.DefStatLimited[3] = new PropertieDescriptorWithRank("Rush yds", statLine.Value, "0");
                     }
                 }
 
                 // Points come from LastStatMatch, not from the summary lines.
-                StatAgrTeamLocal.OffStatLimited[0] = new PropertieDescriptorWithRank("Pts", Identifier.Instance.LastStatMatch.ScoreLocal + "", "0");
-                StatAgrTeamVisitor.DefStatLimited[0] = new PropertieDescriptorWithRank("Pts", Identifier.Instance.LastStatMatch.ScoreLocal + "", "0");
-                StatAgrTeamVisitor.OffStatLimited[0] = new PropertieDescriptorWithRank("Pts", Identifier.Instance.LastStatMatch.ScoreVisitor + "", "0");
-                StatAgrTeamLocal.DefStatLimited[0] = new PropertieDescriptorWithRank("Pts", Identifier.Instance.LastStatMatch.ScoreVisitor + "", "0");
+                statAgrTeamLocal.OffStatLimited[0] = new PropertieDescriptorWithRank("Pts", Identifier.Instance.LastStatMatch.ScoreLocal + "", "0");
+                statAgrTeamVisitor.DefStatLimited[0] = new PropertieDescriptorWithRank("Pts", Identifier.Instance.LastStatMatch.ScoreLocal + "", "0");
+                statAgrTeamVisitor.OffStatLimited[0] = new PropertieDescriptorWithRank("Pts", Identifier.Instance.LastStatMatch.ScoreVisitor + "", "0");
+                statAgrTeamLocal.DefStatLimited[0] = new PropertieDescriptorWithRank("Pts", Identifier.Instance.LastStatMatch.ScoreVisitor + "", "0");
 
                 // Every row was built with rank "0", so each rank here works out to 0 and MaxRank
                 // is 0 + 0 = 0. All four indexes must already be filled by the loops above.
                 for (Int32 i = 0; i < 4; i++)
                 {
-                    StatAgrTeamLocal.OffStatLimited[i].OpponentRank = StatAgrTeamVisitor.OffStatLimited[i].RankAsUint;
-                    StatAgrTeamLocal.DefStatLimited[i].OpponentRank = StatAgrTeamVisitor.DefStatLimited[i].RankAsUint;
+                    statAgrTeamLocal.OffStatLimited[i].OpponentRank = statAgrTeamVisitor.OffStatLimited[i].RankAsUint;
+                    statAgrTeamLocal.DefStatLimited[i].OpponentRank = statAgrTeamVisitor.DefStatLimited[i].RankAsUint;
 
-                    StatAgrTeamLocal.OffStatLimited[i].OpponentValue = StatAgrTeamVisitor.OffStatLimited[i].Value;
-                    StatAgrTeamLocal.DefStatLimited[i].OpponentValue = StatAgrTeamVisitor.DefStatLimited[i].Value;
+                    statAgrTeamLocal.OffStatLimited[i].OpponentValue = statAgrTeamVisitor.OffStatLimited[i].Value;
+                    statAgrTeamLocal.DefStatLimited[i].OpponentValue = statAgrTeamVisitor.DefStatLimited[i].Value;
 
-                    StatAgrTeamVisitor.OffStatLimited[i].OpponentRank = StatAgrTeamLocal.OffStatLimited[i].RankAsUint;
-                    StatAgrTeamVisitor.DefStatLimited[i].OpponentRank = StatAgrTeamLocal.DefStatLimited[i].RankAsUint;
+                    statAgrTeamVisitor.OffStatLimited[i].OpponentRank = statAgrTeamLocal.OffStatLimited[i].RankAsUint;
+                    statAgrTeamVisitor.DefStatLimited[i].OpponentRank = statAgrTeamLocal.DefStatLimited[i].RankAsUint;
 
-                    StatAgrTeamVisitor.OffStatLimited[i].OpponentValue = StatAgrTeamLocal.OffStatLimited[i].Value;
-                    StatAgrTeamVisitor.DefStatLimited[i].OpponentValue = StatAgrTeamLocal.DefStatLimited[i].Value;
+                    statAgrTeamVisitor.OffStatLimited[i].OpponentValue = statAgrTeamLocal.OffStatLimited[i].Value;
+                    statAgrTeamVisitor.DefStatLimited[i].OpponentValue = statAgrTeamLocal.DefStatLimited[i].Value;
 
-                    StatAgrTeamLocal.OffStatLimited[i].MaxRank = StatAgrTeamLocal.OffStatLimited[i].RankAsUint + StatAgrTeamLocal.OffStatLimited[i].OpponentRank;
-                    StatAgrTeamLocal.DefStatLimited[i].MaxRank = StatAgrTeamLocal.DefStatLimited[i].RankAsUint + StatAgrTeamLocal.DefStatLimited[i].OpponentRank;
-                    StatAgrTeamVisitor.OffStatLimited[i].MaxRank = StatAgrTeamVisitor.OffStatLimited[i].RankAsUint + StatAgrTeamVisitor.OffStatLimited[i].OpponentRank;
-                    StatAgrTeamVisitor.DefStatLimited[i].MaxRank = StatAgrTeamVisitor.DefStatLimited[i].RankAsUint + StatAgrTeamVisitor.DefStatLimited[i].OpponentRank;
+                    statAgrTeamLocal.OffStatLimited[i].MaxRank = statAgrTeamLocal.OffStatLimited[i].RankAsUint + statAgrTeamLocal.OffStatLimited[i].OpponentRank;
+                    statAgrTeamLocal.DefStatLimited[i].MaxRank = statAgrTeamLocal.DefStatLimited[i].RankAsUint + statAgrTeamLocal.DefStatLimited[i].OpponentRank;
+                    statAgrTeamVisitor.OffStatLimited[i].MaxRank = statAgrTeamVisitor.OffStatLimited[i].RankAsUint + statAgrTeamVisitor.OffStatLimited[i].OpponentRank;
+                    statAgrTeamVisitor.DefStatLimited[i].MaxRank = statAgrTeamVisitor.DefStatLimited[i].RankAsUint + statAgrTeamVisitor.DefStatLimited[i].OpponentRank;
                     
                     // Flips the rank within MaxRank. For example, rank 3 against an opponent rank
                     // of 5 gives MaxRank 8 and a new rank of 8 - 3 = 5.
-                    StatAgrTeamLocal.OffStatLimited[i].RankAsUint = StatAgrTeamLocal.OffStatLimited[i].MaxRank - StatAgrTeamLocal.OffStatLimited[i].RankAsUint;
-                    StatAgrTeamLocal.DefStatLimited[i].RankAsUint = StatAgrTeamLocal.DefStatLimited[i].MaxRank - StatAgrTeamLocal.DefStatLimited[i].RankAsUint;
-                    StatAgrTeamVisitor.OffStatLimited[i].RankAsUint = StatAgrTeamVisitor.OffStatLimited[i].MaxRank - StatAgrTeamVisitor.OffStatLimited[i].RankAsUint;
-                    StatAgrTeamVisitor.DefStatLimited[i].RankAsUint = StatAgrTeamVisitor.DefStatLimited[i].MaxRank - StatAgrTeamVisitor.DefStatLimited[i].RankAsUint;                    
+                    statAgrTeamLocal.OffStatLimited[i].RankAsUint = statAgrTeamLocal.OffStatLimited[i].MaxRank - statAgrTeamLocal.OffStatLimited[i].RankAsUint;
+                    statAgrTeamLocal.DefStatLimited[i].RankAsUint = statAgrTeamLocal.DefStatLimited[i].MaxRank - statAgrTeamLocal.DefStatLimited[i].RankAsUint;
+                    statAgrTeamVisitor.OffStatLimited[i].RankAsUint = statAgrTeamVisitor.OffStatLimited[i].MaxRank - statAgrTeamVisitor.OffStatLimited[i].RankAsUint;
+                    statAgrTeamVisitor.DefStatLimited[i].RankAsUint = statAgrTeamVisitor.DefStatLimited[i].MaxRank - statAgrTeamVisitor.DefStatLimited[i].RankAsUint;                    
                 }
 
                 // Whichever side the current user's team played on becomes StatAgrTeam; the other
                 // side becomes OpponentStatAgrTeam.
                 if (Identifier.Instance.LastStatMatch.IdTeamLocal == Identifier.Instance.IdTeam)
                 {
-                    StatAgrTeam = StatAgrTeamLocal;
-                    OpponentStatAgrTeam = StatAgrTeamVisitor;
+                    StatAgrTeam = statAgrTeamLocal;
+                    OpponentStatAgrTeam = statAgrTeamVisitor;
                 }
                 else
                 {
-                    StatAgrTeam = StatAgrTeamVisitor;
-                    OpponentStatAgrTeam = StatAgrTeamLocal;
+                    StatAgrTeam = statAgrTeamVisitor;
+                    OpponentStatAgrTeam = statAgrTeamLocal;
                 }                
             }
             else
