@@ -23,8 +23,6 @@ namespace Client.DataView
          {
             this._playerContract = value;
             this.RaisePropertyChanged("PlayerContract");
-            // ContractProperties is also notified because it depends on the contract.
-            this.RaisePropertyChanged("ContractProperties");
          }
       }
 
