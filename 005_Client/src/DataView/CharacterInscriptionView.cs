@@ -177,7 +177,7 @@ namespace Client.DataView
                 _timeZone = value;
                 RaisePropertyChanged("FilterTimezone");
                 RaisePropertyChanged("FilteredWorlds");
-                RaisePropertyChanged("FilterdedTeams");
+                RaisePropertyChanged("FilteredTeams");
             }
         }
         public SqlWorld FilterWorld
@@ -187,7 +187,7 @@ namespace Client.DataView
             {
                 _world = value;
                 RaisePropertyChanged("FilterWorld");
-                RaisePropertyChanged("FilterdedTeams");
+                RaisePropertyChanged("FilteredTeams");
             }
         }
         public Parameters.LeagueChoice LeagueChoice
@@ -213,10 +213,10 @@ namespace Client.DataView
             {
                 _filterleague = value;
                 RaisePropertyChanged("FilterLeague");
-                RaisePropertyChanged("FilterdedTeams");
+                RaisePropertyChanged("FilteredTeams");
             }
         }
-        public IEnumerable<SqlStatAgrTeamFull> FilterdedTeams
+        public IEnumerable<SqlStatAgrTeamFull> FilteredTeams
         {
             get
             {
