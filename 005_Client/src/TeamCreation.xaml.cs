@@ -143,7 +143,7 @@ namespace Client
                         Color color = Color.FromArgb(array[index], array[index + 1], array[index + 2], array[index + 3]);
                         int keyR = 105, keyG = 135, keyB = 225, keyA = 255;
                         bool adapt = false;
-                        Color newColor = StaticSritePlayer.Instance.ChangePixelColor(color, keyR, keyG, keyB, keyA, colorPrimary, colorSecondary, adapt);
+                        Color newColor = StaticSpritePlayer.Instance.ChangePixelColor(color, keyR, keyG, keyB, keyA, colorPrimary, colorSecondary, adapt);
                         image.SetPixel(x, y, newColor);
                     }
                 }
@@ -184,7 +184,7 @@ namespace Client
                         Color color = Color.FromArgb(array[index], array[index + 1], array[index + 2], array[index + 3]);
                         int keyR = 105, keyG = 135, keyB = 225, keyA = 255;
                         bool adapt = false;
-                        Color newColor = StaticSritePlayer.Instance.ChangePixelColor(color, keyR, keyG, keyB, keyA, colorPrimary, colorSecondary, adapt);
+                        Color newColor = StaticSpritePlayer.Instance.ChangePixelColor(color, keyR, keyG, keyB, keyA, colorPrimary, colorSecondary, adapt);
                         image.SetPixel(x, y, newColor);
                     }
                 }

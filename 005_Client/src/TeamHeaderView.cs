@@ -96,7 +96,7 @@ namespace Client
                                     int keyA = 255;
 
                                     bool adapt = false;
-                                    System.Windows.Media.Color newColor = Client.SpriteAnimation.StaticSritePlayer.Instance.ChangePixelColor(color, keyR, keyG, keyB, keyA, primaryColor, secondaryColor, adapt);
+                                    System.Windows.Media.Color newColor = Client.SpriteAnimation.StaticSpritePlayer.Instance.ChangePixelColor(color, keyR, keyG, keyB, keyA, primaryColor, secondaryColor, adapt);
                                     img.SetPixel(j, i, newColor);
                                 }
                             }

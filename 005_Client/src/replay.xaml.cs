@@ -349,7 +349,7 @@ namespace Client
                         int ref_argb0_for_pixel_to_change_a = 255;
                         bool useAlpha = false;
                         //Change the pixel
-                        System.Windows.Media.Color newPixel = StaticSritePlayer.Instance.ChangePixelColor(pixel, ref_argb0_for_pixel_to_change_r, ref_argb0_for_pixel_to_change_g, ref_argb0_for_pixel_to_change_b, ref_argb0_for_pixel_to_change_a, primaryColor, secondaryColor, useAlpha);
+                        System.Windows.Media.Color newPixel = StaticSpritePlayer.Instance.ChangePixelColor(pixel, ref_argb0_for_pixel_to_change_r, ref_argb0_for_pixel_to_change_g, ref_argb0_for_pixel_to_change_b, ref_argb0_for_pixel_to_change_a, primaryColor, secondaryColor, useAlpha);
 
                         newTexture.SetPixel(i, j, newPixel);
                     }
@@ -395,7 +395,7 @@ namespace Client
                         int ref_argb0_for_pixel_to_change_a = 255;
                         bool useAlpha = false;
                         //Change the pixel
-                        System.Windows.Media.Color newPixel = StaticSritePlayer.Instance.ChangePixelColor(pixel, ref_argb0_for_pixel_to_change_r, ref_argb0_for_pixel_to_change_g, ref_argb0_for_pixel_to_change_b, ref_argb0_for_pixel_to_change_a, primaryColor, secondaryColor, useAlpha);
+                        System.Windows.Media.Color newPixel = StaticSpritePlayer.Instance.ChangePixelColor(pixel, ref_argb0_for_pixel_to_change_r, ref_argb0_for_pixel_to_change_g, ref_argb0_for_pixel_to_change_b, ref_argb0_for_pixel_to_change_a, primaryColor, secondaryColor, useAlpha);
 
                         newTexture.SetPixel(i, j, newPixel);
                     }

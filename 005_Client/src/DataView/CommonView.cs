@@ -166,7 +166,7 @@ namespace Client.DataView
                                 int blue = 225;
                                 int alpha = 255;
                                 bool adapt = false;
-                                System.Windows.Media.Color final = StaticSritePlayer.Instance.ChangePixelColor(pixelColor, red, green, blue, alpha, color, colorLine, adapt);
+                                System.Windows.Media.Color final = StaticSpritePlayer.Instance.ChangePixelColor(pixelColor, red, green, blue, alpha, color, colorLine, adapt);
                                 img.SetPixel(x, y, final);
                             }
                         }

@@ -64,7 +64,7 @@ namespace Client.Extended
                                 int BPoint = 225;
                                 int A = 255;
                                 bool adapt = false;
-                                pixel = StaticSritePlayer.Instance.ChangePixelColor(pixel, RPoint, GPoint, BPoint, A, Primary, Secondary, adapt ); 
+                                pixel = StaticSpritePlayer.Instance.ChangePixelColor(pixel, RPoint, GPoint, BPoint, A, Primary, Secondary, adapt ); 
                                 jersey.SetPixel(x, y, pixel);
                             }
                         }

@@ -420,7 +420,7 @@ namespace Client.PageControls.Replay
             // True only for frames after the snap.
             bool afterSnap = frameIndex > play.SnapFrameIndex;
            
-            State = StaticSritePlayer.Instance.FSMStateToAnimState( this, player, play.BallReplay, frameIndex, m_direction, opponentDirection, lookAt, afterSnap, opponent, tReplay.GameType, true);
+            State = StaticSpritePlayer.Instance.FSMStateToAnimState( this, player, play.BallReplay, frameIndex, m_direction, opponentDirection, lookAt, afterSnap, opponent, tReplay.GameType, true);
 
 			if (m_cyaPrefab != null )
             {

@@ -95,7 +95,7 @@ namespace Client.Pages.Draft
                                 int matchB = 0xe1;
                                 int matchA = 0xff;
                                 bool adapt = false;
-                                Color result = StaticSritePlayer.Instance.ChangePixelColor(color, matchR, matchG, matchB, matchA, color1, color2, adapt);
+                                Color result = StaticSpritePlayer.Instance.ChangePixelColor(color, matchR, matchG, matchB, matchA, color1, color2, adapt);
                                 eimage.SetPixel(x, y, result);
                             }
                         }

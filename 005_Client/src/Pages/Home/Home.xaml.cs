@@ -238,7 +238,7 @@ namespace Client.Pages.Home
 
                                 // Pixels are recoloured from the fixed reference colour (105, 135,
                                 // 225, 255) towards the team's primary and secondary colours.
-                                var finalColor = SpriteAnimation.StaticSritePlayer.Instance.ChangePixelColor(originalColor, 105, 135, 225, 255, primaryColor, secondaryColor, false);
+                                var finalColor = SpriteAnimation.StaticSpritePlayer.Instance.ChangePixelColor(originalColor, 105, 135, 225, 255, primaryColor, secondaryColor, false);
 
                                 image.SetPixel(j, i, finalColor);
                             }

@@ -11,11 +11,11 @@ namespace Client.SpriteAnimation
     /// The player sprites' shared helpers: the team colours put on the pictures' key colour, and
     /// the animation a replayed player's body state is shown with.
     /// </summary>
-    public class StaticSritePlayer
+    public class StaticSpritePlayer
     {
-        private static readonly StaticSritePlayer _instance = new StaticSritePlayer();
+        private static readonly StaticSpritePlayer _instance = new StaticSpritePlayer();
 
-        public static StaticSritePlayer Instance
+        public static StaticSpritePlayer Instance
         {
             get { return _instance; }
         }
