@@ -21,23 +21,23 @@ namespace Client.SpriteAnimation
         }
 
         /// <summary>
-        /// A pixel of the key colour (red c1, green c2, blue c3, alpha c4), at any shade of it,
+        /// A pixel of the key colour (keyR, keyG, keyB, keyA), at any shade of it,
         /// takes the primary colour at that shade; a grey one takes the secondary colour at its
         /// brightness; with adapt the result is also blended with the original. Other pixels,
         /// and pixels more transparent than the key, are left as they are.
         /// </summary>
-        public Color ChangePixelColor(Color pixel, int c1, int c2, int c3, int c4, Color primary, Color secondary, bool adapt)
+        public Color ChangePixelColor(Color pixel, int keyR, int keyG, int keyB, int keyA, Color primary, Color secondary, bool adapt)
         {
             const int tolerance = 24;
-            if (pixel.A == 0 || pixel.A < c4)
+            if (pixel.A == 0 || pixel.A < keyA)
                 return pixel;
-            double keyMax = Math.Max(c1, Math.Max(c2, c3));
+            double keyMax = Math.Max(keyR, Math.Max(keyG, keyB));
             // The shade of the key the pixel is: its brightest channel against the key's.
             double shade = keyMax == 0 ? 0 : Math.Max(pixel.R, Math.Max(pixel.G, pixel.B)) / keyMax;
             double brightness = Math.Max(pixel.R, Math.Max(pixel.G, pixel.B)) / 255.0;
             Color target;
             double scale;
-            if (Math.Abs(pixel.R - c1 * shade) < tolerance && Math.Abs(pixel.G - c2 * shade) < tolerance && Math.Abs(pixel.B - c3 * shade) < tolerance)
+            if (Math.Abs(pixel.R - keyR * shade) < tolerance && Math.Abs(pixel.G - keyG * shade) < tolerance && Math.Abs(pixel.B - keyB * shade) < tolerance)
             {
                 target = primary;
                 scale = shade;
