@@ -318,7 +318,6 @@ namespace Client
             //Load the zip
             using (Stream zipResourceStream = typeof(TeamCreation).Assembly.GetManifestResourceStream("Client.helmet.zip"))
             {
-                StreamResourceInfo zipResourceInfo = new StreamResourceInfo(zipResourceStream, null);
                 Uri helmetResourceUri = new Uri("Client;component/Images/helmet.jpg", UriKind.Relative);
                 System.Windows.Resources.StreamResourceInfo streamResource = Application.GetResourceStream(helmetResourceUri);
                 Stream helmetStream = streamResource.Stream;
@@ -343,13 +342,13 @@ namespace Client
                         int k = (j * bmpWidth + i) * 4;
                         System.Windows.Media.Color pixel = System.Windows.Media.Color.FromArgb(texturePIXEL[k], texturePIXEL[k + 1], texturePIXEL[k + 2], texturePIXEL[k + 3]);
 
-                        int ref_argb0_for_pixel_to_change_r = 105;
-                        int ref_argb0_for_pixel_to_change_g = 135;
-                        int ref_argb0_for_pixel_to_change_b = 225;
-                        int ref_argb0_for_pixel_to_change_a = 255;
-                        bool useAlpha = false;
+                        int keyR = 105;
+                        int keyG = 135;
+                        int keyB = 225;
+                        int keyA = 255;
+                        bool adapt = false;
                         //Change the pixel
-                        System.Windows.Media.Color newPixel = StaticSpritePlayer.Instance.ChangePixelColor(pixel, ref_argb0_for_pixel_to_change_r, ref_argb0_for_pixel_to_change_g, ref_argb0_for_pixel_to_change_b, ref_argb0_for_pixel_to_change_a, primaryColor, secondaryColor, useAlpha);
+                        System.Windows.Media.Color newPixel = StaticSpritePlayer.Instance.ChangePixelColor(pixel, keyR, keyG, keyB, keyA, primaryColor, secondaryColor, adapt);
 
                         newTexture.SetPixel(i, j, newPixel);
                     }
@@ -367,7 +366,6 @@ namespace Client
             //Load the zip
             using (Stream zipResourceStream = typeof(TeamCreation).Assembly.GetManifestResourceStream("Client.helmet.zip"))
             {
-                StreamResourceInfo zipResourceInfo = new StreamResourceInfo(zipResourceStream, null);
                 Uri helmetResourceUri = new Uri("Client;component/Images/helmet.jpg", UriKind.Relative);
                 System.Windows.Resources.StreamResourceInfo streamResource = Application.GetResourceStream(helmetResourceUri);
                 Stream helmetStream = streamResource.Stream;
@@ -389,13 +387,13 @@ namespace Client
                         int k = (j * bmpWidth + i) * 4;
                         System.Windows.Media.Color pixel = System.Windows.Media.Color.FromArgb(texturePIXEL[k], texturePIXEL[k + 1], texturePIXEL[k + 2], texturePIXEL[k + 3]);
 
-                        int ref_argb0_for_pixel_to_change_r = 105;
-                        int ref_argb0_for_pixel_to_change_g = 135;
-                        int ref_argb0_for_pixel_to_change_b = 225;
-                        int ref_argb0_for_pixel_to_change_a = 255;
-                        bool useAlpha = false;
+                        int keyR = 105;
+                        int keyG = 135;
+                        int keyB = 225;
+                        int keyA = 255;
+                        bool adapt = false;
                         //Change the pixel
-                        System.Windows.Media.Color newPixel = StaticSpritePlayer.Instance.ChangePixelColor(pixel, ref_argb0_for_pixel_to_change_r, ref_argb0_for_pixel_to_change_g, ref_argb0_for_pixel_to_change_b, ref_argb0_for_pixel_to_change_a, primaryColor, secondaryColor, useAlpha);
+                        System.Windows.Media.Color newPixel = StaticSpritePlayer.Instance.ChangePixelColor(pixel, keyR, keyG, keyB, keyA, primaryColor, secondaryColor, adapt);
 
                         newTexture.SetPixel(i, j, newPixel);
                     }
