@@ -59,12 +59,12 @@ namespace Client.Extended
                                 Color pixel = Color.FromArgb(data[offset + 0], data[offset + 1], data[offset + 2], data[offset + 3]);
                                 // Fixed RGB reference point and alpha handed to ChangePixelColor
                                 // together with the two team colours.
-                                int RPoint = 105;
-                                int GPoint = 135;
-                                int BPoint = 225;
-                                int A = 255;
+                                int keyR = 105;
+                                int keyG = 135;
+                                int keyB = 225;
+                                int keyA = 255;
                                 bool adapt = false;
-                                pixel = StaticSpritePlayer.Instance.ChangePixelColor(pixel, RPoint, GPoint, BPoint, A, Primary, Secondary, adapt ); 
+                                pixel = StaticSpritePlayer.Instance.ChangePixelColor(pixel, keyR, keyG, keyB, keyA, Primary, Secondary, adapt ); 
                                 jersey.SetPixel(x, y, pixel);
                             }
                         }
