@@ -137,16 +137,16 @@ namespace Client
                     // "ClientSchedulerPipe" accepts the connection.
                     pipeClient.Connect();
 
-                    StreamString StreamSchedulerPipe = new StreamString(pipeClient);
-                    StreamSchedulerPipe.WriteString("EndScheduler");
+                    StreamString schedulerPipe = new StreamString(pipeClient);
+                    schedulerPipe.WriteString("EndScheduler");
                     pipeClient.Close();
                 }
                 
                 this.Properties["SchedulerState"] = SchedulerState.OFF ;
             }
             // The engine is released on every exit, whatever the scheduler state.
-            Engine menerger = Factory.GetInstance();
-            menerger.Release();
+            Engine engine = Factory.GetInstance();
+            engine.Release();
 		}
 
         private void Application_UnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
