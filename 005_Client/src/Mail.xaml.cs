@@ -482,10 +482,10 @@ namespace Client
                     ComboBox ptr = (StackTeamSelector.Children[i] as ComboBox);
                     if (ptr != null)
                     {
-                        ComboBox nextPrt = (StackTeamSelector.Children[i + 1] as ComboBox);
-                        if (nextPrt != null)
+                        ComboBox next = (StackTeamSelector.Children[i + 1] as ComboBox);
+                        if (next != null)
                         {
-                            ptr.SelectedIndex = nextPrt.SelectedIndex;
+                            ptr.SelectedIndex = next.SelectedIndex;
                         }
                     }
                 }

@@ -723,8 +723,8 @@ namespace Client.DataView
                     // The server's start date is shifted by the client-server clock offset, so it
                     // is shown in client time. For example, a client 2 hours ahead shows a start
                     // of 18:00 as 20:00.
-                    TimeSpan timespace = Identifier.Instance.ClientTime - Identifier.Instance.ServerTime;
-                    double hours = timespace.TotalHours;
+                    TimeSpan clockOffset = Identifier.Instance.ClientTime - Identifier.Instance.ServerTime;
+                    double hours = clockOffset.TotalHours;
                     DateTime dateBegin = (DateTime)infos.Date;
                     DateTime hoursBegin = dateBegin.AddHours(hours);
                     WorldDateBegin = hoursBegin.ToString();

@@ -445,12 +445,12 @@ namespace Client.Pages.DepthChart
                 {
                     return false;
                 }
-                Server.Sql.Object.SqlInfoPlayerOrder foeSwtich = list[indexInList + way];
+                Server.Sql.Object.SqlInfoPlayerOrder swapPartner = list[indexInList + way];
                 // The swap by plus or minus one holds only while Numbers at this position run 1..n
                 // with no gaps, which ReOrder and AddOrder keep true; with gaps, two players could
                 // end up with the same Number.
                 playerOrder.Number -= way;
-                foeSwtich.Number += way;
+                swapPartner.Number += way;
                 return true;
             }
             return false;

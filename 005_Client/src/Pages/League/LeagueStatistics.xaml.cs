@@ -32,12 +32,12 @@ namespace Client.Pages.League
 
         private static void OnTeamToShowIDChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
-            LeagueStatistics stattvsopp = o as LeagueStatistics;
-            if (stattvsopp != null)
+            LeagueStatistics leagueStatistics = o as LeagueStatistics;
+            if (leagueStatistics != null)
             {
                 // The unboxing cast requires the new value to be a boxed uint; null or any other
                 // type throws InvalidCastException here.
-                stattvsopp.View.IDTeamDefault = (uint)e.NewValue;
+                leagueStatistics.View.IDTeamDefault = (uint)e.NewValue;
             }
         }
 
