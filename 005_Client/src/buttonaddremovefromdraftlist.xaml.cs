@@ -47,7 +47,7 @@ namespace Client
 
       var button = sender as Button;
       if (button != null && button.DataContext != null)
-        DraftSharedView.Instance.RemoveFromShorlist(button.DataContext as SqlPlayerJoin);
+        DraftSharedView.Instance.RemoveFromShortlist(button.DataContext as SqlPlayerJoin);
       }
 
     private void OnAddClick(object sender, RoutedEventArgs e)

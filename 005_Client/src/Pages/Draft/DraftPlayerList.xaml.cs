@@ -90,7 +90,7 @@ namespace Client.Pages.Draft
         {
             if (e.Player != null)
             {
-                DraftSharedView.Instance.RemoveFromShorlist(e.Player as SqlPlayerJoin, draftPlayerListView._RemoveFromDraftListCompleted);
+                DraftSharedView.Instance.RemoveFromShortlist(e.Player as SqlPlayerJoin, draftPlayerListView._RemoveFromDraftListCompleted);
             }
         }
         

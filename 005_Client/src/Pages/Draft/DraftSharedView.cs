@@ -259,10 +259,10 @@ namespace Client.Pages.Draft
         /// The player must be present in ShortList. The players after it are moved up one place:
         /// with orders 1,2,3,4 and 2 removed, the old 3 and 4 become 2 and 3.
         /// </summary>
-        public void RemoveFromShorlist(SqlPlayerJoin sqlPlayerToRemove, CallbackComplete callback = null)
+        public void RemoveFromShortlist(SqlPlayerJoin sqlPlayerToRemove, CallbackComplete callback = null)
         {
-            bool tosub = false;
-            ObservableCollection<SqlInfoDraftTeamPlayer> ListPlayerToMove = new ObservableCollection<SqlInfoDraftTeamPlayer>();
+            bool afterRemovedPlayer = false;
+            ObservableCollection<SqlInfoDraftTeamPlayer> listPlayerToMove = new ObservableCollection<SqlInfoDraftTeamPlayer>();
             SqlInfoDraftTeamPlayer sqlInfoDraftRemovePlayer = this.ShortList.Data.Values.FirstOrDefault(obj => obj.Id == sqlPlayerToRemove.Id).SqlObjectJoin.FirstOrDefault(obj => obj.GetType() == typeof(SqlInfoDraftTeamPlayer)) as SqlInfoDraftTeamPlayer;
             if (sqlInfoDraftRemovePlayer != null)
             {
@@ -272,21 +272,21 @@ namespace Client.Pages.Draft
                 {
                     // Checked before the flag is set, so the removed player itself is never added
                     // to the renumbered list.
-                    if (tosub == true)
+                    if (afterRemovedPlayer == true)
                     {
                         SqlInfoDraftTeamPlayer sqlInfoDraftTeamPlayer = cplayer.SqlObjectJoin.FirstOrDefault(obj => obj.GetType() == typeof(SqlInfoDraftTeamPlayer)) as SqlInfoDraftTeamPlayer;
                         // This changes the cached join objects in place. The reload after the
                         // delete replaces them with the server's copy.
                         sqlInfoDraftTeamPlayer.Order -= 1;
-                        ListPlayerToMove.Add(sqlInfoDraftTeamPlayer);
+                        listPlayerToMove.Add(sqlInfoDraftTeamPlayer);
                     }
                     if (cplayer.Id == sqlPlayerToRemove.Id)
                     {
-                        tosub = true;
+                        afterRemovedPlayer = true;
                     }
                 }
                 LoadingManager.Instance.StartWaiting();
-                this.deleteInfoDraftTeamPlayer.DoWork(sqlInfoDraftRemovePlayer, ListPlayerToMove.ToList<SqlInfoDraftTeamPlayer>(), this, Identifier.Instance.IdWorld);
+                this.deleteInfoDraftTeamPlayer.DoWork(sqlInfoDraftRemovePlayer, listPlayerToMove.ToList<SqlInfoDraftTeamPlayer>(), this, Identifier.Instance.IdWorld);
             }
         }
 
