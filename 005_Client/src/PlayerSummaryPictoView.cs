@@ -7,7 +7,7 @@ namespace Client {
 
         float _duration = 0;
         string _imagePath;
-        PlayerSummaryPicto.NotAvailable _notAvalable;
+        PlayerSummaryPicto.NotAvailable _notAvailable;
 
         #endregion
 
@@ -42,10 +42,10 @@ namespace Client {
         /// setter can be reached.
         /// </summary>
         public PlayerSummaryPicto.NotAvailable NotAvailable {
-            get { return _notAvalable; }
+            get { return _notAvailable; }
             set {
-                _notAvalable = value;
-                switch (_notAvalable) {
+                _notAvailable = value;
+                switch (_notAvailable) {
                     case PlayerSummaryPicto.NotAvailable.Injury:
                     // Paths are relative to the location of the view that binds them, two folders
                     // up.

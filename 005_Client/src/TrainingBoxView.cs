@@ -391,13 +391,13 @@ namespace Client
             set { _opponentPlayers = value; }
         }
 
-        #region ReloadRequiered
+        #region ReloadRequired
 
-        bool _reloadRequiered = false;
-        public bool ReloadRequiered
+        bool _reloadRequired = false;
+        public bool ReloadRequired
         {
-            get { return _reloadRequiered; }
-            set { _reloadRequiered = value; RaisePropertyChanged("ReloadRequiered"); }
+            get { return _reloadRequired; }
+            set { _reloadRequired = value; RaisePropertyChanged("ReloadRequired"); }
         }
         #endregion
 
@@ -862,7 +862,7 @@ namespace Client
             if (e.Error != null || e.Result == null || !e.Result.Status)
                 FootUsPage.CurrentPage.ShowMessageBox(e.Result != null && e.Result.Message != null ? e.Result.Message : "ERROR_COM", true);
             // The save is not read back here; the flag tells the owner to reload the trainings.
-            ReloadRequiered = true;
+            ReloadRequired = true;
         }
 
         /// <summary>

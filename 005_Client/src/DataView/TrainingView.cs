@@ -141,13 +141,13 @@ namespace Client.DataView
 
         private void _LoadTraining(object sender, PropertyChangedEventArgs e)
         {
-            // A box asks for a reload by setting ReloadRequiered. Only the planned trainings are
+            // A box asks for a reload by setting ReloadRequired. Only the planned trainings are
             // fetched again, not the whole chain.
-            if (e.PropertyName == "ReloadRequiered")
+            if (e.PropertyName == "ReloadRequired")
             {
                 TrainingBoxView boxView = sender as TrainingBoxView;
 
-                if (boxView.ReloadRequiered)
+                if (boxView.ReloadRequired)
                 {
                     SqlFilterTraining filter = new SqlFilterTraining
                     {
@@ -159,7 +159,7 @@ namespace Client.DataView
                     select.DoWork(filter, this);
                     // The flag is reset right after the request starts, so the next request raises
                     // a new change notification.
-                    boxView.ReloadRequiered = false;
+                    boxView.ReloadRequired = false;
                 }
             }
         }

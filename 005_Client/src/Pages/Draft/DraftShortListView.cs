@@ -199,9 +199,9 @@ namespace Client.Pages.Draft
             {
                 if (pType != Player_Type.K)
                 {
-                    PlayerTypeDescription playerTypeDesciption = new PlayerTypeDescription();
-                    playerTypeDesciption.View.Init(pType);
-                    PlayerTypeDescriptions.Add(playerTypeDesciption);
+                    PlayerTypeDescription playerTypeDescription = new PlayerTypeDescription();
+                    playerTypeDescription.View.Init(pType);
+                    PlayerTypeDescriptions.Add(playerTypeDescription);
                 }
             }
             // The handler is attached to the shared singleton, which keeps a reference to this
