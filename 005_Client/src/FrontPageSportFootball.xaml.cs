@@ -22,7 +22,7 @@ namespace Client
             string[] Languages = new string[] { "EN", "FR" };
             // Localization is loaded once per process from the Localized.xml resource, for English
             // and French.
-            if ( !Localization.IsInitialiazed )
+            if ( !Localization.IsInitialized )
             {
                 Uri uri = new Uri( "/Localized.xml",UriKind.Relative);
                 Localization.Init( Application.GetResourceStream ( uri ) .Stream , Languages );

@@ -147,7 +147,7 @@ namespace Data.Tests
         // Loads the shipped file once, as FrontPageSportFootball does.
         private static void LoadLocalization()
         {
-            if (!Localization.IsInitialiazed)
+            if (!Localization.IsInitialized)
                 using (var stream = File.OpenRead(Path.Combine(Dir, "Localized.xml")))
                     Localization.Init(stream, new[] { "EN", "FR" });
         }

@@ -22,7 +22,7 @@ namespace DataBaseLite.Tests
         /// <summary>Loads the shipped texts on first use (Localization loads once) and picks the language.</summary>
         internal static void UseLanguage(string language)
         {
-            if (!Localization.IsInitialiazed)
+            if (!Localization.IsInitialized)
                 using (var stream = File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Localized.xml")))
                     Localization.Init(stream, new[] { "EN", "FR" });
             // SetLanguage walks a WPF page, which Mono lacks: the language is set as it sets it.

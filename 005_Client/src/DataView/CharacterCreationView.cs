@@ -40,7 +40,7 @@ namespace Client.DataView
         {
             get
             {
-                if (Localization.IsInitialiazed)
+                if (Localization.IsInitialized)
                     return Localization.FormatString(descriptionLabels[CharacterType]);
                 return string.Empty;
             }
@@ -134,7 +134,7 @@ namespace Client.DataView
         public string Char1Label 
         {
             get { 
-                if(Localization.IsInitialiazed)
+                if(Localization.IsInitialized)
                     return Localization.FormatString(_labels[0][CharacterType].NameID);
                 return string.Empty; 
             }
@@ -143,7 +143,7 @@ namespace Client.DataView
         {
             get
             {
-                if (Localization.IsInitialiazed)
+                if (Localization.IsInitialized)
                     return Localization.FormatString(_labels[0][CharacterType].ExplanationID);
                 return string.Empty;
             }
@@ -152,7 +152,7 @@ namespace Client.DataView
         {
             get
             {
-                if (Localization.IsInitialiazed)
+                if (Localization.IsInitialized)
                     return Localization.FormatString(_labels[1][CharacterType].NameID);
                 return string.Empty;
             }
@@ -161,7 +161,7 @@ namespace Client.DataView
         {
             get
             {
-                if (Localization.IsInitialiazed)
+                if (Localization.IsInitialized)
                     return Localization.FormatString(_labels[1][CharacterType].ExplanationID);
                 return _labels[1][CharacterType].ExplanationID;
             }
@@ -170,7 +170,7 @@ namespace Client.DataView
         {
             get 
             {
-                if(Localization.IsInitialiazed)
+                if(Localization.IsInitialized)
                    return Localization.FormatString( _labels[2][CharacterType].NameID);
                 return _labels[2][CharacterType].NameID; 
             }
@@ -179,7 +179,7 @@ namespace Client.DataView
         {
             get
             {
-                if (Localization.IsInitialiazed)
+                if (Localization.IsInitialized)
                     return Localization.FormatString(_labels[2][CharacterType].ExplanationID);
                 return _labels[2][CharacterType].ExplanationID;
             }
@@ -187,7 +187,7 @@ namespace Client.DataView
         public string Char4Label 
         { 
             get {
-                if (Localization.IsInitialiazed)
+                if (Localization.IsInitialized)
                     return Localization.FormatString( _labels[3][CharacterType].NameID);
                     return string.Empty;  
             } 
@@ -196,7 +196,7 @@ namespace Client.DataView
         {
             get
             {
-                if (Localization.IsInitialiazed)
+                if (Localization.IsInitialized)
                     return Localization.FormatString(_labels[3][CharacterType].ExplanationID);
                 return _labels[3][CharacterType].ExplanationID;
             }

@@ -5,7 +5,7 @@ namespace Client.Utils
     {
         public static string T(string id)
         {
-            return LocalizationLib.Localization.IsInitialiazed ? LocalizationLib.Localization.FormatString(id) : id;
+            return LocalizationLib.Localization.IsInitialized ? LocalizationLib.Localization.FormatString(id) : id;
         }
     }
 }

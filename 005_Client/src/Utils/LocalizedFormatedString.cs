@@ -56,7 +56,7 @@ namespace Client.Utils
         {
             get
             {
-                if (!Localization.IsInitialiazed)
+                if (!Localization.IsInitialized)
                     return ID;
 
                 // Formats with this instance's own dictionary, so two strings using the same

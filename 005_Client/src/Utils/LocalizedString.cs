@@ -33,7 +33,7 @@ namespace Client.Utils
             get
             {
                 // Until localization is initialized, or in id-only mode, the raw key is shown.
-                if (_IDOnly || !Localization.IsInitialiazed)
+                if (_IDOnly || !Localization.IsInitialized)
                     return ID;
                 return Localization.FormatString(ID);
             }

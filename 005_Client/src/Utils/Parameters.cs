@@ -175,7 +175,7 @@ namespace Client.Utils
                 T value = (T)Enum.ToObject(enumType, i);
                 // Before localization is initialized, the raw enum name is used as the label until
                 // a language change relabels it.
-                if (Localization.IsInitialiazed)
+                if (Localization.IsInitialized)
                     collection.Add(new DisplayParameter<T>(value, Localization.FormatString(value.ToString())));
                 else
                     collection.Add(new DisplayParameter<T>(value, value.ToString()));

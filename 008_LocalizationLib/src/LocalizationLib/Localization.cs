@@ -36,12 +36,12 @@ namespace LocalizationLib
         }
 
 
-        private static Boolean _isInitialiazed = false;
+        private static Boolean _isInitialized = false;
 
-        public static Boolean IsInitialiazed
+        public static Boolean IsInitialized
         {
-            get { return _isInitialiazed; }
-            private set { _isInitialiazed = value; }
+            get { return _isInitialized; }
+            private set { _isInitialized = value; }
         }
 
         private class OneLanguage
@@ -83,7 +83,7 @@ namespace LocalizationLib
                     int nLanguagesCount = _Languages.Count();
                     XDocument xdoc = XDocument.Load(_sXMLFileName);
                     XElement root = xdoc.Element("Localized");
-                    // With a root that has no child nodes, nothing is loaded, yet IsInitialiazed
+                    // With a root that has no child nodes, nothing is loaded, yet IsInitialized
                     // is still set true below.
                     if (root.Nodes().Count() > 0)
                     {
@@ -165,7 +165,7 @@ namespace LocalizationLib
 
             };
 
-            IsInitialiazed = true;
+            IsInitialized = true;
         }
 
         public static string Language()
@@ -246,7 +246,7 @@ namespace LocalizationLib
             string _sValue,
             Dictionary<string, string> _dicStringVariables)
         {
-            if (!IsInitialiazed)
+            if (!IsInitialized)
                 return _sValue;
             {
                 string sStringFormated;

@@ -31,7 +31,7 @@ namespace Sql
         {
             get
             {
-                if (!LocalizationLib.Localization.IsInitialiazed)
+                if (!LocalizationLib.Localization.IsInitialized)
                 {
                     return ID;
                 }
@@ -77,7 +77,7 @@ namespace Sql
         {
             get
             {
-                if (!LocalizationLib.Localization.IsInitialiazed)
+                if (!LocalizationLib.Localization.IsInitialized)
                 {
                     return ID;
                 }
