@@ -187,6 +187,21 @@ namespace GarleRen
 
 
         /// <summary>
+        /// Reads until the buffer is full or the stream ends, as a length may come in more than
+        /// one segment; returns the number of bytes read.
+        /// </summary>
+        public static int ReadFull(Stream _stream, Byte[] _buffer)
+        {
+            int iBytesRead = 0;
+            int iRead;
+            while (iBytesRead < _buffer.Length && (iRead = _stream.Read(_buffer, iBytesRead, _buffer.Length - iBytesRead)) > 0)
+            {
+                iBytesRead += iRead;
+            }
+            return iBytesRead;
+        }
+
+        /// <summary>
         /// Read an integer from network stream
         /// </summary>
         public static ErrorCode ReadValueFromStream(NetworkStream _stream, out int _value)
@@ -197,12 +212,7 @@ namespace GarleRen
             try
             {
                 Byte[] readBuffer = new byte[sizeof(int) / sizeof(byte)];
-                int iBytesRead = 0;
-                int iRead;
-                while (iBytesRead < readBuffer.Length && (iRead = _stream.Read(readBuffer, iBytesRead, readBuffer.Length - iBytesRead)) > 0)
-                {
-                    iBytesRead += iRead;
-                }
+                int iBytesRead = ReadFull(_stream, readBuffer);
 
                 if (iBytesRead == sizeof(int) / sizeof(byte))
                 {
@@ -593,11 +603,7 @@ namespace GarleRen
                     {
                         if (loop == 0)
                         {
-                            int headerRead = 0;
-                            while (headerRead < readFileBuffer.Length && (rc = _clientCo.NetStream.Read(readFileBuffer, headerRead, readFileBuffer.Length - headerRead)) > 0)    // !! known bug : force to "Read" part of sizeof(Int64) !!
-                            {
-                                headerRead += rc;
-                            }
+                            int headerRead = ReadFull(_clientCo.NetStream, readFileBuffer);
                             iFileStreamSize = BitConverter.ToInt64(readFileBuffer, 0);
                             if (headerRead != readFileBuffer.Length || iFileStreamSize < 0)
                             {

@@ -53,10 +53,7 @@ namespace GarleRen
                 var header = new byte[4];
                 int read = 0;
 
-                int headerRead = 0;
-                while (headerRead < 4 && (read = stream.Read(header, headerRead, 4 - headerRead)) > 0)
-                    headerRead += read;
-                bLoop = headerRead == 4;
+                bLoop = TcpCommHelper.ReadFull(stream, header) == 4;
                 if (bLoop == true)
                 {
                     bLoop = header[0] != 255 || header[1] != 255 || header[2] != 255 || header[3] != 255;
