@@ -22,18 +22,16 @@ namespace DataBaseLite
         public void DoWork(Server.Sql.Filter.SqlFilterStatAgrPlayer filter, object userState, UInt64 idWorld)
         {
             // This captures the caller's synchronization context, so DoWork must run on the thread
-            // meant to get Completed. Each call overwrites base_op.
+            // meant to get Completed. Each call hands its own operation to the pool thread.
             AsyncOperation op = AsyncOperationManager.CreateOperation(null);
-            base_op = op;
             ThreadPool.QueueUserWorkItem(delegate(Object o)
            {
-               current_op = op;
+               base_op = op;
                this.PerformWork(filter, userState, idWorld);
            });
         }
-        private AsyncOperation base_op;
         [ThreadStatic]
-        private static AsyncOperation current_op;
+        private static AsyncOperation base_op;
         private void PerformWork(Server.Sql.Filter.SqlFilterStatAgrPlayer filter, object userState, UInt64 idWorld)
         {
             List<StatPlayer> result = new List<StatPlayer>();
@@ -50,7 +48,7 @@ namespace DataBaseLite
 
         private void PostCompleted(List<Server.Sql.Tool.Stat.StatPlayer> result, object userState)
         {
-            current_op.PostOperationCompleted(new SendOrPostCallback(delegate(object o)
+            base_op.PostOperationCompleted(new SendOrPostCallback(delegate(object o)
            {
            this.OnCompleted(new GetPlayerStatCompletedEventArgs((List<Server.Sql.Tool.Stat.StatPlayer>)o, userState));
            }), result);

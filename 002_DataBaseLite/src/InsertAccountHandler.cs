@@ -13,10 +13,8 @@ namespace DataBaseLite
     /// </summary>
     public class InsertAccountHandler
     {
-        private AsyncOperation op;
-
         [ThreadStatic]
-        private static AsyncOperation currentOp;
+        private static AsyncOperation op;
 
         public event EventHandler<DataBaseLite.InsertAccountHandlerCompletedEventArgs> Completed;
 
@@ -24,9 +22,8 @@ namespace DataBaseLite
         {
             // Each call gets its own operation, handed to the pool thread that runs the request.
             AsyncOperation operation = AsyncOperationManager.CreateOperation(null);
-            op = operation;
 
-            ThreadPool.QueueUserWorkItem(o => { currentOp = operation; this.PerformWork(userState, sqlAccount, mailSubject, mailMessage); });
+            ThreadPool.QueueUserWorkItem(o => { op = operation; this.PerformWork(userState, sqlAccount, mailSubject, mailMessage); });
         }
 
         private void PerformWork(object userState, SqlAccount sqlAccount, String mailSubject, String mailMessage)
@@ -38,7 +35,7 @@ namespace DataBaseLite
 
         private void PostCompleted(StatusInfo result, object userState)
         {
-            currentOp.PostOperationCompleted(o => { this.OnCompleted(new InsertAccountHandlerCompletedEventArgs((StatusInfo)o, userState)); }, result);
+            op.PostOperationCompleted(o => { this.OnCompleted(new InsertAccountHandlerCompletedEventArgs((StatusInfo)o, userState)); }, result);
         }
 
         protected virtual void OnCompleted(InsertAccountHandlerCompletedEventArgs e)

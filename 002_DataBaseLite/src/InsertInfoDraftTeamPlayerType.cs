@@ -17,13 +17,8 @@ namespace DataBaseLite
         /// <summary>
         /// Выполняет операцию асинхронно.
         /// </summary>
-        private AsyncOperation op;
-
-        /// <summary>
-        /// Операция текущего вызова в нити пула.
-        /// </summary>
         [ThreadStatic]
-        private static AsyncOperation currentOp;
+        private static AsyncOperation op;
 
         /// <summary>
         /// Событие, которое возникает после завершения выполнения операции.
@@ -38,11 +33,10 @@ namespace DataBaseLite
             // Captures the caller's synchronization context, so DoWork belongs on the UI thread. A
             // call gets its own operation, so calls on one instance may overlap.
             var operation = AsyncOperationManager.CreateOperation(null);
-            op = operation;
 
             System.Threading.ThreadPool.QueueUserWorkItem(o =>
             {
-                currentOp = operation;
+                op = operation;
                 PerformWork(sqlInfoDraftTeamPlayerType, userState, idWorld);
             });
         }
@@ -68,7 +62,7 @@ namespace DataBaseLite
         {
             // The args carry no error and no cancel flag. Posting ends the operation, so it
             // happens once per DoWork.
-            currentOp.PostOperationCompleted(o =>
+            op.PostOperationCompleted(o =>
                 OnCompleted(new InsertInfoDraftTeamPlayerTypeCompletedEventArgs(null, false, userState) { Result = result}), result);
         }
 

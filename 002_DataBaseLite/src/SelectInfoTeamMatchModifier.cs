@@ -35,22 +35,19 @@ namespace DataBaseLite
             try
             {
                 sql.OpenConnection();
-                try
-                {
-                    SqlTableInfoTeamMatchModifier tbl = new SqlTableInfoTeamMatchModifier(sql);
-                    // The cast gives null on a type mismatch, and that null reaches subscribers as Result.
-                    dic = tbl.Select(filter) as SqlDictionaryInfoTeamMatchModifier;
-                }
-                finally
-                {
-                    // Runs even when Select throws, so the connection is always closed.
-                    sql.TerminateConnection();
-                }
+                SqlTableInfoTeamMatchModifier tbl = new SqlTableInfoTeamMatchModifier(sql);
+                // The cast gives null on a type mismatch, and that null reaches subscribers as Result.
+                dic = tbl.Select(filter) as SqlDictionaryInfoTeamMatchModifier;
             }
             catch (Exception ex)
             {
                 PostFailed(ex);
                 return;
+            }
+            finally
+            {
+                // Runs even when Select throws, so the connection is always closed.
+                sql.TerminateConnection();
             }
 
             PostCompleted(dic);

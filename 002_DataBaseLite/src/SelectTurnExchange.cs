@@ -13,7 +13,6 @@ namespace DataBaseLite
     /// </summary>
     public class SelectTurnExchange
     {
-        private AsyncOperation op;
         private EventHandler<SelectTurnExchangeCompletedEventArgs> SelectTurnExchangeOperationCompleted;
 
         public event EventHandler<SelectTurnExchangeCompletedEventArgs> Completed
@@ -48,15 +47,14 @@ namespace DataBaseLite
         }
 
         /// <summary>
-        /// The latest operation is stored in one field, but each call keeps its own operation
-        /// and posts its result through it, so calls may overlap.
+        /// Each call keeps its own operation and posts its result through it, so calls may
+        /// overlap.
         /// </summary>
         public void DoWork(SqlFilterTurnExchange filter, object userState, ulong idWorld)
         {
             // Captures the caller's synchronization context here, before the hop to the pool
             // thread, so the result comes back to the calling thread.
             AsyncOperation operation = AsyncOperationManager.CreateOperation(null);
-            this.op = operation;
             ThreadPool.QueueUserWorkItem(new WaitCallback((o) =>
                 {
                     this.PerformWork(filter, userState, idWorld, operation);
