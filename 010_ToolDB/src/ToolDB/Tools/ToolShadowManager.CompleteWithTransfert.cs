@@ -71,7 +71,7 @@ namespace ToolDB.Tools
         // teamsRate is empty if every top player is free or already on this team, and then no
         // offer is made. On a tie in Value the later entry in
         // enumeration order wins, because the comparison is strict.
-        if (teamsRate.Count() == 0)
+        if (teamsRate.Count == 0)
           return;
         var posMax = teamsRate.Aggregate((l, r) => l.Value > r.Value ? l : r);
         uint? topTeam = posMax.Key;

@@ -300,7 +300,8 @@ namespace ToolDB.Tools
                                     // is the best-ranked player. If the player is not in the list,
                                     // FindIndex returns -1, the value is negative, and the result
                                     // is round 7.
-                                    float potential = lstPlayer.FindIndex(pa => (pa.sqlPlayer.Id == player.Id)) < 0 ? -1f : 1f - (float)lstPlayer.FindIndex(pa => (pa.sqlPlayer.Id == player.Id)) / lstPlayer.Count();
+                                    int rankIndex = lstPlayer.FindIndex(pa => (pa.sqlPlayer.Id == player.Id));
+                                    float potential = rankIndex < 0 ? -1f : 1f - (float)rankIndex / lstPlayer.Count();
                                     // Above 0.95 and above 0.85, younger players (Year below 4)
                                     // get the earlier round. Above 0.7, Year below 3, Year 3 and
                                     // older players get rounds 4, 5 and 6.
