@@ -34,7 +34,7 @@ namespace Server.Sql.Table
         /// Writes a float with a dot as decimal separator whatever the server locale. Null gives
         /// an empty string, as concatenation would.
         /// </summary>
-        private static string FormatFloat(float? value)
+        protected static string FormatFloat(float? value)
         {
             return value == null ? string.Empty : value.Value.ToString(CultureInfo.InvariantCulture);
         }

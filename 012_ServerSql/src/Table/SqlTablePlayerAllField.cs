@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
-using System.Globalization;
 using Server.Sql.Object;
 
 namespace Server.Sql.Table
@@ -32,16 +31,6 @@ namespace Server.Sql.Table
 			// example, Jo"e becomes Jo""e, written as "Jo""e". A null name returns null, and the
 			// callers' concatenation then turns it into an empty literal "".
 			return text == null ? null : text.Replace("\"", "\"\"");
-		}
-
-		/// <summary>
-		/// Écrit un nombre avec le point décimal, quelle que soit la culture
-		/// </summary>
-		/// <param name="value">Nombre à écrire</param>
-		/// <returns>Le texte du nombre, vide si aucune valeur</returns>
-		private static string FormatNumber(object value)
-		{
-			return Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
@@ -388,159 +377,159 @@ namespace Server.Sql.Table
 			}
 			if(sqlPlayerAllField.Height != null) // Height
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Height));
+				result.Add(FormatFloat(sqlPlayerAllField.Height));
 			}
 			if(sqlPlayerAllField.Weight != null) // Weight
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Weight));
+				result.Add(FormatFloat(sqlPlayerAllField.Weight));
 			}
 			if(sqlPlayerAllField.Strenght != null) // Strenght
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Strenght));
+				result.Add(FormatFloat(sqlPlayerAllField.Strenght));
 			}
 			if(sqlPlayerAllField.Strenght_Base != null) // Strenght_Base
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Strenght_Base));
+				result.Add(FormatFloat(sqlPlayerAllField.Strenght_Base));
 			}
 			if(sqlPlayerAllField.Strenght_Potential != null) // Strenght_Potential
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Strenght_Potential));
+				result.Add(FormatFloat(sqlPlayerAllField.Strenght_Potential));
 			}
 			if(sqlPlayerAllField.Speed != null) // Speed
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Speed));
+				result.Add(FormatFloat(sqlPlayerAllField.Speed));
 			}
 			if(sqlPlayerAllField.Speed_Base != null) // Speed_Base
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Speed_Base));
+				result.Add(FormatFloat(sqlPlayerAllField.Speed_Base));
 			}
 			if(sqlPlayerAllField.Speed_Potential != null) // Speed_Potential
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Speed_Potential));
+				result.Add(FormatFloat(sqlPlayerAllField.Speed_Potential));
 			}
 			if(sqlPlayerAllField.Acceleration != null) // Acceleration
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Acceleration));
+				result.Add(FormatFloat(sqlPlayerAllField.Acceleration));
 			}
 			if(sqlPlayerAllField.Acceleration_Base != null) // Acceleration_Base
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Acceleration_Base));
+				result.Add(FormatFloat(sqlPlayerAllField.Acceleration_Base));
 			}
 			if(sqlPlayerAllField.Acceleration_Potential != null) // Acceleration_Potential
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Acceleration_Potential));
+				result.Add(FormatFloat(sqlPlayerAllField.Acceleration_Potential));
 			}
 			if(sqlPlayerAllField.Agility != null) // Agility
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Agility));
+				result.Add(FormatFloat(sqlPlayerAllField.Agility));
 			}
 			if(sqlPlayerAllField.Agility_Base != null) // Agility_Base
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Agility_Base));
+				result.Add(FormatFloat(sqlPlayerAllField.Agility_Base));
 			}
 			if(sqlPlayerAllField.Agility_Potential != null) // Agility_Potential
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Agility_Potential));
+				result.Add(FormatFloat(sqlPlayerAllField.Agility_Potential));
 			}
 			if(sqlPlayerAllField.Jumping != null) // Jumping
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Jumping));
+				result.Add(FormatFloat(sqlPlayerAllField.Jumping));
 			}
 			if(sqlPlayerAllField.Jumping_Base != null) // Jumping_Base
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Jumping_Base));
+				result.Add(FormatFloat(sqlPlayerAllField.Jumping_Base));
 			}
 			if(sqlPlayerAllField.Jumping_Potential != null) // Jumping_Potential
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Jumping_Potential));
+				result.Add(FormatFloat(sqlPlayerAllField.Jumping_Potential));
 			}
 			if(sqlPlayerAllField.Stamina != null) // Stamina
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Stamina));
+				result.Add(FormatFloat(sqlPlayerAllField.Stamina));
 			}
 			if(sqlPlayerAllField.Stamina_Base != null) // Stamina_Base
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Stamina_Base));
+				result.Add(FormatFloat(sqlPlayerAllField.Stamina_Base));
 			}
 			if(sqlPlayerAllField.Stamina_Potential != null) // Stamina_Potential
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Stamina_Potential));
+				result.Add(FormatFloat(sqlPlayerAllField.Stamina_Potential));
 			}
 			if(sqlPlayerAllField.Resistance != null) // Resistance
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Resistance));
+				result.Add(FormatFloat(sqlPlayerAllField.Resistance));
 			}
 			if(sqlPlayerAllField.Coordination != null) // Coordination
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Coordination));
+				result.Add(FormatFloat(sqlPlayerAllField.Coordination));
 			}
 			if(sqlPlayerAllField.Coordination_Base != null) // Coordination_Base
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Coordination_Base));
+				result.Add(FormatFloat(sqlPlayerAllField.Coordination_Base));
 			}
 			if(sqlPlayerAllField.Intelligence != null) // Intelligence
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Intelligence));
+				result.Add(FormatFloat(sqlPlayerAllField.Intelligence));
 			}
 			if(sqlPlayerAllField.Intelligence_Base != null) // Intelligence_Base
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Intelligence_Base));
+				result.Add(FormatFloat(sqlPlayerAllField.Intelligence_Base));
 			}
 			if(sqlPlayerAllField.Discipline != null) // Discipline
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Discipline));
+				result.Add(FormatFloat(sqlPlayerAllField.Discipline));
 			}
 			if(sqlPlayerAllField.Discipline_Base != null) // Discipline_Base
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Discipline_Base));
+				result.Add(FormatFloat(sqlPlayerAllField.Discipline_Base));
 			}
 			if(sqlPlayerAllField.Moral != null) // Moral
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Moral));
+				result.Add(FormatFloat(sqlPlayerAllField.Moral));
 			}
 			if(sqlPlayerAllField.Playmaker != null) // Playmaker
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Playmaker));
+				result.Add(FormatFloat(sqlPlayerAllField.Playmaker));
 			}
 			if(sqlPlayerAllField.Work_Ethic != null) // Work_Ethic
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Work_Ethic));
+				result.Add(FormatFloat(sqlPlayerAllField.Work_Ethic));
 			}
 			if(sqlPlayerAllField.Life_Style != null) // Life_Style
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Life_Style));
+				result.Add(FormatFloat(sqlPlayerAllField.Life_Style));
 			}
 			if(sqlPlayerAllField.Arm != null) // Arm
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Arm));
+				result.Add(FormatFloat(sqlPlayerAllField.Arm));
 			}
 			if(sqlPlayerAllField.Arm_Base != null) // Arm_Base
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Arm_Base));
+				result.Add(FormatFloat(sqlPlayerAllField.Arm_Base));
 			}
 			if(sqlPlayerAllField.Hand != null) // Hand
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Hand));
+				result.Add(FormatFloat(sqlPlayerAllField.Hand));
 			}
 			if(sqlPlayerAllField.Hand_Base != null) // Hand_Base
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Hand_Base));
+				result.Add(FormatFloat(sqlPlayerAllField.Hand_Base));
 			}
 			if(sqlPlayerAllField.Foot != null) // Foot
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Foot));
+				result.Add(FormatFloat(sqlPlayerAllField.Foot));
 			}
 			if(sqlPlayerAllField.Foot_Base != null) // Foot_Base
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Foot_Base));
+				result.Add(FormatFloat(sqlPlayerAllField.Foot_Base));
 			}
 			if(sqlPlayerAllField.Kick != null) // Kick
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Kick));
+				result.Add(FormatFloat(sqlPlayerAllField.Kick));
 			}
 			if(sqlPlayerAllField.Kick_Base != null) // Kick_Base
 			{
-				result.Add(FormatNumber(sqlPlayerAllField.Kick_Base));
+				result.Add(FormatFloat(sqlPlayerAllField.Kick_Base));
 			}
 			if(sqlPlayerAllField.Fame != null) // Fame
 			{
@@ -782,45 +771,45 @@ namespace Server.Sql.Table
 			result += ", " + Convert.ToInt32(sqlPlayer.Signed);
 			result += ", " + sqlPlayer.Number;
 			result += ", " + sqlPlayer.Year;
-			result += ", " + FormatNumber(sqlPlayer.Height);
-			result += ", " + FormatNumber(sqlPlayer.Weight);
-			result += ", " + FormatNumber(sqlPlayer.Strenght);
-			result += ", " + FormatNumber(sqlPlayer.Strenght_Base);
-			result += ", " + FormatNumber(sqlPlayer.Strenght_Potential);
-			result += ", " + FormatNumber(sqlPlayer.Speed);
-			result += ", " + FormatNumber(sqlPlayer.Speed_Base);
-			result += ", " + FormatNumber(sqlPlayer.Speed_Potential);
-			result += ", " + FormatNumber(sqlPlayer.Acceleration);
-			result += ", " + FormatNumber(sqlPlayer.Acceleration_Base);
-			result += ", " + FormatNumber(sqlPlayer.Acceleration_Potential);
-			result += ", " + FormatNumber(sqlPlayer.Agility);
-			result += ", " + FormatNumber(sqlPlayer.Agility_Base);
-			result += ", " + FormatNumber(sqlPlayer.Agility_Potential);
-			result += ", " + FormatNumber(sqlPlayer.Jumping);
-			result += ", " + FormatNumber(sqlPlayer.Jumping_Base);
-			result += ", " + FormatNumber(sqlPlayer.Jumping_Potential);
-			result += ", " + FormatNumber(sqlPlayer.Stamina);
-			result += ", " + FormatNumber(sqlPlayer.Stamina_Base);
-			result += ", " + FormatNumber(sqlPlayer.Stamina_Potential);
-			result += ", " + FormatNumber(sqlPlayer.Resistance);
-			result += ", " + FormatNumber(sqlPlayer.Coordination);
-			result += ", " + FormatNumber(sqlPlayer.Coordination_Base);
-			result += ", " + FormatNumber(sqlPlayer.Intelligence);
-			result += ", " + FormatNumber(sqlPlayer.Intelligence_Base);
-			result += ", " + FormatNumber(sqlPlayer.Discipline);
-			result += ", " + FormatNumber(sqlPlayer.Discipline_Base);
-			result += ", " + FormatNumber(sqlPlayer.Moral);
-			result += ", " + FormatNumber(sqlPlayer.Playmaker);
-			result += ", " + FormatNumber(sqlPlayer.Work_Ethic);
-			result += ", " + FormatNumber(sqlPlayer.Life_Style);
-			result += ", " + FormatNumber(sqlPlayer.Arm);
-			result += ", " + FormatNumber(sqlPlayer.Arm_Base);
-			result += ", " + FormatNumber(sqlPlayer.Hand);
-			result += ", " + FormatNumber(sqlPlayer.Hand_Base);
-			result += ", " + FormatNumber(sqlPlayer.Foot);
-			result += ", " + FormatNumber(sqlPlayer.Foot_Base);
-			result += ", " + FormatNumber(sqlPlayer.Kick);
-			result += ", " + FormatNumber(sqlPlayer.Kick_Base);
+			result += ", " + FormatFloat(sqlPlayer.Height);
+			result += ", " + FormatFloat(sqlPlayer.Weight);
+			result += ", " + FormatFloat(sqlPlayer.Strenght);
+			result += ", " + FormatFloat(sqlPlayer.Strenght_Base);
+			result += ", " + FormatFloat(sqlPlayer.Strenght_Potential);
+			result += ", " + FormatFloat(sqlPlayer.Speed);
+			result += ", " + FormatFloat(sqlPlayer.Speed_Base);
+			result += ", " + FormatFloat(sqlPlayer.Speed_Potential);
+			result += ", " + FormatFloat(sqlPlayer.Acceleration);
+			result += ", " + FormatFloat(sqlPlayer.Acceleration_Base);
+			result += ", " + FormatFloat(sqlPlayer.Acceleration_Potential);
+			result += ", " + FormatFloat(sqlPlayer.Agility);
+			result += ", " + FormatFloat(sqlPlayer.Agility_Base);
+			result += ", " + FormatFloat(sqlPlayer.Agility_Potential);
+			result += ", " + FormatFloat(sqlPlayer.Jumping);
+			result += ", " + FormatFloat(sqlPlayer.Jumping_Base);
+			result += ", " + FormatFloat(sqlPlayer.Jumping_Potential);
+			result += ", " + FormatFloat(sqlPlayer.Stamina);
+			result += ", " + FormatFloat(sqlPlayer.Stamina_Base);
+			result += ", " + FormatFloat(sqlPlayer.Stamina_Potential);
+			result += ", " + FormatFloat(sqlPlayer.Resistance);
+			result += ", " + FormatFloat(sqlPlayer.Coordination);
+			result += ", " + FormatFloat(sqlPlayer.Coordination_Base);
+			result += ", " + FormatFloat(sqlPlayer.Intelligence);
+			result += ", " + FormatFloat(sqlPlayer.Intelligence_Base);
+			result += ", " + FormatFloat(sqlPlayer.Discipline);
+			result += ", " + FormatFloat(sqlPlayer.Discipline_Base);
+			result += ", " + FormatFloat(sqlPlayer.Moral);
+			result += ", " + FormatFloat(sqlPlayer.Playmaker);
+			result += ", " + FormatFloat(sqlPlayer.Work_Ethic);
+			result += ", " + FormatFloat(sqlPlayer.Life_Style);
+			result += ", " + FormatFloat(sqlPlayer.Arm);
+			result += ", " + FormatFloat(sqlPlayer.Arm_Base);
+			result += ", " + FormatFloat(sqlPlayer.Hand);
+			result += ", " + FormatFloat(sqlPlayer.Hand_Base);
+			result += ", " + FormatFloat(sqlPlayer.Foot);
+			result += ", " + FormatFloat(sqlPlayer.Foot_Base);
+			result += ", " + FormatFloat(sqlPlayer.Kick);
+			result += ", " + FormatFloat(sqlPlayer.Kick_Base);
 			result += ", " + sqlPlayer.Fame;
 			result += ", " + sqlPlayer.Loyalty;
 			result += ", " + sqlPlayer.Affinity;
@@ -905,159 +894,159 @@ namespace Server.Sql.Table
 			}
 			if(sqlPlayerAllField.Height != null) // Height
 			{
-				Value += ", Height = " + FormatNumber(sqlPlayerAllField.Height);
+				Value += ", Height = " + FormatFloat(sqlPlayerAllField.Height);
 			}
 			if(sqlPlayerAllField.Weight != null) // Weight
 			{
-				Value += ", Weight = " + FormatNumber(sqlPlayerAllField.Weight);
+				Value += ", Weight = " + FormatFloat(sqlPlayerAllField.Weight);
 			}
 			if(sqlPlayerAllField.Strenght != null) // Strenght
 			{
-				Value += ", Strenght = " + FormatNumber(sqlPlayerAllField.Strenght);
+				Value += ", Strenght = " + FormatFloat(sqlPlayerAllField.Strenght);
 			}
 			if(sqlPlayerAllField.Strenght_Base != null) // Strenght_Base
 			{
-				Value += ", Strenght_Base = " + FormatNumber(sqlPlayerAllField.Strenght_Base);
+				Value += ", Strenght_Base = " + FormatFloat(sqlPlayerAllField.Strenght_Base);
 			}
 			if(sqlPlayerAllField.Strenght_Potential != null) // Strenght_Potential
 			{
-				Value += ", Strenght_Potential = " + FormatNumber(sqlPlayerAllField.Strenght_Potential);
+				Value += ", Strenght_Potential = " + FormatFloat(sqlPlayerAllField.Strenght_Potential);
 			}
 			if(sqlPlayerAllField.Speed != null) // Speed
 			{
-				Value += ", Speed = " + FormatNumber(sqlPlayerAllField.Speed);
+				Value += ", Speed = " + FormatFloat(sqlPlayerAllField.Speed);
 			}
 			if(sqlPlayerAllField.Speed_Base != null) // Speed_Base
 			{
-				Value += ", Speed_Base = " + FormatNumber(sqlPlayerAllField.Speed_Base);
+				Value += ", Speed_Base = " + FormatFloat(sqlPlayerAllField.Speed_Base);
 			}
 			if(sqlPlayerAllField.Speed_Potential != null) // Speed_Potential
 			{
-				Value += ", Speed_Potential = " + FormatNumber(sqlPlayerAllField.Speed_Potential);
+				Value += ", Speed_Potential = " + FormatFloat(sqlPlayerAllField.Speed_Potential);
 			}
 			if(sqlPlayerAllField.Acceleration != null) // Acceleration
 			{
-				Value += ", Acceleration = " + FormatNumber(sqlPlayerAllField.Acceleration);
+				Value += ", Acceleration = " + FormatFloat(sqlPlayerAllField.Acceleration);
 			}
 			if(sqlPlayerAllField.Acceleration_Base != null) // Acceleration_Base
 			{
-				Value += ", Acceleration_Base = " + FormatNumber(sqlPlayerAllField.Acceleration_Base);
+				Value += ", Acceleration_Base = " + FormatFloat(sqlPlayerAllField.Acceleration_Base);
 			}
 			if(sqlPlayerAllField.Acceleration_Potential != null) // Acceleration_Potential
 			{
-				Value += ", Acceleration_Potential = " + FormatNumber(sqlPlayerAllField.Acceleration_Potential);
+				Value += ", Acceleration_Potential = " + FormatFloat(sqlPlayerAllField.Acceleration_Potential);
 			}
 			if(sqlPlayerAllField.Agility != null) // Agility
 			{
-				Value += ", Agility = " + FormatNumber(sqlPlayerAllField.Agility);
+				Value += ", Agility = " + FormatFloat(sqlPlayerAllField.Agility);
 			}
 			if(sqlPlayerAllField.Agility_Base != null) // Agility_Base
 			{
-				Value += ", Agility_Base = " + FormatNumber(sqlPlayerAllField.Agility_Base);
+				Value += ", Agility_Base = " + FormatFloat(sqlPlayerAllField.Agility_Base);
 			}
 			if(sqlPlayerAllField.Agility_Potential != null) // Agility_Potential
 			{
-				Value += ", Agility_Potential = " + FormatNumber(sqlPlayerAllField.Agility_Potential);
+				Value += ", Agility_Potential = " + FormatFloat(sqlPlayerAllField.Agility_Potential);
 			}
 			if(sqlPlayerAllField.Jumping != null) // Jumping
 			{
-				Value += ", Jumping = " + FormatNumber(sqlPlayerAllField.Jumping);
+				Value += ", Jumping = " + FormatFloat(sqlPlayerAllField.Jumping);
 			}
 			if(sqlPlayerAllField.Jumping_Base != null) // Jumping_Base
 			{
-				Value += ", Jumping_Base = " + FormatNumber(sqlPlayerAllField.Jumping_Base);
+				Value += ", Jumping_Base = " + FormatFloat(sqlPlayerAllField.Jumping_Base);
 			}
 			if(sqlPlayerAllField.Jumping_Potential != null) // Jumping_Potential
 			{
-				Value += ", Jumping_Potential = " + FormatNumber(sqlPlayerAllField.Jumping_Potential);
+				Value += ", Jumping_Potential = " + FormatFloat(sqlPlayerAllField.Jumping_Potential);
 			}
 			if(sqlPlayerAllField.Stamina != null) // Stamina
 			{
-				Value += ", Stamina = " + FormatNumber(sqlPlayerAllField.Stamina);
+				Value += ", Stamina = " + FormatFloat(sqlPlayerAllField.Stamina);
 			}
 			if(sqlPlayerAllField.Stamina_Base != null) // Stamina_Base
 			{
-				Value += ", Stamina_Base = " + FormatNumber(sqlPlayerAllField.Stamina_Base);
+				Value += ", Stamina_Base = " + FormatFloat(sqlPlayerAllField.Stamina_Base);
 			}
 			if(sqlPlayerAllField.Stamina_Potential != null) // Stamina_Potential
 			{
-				Value += ", Stamina_Potential = " + FormatNumber(sqlPlayerAllField.Stamina_Potential);
+				Value += ", Stamina_Potential = " + FormatFloat(sqlPlayerAllField.Stamina_Potential);
 			}
 			if(sqlPlayerAllField.Resistance != null) // Resistance
 			{
-				Value += ", Resistance = " + FormatNumber(sqlPlayerAllField.Resistance);
+				Value += ", Resistance = " + FormatFloat(sqlPlayerAllField.Resistance);
 			}
 			if(sqlPlayerAllField.Coordination != null) // Coordination
 			{
-				Value += ", Coordination = " + FormatNumber(sqlPlayerAllField.Coordination);
+				Value += ", Coordination = " + FormatFloat(sqlPlayerAllField.Coordination);
 			}
 			if(sqlPlayerAllField.Coordination_Base != null) // Coordination_Base
 			{
-				Value += ", Coordination_Base = " + FormatNumber(sqlPlayerAllField.Coordination_Base);
+				Value += ", Coordination_Base = " + FormatFloat(sqlPlayerAllField.Coordination_Base);
 			}
 			if(sqlPlayerAllField.Intelligence != null) // Intelligence
 			{
-				Value += ", Intelligence = " + FormatNumber(sqlPlayerAllField.Intelligence);
+				Value += ", Intelligence = " + FormatFloat(sqlPlayerAllField.Intelligence);
 			}
 			if(sqlPlayerAllField.Intelligence_Base != null) // Intelligence_Base
 			{
-				Value += ", Intelligence_Base = " + FormatNumber(sqlPlayerAllField.Intelligence_Base);
+				Value += ", Intelligence_Base = " + FormatFloat(sqlPlayerAllField.Intelligence_Base);
 			}
 			if(sqlPlayerAllField.Discipline != null) // Discipline
 			{
-				Value += ", Discipline = " + FormatNumber(sqlPlayerAllField.Discipline);
+				Value += ", Discipline = " + FormatFloat(sqlPlayerAllField.Discipline);
 			}
 			if(sqlPlayerAllField.Discipline_Base != null) // Discipline_Base
 			{
-				Value += ", Discipline_Base = " + FormatNumber(sqlPlayerAllField.Discipline_Base);
+				Value += ", Discipline_Base = " + FormatFloat(sqlPlayerAllField.Discipline_Base);
 			}
 			if(sqlPlayerAllField.Moral != null) // Moral
 			{
-				Value += ", Moral = " + FormatNumber(sqlPlayerAllField.Moral);
+				Value += ", Moral = " + FormatFloat(sqlPlayerAllField.Moral);
 			}
 			if(sqlPlayerAllField.Playmaker != null) // Playmaker
 			{
-				Value += ", Playmaker = " + FormatNumber(sqlPlayerAllField.Playmaker);
+				Value += ", Playmaker = " + FormatFloat(sqlPlayerAllField.Playmaker);
 			}
 			if(sqlPlayerAllField.Work_Ethic != null) // Work_Ethic
 			{
-				Value += ", Work_Ethic = " + FormatNumber(sqlPlayerAllField.Work_Ethic);
+				Value += ", Work_Ethic = " + FormatFloat(sqlPlayerAllField.Work_Ethic);
 			}
 			if(sqlPlayerAllField.Life_Style != null) // Life_Style
 			{
-				Value += ", Life_Style = " + FormatNumber(sqlPlayerAllField.Life_Style);
+				Value += ", Life_Style = " + FormatFloat(sqlPlayerAllField.Life_Style);
 			}
 			if(sqlPlayerAllField.Arm != null) // Arm
 			{
-				Value += ", Arm = " + FormatNumber(sqlPlayerAllField.Arm);
+				Value += ", Arm = " + FormatFloat(sqlPlayerAllField.Arm);
 			}
 			if(sqlPlayerAllField.Arm_Base != null) // Arm_Base
 			{
-				Value += ", Arm_Base = " + FormatNumber(sqlPlayerAllField.Arm_Base);
+				Value += ", Arm_Base = " + FormatFloat(sqlPlayerAllField.Arm_Base);
 			}
 			if(sqlPlayerAllField.Hand != null) // Hand
 			{
-				Value += ", Hand = " + FormatNumber(sqlPlayerAllField.Hand);
+				Value += ", Hand = " + FormatFloat(sqlPlayerAllField.Hand);
 			}
 			if(sqlPlayerAllField.Hand_Base != null) // Hand_Base
 			{
-				Value += ", Hand_Base = " + FormatNumber(sqlPlayerAllField.Hand_Base);
+				Value += ", Hand_Base = " + FormatFloat(sqlPlayerAllField.Hand_Base);
 			}
 			if(sqlPlayerAllField.Foot != null) // Foot
 			{
-				Value += ", Foot = " + FormatNumber(sqlPlayerAllField.Foot);
+				Value += ", Foot = " + FormatFloat(sqlPlayerAllField.Foot);
 			}
 			if(sqlPlayerAllField.Foot_Base != null) // Foot_Base
 			{
-				Value += ", Foot_Base = " + FormatNumber(sqlPlayerAllField.Foot_Base);
+				Value += ", Foot_Base = " + FormatFloat(sqlPlayerAllField.Foot_Base);
 			}
 			if(sqlPlayerAllField.Kick != null) // Kick
 			{
-				Value += ", Kick = " + FormatNumber(sqlPlayerAllField.Kick);
+				Value += ", Kick = " + FormatFloat(sqlPlayerAllField.Kick);
 			}
 			if(sqlPlayerAllField.Kick_Base != null) // Kick_Base
 			{
-				Value += ", Kick_Base = " + FormatNumber(sqlPlayerAllField.Kick_Base);
+				Value += ", Kick_Base = " + FormatFloat(sqlPlayerAllField.Kick_Base);
 			}
 			if(sqlPlayerAllField.Fame != null) // Fame
 			{
