@@ -133,18 +133,15 @@ namespace Client
 
                 if (MailView.MailList[index].Body.Length > 0)
                 {
-                    // Convert.FromBase64String throws on a body that is not valid Base64, and this
-                    // call sits outside the try block below.
-                    MemoryStream mem = new MemoryStream(Convert.FromBase64String(MailView.MailList[index].Body));
-
                     try
                     {
+                        MemoryStream mem = new MemoryStream(Convert.FromBase64String(MailView.MailList[index].Body));
                         MailEditor.InsertDeserialization(false, mem);
                     }
                     catch (Exception)
                     {
-                        // If the decoded bytes cannot be deserialized, the stored body string is
-                        // shown as plain text.
+                        // If the body is not Base64, or the decoded bytes cannot be deserialized,
+                        // the stored body string is shown as plain text.
                         MailEditor.InsertString(MailView.MailList[index].Body);
                     }
 
