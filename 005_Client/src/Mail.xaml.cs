@@ -228,9 +228,6 @@ namespace Client
 
             if (Body.Length > 0)
             {
-                // Decoded before anything is inserted, so invalid Base64 throws before the
-                // separator is written.
-                MemoryStream mem = new MemoryStream(Convert.FromBase64String(Body));
                 MailEditor.InsertString("\n\n\n_______________________________________________________");
                 MailEditor.InsertCtrlCode(ControlCode.Indent);
                 MailEditor.FontForeground = Colors.Blue;
@@ -238,10 +235,13 @@ namespace Client
 
                 try
                 {
+                    MemoryStream mem = new MemoryStream(Convert.FromBase64String(Body));
                     MailEditor.InsertDeserialization(false, mem);
                 }
                 catch (Exception)
                 {
+                    // A body that is not Base64, or not readable once decoded, is quoted as
+                    // plain text.
                     MailEditor.InsertString(Body);
                 }
 
