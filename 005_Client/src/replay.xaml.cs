@@ -354,7 +354,11 @@ namespace Client
                     }
 
                 BitmapImage imageSourceForImage1 = new BitmapImage();
+                imageSourceForImage1.BeginInit();
+                imageSourceForImage1.CacheOption = BitmapCacheOption.OnLoad;
                 imageSourceForImage1.StreamSource = newTexture.GetStream();
+                imageSourceForImage1.EndInit();
+                View.TeamLocal.sqlTeam.Helmet = imageSourceForImage1;
             }
         }
 
@@ -399,7 +403,11 @@ namespace Client
                     }
 
                 BitmapImage imageSourceForImage1 = new BitmapImage();
+                imageSourceForImage1.BeginInit();
+                imageSourceForImage1.CacheOption = BitmapCacheOption.OnLoad;
                 imageSourceForImage1.StreamSource = newTexture.GetStream();
+                imageSourceForImage1.EndInit();
+                View.TeamVisitor.sqlTeam.Helmet = imageSourceForImage1;
             }
         }
 
