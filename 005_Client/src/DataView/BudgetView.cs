@@ -77,10 +77,10 @@ namespace Client.DataView
         public void Update(BudgetCalculated budgetCalculated)
         {
             _callbackBudgetCalculated = budgetCalculated;
-            // Waiting begins even with world id 0, where no request is sent.
-            LoadingManager.Instance.StartWaiting();
+            // Waiting begins only when a request is sent; with world id 0 none is.
             if (Identifier.Instance.IdWorld != 0 )
             {
+                LoadingManager.Instance.StartWaiting();
                 budget.DoWork(Identifier.Instance.IdTeam , this , Identifier.Instance.IdWorld );
             }
         }
