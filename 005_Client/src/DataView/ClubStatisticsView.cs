@@ -138,13 +138,13 @@ namespace Client.DataView
                 // otherwise the current categories stay as they are.
                 if (SelectedSeason != null && TeamId != 0)
                 {
-                    LoadingManager.Instance.StartWaiting();
                     // Each request gets a fresh GetFullStat with this handler attached, so one
                     // handler is attached per request.
                     getFullStat = new GetFullStat();
                     getFullStat.Completed += GetFullStatCompleted;
                     if (Identifier.Instance.IdWorld != 0)
                     {
+                        LoadingManager.Instance.StartWaiting();
                         getFullStat.DoWork(new SqlFilterStatAgrPlayer()
                         {
                             IdTeam = TeamId,
