@@ -60,11 +60,11 @@ namespace Client.DataView
                         TypeMatch           = TypeMatch,
                         Season              = SelectedSeason
                     };
-                // The wait indicator starts even when the world id is 0 and no query is sent; it
-                // is only stopped in the completion handler, so it stays on in that case.
-                LoadingManager.Instance.StartWaiting();
+                // The wait indicator starts only when the query is sent, since it is stopped only
+                // in the completion handler; with world id 0 no query is sent.
                 if ( Identifier.Instance.IdWorld != 0 )
                 {
+                    LoadingManager.Instance.StartWaiting();
                     selectLeaderPlayers.DoWork ( filter , this , Identifier.Instance.IdWorld );
                 }
             }
