@@ -259,17 +259,16 @@ namespace Client.DataView
 			if (AreRequestActivated && SelectedSeason != null)
 			{
 				StatCategories.Clear();
-				LoadingManager.Instance.StartWaiting();
 				// A new request object each time; the earlier one's handler is detached so only
 				// the latest request's results are applied.
 				getFullStat.Completed -= GetFullStatCompleted;
 				getFullStat = new GetFullStat();
 				getFullStat.Completed += GetFullStatCompleted;
 
-				// Without a world id nothing is sent, yet StartWaiting has already been called and
-				// no completion will stop it.
+				// Without a world id nothing is sent, so waiting starts only with the request.
 				if (Identifier.Instance.IdWorld > 0)
 				{
+					LoadingManager.Instance.StartWaiting();
 					getFullStat.DoWork(new SqlFilterStatAgrPlayer
 					{
 						Season = SelectedSeason.Value,
