@@ -269,9 +269,6 @@ namespace Client.DataView
                 (
                      "NEWS_TRAININGS", new string[] { "$D", "$F", "$V", "$S", "$M" }, this, new string[] { "TotalDrills", "TotalFitness", "TotalVideos", "TotalScrimmages", "TotalMeetings" }
                 );
-            // Started here and stopped either on an error in the chain or at the end of
-            // _SelectTrainingCompleted.
-            LoadingManager.Instance.StartWaiting();
             // Select statMatch for getting the opponent depth chart
             SqlFilterStatMatch filter = new SqlFilterStatMatch();
             filter.IdTeam = Identifier.Instance.IdTeam;
@@ -279,10 +276,14 @@ namespace Client.DataView
             filter.IdWorld = Identifier.Instance.IdWorld;
             selectStatMatch = new SelectStatMatch();
             selectStatMatch.Completed += _SelectStatMatchCompleted;
-            // With no world id the request is not sent, so the chain never starts and the waiting
-            // indicator started above is not stopped here.
+            // With no world id the request is not sent and the chain never starts, so waiting
+            // starts only with the request. It is stopped either on an error in the chain or at
+            // the end of _SelectTrainingCompleted.
             if (Identifier.Instance.IdWorld > 0)
+            {
+                LoadingManager.Instance.StartWaiting();
                 selectStatMatch.DoWork(filter);
+            }
         }
 
         #region Select
