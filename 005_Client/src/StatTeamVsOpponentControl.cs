@@ -105,8 +105,9 @@ namespace Client {
             // current Stats stay as they are.
             if (this._IdTeam != 0 && _SelectedSeason.HasValue && this.AreRequestActivated) {
                 this.Stats.Clear();
-                // A fresh request object is made every time, and Completed is hooked on each one
-                // so that only this call's reply lands here.
+                // A fresh request object is made every time and Completed is hooked on it; the
+                // earlier one's handler is detached, so only this call's reply lands here.
+                getStatTeam.Completed -= this.GetStatTeamCompleted;
                 getStatTeam = new GetStatTeam();
                 getStatTeam.Completed += this.GetStatTeamCompleted;
                 SqlFilterStatAgrTeam filter = new SqlFilterStatAgrTeam();
@@ -165,8 +166,7 @@ namespace Client {
         /// <param name="e"></param>
         private void GetStatTeamCompleted(object sender, GetStatTeamCompletedEventArgs e) {
             // Failed replies and replies for another view are ignored and leave Stats unchanged. A
-            // reply for an older filter is still accepted, so whichever answer arrives last is
-            // shown.
+            // reply for an older filter does not arrive here, as GetStatTeam detaches its request.
             if (e.Error == null && e.UserState == this) {
                 this.Stats.Clear();
                 // Rows are rebuilt in a fixed order, and each row pairs the team's value with the
