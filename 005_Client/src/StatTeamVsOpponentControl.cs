@@ -166,7 +166,7 @@ namespace Client {
         /// <param name="e"></param>
         private void GetStatTeamCompleted(object sender, GetStatTeamCompletedEventArgs e) {
             // Failed replies and replies for another view are ignored and leave Stats unchanged. A
-            // reply for an older filter does not arrive here, as GetStatTeam detaches its request.
+            // reply for an older filter does not arrive here: its handler was detached from that request.
             if (e.Error == null && e.UserState == this) {
                 this.Stats.Clear();
                 // Rows are rebuilt in a fixed order, and each row pairs the team's value with the
