@@ -210,16 +210,16 @@ namespace Client
         /// </summary>
         public void LoadPlayerInjury()
         {
-            LoadingManager.Instance.StartWaiting();
             // A fresh request object is created each time so the Completed handler is attached
             // only once per load.
             selectPlayerJoinLight = new SelectPlayerJoinLight();
             // Event handler called when complete.
             selectPlayerJoinLight.Completed += new EventHandler<SelectPlayerJoinLightCompletedEventArgs>(_SelectPlayerJoinLightCompleted);
-            // With IdWorld 0 no request is sent and Completed never fires, so StopWaiting is never
-            // called for the StartWaiting above.
+            // With IdWorld 0 no request is sent and Completed never fires, so waiting starts only
+            // when the request is sent.
             if (Identifier.Instance.IdWorld != 0)
             {
+                LoadingManager.Instance.StartWaiting();
                 // SelectedTeam 0 is the league's list: its injured players, whatever their team.
                 SqlFilterPlayerJoin filter = SelectedTeam != 0 ? new SqlFilterPlayerJoin() { IdTeam = SelectedTeam }
                     : new SqlFilterPlayerJoin() { IdWorld = Identifier.Instance.IdWorld, League = Identifier.Instance.TypeLeague, InjuryNotNull = true };
