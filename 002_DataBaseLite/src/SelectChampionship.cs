@@ -57,17 +57,26 @@ namespace DataBaseLite
 
         private void PerformWork(SqlFilterChampionship filter, object userState)
         {
-            // The filter must carry a world id; IdWorld.Value throws on a null id, and that
-            // happens on the pool thread, so Completed is never raised.
-            SqlDictionaryChampionship result = SqlQuery.Select<SqlTableChampionship, SqlDictionaryChampionship>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(filter.IdWorld.Value));
-            this.PostCompleted(result, userState);
+            SqlDictionaryChampionship result = null;
+            Exception error = null;
+            try
+            {
+                // The filter must carry a world id; IdWorld.Value throws on a null id, and the
+                // completion then carries that as its Error.
+                result = SqlQuery.Select<SqlTableChampionship, SqlDictionaryChampionship>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(filter.IdWorld.Value));
+            }
+            catch (Exception e)
+            {
+                error = e;
+            }
+            this.PostCompleted(result, userState, error);
         }
 
-        private void PostCompleted(SqlDictionaryChampionship result, object userState)
+        private void PostCompleted(SqlDictionaryChampionship result, object userState, Exception error)
         {
             // The result travels as the post state and is cast back to the dictionary type in the
             // callback.
-            this.op.PostOperationCompleted(o => this.OnCompleted(new SelectChampionshipCompletedEventArgs((SqlDictionaryChampionship) o, userState)), result);
+            this.op.PostOperationCompleted(o => this.OnCompleted(new SelectChampionshipCompletedEventArgs((SqlDictionaryChampionship) o, userState) { Error = error }), result);
         }
 
         protected virtual void OnCompleted(SelectChampionshipCompletedEventArgs e)

@@ -32,20 +32,30 @@ namespace DataBaseLite
 
         private void PerformWork(SqlFilterInfoCurrent filter, object userState)
         {
-            // The world id is cast to uint here, so ids above uint.MaxValue wrap before reaching
-            // SetWorldParameter.
-            MultiBase.Instance.SetWorldParameter((uint)filter.IdWorld.Value);
+            SqlDictionaryInfoCurrent result = null;
+            Exception error = null;
+            try
+            {
+                // The world id is cast to uint here, so ids above uint.MaxValue wrap before reaching
+                // SetWorldParameter.
+                MultiBase.Instance.SetWorldParameter((uint)filter.IdWorld.Value);
 
-            // IdWorld must have a value; an empty nullable throws on the worker thread and
-            // Completed is never raised.
-            PostCompleted(SqlQuery.Select<SqlTableInfoCurrent, SqlDictionaryInfoCurrent>(filter, DBConfig.DBConfig.GetWorldParameter(filter.IdWorld.Value)), userState);
+                // IdWorld must have a value; an empty nullable throws here and is reported as the
+                // completion's Error.
+                result = SqlQuery.Select<SqlTableInfoCurrent, SqlDictionaryInfoCurrent>(filter, DBConfig.DBConfig.GetWorldParameter(filter.IdWorld.Value));
+            }
+            catch (Exception e)
+            {
+                error = e;
+            }
+            PostCompleted(result, userState, error);
         }
 
-        private void PostCompleted(SqlDictionaryInfoCurrent result, object userState)
+        private void PostCompleted(SqlDictionaryInfoCurrent result, object userState, Exception error)
         {
             // The result travels as the posted state and is cast back, so a null result reaches
             // the handler as null.
-            op.PostOperationCompleted((o) => { OnCompleted(new SelectInfoCurrentCompletedEventArgs(o as SqlDictionaryInfoCurrent, userState)); }, result);
+            op.PostOperationCompleted((o) => { OnCompleted(new SelectInfoCurrentCompletedEventArgs(o as SqlDictionaryInfoCurrent, userState) { Error = error }); }, result);
         }
 
         protected virtual void OnCompleted(SelectInfoCurrentCompletedEventArgs e)

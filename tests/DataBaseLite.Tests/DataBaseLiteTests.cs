@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using DataBaseLite;
 using DataBaseLite.Handler;
@@ -56,6 +58,18 @@ namespace DataBaseLite.Tests
             start();
             Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
             return result;
+        }
+
+        /// <summary>
+        /// Runs a call's pool work (its PerformWork) on the test thread, its operation set as DoWork
+        /// sets it, and waits for the Completed it posts: a throw the call lets out then fails the
+        /// test here instead of ending the test host from a pool thread.
+        /// </summary>
+        internal static T RunWork<T>(Action<EventHandler<T>> subscribe, object call, string opField, params object[] args) where T : EventArgs
+        {
+            FieldInfo op = call.GetType().GetField(opField, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+            MethodInfo work = call.GetType().GetMethod("PerformWork", BindingFlags.NonPublic | BindingFlags.Instance);
+            return Run(subscribe, () => { op.SetValue(call, AsyncOperationManager.CreateOperation(null)); work.Invoke(call, args); });
         }
 
         private static ulong SendMail(ulong fromTeam, ulong toTeam, string subject)
@@ -189,6 +203,23 @@ namespace DataBaseLite.Tests
             get.DoWork(new SqlFilterStatAgrPlayer { IdPlayer = 2 }, "second", World);
             Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
             Assert.Equal(new object[] { "first", "second" }, states.OrderBy(s => s));
+        }
+
+        [Fact]
+        public void SelectInfoCurrent_reports_a_filter_with_no_world_as_its_error()
+        {
+            SelectInfoCurrent select = new SelectInfoCurrent();
+            SelectInfoCurrentCompletedEventArgs done = RunWork<SelectInfoCurrentCompletedEventArgs>(h => select.Completed += h, select, "op", new SqlFilterInfoCurrent(), "state");
+            Assert.IsType<InvalidOperationException>(done.Error);
+            Assert.Equal("state", done.UserState);
+        }
+
+        [Fact]
+        public void SelectChampionship_reports_a_filter_with_no_world_as_its_error()
+        {
+            SelectChampionship select = new SelectChampionship();
+            SelectChampionshipCompletedEventArgs done = RunWork<SelectChampionshipCompletedEventArgs>(h => select.Completed += h, select, "op", new SqlFilterChampionship(), "state");
+            Assert.IsType<InvalidOperationException>(done.Error);
         }
     }
 }
