@@ -35,22 +35,30 @@ namespace DataBaseLite
         private void PerformWork(Server.Sql.Filter.SqlFilterStatAgrPlayer filter, object userState, UInt64 idWorld)
         {
             List<StatPlayer> result = new List<StatPlayer>();
-            // If the query throws, it escapes on the pool thread and Completed is not raised.
-            Server.Sql.Object.SqlDictionaryStatAgrPlayer stats = Server.Sql.SqlQuery.Select<Server.Sql.Table.SqlTableStatAgrPlayer, Server.Sql.Object.SqlDictionaryStatAgrPlayer>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld));
-            // Each row becomes one StatPlayer. No rows gives an empty list, not null.
-            foreach (Server.Sql.Object.SqlStatAgrPlayer stat in stats.Data.Values)
+            Exception error = null;
+            try
             {
-                // filter.IdPlayer must be set, since .Value throws on a null nullable.
-                result.Add(new Server.Sql.Tool.Stat.StatPlayer(filter.IdPlayer.Value, new Server.Sql.Tool.Stat.RankLine(stat), new Server.Sql.Tool.Stat.RanckHeader(stat)));
+                // If the query throws, the completion carries it as its Error.
+                Server.Sql.Object.SqlDictionaryStatAgrPlayer stats = Server.Sql.SqlQuery.Select<Server.Sql.Table.SqlTableStatAgrPlayer, Server.Sql.Object.SqlDictionaryStatAgrPlayer>(filter, DBConfig.DBConfig.GetWorldParameter(idWorld));
+                // Each row becomes one StatPlayer. No rows gives an empty list, not null.
+                foreach (Server.Sql.Object.SqlStatAgrPlayer stat in stats.Data.Values)
+                {
+                    // filter.IdPlayer must be set, since .Value throws on a null nullable.
+                    result.Add(new Server.Sql.Tool.Stat.StatPlayer(filter.IdPlayer.Value, new Server.Sql.Tool.Stat.RankLine(stat), new Server.Sql.Tool.Stat.RanckHeader(stat)));
+                }
             }
-            this.PostCompleted(result, userState);
+            catch (Exception e)
+            {
+                error = e;
+            }
+            this.PostCompleted(result, userState, error);
         }
 
-        private void PostCompleted(List<Server.Sql.Tool.Stat.StatPlayer> result, object userState)
+        private void PostCompleted(List<Server.Sql.Tool.Stat.StatPlayer> result, object userState, Exception error)
         {
             base_op.PostOperationCompleted(new SendOrPostCallback(delegate(object o)
            {
-           this.OnCompleted(new GetPlayerStatCompletedEventArgs((List<Server.Sql.Tool.Stat.StatPlayer>)o, userState));
+           this.OnCompleted(new GetPlayerStatCompletedEventArgs((List<Server.Sql.Tool.Stat.StatPlayer>)o, userState) { Error = error });
            }), result);
         }
 

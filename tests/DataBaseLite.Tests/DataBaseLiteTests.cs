@@ -206,6 +206,15 @@ namespace DataBaseLite.Tests
         }
 
         [Fact]
+        public void GetPlayerStat_reports_a_world_with_no_database_as_its_error()
+        {
+            GetPlayerStat get = new GetPlayerStat();
+            GetPlayerStatCompletedEventArgs done = RunWork<GetPlayerStatCompletedEventArgs>(h => get.Completed += h, get, "base_op", new SqlFilterStatAgrPlayer { IdPlayer = 1 }, "state", (ulong)99);
+            Assert.NotNull(done.Error);
+            Assert.Equal("state", done.UserState);
+        }
+
+        [Fact]
         public void SelectInfoCurrent_reports_a_filter_with_no_world_as_its_error()
         {
             SelectInfoCurrent select = new SelectInfoCurrent();
@@ -221,5 +230,6 @@ namespace DataBaseLite.Tests
             SelectChampionshipCompletedEventArgs done = RunWork<SelectChampionshipCompletedEventArgs>(h => select.Completed += h, select, "op", new SqlFilterChampionship(), "state");
             Assert.IsType<InvalidOperationException>(done.Error);
         }
+
     }
 }
