@@ -37,22 +37,33 @@ namespace DataBaseLite
         private void PerformWork(uint idTeam, object userState, ulong idWorld)
         {
             Server.Sql.SqlHandler sqlHandler = new Server.Sql.SqlHandler(DBConfig.DBConfig.GetWorldParameter(idWorld));
-            sqlHandler.OpenConnection(); //Open
+            StatusInfo result = null;
+            Exception error = null;
+            try
+            {
+                sqlHandler.OpenConnection(); //Open
 
-            // The purchase and its status come from Budget on this one open connection.
-            StatusInfo result = Tool.Money.Budget.Instance.BuyBudget(idTeam, sqlHandler);
-            
-            // Not reached when BuyBudget throws, leaving the connection open and no Completed
-            // event.
-            sqlHandler.CloseConnection();
-            PostCompleted(result, userState);
+                // The purchase and its status come from Budget on this one open connection.
+                result = Tool.Money.Budget.Instance.BuyBudget(idTeam, sqlHandler);
+            }
+            catch (Exception e)
+            {
+                // Completed is still raised, with the error, so the caller is not left waiting.
+                error = e;
+            }
+            finally
+            {
+                // Runs even when BuyBudget throws, so the connection is always closed.
+                sqlHandler.CloseConnection();
+            }
+            PostCompleted(result, userState, error);
         }
 
-        private void PostCompleted(StatusInfo result, object userState)
+        private void PostCompleted(StatusInfo result, object userState, Exception error)
         {
             op.PostOperationCompleted((o) =>
             {
-                OnCompleted(new BuyBudgetCompletedEventArgs((StatusInfo)o, userState));
+                OnCompleted(new BuyBudgetCompletedEventArgs((StatusInfo)o, userState) { Error = error });
             }, result);
         }
 

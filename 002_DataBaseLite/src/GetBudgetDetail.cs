@@ -36,22 +36,33 @@ namespace DataBaseLite
         {
             // A fresh handler per call keeps connections from being shared across pool threads.
             Server.Sql.SqlHandler sqlHandler = new Server.Sql.SqlHandler(DBConfig.DBConfig.GetWorldParameter(idWorld));
-            sqlHandler.OpenConnection(); //Open
+            Tool.Money.BudgetDetail result = null;
+            Exception error = null;
+            try
+            {
+                sqlHandler.OpenConnection(); //Open
 
-            Tool.Money.BudgetDetail result = Tool.Money.Budget.Instance.GetBudgetDetail(idTeam, sqlHandler);
-            
-            // Skipped if GetBudgetDetail throws, so the connection stays open and Completed is
-            // never raised.
-            sqlHandler.CloseConnection();
-            PostCompleted(result, userState);
+                result = Tool.Money.Budget.Instance.GetBudgetDetail(idTeam, sqlHandler);
+            }
+            catch (Exception e)
+            {
+                // Completed is still raised, with the error, so the caller is not left waiting.
+                error = e;
+            }
+            finally
+            {
+                // Runs even when GetBudgetDetail throws, so the connection is always closed.
+                sqlHandler.CloseConnection();
+            }
+            PostCompleted(result, userState, error);
         }
 
-        private void PostCompleted(Tool.Money.BudgetDetail result, object userState)
+        private void PostCompleted(Tool.Money.BudgetDetail result, object userState, Exception error)
         {
             // The result travels as the state argument and is cast back on the caller's context.
             op.PostOperationCompleted((o) =>
             {
-                OnCompleted(new GetBudgetDetailCompletedEventArgs((Tool.Money.BudgetDetail)o, userState));
+                OnCompleted(new GetBudgetDetailCompletedEventArgs((Tool.Money.BudgetDetail)o, userState) { Error = error });
             }, result);
         }
 

@@ -231,5 +231,13 @@ namespace DataBaseLite.Tests
             Assert.IsType<InvalidOperationException>(done.Error);
         }
 
+        [Fact]
+        public void GetBudgetDetail_and_BuyBudget_report_a_team_the_world_does_not_hold_as_their_error()
+        {
+            GetBudgetDetail detail = new GetBudgetDetail();
+            Assert.NotNull(RunWork<GetBudgetDetailCompletedEventArgs>(h => detail.Completed += h, detail, "op", 999999u, "state", World).Error);
+            BuyBudget buy = new BuyBudget();
+            Assert.NotNull(RunWork<BuyBudgetCompletedEventArgs>(h => buy.Completed += h, buy, "op", 999999u, "state", World).Error);
+        }
     }
 }
