@@ -233,5 +233,22 @@ namespace ServerSql.Tests
             Assert.Equal("ERROR_OPEN", SqlQuery.Insert<SqlTablePlayer>(NewPlayer("None", 1), missing).Message);
             Assert.Equal("ERROR_OPEN", SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(missing).StatusInfoValue.Message);
         }
+
+        [Fact]
+        public void FormationUpdate_WithNoName_ChangesOnlyItsEnumsAndKeepsTheName()
+        {
+            var handler = new SqlHandler(_parameters);
+            Assert.True(handler.OpenConnection());
+            var table = new SqlTableFormation(handler);
+            Assert.True(handler.SqlExecuteNonQuery("CREATE TABLE " + table.GetTableName() + " (ID INTEGER PRIMARY KEY AUTOINCREMENT, " + table.GetField() + ");"));
+            var formation = new SqlFormation { Name = "I_FORM", TypeGame = TypeGame.I_FORM, TypeBonusAssitant = TypeBonusAssitant.Undefined };
+            Assert.True(table.Insert(formation));
+
+            Assert.True(table.Update(new SqlFormation(formation.Id) { Name = null, TypeGame = TypeGame.SINGLEBACK }));
+            var read = ((SqlDictionaryFormation)table.Select(new SqlFilter(formation.Id))).Data[formation.Id];
+            Assert.Equal("I_FORM", read.Name);
+            Assert.Equal(TypeGame.SINGLEBACK, read.TypeGame);
+            handler.TerminateConnection();
+        }
     }
 }

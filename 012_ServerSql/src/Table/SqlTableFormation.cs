@@ -59,8 +59,8 @@ namespace Server.Sql.Table
    // Each assignment starts with ", ", so the result is either empty or begins with a comma.
    string fieldvalue = "";
 
-   // Only the empty string is skipped. A null Name still passes and is written as CONSTANT = ''.
-   if (sqlFormation.Name != string.Empty)
+   // An unset (null) or empty Name is left out, so the stored name stays.
+   if (!string.IsNullOrEmpty(sqlFormation.Name))
     fieldvalue += ", CONSTANT = '" + EscapeSql(sqlFormation.Name) + "'";
 
    // Unset enums are left out, so an update changes only the columns that were given.
