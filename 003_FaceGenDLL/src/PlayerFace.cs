@@ -129,6 +129,8 @@ namespace FaceGenDLL.Src
             Size newSize = new Size( Width , Height );
             Image ImageResized = PictureBatch.resizeImage( bmTeam , newSize );
             ImageResized.Save( path + "Temporary" + ".jpg" );
+            ImageResized.Dispose();
+            bmTeam.Dispose();
 
         }
 
