@@ -3,6 +3,7 @@ using System.Data;
 using Server.Sql.Object;
 using Client.Utils;
 using DataBaseLite;
+using DataBaseLite.Account;
 
 namespace Client.DataView
 {
@@ -213,13 +214,13 @@ namespace Client.DataView
             if (!IsRememberPassword)
             {
                 _cookieHandler.DeleteCookie(COOKIEKEYAUTO, "true");
-                _cookieHandler.DeleteCookie(COOKIEKEYPASS, Password);
+                _cookieHandler.DeleteCookie(COOKIEKEYPASS, CryptographyTool.Instance.EncryptAESToBase64(Password));
                 IsAutoConnection = false;
             }
             if (!IsRememberEmail)
             {
                 _cookieHandler.DeleteCookie(COOKIEKEYAUTO, "true");
-                _cookieHandler.DeleteCookie(COOKIEKEYPASS, Password);
+                _cookieHandler.DeleteCookie(COOKIEKEYPASS, CryptographyTool.Instance.EncryptAESToBase64(Password));
                 _cookieHandler.DeleteCookie(COOKIEKEYLOGIN, Email);
                 IsAutoConnection = false;
                 IsRememberPassword = false;
@@ -246,7 +247,8 @@ namespace Client.DataView
 
                 if (IsRememberPassword)
                 {
-                    _cookieHandler.SetCookie(COOKIEKEYPASS, Password);
+                    // Stored encrypted, as AccountCreation stores and reads back the same cookie.
+                    _cookieHandler.SetCookie(COOKIEKEYPASS, CryptographyTool.Instance.EncryptAESToBase64(Password));
                     if (IsAutoConnection)
                     {
                         _cookieHandler.SetCookie(COOKIEKEYAUTO, "true");
