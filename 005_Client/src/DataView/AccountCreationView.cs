@@ -233,7 +233,8 @@ namespace Client.DataView
 
             _currentAccount = new SqlAccount { Email = Email, Password = Password, Cyans = 0 };
             LoadingManager.Instance.StartWaiting();
-            pass.DoWork(this, _currentAccount);
+            // The data service reads both fields encrypted, as AccountCreation sends them.
+            pass.DoWork(this, new SqlAccount { Email = CryptographyTool.Instance.EncryptAESToBase64(Email), Password = CryptographyTool.Instance.EncryptAESToBase64(Password) });
         }
 
         /// <summary>
