@@ -14,10 +14,11 @@ namespace Server.Sql
         public string WriteServer { get; set; }
         public string Database { get; set; }
         public string DatabaseCommon { get; set; }
-        public string UserID { get { return userId; } }
-        public string Password { get { return password; } }
+        public string UserID { get { return System.Configuration.ConfigurationManager.AppSettings.Get("DatabaseUserID") ?? userId; } }
+        public string Password { get { return System.Configuration.ConfigurationManager.AppSettings.Get("DatabasePassword") ?? password; } }
         public bool Offline { get; set; }
 
+        // The defaults of the program's DatabaseUserID and DatabasePassword settings (appSettings).
         private String userId = "app_user";
         private String password = "CHANGE_ME";
 

@@ -235,6 +235,15 @@ namespace ServerSql.Tests
         }
 
         [Fact]
+        public void ConnectionParameters_TakeTheDatabaseAccountFromTheProgramsSettings()
+        {
+            // App.config names the account, as a deployment's config does.
+            var parameters = new SqlConnectionParameters();
+            Assert.Equal("game_reader", parameters.UserID);
+            Assert.Equal("set-by-deployment", parameters.Password);
+        }
+
+        [Fact]
         public void FormationUpdate_WithNoName_ChangesOnlyItsEnumsAndKeepsTheName()
         {
             var handler = new SqlHandler(_parameters);
