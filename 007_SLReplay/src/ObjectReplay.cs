@@ -168,14 +168,14 @@ namespace SLReplay
 		}
 
 		/// <summary>
-		/// Closes the previous play by setting its DurationInSeconds to the new start time, so that
-		/// field holds the next play's start rather than a length.
+		/// Closes the previous play by setting its DurationInSeconds to the time from its start to
+		/// the new start time.
 		/// </summary>
 		public void AddGameReplay(float startTimeInSeconds, int currentQuarter, int currentDown, byte yardToCover, String halfFieldOwner, byte hashMark)
 		{
 			if (LastReplay != null)
 			{
-				LastReplay.DurationInSeconds = startTimeInSeconds;
+				LastReplay.DurationInSeconds = startTimeInSeconds - LastReplay.StartTimeInSeconds;
 			}
 			GamesReplay.Add(new GameReplay(startTimeInSeconds, currentQuarter, currentDown, yardToCover, halfFieldOwner, hashMark));
 		}

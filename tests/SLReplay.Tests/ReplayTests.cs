@@ -91,6 +91,18 @@ namespace SLReplay.Tests
         }
 
         [Fact]
+        public void AddingTheNextPlay_GivesThePreviousPlayItsLength()
+        {
+            MatchReplay match = new MatchReplay(7, 100, 200);
+            match.AddGameReplay(1000f, 2, 3, 8, "Home", 1);
+            GameReplay first = match.LastReplay;
+
+            match.AddGameReplay(1025.5f, 2, 4, 3, "Home", 1);
+
+            Assert.Equal(25.5f, first.DurationInSeconds);
+        }
+
+        [Fact]
         public void MatchSummary_WrittenAndReadBack_IsEqual()
         {
             MatchSummary summary = new MatchSummary();
