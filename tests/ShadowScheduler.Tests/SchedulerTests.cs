@@ -142,6 +142,43 @@ namespace ShadowScheduler.Tests
         }
 
         /// <summary>
+        /// World 1's first task of season 2, run as the scheduler runs it, on a database that also
+        /// holds a pending task of world 2's season 1.
+        /// </summary>
+        [Fact]
+        public void TheFirstTaskOfASeasonRemovesTheLastSeasonTasksOfItsOwnWorldOnly()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "SchedulerTests." + Guid.NewGuid().ToString("N") + ".db");
+            File.Copy(Path.Combine(Out, "FootUsWorld.db"), path);
+            var world = new SqlConnectionParameters { Database = path, Offline = true };
+            Func<ulong, uint, TypeTask, TypeStatus, TypeDay, SqlSchedulerTask> task = (idWorld, season, type, status, day) => new SqlSchedulerTask
+            {
+                IdWorld = idWorld, Season = season, TypeTask = type, TypeStatus = status, Day = day, Hour = 1,
+                TypeLeague = TypeLeague.PRO, DateEnd = DateTime.Now
+            };
+            Assert.True(SqlQuery.Insert<SqlTableSchedulerTask>(task(1, 1, TypeTask.END_DAY, TypeStatus.DONE, TypeDay.D27), world).Status);
+            Assert.True(SqlQuery.Insert<SqlTableSchedulerTask>(task(2, 1, TypeTask.END_DAY, TypeStatus.PLANNED, TypeDay.D27), world).Status);
+            SqlSchedulerTask first = task(1, 2, TypeTask.ADD_FIRST_TASK, TypeStatus.PLANNED, TypeDay.Monday);
+            Assert.True(SqlQuery.Insert<SqlTableSchedulerTask>(first, world).Status);
+            first = SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask { IdWorld = 1, Season = 2 }, world).DataList.Single();
+
+            SqlConnectionParameters scheduler = Program.SqlConnectionParameters;
+            Program.SqlConnectionParameters = world;
+            try
+            {
+                object handler = Activator.CreateInstance(typeof(Program).Assembly.GetType("ShadowScheduler.ScheduleFirstTask"), true);
+                Assert.True((bool)handler.GetType().GetMethod("HandleTask").Invoke(handler, new object[] { first }));
+            }
+            finally
+            {
+                Program.SqlConnectionParameters = scheduler;
+            }
+
+            var lastSeason = SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask { Season = 1 }, world).DataList;
+            Assert.Equal(new ulong[] { 2 }, lastSeason.Select(t => t.IdWorld));
+        }
+
+        /// <summary>
         /// The automatic match page's list on day 6 (AutomaticMatch.Show through the client's
         /// SelectStatMatch): pre-season week 1 shares its number with regular week 1.
         /// </summary>

@@ -80,10 +80,9 @@ namespace ShadowScheduler
                 if (result)
                 {
                     Program.Logger.LogInfo(sqlSchedulerTask.IdWorld + ":Remove Last Season Task...");
-                    // The filter sets only Season, so every task of the previous season is
-                    // removed, whatever its world or league.
+                    // Every task of this world's previous season is removed, whatever its league.
                     result =
-            SqlQuery.Delete<SqlTableSchedulerTask>(new SqlFilterSchedulerTask() { Season = sqlSchedulerTask.Season - 1 }, sqlHandlerIn).Status;
+            SqlQuery.Delete<SqlTableSchedulerTask>(new SqlFilterSchedulerTask() { IdWorld = sqlSchedulerTask.IdWorld, Season = sqlSchedulerTask.Season - 1 }, sqlHandlerIn).Status;
                 }
 
                 if (result)
