@@ -268,17 +268,17 @@ namespace ToolDB.Tools
                                         priority3 = 130;
 
                                     // When both players are required and they are worth at least
-                                    // the asking price, both players are taken and the rounds are
-                                    // cleared.
+                                    // the asking price, the players offered are taken (a slot with
+                                    // no player stays empty) and the rounds are cleared.
                                     if (priority3 <= priority1 && transfert.DraftPlayerOption == TransfertOption.NONE)
                                     {
                                         transfert.DraftTurnMain = 0;
                                         transfert.DraftTurnOptionValue = 0;
                                         transfert.DraftTurnOption = TransfertOption.NONE;
-                                        transfert.DraftPlayerMain = draftPlayerMain.PlayerType;
-                                        transfert.DraftPlayerOptionValue = draftPlayerOptionValue.PlayerType;
-                                        transfert.DraftPlayerMainIdPlayer = draftPlayerMain.Id;
-                                        transfert.DraftPlayerOptionValueIdPlayer = draftPlayerOptionValue.Id;
+                                        transfert.DraftPlayerMain = draftPlayerMain != null ? draftPlayerMain.PlayerType : Player_Type.None;
+                                        transfert.DraftPlayerOptionValue = draftPlayerOptionValue != null ? draftPlayerOptionValue.PlayerType : Player_Type.None;
+                                        transfert.DraftPlayerMainIdPlayer = draftPlayerMain != null ? draftPlayerMain.Id : 0;
+                                        transfert.DraftPlayerOptionValueIdPlayer = draftPlayerOptionValue != null ? draftPlayerOptionValue.Id : 0;
                                         sqlHandler = new SqlHandler(ShadowScheduler.Program.SqlConnectionParameters);
 
                                         if (Transfert.Instance.ValidateTransfert(sqlHandler, transfert).Status)
