@@ -79,5 +79,18 @@ namespace ShadowScheduler.Tests
             // Taken or declined, the offer is settled.
             Assert.Empty(SqlQuery.Select<SqlTableTransfert, SqlDictionaryTransfert>(new SqlFilterTransfert { IsOffer = true, IdWorld = 1 }, world).DataList);
         }
+
+        /// <summary>
+        /// The offer mixes rounds and players, leaves the choice of player open, and names one
+        /// first round and no player.
+        /// </summary>
+        [Fact]
+        public void AMixedOfferOfOneRoundWithThePlayerLeftOpenIsSettled()
+        {
+            var world = SettleOffer(given => "1, " + (int)TransfertOption.NONE + ", 0, 0, 0, " + (int)TransfertOption.AJOIN + ", 0, 0, "
+                + (int)TransfertOption.NONE);
+
+            Assert.Empty(SqlQuery.Select<SqlTableTransfert, SqlDictionaryTransfert>(new SqlFilterTransfert { IsOffer = true, IdWorld = 1 }, world).DataList);
+        }
     }
 }

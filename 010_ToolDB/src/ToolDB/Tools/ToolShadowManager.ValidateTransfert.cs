@@ -359,7 +359,8 @@ namespace ToolDB.Tools
                                 }
 
                                 // An optional player choice keeps only the better-rated player. On
-                                // a tie the main player is kept.
+                                // a tie the main player is kept; an offer naming no player keeps
+                                // its slots as they are.
                                 if (transfert.DraftPlayerOption == TransfertOption.AJOIN && t1 <= t2 && draftPlayerMain != null)
                                 {
                                     transfert.DraftPlayerMain = draftPlayerMain.PlayerType;
@@ -371,7 +372,7 @@ namespace ToolDB.Tools
                                     transfert.DraftPlayerOptionValueIdPlayer = 0;
                                     transfert.DraftPlayerOption = TransfertOption.NONE;
                                 }
-                                else if (transfert.DraftPlayerOption == TransfertOption.AJOIN)
+                                else if (transfert.DraftPlayerOption == TransfertOption.AJOIN && draftPlayerOptionValue != null)
                                 {
                                     transfert.DraftPlayerMain = draftPlayerOptionValue.PlayerType;
                                     transfert.DraftPlayerMainIdPlayer = draftPlayerOptionValue.Id;
