@@ -151,9 +151,9 @@ namespace SimulationServer.PlaybookDefinition
 
             iRand = _random.RandClamped(100);
             if (iRand < sqlPlan.TackleLine)
-                listGameClass.Add(TypeGameClass.LINE);
-            else
                 listGameClass.Add(TypeGameClass.OFF_TACKLE);
+            else
+                listGameClass.Add(TypeGameClass.LINE);
 
             iRand = _random.RandClamped(100);
             if (iRand < sqlPlan.DirectFeint)

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Server.Sql;
+using Server.Sql.Object;
+using SimulationServer.PlaybookDefinition;
+using SimulationServer.Randomize;
+using Xunit;
+
+namespace SimulationServer.Tests
+{
+    /// <summary>
+    /// The classes of play a game plan asks for, as the play books draw them before they pick a
+    /// play of the team's playbook: a plan value of 100 always gives the first class of its pair,
+    /// the one TeamOperation counts when it makes the value.
+    /// </summary>
+    public class GameBookTests
+    {
+        private static readonly SqlConnectionParameters World = new SqlConnectionParameters
+        {
+            Database = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FootUsWorld.db"), Offline = true
+        };
+
+        private static List<TypeGameClass> Draw(object book, string method, object plan)
+        {
+            MethodInfo draw = book.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic);
+            return (List<TypeGameClass>)draw.Invoke(book, new[] { plan });
+        }
+
+        private static T Open<T>(Func<SqlHandler, T> make)
+        {
+            var sqlHandler = new SqlHandler(World);
+            sqlHandler.OpenConnection();
+            try
+            {
+                return make(sqlHandler);
+            }
+            finally
+            {
+                sqlHandler.TerminateConnection();
+            }
+        }
+
+        [Fact]
+        public void ALightPlanAllForTackleAsksForOffTacklePlays()
+        {
+            var light = Open(h => new GameBookLight(new Rand(1), h));
+            var plan = new SqlGamePlanLight { PassRun = 50, TackleLine = 100, DirectFeint = 50, HbFb = 50, ShortLong = 50 };
+
+            for (int i = 0; i < 20; i++)
+            {
+                List<TypeGameClass> classes = Draw(light, "GetGameClassOffense", plan);
+                Assert.Contains(TypeGameClass.OFF_TACKLE, classes);
+                Assert.DoesNotContain(TypeGameClass.LINE, classes);
+            }
+        }
+    }
+}
