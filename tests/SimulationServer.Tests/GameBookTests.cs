@@ -13,7 +13,7 @@ namespace SimulationServer.Tests
     /// <summary>
     /// The classes of play a game plan asks for, as the play books draw them before they pick a
     /// play of the team's playbook: a plan value of 100 always gives the first class of its pair,
-    /// the one TeamOperation counts when it makes the value.
+    /// the one whose share TeamOperation stores in the value.
     /// </summary>
     public class GameBookTests
     {
@@ -53,6 +53,20 @@ namespace SimulationServer.Tests
                 List<TypeGameClass> classes = Draw(light, "GetGameClassOffense", plan);
                 Assert.Contains(TypeGameClass.OFF_TACKLE, classes);
                 Assert.DoesNotContain(TypeGameClass.LINE, classes);
+            }
+        }
+
+        [Fact]
+        public void ALightPlanAllForNoBlitzAsksForPlaysWithoutBlitz()
+        {
+            var light = Open(h => new GameBookLight(new Rand(1), h));
+            var plan = new SqlGamePlanLight { BlitzNoYes = 100, ZoneMan = 50 };
+
+            for (int i = 0; i < 20; i++)
+            {
+                List<TypeGameClass> classes = Draw(light, "GetGameClassDefense", plan);
+                Assert.Contains(TypeGameClass.BLITZ_NO, classes);
+                Assert.DoesNotContain(TypeGameClass.BLITZ_YES, classes);
             }
         }
     }

@@ -180,9 +180,9 @@ namespace SimulationServer.PlaybookDefinition
             List<TypeGameClass> listGameClass = new List<TypeGameClass>();
             int iRand = _random.RandClamped(100);
             if (iRand < sqlPlan.BlitzNoYes)
-                listGameClass.Add(TypeGameClass.BLITZ_YES);
-            else
                 listGameClass.Add(TypeGameClass.BLITZ_NO);
+            else
+                listGameClass.Add(TypeGameClass.BLITZ_YES);
 
             iRand = _random.RandClamped(100);
             if (iRand < sqlPlan.ZoneMan)
