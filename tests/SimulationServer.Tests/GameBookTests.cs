@@ -69,5 +69,19 @@ namespace SimulationServer.Tests
                 Assert.DoesNotContain(TypeGameClass.BLITZ_YES, classes);
             }
         }
+
+        [Fact]
+        public void AFullDefensivePlanAllForZoneCoverAsksForZonePlays()
+        {
+            var book = Open(h => new GameBook(new Rand(1), h));
+            var plan = new SqlGamePlanDefensive { WithoutBlitzVsWith = 50, DlGapCVsDlRush = 50, ZoneCoverVsManCover = 100 };
+
+            for (int i = 0; i < 20; i++)
+            {
+                List<TypeGameClass> classes = Draw(book, "GetGameClassDefense", plan);
+                Assert.Contains(TypeGameClass.ZONE, classes);
+                Assert.DoesNotContain(TypeGameClass.MAN, classes);
+            }
+        }
     }
 }

@@ -791,11 +791,11 @@ namespace SimulationServer.PlaybookDefinition
             //ZoneCoverVsManCover
             if (_random.RandClamped(100) < sqlPlan.ZoneCoverVsManCover)
             {
-                listGameClass.Add(TypeGameClass.MAN);
+                listGameClass.Add(TypeGameClass.ZONE);
             }
             else
             {
-                listGameClass.Add(TypeGameClass.ZONE);
+                listGameClass.Add(TypeGameClass.MAN);
             }
 
             return listGameClass;
