@@ -415,15 +415,13 @@ namespace SimulationServer.Simulation
                 this.MatchReplay.Sort();
                 SqlStatReplay stat = this.SaveDataToDB(sqlHandler);
 
-                // Retries the insert until it returns an id; a database that always fails keeps
-                // this loop running forever.
-                while (stat.Id == 0)
+                // Retries the insert once; if that fails too the id stays 0.
+                if (stat.Id == 0)
                 {
                     stat = this.SaveDataToDB(sqlHandler);
                 }
 
-                // After the loop the id is non-zero, so this branch runs unless the insert returns
-                // a negative id.
+                // An id of 0 means the replay could not be saved, which throws below.
                 if (stat.Id > 0)
                 {
                     this.MatchStats.DBFormater.MatchID = this._match.SqlStatMatch.Id;
