@@ -99,13 +99,13 @@ namespace Client.Utils
 									result = prop.GetValue(result, null);
 							}
 						}
-						// A null cell appends neither a value nor a tab, so the rest of that row
-						// shifts one column left.
+						// A null cell is left empty but still takes its tab, so the rest of that row
+						// stays under its headers.
 						if (result != null)
 						{
 							sb.Append(result.ToString());
-							sb.Append(delimiter);
 						}
+						sb.Append(delimiter);
 					}
 					///On définit manuellement les colonnes qui sont des DataGridTemplateColumn
 					else if (column is DataGridTemplateColumn && !String.IsNullOrEmpty(column.SortMemberPath))
