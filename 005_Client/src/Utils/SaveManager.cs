@@ -179,8 +179,8 @@ namespace Client.Utils
 						if (result != null)
 						{
 							sb.Append(result.ToString());
-							sb.Append(delimiter);
 						}
+						sb.Append(delimiter);
 					}
 				}
 				sb.Append("\r\n");
