@@ -394,20 +394,24 @@ namespace Client.Pages.UserMatch
 					bw.ProgressChanged += bw_ProgressChangedMatch;
 					bw.RunWorkerCompleted += bw_ServerWorkerCompleted;
 					bw.RunWorkerAsync();
-					nbConections++;
+					Interlocked.Increment(ref nbConections);
 				}
 				if (changeToDo == true)
 				{
 					// Changes are forwarded one per loop pass, in arrival order, through
-					// ReportProgress to the UI thread.
-					if (changes.Count() != 0)
+					// ReportProgress to the UI thread. The listeners' handlers add to the list from
+					// pool threads, so it is read and emptied under its lock.
+					lock (changes)
 					{
-						(sender as BackgroundWorker).ReportProgress(changes[0].newValue, changes[0].typeChange);
-						changes.RemoveAt(0);
-					}
-					if (changes.Count() == 0)
-					{
-						changeToDo = false;
+						if (changes.Count() != 0)
+						{
+							(sender as BackgroundWorker).ReportProgress(changes[0].newValue, changes[0].typeChange);
+							changes.RemoveAt(0);
+						}
+						if (changes.Count() == 0)
+						{
+							changeToDo = false;
+						}
 					}
 				}
 				// Stopping the scheduler or closing the application ends this thread through
@@ -437,8 +441,11 @@ namespace Client.Pages.UserMatch
 				var ch = new Change();
 				ch.newValue = e.ProgressPercentage;
 				ch.typeChange = (TypeChange)e.UserState;
-				changes.Add(ch);
-				changeToDo = true;
+				lock (changes)
+				{
+					changes.Add(ch);
+					changeToDo = true;
+				}
 			}
 		}
 
@@ -455,13 +462,16 @@ namespace Client.Pages.UserMatch
 					var ch = new Change();
 					ch.newValue = (int)e.Result;
 					ch.typeChange = TypeChange.DONE;
-					changes.Add(ch);
-					changeToDo = true;
+					lock (changes)
+					{
+						changes.Add(ch);
+						changeToDo = true;
+					}
 				}
-				nbMatchPlayed++;
+				Interlocked.Increment(ref nbMatchPlayed);
 			}
 			catch (Exception) { }
-			nbConections--;
+			Interlocked.Decrement(ref nbConections);
 		}
 
 		/// <summary>
