@@ -156,7 +156,7 @@ namespace Client
 
             characterInscription.Visibility = Visibility.Visible;                                
            
-            GotoStep(Steps.eStep.Step3);
+            GotoStep(Steps.eStep.Step2);
         }
 
 
