@@ -28,14 +28,23 @@ namespace DataBaseLite
 
         private void PerformWork(object userState, SqlAccount sqlAccount, String mailSubject, String mailMessage)
         {
-            // Not wrapped in a try block: if the insert throws on the pool thread, nothing is
-            // posted to the caller.
-            this.PostCompleted(AccountHandler.Instance.InsertAccount(sqlAccount, mailSubject, mailMessage), userState);
+            StatusInfo result = null;
+            Exception error = null;
+            try
+            {
+                // If the insert throws, the completion carries it as its Error.
+                result = AccountHandler.Instance.InsertAccount(sqlAccount, mailSubject, mailMessage);
+            }
+            catch (Exception e)
+            {
+                error = e;
+            }
+            this.PostCompleted(result, userState, error);
         }
 
-        private void PostCompleted(StatusInfo result, object userState)
+        private void PostCompleted(StatusInfo result, object userState, Exception error)
         {
-            op.PostOperationCompleted(o => { this.OnCompleted(new InsertAccountHandlerCompletedEventArgs((StatusInfo)o, userState)); }, result);
+            op.PostOperationCompleted(o => { this.OnCompleted(new InsertAccountHandlerCompletedEventArgs((StatusInfo)o, userState) { Error = error }); }, result);
         }
 
         protected virtual void OnCompleted(InsertAccountHandlerCompletedEventArgs e)

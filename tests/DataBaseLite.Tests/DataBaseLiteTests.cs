@@ -239,5 +239,15 @@ namespace DataBaseLite.Tests
             BuyBudget buy = new BuyBudget();
             Assert.NotNull(RunWork<BuyBudgetCompletedEventArgs>(h => buy.Completed += h, buy, "op", 999999u, "state", World).Error);
         }
+
+        [Fact]
+        public void InsertAccountHandler_reports_a_failed_insert_as_its_error()
+        {
+            InsertAccountHandler insert = new InsertAccountHandler();
+            // No account to insert: InsertAccount throws as it reads it.
+            InsertAccountHandlerCompletedEventArgs done = RunWork<InsertAccountHandlerCompletedEventArgs>(h => insert.Completed += h, insert, "op", "state", null, "Welcome", "Password: ");
+            Assert.IsType<NullReferenceException>(done.Error);
+            Assert.Equal("state", done.UserState);
+        }
     }
 }
