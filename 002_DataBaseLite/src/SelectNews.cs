@@ -56,14 +56,24 @@ namespace DataBaseLite
 
         private void PerformWork(SqlFilterNews filter, object userState)
         {
-            // A null IdWorld throws on the pool thread, and then no completion is posted.
-            SqlDictionaryNews result = SqlQuery.Select<SqlTableNews, SqlDictionaryNews>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(filter.IdWorld.Value));
-            this.PostCompleted(result, userState);
+            SqlDictionaryNews result = null;
+            Exception error = null;
+            try
+            {
+                // A null IdWorld or a failed query throws here, and the completion then carries
+                // that as its Error.
+                result = SqlQuery.Select<SqlTableNews, SqlDictionaryNews>(filter, DataBaseLite.DBConfig.DBConfig.GetWorldParameter(filter.IdWorld.Value));
+            }
+            catch (Exception e)
+            {
+                error = e;
+            }
+            this.PostCompleted(result, userState, error);
         }
 
-        private void PostCompleted(SqlDictionaryNews result, object userState)
+        private void PostCompleted(SqlDictionaryNews result, object userState, Exception error)
         {
-            this.op.PostOperationCompleted(o => this.OnCompleted(new SelectNewsCompletedEventArgs((SqlDictionaryNews) o, userState)), result);
+            this.op.PostOperationCompleted(o => this.OnCompleted(new SelectNewsCompletedEventArgs((SqlDictionaryNews) o, userState) { Error = error }), result);
         }
 
         protected virtual void OnCompleted(SelectNewsCompletedEventArgs e)

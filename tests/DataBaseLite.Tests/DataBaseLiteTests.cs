@@ -241,6 +241,15 @@ namespace DataBaseLite.Tests
         }
 
         [Fact]
+        public void SelectNews_reports_a_filter_with_no_world_as_its_error()
+        {
+            SelectNews select = new SelectNews();
+            SelectNewsCompletedEventArgs done = RunWork<SelectNewsCompletedEventArgs>(h => select.Completed += h, select, "op", new SqlFilterNews(), "state");
+            Assert.IsType<InvalidOperationException>(done.Error);
+            Assert.Equal("state", done.UserState);
+        }
+
+        [Fact]
         public void InsertAccountHandler_reports_a_failed_insert_as_its_error()
         {
             InsertAccountHandler insert = new InsertAccountHandler();
