@@ -141,12 +141,15 @@ namespace SLReplay
         public void WriteDataTo(BinaryWriter _Writer)
         {
             // The order here must match SetDataFrom exactly. Strings use the length-prefixed
-            // BinaryWriter format.
+            // BinaryWriter format. A set score time is marked by the quarter's high bit and follows
+            // it, so stats written without it read as before.
             _Writer.Write(IdTeam);
             _Writer.Write(TeamName);
             _Writer.Write(ScoreType);
             _Writer.Write(Description);
-            _Writer.Write(Quarter);
+            _Writer.Write(Second.HasValue ? (Byte)(Quarter | 0x80) : Quarter);
+            if (Second.HasValue)
+                _Writer.Write(Second.Value);
             Utils.WriteListTo(ComplementaryStatList, _Writer);
         }
 
@@ -165,6 +168,11 @@ namespace SLReplay
             ScoreType = _Reader.ReadString();
             Description = _Reader.ReadString();
             Quarter = _Reader.ReadByte();
+            if ((Quarter & 0x80) != 0)
+            {
+                Quarter = (Byte)(Quarter & 0x7F);
+                Second = _Reader.ReadUInt16();
+            }
             Utils.ReadListFrom(ComplementaryStatList, _Reader);
         }
         #endregion

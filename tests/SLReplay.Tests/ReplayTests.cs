@@ -122,6 +122,34 @@ namespace SLReplay.Tests
         }
 
         [Fact]
+        public void QuarterScoringStat_WrittenAndReadBack_KeepsItsScoreTime()
+        {
+            QuarterScoringStat score = new QuarterScoringStat { IdTeam = 100, TeamName = "Home", ScoreType = "TD", Description = "12:34", Quarter = 2, Second = 754 };
+            score.ComplementaryStatList.Add(new ComplementaryAction("QB", "Pass", "12"));
+            MemoryStream stream = new MemoryStream();
+            score.WriteDataTo(new BinaryWriter(stream));
+
+            stream.Position = 0;
+            QuarterScoringStat back = new QuarterScoringStat();
+            back.SetDataFrom(new BinaryReader(stream));
+
+            Assert.Equal((ushort?)754, back.Second);
+            Assert.Equal(2, back.Quarter);
+            Assert.Equal("12", back.ComplementaryStatList[0].Value);
+
+            // A stat written before the score time was kept: quarter, then the list.
+            stream = new MemoryStream();
+            BinaryWriter before = new BinaryWriter(stream);
+            before.Write((ulong)100); before.Write("Home"); before.Write("TD"); before.Write("12:34"); before.Write((byte)2); before.Write(0);
+            stream.Position = 0;
+            back.SetDataFrom(new BinaryReader(stream));
+
+            Assert.Null(back.Second);
+            Assert.Equal(2, back.Quarter);
+            Assert.Equal(stream.Length, stream.Position);
+        }
+
+        [Fact]
         public void QuarterScoringStat_ShownThenReadAgain_ShowsTheReadActions()
         {
             QuarterScoringStat score = new QuarterScoringStat { TeamName = "Home", ScoreType = "TD", Description = "run", Quarter = 2 };
