@@ -42,9 +42,9 @@ namespace Sql
         public LocalizedString(string id)
         {
             ID = id;
-            // The static LanguageChange event holds a reference to this object, so every instance
-            // stays alive while that event exists.
-            LocalizationLib.Localization.LanguageChange += new LocalizationLib.Localization.LanguageChangeEventHandler(LanguageChange);
+            // Every instance subscribes to language changes through a weak reference, so the
+            // static event does not keep it alive.
+            LocalizationLib.Localization.LanguageChange += new LocalizationLib.Localization.LanguageChangeEventHandler(new WeakLanguageChangeHandler(this).Handle);
         }
 
         public override string ToString()
@@ -55,6 +55,27 @@ namespace Sql
         private void LanguageChange(object sender, LocalizationLib.Localization.LanguageChangeEventArgs e)
         {
             RaisePropertyChanged("LocalizedValue");
+        }
+
+        private sealed class WeakLanguageChangeHandler
+        {
+            private readonly System.WeakReference _target;
+
+            public WeakLanguageChangeHandler(LocalizedString target)
+            {
+                _target = new System.WeakReference(target);
+            }
+
+            public void Handle(object sender, LocalizationLib.Localization.LanguageChangeEventArgs e)
+            {
+                LocalizedString target = _target.Target as LocalizedString;
+                if (target == null)
+                {
+                    LocalizationLib.Localization.LanguageChange -= new LocalizationLib.Localization.LanguageChangeEventHandler(Handle);
+                    return;
+                }
+                target.LanguageChange(sender, e);
+            }
         }
     }
 
