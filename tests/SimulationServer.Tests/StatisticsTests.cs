@@ -2,7 +2,9 @@ using System;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Server.Sql;
+using Server.Sql.Join;
 using Server.Sql.Object;
 using Server.Sql.Table;
 using SimulationServer.Simulation;
@@ -97,6 +99,27 @@ namespace SimulationServer.Tests
             Assert.Same(redZone, closed.Content.Single());
             Assert.False(redZone.IsSuccessFull);
             Assert.Equal(0f, twoPoint.FormatForDB().Single().Value);
+        }
+
+        [Fact]
+        public void AnOpenedInterceptionIsTheOneATackleOrATouchdownCloses()
+        {
+            var defender = new Player(new SqlPlayerJoin
+            {
+                Id = 5, IdPlayerType = Player_Type.SS, Height = 50f, Weight = 50f, Strenght = 50f, Speed = 50f, Acceleration = 50f, Agility = 50f,
+                Jumping = 50f, Stamina = 50f, Resistance = 50f, Coordination = 50f, Intelligence = 50f, Discipline = 50f, Moral = 50f,
+                Playmaker = 50f, Work_Ethic = 50f, Life_Style = 50f, Arm = 50f, Hand = 50f, Foot = 50f, Kick = 50f, Loyalty = 50,
+                Affinity = 50, RefuseToPlay = false
+            }, 1, TypeLeague.PRO);
+            var logger = new ReplayLogger(null);
+            var deflection = new InterceptionStatistic(defender, true, 10f, 30);
+            var interception = new InterceptionStatistic(defender, false, 12f, 31);
+            logger.StatisticListOpened.Add(deflection);
+            logger.StatisticListOpened.Add(interception);
+
+            var current = typeof(ReplayLogger).GetProperty("CurrentInterception", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            Assert.Same(interception, current.GetValue(logger));
         }
     }
 }

@@ -111,13 +111,14 @@ namespace SimulationServer.Simulation
         }
 
         /// <summary>
-        /// Interceptions are looked up in the closed list.
+        /// Interceptions are looked up in the opened list, like the other Current* events; a
+        /// deflection opened earlier in the same pass is passed over.
         /// </summary>
         InterceptionStatistic CurrentInterception
         {
             get
             {
-                return StatisticListClosed.Content.FirstOrDefault(statisticEvent => statisticEvent.GetType() == typeof(InterceptionStatistic)) as InterceptionStatistic;
+                return StatisticListOpened.Content.FirstOrDefault(statisticEvent => statisticEvent.GetType() == typeof(InterceptionStatistic) && (statisticEvent as InterceptionStatistic).IsDeflected == false) as InterceptionStatistic;
             }
         }
 
