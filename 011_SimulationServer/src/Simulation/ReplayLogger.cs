@@ -698,11 +698,11 @@ namespace SimulationServer.Simulation
                 }
 
                 // Like the punt, this uses the carrier without a null check; the end zone test
-                // uses the receiving player's team.
+                // uses the kicking team, whose opponent end zone is the receivers' own.
                 float progression = (float)((ballData.Player.BodyData.Position.Y - CurrentKickOff.YStartingDeepInMeters) * this._match.Teams[CurrentKickOff.TeamIndex].Direction.Y);
                 sbyte progressionInYards = (sbyte)Math.Round(Tools.MeterToYard(progression));
                 this.MatchReplay.LastReplay.AddKickOff((ulong)CurrentKickOff.PlayerID, progressionInYards);
-                CurrentKickOff.Close(progression, _match.IsInOpponentEndZone(ballData.Player.TeamIndex, ballData.Position));
+                CurrentKickOff.Close(progression, _match.IsInOpponentEndZone(CurrentKickOff.TeamIndex, ballData.Position));
                 
             }
         }
