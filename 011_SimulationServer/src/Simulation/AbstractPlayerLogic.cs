@@ -945,7 +945,7 @@ namespace SimulationServer.Simulation
                         {
                             logicData.CurrentBlockPlaybookEndStep = BlockPlaybookEndStep.SelectTarget;
                         }
-                        else if (CheckPoint(logicData.Player.BodyData.Position, logicData.BlockTarget.BodyData.Position, Constant.DistanceToBlock) && _match.BallData.CurrentStateID == (int)BallFSM.StateID.Moving)
+                        else if (CheckPoint(logicData.Player.BodyData.Position, logicData.BlockTarget.BodyData.Position, Constant.DistanceToBlock) && _match.BallData.CurrentStateID != (int)BallFSM.StateID.Moving)
                         {
                             logicData.Time = 0f;
                             logicData.CurrentBlockPlaybookEndStep = BlockPlaybookEndStep.Contact;
