@@ -179,6 +179,43 @@ namespace ShadowScheduler.Tests
         }
 
         /// <summary>
+        /// World 1's first task of season 2 on a database that refuses season 3's tasks: the next
+        /// season's First task cannot be queued, so the task fails and its season's tasks roll back.
+        /// </summary>
+        [Fact]
+        public void TheFirstTaskOfASeasonFailsWhenTheNextSeasonsFirstTaskCannotBeQueued()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "SchedulerTests." + Guid.NewGuid().ToString("N") + ".db");
+            File.Copy(Path.Combine(Out, "FootUsWorld.db"), path);
+            var world = new SqlConnectionParameters { Database = path, Offline = true };
+            var first = new SqlSchedulerTask { IdWorld = 1, Season = 2, TypeTask = TypeTask.ADD_FIRST_TASK, TypeStatus = TypeStatus.PLANNED,
+                Day = TypeDay.Monday, Hour = 1, TypeLeague = TypeLeague.PRO, DateEnd = DateTime.Now };
+            Assert.True(SqlQuery.Insert<SqlTableSchedulerTask>(first, world).Status);
+            first = SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask { IdWorld = 1, Season = 2 }, world).DataList.Single();
+            var sqlHandler = new SqlHandler(world);
+            sqlHandler.OpenConnection();
+            Assert.True(sqlHandler.SqlExecuteNonQuery("CREATE TRIGGER NoSeason3 BEFORE INSERT ON TableSchedulerTask WHEN NEW.Season = 3 BEGIN SELECT RAISE(ABORT, 'no season 3'); END"));
+            sqlHandler.TerminateConnection();
+
+            SqlConnectionParameters scheduler = Program.SqlConnectionParameters;
+            Program.SqlConnectionParameters = world;
+            try
+            {
+                object handler = Activator.CreateInstance(typeof(Program).Assembly.GetType("ShadowScheduler.ScheduleFirstTask"), true);
+                Assert.False((bool)handler.GetType().GetMethod("HandleTask").Invoke(handler, new object[] { first }));
+            }
+            finally
+            {
+                Program.SqlConnectionParameters = scheduler;
+            }
+
+            // Only the First task is left, not done: the scheduler runs it again.
+            var tasks = SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask(), world).DataList;
+            Assert.Equal(new ulong[] { first.Id }, tasks.Select(t => t.Id));
+            Assert.NotEqual(TypeStatus.DONE, tasks.Single().TypeStatus);
+        }
+
+        /// <summary>
         /// The automatic match page's list on day 6 (AutomaticMatch.Show through the client's
         /// SelectStatMatch): pre-season week 1 shares its number with regular week 1.
         /// </summary>

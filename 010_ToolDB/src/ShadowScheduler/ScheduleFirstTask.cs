@@ -152,9 +152,9 @@ namespace ShadowScheduler
                 // Add First Task for the Next Season
                 if (result)
                 {
-                    // Queues the next season's First task on its Monday; its result is ignored, so a
-                    // failed insert does not stop this commit.
-                    InitTask(sqlSchedulerTask.IdWorld, (uint)(sqlSchedulerTask.Season + 1), 
+                    // Queues the next season's First task on its Monday; a failed insert rolls
+                    // back the whole set, as any other step does.
+                    result = InitTask(sqlSchedulerTask.IdWorld, (uint)(sqlSchedulerTask.Season + 1), 
                                 sqlSchedulerTask.TypeLeague, false, sqlHandlerIn);
                 }
 
