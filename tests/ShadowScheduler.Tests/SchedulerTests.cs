@@ -248,5 +248,33 @@ namespace ShadowScheduler.Tests
             Assert.Equal(16, result.Result.Data.Count);
             Assert.All(result.Result.Data.Values, m => Assert.True(m.Week == 1 && m.TypeMatch == TypeMatch.PRE_SEASON && m.TypeStatus == TypeStatus.PLANNED));
         }
+
+        /// <summary>
+        /// World 1 as shipped, not yet created, with the stop flag set: the scheduler program's
+        /// World task stops while it would create the world, and the program ends.
+        /// </summary>
+        [Fact]
+        public void AStopSetWhileTheWorldIsCreatedEndsTheScheduler()
+        {
+            string root = NewRoot();
+            string game = MakeGameFolder(root, "FootUsCommon.db");
+            var sqlHandler = new SqlHandler(new SqlConnectionParameters { Database = Path.Combine(game, "FootUsWorld.db"), Offline = true });
+            sqlHandler.OpenConnection();
+            Assert.True(sqlHandler.SqlExecuteNonQuery("UPDATE InfoCurrent SET Stop = 1"));
+            sqlHandler.TerminateConnection();
+
+            var start = new ProcessStartInfo("mono", "ShadowScheduler.exe World 1") { WorkingDirectory = Out, UseShellExecute = false };
+            start.EnvironmentVariables["XDG_CONFIG_HOME"] = root;
+            start.EnvironmentVariables["TMPDIR"] = root;
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var process = Process.Start(start))
+            {
+                bool ended = process.WaitForExit(60000);
+                if (!ended)
+                    process.Kill();
+                Assert.True(ended);
+                Assert.Equal(0, process.ExitCode);
+            }
+        }
     }
 }

@@ -57,6 +57,7 @@ namespace ShadowScheduler
         public static bool RunDraftOnMainThread = false;
         private static bool debug = false;
         private bool creatingWorld;
+        private bool stopped;
         private ScheduleMatch _scheduleMatch;
         private bool autoMatch;
         private ulong idTeamToPlay;
@@ -520,8 +521,9 @@ namespace ShadowScheduler
                 {
                     Program scheduler= new Program();
 
-                    // A false result from CheckNewWorld means a stop or a failed init. The loop
-                    // then starts again with a new Program instance and retries at once.
+                    // A false result from CheckNewWorld means a stop, which ends the scheduler,
+                    // or a failed init. After a failed init the loop starts again with a new
+                    // Program instance and retries at once.
                     if (scheduler.CheckNewWorld())
                     {
                         // RunScheduler returns false on a stop, a debug stop option or a database
@@ -530,6 +532,10 @@ namespace ShadowScheduler
                         {
                             break;
                         }
+                    }
+                    else if (scheduler.stopped)
+                    {
+                        break;
                     }
                 }
                 catch (Exception e)
@@ -583,6 +589,7 @@ namespace ShadowScheduler
                 if (sqlInfoCurrent.Stop.Value)
                 {
                     Logger.LogInfo(sqlInfoCurrent.IdWorld + ": Stop Scheduler message ");
+                    this.stopped = true;
                     return false;
                 }
 
