@@ -276,5 +276,39 @@ namespace ShadowScheduler.Tests
                 Assert.Equal(0, process.ExitCode);
             }
         }
+
+        /// <summary>
+        /// A new world's first tasks on a database that refuses the college league's tasks: none of
+        /// the first tasks is kept and the world stays at hour 0, to be initialised again.
+        /// </summary>
+        [Fact]
+        public void ANewWorldWhoseLeagueTasksFailKeepsNoneOfItsFirstTasks()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "SchedulerTests." + Guid.NewGuid().ToString("N") + ".db");
+            File.Copy(Path.Combine(Out, "FootUsWorld.db"), path);
+            var world = new SqlConnectionParameters { Database = path, Offline = true };
+            var sqlHandler = new SqlHandler(world);
+            sqlHandler.OpenConnection();
+            Assert.True(sqlHandler.SqlExecuteNonQuery("CREATE TRIGGER NoCollege BEFORE INSERT ON TableSchedulerTask WHEN NEW.TypeLeague = "
+                + (int)TypeLeague.COLLEGE + " BEGIN SELECT RAISE(ABORT, 'no college'); END"));
+            sqlHandler.TerminateConnection();
+            var current = SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(new SqlFilter(), world);
+            Assert.Equal(0, (int)current.Hour.Value);
+
+            SqlConnectionParameters scheduler = Program.SqlConnectionParameters;
+            Program.SqlConnectionParameters = world;
+            try
+            {
+                var initNewTask = typeof(Program).GetMethod("InitNewTask", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                Assert.False((bool)initNewTask.Invoke(new Program(), new object[] { current }));
+            }
+            finally
+            {
+                Program.SqlConnectionParameters = scheduler;
+            }
+
+            Assert.Empty(SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask(), world).Data);
+            Assert.Equal(0, (int)SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(new SqlFilter(), world).Hour.Value);
+        }
     }
 }

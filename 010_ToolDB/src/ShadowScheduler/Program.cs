@@ -694,7 +694,7 @@ namespace ShadowScheduler
             }
 
             sqlInfoCurrent.Hour = 1;
-            sucess = SqlQuery.Update<SqlTableInfoCurrent>(sqlInfoCurrent, sqlHandler).Status;
+            sucess = sucess && SqlQuery.Update<SqlTableInfoCurrent>(sqlInfoCurrent, sqlHandler).Status;
 
             if (sucess)
             {
