@@ -310,5 +310,55 @@ namespace ShadowScheduler.Tests
             Assert.Empty(SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask(), world).Data);
             Assert.Equal(0, (int)SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(new SqlFilter(), world).Hour.Value);
         }
+
+        /// <summary>
+        /// The match task of the last regular week (day FINISH) once its matches are aggregated,
+        /// one of them drawn (no winner): the standings count the draw and the week closes.
+        /// </summary>
+        [Fact]
+        public void ADrawnMatchOfTheLastRegularWeekIsCountedAndTheWeekCloses()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "SchedulerTests." + Guid.NewGuid().ToString("N") + ".db");
+            File.Copy(Path.Combine(Out, "FootUsWorld.db"), path);
+            var world = new SqlConnectionParameters { Database = path, Offline = true };
+            var sqlHandler = new SqlHandler(world);
+            sqlHandler.OpenConnection();
+            try
+            {
+                Assert.True(ToolDB.Tools.ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
+            }
+            finally
+            {
+                sqlHandler.TerminateConnection();
+            }
+            var teams = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(new SqlFilterTeam { League = TypeLeague.PRO }, world).DataList;
+            ulong local = teams[0].Id, visitor = teams[1].Id;
+            foreach (ulong idTeam in new[] { local, visitor })
+                Assert.True(SqlQuery.Insert<SqlTableChampionship>(new SqlChampionship { IdWorld = 1, Season = 2014, League = TypeLeague.PRO,
+                    IdTeam = idTeam, Division = 1 }, world).Status);
+            var match = new SqlStatMatch(local, visitor) { IdWorld = 1, Season = 2014, TypeLeague = TypeLeague.PRO, Week = (uint)TypeDay.FINISH - 7,
+                TypeMatch = TypeMatch.REGULAR_SEASON, TypeStatus = TypeStatus.AGREGATED, ScoreLocal = 17, ScoreVisitor = 17, IdTeamWin = 0 };
+            Assert.True(SqlQuery.Insert<SqlTableStatMatch>(match, world).Status);
+            var task = new SqlSchedulerTask { IdWorld = 1, Season = 2014, TypeTask = TypeTask.PLAY_MATCH, TypeStatus = TypeStatus.PLANNED,
+                Day = TypeDay.FINISH, Hour = 20, TypeLeague = TypeLeague.PRO, DateEnd = DateTime.Now };
+            Assert.True(SqlQuery.Insert<SqlTableSchedulerTask>(task, world).Status);
+
+            SqlConnectionParameters scheduler = Program.SqlConnectionParameters;
+            Program.SqlConnectionParameters = world;
+            try
+            {
+                object scheduleMatch = Activator.CreateInstance(typeof(Program).Assembly.GetType("ShadowScheduler.ScheduleMatch"), 1, 1, true);
+                Assert.True((bool)scheduleMatch.GetType().GetMethod("HandleTask").Invoke(scheduleMatch, new object[] { task, true, 0UL }));
+            }
+            finally
+            {
+                Program.SqlConnectionParameters = scheduler;
+            }
+
+            Assert.Equal(TypeStatus.DONE, SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask(), world).DataList.Single().TypeStatus);
+            Assert.Equal(TypeStatus.DONE, SqlQuery.Select<SqlTableStatMatch, SqlDictionaryStatMatch>(world).DataList.Single().TypeStatus);
+            var standings = SqlQuery.Select<SqlTableChampionship, SqlDictionaryChampionship>(new SqlFilterChampionship { Season = 2014, League = TypeLeague.PRO }, world).DataList;
+            Assert.All(standings, c => Assert.Equal("0-0-1", c.Victory + "-" + c.Defeat + "-" + c.Neutral));
+        }
     }
 }

@@ -860,7 +860,8 @@ namespace ShadowScheduler
         {
             if (sqlSchedulerTask.Day == TypeDay.FINISH)
             {
-                if (sqlStatMatch.TypeMatch == TypeMatch.REGULAR_SEASON)
+                // A drawn match (IdTeamWin 0) has no winner to name, so it gets no news.
+                if (sqlStatMatch.TypeMatch == TypeMatch.REGULAR_SEASON && sqlStatMatch.IdTeamWin != 0)
                 {
                     Random rand = Rand.GetNewRandom();
 
@@ -894,8 +895,7 @@ namespace ShadowScheduler
                     SqlDictionaryTeam sqlTeam = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(sqlFilterTeamLocal, sqlHandler);
 
 
-                    // The winner and loser names are looked up by id in the league's teams. When
-                    // IdTeamWin is 0, the lookup throws.
+                    // The winner and loser names are looked up by id in the league's teams.
                     ulong id = (sqlStatMatch.IdTeamWin == sqlStatMatch.IdTeamLocal) ? (ulong)sqlStatMatch.IdTeamVisitor : (ulong)sqlStatMatch.IdTeamLocal;
                     sqlNews.Data += "/" + sqlTeam.Data[(ulong)sqlStatMatch.IdTeamWin].City + " " + sqlTeam.Data[(ulong)sqlStatMatch.IdTeamWin].Name
                         + "/" + sqlTeam.Data[id].City + " " + sqlTeam.Data[id].Name;
