@@ -292,6 +292,7 @@ namespace ToolDB.Tools
                     infoDic.Add(sqlInfoPlayerOrder);
                 }
             }
+            SqlQuery.Insert<SqlTableInfoPlayerOrder, SqlInfoPlayerOrder>(infoDic, sqlHandler);
             // The new players get their faces when the config asks for them (FaceGen=1).
             if (ShadowScheduler.Program.DoFaceGen)
                 return GeneratePlayerFaces(playerList, sqlHandler);

@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Linq;
+using Server.Sql;
+using Server.Sql.Filter;
+using Server.Sql.Object;
+using Server.Sql.Table;
+using ToolDB.Tools;
+using Xunit;
+
+namespace ShadowScheduler.Tests
+{
+    /// <summary>
+    /// The pro league's rosters as ToolPlayer.GenerateTeamPlayers makes them at world creation, on a copy
+    /// of the shipped world database.
+    /// </summary>
+    [Collection("Scheduler")]
+    public class TeamPlayersTests
+    {
+        /// <summary>A connection to a copy of the shipped world database holding the pro league's teams and players.</summary>
+        private static SqlHandler OpenGeneratedLeague()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "TeamPlayersTests." + Guid.NewGuid().ToString("N") + ".db");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FootUsWorld.db"), path);
+            var sqlHandler = new SqlHandler(new SqlConnectionParameters { Database = path, Offline = true });
+            sqlHandler.OpenConnection();
+            Assert.True(ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
+            Assert.True(ToolPlayer.GenerateTeamPlayers(1, TypeLeague.PRO, 2014, sqlHandler));
+            return sqlHandler;
+        }
+
+        [Fact]
+        public void EverySignedGeneratedPlayerGetsAnOrderRowOfHisTeam()
+        {
+            SqlHandler sqlHandler = OpenGeneratedLeague();
+            try
+            {
+                var players = SqlQuery.Select<SqlTablePlayer, SqlDictionaryPlayer>(new SqlFilterPlayer { IdWorld = 1, League = TypeLeague.PRO }, sqlHandler).DataList
+                    .Where(p => p.IdTeam != 0).ToList();
+                var orders = SqlQuery.Select<SqlTableInfoPlayerOrder, SqlDictionaryInfoPlayerOrder>(new SqlFilterInfoPlayerOrder(), sqlHandler).DataList;
+                Assert.NotEmpty(players);
+                Assert.All(players, p => Assert.Single(orders, o => o.IdPlayer == p.Id && o.IdTeam == p.IdTeam && o.IdPlayerType == (uint)p.IdPlayerType));
+            }
+            finally
+            {
+                sqlHandler.TerminateConnection();
+            }
+        }
+    }
+}
