@@ -46,5 +46,22 @@ namespace ShadowScheduler.Tests
                 sqlHandler.TerminateConnection();
             }
         }
+
+        [Fact]
+        public void TheGeneratedOrderRanksEachPositionOfATeamFromOne()
+        {
+            SqlHandler sqlHandler = OpenGeneratedLeague();
+            try
+            {
+                var orders = SqlQuery.Select<SqlTableInfoPlayerOrder, SqlDictionaryInfoPlayerOrder>(new SqlFilterInfoPlayerOrder(), sqlHandler).DataList;
+                Assert.NotEmpty(orders);
+                Assert.All(orders.GroupBy(o => new { o.IdTeam, o.IdPlayerType }), g =>
+                    Assert.Equal(Enumerable.Range(1, g.Count()), g.Select(o => o.Number.Value).OrderBy(n => n)));
+            }
+            finally
+            {
+                sqlHandler.TerminateConnection();
+            }
+        }
     }
 }

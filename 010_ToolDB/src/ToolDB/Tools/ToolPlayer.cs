@@ -267,6 +267,7 @@ namespace ToolDB.Tools
             // Reloads the league's players as stored, so contracts and order rows use the stored
             // ids and teams, not the in-memory ones.
             sqlPlayerDic = SqlQuery.Select<SqlTablePlayerAllField, SqlDictionary<SqlPlayerAllField>>(sqlFilterPlayer, sqlHandler);
+            players = new PlayersAverage(sqlPlayerDic.DataList);
 
             var playerList = new List<SqlPlayer>();
 
@@ -286,7 +287,7 @@ namespace ToolDB.Tools
                     sqlInfoPlayerOrder.IdPlayer = sqlPlayer.Id;
                     sqlInfoPlayerOrder.IdPlayerType = (uint)sqlPlayer.IdPlayerType; ;
                     // A 1-based rank among teammates of the same position, in the
-                    // ascending-average order from PlayersAverage.
+                    // descending-average order from PlayersAverage of the reloaded players.
                     sqlInfoPlayerOrder.Number = players.GetPlayers((Player_Type)sqlPlayer.IdPlayerType).Where(pa => pa.sqlPlayer.IdTeam == sqlPlayer.IdTeam).ToList().FindIndex(pa => pa.sqlPlayer == sqlPlayer)+1;
                     sqlInfoPlayerOrder.Id = (ulong)infoDic.Data.Count;
                     infoDic.Add(sqlInfoPlayerOrder);
