@@ -196,6 +196,30 @@ namespace Tool.Tests
         }
 
         [Fact]
+        public void TheSignatureNewsOfAnOffensivePlayerGivesHisOwnReceptionYards()
+        {
+            using (var world = new World())
+            {
+                world.AddPlayer(1, 1, true);
+                world.AddPlayer(2, 1, true);
+                world.AddContract(1, 1, 1000000, false);
+                // Last season's match of team 1: 40 yards for the player, 100 for his teammate.
+                world.Row("StatMatch", "ID", 1, "IdTeamLocal", 1, "IdWorld", 1, "TypeLeague", 1, "Season", 2013, "Week", 8);
+                world.Row("StatTeam", "ID", 1, "IdTeam", 1, "IdStatMatch", 1);
+                world.Row("StatPlayer", "ID", 1, "IdStatTeam", 1, "IdPlayer", 1);
+                world.Row("StatPlayer", "ID", 2, "IdStatTeam", 1, "IdPlayer", 2);
+                world.Row("StatAction", "IdStatPlayer", 1, "IdTypeStat", (int)TypeStat.RECEPT_YDS_TOT, "Value", 40);
+                world.Row("StatAction", "IdStatPlayer", 2, "IdTypeStat", (int)TypeStat.RECEPT_YDS_TOT, "Value", 100);
+                var contract = SqlQuery.SelectUnique<SqlContract, SqlTableContract>(new SqlFilterContract { IdPlayer = 1 }, world.Handler);
+
+                Assert.True(NewsInsertion.News.InsertNewsSignature(contract, world.Handler));
+
+                var news = SqlQuery.SelectUnique<SqlNews, SqlTableNews>(new SqlFilterNews { IdPlayer = 1, TypeNews = TypeNews.SIGNATURE }, world.Handler);
+                Assert.Contains("/OFFENSE/Doe, John/Boston Bears/40/", news.Data);
+            }
+        }
+
+        [Fact]
         public void AcceptingAnOfferForAPlayerNoLongerThereIsRefused()
         {
             using (var world = new World())

@@ -825,9 +825,9 @@ namespace Tool.NewsInsertion
 
             if (needStat == true)
             {
-                // Stats are read for the previous season (Season - 1) and filtered only by the
-                // team id. The team id is read with .Value.
-                SqlFilterStatPlayerToTeamAndMatch sqlFilterStatPlayerToTeamAndMatch = new SqlFilterStatPlayerToTeamAndMatch() { IdTeam = (ulong)sqlPlayer.IdTeam.Value };
+                // Stats are read for the previous season (Season - 1) and filtered by the team id
+                // and the player's own id. The team id is read with .Value.
+                SqlFilterStatPlayerToTeamAndMatch sqlFilterStatPlayerToTeamAndMatch = new SqlFilterStatPlayerToTeamAndMatch() { IdTeam = (ulong)sqlPlayer.IdTeam.Value, IdPlayer = sqlPlayer.Id };
                 SqlDictionaryStatPlayerToTeamAndMatch sqlStatPlayerToTeams = SqlQuery.Select<SqlJoinStatPlayerToTeamAndMatch, SqlDictionaryStatPlayerToTeamAndMatch>(sqlFilterStatPlayerToTeamAndMatch, sqlHandler);
                 if (sqlStatPlayerToTeams.Data.Values.Count != 0)
                 {
