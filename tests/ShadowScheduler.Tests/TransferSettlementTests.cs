@@ -18,13 +18,13 @@ namespace ShadowScheduler.Tests
     public class TransferSettlementTests
     {
         /// <summary>
-        /// A world whose first pro team, run by the computer, asks one first round for its first
-        /// player, and whose second team, a player's club, has made an offer for him: its columns
+        /// A world whose first pro team, run by the computer, asks one round (asked, a first round
+        /// unless given) for its first player, and whose second team, a player's club, has made an offer for him: its columns
         /// from DraftTurnMain to ChoiceTurnPlayer are given by offer from the club's first player
         /// that is no QB, made the best of his kind in his first year. The shadow manager then
         /// settles the offers.
         /// </summary>
-        private static SqlConnectionParameters SettleOffer(Func<SqlPlayer, string> offer)
+        private static SqlConnectionParameters SettleOffer(Func<SqlPlayer, string> offer, int asked = 1)
         {
             string path = Path.Combine(Path.GetTempPath(), "TransferSettlementTests." + Guid.NewGuid().ToString("N") + ".db");
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FootUsWorld.db"), path);
@@ -46,7 +46,7 @@ namespace ShadowScheduler.Tests
                 const string insert = "INSERT INTO TableTransfert (IdTeam, IdPlayer, IsOffer, DraftTurnMain, DraftTurnOption, DraftTurnOptionValue, "
                     + "DraftPlayerMain, DraftPlayerMainIdPlayer, DraftPlayerOption, DraftPlayerOptionValue, DraftPlayerOptionValueIdPlayer, "
                     + "ChoiceTurnPlayer, IdWorld) VALUES ";
-                Assert.True(sqlHandler.SqlExecuteNonQuery(insert + "(" + seller.Id + ", " + sold.Id + ", 0, 1, 0, 0, 0, 0, 0, 0, 0, 0, 1)"));
+                Assert.True(sqlHandler.SqlExecuteNonQuery(insert + "(" + seller.Id + ", " + sold.Id + ", 0, " + asked + ", 0, 0, 0, 0, 0, 0, 0, 0, 1)"));
                 Assert.True(sqlHandler.SqlExecuteNonQuery(insert + "(" + buyer.Id + ", " + sold.Id + ", 1, " + offer(given) + ", 1)"));
             }
             finally
@@ -91,6 +91,25 @@ namespace ShadowScheduler.Tests
                 + (int)TransfertOption.NONE);
 
             Assert.Empty(SqlQuery.Select<SqlTableTransfert, SqlDictionaryTransfert>(new SqlFilterTransfert { IsOffer = true, IdWorld = 1 }, world).DataList);
+        }
+
+        /// <summary>
+        /// The offer leaves the choice between rounds and players open and names one player, the
+        /// best of his kind, and no round; the computer asks a fourth round, the lowest asking price.
+        /// </summary>
+        [Fact]
+        public void AChoiceOfferOfAPlayerAndNoRoundAgainstTheLowestAskingPriceGivesThePlayer()
+        {
+            SqlPlayer offered = null;
+            var world = SettleOffer(given =>
+            {
+                offered = given;
+                return "0, " + (int)TransfertOption.NONE + ", 0, " + (int)given.IdPlayerType.Value + ", " + given.Id
+                    + ", " + (int)TransfertOption.NONE + ", 0, 0, " + (int)TransfertOption.AJOIN;
+            }, 4);
+
+            SqlTeam seller = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(new SqlFilterTeam { League = TypeLeague.PRO }, world).DataList[0];
+            Assert.Equal(seller.Id, SqlQuery.SelectUnique<SqlPlayer, SqlTablePlayer>(new SqlFilter { Id = offered.Id }, world).IdTeam);
         }
     }
 }

@@ -147,10 +147,10 @@ namespace ToolDB.Tools
                             // of rounds and players further down.
                             if (transfert.ChoiceTurnPlayer == TransfertOption.AJOIN)
                             {
-                                // When both rounds are required and they are worth at least the
-                                // asking price, both rounds are accepted and any players in the
-                                // offer are cleared.
-                                if (priority2 <= priority1 && transfert.DraftTurnOption == TransfertOption.NONE)
+                                // When both rounds are required, at least one round is offered
+                                // and they are worth at least the asking price, both rounds are
+                                // accepted and any players in the offer are cleared.
+                                if (priority2 <= priority1 && turn1 < 10 && transfert.DraftTurnOption == TransfertOption.NONE)
                                 {
                                     transfert.DraftTurnMain = turn1;
                                     transfert.DraftTurnOptionValue = turn2;
