@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Server.Sql;
 using Server.Sql.Filter;
 using Server.Sql.Object;
@@ -19,9 +18,7 @@ namespace ShadowScheduler.Tests
         /// <summary>A connection to a copy of the shipped world database, for this test alone.</summary>
         private static SqlHandler OpenWorldCopy()
         {
-            string path = Path.Combine(Path.GetTempPath(), "InjuryDrawTests." + Guid.NewGuid().ToString("N") + ".db");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FootUsWorld.db"), path);
-            var sqlHandler = new SqlHandler(new SqlConnectionParameters { Database = path, Offline = true });
+            var sqlHandler = new SqlHandler(SchedulerTests.CopyOfWorld());
             sqlHandler.OpenConnection();
             return sqlHandler;
         }

@@ -25,6 +25,29 @@ namespace ShadowScheduler.Tests
     {
         private static readonly string Out = AppDomain.CurrentDomain.BaseDirectory;
 
+        /// <summary>A copy of the shipped world database, for one test alone.</summary>
+        internal static SqlConnectionParameters CopyOfWorld()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "SchedulerTests." + Guid.NewGuid().ToString("N") + ".db");
+            File.Copy(Path.Combine(Out, "FootUsWorld.db"), path);
+            return new SqlConnectionParameters { Database = path, Offline = true };
+        }
+
+        /// <summary>A scheduler step run with the scheduler's database pointed at world, and its result.</summary>
+        private static bool RunAsScheduler(SqlConnectionParameters world, Func<object> step)
+        {
+            SqlConnectionParameters scheduler = Program.SqlConnectionParameters;
+            Program.SqlConnectionParameters = world;
+            try
+            {
+                return (bool)step();
+            }
+            finally
+            {
+                Program.SqlConnectionParameters = scheduler;
+            }
+        }
+
         private static string MakeGameFolder(string root, string databaseName)
         {
             string game = Path.Combine(root, "ExampleStudio", "FrontPageSportsFootball");
@@ -117,9 +140,7 @@ namespace ShadowScheduler.Tests
         [Fact]
         public void TheFirstDraftCanGiveAnyTeamTheLastPickOfRoundOne()
         {
-            string path = Path.Combine(Path.GetTempPath(), "SchedulerTests." + Guid.NewGuid().ToString("N") + ".db");
-            File.Copy(Path.Combine(Out, "FootUsWorld.db"), path);
-            var sqlHandler = new SqlHandler(new SqlConnectionParameters { Database = path, Offline = true });
+            var sqlHandler = new SqlHandler(CopyOfWorld());
             sqlHandler.OpenConnection();
             try
             {
@@ -148,9 +169,7 @@ namespace ShadowScheduler.Tests
         [Fact]
         public void TheFirstTaskOfASeasonRemovesTheLastSeasonTasksOfItsOwnWorldOnly()
         {
-            string path = Path.Combine(Path.GetTempPath(), "SchedulerTests." + Guid.NewGuid().ToString("N") + ".db");
-            File.Copy(Path.Combine(Out, "FootUsWorld.db"), path);
-            var world = new SqlConnectionParameters { Database = path, Offline = true };
+            var world = CopyOfWorld();
             Func<ulong, uint, TypeTask, TypeStatus, TypeDay, SqlSchedulerTask> task = (idWorld, season, type, status, day) => new SqlSchedulerTask
             {
                 IdWorld = idWorld, Season = season, TypeTask = type, TypeStatus = status, Day = day, Hour = 1,
@@ -162,17 +181,8 @@ namespace ShadowScheduler.Tests
             Assert.True(SqlQuery.Insert<SqlTableSchedulerTask>(first, world).Status);
             first = SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask { IdWorld = 1, Season = 2 }, world).DataList.Single();
 
-            SqlConnectionParameters scheduler = Program.SqlConnectionParameters;
-            Program.SqlConnectionParameters = world;
-            try
-            {
-                object handler = Activator.CreateInstance(typeof(Program).Assembly.GetType("ShadowScheduler.ScheduleFirstTask"), true);
-                Assert.True((bool)handler.GetType().GetMethod("HandleTask").Invoke(handler, new object[] { first }));
-            }
-            finally
-            {
-                Program.SqlConnectionParameters = scheduler;
-            }
+            object handler = Activator.CreateInstance(typeof(Program).Assembly.GetType("ShadowScheduler.ScheduleFirstTask"), true);
+            Assert.True(RunAsScheduler(world, () => handler.GetType().GetMethod("HandleTask").Invoke(handler, new object[] { first })));
 
             var lastSeason = SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask { Season = 1 }, world).DataList;
             Assert.Equal(new ulong[] { 2 }, lastSeason.Select(t => t.IdWorld));
@@ -185,9 +195,7 @@ namespace ShadowScheduler.Tests
         [Fact]
         public void TheFirstTaskOfASeasonFailsWhenTheNextSeasonsFirstTaskCannotBeQueued()
         {
-            string path = Path.Combine(Path.GetTempPath(), "SchedulerTests." + Guid.NewGuid().ToString("N") + ".db");
-            File.Copy(Path.Combine(Out, "FootUsWorld.db"), path);
-            var world = new SqlConnectionParameters { Database = path, Offline = true };
+            var world = CopyOfWorld();
             var first = new SqlSchedulerTask { IdWorld = 1, Season = 2, TypeTask = TypeTask.ADD_FIRST_TASK, TypeStatus = TypeStatus.PLANNED,
                 Day = TypeDay.Monday, Hour = 1, TypeLeague = TypeLeague.PRO, DateEnd = DateTime.Now };
             Assert.True(SqlQuery.Insert<SqlTableSchedulerTask>(first, world).Status);
@@ -197,17 +205,8 @@ namespace ShadowScheduler.Tests
             Assert.True(sqlHandler.SqlExecuteNonQuery("CREATE TRIGGER NoSeason3 BEFORE INSERT ON TableSchedulerTask WHEN NEW.Season = 3 BEGIN SELECT RAISE(ABORT, 'no season 3'); END"));
             sqlHandler.TerminateConnection();
 
-            SqlConnectionParameters scheduler = Program.SqlConnectionParameters;
-            Program.SqlConnectionParameters = world;
-            try
-            {
-                object handler = Activator.CreateInstance(typeof(Program).Assembly.GetType("ShadowScheduler.ScheduleFirstTask"), true);
-                Assert.False((bool)handler.GetType().GetMethod("HandleTask").Invoke(handler, new object[] { first }));
-            }
-            finally
-            {
-                Program.SqlConnectionParameters = scheduler;
-            }
+            object handler = Activator.CreateInstance(typeof(Program).Assembly.GetType("ShadowScheduler.ScheduleFirstTask"), true);
+            Assert.False(RunAsScheduler(world, () => handler.GetType().GetMethod("HandleTask").Invoke(handler, new object[] { first })));
 
             // Only the First task is left, not done: the scheduler runs it again.
             var tasks = SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask(), world).DataList;
@@ -284,9 +283,7 @@ namespace ShadowScheduler.Tests
         [Fact]
         public void ANewWorldWhoseLeagueTasksFailKeepsNoneOfItsFirstTasks()
         {
-            string path = Path.Combine(Path.GetTempPath(), "SchedulerTests." + Guid.NewGuid().ToString("N") + ".db");
-            File.Copy(Path.Combine(Out, "FootUsWorld.db"), path);
-            var world = new SqlConnectionParameters { Database = path, Offline = true };
+            var world = CopyOfWorld();
             var sqlHandler = new SqlHandler(world);
             sqlHandler.OpenConnection();
             Assert.True(sqlHandler.SqlExecuteNonQuery("CREATE TRIGGER NoCollege BEFORE INSERT ON TableSchedulerTask WHEN NEW.TypeLeague = "
@@ -295,17 +292,8 @@ namespace ShadowScheduler.Tests
             var current = SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(new SqlFilter(), world);
             Assert.Equal(0, (int)current.Hour.Value);
 
-            SqlConnectionParameters scheduler = Program.SqlConnectionParameters;
-            Program.SqlConnectionParameters = world;
-            try
-            {
-                var initNewTask = typeof(Program).GetMethod("InitNewTask", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                Assert.False((bool)initNewTask.Invoke(new Program(), new object[] { current }));
-            }
-            finally
-            {
-                Program.SqlConnectionParameters = scheduler;
-            }
+            var initNewTask = typeof(Program).GetMethod("InitNewTask", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.False(RunAsScheduler(world, () => initNewTask.Invoke(new Program(), new object[] { current })));
 
             Assert.Empty(SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask(), world).Data);
             Assert.Equal(0, (int)SqlQuery.SelectUnique<SqlInfoCurrent, SqlTableInfoCurrent>(new SqlFilter(), world).Hour.Value);
@@ -318,9 +306,7 @@ namespace ShadowScheduler.Tests
         [Fact]
         public void ADrawnMatchOfTheLastRegularWeekIsCountedAndTheWeekCloses()
         {
-            string path = Path.Combine(Path.GetTempPath(), "SchedulerTests." + Guid.NewGuid().ToString("N") + ".db");
-            File.Copy(Path.Combine(Out, "FootUsWorld.db"), path);
-            var world = new SqlConnectionParameters { Database = path, Offline = true };
+            var world = CopyOfWorld();
             var sqlHandler = new SqlHandler(world);
             sqlHandler.OpenConnection();
             try
@@ -343,17 +329,8 @@ namespace ShadowScheduler.Tests
                 Day = TypeDay.FINISH, Hour = 20, TypeLeague = TypeLeague.PRO, DateEnd = DateTime.Now };
             Assert.True(SqlQuery.Insert<SqlTableSchedulerTask>(task, world).Status);
 
-            SqlConnectionParameters scheduler = Program.SqlConnectionParameters;
-            Program.SqlConnectionParameters = world;
-            try
-            {
-                object scheduleMatch = Activator.CreateInstance(typeof(Program).Assembly.GetType("ShadowScheduler.ScheduleMatch"), 1, 1, true);
-                Assert.True((bool)scheduleMatch.GetType().GetMethod("HandleTask").Invoke(scheduleMatch, new object[] { task, true, 0UL }));
-            }
-            finally
-            {
-                Program.SqlConnectionParameters = scheduler;
-            }
+            object scheduleMatch = Activator.CreateInstance(typeof(Program).Assembly.GetType("ShadowScheduler.ScheduleMatch"), 1, 1, true);
+            Assert.True(RunAsScheduler(world, () => scheduleMatch.GetType().GetMethod("HandleTask").Invoke(scheduleMatch, new object[] { task, true, 0UL })));
 
             Assert.Equal(TypeStatus.DONE, SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask(), world).DataList.Single().TypeStatus);
             Assert.Equal(TypeStatus.DONE, SqlQuery.Select<SqlTableStatMatch, SqlDictionaryStatMatch>(world).DataList.Single().TypeStatus);

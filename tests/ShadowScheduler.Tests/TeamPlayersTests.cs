@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Server.Sql;
 using Server.Sql.Filter;
@@ -20,9 +19,7 @@ namespace ShadowScheduler.Tests
         /// <summary>A connection to a copy of the shipped world database holding the pro league's teams and players.</summary>
         private static SqlHandler OpenGeneratedLeague()
         {
-            string path = Path.Combine(Path.GetTempPath(), "TeamPlayersTests." + Guid.NewGuid().ToString("N") + ".db");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FootUsWorld.db"), path);
-            var sqlHandler = new SqlHandler(new SqlConnectionParameters { Database = path, Offline = true });
+            var sqlHandler = new SqlHandler(SchedulerTests.CopyOfWorld());
             sqlHandler.OpenConnection();
             Assert.True(ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
             Assert.True(ToolPlayer.GenerateTeamPlayers(1, TypeLeague.PRO, 2014, sqlHandler));

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Server.Sql;
 using Server.Sql.Filter;
@@ -26,9 +25,7 @@ namespace ShadowScheduler.Tests
         /// </summary>
         private static SqlConnectionParameters SettleOffer(Func<SqlPlayer, string> offer, int asked = 1)
         {
-            string path = Path.Combine(Path.GetTempPath(), "TransferSettlementTests." + Guid.NewGuid().ToString("N") + ".db");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FootUsWorld.db"), path);
-            var world = new SqlConnectionParameters { Database = path, Offline = true };
+            var world = SchedulerTests.CopyOfWorld();
             var sqlHandler = new SqlHandler(world);
             sqlHandler.OpenConnection();
             try

@@ -28,6 +28,17 @@ namespace SimulationServer.Tests
             return (List<TypeGameClass>)draw.Invoke(book, new[] { plan });
         }
 
+        /// <summary>Twenty draws of the plan by the book's method: each asks for wanted and never for its pair.</summary>
+        private static void AssertDrawsOnly(object book, string method, object plan, TypeGameClass wanted, TypeGameClass pair)
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                List<TypeGameClass> classes = Draw(book, method, plan);
+                Assert.Contains(wanted, classes);
+                Assert.DoesNotContain(pair, classes);
+            }
+        }
+
         private static T Open<T>(Func<SqlHandler, T> make)
         {
             var sqlHandler = new SqlHandler(World);
@@ -48,12 +59,7 @@ namespace SimulationServer.Tests
             var light = Open(h => new GameBookLight(new Rand(1), h));
             var plan = new SqlGamePlanLight { PassRun = 50, TackleLine = 100, DirectFeint = 50, HbFb = 50, ShortLong = 50 };
 
-            for (int i = 0; i < 20; i++)
-            {
-                List<TypeGameClass> classes = Draw(light, "GetGameClassOffense", plan);
-                Assert.Contains(TypeGameClass.OFF_TACKLE, classes);
-                Assert.DoesNotContain(TypeGameClass.LINE, classes);
-            }
+            AssertDrawsOnly(light, "GetGameClassOffense", plan, TypeGameClass.OFF_TACKLE, TypeGameClass.LINE);
         }
 
         [Fact]
@@ -62,12 +68,7 @@ namespace SimulationServer.Tests
             var light = Open(h => new GameBookLight(new Rand(1), h));
             var plan = new SqlGamePlanLight { BlitzNoYes = 100, ZoneMan = 50 };
 
-            for (int i = 0; i < 20; i++)
-            {
-                List<TypeGameClass> classes = Draw(light, "GetGameClassDefense", plan);
-                Assert.Contains(TypeGameClass.BLITZ_NO, classes);
-                Assert.DoesNotContain(TypeGameClass.BLITZ_YES, classes);
-            }
+            AssertDrawsOnly(light, "GetGameClassDefense", plan, TypeGameClass.BLITZ_NO, TypeGameClass.BLITZ_YES);
         }
 
         [Fact]
@@ -76,12 +77,7 @@ namespace SimulationServer.Tests
             var book = Open(h => new GameBook(new Rand(1), h));
             var plan = new SqlGamePlanDefensive { WithoutBlitzVsWith = 50, DlGapCVsDlRush = 50, ZoneCoverVsManCover = 100 };
 
-            for (int i = 0; i < 20; i++)
-            {
-                List<TypeGameClass> classes = Draw(book, "GetGameClassDefense", plan);
-                Assert.Contains(TypeGameClass.ZONE, classes);
-                Assert.DoesNotContain(TypeGameClass.MAN, classes);
-            }
+            AssertDrawsOnly(book, "GetGameClassDefense", plan, TypeGameClass.ZONE, TypeGameClass.MAN);
         }
     }
 }
