@@ -382,11 +382,14 @@ namespace SimulationServer.Simulation
             this._match.SqlStatMatch.ScoreLocal = (uint)this._match.Scores[0];
             this._match.SqlStatMatch.ScoreVisitor = (uint)this._match.Scores[1];
 
-            // A tie leaves IdTeamWin unchanged; the null checks come after the comparison.
+            // A tie sets IdTeamWin to 0 (no winner), also after a lead at an earlier save; the null
+            // checks come after the comparison.
             if (_match.SqlStatMatch.ScoreLocal > _match.SqlStatMatch.ScoreVisitor && _match.SqlStatMatch.ScoreLocal != null && _match.SqlStatMatch.ScoreVisitor != null)
                 _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamLocal;
             if (_match.SqlStatMatch.ScoreLocal < _match.SqlStatMatch.ScoreVisitor && _match.SqlStatMatch.ScoreLocal != null && _match.SqlStatMatch.ScoreVisitor != null)
                 _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamVisitor;
+            if (_match.SqlStatMatch.ScoreLocal == _match.SqlStatMatch.ScoreVisitor)
+                _match.SqlStatMatch.IdTeamWin = 0;
             // An EXHIBITION match with no winner yet gives the win to the local team.
             if (_match.SqlStatMatch.IdTeamWin == 0 && _match.SqlStatMatch.TypeMatch == TypeMatch.EXHIBITION)
                 _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamLocal;
@@ -435,6 +438,8 @@ namespace SimulationServer.Simulation
                         _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamLocal;
                     if (_match.SqlStatMatch.ScoreLocal < _match.SqlStatMatch.ScoreVisitor && _match.SqlStatMatch.ScoreLocal != null && _match.SqlStatMatch.ScoreVisitor != null)
                         _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamVisitor;
+                    if (_match.SqlStatMatch.ScoreLocal == _match.SqlStatMatch.ScoreVisitor)
+                        _match.SqlStatMatch.IdTeamWin = 0;
                     if (_match.SqlStatMatch.IdTeamWin == 0  && _match.SqlStatMatch.TypeMatch == TypeMatch.EXHIBITION)
                         _match.SqlStatMatch.IdTeamWin = _match.SqlStatMatch.IdTeamLocal;
 
