@@ -486,47 +486,52 @@ namespace Client.Pages.UserMatch
 			// Up to six server instances may share the pipe name, above the four listeners
 			// MatchWorker opens.
 			NamedPipeServerStream namedPipeServer = new NamedPipeServerStream("ClientMatchPipe", PipeDirection.InOut, 6);
-			StreamString streamString = new StreamString(namedPipeServer);
-
-			if (!namedPipeServer.IsConnected)
-				namedPipeServer.WaitForConnection();
-
-			input = streamString.ReadString();
-			// The match id is kept as the result so the completed handler can mark that match
-			// done.
-			e.Result = int.Parse(input);
-			(sender as BackgroundWorker).ReportProgress(int.Parse(input), TypeChange.STATUS);
-
-			int lastHomeScore = 0;
-			int lastAwayScore = 0;
-
-			input = streamString.ReadString();
-			while (!input.Equals("EndMatch"))
+			try
 			{
-				if (Application.Current == null || (SchedulerState)Application.Current.Properties["SchedulerState"] == SchedulerState.OFF)
-				{
-					streamString.WriteString("EndScheduler");
-					Thread.CurrentThread.Abort();
-				}
-				else
-					streamString.WriteString("Next");
-				string[] scores = input.Split("/".ToCharArray());
+				StreamString streamString = new StreamString(namedPipeServer);
 
-				// Only changed scores are reported, so repeated messages cause no UI updates.
-				if (lastHomeScore != int.Parse(scores[0]))
-				{
-					lastHomeScore = int.Parse(scores[0]);
-					(sender as BackgroundWorker).ReportProgress((int)e.Result * 1000 + lastHomeScore, TypeChange.SCOREHOME);
-				}
-				if (lastAwayScore != int.Parse(scores[1]))
-				{
-					lastAwayScore = int.Parse(scores[1]);
-					(sender as BackgroundWorker).ReportProgress((int)e.Result * 1000 + lastAwayScore, TypeChange.SCOREVISITOR);
-				}
+				if (!namedPipeServer.IsConnected)
+					namedPipeServer.WaitForConnection();
+
 				input = streamString.ReadString();
-			}
+				// The match id is kept as the result so the completed handler can mark that match
+				// done.
+				e.Result = int.Parse(input);
+				(sender as BackgroundWorker).ReportProgress(int.Parse(input), TypeChange.STATUS);
 
-			namedPipeServer.Close();
+				int lastHomeScore = 0;
+				int lastAwayScore = 0;
+
+				input = streamString.ReadString();
+				while (!input.Equals("EndMatch"))
+				{
+					if (Application.Current == null || (SchedulerState)Application.Current.Properties["SchedulerState"] == SchedulerState.OFF)
+					{
+						streamString.WriteString("EndScheduler");
+						Thread.CurrentThread.Abort();
+					}
+					else
+						streamString.WriteString("Next");
+					string[] scores = input.Split("/".ToCharArray());
+
+					// Only changed scores are reported, so repeated messages cause no UI updates.
+					if (lastHomeScore != int.Parse(scores[0]))
+					{
+						lastHomeScore = int.Parse(scores[0]);
+						(sender as BackgroundWorker).ReportProgress((int)e.Result * 1000 + lastHomeScore, TypeChange.SCOREHOME);
+					}
+					if (lastAwayScore != int.Parse(scores[1]))
+					{
+						lastAwayScore = int.Parse(scores[1]);
+						(sender as BackgroundWorker).ReportProgress((int)e.Result * 1000 + lastAwayScore, TypeChange.SCOREVISITOR);
+					}
+					input = streamString.ReadString();
+				}
+			}
+			finally
+			{
+				namedPipeServer.Close();
+			}
 		}
 
 		private List<Change> changes = new List<Change>();
