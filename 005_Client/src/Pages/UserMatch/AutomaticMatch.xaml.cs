@@ -113,13 +113,14 @@ namespace Client.Pages.UserMatch
 		}
 
 		/// <summary>
-		/// First throws if no match in the result involves the user's team.
+		/// No transition is made if no match in the result involves the user's team.
 		/// </summary>
 		private void GoToStat(object sender, SelectStatMatchCompletedEventArgs e)
 		{
 			SqlStatMatch stat = ((SqlDictionary<SqlStatMatch>)e.Result).
-					DataList.First(match => match.IdTeamLocal == Identifier.Instance.IdTeam || match.IdTeamVisitor == Identifier.Instance.IdTeam);
-			CurrentPage.DoTransition(TransitionType.MatchDetail, MatchDetails.SqlStatMatchProperty, stat);
+					DataList.FirstOrDefault(match => match.IdTeamLocal == Identifier.Instance.IdTeam || match.IdTeamVisitor == Identifier.Instance.IdTeam);
+			if (stat != null)
+				CurrentPage.DoTransition(TransitionType.MatchDetail, MatchDetails.SqlStatMatchProperty, stat);
 			NextWeek.Content = new LocalizedString("NEXTWEEK", false);
 		}
 
