@@ -260,14 +260,14 @@ namespace Client.Utils
 
         private void GetTeam(ulong idTeam)
         {
-            selectFullTeam.DoWork(this, idTeam, Identifier.Instance.IdWorld);
+            selectFullTeam.DoWork(new SqlManagerUserState(this, idTeam), idTeam, Identifier.Instance.IdWorld);
         }
 
         private void ServerSelectFullTeamCompleted(object sender, SelectFullTeamCompletedEventArgs e)
         {
             // Completion events are shared, so only requests tagged with this instance are
             // handled.
-            if (e.UserState == this)
+            if ((e.UserState as SqlManagerUserState).Caller == this)
             {
                 // Get team
                 if (e.Error == null)
@@ -284,12 +284,14 @@ namespace Client.Utils
                     }
                     else
                     {
+                        _infoLoadedTeamDic.Remove((e.UserState as SqlManagerUserState).IdTeam);
                         // On affiche un message d'erreur
                         FootUsPage.CurrentPage.ShowMessageBox(team.statusInfo.Message, true);
                     }
                 }
                 else
                 {
+                    _infoLoadedTeamDic.Remove((e.UserState as SqlManagerUserState).IdTeam);
                     FootUsPage.CurrentPage.ShowMessageBox("ERROR_COM", true);
                 }
             }
