@@ -106,6 +106,24 @@ namespace ServerSql.Tests
         }
 
         [Fact]
+        public void PlayerAllFieldInsert_WithNoSecondSkill_IsStoredAndReadBack()
+        {
+            var handler = new SqlHandler(_parameters);
+            Assert.True(handler.OpenConnection());
+            var table = new SqlTablePlayerAllField();
+            Assert.True(handler.SqlExecuteNonQuery("DROP TABLE " + table.GetTableName() + "; CREATE TABLE " + table.GetTableName() + " (ID INTEGER PRIMARY KEY AUTOINCREMENT, " + table.GetField() + ");"));
+            handler.TerminateConnection();
+
+            // Only names, world, league, type (the insert requires these two) and one skill are set: the second skill and the rest are unset.
+            var player = new SqlPlayerAllField { Surname = "Doe", Name = "Solo", IdWorld = 1, TypeLeague = TypeLeague.PRO, IdPlayerType = Player_Type.QB, IdSkillOne = 3 };
+            Assert.True(SqlQuery.Insert<SqlTablePlayerAllField>(player, _parameters).Status);
+            var read = SqlQuery.SelectUnique<SqlPlayerAllField, SqlTablePlayerAllField>(new SqlFilter(player.Id), _parameters);
+            Assert.Equal("Solo", read.Name);
+            Assert.Equal((ulong?)3, read.IdSkillOne);
+            Assert.Equal((ulong?)0, read.IdSkillTwo);
+        }
+
+        [Fact]
         public void Team_InsertSelectUpdateDelete_ThroughSqlTable()
         {
             var handler = new SqlHandler(_parameters);

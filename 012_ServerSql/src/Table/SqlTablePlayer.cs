@@ -32,11 +32,11 @@ namespace Server.Sql.Table
 
         /// <summary>
         /// Writes a float with a dot as decimal separator whatever the server locale. Null gives
-        /// an empty string, as concatenation would.
+        /// 0, so an insert of an unset number still lists a value.
         /// </summary>
         protected static string FormatFloat(float? value)
         {
-            return value == null ? string.Empty : value.Value.ToString(CultureInfo.InvariantCulture);
+            return value == null ? "0" : value.Value.ToString(CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -622,8 +622,8 @@ namespace Server.Sql.Table
 
         /// <summary>
         /// Builds the VALUES list for an insert, in the same order as GetField. Every column is
-        /// written, including unset ones; a null nullable value concatenates as an empty string,
-        /// leaving ", ," in the text, so all fields should be set before inserting.
+        /// written, including unset ones; a null nullable number is written as 0 (a null TypeLeague
+        /// or IdPlayerType still throws at its cast).
         /// </summary>
         protected override string GetValue(SqlObject sqlObject)
         {
@@ -633,21 +633,21 @@ namespace Server.Sql.Table
             // becomes "O""Neil". A null Surname becomes "" here, an empty string rather than NULL.
             string values = " \"" + EscapeText(sqlPlayer.Surname) + "\"";
             values += ",\"" + EscapeText(sqlPlayer.Name) + "\"";
-            values += ", " + sqlPlayer.IdWorld;
+            values += ", " + (sqlPlayer.IdWorld ?? 0);
             // Enums are cast to byte so the numeric code is stored, matching the byte read back in
             // BindRecord.
             values += ", " + (byte) sqlPlayer.TypeLeague;
-            values += ", " + sqlPlayer.IdTeam;
-            values += ", " + sqlPlayer.IdTeamPrevious;
+            values += ", " + (sqlPlayer.IdTeam ?? 0);
+            values += ", " + (sqlPlayer.IdTeamPrevious ?? 0);
             values += ", " + (byte) sqlPlayer.IdPlayerType;
-            values += ", " + sqlPlayer.Titular;
-            values += ", " + sqlPlayer.IdTeamHighSchool;
-            values += ", " + sqlPlayer.IdTeamUniversity;
+            values += ", " + (sqlPlayer.Titular ?? 0);
+            values += ", " + (sqlPlayer.IdTeamHighSchool ?? 0);
+            values += ", " + (sqlPlayer.IdTeamUniversity ?? 0);
             // Booleans are stored as 1 or 0; concatenating the bool directly would give the text
             // True or False.
             values += ", " + Convert.ToInt32(sqlPlayer.Signed);
-            values += ", " + sqlPlayer.Number;
-            values += ", " + sqlPlayer.Year;
+            values += ", " + (sqlPlayer.Number ?? 0);
+            values += ", " + (sqlPlayer.Year ?? 0);
             values += ", " + FormatFloat(sqlPlayer.Height);
             values += ", " + FormatFloat(sqlPlayer.Weight);
             values += ", " + FormatFloat(sqlPlayer.Strenght);
@@ -668,16 +668,16 @@ namespace Server.Sql.Table
             values += ", " + FormatFloat(sqlPlayer.Hand);
             values += ", " + FormatFloat(sqlPlayer.Foot);
             values += ", " + FormatFloat(sqlPlayer.Kick);
-            values += ", " + sqlPlayer.Fame;
-            values += ", " + sqlPlayer.Loyalty;
-            values += ", " + sqlPlayer.Affinity;
-            values += ", " + sqlPlayer.AffinityOld;
+            values += ", " + (sqlPlayer.Fame ?? 0);
+            values += ", " + (sqlPlayer.Loyalty ?? 0);
+            values += ", " + (sqlPlayer.Affinity ?? 0);
+            values += ", " + (sqlPlayer.AffinityOld ?? 0);
             values += ", " + Convert.ToInt32(sqlPlayer.RefuseToPlay);
-            values += ", " + sqlPlayer.WeekInjury;
-            values += ", " + sqlPlayer.WeekSuspension;
+            values += ", " + (sqlPlayer.WeekInjury ?? 0);
+            values += ", " + (sqlPlayer.WeekSuspension ?? 0);
             values += ", " + sqlPlayer.Position;
-            values += ", " + sqlPlayer.IdSkillOne;
-            values += ", " + sqlPlayer.IdSkillTwo;
+            values += ", " + (sqlPlayer.IdSkillOne ?? 0);
+            values += ", " + (sqlPlayer.IdSkillTwo ?? 0);
             values += " ";
             return values;
         }

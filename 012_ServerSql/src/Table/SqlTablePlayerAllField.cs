@@ -753,24 +753,24 @@ namespace Server.Sql.Table
 			// A null Surname or Name is written as the empty literal "" and not as SQL NULL.
 			string result = " \"" + EscapeText(sqlPlayer.Surname) + "\"";
 			result += ",\"" + EscapeText(sqlPlayer.Name) + "\"";
-			// For a nullable number with no value, string concatenation adds nothing, so the row
-			// gets ", ," at that place. This applies to every nullable field written without
-			// .Value below.
-			result += ", " + sqlPlayer.IdWorld;
+			// A nullable number with no value is written as 0, as an unset Signed is below: the
+			// readers' Convert calls take 0 (no skill, no team) and throw on NULL. This applies to
+			// every nullable field written without .Value below.
+			result += ", " + (sqlPlayer.IdWorld ?? 0);
 			// .Value throws InvalidOperationException when TypeLeague is not set. An insert
 			// therefore requires TypeLeague, and likewise IdPlayerType below.
 			result += ", " + (byte)sqlPlayer.TypeLeague.Value;
-			result += ", " + sqlPlayer.IdTeam;
-			result += ", " + sqlPlayer.IdTeamPrevious;
+			result += ", " + (sqlPlayer.IdTeam ?? 0);
+			result += ", " + (sqlPlayer.IdTeamPrevious ?? 0);
 			result += ", " + (byte)sqlPlayer.IdPlayerType.Value;
-			result += ", " + sqlPlayer.Titular;
-			result += ", " + sqlPlayer.IdTeamHighSchool;
-			result += ", " + sqlPlayer.IdTeamUniversity;
+			result += ", " + (sqlPlayer.Titular ?? 0);
+			result += ", " + (sqlPlayer.IdTeamHighSchool ?? 0);
+			result += ", " + (sqlPlayer.IdTeamUniversity ?? 0);
 			// Convert.ToInt32 receives the boxed nullable. A missing value becomes 0, so an unset
 			// Signed is stored as false.
 			result += ", " + Convert.ToInt32(sqlPlayer.Signed);
-			result += ", " + sqlPlayer.Number;
-			result += ", " + sqlPlayer.Year;
+			result += ", " + (sqlPlayer.Number ?? 0);
+			result += ", " + (sqlPlayer.Year ?? 0);
 			result += ", " + FormatFloat(sqlPlayer.Height);
 			result += ", " + FormatFloat(sqlPlayer.Weight);
 			result += ", " + FormatFloat(sqlPlayer.Strenght);
@@ -810,18 +810,18 @@ namespace Server.Sql.Table
 			result += ", " + FormatFloat(sqlPlayer.Foot_Base);
 			result += ", " + FormatFloat(sqlPlayer.Kick);
 			result += ", " + FormatFloat(sqlPlayer.Kick_Base);
-			result += ", " + sqlPlayer.Fame;
-			result += ", " + sqlPlayer.Loyalty;
-			result += ", " + sqlPlayer.Affinity;
-			result += ", " + sqlPlayer.AffinityOld;
+			result += ", " + (sqlPlayer.Fame ?? 0);
+			result += ", " + (sqlPlayer.Loyalty ?? 0);
+			result += ", " + (sqlPlayer.Affinity ?? 0);
+			result += ", " + (sqlPlayer.AffinityOld ?? 0);
 			// As with Signed, an unset RefuseToPlay is stored as 0.
 			result += ", " + Convert.ToInt32(sqlPlayer.RefuseToPlay);
-			result += ", " + sqlPlayer.WeekInjury;
-			result += ", " + sqlPlayer.WeekSuspension;
+			result += ", " + (sqlPlayer.WeekInjury ?? 0);
+			result += ", " + (sqlPlayer.WeekSuspension ?? 0);
 			// Position is not nullable, so it is always written, 0 included.
 			result += ", " + sqlPlayer.Position;
-			result += ", " + sqlPlayer.IdSkillOne;
-			result += ", " + sqlPlayer.IdSkillTwo;
+			result += ", " + (sqlPlayer.IdSkillOne ?? 0);
+			result += ", " + (sqlPlayer.IdSkillTwo ?? 0);
 
 			return result;
 		}
