@@ -337,5 +337,38 @@ namespace ShadowScheduler.Tests
             var standings = SqlQuery.Select<SqlTableChampionship, SqlDictionaryChampionship>(new SqlFilterChampionship { Season = 2014, League = TypeLeague.PRO }, world).DataList;
             Assert.All(standings, c => Assert.Equal("0-0-1", c.Victory + "-" + c.Defeat + "-" + c.Neutral));
         }
+
+        /// <summary>
+        /// The match task of a week with one match aggregated and one planned that cannot be read
+        /// (its seed is past the column's range): the select of planned matches fails, and the week
+        /// stays open.
+        /// </summary>
+        [Fact]
+        public void AWeekWhosePlannedMatchesCannotBeReadIsNotClosed()
+        {
+            var world = CopyOfWorld();
+            var sqlHandler = new SqlHandler(world);
+            sqlHandler.OpenConnection();
+            try
+            {
+                Assert.True(ToolDB.Tools.ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
+            }
+            finally
+            {
+                sqlHandler.TerminateConnection();
+            }
+            var teams = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(new SqlFilterTeam { League = TypeLeague.PRO }, world).DataList;
+            foreach (var status in new[] { TypeStatus.AGREGATED, TypeStatus.PLANNED })
+                Assert.True(SqlQuery.Insert<SqlTableStatMatch>(new SqlStatMatch(teams[0].Id, teams[1].Id) { IdWorld = 1, Season = 2014, TypeLeague = TypeLeague.PRO,
+                    Week = (uint)TypeDay.FINISH - 7, TypeMatch = TypeMatch.REGULAR_SEASON, TypeStatus = status, Seed = status == TypeStatus.PLANNED ? 70000u : 0u }, world).Status);
+            var task = new SqlSchedulerTask { IdWorld = 1, Season = 2014, TypeTask = TypeTask.PLAY_MATCH, TypeStatus = TypeStatus.PLANNED,
+                Day = TypeDay.FINISH, Hour = 20, TypeLeague = TypeLeague.PRO, DateEnd = DateTime.Now };
+            Assert.True(SqlQuery.Insert<SqlTableSchedulerTask>(task, world).Status);
+
+            object scheduleMatch = Activator.CreateInstance(typeof(Program).Assembly.GetType("ShadowScheduler.ScheduleMatch"), 1, 1, true);
+            Assert.True(RunAsScheduler(world, () => scheduleMatch.GetType().GetMethod("HandleTask").Invoke(scheduleMatch, new object[] { task, true, 0UL })));
+
+            Assert.Equal(TypeStatus.PLANNED, SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask(), world).DataList.Single().TypeStatus);
+        }
     }
 }

@@ -132,9 +132,10 @@ namespace ShadowScheduler
                 // AGREGATING. The week is closed only when all four are empty.
                 sqlFilterStatMatch.TypeStatus = TypeStatus.PLANNED;
                 sqlDictionaryStatMatch = sqlTableStatMatch.Select(sqlFilterStatMatch) as SqlDictionaryStatMatch;
-                // When matches are still planned, control goes to the else branch further down,
-                // which launches at most one match on each call.
-                if (sqlDictionaryStatMatch.Data.Count == 0)
+                // When matches are still planned, or the select failed, control goes to the else
+                // branch further down, which launches at most one match on each call.
+                if (sqlDictionaryStatMatch.StatusInfoValue.Status
+                    && sqlDictionaryStatMatch.Data.Count == 0)
                 {
                     sqlFilterStatMatch.TypeStatus = TypeStatus.RUNNING;
                     sqlDictionaryStatMatch = sqlTableStatMatch.Select(sqlFilterStatMatch) as SqlDictionaryStatMatch;
