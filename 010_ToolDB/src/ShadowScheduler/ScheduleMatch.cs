@@ -297,6 +297,8 @@ namespace ShadowScheduler
                 Program.Logger.LogInfo("Facebook : Launch" + script.StartInfo.FileName + " " + script.StartInfo.Arguments);
                 Program.Logger.LogInfo("Facebook : Directory" + script.StartInfo.WorkingDirectory);
                 script.Start();
+                // Stderr is drained as it comes, so a full pipe never blocks the script.
+                script.BeginErrorReadLine();
                 // WaitForExit with no timeout returns only after the process has exited, so
                 // HasExited is already true when the check below runs.
                 script.WaitForExit();
