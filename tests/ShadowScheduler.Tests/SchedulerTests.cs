@@ -370,5 +370,46 @@ namespace ShadowScheduler.Tests
 
             Assert.Equal(TypeStatus.PLANNED, SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask(), world).DataList.Single().TypeStatus);
         }
+
+        /// <summary>
+        /// A match between two teams without players, in a league without free agents: completing
+        /// the rosters fails, and the world's database is left free for the scheduler's next write.
+        /// The connections opened meanwhile are kept in reach, so that no garbage collection closes
+        /// one that was left open.
+        /// </summary>
+        [Fact]
+        public void ARosterThatCannotBeCompletedLeavesTheWorldWritable()
+        {
+            var world = CopyOfWorld();
+            var sqlHandler = new SqlHandler(world);
+            sqlHandler.OpenConnection();
+            try
+            {
+                Assert.True(ToolDB.Tools.ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
+            }
+            finally
+            {
+                sqlHandler.TerminateConnection();
+            }
+            var teams = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(new SqlFilterTeam { League = TypeLeague.PRO }, world).DataList;
+            var match = new SqlStatMatch(teams[0].Id, teams[1].Id) { IdWorld = 1, Season = 2014, TypeLeague = TypeLeague.PRO, Week = 1,
+                TypeMatch = TypeMatch.REGULAR_SEASON, TypeStatus = TypeStatus.PLANNED };
+
+            object scheduleMatch = Activator.CreateInstance(typeof(Program).Assembly.GetType("ShadowScheduler.ScheduleMatch"), 1, 1, true);
+            var completeRoster = scheduleMatch.GetType().GetMethod("CompleteRoster", System.Reflection.BindingFlags.NonPublic
+                | System.Reflection.BindingFlags.Instance, null, new[] { typeof(SqlStatMatch) }, null);
+            var opened = new System.Collections.Generic.List<object>();
+            System.Data.SQLite.SQLiteConnectionEventHandler keep = (sender, e) => opened.Add(sender);
+            System.Data.SQLite.SQLiteConnection.Changed += keep;
+            try
+            {
+                Assert.Throws<System.Reflection.TargetInvocationException>(() => RunAsScheduler(world, () => completeRoster.Invoke(scheduleMatch, new object[] { match })));
+                Assert.True(SqlQuery.Insert<SqlTableStatMatch>(match, world).Status);
+            }
+            finally
+            {
+                System.Data.SQLite.SQLiteConnection.Changed -= keep;
+            }
+        }
     }
 }

@@ -595,22 +595,33 @@ namespace ShadowScheduler
             sqlHandler.OpenConnection();
             sqlHandler.StartTransaction();
 
-            ret = CompleteRoster((uint)sqlStatMatch.Season, (uint)sqlStatMatch.IdTeamLocal, sqlHandler);
+            try
+            {
+                ret = CompleteRoster((uint)sqlStatMatch.Season, (uint)sqlStatMatch.IdTeamLocal, sqlHandler);
 
-            if (ret)
-            {
-                ret = CompleteRoster((uint)sqlStatMatch.Season, (uint)sqlStatMatch.IdTeamVisitor, sqlHandler);
+                if (ret)
+                {
+                    ret = CompleteRoster((uint)sqlStatMatch.Season, (uint)sqlStatMatch.IdTeamVisitor, sqlHandler);
+                }
             }
-
-            if (!ret)
+            catch (Exception)
             {
-                sqlHandler.RollbackTransaction();
+                // A throw (no free agent found) rolls back too, then goes on to the caller.
+                ret = false;
+                throw;
             }
-            else
+            finally
             {
-                sqlHandler.CommitTransaction();
+                if (!ret)
+                {
+                    sqlHandler.RollbackTransaction();
+                }
+                else
+                {
+                    sqlHandler.CommitTransaction();
+                }
+                sqlHandler.TerminateConnection();
             }
-            sqlHandler.TerminateConnection();
             return ret;
         }
 
