@@ -60,5 +60,27 @@ namespace ShadowScheduler.Tests
                 sqlHandler.TerminateConnection();
             }
         }
+
+        /// <summary>A trigger drops every new player, on a connection that has inserted nothing, so the insert reports no row stored.</summary>
+        [Fact]
+        public void GenerationFailsWhenThePlayersCannotBeStored()
+        {
+            var world = SchedulerTests.CopyOfWorld();
+            var sqlHandler = new SqlHandler(world);
+            sqlHandler.OpenConnection();
+            Assert.True(ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
+            Assert.True(sqlHandler.SqlExecuteNonQuery("CREATE TRIGGER NoPlayer BEFORE INSERT ON TablePlayer BEGIN SELECT RAISE(IGNORE); END"));
+            sqlHandler.TerminateConnection();
+            sqlHandler = new SqlHandler(world);
+            sqlHandler.OpenConnection();
+            try
+            {
+                Assert.False(ToolPlayer.GenerateTeamPlayers(1, TypeLeague.PRO, 2014, sqlHandler));
+            }
+            finally
+            {
+                sqlHandler.TerminateConnection();
+            }
+        }
     }
 }

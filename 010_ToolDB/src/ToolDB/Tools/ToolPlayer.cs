@@ -214,7 +214,8 @@ namespace ToolDB.Tools
                 case TypeLeague.COLLEGE:
                     // College generation also creates the separate unsigned high-school pool
                     // through GenerateUniversityPlayers.
-                    GenerateUniversityPlayers(idWorld, sqlHandler);
+                    if (!GenerateUniversityPlayers(idWorld, sqlHandler).Status)
+                        return false;
                     break;
                 case TypeLeague.HIGH_SCHOOL:        
                     break;
@@ -259,7 +260,8 @@ namespace ToolDB.Tools
                 var roster = sqlPlayerDic.DataList;
                 jm.ComputeJerseyNumber(roster.Where(sqlPlayer => sqlPlayer.IdTeam == sqlTeam.Id).ToList(), sqlTeam.Id, rand, null);
             }
-            SqlQuery.Insert<SqlTablePlayerAllField, SqlPlayerAllField>(sqlPlayerDic, sqlHandler);
+            if (!SqlQuery.Insert<SqlTablePlayerAllField, SqlPlayerAllField>(sqlPlayerDic, sqlHandler).Status)
+                return false;
 
             SqlFilterPlayer sqlFilterPlayer = new SqlFilterPlayer();
             sqlFilterPlayer.IdWorld = (uint)idWorld;
@@ -274,7 +276,8 @@ namespace ToolDB.Tools
             // Contracts are computed again here; the ones built inside the salary mix only decide
             // team placement and are never inserted.
             SqlDictionaryContract sqlContractPlayerDic = GetDicContract(sqlPlayerDic, typeLeague, playerTypeDic, rand, Season-1, sqlHandler);
-            SqlQuery.Insert<SqlTableContract, SqlContract>(sqlContractPlayerDic, sqlHandler);
+            if (!SqlQuery.Insert<SqlTableContract, SqlContract>(sqlContractPlayerDic, sqlHandler).Status)
+                return false;
             foreach (var sqlPlayer in sqlPlayerDic.DataList)
             {
                 playerList.Add(sqlPlayer);
@@ -293,7 +296,8 @@ namespace ToolDB.Tools
                     infoDic.Add(sqlInfoPlayerOrder);
                 }
             }
-            SqlQuery.Insert<SqlTableInfoPlayerOrder, SqlInfoPlayerOrder>(infoDic, sqlHandler);
+            if (!SqlQuery.Insert<SqlTableInfoPlayerOrder, SqlInfoPlayerOrder>(infoDic, sqlHandler).Status)
+                return false;
             // The new players get their faces when the config asks for them (FaceGen=1).
             if (ShadowScheduler.Program.DoFaceGen)
                 return GeneratePlayerFaces(playerList, sqlHandler);
