@@ -124,6 +124,18 @@ namespace ServerSql.Tests
         }
 
         [Fact]
+        public void PlayerListInsert_ThatTheDatabaseRefuses_ReportsAnError()
+        {
+            var handler = new SqlHandler(_parameters);
+            Assert.True(handler.OpenConnection());
+            Assert.True(handler.SqlExecuteNonQuery("CREATE TRIGGER Refuse BEFORE INSERT ON " + new SqlTablePlayer().GetTableName() + " BEGIN SELECT RAISE(ABORT, 'refused'); END;"));
+            var players = new SqlDictionaryPlayer();
+            players.Add(NewPlayer("Refused", 1));
+            Assert.False(SqlQuery.Insert<SqlTablePlayer, SqlPlayer>(players, handler).Status);
+            handler.TerminateConnection();
+        }
+
+        [Fact]
         public void Team_InsertSelectUpdateDelete_ThroughSqlTable()
         {
             var handler = new SqlHandler(_parameters);

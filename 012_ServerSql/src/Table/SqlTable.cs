@@ -489,11 +489,12 @@ namespace Server.Sql.Table
             {
                 List<StringBuilder> query = GetInsertQuery(sqlDictionary);
 
-                // Each batch overwrites result, so the return value reflects only the last batch;
-                // earlier failures are not reported.
+                // A failed batch (-1) ends the insert, and the result reports it.
                 foreach (var stringBuilder in query)
                 {
-                    result = _sqlHandler.SqlExecuteInsert(stringBuilder) != 0;
+                    result = _sqlHandler.SqlExecuteInsert(stringBuilder) > 0;
+                    if (!result)
+                        break;
                 }
             }
             catch (Exception ex)
