@@ -61,20 +61,17 @@ namespace ShadowScheduler.Tests
             }
         }
 
-        /// <summary>A trigger drops every new player, on a connection that has inserted nothing, so the insert reports no row stored.</summary>
+        /// <summary>A trigger refuses every new player, so the insert fails.</summary>
         [Fact]
         public void GenerationFailsWhenThePlayersCannotBeStored()
         {
             var world = SchedulerTests.CopyOfWorld();
             var sqlHandler = new SqlHandler(world);
             sqlHandler.OpenConnection();
-            Assert.True(ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
-            Assert.True(sqlHandler.SqlExecuteNonQuery("CREATE TRIGGER NoPlayer BEFORE INSERT ON TablePlayer BEGIN SELECT RAISE(IGNORE); END"));
-            sqlHandler.TerminateConnection();
-            sqlHandler = new SqlHandler(world);
-            sqlHandler.OpenConnection();
             try
             {
+                Assert.True(ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
+                Assert.True(sqlHandler.SqlExecuteNonQuery("CREATE TRIGGER NoPlayer BEFORE INSERT ON TablePlayer BEGIN SELECT RAISE(ABORT, 'refused'); END"));
                 Assert.False(ToolPlayer.GenerateTeamPlayers(1, TypeLeague.PRO, 2014, sqlHandler));
             }
             finally
