@@ -48,6 +48,37 @@ namespace ShadowScheduler.Tests
             }
         }
 
+        /// <summary>The PRO teams generated into world.</summary>
+        private static System.Collections.Generic.List<SqlTeam> GenerateProTeams(SqlConnectionParameters world)
+        {
+            var sqlHandler = new SqlHandler(world);
+            sqlHandler.OpenConnection();
+            try
+            {
+                Assert.True(ToolDB.Tools.ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
+            }
+            finally
+            {
+                sqlHandler.TerminateConnection();
+            }
+            return SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(new SqlFilterTeam { League = TypeLeague.PRO }, world).DataList;
+        }
+
+        /// <summary>
+        /// The match task of the last regular week (day FINISH) run as the scheduler runs it on
+        /// world, and the task's status after it.
+        /// </summary>
+        private static TypeStatus RunLastRegularWeekMatchTask(SqlConnectionParameters world)
+        {
+            var task = new SqlSchedulerTask { IdWorld = 1, Season = 2014, TypeTask = TypeTask.PLAY_MATCH, TypeStatus = TypeStatus.PLANNED,
+                Day = TypeDay.FINISH, Hour = 20, TypeLeague = TypeLeague.PRO, DateEnd = DateTime.Now };
+            Assert.True(SqlQuery.Insert<SqlTableSchedulerTask>(task, world).Status);
+
+            object scheduleMatch = Activator.CreateInstance(typeof(Program).Assembly.GetType("ShadowScheduler.ScheduleMatch"), 1, 1, true);
+            Assert.True(RunAsScheduler(world, () => scheduleMatch.GetType().GetMethod("HandleTask").Invoke(scheduleMatch, new object[] { task, true, 0UL })));
+            return SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask(), world).DataList.Single().TypeStatus;
+        }
+
         private static string MakeGameFolder(string root, string databaseName)
         {
             string game = Path.Combine(root, "ExampleStudio", "FrontPageSportsFootball");
@@ -307,17 +338,7 @@ namespace ShadowScheduler.Tests
         public void ADrawnMatchOfTheLastRegularWeekIsCountedAndTheWeekCloses()
         {
             var world = CopyOfWorld();
-            var sqlHandler = new SqlHandler(world);
-            sqlHandler.OpenConnection();
-            try
-            {
-                Assert.True(ToolDB.Tools.ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
-            }
-            finally
-            {
-                sqlHandler.TerminateConnection();
-            }
-            var teams = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(new SqlFilterTeam { League = TypeLeague.PRO }, world).DataList;
+            var teams = GenerateProTeams(world);
             ulong local = teams[0].Id, visitor = teams[1].Id;
             foreach (ulong idTeam in new[] { local, visitor })
                 Assert.True(SqlQuery.Insert<SqlTableChampionship>(new SqlChampionship { IdWorld = 1, Season = 2014, League = TypeLeague.PRO,
@@ -325,14 +346,8 @@ namespace ShadowScheduler.Tests
             var match = new SqlStatMatch(local, visitor) { IdWorld = 1, Season = 2014, TypeLeague = TypeLeague.PRO, Week = (uint)TypeDay.FINISH - 7,
                 TypeMatch = TypeMatch.REGULAR_SEASON, TypeStatus = TypeStatus.AGREGATED, ScoreLocal = 17, ScoreVisitor = 17, IdTeamWin = 0 };
             Assert.True(SqlQuery.Insert<SqlTableStatMatch>(match, world).Status);
-            var task = new SqlSchedulerTask { IdWorld = 1, Season = 2014, TypeTask = TypeTask.PLAY_MATCH, TypeStatus = TypeStatus.PLANNED,
-                Day = TypeDay.FINISH, Hour = 20, TypeLeague = TypeLeague.PRO, DateEnd = DateTime.Now };
-            Assert.True(SqlQuery.Insert<SqlTableSchedulerTask>(task, world).Status);
 
-            object scheduleMatch = Activator.CreateInstance(typeof(Program).Assembly.GetType("ShadowScheduler.ScheduleMatch"), 1, 1, true);
-            Assert.True(RunAsScheduler(world, () => scheduleMatch.GetType().GetMethod("HandleTask").Invoke(scheduleMatch, new object[] { task, true, 0UL })));
-
-            Assert.Equal(TypeStatus.DONE, SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask(), world).DataList.Single().TypeStatus);
+            Assert.Equal(TypeStatus.DONE, RunLastRegularWeekMatchTask(world));
             Assert.Equal(TypeStatus.DONE, SqlQuery.Select<SqlTableStatMatch, SqlDictionaryStatMatch>(world).DataList.Single().TypeStatus);
             var standings = SqlQuery.Select<SqlTableChampionship, SqlDictionaryChampionship>(new SqlFilterChampionship { Season = 2014, League = TypeLeague.PRO }, world).DataList;
             Assert.All(standings, c => Assert.Equal("0-0-1", c.Victory + "-" + c.Defeat + "-" + c.Neutral));
@@ -347,28 +362,12 @@ namespace ShadowScheduler.Tests
         public void AWeekWhosePlannedMatchesCannotBeReadIsNotClosed()
         {
             var world = CopyOfWorld();
-            var sqlHandler = new SqlHandler(world);
-            sqlHandler.OpenConnection();
-            try
-            {
-                Assert.True(ToolDB.Tools.ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
-            }
-            finally
-            {
-                sqlHandler.TerminateConnection();
-            }
-            var teams = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(new SqlFilterTeam { League = TypeLeague.PRO }, world).DataList;
+            var teams = GenerateProTeams(world);
             foreach (var status in new[] { TypeStatus.AGREGATED, TypeStatus.PLANNED })
                 Assert.True(SqlQuery.Insert<SqlTableStatMatch>(new SqlStatMatch(teams[0].Id, teams[1].Id) { IdWorld = 1, Season = 2014, TypeLeague = TypeLeague.PRO,
                     Week = (uint)TypeDay.FINISH - 7, TypeMatch = TypeMatch.REGULAR_SEASON, TypeStatus = status, Seed = status == TypeStatus.PLANNED ? 70000u : 0u }, world).Status);
-            var task = new SqlSchedulerTask { IdWorld = 1, Season = 2014, TypeTask = TypeTask.PLAY_MATCH, TypeStatus = TypeStatus.PLANNED,
-                Day = TypeDay.FINISH, Hour = 20, TypeLeague = TypeLeague.PRO, DateEnd = DateTime.Now };
-            Assert.True(SqlQuery.Insert<SqlTableSchedulerTask>(task, world).Status);
 
-            object scheduleMatch = Activator.CreateInstance(typeof(Program).Assembly.GetType("ShadowScheduler.ScheduleMatch"), 1, 1, true);
-            Assert.True(RunAsScheduler(world, () => scheduleMatch.GetType().GetMethod("HandleTask").Invoke(scheduleMatch, new object[] { task, true, 0UL })));
-
-            Assert.Equal(TypeStatus.PLANNED, SqlQuery.Select<SqlTableSchedulerTask, SqlDictionarySchedulerTask>(new SqlFilterSchedulerTask(), world).DataList.Single().TypeStatus);
+            Assert.Equal(TypeStatus.PLANNED, RunLastRegularWeekMatchTask(world));
         }
 
         /// <summary>
@@ -381,17 +380,7 @@ namespace ShadowScheduler.Tests
         public void ARosterThatCannotBeCompletedLeavesTheWorldWritable()
         {
             var world = CopyOfWorld();
-            var sqlHandler = new SqlHandler(world);
-            sqlHandler.OpenConnection();
-            try
-            {
-                Assert.True(ToolDB.Tools.ToolTeam.GenerateTeams(1, TypeLeague.PRO, sqlHandler));
-            }
-            finally
-            {
-                sqlHandler.TerminateConnection();
-            }
-            var teams = SqlQuery.Select<SqlTableTeam, SqlDictionaryTeam>(new SqlFilterTeam { League = TypeLeague.PRO }, world).DataList;
+            var teams = GenerateProTeams(world);
             var match = new SqlStatMatch(teams[0].Id, teams[1].Id) { IdWorld = 1, Season = 2014, TypeLeague = TypeLeague.PRO, Week = 1,
                 TypeMatch = TypeMatch.REGULAR_SEASON, TypeStatus = TypeStatus.PLANNED };
 
